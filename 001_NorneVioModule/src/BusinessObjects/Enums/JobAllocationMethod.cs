@@ -1,0 +1,18 @@
+/*
+ * Ways of spreading work across jobs: by earliest delivery, by latest delivery, or evenly.
+ * EarliestDelivery at zero is the default.
+ */
+using DevExpress.ExpressApp.DC;
+
+namespace NorneVio.Module.BusinessObjects.Enums
+{
+    public enum JobAllocationMethod
+    {
+        [XafDisplayName("Earliest delivery")]
+        EarliestDelivery = 0,
+        [XafDisplayName("Latest delivery")]
+        LatestDelivery = 1,
+        [XafDisplayName("Evenly")]
+        Evenly = 2
+    }
+}

@@ -1,0 +1,103 @@
+/*
+ * Supplies the rows for NPInvoicePrintRow lists, which live in non-persistent object spaces. Once
+ * activated, the controller watches the application for new object spaces and hooks ObjectsGetting
+ * on each non-persistent one. When NPInvoicePrintRow objects are requested, it answers with rows
+ * that HelpersInvoice.GetRowsToPrint builds once and that are then reused. The latest
+ * non-persistent space is kept in os: it feeds the helper and is the one unhooked on deactivation.
+ */
+using System.Collections.Generic;
+using System.ComponentModel;
+using DevExpress.ExpressApp;
+using NorneVio.Module.BusinessObjects.NonPersistent;
+using NorneVio.Module.Helpers;
+
+namespace NorneVio.Module.Controllers.NonPersistent
+{
+    public class NPInvoiceRowsToPrintController : ViewController
+    {
+        /// <summary>
+        /// Built on the first NPInvoicePrintRow request; every later request during this
+        /// controller's lifetime gets this same list instance.
+        /// </summary>
+        private List<NPInvoicePrintRow> list;
+        private IObjectSpace os;
+        private IContainer components;
+
+        public NPInvoiceRowsToPrintController()
+        {
+            InitializeComponent();
+        }
+        protected override void OnActivated()
+        {
+            base.OnActivated();
+            // Only object spaces created after activation are seen here, and OnDeactivated removes
+            // this handler again, so the application stops calling into the controller.
+            Application.ObjectSpaceCreated += ApplicationOnObjectSpaceCreated;
+        }
+
+        private void ApplicationOnObjectSpaceCreated(object sender, ObjectSpaceCreatedEventArgs e)
+        {
+            if (e.ObjectSpace is NonPersistentObjectSpace objectSpace)
+            {
+                if (objectSpace != null)
+                {
+                    objectSpace.ObjectsGetting += NPInvoiceRowsToPrintController_ObjectsGetting;
+                    // Each new non-persistent space replaces the previous one in os.
+                    os = objectSpace;
+                }
+            }
+        }
+
+        private void NPInvoiceRowsToPrintController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        {
+            // Requests for any other object type are left untouched.
+            if (e.ObjectType != typeof(NPInvoicePrintRow))
+                return;
+
+            if (list != null)
+            {
+                e.Objects = list;
+            }
+            else
+            {
+                // Built from os, the latest non-persistent space, which is not necessarily the
+                // sender of this event.
+                list = HelpersInvoice.GetRowsToPrint(os, null);
+                e.Objects = list;
+            }
+        }
+
+        protected override void OnViewControlsCreated()
+        {
+            base.OnViewControlsCreated();
+        }
+
+        protected override void OnDeactivated()
+        {
+            Application.ObjectSpaceCreated -= ApplicationOnObjectSpaceCreated;
+            if (os is NonPersistentObjectSpace objectSpace)
+            {
+                if (objectSpace != null)
+                {
+                    objectSpace.ObjectsGetting -= NPInvoiceRowsToPrintController_ObjectsGetting;
+
+                }
+            }
+            base.OnDeactivated();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            components = new Container();
+        }
+    }
+}

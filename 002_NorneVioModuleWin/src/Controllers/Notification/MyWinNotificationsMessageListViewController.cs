@@ -1,0 +1,130 @@
+/*
+ * Decides what opening a notification shows. CreateDetailView maps the notification's source to
+ * one target record and loads it into a fresh object space. It then previews the record as a
+ * report, or hands it to the main window's show-view action, or, when that controller is missing,
+ * builds a detail view itself. In the first two cases it returns null, so no detail view is built
+ * here. OnViewControlsCreated makes the list's Subject column wrap and grow its rows so long
+ * subjects can be read in full.
+ */
+using System.ComponentModel;
+using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Editors;
+using DevExpress.Persistent.Base;
+using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.Model;
+using DevExpress.ExpressApp.SystemModule;
+using DevExpress.XtraGrid;
+using DevExpress.Utils;
+using DevExpress.ExpressApp.Notifications.Win;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
+using NorneVio.Module.BusinessObjects.Other;
+using DevExpress.ExpressApp.ReportsV2;
+using DevExpress.ExpressApp.ReportsV2.Win;
+using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Module.Controllers;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.ExpressApp.Notifications;
+using DevExpress.ExpressApp.Win;
+
+namespace NorneVio.Module.Win.Controllers.Notification {
+    public class MyWinNotificationsMessageListViewController : WinNotificationsMessageListViewController {
+        protected override View CreateDetailView() {
+            object objecToDisplay = base.ViewCurrentObject.NotificationSource;
+            if (base.ViewCurrentObject.NotificationSource is MyNotification) {
+                MyNotification not = (MyNotification)base.ViewCurrentObject.NotificationSource;
+                if (not != null) {
+                    // Links are checked in a fixed priority order and the first non-null one wins:
+                    // a notification linked to both a Contractor and an Invoice opens the
+                    // Contractor.
+                    if (not.TranslationAssignment != null)
+                        objecToDisplay = not.TranslationAssignment;
+                    else if (not.Contractor != null)
+                        objecToDisplay = not.Contractor;
+                    else if (not.TranslationJob != null)
+                        objecToDisplay = not.TranslationJob;
+                    else if (not.TranslationProject != null)
+                        objecToDisplay = not.TranslationProject;
+                    else if (not.Invoice != null)
+                        objecToDisplay = not.Invoice;
+                    else if (not.PaymentOut != null)
+                        objecToDisplay = not.PaymentOut;
+                    else if (not.Payment != null)
+                        objecToDisplay = not.Payment;
+                    else if (not.Customer != null)
+                        objecToDisplay = not.Customer;
+                    else if (not.Report1 != null)
+                        objecToDisplay = not.Report1;
+                    else if (not.Quote != null)
+                        objecToDisplay = not.Quote;
+                }
+            }
+            else if (base.ViewCurrentObject.NotificationSource is CustomerMilestone) {
+                // Milestone notifications open the owning customer or contractor rather than the
+                // milestone itself.
+                objecToDisplay = ((CustomerMilestone)base.ViewCurrentObject.NotificationSource).Customer;
+            }
+            else if (base.ViewCurrentObject.NotificationSource is ContractorMilestone) {
+                objecToDisplay = ((ContractorMilestone)base.ViewCurrentObject.NotificationSource).Contractor;
+            }
+            // This is null when the source is null or a milestone has no owner; a MyNotification
+            // with no links falls through and opens itself.
+            if (objecToDisplay == null)
+                return null;
+            IObjectSpace os;
+            // The object is fetched again into its own object space, so the target is shown and
+            // edited apart from the notification list's space.
+            os = Application.CreateObjectSpace(objecToDisplay.GetType());
+            object os2;
+            os2 = os.GetObject(objecToDisplay);
+            if (os2 is ReportDataV2Evvavo) {
+                ReportDataV2Evvavo obj = ((ReportDataV2Evvavo)os2);
+                IReportDataV2 rp;
+                // The report is looked up again by DisplayName and its storage handle drives the
+                // preview; if several reports share a display name, the first match found is
+                // previewed.
+                rp = os.FindObject<ReportDataV2Evvavo>(DevExpress.Data.Filtering.CriteriaOperator.Parse("[DisplayName] = ?", obj.DisplayName));
+                var handle = ReportDataProvider.ReportsStorage.GetReportContainerHandle(rp);
+                ReportServiceController rsc = Frame.GetController<ReportServiceController>();
+                if (rsc != null) rsc.ShowPreview(handle);
+                return null;
+            }
+            MainWindowController mwc;
+            mwc = Application.MainWindow.GetController<MainWindowController>();
+            if (mwc != null) {
+                // The target object is passed through the action's Tag before the action is
+                // executed.
+                mwc.MainWindowShowViewAction.Tag = os2;
+                mwc.MainWindowShowViewAction.DoExecute();
+                return null;
+            }
+            View objView;
+            objView = Application.CreateDetailView(os, os2, true);
+            ProcessDetailView(objView);
+            return objView;
+        }
+        protected override void OnViewControlsCreated() {
+            base.OnViewControlsCreated();
+            if (View.Control is GridControl) {
+                GridView gridView;
+                // The cast assumes the focused view is a GridView.
+                gridView = ((GridView)((GridControl)View.Control).FocusedView);
+                // Row auto height works with the auto-height, word-wrapping memo editor to let
+                // each row grow to fit its full subject text; the editor is read-only so the text
+                // cannot be changed in the list.
+                gridView.OptionsView.RowAutoHeight = true;
+                RepositoryItemMemoEdit memoEdit = new RepositoryItemMemoEdit();
+                memoEdit.ReadOnly = true;
+                memoEdit.AutoHeight = true;
+                memoEdit.WordWrap = true;
+                GridColumn columnMemoText;
+                columnMemoText = gridView.Columns["Subject"];
+                // If the list has no Subject column, the grid keeps its default editors.
+                if (columnMemoText != null) {
+                    columnMemoText.ColumnEdit = memoEdit;
+                }
+            }
+        }
+    }
+}
