@@ -35,7 +35,6 @@ using NorneVio.Module.Helpers;
 using NorneVio.Module.Other.Operators;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Enums;
-using NorneVio.Module.ApplicationUpdate;
 using System.Net;
 using System.Net.Http;
 using NorneVio.Module.Other;

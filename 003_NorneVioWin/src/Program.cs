@@ -26,7 +26,6 @@ using System.Security.AccessControl;
 using System.IO;
 using Npgsql;
 using DevExpress.ExpressApp.Model;
-using NorneVio.Module.WorkflowModel;
 using System.ComponentModel.DataAnnotations;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Spr;
@@ -287,7 +286,7 @@ namespace NorneVio.Win
                     app.Connection = new SqlConnection(connectionString.Replace("XpoProvider=MSSqlServer;", ""));
                     DevExpress.Xpo.Session.DefaultSession.ConnectionString = connectionString;
                 }
-                else if (SessionParameters.ProgramSettings.NetworkDatabaseEngine == DatabaseEngine.PostgreSQL)
+                else if (SessionParameters.ProgramSettings.NetworkDatabaseEngine == DatabaseEngine.PostgreSql)
                 {
                     // The provider name is changed to PostgresEx so that XPO uses the provider
                     // registered under that name. The Npgsql string drops the prefix and replaces

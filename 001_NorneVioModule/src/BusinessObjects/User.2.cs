@@ -16,13 +16,7 @@ using DevExpress.Xpo;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.DC;
 using NorneVio.Module.BusinessObjects.Base;
-using NorneVio.Module.BusinessObjects.Addr;
-using NorneVio.Module.BusinessObjects.Calc;
-using NorneVio.Module.BusinessObjects.Info;
-using NorneVio.Module.BusinessObjects.Log;
-using NorneVio.Module.BusinessObjects.Proj;
 using NorneVio.Module.BusinessObjects.Spr;
-using NorneVio.Module.BusinessObjects.Crm;
 using NorneVio.Module.Controllers;
 using DevExpress.ExpressApp.Security;
 using DevExpress.Persistent.Base.Security;
@@ -34,7 +28,6 @@ using DevExpress.ExpressApp.SystemModule;
 using NorneVio.Module.EInvoices.Italy;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.EInvoices.PolandFA;
-using NorneVio.Module.BusinessObjects.Info.Enums;
 
 namespace NorneVio.Module.BusinessObjects
 {

@@ -10,16 +10,8 @@
  */
 using DevExpress.ExpressApp;
 using NorneVio.Module.BusinessObjects;
-using NorneVio.Module.BusinessObjects.Authentication;
-using NorneVio.Module.BusinessObjects.Counters;
 using NorneVio.Module.BusinessObjects.Enums;
-using NorneVio.Module.BusinessObjects.Expenses;
-using NorneVio.Module.BusinessObjects.Files;
-using NorneVio.Module.BusinessObjects.Messages;
-using NorneVio.Module.BusinessObjects.Prj;
 using NorneVio.Module.BusinessObjects.Spr;
-using NorneVio.Module.BusinessObjects.TMDatabases;
-using NorneVio.Module.BusinessObjects.Tracking;
 using System;
 using System.IO;
 using System.Linq;

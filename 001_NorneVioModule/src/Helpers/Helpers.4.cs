@@ -16,7 +16,7 @@ using DevExpress.Xpo;
 
 namespace NorneVio.Module.Helpers
 {
-    public static class Helpers
+    public static partial class Helpers
     {
         /// <summary>
         /// Returns null when the date is implausible, no User row or work type or customer is

@@ -305,7 +305,7 @@ namespace NorneVio.Module.Helpers
         /// Null and Npgsql exceptions are never reported. A new report is also dropped when one was
         /// recorded less than two seconds after ProcessExceptionLastTime.
         /// </summary>
-        public static void ProcessException(Exception e, string additionalInfo = null)
+        public static void ProcessException(this Exception e, string additionalInfo = null)
         {
             // Report the exception if possible
             if (e == null) return;

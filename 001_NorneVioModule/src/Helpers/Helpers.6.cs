@@ -16,24 +16,17 @@ using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.BusinessObjects.Doc;
-using NorneVio.Web.Module;
 using DevExpress.ExpressApp.ReportsV2;
-using NorneVio.Module.BusinessObjects.CRM;
-using NorneVio.Module.BusinessObjects.Captcha;
 using DevExpress.ExpressApp.Layout;
 using NorneVio.Module.Helpers;
-using NorneVio.Module.BusinessObjects.Projects;
-using NorneVio.Module.BusinessObjects.Extensions;
 using NorneVio.Module.BusinessObjects.Enums;
-using NorneVio.Module.BusinessObjects.Accounting;
-using NorneVio.Module.BusinessObjects.Documents;
 using DevExpress.Utils;
 
 namespace NorneVio.Module.Helpers
 {
     public static partial class Helpers
     {
-        public static T GetSelectedObjectByType<T>(object selectedObject, IObjectSpace objectSpace)
+        public static T GetSelectedObjectByType<T>(this object selectedObject, IObjectSpace objectSpace)
         {
             // Any other input, including null, leaves this default, which is null for reference
             // types.

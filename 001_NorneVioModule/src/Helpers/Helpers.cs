@@ -160,7 +160,7 @@ namespace NorneVio.Module.Helpers {
             }
             // Audit tables are emptied with raw SQL only in local mode or on the NpgSql network
             // engine. Other network engines keep their audit rows.
-            if (!SessionParameters.ProgramSettings.NetworkMode || SessionParameters.ProgramSettings.NetworkDatabaseEngine == EnumNetworkDatabaseEngine.NpgSql) {
+            if (!SessionParameters.ProgramSettings.NetworkMode || SessionParameters.ProgramSettings.NetworkDatabaseEngine == DatabaseEngine.PostgreSql) {
                 //Delete all audit data
                 try {
                     s.ExecuteNonQuery("DELETE FROM XPWeakReference");

@@ -14,7 +14,7 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using static NorneVio.Module.BusinessObjects.Enums;
+using NorneVio.Module.BusinessObjects.Enums;
 
 namespace NorneVio.Module.Helpers
 {
@@ -367,7 +367,7 @@ namespace NorneVio.Module.Helpers
                 }
             }
         }
-        public static void CheckCalendar(MyEvent sched, int docType)
+        public static void CheckCalendar(MyEvent sched, int docType = 1)
         {
             var usecalendar = false;
             switch (docType)

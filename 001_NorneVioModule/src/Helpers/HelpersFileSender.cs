@@ -27,8 +27,6 @@ using System.IO;
 using DevExpress.Utils;
 using DevExpress.Xpo;
 using NorneVio.Module.BusinessObjects;
-using NorneVio.Module.Messages.TranslationJob.Send.Mail;
-using NorneVio.Module.Forms;
 using DevExpress.Compression;
 using System.Net.Mail;
 using NorneVio.Module.BusinessObjects.Doc;

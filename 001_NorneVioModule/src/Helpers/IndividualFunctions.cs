@@ -5,9 +5,7 @@
 using DevExpress.ExpressApp;
 using DevExpress.Xpo;
 using NorneVio.Module.BusinessObjects;
-using NorneVio.Module.BusinessObjects.Settings;
 using NorneVio.Module.BusinessObjects.Doc;
-using NorneVio.Module.BusinessObjects.Outsourcing;
 using DevExpress.ExpressApp.Xpo;
 
 namespace NorneVio.Module.Helpers

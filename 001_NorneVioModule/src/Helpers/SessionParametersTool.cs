@@ -7,6 +7,7 @@
  * current as the last FillData call, which must run after login before code reads them.
  */
 using NorneVio.Module.BusinessObjects;
+using Enums = NorneVio.Module.BusinessObjects.Enums;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

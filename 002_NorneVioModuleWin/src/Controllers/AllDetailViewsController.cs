@@ -58,7 +58,7 @@ namespace NorneVio.Module.Win.Controllers
                 ViewItem vAmountInVAT = View.FindItem("AmountBase");
                 // The caption changes only when both the amount caption and the currency name hold
                 // text; for example "Amount" and "EUR" give "Amount (EUR)".
-                if(vAmountInVAT != null && !Helpers.Helpers.IsNullOrWhiteSpace(sAmount) && !Helpers.Helpers.IsNullOrWhiteSpace(SessionParametersUser.DefaulCurrencyName))
+                if(vAmountInVAT != null && !NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(sAmount) && !NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(SessionParametersUser.DefaulCurrencyName))
                 {
                     vAmountInVAT.Caption = sAmount + " (" + SessionParametersUser.DefaulCurrencyName + ")";
                 }

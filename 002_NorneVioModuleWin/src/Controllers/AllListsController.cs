@@ -246,7 +246,7 @@ namespace NorneVio.Module.Win.Controllers
                     GridColumn colAmountInBase = view.Columns["AmountBase"];
                     // Only the amount caption is checked here; the currency name is appended as it
                     // is.
-                    if(!Helpers.Helpers.IsNullOrWhiteSpace(sAmount) && colAmountInBase != null)
+                    if(!NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(sAmount) && colAmountInBase != null)
                     {
                         colAmountInBase.Caption = sAmount + " (" + SessionParametersUser.DefaulCurrencyName + ")";
                     }
@@ -428,7 +428,7 @@ namespace NorneVio.Module.Win.Controllers
                 IModelExtenderListState imles = View.Model as IModelExtenderListState;
                 if(imles != null)
                 {
-                    if (!Helpers.Helpers.IsNullOrWhiteSpace(imles.ListState) && imles.SaveListState)
+                    if (!NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(imles.ListState) && imles.SaveListState)
                     {
                         //restore grid state
                         string[] listState = imles.ListState.Split(',');

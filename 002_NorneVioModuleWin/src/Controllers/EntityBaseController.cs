@@ -19,7 +19,6 @@ using DevExpress.Xpo;
 using DevExpress.XtraSplashScreen;
 using NorneVio.Module.BusinessObjects.Base;
 using NorneVio.Module.BusinessObjects.Doc;
-using NorneVio.Module.BusinessObjects.Eml;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Helpers;
 using NorneVio.Module.Controllers;
@@ -176,7 +175,7 @@ namespace NorneVio.Module.Win.Controllers
                 }
                 catch { }
 
-                Helpers.Helpers.ShowMessage(Application, "Can't create transactions. Possible reason:" + System.Environment.NewLine + ex.Message);
+                NorneVio.Module.Helpers.Helpers.ShowMessage(Application, "Can't create transactions. Possible reason:" + System.Environment.NewLine + ex.Message);
                 // Cancelling here discards the whole commit, so the entity is never saved without
                 // its transactions.
                 e.Cancel = true;
@@ -212,7 +211,7 @@ namespace NorneVio.Module.Win.Controllers
         {
             if(View.CurrentObject is TranslationJob && Application.MainWindow != null)
             {
-                MainWindowController mwController = Application.MainWindow.GetController<MainWindowController>();
+                NorneVio.Module.Controllers.MainWindow.MainWindowController mwController = Application.MainWindow.GetController<NorneVio.Module.Controllers.MainWindow.MainWindowController>();
                 if (mwController != null && needFillGallery)
                 {
                     mwController.FillFeedbackAction();

@@ -466,6 +466,33 @@ namespace NorneVio.Module.Win.Controllers
         }
 
         /// <summary>
+        /// Runs when the main window gets its form. A ribbon form has the merge, unmerge and
+        /// page-changing handlers below hooked to its ribbon (unhooked first, so a repeated
+        /// template change does not hook them twice), and the radial quick-access menu is built
+        /// once on the first form.
+        /// </summary>
+        private void Window_TemplateChanged(object sender, EventArgs e)
+        {
+            Form form = Frame.Template as Form;
+            if (form == null) return;
+            RibbonForm ribbonForm = form as RibbonForm;
+            if (ribbonForm != null && ribbonForm.Ribbon != null)
+            {
+                RibbonControl ribbon = ribbonForm.Ribbon;
+                ribbon.Merge -= Ribbon_Merge;
+                ribbon.Merge += Ribbon_Merge;
+                ribbon.UnMerge -= Ribbon_UnMerge;
+                ribbon.UnMerge += Ribbon_UnMerge;
+                ribbon.SelectedPageChanging -= Ribbon_SelectedPageChanging;
+                ribbon.SelectedPageChanging += Ribbon_SelectedPageChanging;
+            }
+            if (radialMenu == null)
+            {
+                InitializeRadialMenu(form);
+            }
+        }
+
+        /// <summary>
         /// Chooses which ribbon page is selected when a child form's ribbon merges into the main
         /// ribbon. In both cases it sets ribbonBlockPageChanging so the ribbon's next automatic
         /// page change does not override the choice.

@@ -70,7 +70,7 @@ namespace NorneVio.Module.Win.Controllers
             LicenseHelper.UpdateLicensingState(Application);
 
             //update prozMessges ikona na baneru
-            MainWindowController c = Application.MainWindow.GetController<MainWindowController>();
+            NorneVio.Module.Controllers.MainWindow.MainWindowController c = Application.MainWindow.GetController<NorneVio.Module.Controllers.MainWindow.MainWindowController>();
             // The main window may not carry a MainWindowController, so the feedback refresh is
             // skipped then.
             if (c != null)

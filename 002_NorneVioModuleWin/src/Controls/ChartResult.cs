@@ -9,9 +9,7 @@ using DevExpress.Xpo;
 using System;
 using DevExpress.Utils;
 using DevExpress.Persistent.Base;
-using NorneVio.Module.BusinessObjects.Setting;
 using DevExpress.Xpo.DB;
-using NorneVio.Module.BusinessObjects.Options;
 using DevExpress.XtraEditors;
 
 namespace NorneVio.Module.Win.Controls {

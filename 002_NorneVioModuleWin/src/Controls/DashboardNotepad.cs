@@ -38,7 +38,7 @@ namespace NorneVio.Module.Win.Controls
                 if (richEditControl1.Text.Length < 4000)
                     AppSetting.SaveStringValue("DashboardNotepadText", richEditControl1.Text);
                 else
-                    AppSetting.SaveStringValue("DashboardNotepadText", Helpers.Helpers.Truncate(richEditControl1.Text, 4000));
+                    AppSetting.SaveStringValue("DashboardNotepadText", NorneVio.Module.Helpers.Helpers.Truncate(richEditControl1.Text, 4000));
             }
             else
                 AppSetting.SaveStringValue("DashboardNotepadText", richEditControl1.HtmlText);

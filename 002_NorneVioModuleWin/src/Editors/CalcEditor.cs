@@ -9,7 +9,6 @@ using DevExpress.ExpressApp.Win.Editors;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.Mask;
-using NorneVio.Module.Score;
 
 namespace NorneVio.Module.Win.Editors
 {

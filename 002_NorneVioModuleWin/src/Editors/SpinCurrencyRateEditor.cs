@@ -143,7 +143,7 @@ namespace NorneVio.Module.Win.Editors
                 return;
             }
             // The user's base currency always converts at 1, so no lookup is made.
-            if (Helpers.Helpers.GetUserBaseCurrencyId(os) == curId)
+            if (NorneVio.Module.Helpers.Helpers.GetUserBaseCurrencyId(os) == curId)
             {
                 spin.Value = 1;
                 return;
@@ -192,7 +192,7 @@ namespace NorneVio.Module.Win.Editors
                 // and nothing is downloaded.
                 if (curs == null || curs.Count < 1 || vm.Date <= new DateTime(1753, 1, 1))
                 {
-                    Helpers.Helpers.ShowMessage(app, CaptionHelper.GetLocalizedText("Messages\\Editors", "CurrencyRateEditorDownloaderTitle"), DevExpress.ExpressApp.InformationType.Warning);
+                    NorneVio.Module.Helpers.Helpers.ShowMessage(app, CaptionHelper.GetLocalizedText("Messages\\Editors", "CurrencyRateEditorDownloaderTitle"), DevExpress.ExpressApp.InformationType.Warning);
                     return;
                 }
                 List<Currency> sCur = new List<Currency>();
@@ -218,7 +218,7 @@ namespace NorneVio.Module.Win.Editors
                     message = string.Format(message, rc, curs.Count);
                 }
                 catch { }
-                Helpers.Helpers.ShowMessage(this.app, message, DevExpress.ExpressApp.InformationType.Success);
+                NorneVio.Module.Helpers.Helpers.ShowMessage(this.app, message, DevExpress.ExpressApp.InformationType.Success);
                 // Reuses the refresh path so the box picks up the newest stored rate for the
                 // object's currency and date.
                 this.ButtonRefresh_Click(sender, e);

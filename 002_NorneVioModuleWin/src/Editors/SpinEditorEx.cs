@@ -11,7 +11,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.Mask;
 using System.Windows.Forms;
-using NorneVio.Module.Score;
 
 namespace NorneVio.Module.Win.Editors
 {

@@ -15,7 +15,6 @@ using DevExpress.Xpo;
 using NorneVio.Module.Helpers;
 using DevExpress.ExpressApp;
 using System.Windows.Forms;
-using NorneVio.Module.Score;
 using NorneVio.Module.Win.Helpers;
 
 namespace NorneVio.Module.Win.Editors

@@ -23,7 +23,6 @@ using NorneVio.Module.BusinessObjects.Interfaces;
 using NorneVio.Module.BusinessObjects.NonPersistent;
 using NorneVio.Module.BusinessObjects.Reg;
 using NorneVio.Module.BusinessObjects.Spr;
-using NorneVio.Module.BusinessObjects.Ext;
 using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.Helpers;
 using NorneVio.Module.BusinessObjects.Base;
@@ -1186,7 +1185,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
         {
             if (customer == null)
                 return DateTime.Now.AddDays(30);
-            if (customer.DefaultInvoiceDueDateType == InvoiceDefaultDueDateType.Standard)
+            if (customer.DefaultInvoiceDueDateType == InvoiceDefaultDueDateType.DaysFromInvoiceDate)
                 return date.AddDays(customer.StandardTerm);
             else if (customer.DefaultInvoiceDueDateType == InvoiceDefaultDueDateType.MonthDay)
             {

@@ -55,7 +55,7 @@ namespace NorneVio.Module.BusinessObjects.Doc {
 		void InvoiceIn_Changed(Object sender, ObjectChangeEventArgs e) {
 			// Changes made while isRestrictedForEditing is set, changes with no property name and
 			// changes on a deleted object leave the derived fields untouched.
-			if (isRestrictedForEditing || Helpers.Helpers.IsNullOrWhiteSpace(e.PropertyName) || this.IsDeleted) return;
+			if (isRestrictedForEditing || Helpers.IsNullOrWhiteSpace(e.PropertyName) || this.IsDeleted) return;
 			if (e.PropertyName == "Date") {
 				DetermineTerm();
 			}
@@ -101,7 +101,7 @@ namespace NorneVio.Module.BusinessObjects.Doc {
 				if (InvoiceType == IncomingInvoiceType.External) {
 					Contractor = null;
 				}
-				else if (InvoiceType == IncomingInvoiceType.Internal) {
+				else if (InvoiceType == IncomingInvoiceType.FromContractor) {
 					Party = string.Empty;
 				}
 			}
@@ -491,7 +491,7 @@ namespace NorneVio.Module.BusinessObjects.Doc {
 		/// </summary>
 		public void DetectCurrencyRate() {
 			if (Currency != null) {
-				CurrencyRate = Helpers.Helpers.GetCurrencyRateById(Session, Date, Currency.Id);
+				CurrencyRate = Helpers.GetCurrencyRateById(Session, Date, Currency.Id);
 			}
 		}
 		/// <summary>
@@ -535,7 +535,7 @@ namespace NorneVio.Module.BusinessObjects.Doc {
 			}
 			// The mutual-exchange entry is written under every method except Cash. It records the
 			// full amount against the contractor.
-			if (SessionParametersUser.EarningAccountingMethod != EarningAccountingMethod.Cash) {
+			if (SessionParametersUser.EarningAccountingMethod != EarningAccountingMethod.PaymentBased) {
 				RegMutualExchange regMutualExchange1 = new RegMutualExchange(this.Session) {
 					Id = Guid.NewGuid(),
 					Date = this.Date,

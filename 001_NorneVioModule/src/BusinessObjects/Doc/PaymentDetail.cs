@@ -20,7 +20,6 @@ using DevExpress.ExpressApp.Editors;
 using DevExpress.Persistent.Base;
 using NorneVio.Module.Helpers;
 using DevExpress.Persistent.BaseImpl;
-using NorneVio.Module.BusinessObjects.Setting;
 using DevExpress.Data.Filtering;
 using NorneVio.Module.BusinessObjects.Reg;
 using DevExpress.ExpressApp.Utils;

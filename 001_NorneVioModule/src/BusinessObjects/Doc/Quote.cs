@@ -20,8 +20,6 @@ using DevExpress.Persistent.Validation;
 using DevExpress.ExpressApp.DC;
 using DevExpress.ExpressApp.Utils;
 
-using NorneVio.Module.BusinessObjects.Reports;
-using NorneVio.Module.BusinessObjects.Emails;
 using NorneVio.Module.Helpers;
 using System.IO;
 using NorneVio.Module.BusinessObjects.Base;

@@ -12,8 +12,6 @@ using DevExpress.ExpressApp.DC;
 using DevExpress.Persistent.Base;
 using DevExpress.Xpo;
 using NorneVio.Module.BusinessObjects.Base;
-using NorneVio.Module.BusinessObjects.Classes;
-using NorneVio.Module.BusinessObjects.Prj;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Helpers;
 using NorneVio.Module.BusinessObjects.Enums;

@@ -610,7 +610,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                         StatusPayment = JobStatusPayment.NotInvoiced;
                     else
                     {
-                        if (User == null || User.EarningAccountingMethod != EarningAccountingMethod.EarningAccumulationMethod)
+                        if (User == null || User.EarningAccountingMethod != EarningAccountingMethod.JobBased)
                             StatusPayment = JobStatusPayment.NotInvoiced;
                     }
                 }
@@ -754,7 +754,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
             }
 
             // earnings
-            if (Status != ProjectStatus.Rejected && Status != ProjectStatus.None && Status != ProjectStatus.Quote && SessionParametersUser.EarningAccountingMethod == EarningAccountingMethod.EarningAccumulationMethod)
+            if (Status != ProjectStatus.Rejected && Status != ProjectStatus.None && Status != ProjectStatus.Quote && SessionParametersUser.EarningAccountingMethod == EarningAccountingMethod.JobBased)
             {
                 // When EarnAccountType is false and a deadline exists, the earning is dated on the
                 // deadline instead of the job date.
@@ -2159,7 +2159,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
         {
             // Counts unfinished checklist items that have a priority; items with no priority are
             // ignored.
-            get { return ChecklistItemCollection.Count(x => !x.Completed && x.Priority != DocumentChecklistPriority.None); }
+            get { return ChecklistItemCollection.Count(x => !x.Completed && x.Priority != ChecklistPriority.Optional); }
         }
 
         [NonPersistent, XafDisplayName("Rows to print"), VisibleInDetailView(false), VisibleInDashboards(false), VisibleInListView(false), VisibleInReports(true)]

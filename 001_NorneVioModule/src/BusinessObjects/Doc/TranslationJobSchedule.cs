@@ -6,7 +6,6 @@
  */
 using NorneVio.Module.BusinessObjects.Base;
 using NorneVio.Module.Helpers;
-using NorneVio.Module.PublicClasses;
 using DevExpress.Persistent.BaseImpl;
 using DevExpress.Xpo;
 using System;

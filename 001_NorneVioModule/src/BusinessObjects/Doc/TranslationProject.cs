@@ -571,7 +571,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 // Items without a priority are left out of this count, while
                 // AutoCorrectProjectStatus is blocked by any uncompleted item regardless of
                 // priority.
-                return ChecklistItemCollection.Count(x => !x.Completed && x.Priority != TaskItemPriority.NoPriority);
+                return ChecklistItemCollection.Count(x => !x.Completed && x.Priority != ChecklistPriority.Optional);
             }
         }
 

@@ -14,7 +14,7 @@ namespace NorneVio.Module.BusinessObjects.Enums
     public enum AutomationRuleBehavior
     {
         [XafDisplayName("Send assignment automatically")]
-        SendAutomatically = 0,
+        Standard = 0,
         [XafDisplayName("Send assignment manually")]
         SendManually = 1
     }

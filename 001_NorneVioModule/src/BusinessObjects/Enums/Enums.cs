@@ -68,7 +68,7 @@ namespace NorneVio.Module.BusinessObjects.Enums
     public enum DatabaseEngine
     {
         [XafDisplayName("Microsoft SQL Server")]
-        SqlServer = 0,
+        MSSQL = 0,
 
         [XafDisplayName("PostgreSQL")]
         PostgreSql = 1,
@@ -164,7 +164,7 @@ namespace NorneVio.Module.BusinessObjects.Enums
     public enum FileTypeSource
     {
         [XafDisplayName("Target assignment")]
-        Assignment = 0,
+        TaskAssignment = 0,
 
         [XafDisplayName("Base assignment")]
         BaseAssignment = 1,

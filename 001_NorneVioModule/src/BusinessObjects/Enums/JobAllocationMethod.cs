@@ -1,6 +1,6 @@
 /*
  * Ways of spreading work across jobs: by earliest delivery, by latest delivery, or evenly.
- * EarliestDelivery at zero is the default.
+ * QuickLoad (earliest delivery) at zero is the default.
  */
 using DevExpress.ExpressApp.DC;
 
@@ -9,7 +9,7 @@ namespace NorneVio.Module.BusinessObjects.Enums
     public enum JobAllocationMethod
     {
         [XafDisplayName("Earliest delivery")]
-        EarliestDelivery = 0,
+        QuickLoad = 0,
         [XafDisplayName("Latest delivery")]
         LatestDelivery = 1,
         [XafDisplayName("Evenly")]

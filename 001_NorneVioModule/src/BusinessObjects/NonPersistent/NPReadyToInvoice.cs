@@ -24,8 +24,6 @@ using DevExpress.DataProcessing;
 using DevExpress.Xpo;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.Controllers;
-using NorneVio.Module.BusinessObjects.Ent;
-using NorneVio.Module.BusinessObjects.Sys;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Helpers;
 

@@ -19,7 +19,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Web;
 
-namespace NorneVio.Module.BusinessObjects.NonPersistent
+namespace NorneVio.Module.BusinessObjects.NonPersistent.Dialog
 {
     [DomainComponent]
     [XafDisplayName("Message")]

@@ -10,7 +10,6 @@ using DevExpress.ExpressApp.DC;
 using DevExpress.ExpressApp.Model;
 using DevExpress.Persistent.Base;
 using DevExpress.Persistent.BaseImpl;
-using NorneVio.Module.BusinessObjects.Ent;
 
 namespace NorneVio.Module.BusinessObjects.NonPersistent {
     [DomainComponent]

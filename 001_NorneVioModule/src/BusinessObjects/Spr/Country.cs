@@ -8,7 +8,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using NorneVio.Module.BusinessObjects.Base;
-using NorneVio.Module.BusinessObjects.Srv;
 using NorneVio.Module.Helpers;
 using DevExpress.Data.Filtering;
 using DevExpress.ExpressApp;

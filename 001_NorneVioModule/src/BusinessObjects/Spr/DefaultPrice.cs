@@ -11,8 +11,6 @@ using System;
 using NorneVio.Module.BusinessObjects.Base;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.Helpers;
-using NorneVio.Module.TransWorkBase.Global;
-using NorneVio.Module.TransWorkBase.Statics;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.DC;
 using DevExpress.Persistent.Base;

@@ -11,7 +11,6 @@ using System.ComponentModel;
 using NorneVio.Module.BusinessObjects.Base;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.Helpers;
-using NorneVio.Module.TransWorkBase.Statics;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.DC;
 using DevExpress.ExpressApp.Model;

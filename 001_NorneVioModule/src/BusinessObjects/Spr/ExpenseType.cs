@@ -6,8 +6,6 @@
  */
 using NorneVio.Module.BusinessObjects.Base;
 using NorneVio.Module.BusinessObjects.Doc;
-using NorneVio.Module.BusinessObjects.Dsc;
-using NorneVio.Module.BusinessObjects.Exc;
 using NorneVio.Module.BusinessObjects.Reg;
 using NorneVio.Module.Helpers;
 using DevExpress.Data.Filtering;

@@ -18,7 +18,6 @@ using NorneVio.Module.Helpers;
 using NorneVio.Module.BusinessObjects.Base;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Other;
-using NorneVio.Module.BusinessObjects.Sys;
 using NorneVio.Module.BusinessObjects.CV;
 
 namespace NorneVio.Module.BusinessObjects.Spr

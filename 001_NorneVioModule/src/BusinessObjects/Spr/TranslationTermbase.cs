@@ -18,7 +18,6 @@ using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Enums;
 using System.IO;
 using DevExpress.Persistent.Validation;
-using NorneVio.Module.BusinessObjects.SysSpr;
 
 namespace NorneVio.Module.BusinessObjects.Spr
 {

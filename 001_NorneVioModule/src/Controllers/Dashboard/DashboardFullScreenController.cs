@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
 using NorneVio.Module.BusinessObjects.NonPersistent;
-using NorneVio.Module.BusinessObjects.EF.Jur;
 
 namespace NorneVio.Module.Controllers.Dashboard
 {

@@ -7,7 +7,6 @@
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
 using NorneVio.Module.BusinessObjects.NonPersistent;
-using NorneVio.Module.BusinessObjects.EF.Jur;
 
 namespace NorneVio.Module.Controllers.Dashboard
 {

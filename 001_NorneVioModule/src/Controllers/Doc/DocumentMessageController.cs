@@ -25,22 +25,17 @@ using DevExpress.ExpressApp.Security;
 using DevExpress.ExpressApp.DC;
 using DevExpress.Persistent.Validation;
 using System.Windows.Forms;
-using NorneVio.Module.BusinessObjects.Jrn;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Spr;
-using ParamU = NorneVio.Module.BusinessObjects.Spr.SystemParameterSoftwareUser;
-using ParamS = NorneVio.Module.BusinessObjects.Spr.SystemParameterSoftware;
 using Newtonsoft.Json;
 using DevExpress.Office.History;
 using DevExpress.XtraPrinting.Export.Pdf;
 using DevExpress.ExpressApp.Utils;
-using NorneVio.Module.BusinessObjects.Tim;
 using NorneVio.Module.BusinessObjects.NonPersistent.Dialog;
 using NorneVio.Module.BusinessObjects.Enums;
 using DevExpress.ExpressApp.Xpo;
 using DevExpress.Persistent.BaseImpl;
 using DevExpress.Office.Utils;
-using NorneVio.Module.BusinessObjects.Syn;
 
 #pragma warning disable 612, 618
 namespace NorneVio.Module.Controllers.Doc {

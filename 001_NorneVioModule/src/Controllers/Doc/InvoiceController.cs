@@ -29,7 +29,6 @@ using DevExpress.Persistent.Validation;
 using DevExpress.ExpressApp.SystemModule;
 using DevExpress.ExpressApp.Xpo;
 using DevExpress.Persistent.Base;
-using NorneVio.Module.Export;
 using DevExpress.ExpressApp.Dashboards;
 using DevExpress.XtraEditors;
 using NorneVio.Module.BusinessObjects.NonPersistent;

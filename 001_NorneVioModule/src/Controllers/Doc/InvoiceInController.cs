@@ -14,7 +14,6 @@ using DevExpress.Persistent.Base;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.Helpers;
-using NorneVio.Module.Validation;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

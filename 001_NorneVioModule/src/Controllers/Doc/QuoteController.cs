@@ -22,7 +22,6 @@ using DevExpress.ExpressApp.Editors;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.Helpers;
-using NorneVio.Module.BusinessObjects.Proj;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.BusinessObjects.Enums;
 using DevExpress.ExpressApp.Updating;

@@ -13,7 +13,6 @@ using System.Linq;
 using DevExpress.Xpo;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
-using NorneVio.Module.BusinessObjects.Sys;
 using NorneVio.Module.BusinessObjects.Doc;
 using DevExpress.ExpressApp.CloneObject;
 

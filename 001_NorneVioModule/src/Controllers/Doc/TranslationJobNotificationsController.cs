@@ -16,7 +16,6 @@ using DevExpress.ExpressApp.SystemModule;
 using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.BusinessObjects;
-using NorneVio.Module.BusinessObjects.Hr;
 using System.Web.UI.WebControls;
 using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.Utils;

@@ -22,7 +22,6 @@ using DevExpress.ExpressApp.Utils;
 using DevExpress.Persistent.BaseImpl;
 using DevExpress.Persistent.Validation;
 using NorneVio.Module.BusinessObjects.Enums;
-using NorneVio.Module.BusinessObjects.Res;
 using NorneVio.Module.BusinessObjects.Spr;
 using DevExpress.ExpressApp.Security.ClientServer;
 using NorneVio.Module.BusinessObjects;

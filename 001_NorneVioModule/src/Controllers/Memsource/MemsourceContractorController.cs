@@ -11,7 +11,6 @@ using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Enums;
 using NorneVio.Module.BusinessObjects.NonPersistent.Memsource;
 using NorneVio.Module.BusinessObjects.Spr;
-using NorneVio.Module.BusinessObjects.Xtra;
 using NorneVio.Module.Helpers;
 using NorneVio.Module.Helpers.Memsource;
 using DevExpress.ExpressApp;

@@ -10,7 +10,6 @@
  */
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Spr;
-using NorneVio.Module.BusinessObjects.NonPersistent.HelperClasses;
 using NorneVio.Module.Helpers;
 using DevExpress.Data.Filtering;
 using DevExpress.Persistent.Validation;

@@ -17,10 +17,7 @@ using DevExpress.Persistent.Base;
 using DevExpress.Persistent.BaseImpl;
 using DevExpress.Persistent.Validation;
 using DevExpress.Xpo;
-using NorneVio.Module.BusinessObjects.Nom;
 using NorneVio.Module.BusinessObjects.NonPersistent;
-using NorneVio.Module.BusinessObjects.Opr;
-using NorneVio.Module.BusinessObjects.Setting;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Helpers;
 

@@ -10,8 +10,6 @@ using DevExpress.ExpressApp.Model;
 using DevExpress.ExpressApp.Utils;
 using DevExpress.Persistent.Base;
 using NorneVio.Module.BusinessObjects.Base;
-using NorneVio.Module.BusinessObjects.Customers;
-using NorneVio.Module.BusinessObjects.Projects;
 
 namespace NorneVio.Module.Helpers.Analysis
 {

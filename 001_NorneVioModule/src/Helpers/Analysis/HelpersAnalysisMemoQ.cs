@@ -23,7 +23,6 @@ using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
 using NorneVio.Module.BusinessObjects.Base;
 using NorneVio.Module.BusinessObjects.NonPersistent.CATImport;
-using NorneVio.Module.BusinessObjects.Projects;
 
 namespace NorneVio.Module.Helpers.Analysis
 {

@@ -12,7 +12,6 @@ using DevExpress.Persistent.Base;
 using NorneVio.Module.BusinessObjects.Base;
 using NorneVio.Module.BusinessObjects.NonPersistent.CATImport;
 using NorneVio.Module.Helpers;
-using NorneVio.Module.BusinessObjects.Projects;
 
 namespace NorneVio.Module.Helpers.Analysis
 {

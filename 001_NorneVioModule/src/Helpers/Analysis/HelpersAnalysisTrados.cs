@@ -12,8 +12,6 @@ using DevExpress.Persistent.Base;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
 using NorneVio.Module.BusinessObjects.Base;
-using NorneVio.Module.BusinessObjects.Finances;
-using NorneVio.Module.BusinessObjects.Projects;
 
 namespace NorneVio.Module.Helpers.Analysis
 {

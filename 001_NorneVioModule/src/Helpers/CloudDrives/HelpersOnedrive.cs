@@ -11,7 +11,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
-using NorneVio.Module.Helpers.Calendar;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -12,7 +12,7 @@ using System.Collections.Generic;
 
 namespace NorneVio.Module.Helpers.ExportImport
 {
-    public class ExportImportProcessor
+    public partial class ExportImportProcessor
     {
         public ExportImportProcessor()
         {

@@ -29,7 +29,7 @@ namespace NorneVio.Module.Helpers.ExportImport
     /// between the import steps lives in local lookup lists inside BeginImport and in the object
     /// space passed to it.
     /// </summary>
-    public class ExportImportProcessor
+    public partial class ExportImportProcessor
     {
         /// <summary>
         /// Runs the whole import in one call. The os argument is cast to XPObjectSpace for every

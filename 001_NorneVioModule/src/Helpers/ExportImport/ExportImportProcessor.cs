@@ -24,7 +24,7 @@ namespace NorneVio.Module.Helpers.ExportImport
     /// Holds the export routine only. It declares no fields and its one method is static, so calls
     /// share no state and need no instance.
     /// </summary>
-    public class ExportImportProcessor
+    public partial class ExportImportProcessor
     {
         #region Export
         /// <summary>

@@ -13,7 +13,6 @@ using NorneVio.Module.Controllers.Dashboard;
 using NorneVio.Module.ModelExtenders;
 using NorneVio.Module.Win.Controls;
 using NorneVio.Module.Win.Extenders;
-using NorneVio.Module.Win.SystemModule;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.Layout;

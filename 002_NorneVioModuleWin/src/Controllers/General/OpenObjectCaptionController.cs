@@ -13,12 +13,6 @@ using DevExpress.ExpressApp.Win.SystemModule;
 
 namespace NorneVio.Module.Win.Controllers.General
 {
-    public interface IModelOpenObjectOptions : IModelCommonOptions
-    {
-        bool ShowTypeNameInOpenObject { get; set; }
-    }
-
-
     public class OpenObjectCaptionController : OpenObjectController, IModelExtender
     {
         public OpenObjectCaptionController() { }

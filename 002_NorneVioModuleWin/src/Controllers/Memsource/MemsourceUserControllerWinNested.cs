@@ -4,7 +4,6 @@
  * created, so hiding either runs at once or waits until the MemSourceLogin item's control is
  * created.
  */
-using NorneVio.Module.BusinessObjects.Memsource;
 using NorneVio.Module.Controllers.Memsource;
 using NorneVio.Module.Helpers;
 using DevExpress.ExpressApp;

@@ -63,7 +63,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent
                     // The last accepted package path is read back from the application settings,
                     // with an empty default.
                     settings.TradosPackagePath = BusinessObjects.Other.AppSetting.GetStringValue(ObjectSpace, "TradosProjectsFileLocation", "");
-                    if (Helpers.Helpers.IsNullOrWhiteSpace(settings.TradosPackagePath))
+                    if (NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(settings.TradosPackagePath))
                     {
                         // When no path was saved, HelpersWin.DetectTradosProjectsFile supplies
                         // one.
@@ -140,7 +140,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent
             if (controller == null) return;
             
             string projPath = project.Path;
-            if (Helpers.Helpers.IsNullOrWhiteSpace(projPath)) return;
+            if (NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(projPath)) return;
             // A project path that does not exist as given is taken as relative to the folder of
             // the Trados package file: a row path of Sample\a.proj with a package at
             // D:\Work\Projects.xml becomes D:\Work\Sample\a.proj. If that is also missing, or
@@ -209,7 +209,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent
                                         // its PhysicalPath is resolved against the project file's
                                         // folder; if several reports match, the last one read
                                         // wins.
-                                        if (!Helpers.Helpers.IsNullOrWhiteSpace(langGuid) && langGuid == guid)
+                                        if (!NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(langGuid) && langGuid == guid)
                                         {
                                             string filePath = Path.Combine(Path.GetDirectoryName(projPath), path);
                                             FileInfo readInfo = new FileInfo(filePath);

@@ -35,12 +35,12 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraEditors.TableLayout;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors;
-using NorneVio.Module.BusinessObjects.Mail;
 
 // For more typical usage scenarios, be sure to check out https://documentation.devexpress.com/eXpressAppFramework/clsDevExpressExpressAppViewControllertopic.aspx.
 namespace NorneVio.Module.Win.Controllers.NonPersistent {
     public partial class NPJobKanbanController : ViewController<ListView>
     {
+        private System.ComponentModel.IContainer components = null;
         public NPJobKanbanController()
         {
             // Creates the components container that Dispose releases.

@@ -23,7 +23,6 @@ using NorneVio.Module.BusinessObjects.NonPersistent;
 
 
 using DevExpress.XtraGrid;
-using NorneVio.Module.Helpers.Reports;
 using DevExpress.ExpressApp.Xpo;
 using DevExpress.Xpo;
 using DevExpress.XtraGrid.Columns;
@@ -44,6 +43,7 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 namespace NorneVio.Module.Win.Controllers.NonPersistent {
     public partial class WIWOListViewController : ViewController<ListView>
     {
+        private System.ComponentModel.IContainer components = null;
         public WIWOListViewController()
         {
             InitializeComponent();

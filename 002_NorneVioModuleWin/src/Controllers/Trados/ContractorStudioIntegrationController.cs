@@ -53,28 +53,28 @@ namespace NorneVio.Module.Win.Controllers.Trados
                 {
                     var studioUserSelected = (NPTradosStudioUser)userListView.CurrentObject;
                     if (studioUserSelected == null) return;
-                    var currentContractor = Helpers.Helpers.GetSelectedObjectByType<Contractor>(View.CurrentObject, ObjectSpace);
+                    var currentContractor = NorneVio.Module.Helpers.Helpers.GetSelectedObjectByType<Contractor>(View.CurrentObject, ObjectSpace);
 
                     if (currentContractor == null) return;
 
                     currentContractor.StudioName = studioUserSelected.FullName;
                     ObjectSpace.CommitChanges();
-                    Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages", "SuccessfullyLinked"));
+                    NorneVio.Module.Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages", "SuccessfullyLinked"));
                 });
             }
             else if (e.SelectedChoiceActionItem.Id == "unlink")
             {
-                var currentContractor = Helpers.Helpers.GetSelectedObjectByType<Contractor>(View.CurrentObject, ObjectSpace);
+                var currentContractor = NorneVio.Module.Helpers.Helpers.GetSelectedObjectByType<Contractor>(View.CurrentObject, ObjectSpace);
 
                 if (currentContractor == null) return;
 
                 currentContractor.StudioName = string.Empty;
                 ObjectSpace.CommitChanges();
-                Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages", "SuccessfullyUnlinked"));
+                NorneVio.Module.Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages", "SuccessfullyUnlinked"));
             }
             else if (e.SelectedChoiceActionItem.Id == "create")
             {
-                var currentContractor = Helpers.Helpers.GetSelectedObjectByType<Contractor>(View.CurrentObject, ObjectSpace);
+                var currentContractor = NorneVio.Module.Helpers.Helpers.GetSelectedObjectByType<Contractor>(View.CurrentObject, ObjectSpace);
                 if (currentContractor == null) return;
 
                 var userOs = Application.CreateObjectSpace(typeof(NPTradosStudioUser));

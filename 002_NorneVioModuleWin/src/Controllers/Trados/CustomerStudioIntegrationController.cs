@@ -54,28 +54,28 @@ namespace NorneVio.Module.Win.Controllers.Trados
                 {
                     var studioCustomerSelected = (NPTradosStudioCustomer)userListView.CurrentObject;
                     if (studioCustomerSelected == null) return;
-                    var currentCustomer = Helpers.Helpers.GetSelectedObjectByType<Customer>(View.CurrentObject, ObjectSpace);
+                    var currentCustomer = NorneVio.Module.Helpers.Helpers.GetSelectedObjectByType<Customer>(View.CurrentObject, ObjectSpace);
 
                     if (currentCustomer == null) return;
 
                     currentCustomer.StudioId = studioCustomerSelected.Id;
                     ObjectSpace.CommitChanges();
-                    Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages", "SuccessfullyLinked"));
+                    NorneVio.Module.Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages", "SuccessfullyLinked"));
                 });
             }
             else if (e.SelectedChoiceActionItem.Id == "unlink")
             {
-                var currentCustomer = Helpers.Helpers.GetSelectedObjectByType<Customer>(View.CurrentObject, ObjectSpace);
+                var currentCustomer = NorneVio.Module.Helpers.Helpers.GetSelectedObjectByType<Customer>(View.CurrentObject, ObjectSpace);
 
                 if (currentCustomer == null) return;
 
                 currentCustomer.StudioId = string.Empty;
                 ObjectSpace.CommitChanges();
-                Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages", "SuccessfullyUnlinked"));
+                NorneVio.Module.Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages", "SuccessfullyUnlinked"));
             }
             else if (e.SelectedChoiceActionItem.Id == "create")
             {
-                var currentCustomer = Helpers.Helpers.GetSelectedObjectByType<Customer>(View.CurrentObject, ObjectSpace);
+                var currentCustomer = NorneVio.Module.Helpers.Helpers.GetSelectedObjectByType<Customer>(View.CurrentObject, ObjectSpace);
                 if (currentCustomer == null) return;
 
                 var studioCustomerOs = Application.CreateObjectSpace(typeof(NPTradosStudioCustomer));

@@ -55,14 +55,14 @@ namespace NorneVio.Module.Win.Controllers.Trados
 
                 // A blank path and a path to a missing file get the same message, and both stop
                 // before the connector is contacted.
-                if (Helpers.Helpers.IsNullOrWhiteSpace(currentTb.FilePath) || !File.Exists(currentTb.FilePath))
+                if (NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(currentTb.FilePath) || !File.Exists(currentTb.FilePath))
                 {
                     XtraMessageBox.Show(@"Specified termbase file does not exist.");
                     return;
                 }
 
                 // When no connector is returned, nothing happens and no message appears.
-                var tradosConnector = Helpers.Trados.HelpersTrados.GetPluginConnector(Application);
+                var tradosConnector = NorneVio.Module.Helpers.Trados.HelpersTrados.GetPluginConnector(Application);
                 if (tradosConnector != null)
                 {
                     var collectResult = tradosConnector.RetrieveTermbaseLanguages(currentTb.FilePath);

@@ -246,7 +246,7 @@ namespace NorneVio.Module.Win.Editors.Settings
                 // an empty change set.
                 if (propertyName =="InvoiceNumberFormat")
                 {
-                    foreach (var item in os.GetObjects<Invoice>())
+                    foreach (var item in os.GetObjects<BusinessObjects.Doc.Invoice>())
                     {
                         item.UpdateNumber();
                     }

@@ -14,7 +14,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.Helpers.Trados;
-using NorneVio.Module.Trados;
 using DevExpress.DataProcessing;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;

@@ -16,7 +16,6 @@ using RestSharp;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
 using DevExpress.ExpressApp.Xpo.DB;
-using NorneVio.Module.BusinessObjects.Wip;
 using DevExpress.ExpressApp.DC;
 using System.ServiceModel;
 using System.Net.Http;

@@ -14,14 +14,10 @@ using DevExpress.ExpressApp.Security;
 using DevExpress.ExpressApp.Xpo;
 using DevExpress.Persistent.Base;
 using DevExpress.ExpressApp.Data;
-using NorneVio.Module.BusinessObjects.Rep;
 using DevExpress.XtraReports.UI;
 using NorneVio.Module.BusinessObjects.Enums;
-using NorneVio.Module.BusinessObjects.Wip;
 using DevExpress.ExpressApp;
-using NorneVio.Module.BusinessObjects.Fin;
 using DevExpress.Xpo.DB.Helpers;
-using NorneVio.Module.BusinessObjects.Nam;
 using NorneVio.Module.BusinessObjects.Doc;
 
 namespace NorneVio.Module.BusinessObjects.NonPersistent.Trados

@@ -9,7 +9,6 @@ using NorneVio.Module.BusinessObjects.Spr;
 using System.Xml.Serialization;
 using DevExpress.XtraPrinting.Preview;
 using System.Web.UI.WebControls;
-using EU_XML_ESAEF_AE_2019;
 using DevExpress.XtraPrinting;
 using System.Web.UI;
 using DevExpress.XtraEditors;

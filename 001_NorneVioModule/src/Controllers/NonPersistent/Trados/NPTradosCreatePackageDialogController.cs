@@ -5,7 +5,6 @@
  * stays open. Otherwise the dialog's files that have a contractor are grouped by contractor, and
  * each group goes to the communicator as one package.
  */
-using NorneVio.Module.BusinessObjects.Bas;
 using NorneVio.Module.BusinessObjects.NonPersistent.Trados;
 using NorneVio.Module.Helpers;
 using NorneVio.Module.Helpers.Trados;

@@ -7,9 +7,7 @@
  */
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.NonPersistent.Trados;
-using NorneVio.Module.Core;
 using NorneVio.Module.Helpers;
-using NorneVio.Module.Helpers.GroupShareHelper;
 using NorneVio.Module.Helpers.Trados;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;

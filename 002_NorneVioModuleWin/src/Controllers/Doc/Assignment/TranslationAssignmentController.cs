@@ -16,17 +16,13 @@ using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Utils;
 using Dropbox.Api;
 using System.Dynamic;
-using NorneVio.Module.BusinessObjects.Sys;
 using DevExpress.Xpo.DB;
 using NorneVio.Module.BusinessObjects.Spr;
 using DevExpress.Xpo;
-using NorneVio.Module.BusinessObjects.Hr;
-using NorneVio.Module.Controllers.Base;
 using DevExpress.Persistent.Base;
 using DevExpress.ExpressApp.Win.Editors;
 using NorneVio.Module.BusinessObjects.Other;
 using DevExpress.XtraEditors.DXErrorProvider;
-using NorneVio.Module.BusinessObjects.Idx;
 using DevExpress.Data.Filtering;
 using DevExpress.Utils;
 

@@ -92,7 +92,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Expense
                 var textBase = CaptionHelper.GetLocalizedText(@"Captions\totals", "BaseCur");
                 var textIncl = CaptionHelper.GetLocalizedText(@"Captions\totals", "Incl");
                 var sumBase = ids.Sum(x => x.AmountBase).ToString("N2");
-                var label = text + $" ({ids.Count}):" + Environment.NewLine + textBase + ": " + sumBase + " " + Helpers.Helpers.GetUserBaseCurrencyName(ObjectSpace);
+                var label = text + $" ({ids.Count}):" + Environment.NewLine + textBase + ": " + sumBase + " " + NorneVio.Module.Helpers.Helpers.GetUserBaseCurrencyName(ObjectSpace);
 
                 // Expenses without a currency still count in the row total and the base sum, but
                 // they get no per-currency part. Example: amounts of 100 EUR, 50 USD and 25 USD

@@ -8,7 +8,6 @@
  * own after the first run.
  */
 using NorneVio.Module.BusinessObjects.Other;
-using NorneVio.Module.Win.Forms;
 using DevExpress.Utils;
 using DevExpress.Utils.VisualEffects;
 using DevExpress.XtraEditors;

@@ -219,7 +219,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
 
             TranslationJob js = (TranslationJob)View.CurrentObject;
             if (!js.WIWOPosted || js.WIWOId > 0) { return; }
-            if (Helpers.Helpers.IsNullOrWhiteSpace(SessionParametersUser.ProZId)) { return; }
+            if (NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(SessionParametersUser.ProZId)) { return; }
 
             // The entry is created in its own object space for the non-persistent WIWOEntry type,
             // apart from the job's object space.
@@ -270,7 +270,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
             {
                 // Each selected item is resolved to a TranslationJob through the helper in this
                 // ObjectSpace; items it cannot resolve are skipped.
-                TranslationJob j = Helpers.Helpers.GetSelectedObjectByType<TranslationJob>(obj, ObjectSpace);
+                TranslationJob j = NorneVio.Module.Helpers.Helpers.GetSelectedObjectByType<TranslationJob>(obj, ObjectSpace);
                 if (j != null)
                 {
                     jobs.Add(j);
@@ -486,18 +486,18 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
                         }
                         // Currency falls back in order: the rate's own currency, then the
                         // customer's default currency, then the user's default from activation.
-                        if (Helpers.Helpers.IsNullOrWhiteSpace(rateCurrency) && job.Customer.DefaultCurrency != null)
+                        if (NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(rateCurrency) && job.Customer.DefaultCurrency != null)
                         {
                             rateCurrency = job.Customer.DefaultCurrency.Name;
                         }
-                        if (Helpers.Helpers.IsNullOrWhiteSpace(rateCurrency))
+                        if (NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(rateCurrency))
                         {
                             rateCurrency = defaultCurrency;
                         }
 
                         // When all three sources are blank, the price is written without a
                         // currency.
-                        if (!Helpers.Helpers.IsNullOrWhiteSpace(rateCurrency))
+                        if (!NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(rateCurrency))
                         {
                             strRetValue += $" {rateCurrency}";
                         }

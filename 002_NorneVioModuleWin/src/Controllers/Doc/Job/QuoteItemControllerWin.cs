@@ -10,10 +10,8 @@ using DevExpress.ExpressApp.Actions;
 using NorneVio.Module.BusinessObjects.Doc;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Grid;
-using NorneVio.Module.Controllers.Base;
 using DevExpress.ExpressApp.SystemModule;
 using NorneVio.Module.BusinessObjects.Spr;
-using NorneVio.Module.BusinessObjects.Idx;
 using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.Updating;
 

@@ -113,7 +113,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Payment
                 // 150.50 (separators follow the current culture), followed by the base currency
                 // name.
                 string tempTextTotal = msgCulToTotal + string.Format(" ({0}):", paymentsSelected.Count) + Environment.NewLine + strBaseCur + ": "
-                    + paymentsSelected.Sum(x => x.AmountBase).ToString("N2") + " " + Helpers.Helpers.GetUserBaseCurrencyName(this.ObjectSpace);
+                    + paymentsSelected.Sum(x => x.AmountBase).ToString("N2") + " " + NorneVio.Module.Helpers.Helpers.GetUserBaseCurrencyName(this.ObjectSpace);
 
                 // currencies.
                 string[] curList = paymentsSelected.Where(x => x.Currency != null).Select(x => x.Currency.Name).Distinct().ToArray();

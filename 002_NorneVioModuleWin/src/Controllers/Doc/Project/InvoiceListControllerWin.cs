@@ -5,11 +5,7 @@
  */
 using System.ComponentModel;
 using NorneVio.Module.BusinessObjects.Doc;
-using NorneVio.Module.BusinessObjects.Hr;
-using NorneVio.Module.BusinessObjects.Idx;
-using NorneVio.Module.BusinessObjects.Sys;
 using NorneVio.Module.Controllers.Doc;
-using NorneVio.Module.Controllers.Base;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.Editors;

@@ -3,7 +3,6 @@
  * file from the tax id and the invoice number, then confirms the path. Cancelling the dialog
  * writes nothing.
  */
-using NorneVio.Module.BusinessObjects.Setting;
 using NorneVio.Module.DatabaseUpdate;
 using NorneVio.Module.Helpers;
 using NorneVio.Module.BusinessObjects.Doc;

@@ -2,7 +2,6 @@
  * Serializes a Package from the Slovenian e-invoice base controller to an XML file in a
  * user-chosen folder and reports the path, writing nothing if the folder dialog is cancelled.
  */
-using NorneVio.Module.BusinessObjects.Setting;
 using NorneVio.Module.DatabaseUpdate;
 using NorneVio.Module.Helpers;
 using NorneVio.Module.BusinessObjects.Doc;

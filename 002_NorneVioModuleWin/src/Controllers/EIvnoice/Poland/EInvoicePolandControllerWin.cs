@@ -3,7 +3,6 @@
  * picks, then shows the saved path in a message box. Cancelling the folder dialog writes nothing
  * and shows nothing.
  */
-using NorneVio.Module.BusinessObjects.Setting;
 using NorneVio.Module.DatabaseUpdate;
 using NorneVio.Module.Helpers;
 using NorneVio.Module.BusinessObjects.Doc;

@@ -35,6 +35,7 @@ using NorneVio.Module.BusinessObjects.NonPersistent.Trados;
 namespace NorneVio.Module.Win.Controllers.NonPersistent.Trados {
     public partial class NPTradosProjectAssignFileControllerWin : ViewController<ListView>
     {
+        private System.ComponentModel.IContainer components = null;
         public NPTradosProjectAssignFileControllerWin()
         {
             InitializeComponent();

@@ -21,6 +21,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent.Trados
 {
     public partial class NPTradosStudioCustomerController : ViewController
     {
+        private System.ComponentModel.IContainer components = null;
         public NPTradosStudioCustomerController()
         {
             InitializeComponent();

@@ -1,0 +1,374 @@
+// Stand-in for DevExpress.ExpressApp.ReportsV2 (+ .Win) and DevExpress.ExpressApp.Reports (stored reports, predefined reports, preview): only what NorneVio calls.
+using System;
+using System.Collections.Generic;
+using DevExpress.Data.Filtering;
+using DevExpress.ExpressApp;
+using DevExpress.XtraReports.UI;
+
+namespace DevExpress.ExpressApp.ReportsV2
+{
+    /// <summary>A stored report: what the storage needs to build the XtraReport.</summary>
+    public interface IReportDataV2
+    {
+        string DisplayName { get; }
+        Type PredefinedReportType { get; }
+        bool IsPredefined { get; }
+        bool IsInplaceReport { get; }
+    }
+
+    public interface IReportContainer
+    {
+        XtraReport Report { get; }
+    }
+
+    public class ReportContainer : IReportContainer
+    {
+        public ReportContainer(XtraReport report)
+        {
+            Report = report;
+        }
+
+        public XtraReport Report { get; private set; }
+    }
+
+    public interface IReportStorage
+    {
+        XtraReport LoadReport(IReportDataV2 reportData);
+        string GetReportContainerHandle(IReportDataV2 reportData);
+        IReportContainer GetReportContainerByHandle(string handle);
+    }
+
+    /// <summary>
+    /// Builds reports from stored report data and hands out string handles for them: a predefined
+    /// report is made from its class, any other as an empty report with the stored display name.
+    /// </summary>
+    public class ReportsStorage : IReportStorage
+    {
+        private readonly Dictionary<string, IReportDataV2> reportsByHandle = new Dictionary<string, IReportDataV2>();
+
+        public virtual XtraReport LoadReport(IReportDataV2 reportData)
+        {
+            if (reportData == null)
+            {
+                return null;
+            }
+            XtraReport report = null;
+            if (reportData.PredefinedReportType != null && typeof(XtraReport).IsAssignableFrom(reportData.PredefinedReportType))
+            {
+                report = (XtraReport)Activator.CreateInstance(reportData.PredefinedReportType);
+            }
+            if (report == null)
+            {
+                report = new XtraReport();
+            }
+            report.DisplayName = reportData.DisplayName;
+            return report;
+        }
+
+        public virtual string GetReportContainerHandle(IReportDataV2 reportData)
+        {
+            if (reportData == null)
+            {
+                return null;
+            }
+            foreach (KeyValuePair<string, IReportDataV2> pair in reportsByHandle)
+            {
+                if (ReferenceEquals(pair.Value, reportData))
+                {
+                    return pair.Key;
+                }
+            }
+            string handle = "report:" + Guid.NewGuid().ToString("N");
+            reportsByHandle[handle] = reportData;
+            return handle;
+        }
+
+        public virtual IReportContainer GetReportContainerByHandle(string handle)
+        {
+            IReportDataV2 reportData;
+            if (handle == null || !reportsByHandle.TryGetValue(handle, out reportData))
+            {
+                return null;
+            }
+            return new ReportContainer(LoadReport(reportData));
+        }
+    }
+
+    public interface IReportObjectSpaceProvider
+    {
+        IObjectSpace CreateObjectSpace(Type type);
+    }
+
+    /// <summary>Object spaces for reading report data, taken from the application.</summary>
+    public class ApplicationReportObjectSpaceProvider : IReportObjectSpaceProvider
+    {
+        private readonly XafApplication application;
+
+        public ApplicationReportObjectSpaceProvider(XafApplication application)
+        {
+            this.application = application;
+        }
+
+        public IObjectSpace CreateObjectSpace(Type type)
+        {
+            return application != null ? application.CreateObjectSpace(type) : null;
+        }
+    }
+
+    public static class ReportDataProvider
+    {
+        private static IReportStorage reportsStorage = new ReportsStorage();
+
+        public static IReportStorage ReportsStorage
+        {
+            get { return reportsStorage; }
+            set { reportsStorage = value ?? new ReportsStorage(); }
+        }
+
+        public static IReportObjectSpaceProvider ReportObjectSpaceProvider { get; set; }
+    }
+
+    public class BeforeShowPreviewEventArgs : EventArgs
+    {
+        public BeforeShowPreviewEventArgs(XtraReport report)
+        {
+            Report = report;
+        }
+
+        public XtraReport Report { get; private set; }
+    }
+
+    /// <summary>Applies criteria and parameters to a report's data source before it is printed or previewed.</summary>
+    public class ReportsDataSourceHelper
+    {
+        public event EventHandler<BeforeShowPreviewEventArgs> BeforeShowPreview;
+
+        public CriteriaOperator LastCriteria { get; private set; }
+        public object LastParametersObject { get; private set; }
+
+        public virtual void SetupBeforePrint(XtraReport report, object parametersObject = null, CriteriaOperator criteria = null, bool canApplyCriteria = true, DevExpress.Xpo.SortProperty[] sortProperty = null, bool canApplySortProperty = true)
+        {
+            LastParametersObject = parametersObject;
+            LastCriteria = canApplyCriteria ? criteria : null;
+        }
+
+        public void RaiseBeforeShowPreview(XtraReport report)
+        {
+            EventHandler<BeforeShowPreviewEventArgs> handler = BeforeShowPreview;
+            if (handler != null)
+            {
+                handler(this, new BeforeShowPreviewEventArgs(report));
+            }
+        }
+    }
+
+    /// <summary>Cache of the in-place reports offered per object type.</summary>
+    public class InplaceReportsCacheHelper
+    {
+        private readonly Dictionary<Type, List<IReportDataV2>> cache = new Dictionary<Type, List<IReportDataV2>>();
+
+        public IDictionary<Type, List<IReportDataV2>> Cache
+        {
+            get { return cache; }
+        }
+
+        public void ClearInplaceReportsCache()
+        {
+            cache.Clear();
+        }
+    }
+
+    public class PredefinedReportInfo
+    {
+        public PredefinedReportInfo(Type reportType, string displayName, Type dataType, bool isInplaceReport)
+        {
+            ReportType = reportType;
+            DisplayName = displayName;
+            DataType = dataType;
+            IsInplaceReport = isInplaceReport;
+        }
+
+        public Type ReportType { get; private set; }
+        public string DisplayName { get; private set; }
+        public Type DataType { get; private set; }
+        public bool IsInplaceReport { get; private set; }
+    }
+
+    /// <summary>Module updater that registers the predefined reports of a module.</summary>
+    public class PredefinedReportsUpdater : DevExpress.ExpressApp.Updating.ModuleUpdater
+    {
+        private readonly List<PredefinedReportInfo> reports = new List<PredefinedReportInfo>();
+
+        public PredefinedReportsUpdater(XafApplication application, IObjectSpace objectSpace, Version currentDBVersion) : base(objectSpace, currentDBVersion)
+        {
+            Application = application;
+        }
+
+        public XafApplication Application { get; private set; }
+
+        public IList<PredefinedReportInfo> PredefinedReports
+        {
+            get { return reports; }
+        }
+
+        public void AddPredefinedReport<T>(string displayName, Type dataType = null, bool isInplaceReport = false) where T : XtraReport
+        {
+            reports.Add(new PredefinedReportInfo(typeof(T), displayName, dataType, isInplaceReport));
+        }
+    }
+
+    public class CustomShowPreviewEventArgs : EventArgs
+    {
+        public CustomShowPreviewEventArgs(string reportContainerHandle, object parametersObject, CriteriaOperator criteria, bool canApplyCriteria, DevExpress.Xpo.SortProperty[] sortProperty, bool canApplySortProperty)
+        {
+            ReportContainerHandle = reportContainerHandle;
+            ParametersObject = parametersObject;
+            Criteria = criteria;
+            CanApplyCriteria = canApplyCriteria;
+            SortProperty = sortProperty;
+            CanApplySortProperty = canApplySortProperty;
+        }
+
+        public string ReportContainerHandle { get; private set; }
+        public object ParametersObject { get; private set; }
+        public CriteriaOperator Criteria { get; private set; }
+        public bool CanApplyCriteria { get; private set; }
+        public DevExpress.Xpo.SortProperty[] SortProperty { get; private set; }
+        public bool CanApplySortProperty { get; private set; }
+        public bool Handled { get; set; }
+    }
+
+    /// <summary>Shows report previews; CustomShowPreview lets handlers show them their own way.</summary>
+    public class ReportServiceController : DevExpress.ExpressApp.ViewController
+    {
+        public event EventHandler<CustomShowPreviewEventArgs> CustomShowPreview;
+
+        public virtual void ShowPreview(string reportContainerHandle)
+        {
+            ShowPreview(reportContainerHandle, null, null, true, null, true);
+        }
+
+        public virtual void ShowPreview(string reportContainerHandle, CriteriaOperator criteria)
+        {
+            ShowPreview(reportContainerHandle, null, criteria, true, null, true);
+        }
+
+        public virtual void ShowPreview(string reportContainerHandle, object parametersObject, CriteriaOperator criteria, bool canApplyCriteria, DevExpress.Xpo.SortProperty[] sortProperty, bool canApplySortProperty)
+        {
+            CustomShowPreviewEventArgs args = new CustomShowPreviewEventArgs(reportContainerHandle, parametersObject, criteria, canApplyCriteria, sortProperty, canApplySortProperty);
+            EventHandler<CustomShowPreviewEventArgs> handler = CustomShowPreview;
+            if (handler != null)
+            {
+                handler(this, args);
+            }
+            if (!args.Handled)
+            {
+                ShowPreviewCore(args);
+            }
+        }
+
+        /// <summary>The standard preview: the report is set up and handed to the module's BeforeShowPreview handlers.</summary>
+        protected virtual void ShowPreviewCore(CustomShowPreviewEventArgs args)
+        {
+            IReportContainer container = ReportDataProvider.ReportsStorage.GetReportContainerByHandle(args.ReportContainerHandle);
+            if (container == null || container.Report == null)
+            {
+                return;
+            }
+            SetupBeforePrint(container.Report, args.ParametersObject, args.Criteria, args.CanApplyCriteria, args.SortProperty, args.CanApplySortProperty);
+            ReportsModuleV2 module = Application != null ? ReportsModuleV2.FindReportsModule(Application.Modules) : null;
+            if (module != null)
+            {
+                module.ReportsDataSourceHelper.RaiseBeforeShowPreview(container.Report);
+            }
+        }
+
+        public virtual void SetupBeforePrint(XtraReport report, object parametersObject, CriteriaOperator criteria, bool canApplyCriteria, DevExpress.Xpo.SortProperty[] sortProperty, bool canApplySortProperty)
+        {
+            ReportsModuleV2 module = Application != null ? ReportsModuleV2.FindReportsModule(Application.Modules) : null;
+            if (module != null)
+            {
+                module.ReportsDataSourceHelper.SetupBeforePrint(report, parametersObject, criteria, canApplyCriteria, sortProperty, canApplySortProperty);
+            }
+        }
+    }
+
+    /// <summary>Offers the Show in Report action listing the reports for the view's class.</summary>
+    public class PrintSelectionBaseController : DevExpress.ExpressApp.ViewController
+    {
+        public enum ActionEnabledMode
+        {
+            None,
+            ModifiedChanged,
+            ViewMode
+        }
+
+        public PrintSelectionBaseController()
+        {
+            ShowInReportAction = new DevExpress.ExpressApp.Actions.SingleChoiceAction(this, "ShowInReportV2", "Reports");
+            ShowInReportAction.Caption = "Show in Report";
+        }
+
+        public DevExpress.ExpressApp.Actions.SingleChoiceAction ShowInReportAction { get; private set; }
+
+        public ActionEnabledMode ShowInReportActionEnableMode { get; set; }
+    }
+
+    public sealed class ReportsModuleV2 : DevExpress.ExpressApp.ModuleBase
+    {
+        private readonly ReportsDataSourceHelper reportsDataSourceHelper = new ReportsDataSourceHelper();
+        private readonly InplaceReportsCacheHelper inplaceReportsCacheHelper = new InplaceReportsCacheHelper();
+
+        public ReportsModuleV2()
+        {
+            ReportDataType = typeof(DevExpress.Persistent.BaseImpl.ReportDataV2);
+            EnableInplaceReports = true;
+        }
+
+        public Type ReportDataType { get; set; }
+        public bool EnableInplaceReports { get; set; }
+
+        public ReportsDataSourceHelper ReportsDataSourceHelper
+        {
+            get { return reportsDataSourceHelper; }
+        }
+
+        public InplaceReportsCacheHelper InplaceReportsCacheHelper
+        {
+            get { return inplaceReportsCacheHelper; }
+        }
+
+        public override void Setup(XafApplication application)
+        {
+            base.Setup(application);
+            if (ReportDataProvider.ReportObjectSpaceProvider == null)
+            {
+                ReportDataProvider.ReportObjectSpaceProvider = new ApplicationReportObjectSpaceProvider(application);
+            }
+        }
+
+        public static ReportsModuleV2 FindReportsModule(DevExpress.ExpressApp.ModuleList modules)
+        {
+            return modules != null ? modules.FindModule<ReportsModuleV2>() : null;
+        }
+    }
+}
+
+namespace DevExpress.ExpressApp.ReportsV2.Win
+{
+    public sealed class ReportsWindowsFormsModuleV2 : DevExpress.ExpressApp.ModuleBase
+    {
+        public ReportsWindowsFormsModuleV2()
+        {
+            RequiredModuleTypes.Add(typeof(DevExpress.ExpressApp.ReportsV2.ReportsModuleV2));
+        }
+    }
+}
+
+namespace DevExpress.ExpressApp.Reports
+{
+    /// <summary>Marker: the classic reports namespace is imported by the program but none of its types are used.</summary>
+    public static class NamespaceMarker
+    {
+    }
+}

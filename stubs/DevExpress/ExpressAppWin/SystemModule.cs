@@ -1,0 +1,128 @@
+// Stand-in for DevExpress.ExpressApp.Win.SystemModule (Windows Forms system module, its controllers and model options): only what NorneVio calls.
+using System;
+using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Model;
+
+namespace DevExpress.ExpressApp.Win.SystemModule
+{
+    public sealed class SystemWindowsFormsModule : DevExpress.ExpressApp.ModuleBase
+    {
+        public SystemWindowsFormsModule()
+        {
+            RequiredModuleTypes.Add(typeof(DevExpress.ExpressApp.SystemModule.SystemModule));
+        }
+    }
+
+    /// <summary>Raised when another user saved the object being edited.</summary>
+    public class SimultaneousDataModificationException : Exception
+    {
+        public SimultaneousDataModificationException()
+            : base("Another user has changed the record you are editing. Refresh the data to see the changes.")
+        {
+        }
+
+        public SimultaneousDataModificationException(string message) : base(message)
+        {
+        }
+
+        public SimultaneousDataModificationException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+
+    public interface IModelRibbonOptions : IModelNode
+    {
+        DevExpress.XtraBars.Ribbon.RibbonControlStyle RibbonControlStyle { get; set; }
+    }
+
+    /// <summary>Windows Forms options of the application model.</summary>
+    public interface IModelOptionsWin : IModelOptions
+    {
+        DevExpress.XtraBars.Ribbon.RibbonFormStyle FormStyle { get; set; }
+        IModelRibbonOptions RibbonOptions { get; }
+    }
+
+    public interface IModelApplicationOptionsSkin : IModelNode
+    {
+        string Skin { get; set; }
+    }
+
+    /// <summary>Keeps the main form's template up to date; lets subclasses react when a document (inspector) becomes active.</summary>
+    public class WinWindowTemplateController : DevExpress.ExpressApp.SystemModule.WindowTemplateController
+    {
+        /// <summary>The document manager view of the main form (tabbed or native MDI).</summary>
+        public DevExpress.XtraBars.Docking2010.Views.BaseView DocumentManagerView { get; set; }
+
+        public event EventHandler<DevExpress.XtraBars.Docking2010.Views.DocumentEventArgs> DocumentActivated;
+
+        protected virtual void OnDocumentActivated(DevExpress.XtraBars.Docking2010.Views.DocumentEventArgs e)
+        {
+            EventHandler<DevExpress.XtraBars.Docking2010.Views.DocumentEventArgs> handler = DocumentActivated;
+            if (handler != null)
+            {
+                handler(this, e);
+            }
+        }
+
+        /// <summary>Called by the main form when a document becomes active.</summary>
+        public void RaiseDocumentActivated(DevExpress.XtraBars.Docking2010.Views.DocumentEventArgs e)
+        {
+            OnDocumentActivated(e);
+        }
+    }
+
+    /// <summary>Shows the startup navigation item when the main window opens.</summary>
+    public class WinShowStartupNavigationItemController : DevExpress.ExpressApp.WindowController
+    {
+        public WinShowStartupNavigationItemController()
+        {
+            TargetWindowType = DevExpress.ExpressApp.WindowType.Main;
+        }
+
+        protected override void OnActivated()
+        {
+            base.OnActivated();
+            if (Frame != null)
+            {
+                DevExpress.ExpressApp.SystemModule.ShowNavigationItemController controller = Frame.GetController<DevExpress.ExpressApp.SystemModule.ShowNavigationItemController>();
+                if (controller != null)
+                {
+                    ShowStartupNavigationItem(controller);
+                }
+            }
+        }
+
+        protected virtual void ShowStartupNavigationItem(DevExpress.ExpressApp.SystemModule.ShowNavigationItemController controller)
+        {
+            if (controller != null)
+            {
+                controller.ShowStartupNavigationItem();
+            }
+        }
+    }
+
+    public class PrintableComponentLinkEventArgs : EventArgs
+    {
+        public PrintableComponentLinkEventArgs(DevExpress.XtraPrinting.PrintableComponentLink printableComponentLink)
+        {
+            PrintableComponentLink = printableComponentLink;
+        }
+
+        public DevExpress.XtraPrinting.PrintableComponentLink PrintableComponentLink { get; private set; }
+    }
+
+    /// <summary>Prints and previews the view's control; handlers may adjust the print settings once loaded.</summary>
+    public class PrintingController : DevExpress.ExpressApp.ViewController
+    {
+        public event EventHandler<PrintableComponentLinkEventArgs> PrintingSettingsLoaded;
+
+        protected virtual void OnPrintingSettingsLoaded(PrintableComponentLinkEventArgs args)
+        {
+            EventHandler<PrintableComponentLinkEventArgs> handler = PrintingSettingsLoaded;
+            if (handler != null)
+            {
+                handler(this, args);
+            }
+        }
+    }
+}

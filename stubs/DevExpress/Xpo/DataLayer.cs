@@ -1,0 +1,124 @@
+// Stand-in for DevExpress.Xpo data layers and XpoDefault: the hook through which a data store serves sessions.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using DevExpress.Xpo.DB;
+
+namespace DevExpress.Xpo
+{
+    /// <summary>
+    /// What a session asks of the storage behind it. The stand-in keeps objects in memory per
+    /// session; a data store plugs in here to load stored objects into a session, to write a
+    /// session's commit, and to run SQL.
+    /// </summary>
+    public interface IDataLayer : IDisposable
+    {
+        AutoCreateOption AutoCreateOption { get; }
+
+        IDbConnection Connection { get; }
+
+        /// <summary>Puts the stored objects of the type into the session (called once per type and session, while the session is loading).</summary>
+        void LoadObjects(Session session, Type type);
+
+        /// <summary>Stores the session's committed changes.</summary>
+        void CommitChanges(Session session, IList<object> savedObjects, IList<object> deletedObjects);
+
+        void PurgeDeletedObjects(Session session);
+
+        int ExecuteNonQuery(string sql);
+    }
+
+    /// <summary>
+    /// A data layer over one data store. Loading and commits are left to a data store that
+    /// overrides them (none yet: objects stay in their sessions); SQL goes to the store's
+    /// connection when it has one.
+    /// </summary>
+    public class SimpleDataLayer : IDataLayer
+    {
+        public SimpleDataLayer(IDataStore provider)
+        {
+            DataStore = provider;
+        }
+
+        public IDataStore DataStore { get; }
+
+        public AutoCreateOption AutoCreateOption => DataStore != null ? DataStore.AutoCreateOption : AutoCreateOption.None;
+
+        public IDbConnection Connection => (DataStore as ConnectionProviderSql)?.Connection;
+
+        public virtual void LoadObjects(Session session, Type type)
+        {
+        }
+
+        public virtual void CommitChanges(Session session, IList<object> savedObjects, IList<object> deletedObjects)
+        {
+        }
+
+        public virtual void PurgeDeletedObjects(Session session)
+        {
+        }
+
+        public virtual int ExecuteNonQuery(string sql)
+        {
+            ConnectionProviderSql sqlStore = DataStore as ConnectionProviderSql;
+            return sqlStore != null ? sqlStore.ExecuteNonQuery(sql) : 0;
+        }
+
+        public virtual void Dispose()
+        {
+            (DataStore as IDisposable)?.Dispose();
+        }
+    }
+
+    public class ThreadSafeDataLayer : SimpleDataLayer
+    {
+        public ThreadSafeDataLayer(IDataStore provider) : base(provider) { }
+    }
+
+    public static class XpoDefault
+    {
+        public static IDataLayer DataLayer { get; set; }
+
+        public static string ConnectionString { get; set; }
+
+        public static bool TrackPropertiesModifications { get; set; }
+
+        public static bool? IsObjectModifiedOnNonPersistentPropertyChange { get; set; }
+
+        public static Session Session { get; set; }
+
+        public static Guid NewGuid()
+        {
+            return Guid.NewGuid();
+        }
+
+        /// <summary>A data layer for an XPO connection string ("XpoProvider=Name;...").</summary>
+        public static IDataLayer GetDataLayer(string connectionString, AutoCreateOption autoCreateOption)
+        {
+            IDisposable[] toDispose;
+            return new SimpleDataLayer(GetConnectionProvider(connectionString, autoCreateOption, out toDispose));
+        }
+
+        /// <summary>A data layer over an open or closed ADO.NET connection.</summary>
+        public static IDataLayer GetDataLayer(IDbConnection connection, AutoCreateOption autoCreateOption)
+        {
+            return new SimpleDataLayer(GetConnectionProvider(connection, autoCreateOption));
+        }
+
+        public static IDataStore GetConnectionProvider(string connectionString, AutoCreateOption autoCreateOption)
+        {
+            IDisposable[] toDispose;
+            return GetConnectionProvider(connectionString, autoCreateOption, out toDispose);
+        }
+
+        public static IDataStore GetConnectionProvider(string connectionString, AutoCreateOption autoCreateOption, out IDisposable[] objectsToDisposeOnDisconnect)
+        {
+            return DataStoreBase.QueryDataStore(connectionString, autoCreateOption, out objectsToDisposeOnDisconnect);
+        }
+
+        public static IDataStore GetConnectionProvider(IDbConnection connection, AutoCreateOption autoCreateOption)
+        {
+            return DataStoreBase.QueryDataStore(connection, autoCreateOption);
+        }
+    }
+}

@@ -1,0 +1,422 @@
+// Stand-in for DevExpress.XtraLayout (layout control, groups, tabbed groups, items): only what NorneVio calls.
+// The layout control lays its item tree out with plain panels: groups stack their items, tabbed groups become tab controls.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraLayout.Utils;
+
+namespace DevExpress.XtraLayout.Utils
+{
+    public enum LayoutVisibility { Always, Never, OnlyInCustomization, OnlyInRuntime }
+
+    public enum LayoutType { Vertical, Horizontal }
+}
+
+namespace DevExpress.XtraLayout
+{
+    /// <summary>An element of a layout: an item, a group or a tabbed group.</summary>
+    public class BaseLayoutItem : Component
+    {
+        private LayoutVisibility visibility;
+        private string text;
+
+        public string Name { get; set; } = string.Empty;
+        public string Text { get { return text ?? Name; } set { text = value; Owner?.Changed(); } }
+        public string CustomizationFormText { get; set; }
+        public bool TextVisible { get; set; } = true;
+        public object Tag { get; set; }
+        public LayoutGroup Parent { get; internal set; }
+        public virtual LayoutControl Owner { get { return Parent?.Owner; } }
+        public virtual bool IsGroup { get { return false; } }
+        public Size Size { get; set; }
+        public Size MinSize { get; set; }
+
+        public LayoutVisibility Visibility
+        {
+            get { return visibility; }
+            set { visibility = value; Owner?.Changed(); }
+        }
+
+        public bool Visible { get { return visibility != LayoutVisibility.Never; } }
+
+        /// <summary>The Windows Forms control that shows this element.</summary>
+        internal virtual Control BuildControl()
+        {
+            return null;
+        }
+    }
+
+    /// <summary>A labelled control.</summary>
+    public class LayoutControlItem : BaseLayoutItem
+    {
+        private Control control;
+
+        public LayoutControlItem()
+        {
+        }
+
+        public LayoutControlItem(LayoutControl layoutControl, Control control)
+        {
+            Control = control;
+        }
+
+        public Control Control { get { return control; } set { control = value; Owner?.Changed(); } }
+        public Locations TextLocation { get; set; }
+        public int TextSize { get; set; } = 120;
+
+        internal override Control BuildControl()
+        {
+            if (control == null) { return null; }
+            control.Dock = DockStyle.Fill;
+            bool tall = IsTall(control);
+            var row = new TableLayoutPanel { ColumnCount = 2, RowCount = 1, Dock = DockStyle.Top, AutoSize = !tall, Height = tall ? 200 : control.Height + 6 };
+            row.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, TextVisible ? TextSize : 0));
+            row.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
+            row.RowStyles.Add(new RowStyle(tall ? SizeType.Percent : SizeType.AutoSize, 100));
+            var label = new Label { Text = TextVisible ? Text : string.Empty, AutoSize = false, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleLeft };
+            row.Controls.Add(label, 0, 0);
+            row.Controls.Add(control, 1, 0);
+            return row;
+        }
+
+        private static bool IsTall(Control control)
+        {
+            if (control is TextBoxBase text) { return text.Multiline; }
+            return !(control is ComboBox || control is Label || control is CheckBox || control is ButtonBase || control is DateTimePicker || control is NumericUpDown || control is PictureBox && control.Height <= 40);
+        }
+    }
+
+    public class EmptySpaceItem : BaseLayoutItem
+    {
+    }
+
+    public class SimpleSeparator : BaseLayoutItem
+    {
+    }
+
+    public class SplitterItem : BaseLayoutItem
+    {
+    }
+
+    public class LayoutGroupAppearance
+    {
+        private readonly AppearanceObject appearance = new AppearanceObject();
+
+        public TextOptions TextOptions { get { return appearance.TextOptions; } }
+        public Color BorderColor { get { return appearance.BorderColor; } set { appearance.BorderColor = value; } }
+        public Font Font { get { return appearance.Font; } set { appearance.Font = value; } }
+        public Color ForeColor { get { return appearance.ForeColor; } set { appearance.ForeColor = value; } }
+        public AppearanceOptions Options { get { return appearance.Options; } }
+    }
+
+    public class LayoutGroupItemCollection : Collection<BaseLayoutItem>
+    {
+        private readonly LayoutGroup owner;
+
+        public LayoutGroupItemCollection(LayoutGroup owner)
+        {
+            this.owner = owner;
+        }
+
+        protected override void InsertItem(int index, BaseLayoutItem item)
+        {
+            item.Parent?.Items.Remove(item);
+            item.Parent = owner;
+            base.InsertItem(index, item);
+            owner.Owner?.Changed();
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            this[index].Parent = null;
+            base.RemoveItem(index);
+            owner.Owner?.Changed();
+        }
+    }
+
+    /// <summary>A group of layout elements stacked vertically (or side by side when DefaultLayoutType is Horizontal).</summary>
+    public class LayoutGroup : BaseLayoutItem
+    {
+        private bool expanded = true;
+
+        public LayoutGroup()
+        {
+            Items = new LayoutGroupItemCollection(this);
+            AppearanceGroup = new LayoutGroupAppearance();
+            GroupBordersVisible = true;
+        }
+
+        public LayoutGroupItemCollection Items { get; private set; }
+        public override bool IsGroup { get { return true; } }
+        public LayoutGroupAppearance AppearanceGroup { get; private set; }
+        public bool Expanded { get { return expanded; } set { expanded = value; Owner?.Changed(); } }
+        public bool ExpandButtonVisible { get; set; }
+        public bool ExpandOnDoubleClick { get; set; }
+        public bool AllowBorderColorBlending { get; set; }
+        public bool GroupBordersVisible { get; set; }
+        public Locations TextLocation { get; set; }
+        public GroupElementLocation HeaderButtonsLocation { get; set; }
+        public GroupStyle GroupStyle { get; set; }
+        public LayoutType DefaultLayoutType { get; set; }
+
+        public LayoutControlItem AddItem(string text, Control control)
+        {
+            var item = new LayoutControlItem { Text = text, Control = control, Name = control?.Name ?? text };
+            Items.Add(item);
+            return item;
+        }
+
+        public BaseLayoutItem AddItem(BaseLayoutItem item)
+        {
+            Items.Add(item);
+            return item;
+        }
+
+        public LayoutControlGroup AddGroup(string text)
+        {
+            var group = new LayoutControlGroup { Text = text, Name = text };
+            Items.Add(group);
+            return group;
+        }
+
+        public TabbedControlGroup AddTabbedGroup()
+        {
+            var group = new TabbedControlGroup();
+            Items.Add(group);
+            return group;
+        }
+
+        internal override Control BuildControl()
+        {
+            Control container;
+            bool framed = TextVisible && GroupBordersVisible && !string.IsNullOrEmpty(Text) && Parent != null && !(Parent is TabbedGroup);
+            if (framed)
+            {
+                container = new GroupBox { Text = Text };
+                if (!AppearanceGroup.ForeColor.IsEmpty) { container.ForeColor = AppearanceGroup.ForeColor; }
+            }
+            else
+            {
+                container = new Panel();
+            }
+            container.Dock = DockStyle.Fill;
+            if (!expanded) { container.Height = 24; return container; }
+            var children = Items.Where(i => i.Visible).Select(i => i.BuildControl()).Where(c => c != null).ToList();
+            var table = new TableLayoutPanel { Dock = DockStyle.Fill };
+            bool horizontal = DefaultLayoutType == LayoutType.Horizontal;
+            table.ColumnCount = horizontal ? Math.Max(1, children.Count) : 1;
+            table.RowCount = horizontal ? 1 : Math.Max(1, children.Count);
+            for (int i = 0; i < children.Count; i++)
+            {
+                Control child = children[i];
+                child.Dock = DockStyle.Fill;
+                if (horizontal)
+                {
+                    table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f / children.Count));
+                    table.Controls.Add(child, i, 0);
+                }
+                else
+                {
+                    bool fixedHeight = child is TableLayoutPanel row && row.AutoSize;
+                    table.RowStyles.Add(fixedHeight ? new RowStyle(SizeType.AutoSize) : new RowStyle(SizeType.Percent, 100));
+                    table.Controls.Add(child, 0, i);
+                }
+            }
+            if (horizontal) { table.RowStyles.Add(new RowStyle(SizeType.Percent, 100)); }
+            container.Controls.Add(table);
+            int height = 0;
+            foreach (Control child in children) { height = horizontal ? Math.Max(height, child.Height) : height + child.Height; }
+            container.Height = height + (framed ? 24 : 4);
+            return container;
+        }
+    }
+
+    public class LayoutControlGroup : LayoutGroup
+    {
+        private LayoutControl rootOwner;
+
+        public override LayoutControl Owner { get { return rootOwner ?? base.Owner; } }
+
+        internal void SetRootOwner(LayoutControl owner)
+        {
+            rootOwner = owner;
+        }
+    }
+
+    /// <summary>Groups shown as pages of a tab control; each child group is a page.</summary>
+    public class TabbedGroup : LayoutGroup
+    {
+        private int selectedTabPageIndex;
+        private TabControl tabControl;
+
+        public DefaultBoolean MultiLine { get; set; }
+        public DefaultBoolean HeaderAutoFill { get; set; }
+
+        public int SelectedTabPageIndex
+        {
+            get { return selectedTabPageIndex; }
+            set
+            {
+                selectedTabPageIndex = value;
+                if (tabControl != null && value >= 0 && value < tabControl.TabPages.Count) { tabControl.SelectedIndex = value; }
+                SelectedPageChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public LayoutGroup SelectedTabPage
+        {
+            get { return selectedTabPageIndex >= 0 && selectedTabPageIndex < TabPages.Count ? TabPages[selectedTabPageIndex] : null; }
+            set { SelectedTabPageIndex = TabPages.IndexOf(value); }
+        }
+
+        public List<LayoutGroup> TabPages { get { return Items.OfType<LayoutGroup>().ToList(); } }
+
+        public event EventHandler SelectedPageChanged;
+
+        public LayoutControlGroup AddTabPage(string text)
+        {
+            return AddGroup(text);
+        }
+
+        internal override Control BuildControl()
+        {
+            tabControl = new TabControl { Dock = DockStyle.Fill, Multiline = MultiLine == DefaultBoolean.True, Height = 250 };
+            foreach (LayoutGroup page in TabPages.Where(p => p.Visible))
+            {
+                var tabPage = new TabPage(page.Text);
+                Control content = page.BuildControl();
+                if (content != null)
+                {
+                    content.Dock = DockStyle.Fill;
+                    tabPage.Controls.Add(content);
+                    tabControl.Height = Math.Max(tabControl.Height, content.Height + 30);
+                }
+                tabControl.TabPages.Add(tabPage);
+            }
+            if (selectedTabPageIndex >= 0 && selectedTabPageIndex < tabControl.TabPages.Count) { tabControl.SelectedIndex = selectedTabPageIndex; }
+            tabControl.SelectedIndexChanged += (s, e) =>
+            {
+                selectedTabPageIndex = tabControl.SelectedIndex;
+                SelectedPageChanged?.Invoke(this, EventArgs.Empty);
+            };
+            return tabControl;
+        }
+    }
+
+    public class TabbedControlGroup : TabbedGroup
+    {
+    }
+
+    /// <summary>Hosts controls in labelled rows, groups and tabs built from its Root group.</summary>
+    public class LayoutControl : Panel
+    {
+        private int updateCount;
+
+        public LayoutControl()
+        {
+            Root = new LayoutControlGroup { Name = "Root", TextVisible = false };
+            Root.SetRootOwner(this);
+            AutoScroll = true;
+        }
+
+        public LayoutControlGroup Root { get; private set; }
+
+        /// <summary>Every element of the layout, the root group included.</summary>
+        public List<BaseLayoutItem> Items
+        {
+            get
+            {
+                var result = new List<BaseLayoutItem>();
+                Collect(Root, result);
+                return result;
+            }
+        }
+
+        public void BeginUpdate()
+        {
+            updateCount++;
+        }
+
+        public void EndUpdate()
+        {
+            if (updateCount > 0) { updateCount--; }
+            if (updateCount == 0) { Rebuild(); }
+        }
+
+        public LayoutControlItem AddItem(string text, Control control)
+        {
+            return Root.AddItem(text, control);
+        }
+
+        public LayoutControlGroup AddGroup(string text)
+        {
+            return Root.AddGroup(text);
+        }
+
+        public BaseLayoutItem FindItemByName(string name)
+        {
+            return Items.FirstOrDefault(i => i.Name == name);
+        }
+
+        internal void Changed()
+        {
+            if (updateCount == 0 && IsHandleCreated) { Rebuild(); }
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            Rebuild();
+            base.OnHandleCreated(e);
+        }
+
+        /// <summary>Lays the element tree out again.</summary>
+        public void Rebuild()
+        {
+            SuspendLayout();
+            foreach (Control old in Controls.Cast<Control>().ToList())
+            {
+                DetachHostedControls(old);
+                Controls.Remove(old);
+                old.Dispose();
+            }
+            Control content = Root.BuildControl();
+            if (content != null)
+            {
+                content.Dock = content.Height > ClientSize.Height ? DockStyle.Top : DockStyle.Fill;
+                Controls.Add(content);
+            }
+            ResumeLayout(true);
+        }
+
+        /// <summary>Takes the hosted editors out of the old panels so disposing the panels spares them.</summary>
+        private void DetachHostedControls(Control container)
+        {
+            var hosted = new HashSet<Control>(Items.OfType<LayoutControlItem>().Select(i => i.Control).Where(c => c != null));
+            Detach(container, hosted);
+        }
+
+        private static void Detach(Control container, HashSet<Control> hosted)
+        {
+            foreach (Control child in container.Controls.Cast<Control>().ToList())
+            {
+                if (hosted.Contains(child)) { container.Controls.Remove(child); }
+                else { Detach(child, hosted); }
+            }
+        }
+
+        private static void Collect(LayoutGroup group, List<BaseLayoutItem> result)
+        {
+            result.Add(group);
+            foreach (BaseLayoutItem item in group.Items)
+            {
+                if (item is LayoutGroup child) { Collect(child, result); }
+                else { result.Add(item); }
+            }
+        }
+    }
+}
