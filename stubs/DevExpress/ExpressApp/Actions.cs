@@ -79,6 +79,28 @@ namespace DevExpress.ExpressApp.Actions
     /// <summary>The actions of a controller.</summary>
     public class ActionList : Collection<ActionBase>
     {
+        public ActionList()
+        {
+        }
+
+        public ActionList(Controller owner)
+        {
+            Owner = owner;
+        }
+
+        public Controller Owner { get; private set; }
+
+        protected override void InsertItem(int index, ActionBase item)
+        {
+            base.InsertItem(index, item);
+            if (item != null && Owner != null) item.Controller = Owner;
+        }
+
+        public void AddRange(IEnumerable<ActionBase> actions)
+        {
+            foreach (ActionBase action in actions) Add(action);
+        }
+
         public ActionBase this[string id]
         {
             get { return this.FirstOrDefault(x => x.Id == id); }

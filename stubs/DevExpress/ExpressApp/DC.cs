@@ -572,6 +572,11 @@ namespace DevExpress.ExpressApp.DC
         }
     }
 
+    /// <summary>A store of non-persistent entities (not used by this stand-in's providers).</summary>
+    public interface IEntityStore
+    {
+    }
+
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
     public class XafDisplayNameAttribute : DisplayNameAttribute
     {

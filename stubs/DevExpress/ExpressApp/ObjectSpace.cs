@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Reflection;
 using DevExpress.Data.Filtering;
 using DevExpress.ExpressApp.DC;
 
@@ -139,6 +138,16 @@ namespace DevExpress.ExpressApp
         }
 
         public ICollection Objects { get; private set; }
+    }
+
+    public class DeletingEventArgs : CancelEventArgs
+    {
+        public DeletingEventArgs(IList objects)
+        {
+            Objects = objects;
+        }
+
+        public IList Objects { get; private set; }
     }
 
     public class ObjectsGettingEventArgs : EventArgs
@@ -349,22 +358,11 @@ namespace DevExpress.ExpressApp
             return list.Count > 0 ? list[0] : null;
         }
 
-        /// <summary>
-        /// Tests an object against criteria. The criteria object is asked through a public
-        /// Fit(object) or Evaluate(object) method when it offers one; otherwise every object fits.
-        /// </summary>
+        /// <summary>Tests an object against criteria with the XPO criteria evaluator.</summary>
         public virtual bool IsObjectFitForCriteria(object obj, CriteriaOperator criteria)
         {
             if (ReferenceEquals(criteria, null)) return true;
-            MethodInfo fit = criteria.GetType().GetMethod("Fit", new[] { typeof(object) });
-            if (fit != null && fit.ReturnType == typeof(bool)) return (bool)fit.Invoke(criteria, new[] { obj });
-            MethodInfo evaluate = criteria.GetType().GetMethod("Evaluate", new[] { typeof(object) });
-            if (evaluate != null)
-            {
-                object result = evaluate.Invoke(criteria, new[] { obj });
-                return result is bool b && b;
-            }
-            return true;
+            return new DevExpress.Data.Filtering.Helpers.ExpressionEvaluator(criteria).Fit(obj);
         }
 
         public virtual bool Contains(object obj)

@@ -130,33 +130,30 @@ namespace DevExpress.ExpressApp.Win.Editors
             return new RepositoryItemTextEdit();
         }
 
-        /// <summary>Applies the model's formats, the null text and the read-only state to the settings.</summary>
+        /// <summary>Applies the display format, edit mask, null text and read-only state to the settings.</summary>
         protected virtual void SetupRepositoryItem(RepositoryItem item)
         {
             if (item == null)
             {
                 return;
             }
-            if (Model != null)
+            if (!string.IsNullOrEmpty(DisplayFormat))
             {
-                if (!string.IsNullOrEmpty(Model.DisplayFormat))
+                item.DisplayFormat.FormatString = DisplayFormat;
+            }
+            if (!string.IsNullOrEmpty(EditMask))
+            {
+                RepositoryItemTextEdit textItem = item as RepositoryItemTextEdit;
+                if (textItem != null)
                 {
-                    item.DisplayFormat.FormatString = Model.DisplayFormat;
-                }
-                if (!string.IsNullOrEmpty(Model.EditMask))
-                {
-                    RepositoryItemTextEdit textItem = item as RepositoryItemTextEdit;
-                    if (textItem != null)
-                    {
-                        textItem.EditMask = Model.EditMask;
-                    }
-                }
-                if (!string.IsNullOrEmpty(Model.NullText))
-                {
-                    item.NullText = Model.NullText;
+                    textItem.EditMask = EditMask;
                 }
             }
-            SetRepositoryItemReadOnly(item, !AllowEdit);
+            if (!string.IsNullOrEmpty(NullText))
+            {
+                item.NullText = NullText;
+            }
+            SetRepositoryItemReadOnly(item, !AllowEdit.ResultValue);
         }
 
         protected virtual void SetRepositoryItemReadOnly(RepositoryItem item, bool readOnly)
@@ -182,14 +179,15 @@ namespace DevExpress.ExpressApp.Win.Editors
             {
                 SetupRepositoryItem(Control.Properties);
             }
+            AllowEdit.ResultValueChanged -= AllowEdit_ResultValueChanged;
+            AllowEdit.ResultValueChanged += AllowEdit_ResultValueChanged;
         }
 
-        protected override void OnAllowEditChanged()
+        private void AllowEdit_ResultValueChanged(object sender, EventArgs e)
         {
-            base.OnAllowEditChanged();
             if (Control != null)
             {
-                SetRepositoryItemReadOnly(Control.Properties, !AllowEdit);
+                SetRepositoryItemReadOnly(Control.Properties, !AllowEdit.ResultValue);
             }
         }
     }

@@ -133,6 +133,14 @@ namespace DevExpress.Persistent.Base
         public string MemberName { get; }
     }
 
+    /// <summary>Names the key property of a non-persistent class.</summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface, Inherited = true)]
+    public sealed class KeyPropertyAttribute : Attribute
+    {
+        public KeyPropertyAttribute(string memberName) { MemberName = memberName; }
+        public string MemberName { get; }
+    }
+
     /// <summary>The property that holds the class's file for the file-attachment actions.</summary>
     [AttributeUsage(AttributeTargets.Class, Inherited = true)]
     public sealed class FileAttachmentAttribute : Attribute
@@ -365,12 +373,14 @@ namespace DevExpress.Persistent.Base
             return (IXPSimpleObject)XPClassInfo.Get(type).CreateNewObject(session);
         }
 
-        public IXPSimpleObject CloneTo(IXPSimpleObject sourceObject, Type targetType)
+        /// <summary>A copy of the object (in its own session) as the target type; an object already copied by this cloner gives that copy.</summary>
+        public object CloneTo(object sourceObject, Type targetType)
         {
-            if (sourceObject == null) return null;
+            IXPSimpleObject source = sourceObject as IXPSimpleObject;
+            if (source == null) return null;
             IXPSimpleObject existing;
-            if (clonedObjects.TryGetValue(sourceObject, out existing)) return existing;
-            return InternalCloneTo(sourceObject, targetType);
+            if (clonedObjects.TryGetValue(source, out existing)) return existing;
+            return InternalCloneTo(source, targetType);
         }
 
         protected virtual IXPSimpleObject InternalCloneTo(IXPSimpleObject sourceObject, Type targetType)
@@ -400,7 +410,7 @@ namespace DevExpress.Persistent.Base
                 {
                     IXPSimpleObject cloned;
                     if (clonedObjects.TryGetValue(reference, out cloned)) value = cloned;
-                    else if (member.IsAggregated) value = CloneTo(reference, reference.GetType());
+                    else if (member.IsAggregated) value = CloneTo((object)reference, reference.GetType());
                 }
                 targetMember.SetValue(target, value);
             }
@@ -419,7 +429,7 @@ namespace DevExpress.Persistent.Base
             {
                 IXPSimpleObject part = item as IXPSimpleObject;
                 if (part == null) continue;
-                targetList.Add(member.IsAggregated ? CloneTo(part, part.GetType()) : part);
+                targetList.Add(member.IsAggregated ? CloneTo((object)part, part.GetType()) : part);
             }
         }
     }

@@ -342,7 +342,11 @@ namespace DevExpress.Spreadsheet
         {
             foreach (IXLRange r in named.Ranges)
             {
-                if (r.Worksheet.Name == XL.Worksheet.Name && r.RangeAddress.ToString() == XL.RangeAddress.ToString())
+                IXLRangeAddress a = r.RangeAddress;
+                IXLRangeAddress b = XL.RangeAddress;
+                if (r.Worksheet.Name == XL.Worksheet.Name
+                    && a.FirstAddress.RowNumber == b.FirstAddress.RowNumber && a.FirstAddress.ColumnNumber == b.FirstAddress.ColumnNumber
+                    && a.LastAddress.RowNumber == b.LastAddress.RowNumber && a.LastAddress.ColumnNumber == b.LastAddress.ColumnNumber)
                 {
                     return true;
                 }
@@ -523,6 +527,16 @@ namespace DevExpress.Spreadsheet
 
         private readonly object value;
 
+        /// <summary>
+        /// The file counts days so that day 1 is 1 January 1900 and keeps a 29 February 1900; the
+        /// reader counts day 1 as 31 December 1899, so dates before March 1900 (and time-only values)
+        /// come one day early.
+        /// </summary>
+        private static DateTime FromFileDate(DateTime read)
+        {
+            return read < new DateTime(1900, 3, 1) ? read.AddDays(1) : read;
+        }
+
         private CellValue(object value)
         {
             this.value = value;
@@ -543,7 +557,7 @@ namespace DevExpress.Spreadsheet
                 case XLDataType.Boolean:
                     return new CellValue(cell.GetBoolean());
                 case XLDataType.DateTime:
-                    return new CellValue(cell.GetDateTime());
+                    return new CellValue(FromFileDate(cell.GetDateTime()));
                 case XLDataType.TimeSpan:
                     return new CellValue(TimeBase + cell.GetTimeSpan());
                 default:

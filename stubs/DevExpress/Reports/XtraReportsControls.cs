@@ -1,6 +1,5 @@
 // Stand-in for DevExpress.XtraReports.UI report controls, bands, bindings and formatting rules: only what NorneVio calls.
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;

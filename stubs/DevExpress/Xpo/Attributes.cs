@@ -7,10 +7,9 @@ namespace DevExpress.Xpo
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, Inherited = true)]
     public sealed class AssociationAttribute : Attribute
     {
-        public AssociationAttribute() : this(null) { }
+        public AssociationAttribute() : this((string)null) { }
         public AssociationAttribute(string name) { Name = name ?? string.Empty; }
         public AssociationAttribute(string name, Type elementType) : this(name) { ElementType = elementType; }
-        public AssociationAttribute(Type elementType) : this(null, elementType) { }
         public string Name { get; }
         public Type ElementType { get; set; }
     }

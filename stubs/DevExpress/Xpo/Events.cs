@@ -27,6 +27,14 @@ namespace DevExpress.Xpo
 
     public delegate void ObjectChangeEventHandler(object sender, ObjectChangeEventArgs e);
 
+    public class SessionManipulationEventArgs : EventArgs
+    {
+        public SessionManipulationEventArgs(Session session) { Session = session; }
+        public Session Session { get; }
+    }
+
+    public delegate void SessionManipulationEventHandler(object sender, SessionManipulationEventArgs e);
+
     public enum XPCollectionChangedType { BeforeAdd, AfterAdd, BeforeRemove, AfterRemove }
 
     public class XPCollectionChangedEventArgs : EventArgs

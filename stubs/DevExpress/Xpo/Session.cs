@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Xpo sessions (Session, UnitOfWork, XPQuery<T>): objects live in memory per session; a data layer can hook in.
+// Stand-in for DevExpress.Xpo sessions (Session, UnitOfWork, NestedUnitOfWork): objects live in memory per session; a data layer can hook in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,19 +15,16 @@ namespace DevExpress.Xpo
     /// Keeps the objects created or loaded in it, which of them are new, changed or marked
     /// deleted, and the values changed objects had before, so a commit can hand the changes to
     /// the data layer and a rollback can put the old values back. Without a data layer (or
-    /// before a later phase fills in its hooks) everything stays in memory.
+    /// before a later phase fills in its hooks) everything stays in memory. Nested units of
+    /// work share their parent's objects and keep their own record of changes to commit into
+    /// the parent or to roll back.
     /// </summary>
     public class Session : Component
     {
         static Session defaultSession;
-        readonly List<XPBaseObject> objects = new List<XPBaseObject>();
-        readonly HashSet<XPBaseObject> newObjects = new HashSet<XPBaseObject>();
-        readonly HashSet<XPBaseObject> modifiedObjects = new HashSet<XPBaseObject>();
-        readonly List<XPBaseObject> deletedObjects = new List<XPBaseObject>();
-        readonly Dictionary<XPBaseObject, Dictionary<string, object>> originalValues = new Dictionary<XPBaseObject, Dictionary<string, object>>();
-        readonly HashSet<Type> loadedTypes = new HashSet<Type>();
+        readonly ObjectRegistry registry;
+        readonly ChangeSet changes = new ChangeSet();
         IDataLayer dataLayer;
-        int loadingCount;
         bool committing;
 
         public Session() : this((IDataLayer)null) { }
@@ -35,7 +32,28 @@ namespace DevExpress.Xpo
         public Session(IDataLayer layer)
         {
             dataLayer = layer;
+            registry = new ObjectRegistry();
+            registry.Sessions.Add(this);
         }
+
+        /// <summary>A session sharing the parent's objects (for nested units of work).</summary>
+        protected Session(Session parent)
+        {
+            ParentSession = parent;
+            dataLayer = parent.dataLayer;
+            registry = parent.registry;
+            registry.Sessions.Add(this);
+        }
+
+        /// <summary>Raised after any object of the session (or of a session it is nested in) changed a property.</summary>
+        public event ObjectChangeEventHandler ObjectChanged;
+
+        public event SessionManipulationEventHandler AfterCommitTransaction;
+
+        public event SessionManipulationEventHandler AfterRollbackTransaction;
+
+        /// <summary>The session a nested unit of work was opened on; null for a root session.</summary>
+        public Session ParentSession { get; }
 
         /// <summary>The session used by objects constructed without one.</summary>
         public static Session DefaultSession
@@ -47,16 +65,10 @@ namespace DevExpress.Xpo
             }
         }
 
-        /// <summary>The data layer; when none was given, one is made from ConnectionString or taken from XpoDefault.</summary>
-        public IDataLayer DataLayer
-        {
-            get
-            {
-                if (dataLayer == null && !string.IsNullOrEmpty(ConnectionString)) dataLayer = XpoDefault.GetDataLayer(ConnectionString, DevExpress.Xpo.DB.AutoCreateOption.DatabaseAndSchema);
-                return dataLayer ?? XpoDefault.DataLayer;
-            }
-        }
+        /// <summary>The data layer given to the session, else XpoDefault.DataLayer (none: objects stay in memory).</summary>
+        public IDataLayer DataLayer => dataLayer ?? XpoDefault.DataLayer;
 
+        /// <summary>The XPO connection string the program keeps here for others to build data layers from.</summary>
         public string ConnectionString { get; set; }
 
         public bool TrackPropertiesModifications { get; set; } = XpoDefault.TrackPropertiesModifications;
@@ -68,7 +80,7 @@ namespace DevExpress.Xpo
         public LockingOption LockingOption { get; set; }
 
         /// <summary>True while stored objects are being constructed and filled (no AfterConstruction, no change tracking).</summary>
-        public bool IsObjectsLoading => loadingCount > 0;
+        public bool IsObjectsLoading => registry.LoadingCount > 0;
 
         public bool InTransaction { get; private set; }
 
@@ -84,21 +96,61 @@ namespace DevExpress.Xpo
         public XPClassInfo GetClassInfo<T>() => XPClassInfo.Get(typeof(T));
 
         #region registry
+        /// <summary>The objects shared by a root session and the units of work nested in it.</summary>
+        sealed class ObjectRegistry
+        {
+            public readonly List<XPBaseObject> Objects = new List<XPBaseObject>();
+            public readonly HashSet<Type> LoadedTypes = new HashSet<Type>();
+            public readonly List<Session> Sessions = new List<Session>();
+            public int LoadingCount;
+        }
+
+        /// <summary>What changed in one session since its last commit or rollback.</summary>
+        sealed class ChangeSet
+        {
+            public readonly HashSet<XPBaseObject> New = new HashSet<XPBaseObject>();
+            public readonly HashSet<XPBaseObject> Modified = new HashSet<XPBaseObject>();
+            public readonly List<XPBaseObject> Deleted = new List<XPBaseObject>();
+            public readonly Dictionary<XPBaseObject, Dictionary<string, object>> Originals = new Dictionary<XPBaseObject, Dictionary<string, object>>();
+
+            public void Forget(XPBaseObject o)
+            {
+                New.Remove(o);
+                Modified.Remove(o);
+                Deleted.Remove(o);
+                Originals.Remove(o);
+            }
+
+            public void Clear()
+            {
+                New.Clear();
+                Modified.Clear();
+                Deleted.Clear();
+                Originals.Clear();
+            }
+        }
+
         internal void RegisterObject(XPBaseObject theObject, bool isNew)
         {
-            objects.Add(theObject);
-            if (isNew) newObjects.Add(theObject);
+            registry.Objects.Add(theObject);
+            if (!isNew) return;
+            foreach (Session s in registry.Sessions) s.changes.New.Add(theObject);
         }
 
         /// <summary>Runs object construction as loading: the data store uses this to put stored objects into the session.</summary>
         public void BeginObjectsLoading()
         {
-            loadingCount++;
+            registry.LoadingCount++;
         }
 
         public void EndObjectsLoading()
         {
-            loadingCount--;
+            registry.LoadingCount--;
+        }
+
+        internal void OnObjectChanged(XPBaseObject sender, ObjectChangeEventArgs e)
+        {
+            foreach (Session s in registry.Sessions.ToList()) s.ObjectChanged?.Invoke(sender, e);
         }
 
         internal void MarkModified(XPBaseObject theObject, string propertyName, object oldValue)
@@ -106,23 +158,26 @@ namespace DevExpress.Xpo
             if (theObject.IsInvalidated) return;
             XPMemberInfo member = theObject.ClassInfo.FindMember(propertyName);
             if (member != null && !member.IsPersistent && !member.IsAssociationList && IsObjectModifiedOnNonPersistentPropertyChange == false) return;
-            modifiedObjects.Add(theObject);
-            if (newObjects.Contains(theObject)) return;
-            Dictionary<string, object> originals;
-            if (!originalValues.TryGetValue(theObject, out originals))
+            foreach (Session s in registry.Sessions)
             {
-                originals = new Dictionary<string, object>();
-                originalValues[theObject] = originals;
+                ChangeSet set = s.changes;
+                set.Modified.Add(theObject);
+                if (set.New.Contains(theObject)) continue;
+                Dictionary<string, object> originals;
+                if (!set.Originals.TryGetValue(theObject, out originals))
+                {
+                    originals = new Dictionary<string, object>();
+                    set.Originals[theObject] = originals;
+                }
+                if (member != null && member.IsPersistent && !originals.ContainsKey(propertyName)) originals[propertyName] = oldValue;
             }
-            if (member != null && member.IsPersistent && !originals.ContainsKey(propertyName)) originals[propertyName] = oldValue;
         }
 
         internal int NextIntegerKey(Type type)
         {
-            XPClassInfo info = XPClassInfo.Get(type);
-            XPMemberInfo key = info.KeyProperty;
+            XPMemberInfo key = XPClassInfo.Get(type).KeyProperty;
             int max = 0;
-            foreach (XPBaseObject o in GetObjects(type, null))
+            foreach (XPBaseObject o in LiveObjects(type))
             {
                 object value = key?.GetValue(o);
                 if (value is int && (int)value > max) max = (int)value;
@@ -134,17 +189,17 @@ namespace DevExpress.Xpo
         internal IEnumerable<XPBaseObject> LiveObjects(Type type)
         {
             EnsureTypeLoaded(type);
-            return objects.Where(o => type.IsInstanceOfType(o) && !o.IsDeleted && !o.IsInvalidated).ToList();
+            return registry.Objects.Where(o => type.IsInstanceOfType(o) && !o.IsDeleted && !o.IsInvalidated).ToList();
         }
 
         void EnsureTypeLoaded(Type type)
         {
             IDataLayer layer = DataLayer;
-            if (layer == null || committing || !loadedTypes.Add(type)) return;
+            if (layer == null || committing || !registry.LoadedTypes.Add(type)) return;
             BeginObjectsLoading();
             try
             {
-                layer.LoadObjects(this, type);
+                layer.LoadObjects(RootSession, type);
             }
             finally
             {
@@ -152,22 +207,32 @@ namespace DevExpress.Xpo
             }
         }
 
+        Session RootSession => ParentSession == null ? this : ParentSession.RootSession;
+
         /// <summary>Objects currently in the session, including new and changed ones.</summary>
-        public ICollection GetLoadedObjects() => objects.Where(o => !o.IsInvalidated).ToList();
+        public ICollection GetLoadedObjects() => registry.Objects.Where(o => !o.IsInvalidated).ToList();
 
-        public ICollection GetObjectsToSave() => objects.Where(o => (newObjects.Contains(o) || modifiedObjects.Contains(o)) && !o.IsDeleted && !o.IsInvalidated).ToList();
+        public ICollection GetObjectsToSave() => registry.Objects.Where(o => (changes.New.Contains(o) || changes.Modified.Contains(o)) && !o.IsDeleted && !o.IsInvalidated).ToList();
 
-        public ICollection GetObjectsToDelete() => deletedObjects.ToList();
+        public ICollection GetObjectsToDelete() => changes.Deleted.ToList();
 
-        public bool IsNewObject(object theObject) => theObject is XPBaseObject && newObjects.Contains((XPBaseObject)theObject);
+        public bool IsNewObject(object theObject) => theObject is XPBaseObject && changes.New.Contains((XPBaseObject)theObject);
 
-        public bool IsObjectToSave(object theObject) => theObject is XPBaseObject && (newObjects.Contains((XPBaseObject)theObject) || modifiedObjects.Contains((XPBaseObject)theObject)) && !((XPBaseObject)theObject).IsDeleted;
+        public bool IsObjectToSave(object theObject) => theObject is XPBaseObject && (changes.New.Contains((XPBaseObject)theObject) || changes.Modified.Contains((XPBaseObject)theObject)) && !((XPBaseObject)theObject).IsDeleted;
 
-        public bool IsObjectToDelete(object theObject) => theObject is XPBaseObject && deletedObjects.Contains((XPBaseObject)theObject);
+        public bool IsObjectToDelete(object theObject) => theObject is XPBaseObject && changes.Deleted.Contains((XPBaseObject)theObject);
 
         public bool IsObjectMarkedDeleted(object theObject) => theObject is XPBaseObject && ((XPBaseObject)theObject).IsDeleted;
 
-        public bool IsModified => newObjects.Count > 0 || modifiedObjects.Count > 0 || deletedObjects.Count > 0;
+        /// <summary>True when the property of a stored object was changed since it was loaded or last committed.</summary>
+        public bool IsPropertyModified(object theObject, string propertyName)
+        {
+            XPBaseObject persistent = theObject as XPBaseObject;
+            Dictionary<string, object> originals;
+            return persistent != null && changes.Originals.TryGetValue(persistent, out originals) && originals.ContainsKey(propertyName);
+        }
+
+        public bool IsModified => changes.New.Count > 0 || changes.Modified.Count > 0 || changes.Deleted.Count > 0;
         #endregion
 
         #region reading
@@ -240,7 +305,7 @@ namespace DevExpress.Xpo
         {
             XPBaseObject persistent = theObject as XPBaseObject;
             if (persistent == null || persistent.IsDeleted) return;
-            modifiedObjects.Add(persistent);
+            foreach (Session s in registry.Sessions) s.changes.Modified.Add(persistent);
             if (AutoCommit) CommitTransaction();
         }
 
@@ -256,12 +321,16 @@ namespace DevExpress.Xpo
         /// </summary>
         public virtual void Delete(object theObject)
         {
+            if (!(theObject is XPBaseObject) && theObject is IEnumerable)
+            {
+                Delete(((IEnumerable)theObject).Cast<object>().ToList());
+                return;
+            }
             XPBaseObject persistent = theObject as XPBaseObject;
             if (persistent == null || persistent.IsDeleted || persistent.IsInvalidated) return;
             persistent.CallOnDeleting();
             persistent.IsDeleted = true;
-            XPClassInfo info = persistent.ClassInfo;
-            foreach (XPMemberInfo member in info.Members.Where(m => m.IsAssociation || m.IsAggregated).ToList())
+            foreach (XPMemberInfo member in persistent.ClassInfo.Members.Where(m => m.IsAssociation || m.IsAggregated).ToList())
             {
                 if (member.IsAssociationList)
                 {
@@ -284,7 +353,10 @@ namespace DevExpress.Xpo
                     if (paired != null && paired.IsAssociationList) related.GetAssociationCollection(paired.Name, false)?.RemoveFromAssociation(persistent);
                 }
             }
-            if (!deletedObjects.Contains(persistent)) deletedObjects.Add(persistent);
+            foreach (Session s in registry.Sessions)
+            {
+                if (!s.changes.Deleted.Contains(persistent)) s.changes.Deleted.Add(persistent);
+            }
             persistent.CallOnDeleted();
             if (AutoCommit) CommitTransaction();
         }
@@ -299,30 +371,33 @@ namespace DevExpress.Xpo
         {
             XPBaseObject persistent = theObject as XPBaseObject;
             if (persistent == null) return;
+            RevertValues(persistent, changes);
+            changes.Originals.Remove(persistent);
+            changes.Modified.Remove(persistent);
+        }
+
+        static void RevertValues(XPBaseObject persistent, ChangeSet set)
+        {
             Dictionary<string, object> originals;
-            if (originalValues.TryGetValue(persistent, out originals))
+            if (!set.Originals.TryGetValue(persistent, out originals)) return;
+            persistent.BeginLoading();
+            try
             {
-                persistent.BeginLoading();
-                try
+                foreach (KeyValuePair<string, object> pair in originals)
                 {
-                    foreach (KeyValuePair<string, object> pair in originals)
-                    {
-                        persistent.ClassInfo.FindMember(pair.Key)?.SetValue(persistent, pair.Value);
-                    }
+                    persistent.ClassInfo.FindMember(pair.Key)?.SetValue(persistent, pair.Value);
                 }
-                finally
-                {
-                    persistent.EndLoading();
-                }
-                originalValues.Remove(persistent);
             }
-            modifiedObjects.Remove(persistent);
+            finally
+            {
+                persistent.EndLoading();
+            }
         }
 
         /// <summary>Permanently removes objects marked deleted; the data layer does it in the store.</summary>
         public void PurgeDeletedObjects()
         {
-            DataLayer?.PurgeDeletedObjects(this);
+            DataLayer?.PurgeDeletedObjects(RootSession);
         }
 
         public int ExecuteNonQuery(string sql)
@@ -337,9 +412,9 @@ namespace DevExpress.Xpo
         }
 
         /// <summary>
-        /// Calls OnSaving on every new or changed object (objects made during that are included),
-        /// hands saved and deleted objects to the data layer, calls OnSaved and forgets the
-        /// changes.
+        /// Calls OnSaving on every new or changed object (objects made during that are included).
+        /// A root session then hands saved and deleted objects to the data layer; a nested unit of
+        /// work leaves them to its parent. OnSaved follows and the changes are forgotten.
         /// </summary>
         public virtual void CommitTransaction()
         {
@@ -363,24 +438,23 @@ namespace DevExpress.Xpo
                     }
                 }
                 saved.RemoveAll(o => o.IsDeleted);
-                List<XPBaseObject> deleted = deletedObjects.ToList();
-                DataLayer?.CommitChanges(this, saved.Cast<object>().ToList(), deleted.Cast<object>().ToList());
-                foreach (XPBaseObject o in deleted)
+                if (ParentSession == null)
                 {
-                    objects.Remove(o);
-                    newObjects.Remove(o);
-                    modifiedObjects.Remove(o);
-                    originalValues.Remove(o);
+                    List<XPBaseObject> deleted = changes.Deleted.ToList();
+                    DataLayer?.CommitChanges(this, saved.Cast<object>().ToList(), deleted.Cast<object>().ToList());
+                    foreach (XPBaseObject o in deleted) registry.Objects.Remove(o);
+                    foreach (Session s in registry.Sessions) s.changes.Clear();
                 }
-                deletedObjects.Clear();
-                newObjects.Clear();
-                modifiedObjects.Clear();
-                originalValues.Clear();
+                else
+                {
+                    changes.Clear();
+                }
                 foreach (XPBaseObject o in saved)
                 {
                     o.IsSaving = false;
                     o.CallOnSaved();
                 }
+                AfterCommitTransaction?.Invoke(this, new SessionManipulationEventArgs(this));
             }
             finally
             {
@@ -390,30 +464,34 @@ namespace DevExpress.Xpo
             }
         }
 
-        /// <summary>Drops new objects, puts back changed values and brings deleted objects back.</summary>
+        /// <summary>Drops the objects made since the last commit, puts back changed values and brings deleted objects back.</summary>
         public virtual void RollbackTransaction()
         {
-            foreach (XPBaseObject o in newObjects.ToList())
+            foreach (XPBaseObject o in changes.New.ToList())
             {
                 o.IsDeleted = true;
                 DetachFromOwners(o);
                 o.IsInvalidated = true;
-                objects.Remove(o);
+                registry.Objects.Remove(o);
+                foreach (Session s in registry.Sessions) s.changes.Forget(o);
             }
-            foreach (XPBaseObject o in deletedObjects.ToList())
+            foreach (XPBaseObject o in changes.Deleted.ToList())
             {
                 o.IsDeleted = false;
                 AttachToOwners(o);
+                foreach (Session s in registry.Sessions) s.changes.Deleted.Remove(o);
             }
-            foreach (XPBaseObject o in originalValues.Keys.ToList())
+            foreach (XPBaseObject o in changes.Originals.Keys.ToList())
             {
-                Reload(o);
+                RevertValues(o, changes);
             }
-            newObjects.Clear();
-            modifiedObjects.Clear();
-            deletedObjects.Clear();
-            originalValues.Clear();
+            if (ParentSession == null)
+            {
+                foreach (Session s in registry.Sessions) s.changes.Clear();
+            }
+            changes.Clear();
             InTransaction = false;
+            AfterRollbackTransaction?.Invoke(this, new SessionManipulationEventArgs(this));
         }
 
         static void DetachFromOwners(XPBaseObject theObject)
@@ -437,17 +515,19 @@ namespace DevExpress.Xpo
         }
         #endregion
 
+        /// <summary>A root session drops its objects; a nested unit of work just leaves its parent's objects alone.</summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing && !IsDisposed)
             {
                 IsDisposed = true;
-                foreach (XPBaseObject o in objects) o.IsInvalidated = true;
-                objects.Clear();
-                newObjects.Clear();
-                modifiedObjects.Clear();
-                deletedObjects.Clear();
-                originalValues.Clear();
+                registry.Sessions.Remove(this);
+                if (ParentSession == null)
+                {
+                    foreach (XPBaseObject o in registry.Objects) o.IsInvalidated = true;
+                    registry.Objects.Clear();
+                }
+                changes.Clear();
             }
             base.Dispose(disposing);
         }
@@ -460,6 +540,8 @@ namespace DevExpress.Xpo
 
         public UnitOfWork(IDataLayer layer) : base(layer) { }
 
+        protected UnitOfWork(Session parent) : base(parent) { }
+
         protected override bool AutoCommit => false;
 
         public void CommitChanges()
@@ -468,34 +550,23 @@ namespace DevExpress.Xpo
         }
     }
 
-    /// <summary>LINQ over a session's objects of T (IQueryable through LINQ to Objects).</summary>
-    public class XPQuery<T> : IOrderedQueryable<T>
+    /// <summary>
+    /// A unit of work opened on another session: it sees the parent's objects (the same
+    /// instances), CommitChanges leaves its changes with the parent, RollbackTransaction undoes
+    /// only what was changed through it.
+    /// </summary>
+    public class NestedUnitOfWork : UnitOfWork
     {
-        static readonly IQueryProvider provider = new EnumerableQuery<T>(Enumerable.Empty<T>());
-        readonly Session session;
+        public NestedUnitOfWork(Session parent) : base(parent) { }
 
-        public XPQuery(Session session) : this(session, false) { }
+        public Session Parent => ParentSession;
 
-        public XPQuery(Session session, bool inTransaction)
-        {
-            this.session = session;
-            InTransaction = inTransaction;
-        }
+        public T GetNestedObject<T>(T obj) => obj;
 
-        public Session Session => session;
+        public object GetNestedObject(object obj) => obj;
 
-        public bool InTransaction { get; }
+        public T GetParentObject<T>(T obj) => obj;
 
-        IQueryable<T> Snapshot() => session.LiveObjects(typeof(T)).Cast<T>().ToList().AsQueryable();
-
-        public Type ElementType => typeof(T);
-
-        public Expression Expression => Snapshot().Expression;
-
-        public IQueryProvider Provider => provider;
-
-        public IEnumerator<T> GetEnumerator() => Snapshot().GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public object GetParentObject(object obj) => obj;
     }
 }

@@ -171,9 +171,10 @@ namespace DevExpress.Xpo
             return value is T ? (T)value : default(T);
         }
 
-        /// <summary>Reads any member by name, including dotted paths.</summary>
+        /// <summary>Reads any member by name, including dotted paths; a name with no property (a member added at run time) is read from the object's value dictionary.</summary>
         public object GetMemberValue(string propertyName)
         {
+            if (propertyName != null && propertyName.IndexOf('.') < 0 && ClassInfo.FindMember(propertyName) == null) return GetPropertyValue(propertyName);
             return ExpressionEvaluator.GetPropertyValue(this, propertyName);
         }
 
@@ -229,7 +230,9 @@ namespace DevExpress.Xpo
 
         void RaiseChanged(string propertyName, object oldValue, object newValue, ObjectChangeReason reason)
         {
-            Changed?.Invoke(this, new ObjectChangeEventArgs(session, this, reason, propertyName, oldValue, newValue));
+            ObjectChangeEventArgs args = new ObjectChangeEventArgs(session, this, reason, propertyName, oldValue, newValue);
+            Changed?.Invoke(this, args);
+            session.OnObjectChanged(this, args);
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
         #endregion
@@ -239,7 +242,7 @@ namespace DevExpress.Xpo
         /// The collection of a many end of an [Association]. It is made on first use from the
         /// session's objects whose paired reference points to this object.
         /// </summary>
-        protected XPCollection<T> GetCollection<T>(string propertyName) where T : class
+        protected XPCollection<T> GetCollection<T>([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null) where T : class
         {
             return (XPCollection<T>)GetAssociationCollection(propertyName, true);
         }

@@ -412,6 +412,13 @@ namespace DevExpress.Xpo
             CriteriaEvaluationBehavior = behavior;
         }
 
+        /// <summary>All objects of T in the session, or (loadingEnabled false) an empty list to fill by hand.</summary>
+        public XPCollection(Session session, bool loadingEnabled) : base(session, typeof(T))
+        {
+            if (loadingEnabled) SetSessionLoader();
+            else SetItems(null);
+        }
+
         /// <summary>A collection holding the given objects.</summary>
         public XPCollection(Session session, IEnumerable originalCollection) : base(session, typeof(T))
         {

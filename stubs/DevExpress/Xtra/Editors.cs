@@ -140,7 +140,7 @@ namespace DevExpress.XtraEditors
 
         protected override void OnTextChanged(EventArgs e)
         {
-            if (!updatingText && !ReadOnly)
+            if (!updatingText && properties != null && !properties.ReadOnly)
             {
                 updatingText = true;
                 try
@@ -225,6 +225,7 @@ namespace DevExpress.XtraEditors
             base.OnPropertiesChanged();
             var props = (RepositoryItemTextEdit)base.Properties;
             if (props.TextEditStyle != TextEditStyles.Standard) { SetTextReadOnly(true); }
+            MaxLength = props.MaxLength > 0 ? props.MaxLength : 32767;
         }
     }
 
@@ -488,6 +489,12 @@ namespace DevExpress.XtraEditors
                 return;
             }
             base.OnButtonClick(button);
+        }
+
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            if (Properties.TextEditStyle != TextEditStyles.Standard) { ShowPopup(); }
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -1143,7 +1150,7 @@ namespace DevExpress.XtraEditors
 
         public static DialogResult Show(string text)
         {
-            return MessageBox.Show(StripHtml(text));
+            return MessageBox.Show(text);
         }
 
         public static DialogResult Show(string text, DefaultBoolean allowHtmlText)
@@ -1164,21 +1171,6 @@ namespace DevExpress.XtraEditors
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
             return MessageBox.Show(text, caption, buttons, icon);
-        }
-
-        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
-        {
-            return MessageBox.Show(text, caption, buttons, icon, defaultButton);
-        }
-
-        public static DialogResult Show(IWin32Window owner, string text)
-        {
-            return MessageBox.Show(owner, text);
-        }
-
-        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
-        {
-            return MessageBox.Show(owner, text, caption, buttons, icon);
         }
 
         private static string StripHtml(string text)

@@ -382,7 +382,9 @@ namespace DevExpress.XtraEditors.Popup
         public PopupBaseForm(PopupBaseEdit ownerEdit)
         {
             OwnerEdit = ownerEdit;
-            FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            FormBorderStyle = FormBorderStyle.None;
+            Padding = new Padding(1);
+            BackColor = SystemColors.ControlDark;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.Manual;
             KeyPreview = true;

@@ -560,6 +560,9 @@ namespace DevExpress.XtraGrid.Views.Base
 
         /// <summary>Whether cells of simple properties may be edited in place.</summary>
         protected virtual bool AllowEditing { get { return false; } }
+
+        /// <summary>Whether rows grow to show wrapped cell text.</summary>
+        protected virtual bool RowAutoHeight { get { return false; } }
         public BaseEdit ActiveEditor { get; private set; }
         public bool IsEditing { get { return ActiveEditor != null; } }
 
@@ -754,6 +757,7 @@ namespace DevExpress.XtraGrid.Views.Base
             grid.SelectionChanged += Grid_SelectionChanged;
             grid.DataBindingComplete += Grid_DataBindingComplete;
             grid.DataError += Grid_DataError;
+            grid.CellBeginEdit += Grid_CellBeginEdit;
             OnDataSourceChanged();
         }
 
@@ -767,6 +771,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 grid.SelectionChanged -= Grid_SelectionChanged;
                 grid.DataBindingComplete -= Grid_DataBindingComplete;
                 grid.DataError -= Grid_DataError;
+                grid.CellBeginEdit -= Grid_CellBeginEdit;
             }
             attached = false;
         }
@@ -898,6 +903,11 @@ namespace DevExpress.XtraGrid.Views.Base
             SelectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
+        private void Grid_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            if (!AllowEditing) { e.Cancel = true; }
+        }
+
         private void Grid_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
             e.ThrowException = false;
@@ -918,6 +928,11 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             DataGridView grid = Grid;
             if (grid == null) { return; }
+            if (RowAutoHeight)
+            {
+                grid.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+                grid.AutoResizeRows(DataGridViewAutoSizeRowsMode.AllCells);
+            }
             foreach (DataGridViewRow row in grid.Rows)
             {
                 int height = OnCalcRowHeight(row.Index, row.Height);
@@ -1077,6 +1092,11 @@ namespace DevExpress.XtraGrid.Views.Grid
         protected override bool AllowEditing
         {
             get { return OptionsBehavior.Editable && !OptionsBehavior.ReadOnly; }
+        }
+
+        protected override bool RowAutoHeight
+        {
+            get { return OptionsView.RowAutoHeight; }
         }
 
         protected override int OnCalcRowHeight(int rowHandle, int height)

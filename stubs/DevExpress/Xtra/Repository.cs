@@ -105,6 +105,7 @@ namespace DevExpress.XtraEditors.Repository
         public string EditMask { get { return Mask.EditMask; } set { Mask.EditMask = value ?? string.Empty; } }
         public string NullValuePrompt { get; set; }
         public DefaultBoolean AllowNullInput { get; set; }
+        public int MaxLength { get; set; }
         public TextEditStyles TextEditStyle { get { return textEditStyle; } set { textEditStyle = value; OnPropertiesChanged(); } }
 
         protected override string FormatValue(object editValue)

@@ -6,7 +6,9 @@
  * the handler while a method writes fields itself, and callers set it while they fill a line in
  * one go (the import keeps stored amounts that way).
  */
+using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.DC;
+using DevExpress.ExpressApp.Model;
 using DevExpress.Persistent.Base;
 using DevExpress.Persistent.Validation;
 using DevExpress.Xpo;

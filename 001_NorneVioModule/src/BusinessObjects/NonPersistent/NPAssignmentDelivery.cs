@@ -13,7 +13,6 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 
 using NorneVio.Module.Helpers;
-using static NorneVio.Module.Helpers.CommonUtils;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.BusinessObjects.Doc;
 

@@ -9,7 +9,6 @@ using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.DC;
 using DevExpress.Persistent.Base;
 
-using static NorneVio.Module.Helpers.CommonUtils;
 
 namespace NorneVio.Module.BusinessObjects.NonPersistent
 {

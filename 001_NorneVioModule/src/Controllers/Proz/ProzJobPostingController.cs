@@ -314,7 +314,7 @@ namespace NorneVio.Module.Controllers.Proz
                 json_requirements.Add("disc_gen_ids", json_array_disc_gen);
             }
 
-            if (currentObject.req_disc_gen_importance != JobPostingSpecializationImportance.NotImportant)
+            if (currentObject.req_disc_gen_importance != JobPostingImportance.NotImportant)
                 json_requirements.Add("disc_gen_importance", currentObject.req_disc_gen_importance.ToString());
 
             if (currentObject.ProzJobPostingSpecializationSpecificCollection.Any())
@@ -327,10 +327,10 @@ namespace NorneVio.Module.Controllers.Proz
                 json_requirements.Add("disc_spec_ids", json_array_disc_spec);
             }
 
-            if (currentObject.req_disc_spec_importance != JobPostingSpecializationImportance.NotImportant)
+            if (currentObject.req_disc_spec_importance != JobPostingImportance.NotImportant)
                 json_requirements.Add("disc_spec_importance", currentObject.req_disc_spec_importance.ToString());
 
-            if (currentObject.req_credentials != JobPostingCredentialsRequirement.None)
+            if (currentObject.req_credentials != JobPostingCredentials.None)
                 json_requirements.Add("credentials", currentObject.req_credentials.ToString());
 
             // Native language and country go out as the stored id strings, with no lookup against
@@ -338,7 +338,7 @@ namespace NorneVio.Module.Controllers.Proz
             if (!Helpers.Helpers.IsNullOrWhiteSpace(currentObject.req_native_language_id))
                 json_requirements.Add("native_language", currentObject.req_native_language_id);
 
-            if (currentObject.req_native_language_importance != JobPostingNativeLanguageImportance.NotImportant)
+            if (currentObject.req_native_language_importance != JobPostingImportance.NotImportant)
                 json_requirements.Add("native_language_importance", currentObject.req_native_language_importance.ToString());
 
             if (currentObject.ProzJobPostingSoftwareCollection.Any())
@@ -351,19 +351,19 @@ namespace NorneVio.Module.Controllers.Proz
                 json_requirements.Add("software", json_array_software);
             }
 
-            if (currentObject.req_software_importance != JobPostingSoftwareImportance.NotImportant)
+            if (currentObject.req_software_importance != JobPostingImportance.NotImportant)
                 json_requirements.Add("software_importance", currentObject.req_software_importance.ToString());
 
             if (!Helpers.Helpers.IsNullOrWhiteSpace(currentObject.req_country_id))
                 json_requirements.Add("country", currentObject.req_country_id);
 
-            if (currentObject.req_country_importance != JobPostingCountryImportance.NotImportant)
+            if (currentObject.req_country_importance != JobPostingImportance.NotImportant)
                 json_requirements.Add("country_importance", currentObject.req_country_importance.ToString());
 
-            if (currentObject.req_account_type != JobPostingAccountTypeRequirement.Any)
+            if (currentObject.req_account_type != JobPostingAccountType.Any)
                 json_requirements.Add("account_type", currentObject.req_account_type.ToString());
 
-            if (currentObject.req_account_type_importance != JobPostingAccountTypeImportance.NotImportant)
+            if (currentObject.req_account_type_importance != JobPostingImportance.NotImportant)
                 json_requirements.Add("account_type_importance", currentObject.req_account_type_importance.ToString());
 
             if (!Helpers.Helpers.IsNullOrWhiteSpace(currentObject.req_additional_requirements))

@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Data.Filtering criteria text: a small recursive-descent parser and the matching writer.
+// Stand-in for DevExpress.Data.Filtering criteria text: a small recursive-descent parser of the syntax NorneVio uses.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -350,6 +350,8 @@ namespace DevExpress.Data.Filtering.Helpers
             if (property != null) return property.GetValue(target, null);
             FieldInfo field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
             if (field != null) return field.GetValue(target);
+            DevExpress.Xpo.XPBaseObject persistent = target as DevExpress.Xpo.XPBaseObject;
+            if (persistent != null) return persistent.GetMemberValue(name);
             PropertyDescriptor descriptor = TypeDescriptor.GetProperties(target).Find(name, true);
             return descriptor != null ? descriptor.GetValue(target) : null;
         }

@@ -1,0 +1,172 @@
+/*
+ * Report preview window that PrintController opens instead of the standard one. It is an MDI
+ * child of the main window, titled with the report's DisplayName, which the controller sets from
+ * the record being printed (for example "Quote 2024/15"). The body shows the report's text band by
+ * band; the toolbar saves the report as a PDF named after the record or opens that PDF with the
+ * system viewer. The record ids the controller passes in stay with the form for the actions that
+ * work on the printed record.
+ */
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using DevExpress.ExpressApp;
+using DevExpress.XtraReports.UI;
+using NorneVio.Module.Win.Helpers;
+
+namespace NorneVio.Module.Win.Controls
+{
+    public class PrintPreviewForm : Form
+    {
+        public XafApplication app;
+        public Frame frame;
+
+        /// <summary>
+        /// Ids of the printed record and its parties; only those the controller knows are set,
+        /// the rest stay null.
+        /// </summary>
+        public Guid? invoiceId;
+        public Guid? customerId;
+        public Guid? customerContactId;
+        public Guid? assignmentId;
+        public Guid? contractorId;
+        public Guid? creditNoteId;
+        public Guid? quoteId;
+
+        private XtraReport report;
+        private ToolStrip toolStrip;
+        private ToolStripButton buttonSavePdf;
+        private ToolStripButton buttonOpenPdf;
+        private TextBox textPreview;
+
+        public PrintPreviewForm()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Shows the report: the window takes the report's name, the body its text, and the form
+        /// is shown (inside the main window when MdiParent was set).
+        /// </summary>
+        public void ShowReport(XtraReport report)
+        {
+            this.report = report;
+            Text = string.IsNullOrWhiteSpace(report.DisplayName) ? "Print preview" : report.DisplayName;
+            report.CreateDocument();
+            textPreview.Text = GetReportText(report);
+            Show();
+        }
+
+        /// <summary>
+        /// Text of the report's visible controls, band after band, one control per line.
+        /// </summary>
+        private static string GetReportText(XtraReport report)
+        {
+            StringBuilder text = new StringBuilder();
+            foreach (Band band in report.Bands)
+            {
+                if (!band.Visible)
+                {
+                    continue;
+                }
+                AppendControls(text, band);
+            }
+            return text.ToString();
+        }
+
+        private static void AppendControls(StringBuilder text, XRControl parent)
+        {
+            foreach (XRControl control in parent.Controls)
+            {
+                if (!control.Visible)
+                {
+                    continue;
+                }
+                if (!string.IsNullOrWhiteSpace(control.Text))
+                {
+                    text.AppendLine(control.Text);
+                }
+                AppendControls(text, control);
+            }
+        }
+
+        /// <summary>
+        /// File name of the PDF: the report's name with characters a file name can't hold
+        /// replaced by "_".
+        /// </summary>
+        private string GetPdfFileName()
+        {
+            string name = string.IsNullOrWhiteSpace(report?.DisplayName) ? "Report" : report.DisplayName;
+            foreach (char c in Path.GetInvalidFileNameChars())
+            {
+                name = name.Replace(c, '_');
+            }
+            return name + ".pdf";
+        }
+
+        private void ButtonSavePdf_Click(object sender, EventArgs e)
+        {
+            if (report == null)
+            {
+                return;
+            }
+            using (SaveFileDialog dialog = new SaveFileDialog())
+            {
+                dialog.Filter = "PDF file (*.pdf)|*.pdf";
+                dialog.FileName = GetPdfFileName();
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    report.ExportToPdf(dialog.FileName);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the PDF to the temporary folder and opens it with the system's PDF viewer.
+        /// </summary>
+        private void ButtonOpenPdf_Click(object sender, EventArgs e)
+        {
+            if (report == null)
+            {
+                return;
+            }
+            string path = Path.Combine(Path.GetTempPath(), GetPdfFileName());
+            report.ExportToPdf(path);
+            HelpersWin.StartProcess(path, false);
+        }
+
+        private void InitializeComponent()
+        {
+            toolStrip = new ToolStrip();
+            buttonSavePdf = new ToolStripButton();
+            buttonOpenPdf = new ToolStripButton();
+            textPreview = new TextBox();
+            SuspendLayout();
+
+            toolStrip.GripStyle = ToolStripGripStyle.Hidden;
+            toolStrip.Items.AddRange(new ToolStripItem[] { buttonSavePdf, buttonOpenPdf });
+            buttonSavePdf.Text = "Save as PDF...";
+            buttonSavePdf.Click += ButtonSavePdf_Click;
+            buttonOpenPdf.Text = "Open PDF";
+            buttonOpenPdf.Click += ButtonOpenPdf_Click;
+
+            textPreview.Dock = DockStyle.Fill;
+            textPreview.Multiline = true;
+            textPreview.ReadOnly = true;
+            textPreview.ScrollBars = ScrollBars.Both;
+            textPreview.WordWrap = false;
+            textPreview.BackColor = Color.White;
+            textPreview.Font = new Font(FontFamily.GenericMonospace, 10f);
+
+            Controls.Add(textPreview);
+            Controls.Add(toolStrip);
+            ClientSize = new Size(800, 600);
+            Name = "PrintPreviewForm";
+            Text = "Print preview";
+            ResumeLayout(false);
+            PerformLayout();
+        }
+    }
+}

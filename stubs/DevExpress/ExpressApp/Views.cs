@@ -1,0 +1,868 @@
+// Stand-in for DevExpress.ExpressApp views (View, ObjectView, ListView, DetailView, DashboardView) and collection sources: only what NorneVio calls.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using DevExpress.Data.Filtering;
+using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.DC;
+using DevExpress.ExpressApp.Editors;
+using DevExpress.ExpressApp.Layout;
+using DevExpress.ExpressApp.Model;
+using DevExpress.ExpressApp.Utils;
+
+namespace DevExpress.ExpressApp
+{
+    public enum ViewType
+    {
+        Any,
+        ListView,
+        DetailView,
+        DashboardView
+    }
+
+    public enum Nesting
+    {
+        Any,
+        Root,
+        Nested
+    }
+
+    public enum NewItemRowPosition
+    {
+        None,
+        Top,
+        Bottom
+    }
+
+    public enum SelectionType
+    {
+        None = 0,
+        FocusedObject = 1,
+        MultipleSelection = 2,
+        TemporarySelection = 4,
+        Full = 3
+    }
+
+    /// <summary>The part of the user interface that shows objects; the base of list, detail and dashboard views.</summary>
+    public abstract class View : ISelectionContext, IDisposable
+    {
+        private object control;
+        private string caption;
+
+        protected View(bool isRoot)
+        {
+            IsRoot = isRoot;
+            AllowEdit = new BoolList(true);
+            AllowNew = new BoolList(true);
+            AllowDelete = new BoolList(true);
+        }
+
+        public string Id { get; set; }
+        public object Tag { get; set; }
+        public bool IsRoot { get; private set; }
+        public bool IsDisposed { get; private set; }
+        public bool IsClosing { get; private set; }
+        public IObjectSpace ObjectSpace { get; protected set; }
+        public ITypeInfo ObjectTypeInfo { get; protected set; }
+        public XafApplication Application { get; protected set; }
+        public IModelView Model { get; protected set; }
+        public BoolList AllowEdit { get; private set; }
+        public BoolList AllowNew { get; private set; }
+        public BoolList AllowDelete { get; private set; }
+        public ErrorMessages ErrorMessages { get; } = new ErrorMessages();
+
+        string ISelectionContext.Name
+        {
+            get { return Id; }
+        }
+
+        public virtual string Caption
+        {
+            get { return caption ?? Model?.Caption ?? Id; }
+            set { caption = value; CaptionChanged?.Invoke(this, EventArgs.Empty); }
+        }
+
+        public object Control
+        {
+            get { return control; }
+        }
+
+        public bool IsControlCreated
+        {
+            get { return control != null; }
+        }
+
+        public abstract object CurrentObject { get; set; }
+        public abstract IList SelectedObjects { get; }
+
+        public virtual SelectionType SelectionType
+        {
+            get { return SelectionType.FocusedObject; }
+        }
+
+        public event EventHandler ControlsCreating;
+        public event EventHandler ControlsCreated;
+        public event EventHandler CurrentObjectChanged;
+        public event EventHandler SelectionChanged;
+        public event EventHandler SelectionTypeChanged;
+        public event EventHandler Activated;
+        public event CancelEventHandler Closing;
+        public event EventHandler Closed;
+        public event EventHandler Disposing;
+        public event EventHandler CaptionChanged;
+        public event EventHandler<HandledEventArgs> CustomModelSaving;
+        public event EventHandler ModelSaved;
+        public event EventHandler ModelLoading;
+        public event EventHandler ModelChanged;
+        public event EventHandler AllowEditChanged;
+        public event EventHandler<CancelEventArgs> QueryCanClose;
+
+        /// <summary>Creates the control that shows the view (the Windows Forms layer supplies it through CreateControlsCore).</summary>
+        public void CreateControls()
+        {
+            if (control != null) return;
+            ControlsCreating?.Invoke(this, EventArgs.Empty);
+            control = CreateControlsCore();
+            if (control == null) control = new object();
+            OnControlsCreated();
+            ControlsCreated?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected virtual object CreateControlsCore()
+        {
+            return null;
+        }
+
+        protected virtual void OnControlsCreated()
+        {
+        }
+
+        public void BreakLinksToControls()
+        {
+            control = null;
+        }
+
+        protected void OnCurrentObjectChanged()
+        {
+            CurrentObjectChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected void OnSelectionChanged()
+        {
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected void OnSelectionTypeChanged()
+        {
+            SelectionTypeChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void RaiseActivated()
+        {
+            Activated?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Refresh()
+        {
+            Refresh(false);
+        }
+
+        public virtual void Refresh(bool refreshDataSource)
+        {
+            if (refreshDataSource) RefreshDataSource();
+            RefreshCore();
+        }
+
+        protected virtual void RefreshCore()
+        {
+        }
+
+        public virtual void RefreshDataSource()
+        {
+        }
+
+        public void LoadModel()
+        {
+            LoadModel(true);
+        }
+
+        public virtual void LoadModel(bool refresh)
+        {
+            ModelLoading?.Invoke(this, EventArgs.Empty);
+            if (refresh) Refresh();
+        }
+
+        public void SaveModel()
+        {
+            var args = new HandledEventArgs();
+            CustomModelSaving?.Invoke(this, args);
+            if (!args.Handled) SaveModelCore();
+            ModelSaved?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected virtual void SaveModelCore()
+        {
+        }
+
+        public virtual ViewShortcut CreateShortcut()
+        {
+            string key = null;
+            if (CurrentObject != null && ObjectSpace != null)
+            {
+                object keyValue = ObjectSpace.GetKeyValue(CurrentObject);
+                key = keyValue?.ToString();
+            }
+            return new ViewShortcut(Id, key);
+        }
+
+        public bool CanClose()
+        {
+            var args = new CancelEventArgs();
+            QueryCanClose?.Invoke(this, args);
+            return !args.Cancel;
+        }
+
+        public bool Close()
+        {
+            return Close(true);
+        }
+
+        public bool Close(bool needDispose)
+        {
+            var args = new CancelEventArgs();
+            Closing?.Invoke(this, args);
+            if (args.Cancel) return false;
+            IsClosing = true;
+            Closed?.Invoke(this, EventArgs.Empty);
+            if (needDispose) Dispose();
+            return true;
+        }
+
+        public void SetModel(IModelView model)
+        {
+            Model = model;
+            ModelChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public virtual void Dispose()
+        {
+            if (IsDisposed) return;
+            Disposing?.Invoke(this, EventArgs.Empty);
+            IsDisposed = true;
+            control = null;
+        }
+
+        public override string ToString()
+        {
+            return Id ?? base.ToString();
+        }
+    }
+
+    /// <summary>Messages of failed checks shown in a view.</summary>
+    public class ErrorMessages
+    {
+        private readonly List<string> messages = new List<string>();
+
+        public void Add(string message)
+        {
+            messages.Add(message);
+        }
+
+        public void Clear()
+        {
+            messages.Clear();
+        }
+
+        public int Count
+        {
+            get { return messages.Count; }
+        }
+
+        public string GetMessages()
+        {
+            return string.Join(Environment.NewLine, messages);
+        }
+    }
+
+    /// <summary>A view that shows objects of one type from an object space.</summary>
+    public abstract class ObjectView : View
+    {
+        protected ObjectView(IObjectSpace objectSpace, ITypeInfo objectTypeInfo, bool isRoot) : base(isRoot)
+        {
+            ObjectSpace = objectSpace;
+            ObjectTypeInfo = objectTypeInfo;
+        }
+
+        public new IModelObjectView Model
+        {
+            get { return base.Model as IModelObjectView; }
+        }
+
+        public virtual IEnumerable<ViewItem> GetItems()
+        {
+            return Enumerable.Empty<ViewItem>();
+        }
+    }
+
+    /// <summary>A view made of view items (property editors, nested lists, controls) placed by a layout manager.</summary>
+    public abstract class CompositeView : ObjectView
+    {
+        private readonly List<ViewItem> items = new List<ViewItem>();
+
+        protected CompositeView(IObjectSpace objectSpace, ITypeInfo objectTypeInfo, bool isRoot) : base(objectSpace, objectTypeInfo, isRoot)
+        {
+        }
+
+        public IList<ViewItem> Items
+        {
+            get { return items.AsReadOnly(); }
+        }
+
+        public LayoutManager LayoutManager { get; set; }
+
+        public void AddItem(ViewItem item)
+        {
+            if (item == null || items.Contains(item)) return;
+            items.Add(item);
+            item.SetView(this);
+            ItemsChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void RemoveItem(string id)
+        {
+            ViewItem item = FindItem(id);
+            if (item != null)
+            {
+                items.Remove(item);
+                ItemsChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public event EventHandler ItemsChanged;
+
+        public ViewItem FindItem(string id)
+        {
+            return items.FirstOrDefault(x => x.Id == id);
+        }
+
+        public override IEnumerable<ViewItem> GetItems()
+        {
+            return items.AsReadOnly();
+        }
+
+        public IList<T> GetItems<T>()
+        {
+            return items.OfType<T>().ToList();
+        }
+
+        protected override void RefreshCore()
+        {
+            foreach (ViewItem item in items.ToList()) item.Refresh();
+        }
+
+        public override void Dispose()
+        {
+            foreach (ViewItem item in items.ToList()) item.Dispose();
+            base.Dispose();
+        }
+    }
+
+    public class DetailView : CompositeView
+    {
+        private object currentObject;
+        private ViewEditMode viewEditMode = ViewEditMode.Edit;
+
+        public DetailView(IModelDetailView model, IObjectSpace objectSpace, object obj, XafApplication application, bool isRoot)
+            : base(objectSpace, ResolveTypeInfo(model, obj), isRoot)
+        {
+            Application = application;
+            Model = model;
+            Id = model?.Id;
+            currentObject = obj;
+        }
+
+        public DetailView(IObjectSpace objectSpace, object obj, XafApplication application, bool isRoot)
+            : this(null, objectSpace, obj, application, isRoot)
+        {
+        }
+
+        private static ITypeInfo ResolveTypeInfo(IModelDetailView model, object obj)
+        {
+            ITypeInfo info = model?.ModelClass?.TypeInfo;
+            if (info == null && obj != null) info = XafTypesInfo.Instance.FindTypeInfo(obj.GetType());
+            return info;
+        }
+
+        public new IModelDetailView Model
+        {
+            get { return base.Model as IModelDetailView; }
+            private set { SetModel(value); }
+        }
+
+        public override object CurrentObject
+        {
+            get { return currentObject; }
+            set
+            {
+                if (ReferenceEquals(currentObject, value)) return;
+                currentObject = value;
+                foreach (ViewItem item in Items) item.CurrentObject = value;
+                OnCurrentObjectChanged();
+                OnSelectionChanged();
+            }
+        }
+
+        public override IList SelectedObjects
+        {
+            get { return currentObject == null ? new object[0] : new[] { currentObject }; }
+        }
+
+        public ViewEditMode ViewEditMode
+        {
+            get { return viewEditMode; }
+            set
+            {
+                viewEditMode = value;
+                AllowEdit["ViewEditMode"] = value == ViewEditMode.Edit;
+                ViewEditModeChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public event EventHandler ViewEditModeChanged;
+    }
+
+    public class ListView : ObjectView
+    {
+        private ListEditor editor;
+        private object currentObject;
+
+        public ListView(IModelListView model, CollectionSourceBase collectionSource, XafApplication application, bool isRoot)
+            : base(collectionSource?.ObjectSpace, collectionSource?.ObjectTypeInfo ?? model?.ModelClass?.TypeInfo, isRoot)
+        {
+            Application = application;
+            SetModel(model);
+            Id = model?.Id;
+            CollectionSource = collectionSource;
+        }
+
+        public ListView(CollectionSourceBase collectionSource, ListEditor listEditor, bool isRoot)
+            : this(listEditor?.Model, collectionSource, null, isRoot)
+        {
+            SetEditor(listEditor);
+        }
+
+        public ListView(CollectionSourceBase collectionSource, ListEditor listEditor, bool isRoot, XafApplication application)
+            : this(listEditor?.Model, collectionSource, application, isRoot)
+        {
+            SetEditor(listEditor);
+        }
+
+        public new IModelListView Model
+        {
+            get { return base.Model as IModelListView; }
+        }
+
+        public CollectionSourceBase CollectionSource { get; private set; }
+
+        public ListEditor Editor
+        {
+            get { return editor; }
+        }
+
+        public event EventHandler ProcessSelectedItem;
+        public event EventHandler EditorChanged;
+
+        public void SetEditor(ListEditor listEditor)
+        {
+            if (editor != null)
+            {
+                editor.SelectionChanged -= Editor_SelectionChanged;
+                editor.FocusedObjectChanged -= Editor_FocusedObjectChanged;
+                editor.ProcessSelectedItem -= Editor_ProcessSelectedItem;
+            }
+            editor = listEditor;
+            if (editor != null)
+            {
+                editor.SelectionChanged += Editor_SelectionChanged;
+                editor.FocusedObjectChanged += Editor_FocusedObjectChanged;
+                editor.ProcessSelectedItem += Editor_ProcessSelectedItem;
+                editor.DataSource = CollectionSource?.Collection;
+            }
+            EditorChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void Editor_SelectionChanged(object sender, EventArgs e)
+        {
+            OnSelectionChanged();
+        }
+
+        private void Editor_FocusedObjectChanged(object sender, EventArgs e)
+        {
+            OnCurrentObjectChanged();
+            OnSelectionChanged();
+        }
+
+        private void Editor_ProcessSelectedItem(object sender, EventArgs e)
+        {
+            OnProcessSelectedItem();
+        }
+
+        /// <summary>Raised when the user opens the current object (double click, Enter).</summary>
+        public void OnProcessSelectedItem()
+        {
+            ProcessSelectedItem?.Invoke(this, EventArgs.Empty);
+        }
+
+        public override object CurrentObject
+        {
+            get { return editor != null ? editor.FocusedObject : currentObject; }
+            set
+            {
+                if (editor != null) editor.FocusedObject = value;
+                else currentObject = value;
+                OnCurrentObjectChanged();
+                OnSelectionChanged();
+            }
+        }
+
+        public override IList SelectedObjects
+        {
+            get
+            {
+                if (editor != null) return editor.GetSelectedObjects();
+                return currentObject == null ? new object[0] : new[] { currentObject };
+            }
+        }
+
+        public override SelectionType SelectionType
+        {
+            get { return editor != null ? editor.SelectionType : SelectionType.Full; }
+        }
+
+        protected override object CreateControlsCore()
+        {
+            if (editor == null) return null;
+            editor.CreateControls();
+            return editor.Control;
+        }
+
+        public override void RefreshDataSource()
+        {
+            CollectionSource?.Reload();
+            if (editor != null) editor.DataSource = CollectionSource?.Collection;
+        }
+
+        protected override void RefreshCore()
+        {
+            editor?.Refresh();
+        }
+
+        protected override void SaveModelCore()
+        {
+            editor?.SaveModel();
+        }
+
+        public override void Dispose()
+        {
+            editor?.Dispose();
+            base.Dispose();
+        }
+    }
+
+    public class DashboardView : CompositeView
+    {
+        public DashboardView(IModelDashboardView model, IObjectSpace objectSpace, XafApplication application, bool isRoot)
+            : base(objectSpace, null, isRoot)
+        {
+            Application = application;
+            SetModel(model);
+            Id = model?.Id;
+        }
+
+        public new IModelDashboardView Model
+        {
+            get { return base.Model as IModelDashboardView; }
+        }
+
+        public override object CurrentObject
+        {
+            get { return null; }
+            set { }
+        }
+
+        public override IList SelectedObjects
+        {
+            get { return new object[0]; }
+        }
+    }
+
+    /// <summary>Where a view was asked to open from: a view id and the key of its object.</summary>
+    public class ViewShortcut
+    {
+        public ViewShortcut(string viewId, string objectKey)
+        {
+            ViewId = viewId;
+            ObjectKey = objectKey;
+        }
+
+        public ViewShortcut(Type objectClass, string objectKey, string viewId) : this(viewId, objectKey)
+        {
+            ObjectClassName = objectClass?.FullName;
+        }
+
+        public string ViewId { get; set; }
+        public string ObjectKey { get; set; }
+        public string ObjectClassName { get; set; }
+
+        public override string ToString()
+        {
+            return ViewId + (string.IsNullOrEmpty(ObjectKey) ? string.Empty : ":" + ObjectKey);
+        }
+    }
+
+    /// <summary>Named criteria of a collection source; enumerating it yields the criteria.</summary>
+    public class CriteriaDictionary : IEnumerable<CriteriaOperator>
+    {
+        private readonly Dictionary<string, CriteriaOperator> items = new Dictionary<string, CriteriaOperator>();
+
+        public event EventHandler Changed;
+
+        public CriteriaOperator this[string key]
+        {
+            get { CriteriaOperator value; return items.TryGetValue(key, out value) ? value : null; }
+            set { items[key] = value; Changed?.Invoke(this, EventArgs.Empty); }
+        }
+
+        public void Add(string key, CriteriaOperator criteria)
+        {
+            items[key] = criteria;
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public bool Remove(string key)
+        {
+            bool removed = items.Remove(key);
+            if (removed) Changed?.Invoke(this, EventArgs.Empty);
+            return removed;
+        }
+
+        public bool ContainsKey(string key)
+        {
+            return items.ContainsKey(key);
+        }
+
+        public void Clear()
+        {
+            items.Clear();
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public int Count
+        {
+            get { return items.Count; }
+        }
+
+        public ICollection<string> Keys
+        {
+            get { return items.Keys; }
+        }
+
+        public IEnumerator<CriteriaOperator> GetEnumerator()
+        {
+            return items.Values.ToList().GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    /// <summary>The list a list view shows: objects of a type from an object space, filtered by named criteria.</summary>
+    public abstract class CollectionSourceBase : IDisposable
+    {
+        private IList collection;
+
+        protected CollectionSourceBase(IObjectSpace objectSpace)
+        {
+            ObjectSpace = objectSpace;
+            Criteria = new CriteriaDictionary();
+            Criteria.Changed += (s, e) => Reload();
+            Sorting = new List<DevExpress.Xpo.SortProperty>();
+        }
+
+        public IObjectSpace ObjectSpace { get; private set; }
+        public abstract ITypeInfo ObjectTypeInfo { get; }
+        public CriteriaDictionary Criteria { get; private set; }
+        public IList<DevExpress.Xpo.SortProperty> Sorting { get; set; }
+        public int TopReturnedObjects { get; set; }
+        public bool IsLoaded { get { return collection != null; } }
+
+        public event EventHandler CollectionReloading;
+        public event EventHandler CollectionReloaded;
+        public event EventHandler CollectionChanged;
+
+        /// <summary>The objects of the list, loaded on first use.</summary>
+        public IList List
+        {
+            get
+            {
+                if (collection == null)
+                {
+                    CollectionReloading?.Invoke(this, EventArgs.Empty);
+                    collection = CreateCollection();
+                    CollectionReloaded?.Invoke(this, EventArgs.Empty);
+                }
+                return collection;
+            }
+        }
+
+        public object Collection
+        {
+            get { return List; }
+        }
+
+        protected abstract IList CreateCollection();
+
+        protected bool Fits(object obj)
+        {
+            foreach (CriteriaOperator criteria in Criteria)
+            {
+                if (!ReferenceEquals(criteria, null) && ObjectSpace != null && !ObjectSpace.IsObjectFitForCriteria(obj, criteria)) return false;
+            }
+            return true;
+        }
+
+        public int GetCount()
+        {
+            return List.Count;
+        }
+
+        public virtual void Add(object obj)
+        {
+            if (obj != null && !List.Contains(obj))
+            {
+                List.Add(obj);
+                CollectionChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public virtual void Remove(object obj)
+        {
+            if (List.Contains(obj))
+            {
+                List.Remove(obj);
+                CollectionChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public void Reload()
+        {
+            collection = null;
+            CollectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public virtual void Dispose()
+        {
+            collection = null;
+        }
+    }
+
+    public enum CollectionSourceMode
+    {
+        Normal,
+        Proxy
+    }
+
+    public enum CollectionSourceDataAccessMode
+    {
+        Client,
+        Server,
+        DataView,
+        InstantFeedback,
+        ServerView,
+        InstantFeedbackView,
+        Queryable
+    }
+
+    public class CollectionSource : CollectionSourceBase
+    {
+        private readonly ITypeInfo objectTypeInfo;
+
+        public CollectionSource(IObjectSpace objectSpace, Type objectType) : base(objectSpace)
+        {
+            ObjectType = objectType;
+            objectTypeInfo = XafTypesInfo.Instance.FindTypeInfo(objectType);
+        }
+
+        public CollectionSource(IObjectSpace objectSpace, Type objectType, CollectionSourceDataAccessMode dataAccessMode) : this(objectSpace, objectType)
+        {
+            DataAccessMode = dataAccessMode;
+        }
+
+        public CollectionSource(IObjectSpace objectSpace, Type objectType, bool isServerMode) : this(objectSpace, objectType)
+        {
+        }
+
+        public Type ObjectType { get; private set; }
+        public CollectionSourceDataAccessMode DataAccessMode { get; set; }
+
+        public override ITypeInfo ObjectTypeInfo
+        {
+            get { return objectTypeInfo; }
+        }
+
+        protected override IList CreateCollection()
+        {
+            var result = new ArrayList();
+            if (ObjectSpace == null) return result;
+            foreach (object obj in ObjectSpace.GetObjects(ObjectType))
+            {
+                if (Fits(obj)) result.Add(obj);
+            }
+            return result;
+        }
+    }
+
+    /// <summary>The objects of a collection property of a master object (a nested list).</summary>
+    public class PropertyCollectionSource : CollectionSourceBase
+    {
+        public PropertyCollectionSource(IObjectSpace objectSpace, Type masterObjectType, object masterObject, IMemberInfo memberInfo) : base(objectSpace)
+        {
+            MasterObjectType = masterObjectType;
+            MasterObject = masterObject;
+            MemberInfo = memberInfo;
+        }
+
+        public Type MasterObjectType { get; private set; }
+        public object MasterObject { get; private set; }
+        public IMemberInfo MemberInfo { get; private set; }
+
+        public override ITypeInfo ObjectTypeInfo
+        {
+            get { return MemberInfo?.ListElementTypeInfo; }
+        }
+
+        public void SetMasterObject(object masterObject)
+        {
+            MasterObject = masterObject;
+            Reload();
+        }
+
+        protected override IList CreateCollection()
+        {
+            var result = new ArrayList();
+            if (MasterObject == null || MemberInfo == null) return result;
+            if (MemberInfo.GetValue(MasterObject) is IEnumerable items)
+            {
+                foreach (object obj in items)
+                {
+                    if (Fits(obj)) result.Add(obj);
+                }
+            }
+            return result;
+        }
+    }
+}
