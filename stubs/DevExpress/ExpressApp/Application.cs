@@ -73,21 +73,6 @@ namespace DevExpress.ExpressApp
         public UserFriendlyException(string message, Exception innerException) : base(message, innerException) { }
     }
 
-    /// <summary>Names of the operations security permissions are asked for.</summary>
-    public static class SecurityOperations
-    {
-        public const string Read = "Read";
-        public const string Write = "Write";
-        public const string Create = "Create";
-        public const string Delete = "Delete";
-        public const string Navigate = "Navigate";
-        public const string ReadWriteAccess = "Read;Write";
-        public const string CRUDAccess = "Create;Read;Write;Delete";
-        public const string FullAccess = "Create;Read;Write;Delete;Navigate";
-        public const string FullObjectAccess = "Read;Write;Delete";
-        public const string Delimiter = ";";
-    }
-
     /// <summary>Sets list view options for a business class: AllowEdit and where the new-item row is.</summary>
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface, Inherited = true)]
     public class DefaultListViewOptionsAttribute : Attribute
@@ -112,14 +97,12 @@ namespace DevExpress.ExpressApp
     public interface ISecurityStrategyBase
     {
         object User { get; }
-        object UserId { get; }
         string UserName { get; }
         object LogonParameters { get; }
         bool IsAuthenticated { get; }
         Type UserType { get; }
         void Logon(IObjectSpace objectSpace);
         void Logoff();
-        void ClearSecuredLogonParameters();
         bool IsGranted(IObjectSpace objectSpace, Type objectType, string operation, object targetObject, string memberName);
     }
 
@@ -140,7 +123,11 @@ namespace DevExpress.ExpressApp
 
         public static object CurrentUserId
         {
-            get { return Instance?.UserId; }
+            get
+            {
+                object user = CurrentUser;
+                return user == null ? null : XafTypesInfo.Instance.FindTypeInfo(user.GetType())?.KeyMember?.GetValue(user);
+            }
         }
 
         public static string CurrentUserName

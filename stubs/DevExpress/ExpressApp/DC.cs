@@ -172,21 +172,6 @@ namespace DevExpress.ExpressApp.DC
         }
     }
 
-    public static class XafTypesInfo
-    {
-        private static TypesInfo instance = new TypesInfo();
-
-        public static ITypesInfo Instance
-        {
-            get { return instance; }
-        }
-
-        public static void SetInstance(TypesInfo typesInfo)
-        {
-            instance = typesInfo ?? new TypesInfo();
-        }
-    }
-
     public abstract class BaseInfo : IBaseInfo
     {
         private readonly List<Attribute> addedAttributes = new List<Attribute>();
@@ -257,9 +242,9 @@ namespace DevExpress.ExpressApp.DC
                     {
                         if (property.GetIndexParameters().Length == 0) list.Add(new MemberInfo(this, property));
                     }
-                    foreach (FieldInfo field in Type.GetFields(flags))
+                    foreach (FieldInfo fieldInfo in Type.GetFields(flags))
                     {
-                        if (field.IsPublic && !field.IsStatic) list.Add(new MemberInfo(this, field));
+                        if (fieldInfo.IsPublic && !fieldInfo.IsStatic) list.Add(new MemberInfo(this, fieldInfo));
                     }
                     ownMembers = list;
                 }
@@ -364,7 +349,7 @@ namespace DevExpress.ExpressApp.DC
     public class MemberInfo : BaseInfo, IMemberInfo
     {
         private readonly PropertyInfo property;
-        private readonly FieldInfo field;
+        private readonly FieldInfo fieldInfo;
         private readonly ConditionalWeakTable<object, StrongBox<object>> customValues;
 
         internal MemberInfo(TypeInfo owner, PropertyInfo property)
@@ -375,12 +360,12 @@ namespace DevExpress.ExpressApp.DC
             MemberType = property.PropertyType;
         }
 
-        internal MemberInfo(TypeInfo owner, FieldInfo field)
+        internal MemberInfo(TypeInfo owner, FieldInfo fieldInfo)
         {
             OwnerInfo = owner;
-            this.field = field;
-            Name = field.Name;
-            MemberType = field.FieldType;
+            this.fieldInfo = fieldInfo;
+            Name = fieldInfo.Name;
+            MemberType = fieldInfo.FieldType;
         }
 
         internal MemberInfo(TypeInfo owner, string name, Type memberType)
@@ -413,7 +398,7 @@ namespace DevExpress.ExpressApp.DC
         protected override IEnumerable<Attribute> GetOwnAttributes(bool recursive)
         {
             if (property != null) return property.GetCustomAttributes(recursive).OfType<Attribute>();
-            if (field != null) return field.GetCustomAttributes(recursive).OfType<Attribute>();
+            if (fieldInfo != null) return fieldInfo.GetCustomAttributes(recursive).OfType<Attribute>();
             return Enumerable.Empty<Attribute>();
         }
 
@@ -424,7 +409,7 @@ namespace DevExpress.ExpressApp.DC
             get
             {
                 if (property != null) return property.GetGetMethod(false) != null;
-                if (field != null) return field.IsPublic;
+                if (fieldInfo != null) return fieldInfo.IsPublic;
                 return true;
             }
         }
@@ -460,7 +445,7 @@ namespace DevExpress.ExpressApp.DC
             get
             {
                 if (property != null) return !property.CanWrite || property.GetSetMethod(false) == null;
-                if (field != null) return field.IsInitOnly;
+                if (fieldInfo != null) return fieldInfo.IsInitOnly;
                 return false;
             }
         }
@@ -475,7 +460,7 @@ namespace DevExpress.ExpressApp.DC
                 if (IsCustom) return true;
                 if (IsList) return false;
                 if (property != null) return property.CanWrite && property.GetSetMethod(false) != null;
-                return field != null;
+                return fieldInfo != null;
             }
         }
 
@@ -505,7 +490,7 @@ namespace DevExpress.ExpressApp.DC
         {
             if (obj == null) return null;
             if (property != null) return property.GetValue(obj, null);
-            if (field != null) return field.GetValue(obj);
+            if (fieldInfo != null) return fieldInfo.GetValue(obj);
             StrongBox<object> box;
             return customValues.TryGetValue(obj, out box) ? box.Value : (MemberType.IsValueType ? Activator.CreateInstance(MemberType) : null);
         }
@@ -514,7 +499,7 @@ namespace DevExpress.ExpressApp.DC
         {
             if (obj == null) return;
             if (property != null) { property.SetValue(obj, value, null); return; }
-            if (field != null) { field.SetValue(obj, value); return; }
+            if (fieldInfo != null) { fieldInfo.SetValue(obj, value); return; }
             customValues.GetValue(obj, x => new StrongBox<object>()).Value = value;
         }
 
@@ -633,6 +618,25 @@ namespace DevExpress.ExpressApp.DC
 
         public string Expression { get; private set; }
     }
+}
+
+namespace DevExpress.ExpressApp
+{
+    public static class XafTypesInfo
+    {
+        private static DevExpress.ExpressApp.DC.TypesInfo instance = new DevExpress.ExpressApp.DC.TypesInfo();
+
+        public static DevExpress.ExpressApp.DC.ITypesInfo Instance
+        {
+            get { return instance; }
+        }
+
+        public static void SetInstance(DevExpress.ExpressApp.DC.TypesInfo typesInfo)
+        {
+            instance = typesInfo ?? new DevExpress.ExpressApp.DC.TypesInfo();
+        }
+    }
+
 }
 
 namespace DevExpress.ExpressApp.DC.Xpo

@@ -507,9 +507,16 @@ namespace DevExpress.ExpressApp
             return SetView(view, true, sourceFrame);
         }
 
-        public virtual bool SetView(View view, bool updateControllers, Frame sourceFrame)
+        public bool SetView(View view, bool updateControllers, Frame sourceFrame)
+        {
+            return SetView(view, updateControllers, sourceFrame, true);
+        }
+
+        /// <summary>Shows another view; the old view is disposed when disposeOldView is true.</summary>
+        public virtual bool SetView(View view, bool updateControllers, Frame sourceFrame, bool disposeOldView)
         {
             if (this.view == view) return true;
+            View oldView = this.view;
             ViewChanging?.Invoke(this, new ViewChangingEventArgs(view));
             this.view = view;
             if (updateControllers)
@@ -520,6 +527,7 @@ namespace DevExpress.ExpressApp
                 }
             }
             ViewChanged?.Invoke(this, new ViewChangedEventArgs(sourceFrame));
+            if (disposeOldView && oldView != null && !oldView.IsDisposed) oldView.Dispose();
             return true;
         }
 

@@ -60,12 +60,12 @@ namespace DevExpress.ExpressApp
         void SetModified(object obj);
         void RemoveFromModifiedObjects(object obj);
 
-        event CancelEventHandler Committing;
+        event EventHandler<CancelEventArgs> Committing;
         event EventHandler Committed;
         event EventHandler ModifiedChanged;
-        event CancelEventHandler Refreshing;
+        event EventHandler<CancelEventArgs> Refreshing;
         event EventHandler Reloaded;
-        event CancelEventHandler RollingBack;
+        event EventHandler<CancelEventArgs> RollingBack;
         event EventHandler RolledBack;
         event EventHandler<ObjectChangedEventArgs> ObjectChanged;
         event EventHandler<ObjectsManipulatingEventArgs> ObjectDeleting;
@@ -217,12 +217,12 @@ namespace DevExpress.ExpressApp
             ModifiedChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        public event CancelEventHandler Committing;
+        public event EventHandler<CancelEventArgs> Committing;
         public event EventHandler Committed;
         public event EventHandler ModifiedChanged;
-        public event CancelEventHandler Refreshing;
+        public event EventHandler<CancelEventArgs> Refreshing;
         public event EventHandler Reloaded;
-        public event CancelEventHandler RollingBack;
+        public event EventHandler<CancelEventArgs> RollingBack;
         public event EventHandler RolledBack;
         public event EventHandler<ObjectChangedEventArgs> ObjectChanged;
         public event EventHandler<ObjectsManipulatingEventArgs> ObjectDeleting;

@@ -476,6 +476,27 @@ namespace DevExpress.ExpressApp.SystemModule
             NavigationItemCreated?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>Shows the model's startup navigation item, else the first item with a view.</summary>
+        public void ShowStartupNavigationItem()
+        {
+            var root = Application?.Model?.GetNode("NavigationItems") as IModelRootNavigationItems;
+            ChoiceActionItem item = null;
+            if (!string.IsNullOrEmpty(root?.StartupNavigationItem)) item = ShowNavigationItemAction.Items.FindItemByID(root.StartupNavigationItem);
+            if (item == null) item = FindFirstWithView(ShowNavigationItemAction.Items);
+            if (item != null) ShowNavigationItemAction.DoExecute(item);
+        }
+
+        private static ChoiceActionItem FindFirstWithView(ChoiceActionItemCollection items)
+        {
+            foreach (ChoiceActionItem item in items)
+            {
+                if ((item.Data as IModelNavigationItem)?.View != null) return item;
+                ChoiceActionItem sub = FindFirstWithView(item.Items);
+                if (sub != null) return sub;
+            }
+            return null;
+        }
+
         private static ChoiceActionItem CreateItem(IModelNavigationItem model)
         {
             var item = new ChoiceActionItem(model.Id, model.Caption, model) { ImageName = model.ImageName };

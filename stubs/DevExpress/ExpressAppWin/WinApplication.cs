@@ -2,9 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.ExpressApp;
-using DevExpress.ExpressApp.Win.Utils;
 
 namespace DevExpress.ExpressApp.Win
 {
@@ -22,6 +22,8 @@ namespace DevExpress.ExpressApp.Win
     public class WinWindow : DevExpress.ExpressApp.Window
     {
         private Form form;
+        private bool closingFromForm;
+        private bool closingFromCode;
 
         public WinWindow(XafApplication application, TemplateContext context, ICollection<Controller> controllers, bool isMain, bool activateControllersImmediately)
             : base(application, context, controllers, isMain, activateControllersImmediately)
@@ -49,11 +51,8 @@ namespace DevExpress.ExpressApp.Win
             }
         }
 
-        public bool IsClosing { get; private set; }
-
+        /// <summary>Keys pressed in the window's form.</summary>
         public event KeyEventHandler KeyDown;
-        public event CancelEventHandler Closing;
-        public event EventHandler Closed;
 
         private void Form_KeyDown(object sender, KeyEventArgs e)
         {
@@ -64,69 +63,58 @@ namespace DevExpress.ExpressApp.Win
             }
         }
 
+        /// <summary>The user closes the form: the window closes unless a Closing handler cancels.</summary>
         private void Form_FormClosing(object sender, FormClosingEventArgs e)
         {
-            CancelEventArgs args = new CancelEventArgs(e.Cancel);
-            OnClosing(args);
-            e.Cancel = args.Cancel;
-        }
-
-        /// <summary>Asks the Closing handlers; the window is closing unless one of them cancels.</summary>
-        protected virtual void OnClosing(CancelEventArgs args)
-        {
-            CancelEventHandler handler = Closing;
-            if (handler != null)
+            if (closingFromCode)
             {
-                handler(this, args);
+                return;
             }
-            IsClosing = !args.Cancel;
+            closingFromForm = true;
+            try
+            {
+                e.Cancel = !base.Close();
+            }
+            finally
+            {
+                closingFromForm = false;
+            }
         }
 
-        /// <summary>Closes the window: asks the Closing handlers, then closes its form.</summary>
-        public virtual bool Close()
+        /// <summary>Closes the window and then its form.</summary>
+        public override bool Close()
         {
-            CancelEventArgs args = new CancelEventArgs();
-            OnClosing(args);
-            if (args.Cancel)
+            if (!base.Close())
             {
                 return false;
             }
-            if (form != null && !form.IsDisposed)
+            if (!closingFromForm && form != null && !form.IsDisposed)
             {
-                form.FormClosing -= Form_FormClosing;
-                form.Close();
-            }
-            EventHandler handler = Closed;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
+                closingFromCode = true;
+                try
+                {
+                    form.Close();
+                }
+                finally
+                {
+                    closingFromCode = false;
+                }
             }
             return true;
         }
     }
 
-    /// <summary>Show-view strategy of the Windows Forms application: keeps the open windows.</summary>
+    /// <summary>Show-view strategy of the Windows Forms application.</summary>
     public class WinShowViewStrategyBase : DevExpress.ExpressApp.ShowViewStrategyBase
     {
-        private readonly List<WinWindow> windows = new List<WinWindow>();
-
         public WinShowViewStrategyBase(XafApplication application) : base(application)
         {
         }
 
-        /// <summary>The windows open now (main window and inspectors).</summary>
-        public IList<WinWindow> Windows
+        /// <summary>The Windows Forms windows open now.</summary>
+        public new IList<WinWindow> Windows
         {
-            get { return windows.AsReadOnly(); }
-        }
-
-        protected void AddWindow(WinWindow window)
-        {
-            if (window != null && !windows.Contains(window))
-            {
-                windows.Add(window);
-                window.Closed += (s, e) => windows.Remove(window);
-            }
+            get { return base.Windows.OfType<WinWindow>().ToList(); }
         }
     }
 
@@ -140,15 +128,16 @@ namespace DevExpress.ExpressApp.Win
         /// <summary>The inspector window whose form is active in the main form (null when none).</summary>
         public WinWindow GetActiveInspector()
         {
-            Form mainForm = null;
-            if (Application != null && Application.MainWindow is WinWindow)
-            {
-                mainForm = ((WinWindow)Application.MainWindow).Form;
-            }
+            WinWindow mainWindow = Application != null ? Application.MainWindow as WinWindow : null;
+            Form mainForm = mainWindow != null ? mainWindow.Form : null;
             Form active = mainForm != null ? mainForm.ActiveMdiChild : Form.ActiveForm;
+            if (active == null)
+            {
+                return null;
+            }
             foreach (WinWindow window in Windows)
             {
-                if (window != Application.MainWindow && window.Form != null && window.Form == active)
+                if (window != mainWindow && window.Form == active)
                 {
                     return window;
                 }
@@ -164,21 +153,26 @@ namespace DevExpress.ExpressApp.Win
         {
         }
 
-        /// <summary>The splash screen shown while the application starts and during long operations.</summary>
-        public ISplash SplashScreen { get; set; }
-
         /// <summary>Folder of the user's model differences (Model.User.xafml).</summary>
         public string UserModelDifferenceFilePath { get; set; }
 
         public event EventHandler<WinWindowShowingEventArgs> LogonFormShowing;
-
-        public event EventHandler<CustomHandleExceptionEventArgs> CustomHandleException;
 
         /// <summary>The application's show-view strategy, as the Windows Forms kind.</summary>
         public new WinShowViewStrategyBase ShowViewStrategy
         {
             get { return base.ShowViewStrategy as WinShowViewStrategyBase; }
             set { base.ShowViewStrategy = value; }
+        }
+
+        protected override ShowViewStrategyBase CreateShowViewStrategy()
+        {
+            return new MdiShowViewStrategy(this);
+        }
+
+        protected override Window CreateWindowCore(TemplateContext context, ICollection<Controller> controllers, bool isMain, bool activateControllersImmediately)
+        {
+            return new WinWindow(this, context, controllers, isMain, activateControllersImmediately);
         }
 
         protected virtual void OnLogonFormShowing(WinWindowShowingEventArgs args)
@@ -190,27 +184,13 @@ namespace DevExpress.ExpressApp.Win
             }
         }
 
-        /// <summary>Lets the CustomHandleException handlers deal with the error; otherwise shows it in a message box.</summary>
-        public virtual void HandleException(Exception e)
+        /// <summary>Passes the error to the CustomHandleException handlers, then shows it in a message box.</summary>
+        public override void HandleException(Exception exception)
         {
-            if (e == null)
+            base.HandleException(exception);
+            if (exception != null)
             {
-                return;
-            }
-            Exception original = e;
-            while (original.InnerException != null && (original is System.Reflection.TargetInvocationException || original is AggregateException))
-            {
-                original = original.InnerException;
-            }
-            CustomHandleExceptionEventArgs args = new CustomHandleExceptionEventArgs(e, original);
-            EventHandler<CustomHandleExceptionEventArgs> handler = CustomHandleException;
-            if (handler != null)
-            {
-                handler(this, args);
-            }
-            if (!args.Handled)
-            {
-                MessageBox.Show(original.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(exception.GetBaseException().Message, ApplicationName ?? "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }

@@ -168,3 +168,124 @@ namespace DevExpress.Persistent.Validation
         public string MessageTemplateMustNotBeReferenced { get; set; }
     }
 }
+
+namespace DevExpress.Persistent.Validation
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Reflection;
+    using DevExpress.Data.Filtering;
+    using DevExpress.Data.Filtering.Helpers;
+
+    /// <summary>A broken rule found by RuleAttributeValidator.</summary>
+    public class RuleAttributeViolation
+    {
+        public RuleAttributeViolation(string ruleId, object target, string memberName, string message)
+        {
+            RuleId = ruleId;
+            Target = target;
+            MemberName = memberName;
+            Message = message;
+        }
+
+        public string RuleId { get; }
+        public object Target { get; }
+        public string MemberName { get; }
+        public string Message { get; }
+    }
+
+    /// <summary>
+    /// Checks an object against the rule attributes on its class and members for one context.
+    /// Rules that look at other objects (unique value, object exists, is referenced) read the
+    /// live objects of the target's session; for objects without a session they are skipped.
+    /// </summary>
+    public static class RuleAttributeValidator
+    {
+        public static IList<RuleAttributeViolation> Check(object target, DefaultContexts context)
+        {
+            List<RuleAttributeViolation> violations = new List<RuleAttributeViolation>();
+            if (target == null) return violations;
+            Type type = target.GetType();
+            Session session = (target as XPBaseObject)?.Session;
+            foreach (RuleBaseAttribute rule in type.GetCustomAttributes(typeof(RuleBaseAttribute), true).Cast<RuleBaseAttribute>().Where(r => r.AppliesTo(context)))
+            {
+                string message = ClassRuleMessage(rule, target, session);
+                if (message != null) violations.Add(new RuleAttributeViolation(rule.Id, target, null, Format(message, target, null)));
+            }
+            foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0))
+            {
+                foreach (RuleBaseAttribute rule in property.GetCustomAttributes(typeof(RuleBaseAttribute), true).Cast<RuleBaseAttribute>().Where(r => r.AppliesTo(context)))
+                {
+                    string message = MemberRuleMessage(rule, target, property, session);
+                    if (message != null) violations.Add(new RuleAttributeViolation(rule.Id, target, property.Name, Format(message, target, property.Name)));
+                }
+            }
+            return violations;
+        }
+
+        static string ClassRuleMessage(RuleBaseAttribute rule, object target, Session session)
+        {
+            RuleCriteriaAttribute criteriaRule = rule as RuleCriteriaAttribute;
+            if (criteriaRule != null)
+            {
+                bool fits = new ExpressionEvaluator(CriteriaOperator.Parse(criteriaRule.Criteria)).Fit(target);
+                return fits != rule.InvertResult ? null : rule.CustomMessageTemplate ?? "\"{TargetObject}\" does not satisfy the rule " + rule.Id + ".";
+            }
+            if (session == null) return null;
+            RuleObjectExistsAttribute existsRule = rule as RuleObjectExistsAttribute;
+            if (existsRule != null)
+            {
+                ExpressionEvaluator evaluator = new ExpressionEvaluator(CriteriaOperator.Parse(existsRule.Criteria));
+                bool exists = session.GetObjects(existsRule.LooksFor ?? target.GetType(), null).Cast<object>().Any(o => !ReferenceEquals(o, target) && evaluator.Fit(o));
+                return exists != rule.InvertResult ? null : rule.CustomMessageTemplate ?? "The rule " + rule.Id + " is broken.";
+            }
+            RuleIsReferencedAttribute referencedRule = rule as RuleIsReferencedAttribute;
+            if (referencedRule != null)
+            {
+                bool referenced = session.GetObjects(referencedRule.LooksFor, null).Cast<object>()
+                    .Any(o => !ReferenceEquals(o, target) && ReferenceEquals(ExpressionEvaluator.GetPropertyValue(o, referencedRule.ReferencePropertyName), target));
+                if (referenced == rule.InvertResult)
+                {
+                    return rule.InvertResult
+                        ? referencedRule.MessageTemplateMustBeReferenced ?? rule.CustomMessageTemplate ?? "The {TargetObject} object must not be referenced."
+                        : referencedRule.MessageTemplateMustNotBeReferenced ?? rule.CustomMessageTemplate ?? "The {TargetObject} object must be referenced.";
+                }
+            }
+            return null;
+        }
+
+        static string MemberRuleMessage(RuleBaseAttribute rule, object target, PropertyInfo property, Session session)
+        {
+            object value = property.GetValue(target, null);
+            if (rule is RuleRequiredFieldAttribute)
+            {
+                return RuleRequiredFieldAttribute.HasValue(value) ? null : rule.CustomMessageTemplate ?? "\"{TargetPropertyName}\" must not be empty.";
+            }
+            RuleRangeAttribute range = rule as RuleRangeAttribute;
+            if (range != null)
+            {
+                return range.Fits(value) ? null : rule.CustomMessageTemplate ?? "\"{TargetPropertyName}\" must be from " + range.MinimumValue + " to " + range.MaximumValue + ".";
+            }
+            RuleRegularExpressionAttribute pattern = rule as RuleRegularExpressionAttribute;
+            if (pattern != null)
+            {
+                return pattern.Fits(value) ? null : rule.CustomMessageTemplate ?? "\"{TargetPropertyName}\" does not match the required format.";
+            }
+            RuleUniqueValueAttribute unique = rule as RuleUniqueValueAttribute;
+            if (unique != null && session != null)
+            {
+                ExpressionEvaluator targetFilter = new ExpressionEvaluator(CriteriaOperator.Parse(unique.TargetCriteria));
+                if (!targetFilter.Fit(target)) return null;
+                bool duplicate = session.GetObjects(target.GetType(), null).Cast<object>()
+                    .Any(o => !ReferenceEquals(o, target) && targetFilter.Fit(o) && ExpressionEvaluator.AreEqual(property.GetValue(o, null), value));
+                return duplicate ? unique.MessageTemplateMustBeUnique ?? rule.CustomMessageTemplate ?? "\"{TargetPropertyName}\" must be unique." : null;
+            }
+            return null;
+        }
+
+        static string Format(string template, object target, string memberName)
+        {
+            return template.Replace("{TargetObject}", Convert.ToString(target)).Replace("{TargetPropertyName}", memberName ?? string.Empty);
+        }
+    }
+}

@@ -19,6 +19,8 @@ namespace DevExpress.XtraEditors.Controls
 
     public enum PictureSizeMode { Clip, Stretch, Zoom, Squeeze, StretchHorizontal, StretchVertical }
 
+    public enum DateEditCalendarViewType { MonthInfo, YearInfo, YearsInfo, YearsGroupInfo }
+
     public class EditorButtonImageOptions
     {
         internal event EventHandler Changed;
@@ -460,7 +462,7 @@ namespace DevExpress.XtraEditors.Popup
 
     public class PopupCalendarControl : CalendarControl
     {
-        public DevExpress.XtraEditors.Repository.DateEditCalendarViewType View { get; set; }
+        public DateEditCalendarViewType View { get; set; }
     }
 
     /// <summary>Popup of a DateEdit: a calendar whose date is written back to the editor.</summary>
@@ -509,10 +511,7 @@ namespace DevExpress.XtraEditors.TableLayout
 
     public class TableSpan
     {
-        public int RowIndex { get; set; }
-        public int ColumnIndex { get; set; }
         public int RowSpan { get; set; } = 1;
-        public int ColumnSpan { get; set; } = 1;
     }
 }
 

@@ -94,8 +94,6 @@ namespace DevExpress.XtraGrid
             }
         }
 
-        public string DataMember { get; set; }
-
         public ContainerHelper EditorHelper { get; private set; }
 
         public event KeyEventHandler ProcessGridKey;
@@ -207,8 +205,6 @@ namespace DevExpress.XtraGrid.Columns
             OptionsColumn = new OptionsColumn();
             DisplayFormat = new FormatInfo();
             Summary = new GridColumnSummaryItemCollection();
-            AppearanceCell = new AppearanceObject();
-            AppearanceHeader = new AppearanceObject();
             GroupIndex = -1;
         }
 
@@ -222,14 +218,9 @@ namespace DevExpress.XtraGrid.Columns
         public GridColumnSummaryItemCollection Summary { get; private set; }
         public ColumnFilterMode FilterMode { get; set; }
         public DevExpress.Data.ColumnSortOrder SortOrder { get; set; }
-        public int SortIndex { get; set; } = -1;
         public int GroupIndex { get; set; }
         public int Width { get; set; } = 100;
-        public object Tag { get; set; }
-        public AppearanceObject AppearanceCell { get; private set; }
-        public AppearanceObject AppearanceHeader { get; private set; }
         public ColumnView View { get; internal set; }
-        public int AbsoluteIndex { get { return View == null ? -1 : View.Columns.IndexOf(this); } }
 
         public bool ReadOnly
         {
@@ -575,11 +566,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public string ActiveFilterString
         {
             get { return activeFilterString; }
-            set
-            {
-                activeFilterString = value ?? string.Empty;
-                ColumnFilterChanged?.Invoke(this, EventArgs.Empty);
-            }
+            set { activeFilterString = value ?? string.Empty; }
         }
 
         public DevExpress.Data.Filtering.CriteriaOperator ActiveFilterCriteria
@@ -589,7 +576,6 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public bool ActiveFilterEnabled { get; set; }
-        public string FindFilterText { get; private set; }
 
         public int RowCount { get { return Grid == null ? 0 : Grid.Rows.Count; } }
 
@@ -611,7 +597,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public event FocusedRowChangedEventHandler FocusedRowChanged;
         public event EventHandler SelectionChanged;
-        public event EventHandler ColumnFilterChanged;
         public event EventHandler Layout;
         public event KeyEventHandler KeyDown;
         public event EventHandler DataSourceChanged;
@@ -628,18 +613,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object GetFocusedRow()
         {
             return GetRow(FocusedRowHandle);
-        }
-
-        public object GetRowCellValue(int rowHandle, GridColumn column)
-        {
-            object row = GetRow(rowHandle);
-            return row == null || column == null ? null : GetFieldValue(row, column.FieldName);
-        }
-
-        public object GetRowCellValue(int rowHandle, string fieldName)
-        {
-            object row = GetRow(rowHandle);
-            return row == null ? null : GetFieldValue(row, fieldName);
         }
 
         public bool IsValidRowHandle(int rowHandle)
@@ -673,11 +646,6 @@ namespace DevExpress.XtraGrid.Views.Base
             if (IsValidRowHandle(FocusedRowHandle - 1)) { FocusedRowHandle = FocusedRowHandle - 1; }
         }
 
-        public void MoveFirst()
-        {
-            if (IsValidRowHandle(0)) { FocusedRowHandle = 0; }
-        }
-
         public void MoveLast()
         {
             if (RowCount > 0) { FocusedRowHandle = RowCount - 1; }
@@ -706,7 +674,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public void ApplyFindFilter(string text)
         {
-            FindFilterText = text;
             if (Grid == null) { return; }
             foreach (DataGridViewRow row in Grid.Rows)
             {
@@ -955,10 +922,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowGroupPanelColumnsAsSingleRow { get; set; }
         public ShowButtonModeEnum ShowButtonMode { get; set; }
         public bool EnableAppearanceEvenRow { get; set; }
-        public bool ShowGroupPanel { get; set; } = true;
-        public bool ShowFooter { get; set; }
-        public bool ShowIndicator { get; set; } = true;
-        public bool ColumnAutoWidth { get; set; } = true;
     }
 
     public class GridOptionsBehavior
@@ -975,10 +938,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         public AppearanceObject HeaderPanel { get; } = new AppearanceObject();
         public AppearanceObject FocusedCell { get; } = new AppearanceObject();
-        public AppearanceObject FocusedRow { get; } = new AppearanceObject();
-        public AppearanceObject Row { get; } = new AppearanceObject();
-        public AppearanceObject EvenRow { get; } = new AppearanceObject();
-        public AppearanceObject FooterPanel { get; } = new AppearanceObject();
     }
 
     public class RowHeightEventArgs : EventArgs
@@ -1209,8 +1168,6 @@ namespace DevExpress.XtraGrid.Views.Tile
     public class TileViewItemElementAppearances
     {
         public AppearanceObject Normal { get; } = new AppearanceObject();
-        public AppearanceObject Hovered { get; } = new AppearanceObject();
-        public AppearanceObject Selected { get; } = new AppearanceObject();
     }
 
     /// <summary>One element of the tile template: which column it shows and where.</summary>
@@ -1219,7 +1176,6 @@ namespace DevExpress.XtraGrid.Views.Tile
         public GridColumn Column { get; set; }
         public int ColumnIndex { get; set; }
         public int RowIndex { get; set; }
-        public string Text { get; set; }
         public TileItemContentAlignment TextAlignment { get; set; }
         public TileItemContentAlignment ImageAlignment { get; set; }
         public TileItemImageScaleMode ImageScaleMode { get; set; }
@@ -1249,13 +1205,11 @@ namespace DevExpress.XtraGrid.Views.Tile
     public class TileViewColumnSet
     {
         public GridColumn GroupColumn { get; set; }
-        public GridColumn BackgroundImageColumn { get; set; }
     }
 
     public class TileViewAppearances
     {
         public AppearanceObject ViewCaption { get; } = new AppearanceObject();
-        public AppearanceObject ItemNormal { get; } = new AppearanceObject();
     }
 
     public class TileViewItem
@@ -1292,14 +1246,12 @@ namespace DevExpress.XtraGrid.Views.Tile
         public List<TableColumnDefinition> TileColumns { get; } = new List<TableColumnDefinition>();
         public List<TableSpan> TileSpans { get; } = new List<TableSpan>();
 
-        public event TileViewItemClickEventHandler ItemClick;
         public event TileViewItemClickEventHandler ItemDoubleClick;
 
         internal override void Attach()
         {
             base.Attach();
             GridControl.Grid.CellDoubleClick += Grid_CellDoubleClick;
-            GridControl.Grid.CellClick += Grid_CellClick;
         }
 
         internal override void Detach()
@@ -1307,14 +1259,8 @@ namespace DevExpress.XtraGrid.Views.Tile
             if (GridControl != null)
             {
                 GridControl.Grid.CellDoubleClick -= Grid_CellDoubleClick;
-                GridControl.Grid.CellClick -= Grid_CellClick;
             }
             base.Detach();
-        }
-
-        private void Grid_CellClick(object sender, DataGridViewCellEventArgs e)
-        {
-            if (e.RowIndex >= 0) { ItemClick?.Invoke(this, new TileViewItemClickEventArgs(new TileViewItem(e.RowIndex))); }
         }
 
         private void Grid_CellDoubleClick(object sender, DataGridViewCellEventArgs e)

@@ -14,8 +14,6 @@ namespace DevExpress.XtraEditors.Repository
 {
     public enum CalendarView { Default, Classic, Vista, TouchUI }
 
-    public enum DateEditCalendarViewType { MonthInfo, YearInfo, YearsInfo, YearsGroupInfo }
-
     /// <summary>Settings of an editor. A control holds one as Properties; a grid column holds one as ColumnEdit.</summary>
     public class RepositoryItem : Component, ISupportInitialize
     {

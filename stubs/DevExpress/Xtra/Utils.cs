@@ -53,7 +53,6 @@ namespace DevExpress.Utils
     {
         public FormatType FormatType { get; set; }
         public string FormatString { get; set; } = string.Empty;
-        public IFormatProvider Format { get; set; }
 
         public string GetDisplayText(object value)
         {
@@ -90,7 +89,6 @@ namespace DevExpress.Utils
         public bool UseBackColor { get; set; }
         public bool UseBorderColor { get; set; }
         public bool UseTextOptions { get; set; }
-        public bool UseImage { get; set; }
     }
 
     /// <summary>Font, colours and text options of a visual element. Owners listen to Changed to apply them.</summary>
@@ -174,17 +172,7 @@ namespace DevExpress.Utils
         private readonly List<Image> images = new List<Image>();
         private readonly List<string> keys = new List<string>();
 
-        public ImageCollection()
-        {
-        }
-
-        public ImageCollection(IContainer container) : this()
-        {
-            container?.Add(this);
-        }
-
         public Size ImageSize { get; set; } = new Size(16, 16);
-        public IList<Image> Images { get { return images; } }
 
         public void AddImage(Image image)
         {
@@ -195,12 +183,6 @@ namespace DevExpress.Utils
         {
             images.Add(image);
             keys.Add(key ?? string.Empty);
-        }
-
-        public Image GetImage(string key)
-        {
-            int index = keys.IndexOf(key);
-            return index < 0 ? null : images[index];
         }
     }
 
@@ -300,11 +282,6 @@ namespace DevExpress.Utils
         {
             if (control == null) { return; }
             toolTip.SetToolTip(control, string.IsNullOrEmpty(text) ? " " : text);
-        }
-
-        public void SetSuperTip(Control control, SuperToolTip superTip)
-        {
-            SetToolTip(control, superTip?.ToString());
         }
 
         private bool updating;
