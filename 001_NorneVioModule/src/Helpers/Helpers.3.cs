@@ -96,7 +96,7 @@ namespace NorneVio.Module.Helpers
         /// Matches on exact Name only, stores the same code in both Iso2 and Iso3, sets Flag only
         /// when one is given, and does not call Save on the new object.
         /// </summary>
-        private static Language CreateLanguageIfNotExist(IObjectSpace os, string name, string code, Flags? flag)
+        private static Language CreateLanguageIfNotExist(IObjectSpace os, string name, string code, Flags? flag = null)
         {
             var result = os.GetObjects<Language>(null, true).FirstOrDefault(x => x.Name == name);
             if (result == null)
@@ -163,7 +163,7 @@ namespace NorneVio.Module.Helpers
         /// when a language has no codes, a name like "English" rarely matches a language that has
         /// codes. If neither is found, a new language is created with the code in both Iso fields.
         /// </summary>
-        public static Language CreateLanguageByIsoIfNotExist(IObjectSpace os, string name, string code, Flags? flag)
+        public static Language CreateLanguageByIsoIfNotExist(IObjectSpace os, string name, string code, Flags? flag = null)
         {
             var result = FindLanguage(os, code);
             if (result == null)

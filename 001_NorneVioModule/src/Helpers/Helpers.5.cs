@@ -369,8 +369,11 @@ namespace NorneVio.Module.Helpers
         }
 
 
+        // timer, focusDelegate, focus and closeView are accepted from the callers that pass them;
+        // they do not change what is shown.
         public static void ShowMessage(XafApplication app, string message, InformationType infoType = InformationType.None,
-            string messagePath = null, string messageId = null, bool autoCloseOnWeb = true)
+            string messagePath = null, string messageId = null, bool autoCloseOnWeb = true,
+            bool? timer = null, Action focusDelegate = null, bool focus = false, bool closeView = false)
         {
             // Nothing is shown when the message, the path and the id are all blank.
             if (IsNullOrWhiteSpace(message) && IsNullOrWhiteSpace(messagePath) && IsNullOrWhiteSpace(messageId)) return;

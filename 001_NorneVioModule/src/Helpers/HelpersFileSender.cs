@@ -51,7 +51,7 @@ namespace NorneVio.Module.Helpers
         /// <param name="message">Optional. Passed if while ZIP packing of non-TMW files, they are not added to message file list</param>
         /// <param name="showAsInternalSelector">If true, checkbox is visible to order files to be attached as internal attachment to email</param>
         /// <param name="filesCountLimit">Max number of files able to selected. If > 0, the file selector will have ok button is the number of files selected is not greater than this number</param>
-        public static void PrepareAndShowFileSelector(XafApplication application, object sourceObject, MailSenderMessage message, IObjectSpace messageObjectSpace, Action<List<NPMailSenderFileSelectionFile>> okAction, Action cancelAction, bool showAsInternalSelector, bool showZipSelector, int filesCountLimit = 0, string viewCaption = "")
+        public static void PrepareAndShowFileSelector(XafApplication application, object sourceObject, MailSenderMessage message, IObjectSpace messageObjectSpace, Action<List<NPMailSenderFileSelectionFile>> okAction, Action cancelAction, bool showAsInternalSelector = true, bool showZipSelector = true, int filesCountLimit = 0, string viewCaption = "")
         {
             // Collects the picks handed to okAction; it stays empty when nothing is offered or
             // nothing is selected.

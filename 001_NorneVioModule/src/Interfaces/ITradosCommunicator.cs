@@ -57,5 +57,12 @@ namespace NorneVio.Module.Interfaces
         void CreatePackage(string projectFilePath, string studioUserName, DateTime term, string[] fileIds, string packageFolder, string packageSubFolder,
             string comment, bool includeAutoSuggestDictionaries, bool includeMainTranslationMemories, bool removeServerBasedTranslationMemories,
             bool includeTermbases, bool removeAutomatedTranslationProviders);
+
+        /// <summary>
+        /// Reads the language names of a termbase file. Key is success; Value holds the names, or
+        /// the error text as its first entry.
+        /// </summary>
+        [OperationContract]
+        KeyValuePair<bool, string[]> RetrieveTermbaseLanguages(string termbaseFilePath);
     }
 }

@@ -34,6 +34,7 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.Drawing;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+using ListView = DevExpress.ExpressApp.ListView;
 
 namespace NorneVio.Module.Win.Controllers
 {

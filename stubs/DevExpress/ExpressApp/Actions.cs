@@ -93,7 +93,11 @@ namespace DevExpress.ExpressApp.Actions
         protected override void InsertItem(int index, ActionBase item)
         {
             base.InsertItem(index, item);
-            if (item != null && Owner != null) item.Controller = Owner;
+            if (item != null && Owner != null)
+            {
+                item.Controller = Owner;
+                item.Active["Controller active"] = Owner.IsActivated;
+            }
         }
 
         public void AddRange(IEnumerable<ActionBase> actions)

@@ -815,7 +815,7 @@ namespace DevExpress.ExpressApp
         /// <summary>Saves the model changes; the platform layer writes them to its store.</summary>
         public virtual void SaveModelChanges()
         {
-            if (model is ModelNode node) ModelChangesSaved?.Invoke(this, EventArgs.Empty);
+            ModelChangesSaved?.Invoke(this, EventArgs.Empty);
         }
 
         public event EventHandler ModelChangesSaved;
@@ -1100,6 +1100,7 @@ namespace DevExpress.ExpressApp
             foreach (Type type in controllerTypes)
             {
                 if (!baseType.IsAssignableFrom(type)) continue;
+                if (typeof(DevExpress.ExpressApp.SystemModule.DialogController).IsAssignableFrom(type)) continue;
                 try
                 {
                     var controller = (Controller)Activator.CreateInstance(type);
@@ -1121,7 +1122,11 @@ namespace DevExpress.ExpressApp
         public Window CreateWindow(TemplateContext context, ICollection<Controller> controllers, bool isMain, bool activateControllersImmediately)
         {
             var all = CreateControllers(typeof(Controller));
-            if (controllers != null) all.AddRange(controllers.Where(x => !all.Any(y => y.GetType() == x.GetType())));
+            if (controllers != null)
+            {
+                all.RemoveAll(x => controllers.Any(y => y.GetType() == x.GetType()));
+                all.AddRange(controllers);
+            }
             Window window = CreateWindowCore(context, all, isMain, activateControllersImmediately);
             if (isMain) MainWindow = window;
             return window;

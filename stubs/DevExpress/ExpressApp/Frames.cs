@@ -581,13 +581,30 @@ namespace DevExpress.ExpressApp
 
         public virtual bool Close()
         {
+            if (IsClosing) return true;
             var args = new CancelEventArgs();
             Closing?.Invoke(this, args);
             if (args.Cancel) return false;
             IsClosing = true;
-            View?.Close();
+            View view = View;
+            if (view != null && !view.IsClosing && !view.IsDisposed) view.Close();
             Closed?.Invoke(this, EventArgs.Empty);
+            Dispose();
             return true;
+        }
+
+        /// <summary>Shows the view; closing the view closes the window.</summary>
+        public override bool SetView(View view, bool updateControllers, Frame sourceFrame, bool disposeOldView)
+        {
+            if (View != null) View.Closed -= View_Closed;
+            bool result = base.SetView(view, updateControllers, sourceFrame, disposeOldView);
+            if (view != null) view.Closed += View_Closed;
+            return result;
+        }
+
+        private void View_Closed(object sender, EventArgs e)
+        {
+            if (!IsClosing && sender == View) Close();
         }
     }
 

@@ -221,17 +221,33 @@ namespace DevExpress.ExpressApp.Updating
 
 namespace DevExpress.ExpressApp.Config
 {
+    /// <summary>Keeps the namespace that NorneVio imports; nothing in it is called.</summary>
+    public static class NamespaceMarker
+    {
+    }
 }
 
 namespace DevExpress.ExpressApp.Controllers
 {
+    /// <summary>Keeps the namespace that NorneVio imports; nothing in it is called.</summary>
+    public static class NamespaceMarker
+    {
+    }
 }
 
 namespace DevExpress.ExpressApp.Localization
 {
+    /// <summary>Keeps the namespace that NorneVio imports; nothing in it is called.</summary>
+    public static class NamespaceMarker
+    {
+    }
 }
 
 namespace DevExpress.ExpressApp.Filtering
 {
+    /// <summary>Keeps the namespace that NorneVio imports; nothing in it is called.</summary>
+    public static class NamespaceMarker
+    {
+    }
 }
 

@@ -155,6 +155,7 @@ namespace DevExpress.ExpressApp.Model
         Type Type { get; }
         bool IsCalculated { get; }
         bool IsCustomField { get; }
+        [DefaultValue(true)]
         bool AllowEdit { get; set; }
         int Size { get; set; }
         string ToolTip { get; set; }
@@ -177,8 +178,11 @@ namespace DevExpress.ExpressApp.Model
     public interface IModelObjectView : IModelView
     {
         IModelClass ModelClass { get; set; }
+        [DefaultValue(true)]
         bool AllowEdit { get; set; }
+        [DefaultValue(true)]
         bool AllowNew { get; set; }
+        [DefaultValue(true)]
         bool AllowDelete { get; set; }
     }
 
@@ -193,6 +197,7 @@ namespace DevExpress.ExpressApp.Model
         IModelColumns Columns { get; }
         string Criteria { get; set; }
         string Filter { get; set; }
+        [DefaultValue(true)]
         bool FilterEnabled { get; set; }
         string EditorTypeName { get; set; }
         Type EditorType { get; set; }
@@ -214,7 +219,7 @@ namespace DevExpress.ExpressApp.Model
         new string Caption { get; set; }
         new string ImageName { get; set; }
         new IModelObjectView AsObjectView { get; }
-        ViewEditMode DefaultFocusedItem { get; set; }
+        string DefaultFocusedItem { get; set; }
     }
 
     public interface IModelDashboardView : IModelCompositeView
@@ -252,7 +257,9 @@ namespace DevExpress.ExpressApp.Model
         string EditMask { get; set; }
         string PropertyEditorTypeName { get; set; }
         Type PropertyEditorType { get; set; }
+        [DefaultValue(true)]
         bool AllowEdit { get; set; }
+        [DefaultValue(true)]
         bool AllowClear { get; set; }
         string ImmediatePostData { get; set; }
         IModelMember ModelMember { get; set; }

@@ -200,7 +200,7 @@ namespace DevExpress.ExpressApp
             get { return isModified; }
         }
 
-        public IList ModifiedObjects
+        public virtual IList ModifiedObjects
         {
             get { return modifiedObjects.Concat(deletedObjects.Where(x => !modifiedObjects.Contains(x))).ToList(); }
         }
@@ -243,7 +243,7 @@ namespace DevExpress.ExpressApp
             newObjects.Add(obj);
             if (obj is IObjectSpaceLink link) link.ObjectSpace = this;
             if (obj is IXafEntityObject entity) entity.OnCreated();
-            SetModified(obj);
+            MarkModified(obj);
             return obj;
         }
 
@@ -412,6 +412,11 @@ namespace DevExpress.ExpressApp
 
         public virtual void SetModified(object obj)
         {
+            MarkModified(obj);
+        }
+
+        private void MarkModified(object obj)
+        {
             if (obj != null && !modifiedObjects.Contains(obj)) modifiedObjects.Add(obj);
             SetIsModified(true);
         }
@@ -425,7 +430,7 @@ namespace DevExpress.ExpressApp
         /// <summary>Reports a property change of an object in this space: marks it modified and raises ObjectChanged.</summary>
         protected void OnObjectChanged(object obj, string propertyName, object oldValue, object newValue)
         {
-            SetModified(obj);
+            MarkModified(obj);
             ObjectChanged?.Invoke(this, new ObjectChangedEventArgs(obj, propertyName, oldValue, newValue));
         }
 

@@ -37,6 +37,17 @@ namespace DevExpress.ExpressApp.Xpo
             get { return base.IsModified || Session.IsModified; }
         }
 
+        public override IList ModifiedObjects
+        {
+            get
+            {
+                var result = new ArrayList(base.ModifiedObjects);
+                foreach (object obj in Session.GetObjectsToSave()) if (!result.Contains(obj)) result.Add(obj);
+                foreach (object obj in Session.GetObjectsToDelete()) if (!result.Contains(obj)) result.Add(obj);
+                return result;
+            }
+        }
+
         protected override object CreateObjectCore(Type type)
         {
             if (typeof(XPBaseObject).IsAssignableFrom(type)) return Activator.CreateInstance(type, Session);
@@ -336,8 +347,16 @@ namespace DevExpress.ExpressApp.Xpo.Updating
 
 namespace DevExpress.ExpressApp.Xpo.DB
 {
+    /// <summary>Keeps the namespace that NorneVio imports; nothing in it is called.</summary>
+    public static class NamespaceMarker
+    {
+    }
 }
 
 namespace DevExpress.ExpressApp.Xpo.NonpersistentObjects
 {
+    /// <summary>Keeps the namespace that NorneVio imports; nothing in it is called.</summary>
+    public static class NamespaceMarker
+    {
+    }
 }

@@ -4,17 +4,8 @@ using System.Windows.Forms;
 
 namespace DevExpress.ExpressApp.Win.Utils
 {
-    /// <summary>A splash screen the application starts and stops around long work.</summary>
-    public interface ISplash
-    {
-        bool IsStarted { get; }
-        void Start();
-        void Stop();
-        void SetDisplayText(string displayText);
-    }
-
     /// <summary>Shows a form of the given type as the splash screen.</summary>
-    public class DXSplashScreen : ISplash
+    public class DXSplashScreen : DevExpress.ExpressApp.ISplashScreen
     {
         private readonly Type splashFormType;
         private Form form;

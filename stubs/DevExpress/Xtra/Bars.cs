@@ -31,8 +31,6 @@ namespace DevExpress.XtraBars
     {
         public AppearanceObject Normal { get; } = new AppearanceObject();
         public AppearanceObject Hovered { get; } = new AppearanceObject();
-        public AppearanceObject Pressed { get; } = new AppearanceObject();
-        public AppearanceObject Disabled { get; } = new AppearanceObject();
     }
 
     public class ItemClickEventArgs : EventArgs
@@ -63,8 +61,6 @@ namespace DevExpress.XtraBars
         public string Name { get; set; }
         public int Id { get; set; }
         public bool Enabled { get; set; }
-        public object Tag { get; set; }
-        public string Hint { get; set; }
         public BarManager Manager { get; set; }
         public BarItemImageOptions ImageOptions { get; private set; }
         public BarItemAppearances ItemAppearance { get; private set; }
@@ -83,7 +79,7 @@ namespace DevExpress.XtraBars
         /// <summary>A menu entry for this item; sub items get their links as entries.</summary>
         internal virtual ToolStripItem CreateMenuItem()
         {
-            var menuItem = new ToolStripMenuItem(Caption ?? Name ?? string.Empty, Glyph ?? LargeGlyph) { Enabled = Enabled, ToolTipText = Hint };
+            var menuItem = new ToolStripMenuItem(Caption ?? Name ?? string.Empty, Glyph ?? LargeGlyph) { Enabled = Enabled };
             if (ItemShortcut != null && ItemShortcut.Key != Keys.None)
             {
                 try { menuItem.ShortcutKeys = ItemShortcut.Key; }
@@ -126,13 +122,7 @@ namespace DevExpress.XtraBars
             Item = item;
         }
 
-        public LinkPersistInfo(BarItem item, bool beginGroup) : this(item)
-        {
-            BeginGroup = beginGroup;
-        }
-
         public BarItem Item { get; private set; }
-        public bool BeginGroup { get; set; }
     }
 
     public class LinksInfo : Collection<LinkPersistInfo>
@@ -151,11 +141,7 @@ namespace DevExpress.XtraBars
         internal override ToolStripItem CreateMenuItem()
         {
             var menuItem = new ToolStripMenuItem(Caption ?? Name ?? string.Empty, Glyph ?? ImageOptions.LargeImage) { Enabled = Enabled };
-            foreach (LinkPersistInfo link in LinksPersistInfo)
-            {
-                if (link.BeginGroup && menuItem.DropDownItems.Count > 0) { menuItem.DropDownItems.Add(new ToolStripSeparator()); }
-                menuItem.DropDownItems.Add(link.Item.CreateMenuItem());
-            }
+            foreach (LinkPersistInfo link in LinksPersistInfo) { menuItem.DropDownItems.Add(link.Item.CreateMenuItem()); }
             return menuItem;
         }
     }
@@ -200,36 +186,17 @@ namespace DevExpress.XtraBars
     {
         private ContextMenuStrip menu;
 
-        public RadialMenu()
-        {
-        }
-
-        public RadialMenu(BarManager manager) : this()
-        {
-            Manager = manager;
-        }
-
         public string Name { get; set; }
         public BarManager Manager { get; set; }
         public Image Glyph { get; set; }
         public bool AllowGlyphSkinning { get; set; }
         public LinksInfo LinksPersistInfo { get; } = new LinksInfo();
-        public bool Visible { get { return menu != null && menu.Visible; } }
-
-        public void ShowPopup(Point screenPoint)
-        {
-            ShowPopup(screenPoint, false);
-        }
 
         public void ShowPopup(Point screenPoint, bool autoExpand)
         {
             Collapse(false, false);
             menu = new ContextMenuStrip();
-            foreach (LinkPersistInfo link in LinksPersistInfo)
-            {
-                if (link.BeginGroup && menu.Items.Count > 0) { menu.Items.Add(new ToolStripSeparator()); }
-                menu.Items.Add(link.Item.CreateMenuItem());
-            }
+            foreach (LinkPersistInfo link in LinksPersistInfo) { menu.Items.Add(link.Item.CreateMenuItem()); }
             menu.Show(screenPoint);
         }
 
@@ -286,9 +253,7 @@ namespace DevExpress.XtraBars.Ribbon
         }
 
         public string Text { get; set; }
-        public string Name { get; set; }
         public bool ShowCaptionButton { get; set; } = true;
-        public bool Visible { get; set; } = true;
         public RibbonPageGroupItemLinkCollection ItemLinks { get; private set; }
         public RibbonPage Page { get; internal set; }
     }
@@ -331,7 +296,6 @@ namespace DevExpress.XtraBars.Ribbon
 
         public string Text { get; set; }
         public string Name { get; set; } = string.Empty;
-        public bool Visible { get; set; } = true;
         public RibbonPageGroupCollection Groups { get; private set; }
         public RibbonControl Ribbon { get; internal set; }
     }
@@ -402,8 +366,6 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonPageCollection Pages { get; private set; }
         public List<RibbonPage> MergedPages { get; } = new List<RibbonPage>();
         public BarManager Manager { get; private set; }
-        public RibbonControlStyle RibbonStyle { get; set; }
-        public RibbonControl MergedRibbon { get { return mergedRibbon; } }
 
         public RibbonPage SelectedPage
         {
@@ -415,12 +377,10 @@ namespace DevExpress.XtraBars.Ribbon
                 SelectedPageChanging?.Invoke(this, args);
                 if (args.Cancel) { return; }
                 selectedPage = value;
-                SelectedPageChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
         public event RibbonPageChangingEventHandler SelectedPageChanging;
-        public event EventHandler SelectedPageChanged;
         public event RibbonMergeEventHandler Merge;
         public event RibbonMergeEventHandler UnMerge;
 
@@ -447,12 +407,12 @@ namespace DevExpress.XtraBars.Ribbon
         internal void RebuildMenu()
         {
             Items.Clear();
-            foreach (RibbonPage page in Pages.Concat(MergedPages).Where(p => p.Visible))
+            foreach (RibbonPage page in Pages.Concat(MergedPages))
             {
                 RibbonPage current = page;
                 var pageItem = new ToolStripMenuItem(page.Text ?? page.Name);
                 pageItem.DropDownOpening += (s, e) => SelectedPage = current;
-                foreach (RibbonPageGroup group in page.Groups.Where(g => g.Visible))
+                foreach (RibbonPageGroup group in page.Groups)
                 {
                     if (pageItem.DropDownItems.Count > 0) { pageItem.DropDownItems.Add(new ToolStripSeparator()); }
                     foreach (BarItem item in group.ItemLinks) { pageItem.DropDownItems.Add(item.CreateMenuItem()); }
@@ -550,12 +510,6 @@ namespace DevExpress.XtraBars.Navigation
         {
             foreach (AccordionControlElement element in elements) { element.Expanded = false; }
             base.CollapseAll();
-        }
-
-        public new void ExpandAll()
-        {
-            foreach (AccordionControlElement element in elements) { element.Expanded = true; }
-            base.ExpandAll();
         }
 
         /// <summary>Shows the elements again after they were changed.</summary>

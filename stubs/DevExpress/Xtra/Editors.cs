@@ -81,16 +81,11 @@ namespace DevExpress.XtraEditors
                     UpdateDisplayText();
                     return;
                 }
-                var changing = new ChangingEventArgs(editValue, value);
-                EditValueChanging?.Invoke(this, changing);
-                if (changing.Cancel) { return; }
-                editValue = changing.NewValue;
+                editValue = value;
                 UpdateDisplayText();
                 OnEditValueChanged();
             }
         }
-
-        public bool IsModified { get; set; }
 
         public ToolTipController ToolTipController
         {
@@ -105,14 +100,12 @@ namespace DevExpress.XtraEditors
         public bool ShowToolTips { get; set; } = true;
 
         public event EventHandler EditValueChanged;
-        public event ChangingEventHandler EditValueChanging;
 
         /// <summary>Text shown for the current value.</summary>
         public virtual string DisplayText { get { return Properties.GetDisplayText(EditValue); } }
 
         protected virtual void OnEditValueChanged()
         {
-            IsModified = true;
             EditValueChanged?.Invoke(this, EventArgs.Empty);
             properties?.RaiseEditValueChanged(this);
         }
@@ -129,10 +122,20 @@ namespace DevExpress.XtraEditors
             updatingText = true;
             try
             {
-                string display = Focused && !ReadOnly ? EditText : DisplayText;
+                bool editing = Focused && !ReadOnly;
+                if (editing && TextHoldsValue()) { return; }
+                string display = editing ? EditText : DisplayText;
                 if (base.Text != display) { base.Text = display; }
             }
             finally { updatingText = false; }
+        }
+
+        /// <summary>Whether the text being typed already stands for the value, so it is left as typed.</summary>
+        protected virtual bool TextHoldsValue()
+        {
+            try { return Equals(ParseText(base.Text), editValue); }
+            catch (FormatException) { return false; }
+            catch (OverflowException) { return false; }
         }
 
         /// <summary>Text given to the user for editing; the display text unless an editor needs otherwise.</summary>
@@ -197,20 +200,6 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public class ChangingEventArgs : CancelEventArgs
-    {
-        public ChangingEventArgs(object oldValue, object newValue)
-        {
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        public object OldValue { get; private set; }
-        public object NewValue { get; set; }
-    }
-
-    public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
-
     public class TextEdit : BaseEdit
     {
         public new RepositoryItemTextEdit Properties { get { return (RepositoryItemTextEdit)base.Properties; } }
@@ -246,10 +235,10 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    /// <summary>Text editor with buttons, shown as small buttons docked inside the text box.</summary>
+    /// <summary>Text editor with buttons, shown as small clickable boxes docked inside the text box.</summary>
     public class ButtonEdit : TextEdit
     {
-        private readonly List<Button> buttonControls = new List<Button>();
+        private readonly List<Label> buttonControls = new List<Label>();
 
         public new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
 
@@ -291,7 +280,7 @@ namespace DevExpress.XtraEditors
 
         private void RebuildButtons()
         {
-            foreach (Button control in buttonControls)
+            foreach (Label control in buttonControls)
             {
                 Controls.Remove(control);
                 control.Dispose();
@@ -302,7 +291,8 @@ namespace DevExpress.XtraEditors
             {
                 if (!button.Visible) { continue; }
                 EditorButton current = button;
-                var control = new Button
+                // A bordered label: it paints reliably inside a text box, where a Button does not under Mono.
+                var control = new Label
                 {
                     Text = button.DisplayCaption,
                     Image = button.Image,
@@ -310,10 +300,12 @@ namespace DevExpress.XtraEditors
                     Width = 22,
                     Dock = button.IsLeft ? DockStyle.Left : DockStyle.Right,
                     Cursor = Cursors.Default,
-                    TabStop = false,
-                    FlatStyle = FlatStyle.Flat
+                    BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle,
+                    BackColor = SystemColors.Control,
+                    ForeColor = SystemColors.ControlText,
+                    TextAlign = ContentAlignment.MiddleCenter,
+                    AutoSize = false
                 };
-                control.FlatAppearance.BorderSize = 0;
                 if (!string.IsNullOrEmpty(button.ToolTip)) { new ToolTip().SetToolTip(control, button.ToolTip); }
                 control.Click += (s, e) => OnButtonClick(current);
                 buttonControls.Add(control);
@@ -386,12 +378,6 @@ namespace DevExpress.XtraEditors
             return new RepositoryItemTimeEdit();
         }
 
-        public DateTime Time
-        {
-            get { return EditValue is DateTime date ? date : DateTime.MinValue; }
-            set { EditValue = value; }
-        }
-
         protected override object ParseText(string text)
         {
             if (string.IsNullOrWhiteSpace(text)) { return null; }
@@ -409,12 +395,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem()
         {
             return new RepositoryItemTimeSpanEdit();
-        }
-
-        public TimeSpan TimeSpan
-        {
-            get { return EditValue is TimeSpan span ? span : TimeSpan.Zero; }
-            set { EditValue = value; }
         }
 
         protected override object ParseText(string text)
@@ -440,7 +420,6 @@ namespace DevExpress.XtraEditors
         public bool IsPopupOpen { get { return popupWindow != null && popupWindow.Visible; } }
 
         public event EventHandler Popup;
-        public event EventHandler CloseUp;
 
         /// <summary>Shows the window that CreatePopupForm builds below the editor.</summary>
         public virtual void ShowPopup()
@@ -456,17 +435,10 @@ namespace DevExpress.XtraEditors
             {
                 OnPopupClosed(form);
                 popupWindow = null;
-                CloseUp?.Invoke(this, EventArgs.Empty);
-                Properties.RaiseCloseUp(this);
             };
             form.Show(FindForm());
             Popup?.Invoke(this, EventArgs.Empty);
             Properties.RaisePopup(this);
-        }
-
-        public void ClosePopup()
-        {
-            popupWindow?.Close();
         }
 
         /// <summary>The popup window; null when the editor has none.</summary>
@@ -607,11 +579,6 @@ namespace DevExpress.XtraEditors
             return new RepositoryItemLookUpEditBase();
         }
 
-        public object GetSelectedDataRow()
-        {
-            return Properties.GetRowByKeyValue(EditValue);
-        }
-
         protected override object ParseText(string text)
         {
             object row = Properties.GetRows().FirstOrDefault(r => string.Equals(Properties.GetRowDisplayText(r), text, StringComparison.CurrentCulture));
@@ -728,13 +695,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem()
         {
             return new RepositoryItemCalcEdit();
-        }
-
-        [Bindable(true)]
-        public decimal Value
-        {
-            get { return EditValue == null ? 0m : Convert.ToDecimal(EditValue, CultureInfo.CurrentCulture); }
-            set { EditValue = value; }
         }
 
         protected override object ParseText(string text)
@@ -910,6 +870,12 @@ namespace DevExpress.XtraEditors
         }
 
         public override string DisplayText { get { return EditText; } }
+
+        /// <summary>Parsing tokens raises ValidateToken, so the typed text is always redrawn from the value.</summary>
+        protected override bool TextHoldsValue()
+        {
+            return false;
+        }
     }
 
     /// <summary>Rating editor; shows the rating as a number.</summary>
@@ -920,12 +886,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem()
         {
             return new RepositoryItemRatingControl();
-        }
-
-        public decimal Rating
-        {
-            get { return EditValue == null ? 0m : Convert.ToDecimal(EditValue, CultureInfo.CurrentCulture); }
-            set { EditValue = value; }
         }
 
         protected override object ParseText(string text)
@@ -1085,7 +1045,6 @@ namespace DevExpress.XtraEditors
 
     public class SimpleButton : Button
     {
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
     /// <summary>A button that stays pressed: a check box drawn as a button.</summary>
@@ -1096,8 +1055,6 @@ namespace DevExpress.XtraEditors
             Appearance = System.Windows.Forms.Appearance.Button;
             TextAlign = ContentAlignment.MiddleCenter;
         }
-
-        public int GroupIndex { get; set; }
     }
 
     public class PanelControl : Panel
@@ -1185,18 +1142,11 @@ namespace DevExpress.XtraEditors
         public string Prompt { get; set; }
         public object DefaultResponse { get; set; }
         public BaseEdit Editor { get; set; }
-        public int DefaultButtonIndex { get; set; }
     }
 
     /// <summary>Asks for one value in a small dialog with OK and Cancel; returns null when cancelled.</summary>
     public static class XtraInputBox
     {
-        public static string Show(string prompt, string title, string defaultResponse)
-        {
-            object result = Show(new XtraInputBoxArgs { Prompt = prompt, Caption = title, DefaultResponse = defaultResponse });
-            return result?.ToString();
-        }
-
         public static object Show(XtraInputBoxArgs args)
         {
             BaseEdit editor = args.Editor ?? new TextEdit();
@@ -1256,9 +1206,6 @@ namespace DevExpress.XtraEditors
     {
         public string FileName { get; set; } = string.Empty;
         public string Filter { get; set; } = string.Empty;
-        public string Title { get; set; }
-        public string InitialDirectory { get; set; }
-        public string DefaultExt { get; set; }
 
         public DialogResult ShowDialog()
         {
@@ -1266,9 +1213,6 @@ namespace DevExpress.XtraEditors
             {
                 dialog.FileName = FileName ?? string.Empty;
                 dialog.Filter = Filter ?? string.Empty;
-                if (Title != null) { dialog.Title = Title; }
-                if (InitialDirectory != null) { dialog.InitialDirectory = InitialDirectory; }
-                if (DefaultExt != null) { dialog.DefaultExt = DefaultExt; }
                 DialogResult result = dialog.ShowDialog();
                 if (result == DialogResult.OK) { FileName = dialog.FileName; }
                 return result;
@@ -1281,10 +1225,6 @@ namespace DevExpress.XtraEditors
     {
         public string FileName { get; set; } = string.Empty;
         public string Filter { get; set; } = string.Empty;
-        public string Title { get; set; }
-        public string InitialDirectory { get; set; }
-        public bool Multiselect { get; set; }
-        public string[] FileNames { get; private set; } = new string[0];
 
         public DialogResult ShowDialog()
         {
@@ -1292,15 +1232,8 @@ namespace DevExpress.XtraEditors
             {
                 dialog.FileName = FileName ?? string.Empty;
                 dialog.Filter = Filter ?? string.Empty;
-                dialog.Multiselect = Multiselect;
-                if (Title != null) { dialog.Title = Title; }
-                if (InitialDirectory != null) { dialog.InitialDirectory = InitialDirectory; }
                 DialogResult result = dialog.ShowDialog();
-                if (result == DialogResult.OK)
-                {
-                    FileName = dialog.FileName;
-                    FileNames = dialog.FileNames;
-                }
+                if (result == DialogResult.OK) { FileName = dialog.FileName; }
                 return result;
             }
         }

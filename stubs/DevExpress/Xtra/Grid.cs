@@ -41,7 +41,9 @@ namespace DevExpress.XtraGrid
                 SelectionMode = DataGridViewSelectionMode.FullRowSelect,
                 MultiSelect = true,
                 BackgroundColor = SystemColors.Window,
-                BorderStyle = BorderStyle.None
+                BorderStyle = BorderStyle.None,
+                ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize,
+                AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill
             };
             Controls.Add(grid);
             ViewCollection = new ViewRepositoryCollection();
@@ -52,6 +54,11 @@ namespace DevExpress.XtraGrid
                 if (!e.Handled) { (FocusedView as ColumnView)?.RaiseKeyDown(e); }
             };
             grid.MouseDoubleClick += (s, e) => OnMouseDoubleClick(e);
+            grid.EditingControlShowing += (s, e) =>
+            {
+                e.Control.KeyDown -= EditingControl_KeyDown;
+                e.Control.KeyDown += EditingControl_KeyDown;
+            };
             grid.DoubleClick += (s, e) => OnDoubleClick(e);
         }
 
@@ -105,18 +112,7 @@ namespace DevExpress.XtraGrid
             MainView.RefreshData();
         }
 
-        public void BeginUpdate()
-        {
-            grid.SuspendLayout();
-        }
-
-        public void EndUpdate()
-        {
-            grid.ResumeLayout();
-            MainView.RefreshData();
-        }
-
-        internal void RaiseEditorKeyDown(KeyEventArgs e)
+        private void EditingControl_KeyDown(object sender, KeyEventArgs e)
         {
             EditorKeyDown?.Invoke(this, e);
         }
@@ -136,19 +132,7 @@ namespace DevExpress.XtraGrid
     /// <summary>A summary shown for a column; the plain grid keeps its settings.</summary>
     public class GridColumnSummaryItem
     {
-        public GridColumnSummaryItem()
-        {
-        }
-
-        public GridColumnSummaryItem(DevExpress.Data.SummaryItemType summaryType, string fieldName, string displayFormat)
-        {
-            SummaryType = summaryType;
-            FieldName = fieldName;
-            DisplayFormat = displayFormat;
-        }
-
         public DevExpress.Data.SummaryItemType SummaryType { get; set; }
-        public string FieldName { get; set; }
         public string DisplayFormat { get; set; }
     }
 
@@ -792,10 +776,6 @@ namespace DevExpress.XtraGrid.Views.Base
                     if (property != null) { gridColumn.DataPropertyName = column.FieldName; }
                     gridColumn.ReadOnly = !(AllowEditing && property != null && !property.IsReadOnly && IsSimpleType(property.PropertyType)
                         && column.OptionsColumn.AllowEdit && !column.OptionsColumn.ReadOnly && column.ColumnEdit == null);
-                    if (!gridColumn.ReadOnly && !string.IsNullOrEmpty(column.DisplayFormat.FormatString) && !column.DisplayFormat.FormatString.Contains("{"))
-                    {
-                        gridColumn.DefaultCellStyle.Format = column.DisplayFormat.FormatString;
-                    }
                     grid.Columns.Add(gridColumn);
                 }
             }
@@ -838,7 +818,14 @@ namespace DevExpress.XtraGrid.Views.Base
             DataGridView grid = (DataGridView)sender;
             var column = grid.Columns[e.ColumnIndex].Tag as GridColumn;
             object row = grid.Rows[e.RowIndex].DataBoundItem;
-            if (column == null || row == null || !grid.Columns[e.ColumnIndex].ReadOnly) { return; }
+            if (column == null || row == null) { return; }
+            if (!grid.Columns[e.ColumnIndex].ReadOnly)
+            {
+                // Editable cells keep their value; DataGridView formats it with the column's format string.
+                string format = column.DisplayFormat.FormatString;
+                if (!string.IsNullOrEmpty(format) && !format.Contains("{")) { e.CellStyle.Format = format; }
+                return;
+            }
             object value = GetFieldValue(row, column.FieldName);
             e.Value = column.GetDisplayText(value);
             e.FormattingApplied = true;

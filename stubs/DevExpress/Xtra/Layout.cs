@@ -27,14 +27,11 @@ namespace DevExpress.XtraLayout
 
         public string Name { get; set; } = string.Empty;
         public string Text { get { return text ?? Name; } set { text = value; Owner?.Changed(); } }
-        public string CustomizationFormText { get; set; }
         public bool TextVisible { get; set; } = true;
         public object Tag { get; set; }
         public LayoutGroup Parent { get; internal set; }
         public virtual LayoutControl Owner { get { return Parent?.Owner; } }
         public virtual bool IsGroup { get { return false; } }
-        public Size Size { get; set; }
-        public Size MinSize { get; set; }
 
         public LayoutVisibility Visibility
         {
@@ -44,11 +41,14 @@ namespace DevExpress.XtraLayout
 
         public bool Visible { get { return visibility != LayoutVisibility.Never; } }
 
-        /// <summary>The Windows Forms control that shows this element.</summary>
+        /// <summary>The Windows Forms control that shows this element, sized to its preferred height.</summary>
         internal virtual Control BuildControl()
         {
             return null;
         }
+
+        /// <summary>Whether the element takes the height left over (grids, memos, tabs with them).</summary>
+        internal virtual bool Stretch { get { return false; } }
     }
 
     /// <summary>A labelled control.</summary>
@@ -56,29 +56,22 @@ namespace DevExpress.XtraLayout
     {
         private Control control;
 
-        public LayoutControlItem()
-        {
-        }
-
-        public LayoutControlItem(LayoutControl layoutControl, Control control)
-        {
-            Control = control;
-        }
-
         public Control Control { get { return control; } set { control = value; Owner?.Changed(); } }
-        public Locations TextLocation { get; set; }
         public int TextSize { get; set; } = 120;
+
+        internal override bool Stretch { get { return control != null && IsTall(control); } }
 
         internal override Control BuildControl()
         {
             if (control == null) { return null; }
-            control.Dock = DockStyle.Fill;
             bool tall = IsTall(control);
-            var row = new TableLayoutPanel { ColumnCount = 2, RowCount = 1, Dock = DockStyle.Top, AutoSize = !tall, Height = tall ? 200 : control.Height + 6 };
+            int height = tall ? 200 : control.Height + 6;
+            control.Dock = DockStyle.Fill;
+            var row = new TableLayoutPanel { ColumnCount = 2, RowCount = 1, Height = height };
             row.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, TextVisible ? TextSize : 0));
             row.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-            row.RowStyles.Add(new RowStyle(tall ? SizeType.Percent : SizeType.AutoSize, 100));
-            var label = new Label { Text = TextVisible ? Text : string.Empty, AutoSize = false, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleLeft };
+            row.RowStyles.Add(new RowStyle(SizeType.Percent, 100));
+            var label = new Label { Text = TextVisible ? Text : string.Empty, AutoSize = false, Dock = DockStyle.Fill, TextAlign = tall ? ContentAlignment.TopLeft : ContentAlignment.MiddleLeft };
             row.Controls.Add(label, 0, 0);
             row.Controls.Add(control, 1, 0);
             return row;
@@ -89,18 +82,6 @@ namespace DevExpress.XtraLayout
             if (control is TextBoxBase text) { return text.Multiline; }
             return !(control is ComboBox || control is Label || control is CheckBox || control is ButtonBase || control is DateTimePicker || control is NumericUpDown || control is PictureBox && control.Height <= 40);
         }
-    }
-
-    public class EmptySpaceItem : BaseLayoutItem
-    {
-    }
-
-    public class SimpleSeparator : BaseLayoutItem
-    {
-    }
-
-    public class SplitterItem : BaseLayoutItem
-    {
     }
 
     public class LayoutGroupAppearance
@@ -191,6 +172,8 @@ namespace DevExpress.XtraLayout
             return group;
         }
 
+        internal override bool Stretch { get { return expanded && Items.Any(i => i.Visible && i.Stretch); } }
+
         internal override Control BuildControl()
         {
             Control container;
@@ -206,31 +189,38 @@ namespace DevExpress.XtraLayout
             }
             container.Dock = DockStyle.Fill;
             if (!expanded) { container.Height = 24; return container; }
-            var children = Items.Where(i => i.Visible).Select(i => i.BuildControl()).Where(c => c != null).ToList();
+            var children = new List<KeyValuePair<BaseLayoutItem, Control>>();
+            foreach (BaseLayoutItem item in Items.Where(i => i.Visible))
+            {
+                Control built = item.BuildControl();
+                if (built != null) { children.Add(new KeyValuePair<BaseLayoutItem, Control>(item, built)); }
+            }
             var table = new TableLayoutPanel { Dock = DockStyle.Fill };
             bool horizontal = DefaultLayoutType == LayoutType.Horizontal;
             table.ColumnCount = horizontal ? Math.Max(1, children.Count) : 1;
             table.RowCount = horizontal ? 1 : Math.Max(1, children.Count);
+            int height = 0;
             for (int i = 0; i < children.Count; i++)
             {
-                Control child = children[i];
+                Control child = children[i].Value;
+                int childHeight = child.Height;
                 child.Dock = DockStyle.Fill;
                 if (horizontal)
                 {
                     table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f / children.Count));
                     table.Controls.Add(child, i, 0);
+                    height = Math.Max(height, childHeight);
                 }
                 else
                 {
-                    bool fixedHeight = child is TableLayoutPanel row && row.AutoSize;
-                    table.RowStyles.Add(fixedHeight ? new RowStyle(SizeType.AutoSize) : new RowStyle(SizeType.Percent, 100));
+                    table.RowStyles.Add(children[i].Key.Stretch ? new RowStyle(SizeType.Percent, 100) : new RowStyle(SizeType.Absolute, childHeight));
                     table.Controls.Add(child, 0, i);
+                    height += childHeight;
                 }
             }
             if (horizontal) { table.RowStyles.Add(new RowStyle(SizeType.Percent, 100)); }
+            if (!horizontal && !children.Any(c => c.Key.Stretch)) { table.RowStyles.Add(new RowStyle(SizeType.Percent, 100)); table.RowCount++; }
             container.Controls.Add(table);
-            int height = 0;
-            foreach (Control child in children) { height = horizontal ? Math.Max(height, child.Height) : height + child.Height; }
             container.Height = height + (framed ? 24 : 4);
             return container;
         }
@@ -278,14 +268,11 @@ namespace DevExpress.XtraLayout
 
         public event EventHandler SelectedPageChanged;
 
-        public LayoutControlGroup AddTabPage(string text)
-        {
-            return AddGroup(text);
-        }
+        internal override bool Stretch { get { return TabPages.Any(p => p.Visible && p.Stretch); } }
 
         internal override Control BuildControl()
         {
-            tabControl = new TabControl { Dock = DockStyle.Fill, Multiline = MultiLine == DefaultBoolean.True, Height = 250 };
+            tabControl = new TabControl { Dock = DockStyle.Fill, Multiline = MultiLine == DefaultBoolean.True, Height = 60 };
             foreach (LayoutGroup page in TabPages.Where(p => p.Visible))
             {
                 var tabPage = new TabPage(page.Text);
@@ -358,11 +345,6 @@ namespace DevExpress.XtraLayout
             return Root.AddGroup(text);
         }
 
-        public BaseLayoutItem FindItemByName(string name)
-        {
-            return Items.FirstOrDefault(i => i.Name == name);
-        }
-
         internal void Changed()
         {
             if (updateCount == 0 && IsHandleCreated) { Rebuild(); }
@@ -387,7 +369,7 @@ namespace DevExpress.XtraLayout
             Control content = Root.BuildControl();
             if (content != null)
             {
-                content.Dock = content.Height > ClientSize.Height ? DockStyle.Top : DockStyle.Fill;
+                content.Dock = Root.Stretch && content.Height <= ClientSize.Height ? DockStyle.Fill : DockStyle.Top;
                 Controls.Add(content);
             }
             ResumeLayout(true);

@@ -85,11 +85,6 @@ namespace DevExpress.Utils.VisualEffects
             Elements = new AdornerElementCollection(this);
         }
 
-        public AdornerUIManager(IContainer container) : this()
-        {
-            container?.Add(this);
-        }
-
         public ContainerControl Owner { get; set; }
         public bool AllowTabNavigation { get; set; }
         public AdornerElementCollection Elements { get; private set; }
@@ -279,14 +274,6 @@ namespace DevExpress.Utils.Filtering
         public void UpdateMemberBindings()
         {
         }
-
-        /// <summary>Lets handlers rewrite the criteria built for one field.</summary>
-        protected DevExpress.Data.Filtering.CriteriaOperator OnQueryFilterCriteria(string path, DevExpress.Data.Filtering.CriteriaOperator criteria)
-        {
-            var args = new QueryFilterCriteriaEventArgs(path, criteria);
-            QueryFilterCriteria?.Invoke(this, args);
-            return args.FilterCriteria;
-        }
     }
 }
 
@@ -302,27 +289,11 @@ namespace DevExpress.Utils.Behaviors
     {
         private readonly List<Behavior> behaviors = new List<Behavior>();
 
-        public BehaviorManager()
-        {
-        }
-
-        public BehaviorManager(IContainer container) : this()
-        {
-            container?.Add(this);
-        }
-
-        public IList<Behavior> Behaviors { get { return behaviors; } }
-
         public void Attach<TBehavior>(object target, Action<TBehavior> settings) where TBehavior : Behavior, new()
         {
             var behavior = new TBehavior { Target = target };
             settings?.Invoke(behavior);
             behaviors.Add(behavior);
-        }
-
-        public void Detach<TBehavior>(object target) where TBehavior : Behavior
-        {
-            behaviors.RemoveAll(b => b is TBehavior && b.Target == target);
         }
     }
 }

@@ -29,7 +29,6 @@ namespace DevExpress.XtraEditors.Repository
             AutoHeight = true;
         }
 
-        public string Name { get; set; }
         public object Tag { get; set; }
         public bool ReadOnly { get { return readOnly; } set { readOnly = value; OnPropertiesChanged(); } }
         public bool AllowFocused { get; set; }
@@ -155,8 +154,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         protected override ButtonPredefines DefaultButtonKind { get { return ButtonPredefines.Combo; } }
 
-        public decimal MinValue { get; set; }
-        public decimal MaxValue { get; set; }
         public decimal Increment { get; set; } = 1m;
     }
 
@@ -185,16 +182,10 @@ namespace DevExpress.XtraEditors.Repository
         protected override ButtonPredefines DefaultButtonKind { get { return ButtonPredefines.Combo; } }
 
         public event EventHandler Popup;
-        public event EventHandler CloseUp;
 
         internal void RaisePopup(object sender)
         {
             Popup?.Invoke(sender, EventArgs.Empty);
-        }
-
-        internal void RaiseCloseUp(object sender)
-        {
-            CloseUp?.Invoke(sender, EventArgs.Empty);
         }
     }
 
@@ -226,7 +217,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemImageEdit : RepositoryItemPopupBase
     {
-        public PictureSizeMode SizeMode { get; set; }
     }
 
     public class RepositoryItemCalcEdit : RepositoryItemPopupBase
@@ -240,7 +230,6 @@ namespace DevExpress.XtraEditors.Repository
         public DefaultBoolean VistaEditTime { get; set; }
         public bool ShowWeekNumbers { get; set; }
         public DateTime MinValue { get; set; } = DateTime.MinValue;
-        public DateTime MaxValue { get; set; } = DateTime.MaxValue;
 
         protected override string FormatValue(object editValue)
         {

@@ -61,7 +61,7 @@ namespace DevExpress.XtraSplashScreen
     /// Shows and closes one wait form. Calls from other threads are passed to the thread of the
     /// application's first open form.
     /// </summary>
-    public class SplashScreenManager : IDisposable
+    public class SplashScreenManager
     {
         private static SplashScreenManager defaultManager;
         private readonly Form parentForm;
@@ -136,20 +136,6 @@ namespace DevExpress.XtraSplashScreen
                 (form as WaitForm)?.SetDescription(description);
                 form?.Refresh();
             });
-        }
-
-        public void SendCommand(Enum cmd, object arg)
-        {
-            RunOnUi(() =>
-            {
-                (form as WaitForm)?.ProcessCommand(cmd, arg);
-                (form as SplashScreen)?.ProcessCommand(cmd, arg);
-            });
-        }
-
-        public void Dispose()
-        {
-            CloseWaitForm();
         }
 
         private void RunOnUi(Action action)

@@ -33,7 +33,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeListNodes Nodes { get; private set; }
         public object Data { get; private set; }
         public object Tag { get; set; }
-        public int Level { get { return ParentNode == null ? 0 : ParentNode.Level + 1; } }
         internal TreeNode ViewNode { get { return viewNode; } }
 
         public string Text
@@ -65,11 +64,6 @@ namespace DevExpress.XtraTreeList.Nodes
             }
         }
 
-        public bool Visible
-        {
-            get { return viewNode.TreeView != null; }
-        }
-
         internal void RemovePlaceholder()
         {
             if (viewNode.Nodes.Count > 0 && viewNode.Nodes[0].Tag == null) { viewNode.Nodes.RemoveAt(0); }
@@ -97,8 +91,6 @@ namespace DevExpress.XtraTreeList.Nodes
 
         public int Count { get { return nodes.Count; } }
         public TreeListNode this[int index] { get { return nodes[index]; } }
-        public TreeListNode FirstNode { get { return nodes.FirstOrDefault(); } }
-        public TreeListNode LastNode { get { return nodes.LastOrDefault(); } }
 
         public TreeListNode Add(object nodeData)
         {
@@ -141,28 +133,11 @@ namespace DevExpress.XtraTreeList.Nodes
 
 namespace DevExpress.XtraTreeList.Columns
 {
+    /// <summary>A column of a tree list; only imported by NorneVio files.</summary>
     public class TreeListColumn
     {
         public string FieldName { get; set; }
         public string Caption { get; set; }
-        public string Name { get; set; }
-        public bool Visible { get; set; } = true;
-        public int VisibleIndex { get; set; }
-    }
-
-    public class TreeListColumnCollection : System.Collections.ObjectModel.Collection<TreeListColumn>
-    {
-        public TreeListColumn this[string fieldName]
-        {
-            get { return this.FirstOrDefault(c => c.FieldName == fieldName); }
-        }
-
-        public TreeListColumn AddField(string fieldName)
-        {
-            var column = new TreeListColumn { FieldName = fieldName, Caption = fieldName, Name = fieldName };
-            Add(column);
-            return column;
-        }
     }
 }
 
@@ -176,7 +151,6 @@ namespace DevExpress.XtraTreeList
     {
         public DefaultBoolean AllowPixelScrolling { get; set; }
         public bool AllowExpandOnDblClick { get; set; } = true;
-        public bool Editable { get; set; } = true;
     }
 
     public class TreeListOptionsDragAndDrop
@@ -251,7 +225,6 @@ namespace DevExpress.XtraTreeList
     public class TreeListHitInfo
     {
         public TreeListNode Node { get; set; }
-        public TreeListColumn Column { get; set; }
     }
 
     /// <summary>Tree of nodes; Nodes holds the root nodes.</summary>
@@ -262,14 +235,12 @@ namespace DevExpress.XtraTreeList
         public TreeList()
         {
             Nodes = new TreeListNodes(this, null);
-            Columns = new TreeListColumnCollection();
             OptionsBehavior = new TreeListOptionsBehavior();
             OptionsDragAndDrop = new TreeListOptionsDragAndDrop();
             HideSelection = false;
         }
 
         public new TreeListNodes Nodes { get; private set; }
-        public TreeListColumnCollection Columns { get; private set; }
         public TreeListOptionsBehavior OptionsBehavior { get; private set; }
         public TreeListOptionsDragAndDrop OptionsDragAndDrop { get; private set; }
 
@@ -300,11 +271,6 @@ namespace DevExpress.XtraTreeList
             return parentNode == null ? Nodes.Add(nodeData) : parentNode.Nodes.Add(nodeData);
         }
 
-        public void ClearNodes()
-        {
-            Nodes.Clear();
-        }
-
         public TreeListHitInfo CalcHitInfo(Point point)
         {
             return new TreeListHitInfo { Node = GetNodeAt(point)?.Tag as TreeListNode };
@@ -313,12 +279,6 @@ namespace DevExpress.XtraTreeList
         public void Refresh(bool keepNodesState)
         {
             Refresh();
-        }
-
-        public void ExpandAll(bool expand)
-        {
-            if (expand) { ExpandAll(); }
-            else { CollapseAll(); }
         }
 
         internal void AddRootViewNode(TreeNode node)

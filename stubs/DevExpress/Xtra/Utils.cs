@@ -353,8 +353,6 @@ namespace DevExpress.Utils.Drawing
         {
         }
     }
-
-    public enum ObjectState { Normal = 0, Hot = 1, Pressed = 2, Disabled = 4, Selected = 8 }
 }
 
 namespace DevExpress.Utils.Win

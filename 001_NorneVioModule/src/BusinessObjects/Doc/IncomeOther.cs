@@ -7,6 +7,7 @@
 using NorneVio.Module.BusinessObjects.Base;
 using NorneVio.Module.BusinessObjects.Reg;
 using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Module.Helpers;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.DC;
 using DevExpress.ExpressApp.Utils;

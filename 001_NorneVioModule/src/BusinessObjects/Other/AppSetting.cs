@@ -58,6 +58,11 @@ namespace NorneVio.Module.BusinessObjects.Other
         /// </summary>
         public DateTime? ValueDate { get; set; }
 
+        /// <summary>
+        /// Parameter name of the yes/no setting that marks the invoice detail tour as seen.
+        /// </summary>
+        public const string AdornerInvoiceDetail = "AdornerInvoiceDetail";
+
         public AppSetting(Session session) : base(session) { }
         
         #region get

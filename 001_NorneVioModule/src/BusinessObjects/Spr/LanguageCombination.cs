@@ -11,6 +11,7 @@ using System.Linq;
 using System.ComponentModel;
 using DevExpress.Xpo;
 using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.DC;
 using DevExpress.Persistent.Base;
 using DevExpress.Persistent.BaseImpl;
 using DevExpress.Persistent.Validation;

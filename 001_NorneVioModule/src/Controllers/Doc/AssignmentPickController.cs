@@ -44,9 +44,9 @@ namespace NorneVio.Module.Controllers.Doc {
                         
             // Both callbacks end in Step2: selected files are passed through, and the empty option
             // passes null.
-            HelpersFileSender.PrepareAndShowFileSelector(Application, assignment, null, null, internalReports:
+            HelpersFileSender.PrepareAndShowFileSelector(Application, assignment, null, null, okAction:
                     new Action<List<BusinessObjects.NonPersistent.NPMailSenderFileSelectionFile>>(SendAvailabilityRequestAction_Execute_Step2),
-                    showEmptyAction:
+                    cancelAction:
                     new Action(()=> SendAvailabilityRequestAction_Execute_Step2(null))
                 );
 

@@ -196,7 +196,7 @@ namespace NorneVio.Module.Controllers.Doc
                         {
                             if (job.UncompletedTodo > 0)
                             {
-                                Helpers.Helpers.ShowMessage(Application, Message: null, messageType: InformationType.Warning, messagesPath: @"Messages\Job", messageCaption: "CantSaveChecklist", addAdditionalText: true);
+                                Helpers.Helpers.ShowMessage(Application, message: null, infoType: InformationType.Warning, messagePath: @"Messages\Job", messageId: "CantSaveChecklist", autoCloseOnWeb: true);
                                 // Cancelling stops the commit for every modified object, not only
                                 // for this job. The scan ends at the first job that breaks the
                                 // rule.
@@ -1187,7 +1187,7 @@ namespace NorneVio.Module.Controllers.Doc
         {
             if (Helpers.Helpers.IsNullOrWhiteSpace(SessionParametersUser.ProZId))
             {
-                Helpers.Helpers.ShowMessage(Application, messageType: InformationType.Warning, messagesPath: "Captions\\messages", messageCaption: "not_connected_with_proz", addAdditionalText: true);
+                Helpers.Helpers.ShowMessage(Application, message: null, infoType: InformationType.Warning, messagePath: "Captions\\messages", messageId: "not_connected_with_proz", autoCloseOnWeb: true);
                 return;
             }
             if (View.SelectedObjects.Count != 1)
@@ -1257,12 +1257,12 @@ namespace NorneVio.Module.Controllers.Doc
             // is shown and nothing opens.
             if (job.CustomerContact == null)
             {
-                Helpers.Helpers.ShowMessage(Application, Message: null, messageType: InformationType.Error, messagesPath: @"Messages\Job", messageCaption: "SendMessagePMEmpty", addAdditionalText: true);
+                Helpers.Helpers.ShowMessage(Application, message: null, infoType: InformationType.Error, messagePath: @"Messages\Job", messageId: "SendMessagePMEmpty", autoCloseOnWeb: true);
                 return;
             }
             if (Helpers.Helpers.IsNullOrWhiteSpace(job.CustomerContact.Email))
             {
-                Helpers.Helpers.ShowMessage(Application, Message: null, messageType: InformationType.Error, messagesPath: @"Messages\Job", messageCaption: "SendMessagePMEmailEmpty", addAdditionalText: true);
+                Helpers.Helpers.ShowMessage(Application, message: null, infoType: InformationType.Error, messagePath: @"Messages\Job", messageId: "SendMessagePMEmailEmpty", autoCloseOnWeb: true);
                 return;
             }
 

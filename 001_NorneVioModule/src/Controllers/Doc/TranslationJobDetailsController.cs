@@ -291,7 +291,7 @@ namespace NorneVio.Module.Controllers.Doc
                     }
                     else if (lv.CurrentObject is DevExpress.ExpressApp.XafDataViewRecord)
                     {
-                        baseUnit = ((NorneVio.Module.BusinessObjects.Spr.Unit)this.ObjectSpace.GetObject(((DevExpress.ExpressApp.XafDataViewRecord)lv.CurrentObject)));
+                        baseUnit = ((NorneVio.Module.BusinessObjects.Spr.Unit)this.ObjectSpace.GetObject((object)((DevExpress.ExpressApp.XafDataViewRecord)lv.CurrentObject)));
                     }
 
                 },

@@ -11,6 +11,7 @@ using System.Linq;
 using DevExpress.Xpo;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.Security;
 using DevExpress.Persistent.Base;
 using DevExpress.Persistent.Validation;
 using NorneVio.Module.BusinessObjects.Doc;

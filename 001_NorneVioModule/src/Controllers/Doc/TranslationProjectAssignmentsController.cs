@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.Security;
 using NorneVio.Module.BusinessObjects;
 using DevExpress.ExpressApp.SystemModule;
 using DevExpress.Xpo;

@@ -137,7 +137,7 @@ namespace NorneVio.Module.Controllers.VendorPortal {
             string message = "Vendor has send a request to make changes in his/her profile:" + Environment.NewLine +
                 "Vendor name: " + contr.FullName + Environment.NewLine + Environment.NewLine +
                 "Description of requested changes:" + Environment.NewLine + obj.StringValue;
-            HelpersNotifications.SendNotification(View.ObjectSpace, View.CurrentObject, message, needSendEmail: true);
+            HelpersNotifications.SendNotification(View.ObjectSpace, View.CurrentObject, message, forceSendEmail: true);
             Helpers.Helpers.ShowMessage(Application, "Your request has been sent. Thank you!", InformationType.Success);
         }
 

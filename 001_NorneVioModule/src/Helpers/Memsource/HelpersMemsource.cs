@@ -49,7 +49,7 @@ namespace NorneVio.Module.Helpers.Memsource
         const string baseUri = "https://cloud.memsource.com/web/api2/v1/";
 
         //získat zákazníky
-        public static List<MemsourceClient> GetClients(IObjectSpace os, int pageNumber) {
+        public static List<MemsourceClient> GetClients(IObjectSpace os, int pageNumber = 0) {
             //získat token
             string token = HelpersMemsource.GetToken(os);
             // A blank token means no cached token is valid and no login could be made. The caller
@@ -212,7 +212,7 @@ namespace NorneVio.Module.Helpers.Memsource
         } //CreateSubDomain
 
         //získat doménu
-        public static List<MemsourceDomain> GetDomains(IObjectSpace os, int pageNumber) {
+        public static List<MemsourceDomain> GetDomains(IObjectSpace os, int pageNumber = 0) {
             //získat token
             string token = HelpersMemsource.GetToken(os);
             if (Helpers.IsNullOrWhiteSpace(token)) {
@@ -247,7 +247,7 @@ namespace NorneVio.Module.Helpers.Memsource
         } //GetDomains
 
         //získat subdoménu
-        public static List<MemsourceSubDomain> GetSubDomains(IObjectSpace os, int pageNumber) {
+        public static List<MemsourceSubDomain> GetSubDomains(IObjectSpace os, int pageNumber = 0) {
             //získat token
             string token = HelpersMemsource.GetToken(os);
             if (Helpers.IsNullOrWhiteSpace(token)) {

@@ -25,6 +25,7 @@ using NorneVio.Module;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Base;
+using ListView = DevExpress.ExpressApp.ListView;
 
 namespace NorneVio.Module.Win.Controllers.Other {
     // For more typical usage scenarios, be sure to check out https://documentation.devexpress.com/eXpressAppFramework/clsDevExpressExpressAppViewControllertopic.aspx.

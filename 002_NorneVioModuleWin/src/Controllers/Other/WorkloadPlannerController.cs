@@ -21,6 +21,7 @@ using NorneVio.Module.Helpers;
 using NorneVio.Module.Win.Controls;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.Layout;
 using DevExpress.ExpressApp.Templates;
 using DevExpress.ExpressApp.Utils;

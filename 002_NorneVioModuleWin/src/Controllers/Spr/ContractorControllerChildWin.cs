@@ -17,7 +17,7 @@ using DevExpress.XtraEditors;
 
 namespace NorneVio.Module.Win.Controllers.Spr
 {
-    public class ContractorControllerChildWin : ContractorController
+    public class ContractorControllerChildWin : NorneVio.Module.Controllers.Spr.ContractorController
     {
         /// <summary>
         /// Cancelling the folder dialog exports nothing and shows no message. Otherwise every

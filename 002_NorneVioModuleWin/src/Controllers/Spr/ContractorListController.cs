@@ -31,6 +31,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using ListView = DevExpress.ExpressApp.ListView;
 
 namespace NorneVio.Module.Win.Controllers.Spr
 {

@@ -14,6 +14,7 @@ using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.Updating;
 using DevExpress.Persistent.Base;
 using DevExpress.Persistent.Validation;
+using DevExpress.Xpo;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;

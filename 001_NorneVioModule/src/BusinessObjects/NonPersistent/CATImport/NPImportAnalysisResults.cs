@@ -12,6 +12,7 @@ using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.Updating;
 using DevExpress.Persistent.Base;
 using DevExpress.Persistent.Validation;
+using DevExpress.Xpo;
 using NorneVio.Module.BusinessObjects.Spr;
 
 namespace NorneVio.Module.BusinessObjects.NonPersistent.CATImport

@@ -12,6 +12,7 @@ using DevExpress.ExpressApp.Model;
 using DevExpress.Persistent.Base;
 using DevExpress.Xpo;
 using Newtonsoft.Json;
+using KeyAttribute = DevExpress.ExpressApp.Data.KeyAttribute;
 
 namespace NorneVio.Module.BusinessObjects.NonPersistent.Memsource
 {

@@ -17,6 +17,7 @@ using NorneVio.Module.Helpers.Trados;
 using DevExpress.DataProcessing;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.Data;
 using DevExpress.ExpressApp.DC;
 using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.Model;

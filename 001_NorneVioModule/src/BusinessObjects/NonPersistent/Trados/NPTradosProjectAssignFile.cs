@@ -14,6 +14,7 @@ using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Helpers.Trados;
 using DevExpress.Data.Filtering;
 using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Data;
 using DevExpress.ExpressApp.DC;
 using DevExpress.Persistent.Base;
 using DevExpress.Persistent.BaseImpl;

@@ -77,7 +77,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
                 {
                     return;
                 }
-                string newUid = HelpersMemsource.CreateClient(Application, os, client);
+                string newUid = HelpersMemsource.CreateClient(Application, os, client)?.id;
                 // A null uid means creation failed, so no message is shown and the list is not
                 // reloaded. On success, LoadData reloads the current page so the new client can
                 // appear in it.

@@ -1,0 +1,38 @@
+/*
+ * An invoice's totals come from its lines through the business objects' own change chain:
+ * line amount = quantity x price, net = sum of lines, tax from the invoice's tax, gross = net + taxes.
+ */
+using System.Linq;
+using DevExpress.Xpo;
+using NorneVio.Module.BusinessObjects.Doc;
+using NorneVio.Module.BusinessObjects.Spr;
+using Xunit;
+
+namespace NorneVio.Tests.Documents
+{
+    public class InvoiceTotalsTests
+    {
+        [Fact]
+        public void InvoiceTotalsFollowItsLinesAndTax()
+        {
+            using (UnitOfWork uow = new UnitOfWork())
+            {
+                Tax vat = new Tax(uow) { Name = "VAT", Rate = 20 };
+                Invoice invoice = new Invoice(uow);
+                invoice.Tax1 = vat;
+
+                InvoiceDetail first = new InvoiceDetail(uow) { Invoice = invoice, Quantity = 3, Price = 12.345m };
+                InvoiceDetail second = new InvoiceDetail(uow) { Invoice = invoice, Quantity = 2, Price = 100m };
+
+                Assert.Equal(37.04m, first.Amount);
+                Assert.Equal(237.04m, invoice.AmountDetails);
+                Assert.Equal(47.41m, invoice.AmountTax1);
+                Assert.Equal(284.45m, invoice.Amount);
+
+                invoice.InvoiceDetailCollection.Remove(second);
+                Assert.Equal(37.04m, invoice.AmountDetails);
+                Assert.Equal(44.45m, invoice.Amount);
+            }
+        }
+    }
+}
