@@ -595,6 +595,12 @@ namespace DevExpress.ExpressApp.DC
         public Type InterfaceType { get; private set; }
     }
 
+    /// <summary>Marks a member whose value must be set; validation reads it.</summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    public class RequiredAttribute : Attribute
+    {
+    }
+
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
     public class FieldSizeAttribute : Attribute
     {

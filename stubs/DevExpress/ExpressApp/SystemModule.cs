@@ -323,6 +323,17 @@ namespace DevExpress.ExpressApp.SystemModule
         public SimpleAction RefreshAction { get; private set; }
     }
 
+    /// <summary>The dashboard's Organize action (NorneVio hides it and offers its own dashboard configuration).</summary>
+    public class DashboardCustomizationController : ViewController<DashboardView>
+    {
+        public DashboardCustomizationController()
+        {
+            OrganizeDashboardAction = new SimpleAction(this, "OrganizeDashboard", "View") { Caption = "Organize Dashboard" };
+        }
+
+        public SimpleAction OrganizeDashboardAction { get; private set; }
+    }
+
     /// <summary>The Open action of a list view: shows the selected object's detail view.</summary>
     public class OpenObjectController : ViewController
     {

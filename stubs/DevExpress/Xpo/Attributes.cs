@@ -100,4 +100,18 @@ namespace DevExpress.Xpo
         public OptimisticLockingAttribute(bool enabled) { Enabled = enabled; }
         public bool Enabled { get; }
     }
+
+    /// <summary>A free name/value pair for the UI layer, e.g. [Custom("AllowEdit", "false")].</summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    public sealed class CustomAttribute : Attribute
+    {
+        public CustomAttribute(string theName, string theValue)
+        {
+            Name = theName;
+            Value = theValue;
+        }
+
+        public string Name { get; }
+        public string Value { get; }
+    }
 }

@@ -446,6 +446,12 @@ namespace DevExpress.Data.Filtering.Helpers
         public static bool AreEqual(object left, object right)
         {
             if (ReferenceEquals(left, right)) return true;
+            if (left is DevExpress.Xpo.IXPSimpleObject && right is DevExpress.Xpo.IXPSimpleObject)
+            {
+                // The same record loaded in two sessions: equal when the class and the key match.
+                object leftKey = GetObjectKey(left), rightKey = GetObjectKey(right);
+                return leftKey != null && !Guid.Empty.Equals(leftKey) && (left.GetType().IsInstanceOfType(right) || right.GetType().IsInstanceOfType(left)) && leftKey.Equals(rightKey);
+            }
             Coerce(ref left, ref right);
             if (left == null || right == null) return left == null && right == null;
             if (left is string && right is string) return string.Equals((string)left, (string)right, StringComparison.Ordinal);
