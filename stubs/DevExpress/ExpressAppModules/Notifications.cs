@@ -55,6 +55,12 @@ namespace DevExpress.ExpressApp.Notifications.Win
     /// <summary>Controller of the notifications list: opening a notification shows a detail view of its source.</summary>
     public class WinNotificationsMessageListViewController : DevExpress.ExpressApp.ViewController
     {
+        public WinNotificationsMessageListViewController()
+        {
+            TargetObjectType = typeof(DevExpress.ExpressApp.Notifications.Notification);
+            TargetViewType = DevExpress.ExpressApp.ViewType.ListView;
+        }
+
         /// <summary>The notification focused in the list.</summary>
         protected DevExpress.ExpressApp.Notifications.Notification ViewCurrentObject
         {

@@ -147,7 +147,7 @@ namespace DevExpress.ExpressApp.Security
     }
 
     /// <summary>Security strategy: keeps the authentication, the user and role types and the logged-on user.</summary>
-    public class SecurityStrategy
+    public class SecurityStrategy : DevExpress.ExpressApp.ISecurityStrategyBase
     {
         private AuthenticationBase authentication;
 
@@ -237,6 +237,84 @@ namespace DevExpress.ExpressApp.Security
         public bool NewSecurityStrategyComplexV2 { get; set; }
         public bool SupportNavigationPermissionsForTypes { get; set; }
         public bool AllowAnonymousAccess { get; set; }
+
+        /// <summary>
+        /// Type-level check over the user's permission-policy roles: an administrative role grants
+        /// everything; otherwise each operation (operations are ';'-separated) must be allowed by
+        /// some role, through the nearest type permission that sets it or else the role's policy.
+        /// Object and member permissions (criteria) are not evaluated. With nobody logged on, or a
+        /// user that is not a permission-policy user, everything is granted.
+        /// </summary>
+        public override bool IsGranted(IObjectSpace objectSpace, Type objectType, string operation, object targetObject, string memberName)
+        {
+            DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser user = User as DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser;
+            if (user == null)
+            {
+                return true;
+            }
+            List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRole> roles = user.Roles.Cast<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRole>().ToList();
+            if (roles.Any(r => r.IsAdministrative))
+            {
+                return true;
+            }
+            string[] operations = (operation ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            foreach (string op in operations)
+            {
+                string name = op.Trim();
+                if (!roles.Any(r => IsGrantedByRole(r, objectType, name)))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        private static bool IsGrantedByRole(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRoleBase role, Type objectType, string operation)
+        {
+            for (Type type = objectType; type != null; type = type.BaseType)
+            {
+                foreach (DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject permission in role.TypePermissions)
+                {
+                    if (permission.TargetType != type)
+                    {
+                        continue;
+                    }
+                    DevExpress.Persistent.Base.SecurityPermissionState? state = GetState(permission, operation);
+                    if (state.HasValue)
+                    {
+                        return state.Value == DevExpress.Persistent.Base.SecurityPermissionState.Allow;
+                    }
+                }
+            }
+            switch (role.PermissionPolicy)
+            {
+                case DevExpress.Persistent.Base.SecurityPermissionPolicy.AllowAllByDefault:
+                    return true;
+                case DevExpress.Persistent.Base.SecurityPermissionPolicy.ReadOnlyAllByDefault:
+                    return operation == SecurityOperations.Read || operation == SecurityOperations.Navigate;
+                default:
+                    return false;
+            }
+        }
+
+        private static DevExpress.Persistent.Base.SecurityPermissionState? GetState(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject permission, string operation)
+        {
+            switch (operation)
+            {
+                case SecurityOperations.Read:
+                    return permission.ReadState;
+                case SecurityOperations.Write:
+                    return permission.WriteState;
+                case SecurityOperations.Create:
+                    return permission.CreateState;
+                case SecurityOperations.Delete:
+                    return permission.DeleteState;
+                case SecurityOperations.Navigate:
+                    return permission.NavigateState;
+                default:
+                    return null;
+            }
+        }
     }
 
     /// <summary>Switches on the security adapters of the object layer (nothing to switch on in this stand-in).</summary>

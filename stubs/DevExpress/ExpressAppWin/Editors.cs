@@ -20,6 +20,7 @@ namespace DevExpress.ExpressApp.Win.Editors
     public abstract class WinPropertyEditor : PropertyEditor
     {
         private Control boundControl;
+        private bool isReadingValue;
 
         protected WinPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
         {
@@ -38,20 +39,24 @@ namespace DevExpress.ExpressApp.Win.Editors
         {
             base.OnControlCreated();
             boundControl = Control;
-            if (boundControl != null)
+            BaseEdit edit = boundControl as BaseEdit;
+            if (edit != null)
+            {
+                edit.EditValueChanged += BoundControl_ValueChanged;
+            }
+            else if (boundControl != null)
             {
                 boundControl.TextChanged += BoundControl_ValueChanged;
-                BaseEdit edit = boundControl as BaseEdit;
-                if (edit != null)
-                {
-                    edit.EditValueChanged += BoundControl_ValueChanged;
-                }
             }
         }
 
+        /// <summary>Changes made by the user (not by reading the property into the control) are reported.</summary>
         private void BoundControl_ValueChanged(object sender, EventArgs e)
         {
-            OnControlValueChanged();
+            if (!isReadingValue)
+            {
+                OnControlValueChanged();
+            }
         }
 
         private PropertyInfo FindBindingProperty()
@@ -60,17 +65,38 @@ namespace DevExpress.ExpressApp.Win.Editors
             {
                 return null;
             }
-            return Control.GetType().GetProperty(ControlBindingProperty, BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
+            // The most derived declaration wins, so a property hidden with "new" is not ambiguous.
+            for (Type type = Control.GetType(); type != null; type = type.BaseType)
+            {
+                PropertyInfo property = type.GetProperty(ControlBindingProperty, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (property != null)
+                {
+                    return property;
+                }
+            }
+            return null;
         }
 
         protected override void ReadValueCore()
+        {
+            isReadingValue = true;
+            try
+            {
+                WriteToControl(PropertyValue);
+            }
+            finally
+            {
+                isReadingValue = false;
+            }
+        }
+
+        private void WriteToControl(object value)
         {
             PropertyInfo property = FindBindingProperty();
             if (property == null || !property.CanWrite)
             {
                 return;
             }
-            object value = PropertyValue;
             if (property.PropertyType == typeof(string))
             {
                 property.SetValue(Control, value == null ? string.Empty : Convert.ToString(value), null);
