@@ -26,7 +26,14 @@ case "${1:-}" in
         install_missing
         build
         runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-        xvfb-run -a mono "$runner" tests/NorneVio.Tests/bin/Debug/net48/NorneVio.Tests.dll -parallel none -noshadow
+        set +e
+        xvfb-run -a mono "$runner" tests/NorneVio.Tests/bin/Debug/net48/NorneVio.Tests.dll -parallel none -noshadow | tee /tmp/nornevio-tests.log
+        status=${PIPESTATUS[0]}
+        set -e
+        # The runner's summary as the plain closing line: "tests: N passed, N failed, N skipped".
+        sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' /tmp/nornevio-tests.log |
+            awk '{t+=$1; e+=$2; f+=$3; s+=$4} END {print "tests: " t-e-f-s " passed, " e+f " failed, " s " skipped"}'
+        exit "$status"
         ;;
     start)
         install_missing
