@@ -13,8 +13,9 @@ namespace DevExpress.ExpressApp.Model.Core
 {
     /// <summary>
     /// A node of the application model. It keeps named values and child nodes, remembers the
-    /// changes made to it so that Undo can revert them, and is the base of the classes that
-    /// ModelNodeFactory builds at run time for the IModel* interfaces.
+    /// changes made to it so that Undo can revert them (and the user's differences can be
+    /// written), and is the base of the classes that ModelNodeFactory builds at run time for the
+    /// IModel* interfaces.
     /// </summary>
     public class ModelNode : IModelNode
     {
@@ -24,6 +25,7 @@ namespace DevExpress.ExpressApp.Model.Core
         private readonly Dictionary<string, object> originalValues = new Dictionary<string, object>();
         private readonly List<KeyValuePair<int, ModelNode>> removedNodes = new List<KeyValuePair<int, ModelNode>>();
         private readonly List<ModelNode> addedNodes = new List<ModelNode>();
+        private Dictionary<string, ModelNode> index;
         private string id;
 
         public ModelNode()
@@ -36,10 +38,21 @@ namespace DevExpress.ExpressApp.Model.Core
         public string Id
         {
             get { return id; }
-            set { id = value; }
+            set
+            {
+                id = value;
+                if (Parent != null) Parent.index = null;
+            }
         }
 
+        /// <summary>The parent node; a removed node keeps the parent it was removed from.</summary>
         public ModelNode Parent { get; private set; }
+
+        /// <summary>True after Remove (until Undo puts the node back).</summary>
+        public bool IsRemoved { get; private set; }
+
+        /// <summary>True for a child that stands for a node property of its parent (Views, Items, Layout...).</summary>
+        internal bool IsPropertyNode { get; set; }
 
         IModelNode IModelNode.Parent
         {
@@ -71,8 +84,8 @@ namespace DevExpress.ExpressApp.Model.Core
             get
             {
                 object value;
-                if (values.TryGetValue("Index", out value)) return (int?)value;
-                return Parent == null ? (int?)null : Parent.nodes.IndexOf(this);
+                if (values.TryGetValue("Index", out value)) return ConvertValue<int?>(value);
+                return Parent == null || IsRemoved ? (int?)null : Parent.nodes.IndexOf(this);
             }
             set { SetValue<int?>("Index", value); }
         }
@@ -94,9 +107,29 @@ namespace DevExpress.ExpressApp.Model.Core
             return index >= 0 && index < nodes.Count ? nodes[index] : null;
         }
 
+        /// <summary>The child with the id; a node property of the node's interfaces (e.g. "Filters") is made on first use.</summary>
         public IModelNode GetNode(string id)
         {
-            return nodes.FirstOrDefault(x => x.Id == id);
+            ModelNode node = FindChild(id);
+            if (node != null || id == null) return node;
+            Type propertyType = ModelNodeFactory.FindNodeProperty(GetType(), id);
+            return propertyType == null ? null : GetChildNode(id, propertyType);
+        }
+
+        /// <summary>The child with the id, without making property nodes.</summary>
+        public ModelNode FindChild(string id)
+        {
+            if (id == null) return null;
+            if (index == null)
+            {
+                index = new Dictionary<string, ModelNode>();
+                foreach (ModelNode child in nodes)
+                {
+                    if (child.Id != null && !index.ContainsKey(child.Id)) index[child.Id] = child;
+                }
+            }
+            ModelNode node;
+            return index.TryGetValue(id, out node) ? node : null;
         }
 
         public T AddNode<T>(string id) where T : IModelNode
@@ -132,24 +165,30 @@ namespace DevExpress.ExpressApp.Model.Core
 
         internal void AttachNode(ModelNode node, int position, bool track)
         {
-            if (node.Parent != null) node.Parent.nodes.Remove(node);
+            if (node.Parent != null && !node.IsRemoved)
+            {
+                node.Parent.nodes.Remove(node);
+                node.Parent.index = null;
+            }
             node.Parent = this;
+            node.IsRemoved = false;
             nodes.Insert(Math.Max(0, Math.Min(position, nodes.Count)), node);
+            index = null;
             if (track && Tracking) addedNodes.Add(node);
         }
 
         public void Remove()
         {
-            if (Parent == null) return;
+            if (Parent == null || IsRemoved) return;
             ModelNode parent = Parent;
             int position = parent.nodes.IndexOf(this);
             parent.nodes.Remove(this);
+            parent.index = null;
             if (parent.Tracking)
             {
-                if (parent.addedNodes.Contains(this)) parent.addedNodes.Remove(this);
-                else parent.removedNodes.Add(new KeyValuePair<int, ModelNode>(position, this));
+                if (!parent.addedNodes.Remove(this)) parent.removedNodes.Add(new KeyValuePair<int, ModelNode>(position, this));
             }
-            Parent = null;
+            IsRemoved = true;
         }
 
         public void ClearNodes()
@@ -160,10 +199,11 @@ namespace DevExpress.ExpressApp.Model.Core
         /// <summary>Returns the child node that stands for a get-only node property, creating it on first use.</summary>
         public ModelNode GetChildNode(string name, Type nodeType)
         {
-            ModelNode node = nodes.FirstOrDefault(x => x.Id == name);
+            ModelNode node = FindChild(name);
             if (node == null)
             {
                 node = AddNode(nodeType, name, false);
+                node.IsPropertyNode = true;
             }
             return node;
         }
@@ -208,19 +248,53 @@ namespace DevExpress.ExpressApp.Model.Core
         }
 
         /// <summary>
-        /// Reads a typed model property: the stored value, else the value computed by a
-        /// [DomainLogic] class (Get_Name), else [DefaultValue], else the type's default.
+        /// Reads a typed model property: the stored value (an id stored for a node-typed property
+        /// is looked up), else the value computed by a [DomainLogic] class (Get_Name), else
+        /// [DefaultValue], else the type's default.
         /// </summary>
         public T GetPropertyValue<T>(string name, Type declaringInterface)
         {
             object value;
-            if (values.TryGetValue(name, out value)) return ConvertValue<T>(value);
+            if (values.TryGetValue(name, out value))
+            {
+                if (value is string text && typeof(IModelNode).IsAssignableFrom(typeof(T)))
+                {
+                    object found = ResolveReference(text, typeof(T));
+                    return found is T ? (T)found : default(T);
+                }
+                return ConvertValue<T>(value);
+            }
             object computed;
             if (ModelNodeFactory.TryComputeValue(this, name, out computed)) return ConvertValue<T>(computed);
             PropertyInfo property = declaringInterface == null ? null : declaringInterface.GetProperty(name);
             var defaultValue = property == null ? null : property.GetCustomAttributes(typeof(DefaultValueAttribute), true).OfType<DefaultValueAttribute>().FirstOrDefault();
             if (defaultValue != null) return ConvertValue<T>(defaultValue.Value);
             return default(T);
+        }
+
+        /// <summary>Finds the node a stored id stands for: a class, a view item of the enclosing view, a member, a view.</summary>
+        public object ResolveReference(string text, Type nodeType)
+        {
+            if (string.IsNullOrEmpty(text)) return null;
+            var application = Root as IModelApplication;
+            if (typeof(IModelClass).IsAssignableFrom(nodeType))
+            {
+                return application == null ? null : ModelGenerator.FindClass(application, text);
+            }
+            if (typeof(IModelMember).IsAssignableFrom(nodeType))
+            {
+                return ModelGenerator.FindMember(ModelGenerator.FindOwner<IModelObjectView>(this)?.ModelClass, text);
+            }
+            if (typeof(IModelViewItem).IsAssignableFrom(nodeType))
+            {
+                var view = ModelGenerator.FindOwner<IModelCompositeView>(this);
+                return view?.Items == null ? null : ((ModelNode)view.Items).FindChild(text);
+            }
+            if (typeof(IModelView).IsAssignableFrom(nodeType))
+            {
+                return application?.Views == null ? null : ((ModelNode)application.Views).FindChild(text);
+            }
+            return null;
         }
 
         internal static T ConvertValue<T>(object value)
@@ -232,6 +306,7 @@ namespace DevExpress.ExpressApp.Model.Core
             {
                 if (value is string text)
                 {
+                    if (text.Length == 0 && (target.IsValueType || target == typeof(Type))) return default(T);
                     if (target.IsEnum) return (T)Enum.Parse(target, text, true);
                     if (target == typeof(Type)) return (T)(object)Utils.ReflectionHelper.FindType(text);
                     TypeConverter converter = TypeDescriptor.GetConverter(target);
@@ -248,7 +323,7 @@ namespace DevExpress.ExpressApp.Model.Core
             return default(T);
         }
 
-        // ----- undo -----
+        // ----- undo and differences -----
 
         /// <summary>Reverts the changes made to this node and its children since the model was loaded.</summary>
         public void Undo()
@@ -256,15 +331,17 @@ namespace DevExpress.ExpressApp.Model.Core
             foreach (ModelNode added in addedNodes.ToList())
             {
                 nodes.Remove(added);
-                added.Parent = null;
+                added.IsRemoved = true;
             }
             addedNodes.Clear();
             foreach (var removed in removedNodes.AsEnumerable().Reverse().ToList())
             {
                 removed.Value.Parent = this;
+                removed.Value.IsRemoved = false;
                 nodes.Insert(Math.Min(removed.Key, nodes.Count), removed.Value);
             }
             removedNodes.Clear();
+            index = null;
             foreach (var original in originalValues)
             {
                 if (original.Value == Absent) values.Remove(original.Key);
@@ -294,6 +371,22 @@ namespace DevExpress.ExpressApp.Model.Core
             get { return values; }
         }
 
+        /// <summary>Names of the values changed since the model was loaded.</summary>
+        internal IEnumerable<string> ChangedValueNames
+        {
+            get { return originalValues.Keys; }
+        }
+
+        internal bool IsAddedChild(ModelNode child)
+        {
+            return addedNodes.Contains(child);
+        }
+
+        internal IEnumerable<ModelNode> RemovedChildren
+        {
+            get { return removedNodes.Select(x => x.Value); }
+        }
+
         public override string ToString()
         {
             return Id ?? base.ToString();
@@ -310,7 +403,7 @@ namespace DevExpress.ExpressApp.Model.Core
 
         public T this[string id]
         {
-            get { return Items.FirstOrDefault(x => x is ModelNode node && node.Id == id); }
+            get { return FindChild(id) is T item ? item : default(T); }
         }
 
         public T this[int index]
@@ -450,7 +543,7 @@ namespace DevExpress.ExpressApp.Model.Core
         {
             if (type == null) return null;
             IModelClass modelClass = this[type.FullName];
-            if (modelClass == null && XafTypesInfo.Instance.FindTypeInfo(type) != null)
+            if (modelClass == null && (type.IsClass || type.IsInterface) && XafTypesInfo.Instance.FindTypeInfo(type) != null)
             {
                 modelClass = (IModelClass)AddGeneratedNode(typeof(IModelClass), type.FullName);
             }
@@ -585,37 +678,80 @@ namespace DevExpress.ExpressApp.Model.Core
         private static ModuleBuilder moduleBuilder;
         private static readonly object sync = new object();
 
+        private static readonly Dictionary<Tuple<Type, string>, MethodInfo> logicMethods = new Dictionary<Tuple<Type, string>, MethodInfo>();
+        private static readonly Dictionary<Tuple<Type, string>, Type> nodeProperties = new Dictionary<Tuple<Type, string>, Type>();
+
         /// <summary>Registers a [DomainLogic] class whose static Get_Name(node) methods compute property values.</summary>
         public static void RegisterDomainLogic(Type logicType)
         {
             lock (sync)
             {
-                if (!domainLogics.Contains(logicType)) domainLogics.Add(logicType);
+                if (!domainLogics.Contains(logicType)) domainLogics.Insert(0, logicType);
+                logicMethods.Clear();
             }
         }
 
+        /// <summary>Computes a value nobody set: the program's [DomainLogic] classes first, then the stand-in's defaults (ModelDefaultsLogic).</summary>
         internal static bool TryComputeValue(ModelNode node, string name, out object value)
         {
             value = null;
-            List<Type> logics;
+            var key = Tuple.Create(node.GetType(), name);
+            MethodInfo method;
             lock (sync)
             {
-                logics = domainLogics.ToList();
+                if (!logicMethods.TryGetValue(key, out method))
+                {
+                    method = FindLogicMethod(node.GetType(), name);
+                    logicMethods[key] = method;
+                }
             }
-            foreach (Type logic in logics)
+            if (method == null) return false;
+            try
+            {
+                value = method.Invoke(null, new object[] { node });
+            }
+            catch (TargetInvocationException)
+            {
+                value = null;
+            }
+            return true;
+        }
+
+        private static MethodInfo FindLogicMethod(Type nodeClass, string name)
+        {
+            foreach (Type logic in domainLogics.Concat(ModelDefaultsLogic.LogicTypes))
             {
                 foreach (DomainLogicAttribute attribute in logic.GetCustomAttributes(typeof(DomainLogicAttribute), false))
                 {
-                    if (attribute.InterfaceType == null || !attribute.InterfaceType.IsInstanceOfType(node)) continue;
-                    MethodInfo method = logic.GetMethod("Get_" + name, BindingFlags.Public | BindingFlags.Static);
-                    if (method != null && method.GetParameters().Length == 1)
-                    {
-                        value = method.Invoke(null, new object[] { node });
-                        return true;
-                    }
+                    if (attribute.InterfaceType == null || !attribute.InterfaceType.IsAssignableFrom(nodeClass)) continue;
+                    MethodInfo method = logic.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)
+                        .FirstOrDefault(x => x.Name == "Get_" + name && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType.IsAssignableFrom(nodeClass));
+                    if (method != null) return method;
                 }
             }
-            return false;
+            return null;
+        }
+
+        /// <summary>The node type of a get-only node property with this name on the node class's interfaces (null when none).</summary>
+        internal static Type FindNodeProperty(Type nodeClass, string name)
+        {
+            var key = Tuple.Create(nodeClass, name);
+            lock (sync)
+            {
+                Type result;
+                if (nodeProperties.TryGetValue(key, out result)) return result;
+                foreach (Type iface in nodeClass.GetInterfaces())
+                {
+                    PropertyInfo property = iface.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                    if (property != null && !property.CanWrite && property.PropertyType.IsInterface && typeof(IModelNode).IsAssignableFrom(property.PropertyType))
+                    {
+                        result = property.PropertyType;
+                        break;
+                    }
+                }
+                nodeProperties[key] = result;
+                return result;
+            }
         }
 
         public static ModelNode CreateNode(Type nodeType, ModelApplicationBase root)
