@@ -39,6 +39,9 @@ case "${1:-}" in
         install_missing
         build
         exe=003_NorneVioWin/bin/Debug/net48/NorneVio.Win.exe
+        # The outside services the program calls answer from the stand-in host on 127.0.0.1:18080 (App.config).
+        mono stubs/StandInServers/bin/Debug/net48/StandInServers.exe 18080 >/dev/null 2>&1 &
+        trap 'kill $! 2>/dev/null' EXIT
         if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a mono "$exe"; fi
         ;;
     *)

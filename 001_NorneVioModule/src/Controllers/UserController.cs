@@ -31,7 +31,7 @@ namespace NorneVio.Module.Controllers
         /// user. It must match the address the platform module opens and is sent again with the
         /// code.
         /// </summary>
-        private const string ProzManualRedirectUrl = @"http://www.app-host.example/ProzConnect/EndConnect";
+        private static readonly string ProzManualRedirectUrl = Helpers.Helpers.ServiceAddress("ProzManualRedirectUrl", @"http://www.app-host.example/ProzConnect/EndConnect");
         private const string ProzClientId = @"YOUR_PROZ_CLIENT_ID";
 
         private IContainer components;
@@ -204,7 +204,7 @@ namespace NorneVio.Module.Controllers
 
             IObjectSpace os = Application.CreateObjectSpace(typeof(ProzConnectManualMode));
             ProzConnectManualMode mode = os.CreateObject<ProzConnectManualMode>();
-            mode.Url = @"https://www.proz.com/oauth/authorize?client_id=" + ProzClientId + @"&redirect_uri=" + ProzManualRedirectUrl + @"&response_type=code&scope=public+wiwo+bb.all+bb.write+availability+quickpoll+media.post+invoicing.read+job.post";
+            mode.Url = Helpers.Helpers.ServiceAddress("ProzAuthorizeUrl", @"https://www.proz.com/oauth/authorize") + @"?client_id=" + ProzClientId + @"&redirect_uri=" + ProzManualRedirectUrl + @"&response_type=code&scope=public+wiwo+bb.all+bb.write+availability+quickpoll+media.post+invoicing.read+job.post";
             DetailView dv = Application.CreateDetailView(os, mode, true);
             Application.ShowViewStrategy.ShowViewInPopupWindow(dv, async () =>
             {

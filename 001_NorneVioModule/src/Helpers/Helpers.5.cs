@@ -268,7 +268,7 @@ namespace NorneVio.Module.Helpers
         public static bool SendMessageViaMailgun(string subject, string text, string attachment = null, string cc = null, bool asHtml = false)
         {
             var client = new RestClient();
-            client.BaseUrl = new Uri("https://api.mailgun.net/v3");
+            client.BaseUrl = new Uri(ServiceAddress("MailgunApiUrl", "https://api.mailgun.net/v3"));
             client.Authenticator = new HttpBasicAuthenticator("api", "key-YOUR_MAILGUN_API_KEY");
             RestRequest request = new RestRequest();
             // The UrlSegment parameter fills the {domain} placeholder in Resource.

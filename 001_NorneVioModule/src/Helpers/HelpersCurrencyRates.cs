@@ -51,7 +51,7 @@ namespace NorneVio.Module.Helpers
             // The query sets the document currency as the base and asks for a single target
             // symbol. The reply's rates dictionary is therefore expected to hold only the
             // base-currency entry, which is why the first entry is taken below.
-            var url = $"http://api.fixer.io/{date.ToString("yyyy-MM-dd")}?base={currency}&symbols={baseCurrencyName}";
+            var url = $"{Helpers.ServiceAddress("FixerRatesUrl", "http://api.fixer.io/")}{date.ToString("yyyy-MM-dd")}?base={currency}&symbols={baseCurrencyName}";
             var client = new HttpClient();
             try {
                 // Result blocks until the download finishes. A network or HTTP error surfaces as
@@ -78,7 +78,7 @@ namespace NorneVio.Module.Helpers
             try {
                 WebClient wc = new WebClient();
                 string suffix = date.ToString("MMyy");
-                string url = "http://www.hmrc.gov.uk/softwaredevelopers/rates/exrates-monthly-" + suffix + ".xml";
+                string url = Helpers.ServiceAddress("HmrcRatesUrl", "http://www.hmrc.gov.uk/softwaredevelopers/rates/") + "exrates-monthly-" + suffix + ".xml";
                 XmlSerializer xDoc = new XmlSerializer(typeof(exchangeRateMonthList));
                 using (TextReader xDocReal = new StringReader(wc.DownloadString(url))) {
                     XmlSerializer serializer = new XmlSerializer(typeof(exchangeRateMonthList));
@@ -127,12 +127,12 @@ namespace NorneVio.Module.Helpers
 
                 string dateS = date.ToString("dd/MM/yyyy");
                 //выбираем путь:
-                string fullsource = "https://www.ecb.europa.eu/stats/eurofxref/eurofxref-hist.xml";
+                string fullsource = Helpers.ServiceAddress("EcbRatesUrl", "https://www.ecb.europa.eu/stats/eurofxref/") + "eurofxref-hist.xml";
 
                 bool IsToday = false;
                 // The date is compared with the local clock. IsToday later switches off the date
                 // filter, because the daily file is read as a single day.
-                if (date.Date == DateTime.Today.Date) { fullsource = "https://www.ecb.europa.eu/stats/eurofxref/eurofxref-daily.xml"; IsToday = true; }
+                if (date.Date == DateTime.Today.Date) { fullsource = Helpers.ServiceAddress("EcbRatesUrl", "https://www.ecb.europa.eu/stats/eurofxref/") + "eurofxref-daily.xml"; IsToday = true; }
 
                 HttpWebResponse rs; HttpWebRequest webrequest;
                 webrequest = (HttpWebRequest)WebRequest.Create(fullsource);
@@ -191,8 +191,8 @@ namespace NorneVio.Module.Helpers
                                             // The continue keeps one node from feeding both sides.
                                             // A value that fails to parse leaves the earlier value
                                             // in place.
-                                            if (cur == currency) { try { rate_new = decimal.Parse(rate_temp); } catch { } continue; }
-                                            if (cur == baseCurrencyName) { try { rate_base = decimal.Parse(rate_temp); } catch { } }
+                                            if (cur == currency) { try { rate_new = decimal.Parse(rate_temp, System.Globalization.CultureInfo.InvariantCulture); } catch { } continue; }
+                                            if (cur == baseCurrencyName) { try { rate_base = decimal.Parse(rate_temp, System.Globalization.CultureInfo.InvariantCulture); } catch { } }
                                         }
                                     }
                                 }
@@ -227,7 +227,7 @@ namespace NorneVio.Module.Helpers
 
                 string dateS = date.ToString("dd/MM/yyyy");
                 HttpWebResponse rs; HttpWebRequest webrequest;
-                webrequest = (HttpWebRequest)WebRequest.Create("http://www.cbr.ru/scripts/XML_daily.asp?date_req=" + dateS + ".xml");
+                webrequest = (HttpWebRequest)WebRequest.Create(Helpers.ServiceAddress("CbrRatesUrl", "http://www.cbr.ru/scripts/") + "XML_daily.asp?date_req=" + dateS + ".xml");
                 try {
                     webrequest.CookieContainer = new CookieContainer();
                     webrequest.Method = "GET";
@@ -256,8 +256,8 @@ namespace NorneVio.Module.Helpers
                         if (x2.Name == "CharCode") cur = x2.InnerText;
                         if (x2.Name == "Value") rate_temp = x2.InnerText;
                     }
-                    if (cur == currency) { try { rate_new = decimal.Parse(rate_temp); } catch { } continue; }
-                    if (cur == baseCurrencyName) { try { rate_base = decimal.Parse(rate_temp); } catch { } }
+                    if (cur == currency) { try { rate_new = decimal.Parse(rate_temp.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture); } catch { } continue; }
+                    if (cur == baseCurrencyName) { try { rate_base = decimal.Parse(rate_temp.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture); } catch { } }
 
                 }
                 // With a Value of 90 for USD and 98 for EUR, currency USD and base EUR give 90 /
@@ -279,7 +279,7 @@ namespace NorneVio.Module.Helpers
         /// </summary>
         public static decimal DownloadRateCroatianBank(DateTime date, string currency, string baseCurrencyName) {
             decimal rate = 0;
-            var url = $"http://www.hnb.hr/tecajn/f{date.ToString("ddMMyy")}.dat";
+            var url = $"{Helpers.ServiceAddress("HnbRatesUrl", "http://www.hnb.hr/tecajn/")}f{date.ToString("ddMMyy")}.dat";
             var client = new HttpClient();
             try {
                 decimal rate_base = 0;
@@ -301,10 +301,10 @@ namespace NorneVio.Module.Helpers
                             if (r.Substring(3, 3)== baseCurrencyName) {
                                 // TryParse writes 0 on failure, so an unparsable base value leaves
                                 // rate_base at 0 and the result at 0.
-                                decimal.TryParse(resThis[2].Trim(), out rate_base);
+                                decimal.TryParse(resThis[2].Trim().Replace(',', '.'), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out rate_base);
                             }
                             if (r.Substring(3, 3) == currency) {
-                                decimal.TryParse(resThis[2].Trim(), out rate_new);
+                                decimal.TryParse(resThis[2].Trim().Replace(',', '.'), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out rate_new);
                             }
                         }
                     }

@@ -104,7 +104,7 @@ namespace NorneVio.Module.Helpers {
                 newNotification.LinkedObjectType = NotificationLinkedObjectType.TranslationAssignment;
             } else if (linkedObject is InvoiceIn) {
                 newNotification.InvoiceIn = (InvoiceIn)linkedObject;
-                newNotification.LinkedObjectType = NotificationLinkedObjectType.TranslationAssignment;
+                newNotification.LinkedObjectType = NotificationLinkedObjectType.InvoiceIn;
             } else if (linkedObject is Customer) {
                 newNotification.Customer = (Customer)linkedObject;
                 newNotification.LinkedObjectType = NotificationLinkedObjectType.Customer;
@@ -179,8 +179,10 @@ namespace NorneVio.Module.Helpers {
             using (var client = new SmtpClient()) {
                 // Connect, authenticate and send share one try block, so any failure returns
                 // false, and the disconnect in finally still runs.
+                // The server comes from the NotificationSmtpServer setting as a URI: smtps:// is TLS
+                // from the start, smtp:// plain or STARTTLS when offered.
                 try {
-                    client.Connect("mail.notify.example", 25, SecureSocketOptions.SslOnConnect);
+                    client.Connect(new Uri(Helpers.ServiceAddress("NotificationSmtpServer", "smtps://mail.notify.example:25")));
                     client.AuthenticationMechanisms.Remove ("XOAUTH2");
                     client.Authenticate("notifications@notify.example", "<SMTP_PASSWORD>");
                     client.Send(MimeMessage.CreateFromMailMessage(email));

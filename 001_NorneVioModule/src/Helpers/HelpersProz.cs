@@ -50,7 +50,7 @@ namespace NorneVio.Module.Helpers
             string clientId = "YOUR_PROZ_CLIENT_ID";
             // The redirect address is appended as is here, while PerformCodeExchange
             // percent-encodes it for the form body.
-            string authzEndpoint = "https://www.proz.com/oauth/authorize"
+            string authzEndpoint = Helpers.ServiceAddress("ProzAuthorizeUrl", "https://www.proz.com/oauth/authorize")
               + "?client_id=" + clientId
               + "&redirect_uri=" + redirectURI
               + "&response_type=code&scope=public+wiwo+bb.all+bb.write+availability+quickpoll+media.post+invoicing.read+job.post";
@@ -169,7 +169,7 @@ namespace NorneVio.Module.Helpers
             // builds the  request
             string clientId = "YOUR_PROZ_CLIENT_ID";
             string clientSecret = "YOUR_PROZ_CLIENT_SECRET";
-            string tokenRequestURI = "https://www.proz.com/oauth/token";
+            string tokenRequestURI = Helpers.ServiceAddress("ProzTokenUrl", "https://www.proz.com/oauth/token");
             // Only the redirect address is percent-encoded here, and it must equal the value sent
             // in the authorization request.
             string tokenRequestBody = string.Format("code={0}&redirect_uri={1}&client_id={2}&client_secret={3}&grant_type=authorization_code",

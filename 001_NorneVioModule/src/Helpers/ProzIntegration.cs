@@ -26,7 +26,6 @@ using Newtonsoft.Json.Linq;
 using RestSharp;
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Linq;
 using System.Net;
 
@@ -52,10 +51,7 @@ namespace NorneVio.Module.Helpers
         {
             get
             {
-                string url = ConfigurationManager.AppSettings["ProzApiUrl"];
-                if (Helpers.IsNullOrWhiteSpace(url))
-                    url = DefaultApiUrl;
-                url = url.Trim();
+                string url = Helpers.ServiceAddress("ProzApiUrl", DefaultApiUrl).Trim();
                 return url.EndsWith("/") ? url : url + "/";
             }
         }
@@ -64,8 +60,7 @@ namespace NorneVio.Module.Helpers
         {
             get
             {
-                string url = ConfigurationManager.AppSettings["ProzTokenUrl"];
-                return Helpers.IsNullOrWhiteSpace(url) ? DefaultTokenUrl : url.Trim();
+                return Helpers.ServiceAddress("ProzTokenUrl", DefaultTokenUrl).Trim();
             }
         }
 

@@ -36,7 +36,7 @@ namespace NorneVio.Module.Resources
             {
                 return "<p>Dear {RecipientFirstName},</p>"
                     + "<p>please find attached invoice {InvoiceNumber} of {InvoiceDate} "
-                    + "for {InvoiceFullAmount} {InvoiceCurrencySymbol}, due on {InvoiceTerm}.</p>"
+                    + "for {InvoiceFullAmount} {InvoiceCurrencyName}, due on {InvoiceTerm}.</p>"
                     + "<p>Thank you for your business.</p>"
                     + "<p>Best regards,<br/>{SenderFirstName} {SenderLastName}<br/>{UserCompany}<br/>{UserPhone}<br/>{UserEmail}</p>";
             }
@@ -78,7 +78,7 @@ namespace NorneVio.Module.Resources
             {
                 return "<p>Dear {RecipientFirstName},</p>"
                     + "<p>according to our records, invoice {InvoiceNumber} of {InvoiceDate}, due on {InvoiceTerm}, "
-                    + "is still open. The amount due is {InvoiceDueAmount} {InvoiceCurrencySymbol}.</p>"
+                    + "is still open. The amount due is {InvoiceDueAmount} {InvoiceCurrencyName}.</p>"
                     + "<p>Please arrange the payment at your earliest convenience. "
                     + "If you have already paid, please disregard this message.</p>"
                     + "<p>Best regards,<br/>{SenderFirstName} {SenderLastName}<br/>{UserCompany}<br/>{UserPhone}<br/>{UserEmail}</p>";

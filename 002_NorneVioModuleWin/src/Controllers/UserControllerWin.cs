@@ -53,9 +53,9 @@ namespace NorneVio.Module.Win.Controllers
             // Builds an OAuth 2 authorization-code request: the browser goes to the authorize
             // endpoint with the client id, redirect address and requested scopes. The issued code
             // is delivered to the redirect address.
-            string redirectUrl = @"http://www.app-host.example/ProzConnect/EndConnect";
+            string redirectUrl = NorneVio.Module.Helpers.Helpers.ServiceAddress("ProzManualRedirectUrl", @"http://www.app-host.example/ProzConnect/EndConnect");
             string clientId = @"YOUR_PROZ_CLIENT_ID";
-            HelpersWin.StartProcess(@"https://www.proz.com/oauth/authorize?client_id=" + clientId + @"&redirect_uri=" + redirectUrl + @"&response_type=code&scope=public+wiwo+bb.all+bb.write+availability+quickpoll+media.post+invoicing.read+job.post", true);
+            HelpersWin.StartProcess(NorneVio.Module.Helpers.Helpers.ServiceAddress("ProzAuthorizeUrl", @"https://www.proz.com/oauth/authorize") + @"?client_id=" + clientId + @"&redirect_uri=" + redirectUrl + @"&response_type=code&scope=public+wiwo+bb.all+bb.write+availability+quickpoll+media.post+invoicing.read+job.post", true);
 
         }
         /// <summary>

@@ -193,7 +193,15 @@ namespace DevExpress.ExpressApp.Actions
 
         public XafApplication Application
         {
-            get { return controller?.Application; }
+            get { return controller?.Application ?? application; }
+        }
+
+        private XafApplication application;
+
+        /// <summary>Gives an action that belongs to no controller (a module's startup action) its application.</summary>
+        public void SetApplication(XafApplication application)
+        {
+            this.application = application;
         }
 
         /// <summary>The view whose objects the action works on; by default the controller's view.</summary>
@@ -262,6 +270,21 @@ namespace DevExpress.ExpressApp.Actions
                 || (SelectionDependencyType == SelectionDependencyType.RequireSingleObject && count == 1)
                 || (SelectionDependencyType == SelectionDependencyType.RequireMultipleObjects && count >= 1);
             Enabled["Selection"] = selectionOk;
+            if (!string.IsNullOrEmpty(TargetObjectsCriteria))
+            {
+                bool fits;
+                try
+                {
+                    var evaluator = new DevExpress.Data.Filtering.Helpers.ExpressionEvaluator(DevExpress.Data.Filtering.CriteriaOperator.Parse(TargetObjectsCriteria));
+                    var objects = context?.SelectedObjects?.Cast<object>().ToList() ?? new List<object>();
+                    fits = TargetObjectsCriteriaMode == TargetObjectsCriteriaMode.TrueForAll ? objects.Count > 0 && objects.All(evaluator.Fit) : objects.Any(evaluator.Fit);
+                }
+                catch (Exception)
+                {
+                    fits = true;
+                }
+                Enabled["Criteria"] = fits;
+            }
         }
 
         /// <summary>Runs the Executing, Execute and ExecuteCompleted steps; shows the view the handler put into ShowViewParameters.</summary>
@@ -432,23 +455,33 @@ namespace DevExpress.ExpressApp.Actions
             return args;
         }
 
-        /// <summary>Shows the popup; accepting it runs Execute with the popup view's objects.</summary>
+        /// <summary>Shows the popup; accepting it runs Execute with the popup view's objects (CanCloseWindow false keeps it open).</summary>
         public bool DoExecute()
         {
-            var cancel = new CancelEventArgs();
             CustomizePopupWindowParamsEventArgs popup = GetPopupWindowParams();
             if (popup.View == null) return false;
             if (Application?.ShowViewStrategy == null) return DoExecute(popup.View);
-            Application.ShowViewStrategy.ShowViewInPopupWindow(popup.View, () => DoExecute(popup.View), () => Cancel?.Invoke(this, EventArgs.Empty),
-                AcceptButtonCaption, CancelButtonCaption, Controller?.Frame);
+            Application.ShowViewStrategy.ShowViewInPopupWindow(popup.View, dialog => ExecuteAccepted(popup.View, dialog.Window),
+                () => Cancel?.Invoke(this, EventArgs.Empty), AcceptButtonCaption, CancelButtonCaption, Controller?.Frame, popup.DialogController);
             return true;
         }
 
         /// <summary>Runs Execute for a popup view the user accepted.</summary>
         public bool DoExecute(View popupView)
         {
-            return ExecuteCore(() => new PopupWindowShowActionExecuteEventArgs(this, CurrentSelectionContext, popupView),
-                args => Execute?.Invoke(this, (PopupWindowShowActionExecuteEventArgs)args));
+            return ExecuteAccepted(popupView, null);
+        }
+
+        private bool ExecuteAccepted(View popupView, Window popupWindow)
+        {
+            bool close = true;
+            ExecuteCore(() => new PopupWindowShowActionExecuteEventArgs(this, CurrentSelectionContext, popupView) { PopupWindow = popupWindow },
+                args =>
+                {
+                    Execute?.Invoke(this, (PopupWindowShowActionExecuteEventArgs)args);
+                    close = ((PopupWindowShowActionExecuteEventArgs)args).CanCloseWindow;
+                });
+            return close;
         }
     }
 

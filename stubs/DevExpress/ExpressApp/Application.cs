@@ -4,7 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Diagnostics;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -237,7 +239,12 @@ namespace DevExpress.ExpressApp
         public WinMessageOptions Win { get; private set; }
     }
 
-    /// <summary>Shows views in windows and popups; the Windows Forms layer derives from it.</summary>
+    /// <summary>
+    /// Shows views: in the source frame (TargetWindow.Current, e.g. navigation), else in a new
+    /// window (modal for NewModalWindow, for views with a DialogController and for non-root
+    /// views), popups with OK/Cancel, and messages. The platform layer draws the windows in
+    /// ShowWindow and the messages in ShowMessageCore.
+    /// </summary>
     public class ShowViewStrategyBase
     {
         private readonly List<Window> windows = new List<Window>();
@@ -267,7 +274,6 @@ namespace DevExpress.ExpressApp
             window.Closed += (s, e) => windows.Remove(window);
         }
 
-        /// <summary>Shows the view of the parameters: in a new window for modal or new-window targets, otherwise in the source frame.</summary>
         public void ShowView(ShowViewParameters parameters, ShowViewSource showViewSource)
         {
             if (parameters?.CreatedView == null) return;
@@ -276,24 +282,28 @@ namespace DevExpress.ExpressApp
 
         protected virtual void ShowViewCore(ShowViewParameters parameters, ShowViewSource showViewSource)
         {
-            Frame target;
-            bool newWindow = parameters.TargetWindow == TargetWindow.NewModalWindow || parameters.TargetWindow == TargetWindow.NewWindow
-                || showViewSource?.SourceFrame == null || !parameters.CreatedView.IsRoot;
-            if (newWindow)
+            View view = parameters.CreatedView;
+            Frame sourceFrame = showViewSource?.SourceFrame;
+            if (parameters.TargetWindow == TargetWindow.Current && sourceFrame != null && !(sourceFrame is NestedFrame) && view.IsRoot)
             {
-                Window window = Application.CreateWindow(parameters.Context == default(TemplateContext) ? TemplateContext.View : parameters.Context,
-                    parameters.Controllers, false, true);
-                window.SetView(parameters.CreatedView, showViewSource?.SourceFrame);
-                RegisterWindow(window);
-                target = window;
+                sourceFrame.RegisterControllers(parameters.Controllers);
+                sourceFrame.SetView(view, sourceFrame);
+                OnViewShown(sourceFrame, sourceFrame);
+                return;
             }
-            else
-            {
-                target = showViewSource.SourceFrame;
-                target.RegisterControllers(parameters.Controllers);
-                target.SetView(parameters.CreatedView, showViewSource.SourceFrame);
-            }
-            OnViewShown(target, showViewSource?.SourceFrame);
+            bool modal = parameters.TargetWindow == TargetWindow.NewModalWindow || !view.IsRoot
+                || parameters.Controllers.OfType<DevExpress.ExpressApp.SystemModule.DialogController>().Any();
+            TemplateContext context = parameters.Context == default(TemplateContext) ? (modal ? TemplateContext.PopupWindow : TemplateContext.View) : parameters.Context;
+            Window window = Application.CreateWindow(context, parameters.Controllers, false, true);
+            window.SetView(view, sourceFrame);
+            RegisterWindow(window);
+            OnViewShown(window, sourceFrame);
+            ShowWindow(window, modal);
+        }
+
+        /// <summary>Shows a new window that holds its view (a form; a modal one returns when it is closed). Nothing without a user interface: the window stays open.</summary>
+        protected virtual void ShowWindow(Window window, bool modal)
+        {
         }
 
         protected void OnViewShown(Frame targetFrame, Frame sourceFrame)
@@ -307,20 +317,25 @@ namespace DevExpress.ExpressApp
         public void ShowViewInPopupWindow(View view, Action okDelegate = null, Action cancelDelegate = null, string okButtonCaption = null, string cancelButtonCaption = null, Frame sourceFrame = null)
         {
             if (view == null) return;
-            ShowViewInPopupWindowCore(view, okDelegate, cancelDelegate, okButtonCaption, cancelButtonCaption, sourceFrame);
+            ShowViewInPopupWindow(view, okDelegate == null ? (Func<DevExpress.ExpressApp.SystemModule.DialogController, bool>)null : x => { okDelegate(); return true; },
+                cancelDelegate, okButtonCaption, cancelButtonCaption, sourceFrame, null);
         }
 
-        protected virtual void ShowViewInPopupWindowCore(View view, Action okDelegate, Action cancelDelegate, string okButtonCaption, string cancelButtonCaption, Frame sourceFrame)
+        /// <summary>The popup window of a view: a DialogController whose Accepting runs accept (false keeps the window open).</summary>
+        internal Window ShowViewInPopupWindow(View view, Func<DevExpress.ExpressApp.SystemModule.DialogController, bool> accept, Action cancel, string okButtonCaption, string cancelButtonCaption,
+            Frame sourceFrame, DevExpress.ExpressApp.SystemModule.DialogController dialogController)
         {
-            var controller = new DevExpress.ExpressApp.SystemModule.DialogController();
+            var controller = dialogController ?? new DevExpress.ExpressApp.SystemModule.DialogController();
             if (okButtonCaption != null) controller.AcceptAction.Caption = okButtonCaption;
             if (cancelButtonCaption != null) controller.CancelAction.Caption = cancelButtonCaption;
-            if (okDelegate != null) controller.Accepting += (s, e) => okDelegate();
-            if (cancelDelegate != null) controller.Cancelling += (s, e) => cancelDelegate();
+            if (accept != null) controller.Accepting += (s, e) => { if (!accept(controller)) e.Cancel = true; };
+            if (cancel != null) controller.Cancelling += (s, e) => cancel();
             Window window = Application.CreatePopupWindow(TemplateContext.PopupWindow, view.Id, true, controller);
             window.SetView(view, sourceFrame);
             RegisterWindow(window);
             OnViewShown(window, sourceFrame);
+            ShowWindow(window, true);
+            return window;
         }
 
         public void ShowMessage(MessageOptions options)
@@ -337,6 +352,7 @@ namespace DevExpress.ExpressApp
             ShowMessage(options);
         }
 
+        /// <summary>Shows a message (a message box or a toast); nothing without a user interface (ShownMessages keeps it).</summary>
         protected virtual void ShowMessageCore(MessageOptions options)
         {
         }
@@ -567,16 +583,26 @@ namespace DevExpress.ExpressApp
 
     /// <summary>
     /// The application: its modules, model, object space providers, views and windows. Setup
-    /// collects the modules and builds type information and the model; Start shows the main
-    /// window (the Windows Forms layer provides the windows).
+    /// collects the modules, their types, controllers and editors and builds the model (generated
+    /// from the business classes, the modules' Model.DesignedDiffs.xafml, then the user's
+    /// Model.User.xafml); Start checks the database (updating it when needed), logs on and shows
+    /// the main window. The platform layer draws through the virtual hooks: CreateListEditor /
+    /// CreateEditorsFactory, CreateWindowCore, CreateShowViewStrategy (ShowWindow, ShowMessageCore),
+    /// ShowLogonWindow / OnLogonFailed, ShowMainWindow, GetUserModelDifferencesFolder.
     /// </summary>
     public abstract class XafApplication : Component
     {
+        public const string UserModelDifferencesFileName = "Model.User.xafml";
+
         private IModelApplication model;
         private ShowViewStrategyBase showViewStrategy;
+        private EditorsFactory editorsFactory;
         private readonly List<IObjectSpaceProvider> objectSpaceProviders = new List<IObjectSpaceProvider>();
         private readonly List<Type> controllerTypes = new List<Type>();
+        private List<Type> frameControllerTypes;
+        private readonly List<WeakReference> listViews = new List<WeakReference>();
         private ISecurityStrategyBase security;
+        private IObjectSpace logonObjectSpace;
 
         protected XafApplication()
         {
@@ -602,6 +628,9 @@ namespace DevExpress.ExpressApp
         public ISplashScreen SplashScreen { get; set; }
         public CultureInfo FormattingCulture { get; private set; }
         public string CurrentAspect { get; private set; } = string.Empty;
+
+        /// <summary>The last error of a logon attempt made through the logon window (null after a success).</summary>
+        public Exception LastLogonError { get; private set; }
 
         public ISecurityStrategyBase Security
         {
@@ -637,6 +666,21 @@ namespace DevExpress.ExpressApp
             return new ShowViewStrategyBase(this);
         }
 
+        /// <summary>Chooses the property editors, view items and list editors of views; the platform layer registers its editors in it.</summary>
+        public EditorsFactory EditorsFactory
+        {
+            get
+            {
+                if (editorsFactory == null) editorsFactory = CreateEditorsFactory();
+                return editorsFactory;
+            }
+        }
+
+        protected virtual EditorsFactory CreateEditorsFactory()
+        {
+            return new EditorsFactory();
+        }
+
         public IObjectSpaceProvider ObjectSpaceProvider
         {
             get { return objectSpaceProviders.FirstOrDefault(); }
@@ -647,7 +691,7 @@ namespace DevExpress.ExpressApp
             get { return objectSpaceProviders; }
         }
 
-        /// <summary>The controller classes found in the modules' assemblies; every new frame gets one of each.</summary>
+        /// <summary>The controller classes found in the modules' assemblies.</summary>
         public IList<Type> ControllerTypes
         {
             get { return controllerTypes; }
@@ -671,8 +715,9 @@ namespace DevExpress.ExpressApp
         public event EventHandler<DatabaseVersionMismatchEventArgs> DatabaseVersionMismatch;
         public event EventHandler<CustomizeLanguagesListEventArgs> CustomizeLanguagesList;
         public event EventHandler<CreateCustomObjectSpaceProviderEventArgs> CreateCustomObjectSpaceProvider;
+        public event EventHandler ModelChangesSaved;
 
-        // ----- setup and start -----
+        // ----- setup -----
 
         public void Setup()
         {
@@ -681,28 +726,30 @@ namespace DevExpress.ExpressApp
 
         /// <summary>
         /// Collects the modules and their required modules, lets each module set itself up,
-        /// registers the types of the module assemblies, builds the model and creates the object
-        /// space providers.
+        /// registers the types, controllers, editors and domain logics of the module assemblies,
+        /// builds the model, creates the object space providers and sets the formatting culture.
         /// </summary>
         protected virtual void SetupCore()
         {
+            SplashScreen?.Start();
             Modules.AddRequiredModules();
             foreach (ModuleBase module in Modules.ToList()) module.Setup(this);
             var typesInfo = TypesInfo as TypesInfo;
+            var assemblies = new List<Assembly>();
             foreach (ModuleBase module in Modules.ToList())
             {
                 Assembly assembly = module.GetType().Assembly;
-                typesInfo?.LoadTypes(assembly);
                 foreach (Type type in module.AdditionalExportedTypes) TypesInfo.RegisterEntity(type);
+                foreach (Type type in module.AdditionalControllerTypes) AddControllerType(type);
+                if (assemblies.Contains(assembly)) continue;
+                assemblies.Add(assembly);
+                typesInfo?.LoadTypes(assembly);
                 foreach (Type type in SafeGetTypes(assembly))
                 {
-                    if (type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && typeof(Controller).IsAssignableFrom(type)
-                        && type.GetConstructor(Type.EmptyTypes) != null && !controllerTypes.Contains(type))
-                    {
-                        controllerTypes.Add(type);
-                    }
-                    if (type.IsDefined(typeof(DomainLogicAttribute), false)) ModelNodeFactory.RegisterDomainLogic(type);
+                    if (typeof(Controller).IsAssignableFrom(type)) AddControllerType(type);
+                    if (type.IsDefined(typeof(DomainLogicAttribute), false) && !ModelDefaultsLogic.LogicTypes.Contains(type)) ModelNodeFactory.RegisterDomainLogic(type);
                 }
+                EditorsFactory.RegisterEditors(assembly);
             }
             foreach (ModuleBase module in Modules.ToList()) module.CustomizeTypesInfo(TypesInfo);
             model = CreateModel();
@@ -714,8 +761,19 @@ namespace DevExpress.ExpressApp
                 if (!args.Handled || args.ObjectSpaceProviders.Count == 0) CreateDefaultObjectSpaceProvider(args);
                 objectSpaceProviders.AddRange(args.ObjectSpaceProviders);
             }
+            SetFormattingCulture(null);
             IsSetupComplete = true;
             SetupComplete?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void AddControllerType(Type type)
+        {
+            if (type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && typeof(Controller).IsAssignableFrom(type)
+                && type.GetConstructor(Type.EmptyTypes) != null && !controllerTypes.Contains(type))
+            {
+                controllerTypes.Add(type);
+                frameControllerTypes = null;
+            }
         }
 
         private static IEnumerable<Type> SafeGetTypes(Assembly assembly)
@@ -735,14 +793,19 @@ namespace DevExpress.ExpressApp
             args.ObjectSpaceProviders.Add(new NonPersistentObjectSpaceProvider(TypesInfo, null));
         }
 
-        /// <summary>Builds the application model with the interface extenders of every module.</summary>
+        /// <summary>
+        /// Builds the application model: the node interfaces with every module's extenders, the
+        /// generated classes, views and navigation, each module assembly's embedded .xafml, and
+        /// last the user's differences (Model.User.xafml), which SaveModelChanges writes back.
+        /// </summary>
         protected virtual IModelApplication CreateModel()
         {
             var extenders = new ModelInterfaceExtenders();
-            foreach (ModuleBase module in Modules.ToList())
+            var assemblies = Modules.Select(x => x.GetType().Assembly).Distinct().ToList();
+            foreach (ModuleBase module in Modules.ToList()) module.ExtendModelInterfaces(extenders);
+            foreach (Assembly assembly in assemblies)
             {
-                module.ExtendModelInterfaces(extenders);
-                foreach (Type type in SafeGetTypes(module.GetType().Assembly))
+                foreach (Type type in SafeGetTypes(assembly))
                 {
                     if (typeof(IModelExtender).IsAssignableFrom(type) && type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
                     {
@@ -750,52 +813,237 @@ namespace DevExpress.ExpressApp
                         {
                             ((IModelExtender)Activator.CreateInstance(type)).ExtendModelInterfaces(extenders);
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            Trace.WriteLine("Model extender " + type.FullName + ": " + ex.Message);
                         }
                     }
                 }
             }
-            var root = ModelApplicationBase.Create(extenders);
+            ModelApplicationBase root = ModelApplicationBase.Create(extenders);
+            var typesInfo = TypesInfo as TypesInfo;
+            var classes = typesInfo != null
+                ? typesInfo.AllTypes.Where(x => assemblies.Contains(x.Type.Assembly) || Modules.Any(m => m.AdditionalExportedTypes.Contains(x.Type))).Cast<ITypeInfo>()
+                : Enumerable.Empty<ITypeInfo>();
+            ModelGenerator.Generate(root, classes.OrderBy(x => x.Type.Assembly == typeof(XafApplication).Assembly ? 1 : 0).ToList());
+            foreach (Assembly assembly in assemblies) ModelXml.MergeResources(root, assembly);
+            root.AcceptChanges();
+            try
+            {
+                ModelXml.MergeFile(root, GetUserModelDifferencesFile());
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine("Model differences " + GetUserModelDifferencesFile() + ": " + ex.Message);
+            }
             return (IModelApplication)root;
         }
 
-        /// <summary>Checks the database against the modules and runs the module updaters when asked to; the logon and main window come from the platform layer.</summary>
+        /// <summary>The folder of the user's model differences; the Windows Forms layer answers UserModelDifferenceFilePath.</summary>
+        protected virtual string GetUserModelDifferencesFolder()
+        {
+            return AppDomain.CurrentDomain.BaseDirectory;
+        }
+
+        public string GetUserModelDifferencesFile()
+        {
+            return Path.Combine(GetUserModelDifferencesFolder() ?? AppDomain.CurrentDomain.BaseDirectory, UserModelDifferencesFileName);
+        }
+
+        /// <summary>Writes the model changes made since the model was built (the user's differences) to Model.User.xafml.</summary>
+        public virtual void SaveModelChanges()
+        {
+            if (model is ModelApplicationBase root)
+            {
+                string file = GetUserModelDifferencesFile();
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                ModelXml.WriteDifferences(root).Save(file);
+            }
+            ModelChangesSaved?.Invoke(this, EventArgs.Empty);
+        }
+
+        // ----- start -----
+
+        /// <summary>
+        /// Checks the database (and updates it when needed), logs on and shows the main window
+        /// with the startup navigation item's view. When the logon is cancelled the application exits.
+        /// </summary>
         public virtual void Start()
         {
             CheckCompatibility();
+            if (!ProcessLogon())
+            {
+                SplashScreen?.Stop();
+                Exit();
+                return;
+            }
+            ShowStartupWindow();
         }
 
+        /// <summary>Raises CustomCheckCompatibility, then runs the module updaters when DatabaseUpdateMode or the stored module versions ask for it.</summary>
         public void CheckCompatibility()
         {
+            if (ObjectSpaceProvider == null) return;
             var args = new CustomCheckCompatibilityEventArgs(ObjectSpaceProvider, Modules, ApplicationName);
             CustomCheckCompatibility?.Invoke(this, args);
-            if (DatabaseUpdateMode == DatabaseUpdateMode.UpdateDatabaseAlways)
-            {
-                var updater = new DatabaseUpdater(ObjectSpaceProvider, Modules, ApplicationName);
-                var mismatch = new DatabaseVersionMismatchEventArgs(updater, null);
-                DatabaseVersionMismatch?.Invoke(this, mismatch);
-                if (!mismatch.Handled) updater.Update();
-            }
+            if (args.Handled) return;
+            var updater = new DatabaseUpdater(ObjectSpaceProvider, Modules, ApplicationName);
+            CompatibilityError error = DatabaseUpdateMode == DatabaseUpdateMode.UpdateDatabaseAlways ? null : updater.CheckCompatibility();
+            if (DatabaseUpdateMode != DatabaseUpdateMode.UpdateDatabaseAlways && error == null) return;
+            var mismatch = new DatabaseVersionMismatchEventArgs(updater, error);
+            DatabaseVersionMismatch?.Invoke(this, mismatch);
+            if (mismatch.Handled) return;
+            if (DatabaseUpdateMode == DatabaseUpdateMode.Never) throw new UserFriendlyException(error.Message);
+            SplashScreen?.SetDisplayText("Updating the database...");
+            updater.Update();
         }
 
+        /// <summary>
+        /// Logs on: a silent attempt first when the authentication asks for no logon parameters,
+        /// else (or after it fails) the logon window until it is accepted with valid parameters
+        /// or cancelled. Without security there is nothing to do.
+        /// </summary>
+        protected virtual bool ProcessLogon()
+        {
+            if (Security == null)
+            {
+                IsLoggedOn = true;
+                return true;
+            }
+            object parameters = Security.LogonParameters;
+            if (!AskLogonParametersViaUI)
+            {
+                try
+                {
+                    Logon(parameters);
+                    return true;
+                }
+                catch (Exception ex)
+                {
+                    if (!AskLogonParametersViaUI) throw;
+                    Trace.WriteLine("Silent logon failed: " + ex.Message);
+                }
+            }
+            return ShowLogonWindowAndLogon(parameters);
+        }
+
+        private bool AskLogonParametersViaUI
+        {
+            get { return (Security as DevExpress.ExpressApp.Security.SecurityStrategy)?.Authentication?.AskLogonParametersViaUI ?? true; }
+        }
+
+        private bool ShowLogonWindowAndLogon(object parameters)
+        {
+            IObjectSpace objectSpace = CreateObjectSpace(parameters?.GetType());
+            var dialog = new DevExpress.ExpressApp.SystemModule.DialogController { SaveOnAccept = false };
+            dialog.AcceptAction.Caption = "Log On";
+            bool loggedOn = false;
+            dialog.Accepting += (s, e) =>
+            {
+                try
+                {
+                    Logon(parameters);
+                    loggedOn = true;
+                    LastLogonError = null;
+                }
+                catch (Exception ex)
+                {
+                    e.Cancel = true;
+                    LastLogonError = ex;
+                    OnLogonFailed(ex);
+                }
+            };
+            var controllers = new List<Controller> { dialog };
+            controllers.AddRange(CreateLogonWindowControllers());
+            foreach (Controller controller in controllers) controller.SetApplication(this);
+            Window window = CreateWindowCore(TemplateContext.LogonWindow, controllers, false, true);
+            if (parameters != null) window.SetView(CreateDetailView(objectSpace, parameters, true));
+            SplashScreen?.Stop();
+            ShowLogonWindow(window);
+            if (!window.IsDisposed) window.Close();
+            objectSpace.Dispose();
+            return loggedOn;
+        }
+
+        /// <summary>
+        /// Shows the logon window until its DialogController's AcceptAction logs on or the user
+        /// cancels. Without a user interface the window is accepted once as it is, and a failed
+        /// logon is thrown.
+        /// </summary>
+        protected virtual void ShowLogonWindow(Window logonWindow)
+        {
+            logonWindow.GetController<DevExpress.ExpressApp.SystemModule.DialogController>()?.AcceptAction.DoExecute();
+            if (!IsLoggedOn && LastLogonError != null) throw LastLogonError;
+        }
+
+        /// <summary>Called when a logon attempt from the logon window fails; the user interface shows the message.</summary>
+        protected virtual void OnLogonFailed(Exception exception)
+        {
+        }
+
+        /// <summary>Raises LoggingOn, authenticates with the security strategy, raises LoggedOn.</summary>
         public void Logon(object logonParameters)
         {
             LoggingOn?.Invoke(this, new LogonEventArgs(logonParameters));
-            using (IObjectSpace objectSpace = CreateObjectSpace())
+            IObjectSpace objectSpace = CreateObjectSpace(Security?.UserType);
+            try
             {
                 Security?.Logon(objectSpace);
             }
+            catch
+            {
+                objectSpace.Dispose();
+                throw;
+            }
+            logonObjectSpace?.Dispose();
+            logonObjectSpace = objectSpace;
             IsLoggedOn = true;
             LoggedOn?.Invoke(this, new LogonEventArgs(logonParameters));
         }
 
+        /// <summary>Creates the main window (controllers not yet activated; MainWindow is set) and hands it to ShowMainWindow.</summary>
+        protected virtual void ShowStartupWindow()
+        {
+            Window main = CreateWindow(TemplateContext.ApplicationWindow, null, true, false);
+            ShowMainWindow(main);
+        }
+
+        /// <summary>
+        /// Shows the main window. The Windows Forms layer overrides it: it makes the form (so that
+        /// controllers find WinWindow.Form), calls ActivateMainWindow, then runs the form.
+        /// Without a user interface the window is just activated.
+        /// </summary>
+        protected virtual void ShowMainWindow(Window mainWindow)
+        {
+            ActivateMainWindow(mainWindow);
+        }
+
+        /// <summary>Activates the main window's controllers, shows the startup navigation item's view when no controller showed a view, then the modules' startup actions.</summary>
+        protected void ActivateMainWindow(Window mainWindow)
+        {
+            mainWindow.ActivateControllers();
+            if (mainWindow.View == null)
+            {
+                mainWindow.GetController<DevExpress.ExpressApp.SystemModule.ShowNavigationItemController>()?.ShowStartupNavigationItem();
+            }
+            SplashScreen?.Stop();
+            foreach (PopupWindowShowAction action in GetStartupActions())
+            {
+                action.SetApplication(this);
+                action.DoExecute();
+            }
+        }
+
+        /// <summary>Raises LoggingOff (which may cancel), closes the windows, logs off and raises LoggedOff.</summary>
         public virtual void LogOff()
         {
             var args = new LoggingOffEventArgs(SecuritySystem.LogonParameters, true);
             LoggingOff?.Invoke(this, args);
             if (args.Cancel) return;
+            CloseWindows();
             Security?.Logoff();
+            logonObjectSpace?.Dispose();
+            logonObjectSpace = null;
             IsLoggedOn = false;
             LoggedOff?.Invoke(this, EventArgs.Empty);
         }
@@ -807,18 +1055,25 @@ namespace DevExpress.ExpressApp
             return args.Controllers;
         }
 
+        /// <summary>Saves the model changes and closes every window.</summary>
         public virtual void Exit()
         {
-            MainWindow?.Close();
+            if (model != null) SaveModelChanges();
+            CloseWindows();
         }
 
-        /// <summary>Saves the model changes; the platform layer writes them to its store.</summary>
-        public virtual void SaveModelChanges()
+        private void CloseWindows()
         {
-            ModelChangesSaved?.Invoke(this, EventArgs.Empty);
+            if (showViewStrategy != null)
+            {
+                foreach (Window window in showViewStrategy.Windows.ToList())
+                {
+                    if (window != MainWindow && !window.IsDisposed) window.Close();
+                }
+            }
+            if (MainWindow != null && !MainWindow.IsDisposed) MainWindow.Close();
+            MainWindow = null;
         }
-
-        public event EventHandler ModelChangesSaved;
 
         public virtual void HandleException(Exception exception)
         {
@@ -841,6 +1096,7 @@ namespace DevExpress.ExpressApp
             }
         }
 
+        /// <summary>Sets the formatting culture: the named one (else the thread's), as CustomizeFormattingCulture handlers decide.</summary>
         public void SetFormattingCulture(string culture)
         {
             CultureInfo info = null;
@@ -870,11 +1126,25 @@ namespace DevExpress.ExpressApp
             return CreateObjectSpace(null);
         }
 
-        /// <summary>Creates an object space from the provider that serves the type (non-persistent types get a non-persistent one).</summary>
+        /// <summary>
+        /// Creates an object space from the provider that serves the type: a non-persistent type
+        /// gets a non-persistent object space (with a persistent one beside it for the business
+        /// objects it refers to), others the persistent provider's.
+        /// </summary>
         public IObjectSpace CreateObjectSpace(Type objectType)
         {
             IObjectSpaceProvider provider = FindObjectSpaceProvider(objectType);
             IObjectSpace objectSpace = provider != null ? provider.CreateObjectSpace() : new NonPersistentObjectSpace(TypesInfo);
+            if (objectSpace is NonPersistentObjectSpace nonPersistent && nonPersistent.AdditionalObjectSpaces.Count == 0)
+            {
+                IObjectSpaceProvider persistent = objectSpaceProviders.FirstOrDefault(x => !(x is NonPersistentObjectSpaceProvider));
+                if (persistent != null)
+                {
+                    nonPersistent.AdditionalObjectSpaces.Add(persistent.CreateObjectSpace());
+                    nonPersistent.AutoDisposeAdditionalObjectSpaces = true;
+                }
+            }
+            objectSpace.Committed += ObjectSpace_Committed;
             OnObjectSpaceCreated(objectSpace);
             return objectSpace;
         }
@@ -905,21 +1175,36 @@ namespace DevExpress.ExpressApp
             return nested;
         }
 
+        /// <summary>After a root object space commits, the open root list views of other object spaces reload (unless they hold unsaved changes).</summary>
+        private void ObjectSpace_Committed(object sender, EventArgs e)
+        {
+            listViews.RemoveAll(x => !(x.Target is ListView view) || view.IsDisposed);
+            foreach (ListView view in listViews.Select(x => x.Target).OfType<ListView>().ToList())
+            {
+                if (view.ObjectSpace == null || view.ObjectSpace == sender || !view.IsRoot || view.ObjectSpace.IsModified) continue;
+                view.ObjectSpace.Refresh();
+                view.Refresh(true);
+            }
+        }
+
         // ----- views -----
 
         public string FindListViewId(Type objectType)
         {
-            return objectType == null ? null : objectType.Name + "_ListView";
+            if (objectType == null) return null;
+            return FindModelClass(objectType)?.DefaultListView?.Id ?? objectType.Name + "_ListView";
         }
 
         public string FindDetailViewId(Type objectType)
         {
-            return objectType == null ? null : objectType.Name + "_DetailView";
+            if (objectType == null) return null;
+            return FindModelClass(objectType)?.DefaultDetailView?.Id ?? objectType.Name + "_DetailView";
         }
 
         public string FindLookupListViewId(Type objectType)
         {
-            return objectType == null ? null : objectType.Name + "_LookupListView";
+            if (objectType == null) return null;
+            return FindModelClass(objectType)?.DefaultLookupListView?.Id ?? objectType.Name + "_LookupListView";
         }
 
         public string GetDetailViewId(IObjectSpace objectSpace, Type objectType)
@@ -927,15 +1212,19 @@ namespace DevExpress.ExpressApp
             return FindDetailViewId(objectType);
         }
 
-        /// <summary>Finds the view model by id, or adds one for the class the id names.</summary>
+        private IModelClass FindModelClass(Type objectType)
+        {
+            return ((ModelNode)Model.BOModel).FindChild(objectType.FullName) as IModelClass;
+        }
+
+        /// <summary>Finds the view model by id, or adds one (filled like a default view of the class) for an id the model lacks.</summary>
         protected IModelView FindOrCreateViewModel(string viewId, Type viewModelType, Type objectType)
         {
             if (string.IsNullOrEmpty(viewId)) return null;
             IModelView view = Model.Views[viewId];
             if (view == null && viewModelType != null)
             {
-                view = (IModelView)((ModelNode)Model.Views).AddGeneratedNode(viewModelType, viewId);
-                if (objectType != null && view is IModelObjectView objectView) objectView.ModelClass = Model.BOModel.GetClass(objectType);
+                view = ModelGenerator.AddView(Model, viewId, viewModelType, objectType == null ? null : TypesInfo.FindTypeInfo(objectType));
             }
             return view;
         }
@@ -965,7 +1254,7 @@ namespace DevExpress.ExpressApp
 
         public DetailView CreateDetailView(IObjectSpace objectSpace, object obj, View sourceView)
         {
-            return CreateDetailView(objectSpace, obj, sourceView == null || sourceView.IsRoot);
+            return CreateDetailView(objectSpace, obj, sourceView == null || sourceView.IsRoot || objectSpace != sourceView.ObjectSpace);
         }
 
         public DetailView CreateDetailView(IObjectSpace objectSpace, string detailViewId, bool isRoot)
@@ -985,17 +1274,35 @@ namespace DevExpress.ExpressApp
             return CreateDetailView(objectSpace, viewModel, isRoot, obj);
         }
 
+        /// <summary>A detail view with a view item per model item, made by the editors factory.</summary>
         public DetailView CreateDetailView(IObjectSpace objectSpace, IModelDetailView modelDetailView, bool isRoot, object obj)
         {
-            object current = obj;
-            if (current == null && objectSpace != null && modelDetailView?.ModelClass?.TypeInfo != null && isRoot)
-            {
-                current = null;
-            }
-            var view = new DetailView(modelDetailView, objectSpace, current, this, isRoot);
+            var view = new DetailView(modelDetailView, objectSpace, obj, this, isRoot);
             if (view.Id == null && obj != null) view.Id = FindDetailViewId(obj.GetType());
+            AddViewItems(view, modelDetailView, view.ObjectTypeInfo?.Type ?? obj?.GetType(), objectSpace);
             OnViewCreated(view);
             return view;
+        }
+
+        private void AddViewItems(CompositeView view, IModelCompositeView viewModel, Type objectType, IObjectSpace objectSpace)
+        {
+            if (viewModel?.Items == null) return;
+            foreach (IModelViewItem itemModel in viewModel.Items)
+            {
+                ViewItem item;
+                try
+                {
+                    item = EditorsFactory.CreateDetailViewEditor(itemModel, objectType, this, objectSpace);
+                }
+                catch (Exception ex)
+                {
+                    Trace.WriteLine("View item " + view.Id + "." + itemModel.Id + ": " + ex.GetBaseException().Message);
+                    continue;
+                }
+                if (item == null) continue;
+                if (item is IComplexViewItem complex) complex.Setup(objectSpace, this);
+                view.AddItem(item);
+            }
         }
 
         public ListView CreateListView(Type objectType, bool isRoot)
@@ -1021,19 +1328,32 @@ namespace DevExpress.ExpressApp
             return CreateListView(viewModel, collectionSource, isRoot);
         }
 
+        /// <summary>A list view over the collection source (the model's Criteria applied) with the list editor the platform layer gives.</summary>
         public ListView CreateListView(IModelListView modelListView, CollectionSourceBase collectionSource, bool isRoot)
         {
+            if (collectionSource != null && !string.IsNullOrEmpty(modelListView?.Criteria))
+            {
+                try
+                {
+                    collectionSource.Criteria["ModelCriteria"] = DevExpress.Data.Filtering.CriteriaOperator.Parse(modelListView.Criteria);
+                }
+                catch (Exception ex)
+                {
+                    Trace.WriteLine("Criteria of " + modelListView.Id + ": " + ex.Message);
+                }
+            }
             var view = new ListView(modelListView, collectionSource, this, isRoot);
             ListEditor editor = CreateListEditor(modelListView, collectionSource);
             if (editor != null) view.SetEditor(editor);
+            listViews.Add(new WeakReference(view));
             OnViewCreated(view);
             return view;
         }
 
-        /// <summary>The list editor for a list view; the platform layer supplies a grid.</summary>
+        /// <summary>The list editor for a list view: the editors factory's (the platform layer registers a grid there or overrides this).</summary>
         protected virtual ListEditor CreateListEditor(IModelListView modelListView, CollectionSourceBase collectionSource)
         {
-            return null;
+            return EditorsFactory.CreateListEditor(modelListView, this, collectionSource);
         }
 
         public CollectionSourceBase CreateCollectionSource(IObjectSpace objectSpace, Type objectType, string listViewId)
@@ -1053,8 +1373,16 @@ namespace DevExpress.ExpressApp
             if (custom is DashboardView customDashboard) return customDashboard;
             var viewModel = FindOrCreateViewModel(viewId, typeof(IModelDashboardView), null) as IModelDashboardView;
             var view = new DashboardView(viewModel, objectSpace, this, isRoot);
+            AddViewItems(view, viewModel, null, objectSpace);
             OnViewCreated(view);
             return view;
+        }
+
+        /// <summary>Creates a root view for a view model in a new object space (list, detail or dashboard).</summary>
+        public View CreateView(IModelView viewModel)
+        {
+            if (viewModel == null) return null;
+            return ProcessShortcut(new ViewShortcut(viewModel.Id, null));
         }
 
         /// <summary>Creates the view a shortcut names: a detail view of the keyed object, a list view or a dashboard.</summary>
@@ -1068,7 +1396,7 @@ namespace DevExpress.ExpressApp
                 return CreateDashboardView(CreateObjectSpace(), shortcut.ViewId, true);
             }
             IObjectSpace objectSpace = CreateObjectSpace(objectType);
-            if (viewModel is IModelListView || shortcut.ViewId.EndsWith("_ListView"))
+            if (viewModel is IModelListView || (viewModel == null && shortcut.ViewId.EndsWith("ListView")))
             {
                 return CreateListView(shortcut.ViewId, CreateCollectionSource(objectSpace, objectType, shortcut.ViewId), true);
             }
@@ -1093,22 +1421,38 @@ namespace DevExpress.ExpressApp
             return controller;
         }
 
-        /// <summary>One new instance of every registered controller class that derives from the given type.</summary>
+        /// <summary>The controller classes a frame gets: the registered ones that no other registered one derives from.</summary>
+        private IList<Type> FrameControllerTypes
+        {
+            get
+            {
+                if (frameControllerTypes == null)
+                {
+                    frameControllerTypes = controllerTypes
+                        .Where(x => !typeof(DevExpress.ExpressApp.SystemModule.DialogController).IsAssignableFrom(x))
+                        .Where(x => !controllerTypes.Any(y => y != x && x.IsAssignableFrom(y)))
+                        .ToList();
+                }
+                return frameControllerTypes;
+            }
+        }
+
+        /// <summary>One new instance of every frame controller class that derives from the given type.</summary>
         public List<Controller> CreateControllers(Type baseType)
         {
             var result = new List<Controller>();
-            foreach (Type type in controllerTypes)
+            foreach (Type type in FrameControllerTypes)
             {
                 if (!baseType.IsAssignableFrom(type)) continue;
-                if (typeof(DevExpress.ExpressApp.SystemModule.DialogController).IsAssignableFrom(type)) continue;
                 try
                 {
                     var controller = (Controller)Activator.CreateInstance(type);
                     controller.SetApplication(this);
                     result.Add(controller);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Trace.WriteLine("Controller " + type.FullName + ": " + ex.GetBaseException().Message);
                 }
             }
             return result;
@@ -1119,6 +1463,7 @@ namespace DevExpress.ExpressApp
             return CreateWindow(context, controllers, isMain, true);
         }
 
+        /// <summary>A window with a fresh instance of every controller (the given ones replace those of their type).</summary>
         public Window CreateWindow(TemplateContext context, ICollection<Controller> controllers, bool isMain, bool activateControllersImmediately)
         {
             var all = CreateControllers(typeof(Controller));
@@ -1149,8 +1494,7 @@ namespace DevExpress.ExpressApp
 
         public NestedFrame CreateNestedFrame(ViewItem viewItem, TemplateContext context)
         {
-            var all = CreateControllers(typeof(ViewController));
-            return new NestedFrame(this, context, viewItem, all);
+            return new NestedFrame(this, context, viewItem, CreateControllers(typeof(ViewController)));
         }
 
         public Frame CreateFrame(TemplateContext context)
@@ -1161,7 +1505,7 @@ namespace DevExpress.ExpressApp
         public IList<PopupWindowShowAction> GetStartupActions()
         {
             var result = new List<PopupWindowShowAction>();
-            foreach (ModuleBase module in Modules) result.AddRange(module.GetStartupActions());
+            foreach (ModuleBase module in Modules) result.AddRange(module.GetStartupActions() ?? new List<PopupWindowShowAction>());
             return result;
         }
 
@@ -1169,7 +1513,8 @@ namespace DevExpress.ExpressApp
         {
             if (disposing)
             {
-                MainWindow?.Dispose();
+                CloseWindows();
+                logonObjectSpace?.Dispose();
                 foreach (ModuleBase module in Modules.ToList()) module.Dispose();
             }
             base.Dispose(disposing);

@@ -78,6 +78,7 @@ namespace DevExpress.ExpressApp.DC
     public class TypesInfo : ITypesInfo
     {
         private readonly Dictionary<Type, TypeInfo> types = new Dictionary<Type, TypeInfo>();
+        private readonly Dictionary<string, TypeInfo> byName = new Dictionary<string, TypeInfo>();
         private readonly object sync = new object();
 
         public ITypeInfo FindTypeInfo(Type type)
@@ -90,6 +91,7 @@ namespace DevExpress.ExpressApp.DC
                 {
                     info = new TypeInfo(type, this);
                     types[type] = info;
+                    if (type.FullName != null && !byName.ContainsKey(type.FullName)) byName[type.FullName] = info;
                 }
                 return info;
             }
@@ -100,8 +102,8 @@ namespace DevExpress.ExpressApp.DC
             if (string.IsNullOrEmpty(typeName)) return null;
             lock (sync)
             {
-                TypeInfo known = types.Values.FirstOrDefault(x => x.FullName == typeName || x.Type.AssemblyQualifiedName == typeName);
-                if (known != null) return known;
+                TypeInfo known;
+                if (byName.TryGetValue(typeName, out known)) return known;
             }
             Type type = Type.GetType(typeName, false);
             if (type == null)
@@ -240,7 +242,8 @@ namespace DevExpress.ExpressApp.DC
                     var flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
                     foreach (PropertyInfo property in Type.GetProperties(flags))
                     {
-                        if (property.GetIndexParameters().Length == 0) list.Add(new MemberInfo(this, property));
+                        MethodInfo getter = property.GetGetMethod(true) ?? property.GetSetMethod(true);
+                        if (property.GetIndexParameters().Length == 0 && getter != null && !getter.IsStatic) list.Add(new MemberInfo(this, property));
                     }
                     foreach (FieldInfo fieldInfo in Type.GetFields(flags))
                     {

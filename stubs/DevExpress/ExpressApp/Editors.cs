@@ -4,6 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
+using DevExpress.ExpressApp.Model.Core;
 using DevExpress.ExpressApp.DC;
 using DevExpress.ExpressApp.Model;
 using DevExpress.ExpressApp.Utils;
@@ -184,9 +186,11 @@ namespace DevExpress.ExpressApp.Editors
         }
     }
 
-    /// <summary>A view item that shows another view (a dashboard cell).</summary>
+    /// <summary>A view item that shows another view (a dashboard cell): its frame and root view (in an own object space, the item's Criteria applied) are made on first use.</summary>
     public class DashboardViewItem : ViewItem, IComplexViewItem
     {
+        private Frame frame;
+
         public DashboardViewItem(IModelDashboardViewItem model, Type objectType) : base(objectType, model?.Id)
         {
             Model = model;
@@ -196,12 +200,22 @@ namespace DevExpress.ExpressApp.Editors
         public IModelDashboardViewItem Model { get; private set; }
         public XafApplication Application { get; private set; }
         public IObjectSpace ObjectSpace { get; private set; }
-        public Frame Frame { get; private set; }
+
+        public Frame Frame
+        {
+            get
+            {
+                EnsureFrame();
+                return frame;
+            }
+        }
 
         public View InnerView
         {
             get { return Frame?.View; }
         }
+
+        public event EventHandler ControlCreatedInnerView;
 
         public void Setup(IObjectSpace objectSpace, XafApplication application)
         {
@@ -211,12 +225,42 @@ namespace DevExpress.ExpressApp.Editors
 
         public void SetFrame(Frame frame)
         {
-            Frame = frame;
+            this.frame = frame;
+        }
+
+        private void EnsureFrame()
+        {
+            if (frame != null || Application == null || Model?.View == null) return;
+            frame = Application.CreateFrame(TemplateContext.View);
+            View view = Application.CreateView(Model.View);
+            if (view is ListView listView && !string.IsNullOrEmpty(Model.Criteria) && listView.CollectionSource != null)
+            {
+                listView.CollectionSource.Criteria["DashboardViewItem"] = DevExpress.Data.Filtering.CriteriaOperator.Parse(Model.Criteria);
+            }
+            frame.SetView(view);
         }
 
         protected override object CreateControlCore()
         {
-            return InnerView?.Control;
+            View view = InnerView;
+            if (view == null) return null;
+            view.CreateControls();
+            ControlCreatedInnerView?.Invoke(this, EventArgs.Empty);
+            return view.Control;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && frame != null)
+            {
+                View view = frame.View;
+                IObjectSpace objectSpace = view?.ObjectSpace;
+                frame.Dispose();
+                view?.Dispose();
+                objectSpace?.Dispose();
+                frame = null;
+            }
+            base.Dispose(disposing);
         }
     }
 
@@ -231,9 +275,11 @@ namespace DevExpress.ExpressApp.Editors
             Caption = model?.Caption;
             PropertyName = model?.PropertyName ?? model?.Id;
             AllowEdit = new BoolList(true);
+            if (model != null && !model.AllowEdit) AllowEdit["ModelAllowEdit"] = false;
             DisplayFormat = model?.DisplayFormat;
             EditMask = model?.EditMask;
-            ImmediatePostData = false;
+            IsPassword = model != null && model.IsPassword;
+            ImmediatePostData = MemberInfo?.FindAttribute<DevExpress.Persistent.Base.ImmediatePostDataAttribute>()?.Value ?? false;
         }
 
         public IModelMemberViewItem Model { get; private set; }
@@ -327,16 +373,39 @@ namespace DevExpress.ExpressApp.Editors
         }
     }
 
-    /// <summary>A property editor that shows a collection property as a nested list view.</summary>
+    /// <summary>A property editor with no control of its own: it reads and writes the value (used when the platform registers no editor for a member).</summary>
+    public class DefaultPropertyEditor : PropertyEditor
+    {
+        public DefaultPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
+        {
+        }
+
+        protected override object CreateControlCore()
+        {
+            return null;
+        }
+    }
+
+    /// <summary>A property editor that shows a collection property as a nested list view in a nested frame (both made on first use).</summary>
     public class ListPropertyEditor : PropertyEditor, IComplexViewItem
     {
+        private NestedFrame frame;
+
         public ListPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
         {
         }
 
         public XafApplication Application { get; private set; }
         public IObjectSpace ObjectSpace { get; private set; }
-        public NestedFrame Frame { get; private set; }
+
+        public NestedFrame Frame
+        {
+            get
+            {
+                EnsureFrame();
+                return frame;
+            }
+        }
 
         public ListView ListView
         {
@@ -351,18 +420,46 @@ namespace DevExpress.ExpressApp.Editors
 
         public void SetFrame(NestedFrame frame)
         {
-            Frame = frame;
+            this.frame = frame;
+        }
+
+        private void EnsureFrame()
+        {
+            if (frame != null || Application == null || MemberInfo == null) return;
+            frame = Application.CreateNestedFrame(this, TemplateContext.NestedFrame);
+            string viewId = Model?.View?.Id ?? ObjectType?.Name + "_" + PropertyName + "_ListView";
+            PropertyCollectionSource source = Application.CreatePropertyCollectionSource(ObjectSpace, ObjectType, CurrentObject, MemberInfo, viewId);
+            frame.SetView(Application.CreateListView(viewId, source, false));
         }
 
         protected override object CreateControlCore()
         {
-            return ListView?.Control;
+            ListView view = ListView;
+            if (view == null) return null;
+            view.CreateControls();
+            return view.Control;
         }
 
         protected override void OnCurrentObjectChanged()
         {
             base.OnCurrentObjectChanged();
-            if (ListView?.CollectionSource is PropertyCollectionSource source) source.SetMasterObject(CurrentObject);
+            if (frame?.View is ListView view && view.CollectionSource is PropertyCollectionSource source)
+            {
+                source.SetMasterObject(CurrentObject);
+                view.RefreshDataSource();
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && frame != null)
+            {
+                View view = frame.View;
+                frame.Dispose();
+                view?.Dispose();
+                frame = null;
+            }
+            base.Dispose(disposing);
         }
     }
 
@@ -517,6 +614,163 @@ namespace DevExpress.ExpressApp.Editors
     {
         protected ColumnsListEditor(IModelListView model) : base(model)
         {
+        }
+    }
+
+    /// <summary>
+    /// Chooses and creates the view items of detail and dashboard views and the list editors of
+    /// list views. At Setup the [PropertyEditor], [ListEditor] and [ViewItem] classes of the
+    /// module assemblies are registered; the platform layer registers its editors (by member
+    /// type, by alias, the defaults below) in its override of XafApplication.CreateEditorsFactory.
+    /// A property editor is chosen by: the model's PropertyEditorType, the member's [EditorAlias],
+    /// the default editor of the member type (nullable unwrapped, enums under typeof(Enum), base
+    /// types), LookupPropertyEditorType for business object references, ListPropertyEditorType
+    /// for collections, else DefaultPropertyEditorType. Later registrations win.
+    /// </summary>
+    public class EditorsFactory
+    {
+        private class Registration
+        {
+            public Type PropertyType;
+            public Type EditorType;
+            public bool IsDefault;
+            public string Alias;
+        }
+
+        private readonly List<Registration> propertyEditors = new List<Registration>();
+        private readonly List<KeyValuePair<Type, Type>> viewItems = new List<KeyValuePair<Type, Type>>();
+        private readonly List<Registration> listEditors = new List<Registration>();
+
+        public EditorsFactory()
+        {
+            DefaultPropertyEditorType = typeof(DefaultPropertyEditor);
+            ListPropertyEditorType = typeof(ListPropertyEditor);
+            RegisterViewItem(typeof(IModelControlDetailItem), typeof(ControlViewItem));
+            RegisterViewItem(typeof(IModelStaticText), typeof(StaticText));
+            RegisterViewItem(typeof(IModelDashboardViewItem), typeof(DashboardViewItem));
+        }
+
+        /// <summary>The editor of a member no registration serves.</summary>
+        public Type DefaultPropertyEditorType { get; set; }
+
+        /// <summary>The editor of a reference to a business object (null: the default editor).</summary>
+        public Type LookupPropertyEditorType { get; set; }
+
+        /// <summary>The editor of a collection member (a nested list view).</summary>
+        public Type ListPropertyEditorType { get; set; }
+
+        /// <summary>The list editor of list views no [ListEditor] registration serves (null: list views have no editor).</summary>
+        public Type DefaultListEditorType { get; set; }
+
+        public void RegisterPropertyEditor(Type propertyType, Type editorType, bool isDefaultEditor, string alias = null)
+        {
+            propertyEditors.Add(new Registration { PropertyType = propertyType, EditorType = editorType, IsDefault = isDefaultEditor, Alias = alias });
+        }
+
+        public void RegisterViewItem(Type modelInterface, Type viewItemType)
+        {
+            viewItems.Add(new KeyValuePair<Type, Type>(modelInterface, viewItemType));
+        }
+
+        public void RegisterListEditor(Type listElementType, Type editorType, bool isDefault)
+        {
+            listEditors.Add(new Registration { PropertyType = listElementType, EditorType = editorType, IsDefault = isDefault });
+        }
+
+        /// <summary>Registers the [PropertyEditor], [ListEditor] and [ViewItem] classes of the assembly.</summary>
+        public void RegisterEditors(Assembly assembly)
+        {
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                types = ex.Types.Where(x => x != null).ToArray();
+            }
+            foreach (Type type in types.Where(x => x.IsClass && !x.IsAbstract))
+            {
+                foreach (PropertyEditorAttribute attribute in type.GetCustomAttributes(typeof(PropertyEditorAttribute), false))
+                {
+                    RegisterPropertyEditor(attribute.PropertyType, type, attribute.IsDefaultEditor, attribute.Alias);
+                }
+                foreach (ListEditorAttribute attribute in type.GetCustomAttributes(typeof(ListEditorAttribute), false))
+                {
+                    RegisterListEditor(attribute.ListElementType, type, attribute.IsDefault);
+                }
+                foreach (ViewItemAttribute attribute in type.GetCustomAttributes(typeof(ViewItemAttribute), false))
+                {
+                    RegisterViewItem(attribute.ModelType, type);
+                }
+            }
+        }
+
+        /// <summary>The property editor class for a member item of a view of the object type.</summary>
+        public virtual Type FindPropertyEditorType(IModelMemberViewItem model, Type objectType)
+        {
+            Type fromModel = model?.PropertyEditorType;
+            if (fromModel != null && typeof(PropertyEditor).IsAssignableFrom(fromModel)) return fromModel;
+            IMemberInfo member = objectType == null ? null : XafTypesInfo.Instance.FindTypeInfo(objectType)?.FindMember(model?.PropertyName ?? model?.Id);
+            if (member == null) return DefaultPropertyEditorType;
+            string alias = member.FindAttribute<DevExpress.Persistent.Base.EditorAliasAttribute>()?.Alias;
+            if (alias != null)
+            {
+                Registration byAlias = propertyEditors.LastOrDefault(x => x.Alias == alias);
+                if (byAlias != null) return byAlias.EditorType;
+            }
+            Type memberType = Nullable.GetUnderlyingType(member.MemberType) ?? member.MemberType;
+            Registration exact = propertyEditors.LastOrDefault(x => x.IsDefault && x.PropertyType == memberType)
+                ?? (memberType.IsEnum ? propertyEditors.LastOrDefault(x => x.IsDefault && x.PropertyType == typeof(Enum)) : null);
+            if (exact != null) return exact.EditorType;
+            if (ModelGenerator.IsCollection(member)) return ListPropertyEditorType ?? DefaultPropertyEditorType;
+            if (LookupPropertyEditorType != null && memberType.IsClass && memberType != typeof(string) && ModelGenerator.IsBusinessClass(XafTypesInfo.Instance.FindTypeInfo(memberType)))
+            {
+                return LookupPropertyEditorType;
+            }
+            for (Type type = memberType.BaseType; type != null && type != typeof(object); type = type.BaseType)
+            {
+                Registration inherited = propertyEditors.LastOrDefault(x => x.IsDefault && x.PropertyType == type);
+                if (inherited != null) return inherited.EditorType;
+            }
+            Registration byInterface = propertyEditors.LastOrDefault(x => x.IsDefault && x.PropertyType.IsInterface && x.PropertyType.IsAssignableFrom(memberType));
+            return byInterface?.EditorType ?? DefaultPropertyEditorType;
+        }
+
+        /// <summary>The view item for a model item: a property editor for member items, the registered view item class for the others.</summary>
+        public virtual ViewItem CreateDetailViewEditor(IModelViewItem model, Type objectType, XafApplication application, IObjectSpace objectSpace)
+        {
+            if (model is IModelMemberViewItem memberModel)
+            {
+                Type editorType = FindPropertyEditorType(memberModel, objectType);
+                try
+                {
+                    return (ViewItem)Activator.CreateInstance(editorType, objectType, memberModel);
+                }
+                catch (Exception ex)
+                {
+                    if (editorType == DefaultPropertyEditorType) throw;
+                    System.Diagnostics.Trace.WriteLine("Property editor " + editorType.FullName + " for " + model.Id + ": " + ex.GetBaseException().Message);
+                    return (ViewItem)Activator.CreateInstance(DefaultPropertyEditorType, objectType, memberModel);
+                }
+            }
+            Type itemType = viewItems.LastOrDefault(x => x.Key.IsInstanceOfType(model)).Value;
+            return itemType == null ? null : (ViewItem)Activator.CreateInstance(itemType, model, objectType);
+        }
+
+        /// <summary>The list editor of a list view: the model's EditorType, else the [ListEditor] default for the object type, else DefaultListEditorType.</summary>
+        public virtual ListEditor CreateListEditor(IModelListView model, XafApplication application, CollectionSourceBase collectionSource)
+        {
+            Type objectType = collectionSource?.ObjectTypeInfo?.Type ?? model?.ModelClass?.TypeInfo?.Type;
+            Type editorType = model?.EditorType;
+            if (editorType == null || !typeof(ListEditor).IsAssignableFrom(editorType))
+            {
+                editorType = listEditors.LastOrDefault(x => x.IsDefault && objectType != null && x.PropertyType.IsAssignableFrom(objectType))?.EditorType ?? DefaultListEditorType;
+            }
+            if (editorType == null) return null;
+            var editor = (ListEditor)Activator.CreateInstance(editorType, model);
+            editor.Application = application;
+            return editor;
         }
     }
 

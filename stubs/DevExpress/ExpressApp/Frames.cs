@@ -118,6 +118,13 @@ namespace DevExpress.ExpressApp
 
         public void SetFrame(Frame frame)
         {
+            AttachFrame(frame);
+            Active["FrameAssigned"] = frame != null;
+        }
+
+        /// <summary>Assigns the frame without activating (the frame activates its controllers once all are assigned).</summary>
+        internal void AttachFrame(Frame frame)
+        {
             if (this.frame == frame) return;
             if (this.frame != null)
             {
@@ -129,7 +136,6 @@ namespace DevExpress.ExpressApp
                 if (frame.Application != null) Application = frame.Application;
                 OnFrameAssigned();
                 FrameAssigned?.Invoke(this, EventArgs.Empty);
-                Active["FrameAssigned"] = true;
             }
         }
 
@@ -265,6 +271,13 @@ namespace DevExpress.ExpressApp
 
         public void SetView(View view)
         {
+            AssignView(view);
+            Active["ViewAssigned"] = view != null;
+        }
+
+        /// <summary>Assigns the view (deactivating for the old one) without activating for the new one.</summary>
+        internal void AssignView(View view)
+        {
             if (this.view == view) return;
             Active["ViewAssigned"] = false;
             if (this.view != null)
@@ -285,7 +298,6 @@ namespace DevExpress.ExpressApp
             OnViewChanged();
             ViewChanged?.Invoke(this, EventArgs.Empty);
             UpdateTargets();
-            Active["ViewAssigned"] = view != null;
         }
 
         protected virtual void OnViewChanging(View view)
@@ -439,11 +451,16 @@ namespace DevExpress.ExpressApp
         {
         }
 
-        public Frame(XafApplication application, TemplateContext context, ICollection<Controller> controllers)
+        public Frame(XafApplication application, TemplateContext context, ICollection<Controller> controllers) : this(application, context)
+        {
+            if (controllers != null) RegisterControllers(controllers);
+        }
+
+        /// <summary>For derived frames that set their own state before registering controllers.</summary>
+        protected Frame(XafApplication application, TemplateContext context)
         {
             Application = application;
             Context = context;
-            if (controllers != null) RegisterControllers(controllers);
         }
 
         public XafApplication Application { get; private set; }
@@ -474,16 +491,28 @@ namespace DevExpress.ExpressApp
 
         public void RegisterController(Controller controller)
         {
-            if (controller == null || controllers.Contains(controller)) return;
-            controllers.Add(controller);
-            if (controller.Application == null && Application != null) controller.SetApplication(Application);
-            controller.SetFrame(this);
-            if (view != null && controller is ViewController viewController) viewController.SetView(view);
+            RegisterControllers(new[] { controller });
         }
 
+        /// <summary>Adds the controllers: all get the frame (and view) first, then they are activated.</summary>
         public void RegisterControllers(IEnumerable<Controller> controllers)
         {
-            foreach (Controller controller in controllers.ToList()) RegisterController(controller);
+            var added = controllers.Where(x => x != null && !this.controllers.Contains(x)).Distinct().ToList();
+            foreach (Controller controller in added)
+            {
+                this.controllers.Add(controller);
+                if (controller.Application == null && Application != null) controller.SetApplication(Application);
+                controller.AttachFrame(this);
+            }
+            if (view != null)
+            {
+                foreach (ViewController controller in added.OfType<ViewController>()) controller.AssignView(view);
+            }
+            foreach (Controller controller in added) controller.Active["FrameAssigned"] = true;
+            if (view != null)
+            {
+                foreach (ViewController controller in added.OfType<ViewController>()) controller.Active["ViewAssigned"] = true;
+            }
         }
 
         public T GetController<T>() where T : Controller
@@ -521,10 +550,9 @@ namespace DevExpress.ExpressApp
             this.view = view;
             if (updateControllers)
             {
-                foreach (ViewController controller in controllers.OfType<ViewController>().ToList())
-                {
-                    controller.SetView(view);
-                }
+                var viewControllers = controllers.OfType<ViewController>().ToList();
+                foreach (ViewController controller in viewControllers) controller.AssignView(view);
+                foreach (ViewController controller in viewControllers) controller.Active["ViewAssigned"] = view != null;
             }
             ViewChanged?.Invoke(this, new ViewChangedEventArgs(sourceFrame));
             if (disposeOldView && oldView != null && !oldView.IsDisposed) oldView.Dispose();
@@ -562,10 +590,25 @@ namespace DevExpress.ExpressApp
     /// <summary>A frame shown as a window: the main window or a popup.</summary>
     public class Window : Frame
     {
+        private List<Controller> pendingControllers;
+
+        /// <summary>A window; with activateControllersImmediately false its controllers join (and activate) at ActivateControllers or the first SetView.</summary>
         public Window(XafApplication application, TemplateContext context, ICollection<Controller> controllers, bool isMain, bool activateControllersImmediately)
-            : base(application, context, controllers)
+            : base(application, context)
         {
             IsMain = isMain;
+            if (controllers == null) return;
+            if (activateControllersImmediately) RegisterControllers(controllers);
+            else pendingControllers = controllers.ToList();
+        }
+
+        /// <summary>Registers and activates the controllers given to a window made with activateControllersImmediately false.</summary>
+        public void ActivateControllers()
+        {
+            if (pendingControllers == null) return;
+            List<Controller> controllers = pendingControllers;
+            pendingControllers = null;
+            RegisterControllers(controllers);
         }
 
         public bool IsMain { get; private set; }
@@ -596,6 +639,7 @@ namespace DevExpress.ExpressApp
         /// <summary>Shows the view; closing the view closes the window.</summary>
         public override bool SetView(View view, bool updateControllers, Frame sourceFrame, bool disposeOldView)
         {
+            ActivateControllers();
             if (View != null) View.Closed -= View_Closed;
             bool result = base.SetView(view, updateControllers, sourceFrame, disposeOldView);
             if (view != null) view.Closed += View_Closed;
@@ -612,9 +656,10 @@ namespace DevExpress.ExpressApp
     public class NestedFrame : Frame
     {
         public NestedFrame(XafApplication application, TemplateContext context, ViewItem viewItem, ICollection<Controller> controllers)
-            : base(application, context, controllers)
+            : base(application, context)
         {
             ViewItem = viewItem;
+            if (controllers != null) RegisterControllers(controllers);
         }
 
         public ViewItem ViewItem { get; private set; }

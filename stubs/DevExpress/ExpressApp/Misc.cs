@@ -190,6 +190,24 @@ namespace DevExpress.ExpressApp.Updating
         public IList<ModuleBase> Modules { get; private set; }
         public string ApplicationName { get; private set; }
 
+        /// <summary>What keeps the database from being used as it is: a module whose stored version is missing or older than the running one (null when none).</summary>
+        public CompatibilityError CheckCompatibility()
+        {
+            if (ObjectSpaceProvider == null) return null;
+            using (IObjectSpace objectSpace = ObjectSpaceProvider.CreateUpdatingObjectSpace(false))
+            {
+                var moduleInfos = objectSpace.GetObjects<DevExpress.ExpressApp.Xpo.Updating.ModuleInfo>();
+                foreach (ModuleBase module in Modules)
+                {
+                    var info = moduleInfos.FirstOrDefault(x => x.Name == module.Name);
+                    Version stored;
+                    if (info == null || !Version.TryParse(info.Version, out stored)) return new CompatibilityError("The database has no version of the module " + module.Name + ": it must be updated.");
+                    if (module.Version != null && stored < module.Version) return new CompatibilityError("The database version of the module " + module.Name + " (" + stored + ") is older than the application's (" + module.Version + "): it must be updated.");
+                }
+            }
+            return null;
+        }
+
         public void Update()
         {
             if (ObjectSpaceProvider == null) return;

@@ -563,9 +563,15 @@ namespace DevExpress.ExpressApp.Model.Core
             get { return TypeInfo != null ? TypeInfo.Name : Id; }
         }
 
+        private ITypeInfo typeInfo;
+
         public ITypeInfo TypeInfo
         {
-            get { return XafTypesInfo.Instance.FindTypeInfo(Id); }
+            get
+            {
+                if (typeInfo == null || typeInfo.FullName != Id) typeInfo = XafTypesInfo.Instance.FindTypeInfo(Id);
+                return typeInfo;
+            }
         }
 
         public string Caption
@@ -588,11 +594,12 @@ namespace DevExpress.ExpressApp.Model.Core
             get
             {
                 var members = (IModelBOModelClassMembers)GetChildNode("OwnMembers", typeof(IModelBOModelClassMembers));
-                if (members.Count == 0 && TypeInfo != null)
+                if (((ModelNode)members).NodeCount == 0 && TypeInfo != null)
                 {
                     foreach (IMemberInfo member in TypeInfo.Members.Where(x => x.IsPublic))
                     {
-                        ((ModelNode)members).AddGeneratedNode(typeof(IModelMember), member.Name);
+                        ModelNode node = ((ModelNode)members).AddGeneratedNode(typeof(IModelMember), member.Name);
+                        foreach (ModelDefaultAttribute attribute in member.FindAttributes<ModelDefaultAttribute>()) node.SetGeneratedValue(attribute.PropertyName, attribute.PropertyValue);
                     }
                 }
                 return members;

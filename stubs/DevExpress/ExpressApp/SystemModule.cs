@@ -11,9 +11,27 @@ using DevExpress.ExpressApp.Templates;
 
 namespace DevExpress.ExpressApp.SystemModule
 {
-    /// <summary>The module that brings the standard controllers.</summary>
+    /// <summary>The module that brings the standard controllers and the navigation and list filter model nodes.</summary>
     public class SystemModule : ModuleBase
     {
+        public override void ExtendModelInterfaces(ModelInterfaceExtenders extenders)
+        {
+            base.ExtendModelInterfaces(extenders);
+            extenders.Add<IModelApplication, IModelApplicationNavigationItems>();
+            extenders.Add<IModelListView, IModelListViewFilter>();
+        }
+    }
+
+    /// <summary>The application's navigation node (Application/NavigationItems).</summary>
+    public interface IModelApplicationNavigationItems : IModelNode
+    {
+        IModelRootNavigationItems NavigationItems { get; }
+    }
+
+    /// <summary>The predefined filters of a list view (ListView/Filters).</summary>
+    public interface IModelListViewFilter : IModelNode
+    {
+        IModelListViewFilters Filters { get; }
     }
 
     public enum ModificationsHandlingMode

@@ -381,6 +381,19 @@ namespace DevExpress.ExpressApp
             Model = model;
             Id = model?.Id;
             currentObject = obj;
+            if (objectSpace != null) objectSpace.Reloaded += ObjectSpace_Reloaded;
+        }
+
+        /// <summary>After the object space re-read its objects, the view shows the fresh copy of its object.</summary>
+        private void ObjectSpace_Reloaded(object sender, EventArgs e)
+        {
+            if (currentObject != null) CurrentObject = ObjectSpace.GetObject(currentObject);
+        }
+
+        public override void Dispose()
+        {
+            if (ObjectSpace != null) ObjectSpace.Reloaded -= ObjectSpace_Reloaded;
+            base.Dispose();
         }
 
         public DetailView(IObjectSpace objectSpace, object obj, XafApplication application, bool isRoot)
@@ -445,6 +458,12 @@ namespace DevExpress.ExpressApp
             SetModel(model);
             Id = model?.Id;
             CollectionSource = collectionSource;
+            if (ObjectSpace != null) ObjectSpace.Reloaded += ObjectSpace_Reloaded;
+        }
+
+        private void ObjectSpace_Reloaded(object sender, EventArgs e)
+        {
+            RefreshDataSource();
         }
 
         public ListView(CollectionSourceBase collectionSource, ListEditor listEditor, bool isRoot)
@@ -566,6 +585,7 @@ namespace DevExpress.ExpressApp
 
         public override void Dispose()
         {
+            if (ObjectSpace != null) ObjectSpace.Reloaded -= ObjectSpace_Reloaded;
             editor?.Dispose();
             base.Dispose();
         }

@@ -25,6 +25,16 @@ namespace DevExpress.ExpressApp.Xpo
 
         public Session Session { get; private set; }
 
+        /// <summary>Refresh: the changes are dropped and a root session over a data layer is replaced by a fresh one, so stored objects are read again (objects of the old session are left as they were; GetObject finds their fresh copies).</summary>
+        protected override void DoRefresh()
+        {
+            Session.RollbackTransaction();
+            if (this is XPNestedObjectSpace || Session.ParentSession != null || Session.DataLayer == null) return;
+            Session.ObjectChanged -= Session_ObjectChanged;
+            Session = new UnitOfWork(Session.DataLayer);
+            Session.ObjectChanged += Session_ObjectChanged;
+        }
+
         private void Session_ObjectChanged(object sender, ObjectChangeEventArgs e)
         {
             if (e.Object == null || IsCommitting) return;
@@ -156,18 +166,19 @@ namespace DevExpress.ExpressApp.Xpo
             if (disposing)
             {
                 Session.ObjectChanged -= Session_ObjectChanged;
-                if (!(this is XPNestedObjectSpace)) Session.Dispose();
+                Session.Dispose();
             }
         }
     }
 
     /// <summary>
-    /// A nested object space: it works on the parent's session, and its commit hands the changes
-    /// to the parent (the parent's commit saves them).
+    /// A nested object space over a NestedUnitOfWork of the parent's session: it sees the
+    /// parent's objects, its commit hands the changes to the parent (the parent's commit saves
+    /// them) and its rollback undoes only what was changed through it.
     /// </summary>
     public class XPNestedObjectSpace : XPObjectSpace
     {
-        public XPNestedObjectSpace(XPObjectSpace parentObjectSpace) : base(parentObjectSpace.TypesInfo, parentObjectSpace.Session)
+        public XPNestedObjectSpace(XPObjectSpace parentObjectSpace) : base(parentObjectSpace.TypesInfo, new NestedUnitOfWork(parentObjectSpace.Session))
         {
             ParentObjectSpace = parentObjectSpace;
             Owner = parentObjectSpace;
@@ -175,14 +186,18 @@ namespace DevExpress.ExpressApp.Xpo
 
         public XPObjectSpace ParentObjectSpace { get; private set; }
 
-        protected override void DoCommit()
+        public override bool Contains(object obj)
         {
-            foreach (object obj in ModifiedObjectsList.ToList()) ParentObjectSpace.SetModified(obj);
-            if (DeletedObjectsList.Count > 0) ParentObjectSpace.SetModified(null);
+            return base.Contains(obj) || ParentObjectSpace.Contains(obj);
         }
 
-        protected override void DoRollback()
+        protected override void DoCommit()
         {
+            var modified = ModifiedObjectsList.ToList();
+            bool deleted = DeletedObjectsList.Count > 0;
+            Session.CommitTransaction();
+            foreach (object obj in modified) ParentObjectSpace.SetModified(obj);
+            if (deleted) ParentObjectSpace.SetModified(null);
         }
     }
 

@@ -221,17 +221,65 @@ namespace DevExpress.ExpressApp.Security
         {
             return true;
         }
+
+        /// <summary>Whether the current user may do the operation on this object (Read, Write, Delete, Navigate; ';'-separated).</summary>
+        public bool IsGrantedObject(object targetObject, string operation)
+        {
+            return targetObject == null || IsGranted(null, targetObject.GetType(), operation, targetObject, null);
+        }
+
+        /// <summary>Whether the current user may read (Read) or change (Write) the member of this object.</summary>
+        public bool IsGrantedMember(object targetObject, string memberName, string operation)
+        {
+            return targetObject == null || IsGranted(null, targetObject.GetType(), operation, targetObject, memberName);
+        }
+
+        /// <summary>The objects of the list the current user may read, in their order.</summary>
+        public IList<object> FilterReadable(System.Collections.IEnumerable objects)
+        {
+            List<object> result = new List<object>();
+            if (objects == null)
+            {
+                return result;
+            }
+            foreach (object obj in objects)
+            {
+                if (obj != null && IsGrantedObject(obj, SecurityOperations.Read))
+                {
+                    result.Add(obj);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Whether the navigation item with this path ("Application/NavigationItems/Items/Workspace/Items/Invoice_ListView")
+        /// is shown; objectType is the type of the item's view, if any.
+        /// </summary>
+        public virtual bool IsGrantedNavigation(string itemPath, Type objectType)
+        {
+            return true;
+        }
+
+        public bool IsGrantedNavigation(string itemPath)
+        {
+            return IsGrantedNavigation(itemPath, null);
+        }
     }
 
     /// <summary>Security with permission-policy users and roles.</summary>
     public class SecurityStrategyComplex : SecurityStrategy
     {
+        private readonly Dictionary<string, DevExpress.Data.Filtering.CriteriaOperator> parsedCriteria = new Dictionary<string, DevExpress.Data.Filtering.CriteriaOperator>();
+
         public SecurityStrategyComplex()
         {
+            SupportNavigationPermissionsForTypes = true;
         }
 
         public SecurityStrategyComplex(Type userType, Type roleType, AuthenticationBase authentication) : base(userType, roleType, authentication)
         {
+            SupportNavigationPermissionsForTypes = true;
         }
 
         public bool NewSecurityStrategyComplexV2 { get; set; }
@@ -239,13 +287,53 @@ namespace DevExpress.ExpressApp.Security
         public bool AllowAnonymousAccess { get; set; }
 
         /// <summary>
-        /// Type-level check over the user's permission-policy roles: an administrative role grants
-        /// everything; otherwise each operation (operations are ';'-separated) must be allowed by
-        /// some role, through the nearest type permission that sets it or else the role's policy.
-        /// Object and member permissions (criteria) are not evaluated. With nobody logged on, or a
-        /// user that is not a permission-policy user, everything is granted.
+        /// Checks the operations (';'-separated; each must be granted) over the user's roles: a
+        /// role grants an operation when it is administrative, or when its most specific answer
+        /// allows it. Per role the answer comes from, in this order: member permissions naming
+        /// the member (whose criteria the object fits), object permissions (whose criteria the
+        /// object fits), the type permission of the type or its nearest base type that sets the
+        /// operation, and the role's policy. Within one level a Deny beats an Allow; across roles
+        /// any Allow wins. Without a target object, an object or member permission that allows
+        /// the operation for some objects counts as granted (the objects are filtered one by one
+        /// when read). Nobody logged on, a user that is not a permission-policy user, or a type
+        /// that is not stored (non-persistent objects): everything is granted.
         /// </summary>
         public override bool IsGranted(IObjectSpace objectSpace, Type objectType, string operation, object targetObject, string memberName)
+        {
+            DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser user = User as DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser;
+            if (user == null)
+            {
+                return true;
+            }
+            if (objectType == null && targetObject != null)
+            {
+                objectType = targetObject.GetType();
+            }
+            if (objectType == null || !IsSecuredType(objectType))
+            {
+                return true;
+            }
+            List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRole> roles = user.Roles.Cast<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRole>().ToList();
+            if (roles.Any(r => r.IsAdministrative))
+            {
+                return true;
+            }
+            foreach (string op in SplitOperations(operation))
+            {
+                if (!roles.Any(r => IsGrantedByRole(r, objectType, op, targetObject, memberName)))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// An explicit navigation permission for the path decides first (an allowed child item
+        /// also shows its groups); then, with SupportNavigationPermissionsForTypes, the Navigate
+        /// state of the item's type; then the role's policy (only DenyAllByDefault hides).
+        /// </summary>
+        public override bool IsGrantedNavigation(string itemPath, Type objectType)
         {
             DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser user = User as DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser;
             if (user == null)
@@ -257,34 +345,81 @@ namespace DevExpress.ExpressApp.Security
             {
                 return true;
             }
-            string[] operations = (operation ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
-            foreach (string op in operations)
-            {
-                string name = op.Trim();
-                if (!roles.Any(r => IsGrantedByRole(r, objectType, name)))
-                {
-                    return false;
-                }
-            }
-            return true;
+            return roles.Any(r => IsNavigationGrantedByRole(r, itemPath ?? string.Empty, objectType));
         }
 
-        private static bool IsGrantedByRole(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRoleBase role, Type objectType, string operation)
+        private bool IsNavigationGrantedByRole(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRoleBase role, string itemPath, Type objectType)
         {
-            for (Type type = objectType; type != null; type = type.BaseType)
+            string path = itemPath.Trim('/');
+            bool childAllowed = false;
+            foreach (DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyNavigationPermissionObject permission in role.NavigationPermissions)
             {
-                foreach (DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject permission in role.TypePermissions)
+                string permissionPath = (permission.ItemPath ?? string.Empty).Trim('/');
+                if (string.Equals(permissionPath, path, StringComparison.OrdinalIgnoreCase))
                 {
-                    if (permission.TargetType != type)
+                    if (permission.NavigateState.HasValue)
                     {
-                        continue;
-                    }
-                    DevExpress.Persistent.Base.SecurityPermissionState? state = GetState(permission, operation);
-                    if (state.HasValue)
-                    {
-                        return state.Value == DevExpress.Persistent.Base.SecurityPermissionState.Allow;
+                        return permission.NavigateState.Value == DevExpress.Persistent.Base.SecurityPermissionState.Allow;
                     }
                 }
+                else if (path.Length > 0 && permission.NavigateState == DevExpress.Persistent.Base.SecurityPermissionState.Allow
+                    && permissionPath.StartsWith(path + "/", StringComparison.OrdinalIgnoreCase))
+                {
+                    childAllowed = true;
+                }
+            }
+            if (childAllowed)
+            {
+                return true;
+            }
+            if (SupportNavigationPermissionsForTypes && objectType != null)
+            {
+                DevExpress.Persistent.Base.SecurityPermissionState? state = GetTypeState(role, objectType, SecurityOperations.Navigate);
+                if (state.HasValue)
+                {
+                    return state.Value == DevExpress.Persistent.Base.SecurityPermissionState.Allow;
+                }
+            }
+            return role.PermissionPolicy != DevExpress.Persistent.Base.SecurityPermissionPolicy.DenyAllByDefault;
+        }
+
+        /// <summary>Stored (XPO) classes are secured; non-persistent classes are not.</summary>
+        private static bool IsSecuredType(Type type)
+        {
+            return typeof(DevExpress.Xpo.XPBaseObject).IsAssignableFrom(type) && !type.IsDefined(typeof(DevExpress.Xpo.NonPersistentAttribute), false);
+        }
+
+        private static IEnumerable<string> SplitOperations(string operation)
+        {
+            return (operation ?? string.Empty).Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => x.Length > 0);
+        }
+
+        private bool IsGrantedByRole(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRoleBase role, Type objectType, string operation, object targetObject, string memberName)
+        {
+            List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject> typePermissions = TypePermissionsFor(role, objectType);
+            if (!string.IsNullOrEmpty(memberName) && (operation == SecurityOperations.Read || operation == SecurityOperations.Write))
+            {
+                bool? memberAnswer = Combine(typePermissions.SelectMany(t => t.MemberPermissions)
+                    .Where(m => NamesMember(m.Members, memberName))
+                    .Select(m => Answer(operation == SecurityOperations.Read ? m.ReadState : m.WriteState, m.Criteria, targetObject)));
+                if (memberAnswer.HasValue)
+                {
+                    return memberAnswer.Value;
+                }
+            }
+            if (operation != SecurityOperations.Create)
+            {
+                bool? objectAnswer = Combine(typePermissions.SelectMany(t => t.ObjectPermissions)
+                    .Select(o => Answer(GetState(o, operation), o.Criteria, targetObject)));
+                if (objectAnswer.HasValue)
+                {
+                    return objectAnswer.Value;
+                }
+            }
+            DevExpress.Persistent.Base.SecurityPermissionState? typeState = GetTypeState(role, objectType, operation);
+            if (typeState.HasValue)
+            {
+                return typeState.Value == DevExpress.Persistent.Base.SecurityPermissionState.Allow;
             }
             switch (role.PermissionPolicy)
             {
@@ -297,6 +432,111 @@ namespace DevExpress.ExpressApp.Security
             }
         }
 
+        /// <summary>
+        /// What one member or object permission says for the target: null when it does not set the
+        /// operation or the target does not fit its criteria. Without a target, a criteria-bound
+        /// Allow counts (some objects are allowed) and a criteria-bound Deny does not.
+        /// </summary>
+        private bool? Answer(DevExpress.Persistent.Base.SecurityPermissionState? state, string criteria, object targetObject)
+        {
+            if (!state.HasValue)
+            {
+                return null;
+            }
+            bool allow = state.Value == DevExpress.Persistent.Base.SecurityPermissionState.Allow;
+            if (string.IsNullOrWhiteSpace(criteria))
+            {
+                return allow;
+            }
+            if (targetObject == null)
+            {
+                return allow ? (bool?)true : null;
+            }
+            return Fits(criteria, targetObject) ? (bool?)allow : null;
+        }
+
+        /// <summary>No answers: null; any Deny: false; otherwise true.</summary>
+        private static bool? Combine(IEnumerable<bool?> answers)
+        {
+            bool? result = null;
+            foreach (bool? answer in answers)
+            {
+                if (answer == false)
+                {
+                    return false;
+                }
+                if (answer == true)
+                {
+                    result = true;
+                }
+            }
+            return result;
+        }
+
+        private bool Fits(string criteria, object targetObject)
+        {
+            DevExpress.Data.Filtering.CriteriaOperator parsed;
+            lock (parsedCriteria)
+            {
+                if (!parsedCriteria.TryGetValue(criteria, out parsed))
+                {
+                    try
+                    {
+                        parsed = DevExpress.Data.Filtering.CriteriaOperator.Parse(criteria);
+                    }
+                    catch (Exception)
+                    {
+                        parsed = null;
+                    }
+                    parsedCriteria[criteria] = parsed;
+                }
+            }
+            if (ReferenceEquals(parsed, null))
+            {
+                return false;
+            }
+            try
+            {
+                return new DevExpress.Data.Filtering.Helpers.ExpressionEvaluator(parsed).Fit(targetObject);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        private static bool NamesMember(string members, string memberName)
+        {
+            return (members ?? string.Empty).Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries)
+                .Any(x => string.Equals(x.Trim(), memberName, StringComparison.Ordinal));
+        }
+
+        /// <summary>The role's type permissions for the type and its base types, most specific first.</summary>
+        private static List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject> TypePermissionsFor(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRoleBase role, Type objectType)
+        {
+            List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject> all = role.TypePermissions.ToList();
+            List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject> result = new List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject>();
+            for (Type type = objectType; type != null; type = type.BaseType)
+            {
+                string name = type.FullName;
+                result.AddRange(all.Where(p => p.TargetTypeFullName == name));
+            }
+            return result;
+        }
+
+        private static DevExpress.Persistent.Base.SecurityPermissionState? GetTypeState(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRoleBase role, Type objectType, string operation)
+        {
+            foreach (DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject permission in TypePermissionsFor(role, objectType))
+            {
+                DevExpress.Persistent.Base.SecurityPermissionState? state = GetState(permission, operation);
+                if (state.HasValue)
+                {
+                    return state;
+                }
+            }
+            return null;
+        }
+
         private static DevExpress.Persistent.Base.SecurityPermissionState? GetState(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject permission, string operation)
         {
             switch (operation)
@@ -307,6 +547,23 @@ namespace DevExpress.ExpressApp.Security
                     return permission.WriteState;
                 case SecurityOperations.Create:
                     return permission.CreateState;
+                case SecurityOperations.Delete:
+                    return permission.DeleteState;
+                case SecurityOperations.Navigate:
+                    return permission.NavigateState;
+                default:
+                    return null;
+            }
+        }
+
+        private static DevExpress.Persistent.Base.SecurityPermissionState? GetState(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyObjectPermissionsObject permission, string operation)
+        {
+            switch (operation)
+            {
+                case SecurityOperations.Read:
+                    return permission.ReadState;
+                case SecurityOperations.Write:
+                    return permission.WriteState;
                 case SecurityOperations.Delete:
                     return permission.DeleteState;
                 case SecurityOperations.Navigate:

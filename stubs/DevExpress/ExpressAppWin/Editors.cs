@@ -3,28 +3,35 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.DC;
 using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.Model;
 using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Popup;
 using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.ExpressApp.Win.Editors
 {
     /// <summary>
     /// Property editor showing a Windows Forms control: the value goes to and from the control
-    /// property named by ControlBindingProperty.
+    /// property named by ControlBindingProperty. Both ways: the user's changes are written to the
+    /// object at once, and the object's change notifications for the property are read back.
     /// </summary>
     public abstract class WinPropertyEditor : PropertyEditor
     {
         private Control boundControl;
         private bool isReadingValue;
+        private bool isWritingValue;
+        private INotifyPropertyChanged watchedObject;
 
         protected WinPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
         {
             ControlBindingProperty = "Text";
+            AllowEdit.ResultValueChanged += (s, e) => UpdateControlReadOnly();
         }
 
         /// <summary>Name of the control property that holds the value.</summary>
@@ -39,23 +46,136 @@ namespace DevExpress.ExpressApp.Win.Editors
         {
             base.OnControlCreated();
             boundControl = Control;
-            BaseEdit edit = boundControl as BaseEdit;
-            if (edit != null)
+            if (boundControl != null)
             {
-                edit.EditValueChanged += BoundControl_ValueChanged;
+                // The control's "<property>Changed" event (EditValueChanged, CheckedChanged...), else TextChanged.
+                EventInfo changed = boundControl.GetType().GetEvent(ControlBindingProperty + "Changed") ?? boundControl.GetType().GetEvent("TextChanged");
+                if (changed != null && changed.EventHandlerType == typeof(EventHandler))
+                {
+                    changed.AddEventHandler(boundControl, new EventHandler(BoundControl_ValueChanged));
+                }
             }
-            else if (boundControl != null)
+            WatchCurrentObject();
+            ReadValue();
+            UpdateControlReadOnly();
+        }
+
+        /// <summary>Changes made by the user (not by reading the property into the control) go to the object.</summary>
+        private void BoundControl_ValueChanged(object sender, EventArgs e)
+        {
+            if (isReadingValue)
             {
-                boundControl.TextChanged += BoundControl_ValueChanged;
+                return;
+            }
+            if (!ImmediatePostData)
+            {
+                WriteValueSafe();
+            }
+            OnControlValueChanged();
+        }
+
+        private void WriteValueSafe()
+        {
+            if (CurrentObject == null || MemberInfo == null || MemberInfo.IsReadOnly || !AllowEdit.ResultValue)
+            {
+                return;
+            }
+            isWritingValue = true;
+            try
+            {
+                WriteValue();
+            }
+            catch (FormatException)
+            {
+            }
+            catch (InvalidCastException)
+            {
+            }
+            catch (OverflowException)
+            {
+            }
+            finally
+            {
+                isWritingValue = false;
             }
         }
 
-        /// <summary>Changes made by the user (not by reading the property into the control) are reported.</summary>
-        private void BoundControl_ValueChanged(object sender, EventArgs e)
+        protected override void WriteValueCore()
         {
-            if (!isReadingValue)
+            PropertyValue = ConvertToMemberType(GetControlValueCore());
+        }
+
+        /// <summary>The control's value as the member's type (decimal spins into ints, empty text into null).</summary>
+        protected object ConvertToMemberType(object value)
+        {
+            Type memberType = MemberType;
+            if (memberType == null || value == null || memberType.IsInstanceOfType(value))
             {
-                OnControlValueChanged();
+                return value;
+            }
+            Type target = Nullable.GetUnderlyingType(memberType) ?? memberType;
+            if (value is string text && text.Length == 0 && target != typeof(string))
+            {
+                return memberType.IsValueType && Nullable.GetUnderlyingType(memberType) == null ? Activator.CreateInstance(memberType) : null;
+            }
+            if (target.IsEnum)
+            {
+                return value is string name ? Enum.Parse(target, name) : Enum.ToObject(target, value);
+            }
+            return value is IConvertible ? Convert.ChangeType(value, target, System.Globalization.CultureInfo.CurrentCulture) : value;
+        }
+
+        protected override void OnCurrentObjectChanged()
+        {
+            WatchCurrentObject();
+            base.OnCurrentObjectChanged();
+        }
+
+        /// <summary>Reads the value again when the object reports a change of this property (or of all).</summary>
+        private void WatchCurrentObject()
+        {
+            if (watchedObject != null)
+            {
+                watchedObject.PropertyChanged -= CurrentObject_PropertyChanged;
+            }
+            watchedObject = IsControlCreated ? CurrentObject as INotifyPropertyChanged : null;
+            if (watchedObject != null)
+            {
+                watchedObject.PropertyChanged += CurrentObject_PropertyChanged;
+            }
+        }
+
+        private void CurrentObject_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            string name = PropertyName ?? string.Empty;
+            int dot = name.IndexOf('.');
+            if (isWritingValue || IsDisposed || !IsControlCreated || Control.IsDisposed
+                || !(string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == (dot < 0 ? name : name.Substring(0, dot))))
+            {
+                return;
+            }
+            ReadValue();
+        }
+
+        /// <summary>Locks the control while editing is not allowed (DevExpress editors lock through their settings instead).</summary>
+        protected virtual void UpdateControlReadOnly()
+        {
+            if (Control != null && !(Control is BaseEdit))
+            {
+                Control.Enabled = AllowEdit.ResultValue;
+            }
+        }
+
+        protected override void ReadValueCore()
+        {
+            isReadingValue = true;
+            try
+            {
+                WriteToControl(PropertyValue);
+            }
+            finally
+            {
+                isReadingValue = false;
             }
         }
 
@@ -77,19 +197,6 @@ namespace DevExpress.ExpressApp.Win.Editors
             return null;
         }
 
-        protected override void ReadValueCore()
-        {
-            isReadingValue = true;
-            try
-            {
-                WriteToControl(PropertyValue);
-            }
-            finally
-            {
-                isReadingValue = false;
-            }
-        }
-
         private void WriteToControl(object value)
         {
             PropertyInfo property = FindBindingProperty();
@@ -103,7 +210,10 @@ namespace DevExpress.ExpressApp.Win.Editors
             }
             else if (value == null || property.PropertyType.IsInstanceOfType(value))
             {
-                property.SetValue(Control, value, null);
+                if (value != null || !property.PropertyType.IsValueType || Nullable.GetUnderlyingType(property.PropertyType) != null)
+                {
+                    property.SetValue(Control, value, null);
+                }
             }
             else
             {
@@ -124,6 +234,16 @@ namespace DevExpress.ExpressApp.Win.Editors
         {
             PropertyInfo property = FindBindingProperty();
             return property != null && property.CanRead ? property.GetValue(Control, null) : null;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && watchedObject != null)
+            {
+                watchedObject.PropertyChanged -= CurrentObject_PropertyChanged;
+                watchedObject = null;
+            }
+            base.Dispose(disposing);
         }
     }
 
@@ -200,11 +320,11 @@ namespace DevExpress.ExpressApp.Win.Editors
 
         protected override void OnControlCreated()
         {
-            base.OnControlCreated();
             if (Control != null)
             {
                 SetupRepositoryItem(Control.Properties);
             }
+            base.OnControlCreated();
             AllowEdit.ResultValueChanged -= AllowEdit_ResultValueChanged;
             AllowEdit.ResultValueChanged += AllowEdit_ResultValueChanged;
         }
@@ -231,6 +351,8 @@ namespace DevExpress.ExpressApp.Win.Editors
         }
     }
 
+    /// <summary>Text editor of strings: masked for passwords, several lines for unlimited sizes.</summary>
+    [PropertyEditor(typeof(string), true)]
     public class StringPropertyEditor : DXPropertyEditor
     {
         public StringPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
@@ -239,7 +361,16 @@ namespace DevExpress.ExpressApp.Win.Editors
 
         protected override object CreateControlCore()
         {
-            return new StringEdit();
+            StringEdit edit = new StringEdit();
+            edit.UseSystemPasswordChar = IsPassword;
+            if (MemberInfo != null && MemberInfo.Size == -1 && !IsPassword)
+            {
+                edit.Multiline = true;
+                edit.ScrollBars = ScrollBars.Vertical;
+                edit.AcceptsReturn = true;
+                edit.Height = 80;
+            }
+            return edit;
         }
 
         protected override RepositoryItem CreateRepositoryItem()
@@ -300,6 +431,7 @@ namespace DevExpress.ExpressApp.Win.Editors
         }
     }
 
+    [PropertyEditor(typeof(Enum), true)]
     public class EnumPropertyEditor : DXPropertyEditor
     {
         public EnumPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
@@ -355,6 +487,7 @@ namespace DevExpress.ExpressApp.Win.Editors
         }
     }
 
+    [PropertyEditor(typeof(DateTime), true)]
     public class DatePropertyEditor : DXPropertyEditor
     {
         public DatePropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
@@ -372,6 +505,53 @@ namespace DevExpress.ExpressApp.Win.Editors
         }
     }
 
+    /// <summary>Editor of numbers: a spin editor whose decimal is converted to the member's type.</summary>
+    [PropertyEditor(typeof(int), true)]
+    [PropertyEditor(typeof(long), true)]
+    [PropertyEditor(typeof(short), true)]
+    [PropertyEditor(typeof(byte), true)]
+    public class IntegerPropertyEditor : DXPropertyEditor
+    {
+        public IntegerPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
+        {
+        }
+
+        protected override object CreateControlCore()
+        {
+            return new SpinEdit();
+        }
+
+        protected override RepositoryItem CreateRepositoryItem()
+        {
+            return new RepositoryItemSpinEdit();
+        }
+    }
+
+    [PropertyEditor(typeof(decimal), true)]
+    [PropertyEditor(typeof(double), true)]
+    [PropertyEditor(typeof(float), true)]
+    public class DecimalPropertyEditor : IntegerPropertyEditor
+    {
+        public DecimalPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
+        {
+        }
+    }
+
+    /// <summary>Check box of bool properties.</summary>
+    [PropertyEditor(typeof(bool), true)]
+    public class BooleanPropertyEditor : WinPropertyEditor
+    {
+        public BooleanPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
+        {
+            ControlBindingProperty = "Checked";
+        }
+
+        protected override object CreateControlCore()
+        {
+            return new CheckBox { Text = string.Empty, AutoSize = true };
+        }
+    }
+
     /// <summary>Helps lookup editors: the object space and type of the objects to choose from.</summary>
     public class LookupEditorHelper
     {
@@ -386,9 +566,37 @@ namespace DevExpress.ExpressApp.Win.Editors
         public IObjectSpace ObjectSpace { get; set; }
         public Type LookupObjectType { get; private set; }
 
+        /// <summary>The editor whose model may narrow the objects ([DataSourceProperty], [DataSourceCriteria]).</summary>
+        public PropertyEditor Editor { get; set; }
+
         public IList GetObjects()
         {
-            return ObjectSpace != null && LookupObjectType != null ? ObjectSpace.GetObjects(LookupObjectType) : new ArrayList();
+            IModelMemberViewItem model = Editor != null ? Editor.Model : null;
+            object owner = Editor != null ? Editor.CurrentObject : null;
+            if (model != null && !string.IsNullOrEmpty(model.DataSourceProperty) && owner != null)
+            {
+                IMemberInfo source = DevExpress.ExpressApp.XafTypesInfo.Instance.FindTypeInfo(owner.GetType()).FindMember(model.DataSourceProperty);
+                IEnumerable items = source != null ? source.GetValue(owner) as IEnumerable : null;
+                if (items != null)
+                {
+                    return new ArrayList(items.Cast<object>().ToList());
+                }
+            }
+            if (ObjectSpace == null || LookupObjectType == null)
+            {
+                return new ArrayList();
+            }
+            if (model != null && !string.IsNullOrEmpty(model.DataSourceCriteria))
+            {
+                try
+                {
+                    return ObjectSpace.GetObjects(LookupObjectType, DevExpress.Data.Filtering.CriteriaOperator.Parse(model.DataSourceCriteria));
+                }
+                catch (Exception)
+                {
+                }
+            }
+            return ObjectSpace.GetObjects(LookupObjectType);
         }
     }
 
@@ -398,12 +606,23 @@ namespace DevExpress.ExpressApp.Win.Editors
         public DevExpress.ExpressApp.ListView ListView { get; set; }
     }
 
+    /// <summary>Settings of the lookup editor: objects are shown by their default property.</summary>
     public class RepositoryItemLookupEdit : RepositoryItemPopupBase
     {
+        public RepositoryItemLookupEdit()
+        {
+            TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
+        }
+
         public LookupEditorHelper Helper { get; set; }
+
+        protected override string FormatValue(object editValue)
+        {
+            return DevExpress.ExpressApp.Utils.CaptionHelper.GetDisplayText(editValue);
+        }
     }
 
-    /// <summary>Editor of reference properties: shows the chosen object and opens a list to choose another.</summary>
+    /// <summary>Editor of reference properties: shows the chosen object and opens a list of the objects (and none) to choose another.</summary>
     public class LookupEdit : PopupBaseEdit
     {
         public LookupEdit()
@@ -421,8 +640,36 @@ namespace DevExpress.ExpressApp.Win.Editors
         {
             return new RepositoryItemLookupEdit();
         }
+
+        protected override object ParseText(string text)
+        {
+            return EditValue;
+        }
+
+        protected override Form CreatePopupForm()
+        {
+            var items = new List<KeyValuePair<object, string>> { new KeyValuePair<object, string>(null, "(none)") };
+            if (Properties.Helper != null)
+            {
+                foreach (object obj in Properties.Helper.GetObjects())
+                {
+                    items.Add(new KeyValuePair<object, string>(obj, Properties.GetDisplayText(obj)));
+                }
+            }
+            return CreateListPopup(items);
+        }
+
+        protected override void OnPopupClosed(Form form)
+        {
+            PopupListBoxForm list = form as PopupListBoxForm;
+            if (list != null && list.Picked)
+            {
+                EditValue = list.SelectedValue;
+            }
+        }
     }
 
+    /// <summary>Editor of references to business objects (the editors factory's lookup editor).</summary>
     public class LookupPropertyEditor : DXPropertyEditor, IComplexViewItem
     {
         private LookupEditorHelper helper;
@@ -438,7 +685,7 @@ namespace DevExpress.ExpressApp.Win.Editors
 
         public virtual void Setup(IObjectSpace objectSpace, XafApplication application)
         {
-            helper = new LookupEditorHelper(application, objectSpace, MemberInfo != null ? MemberInfo.MemberType : null);
+            helper = new LookupEditorHelper(application, objectSpace, MemberInfo != null ? MemberInfo.MemberType : null) { Editor = this };
         }
 
         protected override object CreateControlCore()
@@ -513,7 +760,12 @@ namespace DevExpress.ExpressApp.Win.Editors
         }
     }
 
-    /// <summary>List editor showing the list view in a grid.</summary>
+    /// <summary>
+    /// List editor showing the list view in a read-only grid: the model's visible columns (objects
+    /// and enums shown by their display text), the selection as SelectedObjects, double click or
+    /// Enter on a row as ProcessSelectedItem.
+    /// </summary>
+    [ListEditor(typeof(object), true)]
     public class GridListEditor : DevExpress.ExpressApp.Editors.ListEditor
     {
         private DevExpress.XtraGrid.GridControl grid;
@@ -540,9 +792,49 @@ namespace DevExpress.ExpressApp.Win.Editors
         {
             grid = new DevExpress.XtraGrid.GridControl();
             gridView = new XafGridView();
+            gridView.OptionsBehavior.Editable = false;
+            AddModelColumns();
             grid.MainView = gridView;
             grid.DataSource = dataSource;
+            gridView.SelectionChanged += GridView_SelectionChanged;
+            gridView.KeyDown += GridView_KeyDown;
+            grid.MouseDoubleClick += Grid_MouseDoubleClick;
             return grid;
+        }
+
+        /// <summary>One grid column per visible model column, in the model's order.</summary>
+        private void AddModelColumns()
+        {
+            if (Model == null || Model.Columns == null)
+            {
+                return;
+            }
+            DevExpress.ExpressApp.DC.ITypeInfo typeInfo = Model.ModelClass != null ? Model.ModelClass.TypeInfo : null;
+            foreach (IModelColumn modelColumn in Model.Columns.GetVisibleColumns())
+            {
+                string fieldName = modelColumn.PropertyName ?? modelColumn.Id;
+                IMemberInfo member = typeInfo != null ? typeInfo.FindMember(fieldName) : null;
+                if (member != null && member.IsList)
+                {
+                    continue;
+                }
+                DevExpress.XtraGrid.Columns.GridColumn column = gridView.Columns.AddVisible(fieldName);
+                column.Name = modelColumn.Id;
+                column.Caption = modelColumn.Caption;
+                if (modelColumn.Width > 0)
+                {
+                    column.Width = modelColumn.Width;
+                }
+                if (!string.IsNullOrEmpty(modelColumn.DisplayFormat))
+                {
+                    column.DisplayFormat.FormatString = modelColumn.DisplayFormat;
+                }
+                Type memberType = member != null ? Nullable.GetUnderlyingType(member.MemberType) ?? member.MemberType : null;
+                if (memberType != null && (memberType.IsEnum || (memberType.IsClass && memberType != typeof(string))))
+                {
+                    column.ColumnEdit = new RepositoryItemLookupEdit();
+                }
+            }
         }
 
         protected override void AssignDataSourceToControl(object dataSource)
@@ -550,7 +842,13 @@ namespace DevExpress.ExpressApp.Win.Editors
             this.dataSource = dataSource;
             if (grid != null)
             {
+                object focused = base.FocusedObject;
+                grid.DataSource = null;
                 grid.DataSource = dataSource;
+                if (focused != null && List.Contains(focused))
+                {
+                    FocusedObject = focused;
+                }
             }
             EventHandler handler = ControlDataSourceChanged;
             if (handler != null)
@@ -558,9 +856,93 @@ namespace DevExpress.ExpressApp.Win.Editors
                 handler(this, EventArgs.Empty);
             }
         }
+
+        public override object FocusedObject
+        {
+            get { return gridView != null && grid != null && !grid.IsDisposed ? gridView.GetFocusedRow() : base.FocusedObject; }
+            set
+            {
+                if (gridView != null && value != null)
+                {
+                    int index = List.IndexOf(value);
+                    if (index >= 0 && gridView.IsValidRowHandle(index))
+                    {
+                        gridView.ClearSelection();
+                        gridView.FocusedRowHandle = index;
+                        gridView.SelectRow(index);
+                    }
+                }
+                base.FocusedObject = value;
+            }
+        }
+
+        public override IList GetSelectedObjects()
+        {
+            if (gridView == null)
+            {
+                return base.GetSelectedObjects();
+            }
+            var result = new ArrayList();
+            foreach (int handle in gridView.GetSelectedRows())
+            {
+                object row = gridView.GetRow(handle);
+                if (row != null)
+                {
+                    result.Add(row);
+                }
+            }
+            if (result.Count == 0 && gridView.GetFocusedRow() != null)
+            {
+                result.Add(gridView.GetFocusedRow());
+            }
+            return result;
+        }
+
+        private void GridView_SelectionChanged(object sender, EventArgs e)
+        {
+            base.FocusedObject = gridView.GetFocusedRow();
+            OnSelectionChanged();
+        }
+
+        private void GridView_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter && gridView.GetFocusedRow() != null)
+            {
+                e.Handled = true;
+                OnProcessSelectedItem();
+            }
+        }
+
+        private void Grid_MouseDoubleClick(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left && gridView.CalcHitInfo(e.Location).InRow)
+            {
+                OnProcessSelectedItem();
+            }
+        }
+
+        public override void Refresh()
+        {
+            if (gridView != null)
+            {
+                gridView.RefreshData();
+            }
+        }
+
+        public override void Dispose()
+        {
+            if (grid != null && !grid.IsDisposed)
+            {
+                grid.Dispose();
+            }
+            grid = null;
+            gridView = null;
+            base.Dispose();
+        }
     }
 
     /// <summary>View item showing a fixed text from the model; links in the text raise HyperlinkClick.</summary>
+    [ViewItem(typeof(IModelStaticText))]
     public class StaticTextViewItem : DevExpress.ExpressApp.Editors.StaticText
     {
         private LabelControl label;

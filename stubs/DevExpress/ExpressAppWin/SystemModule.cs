@@ -1,6 +1,9 @@
 // Stand-in for DevExpress.ExpressApp.Win.SystemModule (Windows Forms system module, its controllers and model options): only what NorneVio calls.
 using System;
+using System.ComponentModel;
+using System.Windows.Forms;
 using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.Model;
 
 namespace DevExpress.ExpressApp.Win.SystemModule
@@ -125,4 +128,86 @@ namespace DevExpress.ExpressApp.Win.SystemModule
             }
         }
     }
+
+    /// <summary>The Close action of view windows (documents and dialogs); the main window closes with its form.</summary>
+    public class CloseWindowController : WindowController
+    {
+        public CloseWindowController()
+        {
+            CloseAction = new SimpleAction(this, "Close", "Close") { Caption = "Close", ImageName = "Action_Close" };
+            CloseAction.Execute += (s, e) => Window.Close();
+            TargetWindowType = WindowType.Child;
+        }
+
+        public SimpleAction CloseAction { get; private set; }
+
+        protected override void OnActivated()
+        {
+            base.OnActivated();
+            CloseAction.Active["ViewWindow"] = Window != null && Window.Context == TemplateContext.View;
+        }
+    }
+
+    /// <summary>
+    /// Save and Save and Close in detail views (the grid edits nothing in place; Cancel is a web
+    /// action); a document closing with unsaved changes asks whether to save them.
+    /// </summary>
+    public class WinModificationsController : DevExpress.ExpressApp.SystemModule.ModificationsController
+    {
+        public WinModificationsController()
+        {
+            TargetViewType = ViewType.DetailView;
+            CancelAction.Active["Win"] = false;
+        }
+
+        protected override void OnActivated()
+        {
+            base.OnActivated();
+            if (Frame is Window)
+            {
+                ((Window)Frame).Closing += Window_Closing;
+            }
+        }
+
+        protected override void OnDeactivated()
+        {
+            if (Frame is Window)
+            {
+                ((Window)Frame).Closing -= Window_Closing;
+            }
+            base.OnDeactivated();
+        }
+
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            Window window = (Window)sender;
+            if (e.Cancel || window.Context != TemplateContext.View || View == null || !View.IsRoot || ObjectSpace == null || !ObjectSpace.IsModified
+                || ModificationsHandlingMode != DevExpress.ExpressApp.SystemModule.ModificationsHandlingMode.Confirmation)
+            {
+                return;
+            }
+            DialogResult answer = MessageBox.Show(Form.ActiveForm, "Do you want to save changes?", View.Caption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+            if (answer == DialogResult.Cancel)
+            {
+                e.Cancel = true;
+            }
+            else if (answer == DialogResult.No)
+            {
+                ObjectSpace.Rollback();
+            }
+            else
+            {
+                try
+                {
+                    e.Cancel = !Save();
+                }
+                catch (Exception ex)
+                {
+                    e.Cancel = true;
+                    Application.HandleException(ex);
+                }
+            }
+        }
+    }
 }
+

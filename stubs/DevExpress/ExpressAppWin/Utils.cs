@@ -33,11 +33,20 @@ namespace DevExpress.ExpressApp.Win.Utils
             {
                 return;
             }
-            form = (Form)Activator.CreateInstance(splashFormType);
-            form.StartPosition = FormStartPosition.CenterScreen;
-            form.ShowInTaskbar = false;
-            form.Show();
-            form.Refresh();
+            try
+            {
+                form = (Form)Activator.CreateInstance(splashFormType);
+                form.StartPosition = FormStartPosition.CenterScreen;
+                form.ShowInTaskbar = false;
+                form.Show();
+                form.Refresh();
+            }
+            catch (Exception ex)
+            {
+                // As with a splash on its own thread, a splash that cannot be shown does not stop the start.
+                System.Diagnostics.Trace.WriteLine("Splash screen " + splashFormType.FullName + ": " + ex.GetBaseException().Message);
+                form = null;
+            }
         }
 
         public void Stop()
@@ -60,6 +69,7 @@ namespace DevExpress.ExpressApp.Win.Utils
             if (form != null && !form.IsDisposed)
             {
                 form.Text = displayText;
+                form.Refresh();
             }
         }
     }

@@ -116,13 +116,41 @@ namespace DevExpress.ExpressApp.Win
         {
             get { return base.Windows.OfType<WinWindow>().ToList(); }
         }
+
+        /// <summary>Messages are message boxes; the OK delegate runs after the box is closed.</summary>
+        protected override void ShowMessageCore(MessageOptions options)
+        {
+            MessageBoxIcon icon = options.Type == InformationType.Error ? MessageBoxIcon.Error
+                : options.Type == InformationType.Warning ? MessageBoxIcon.Warning : MessageBoxIcon.Information;
+            string caption = options.Win.Caption ?? (Application != null ? Application.Title ?? Application.ApplicationName : string.Empty);
+            MessageBox.Show(Form.ActiveForm, options.Message ?? string.Empty, caption, MessageBoxButtons.OK, icon);
+            if (options.OkDelegate != null)
+            {
+                options.OkDelegate();
+            }
+        }
     }
 
-    /// <summary>Views open as documents (inspectors) inside the main form.</summary>
+    /// <summary>
+    /// Views open as documents (tabs) inside the main form; a view already open (same view and
+    /// object) is brought to the front instead. Modal windows and popups are dialogs over the
+    /// active form. Documents opened before the main form exists are shown when it opens.
+    /// </summary>
     public class MdiShowViewStrategy : WinShowViewStrategyBase
     {
+        private readonly List<Form> pendingDocuments = new List<Form>();
+
         public MdiShowViewStrategy(XafApplication application) : base(application)
         {
+        }
+
+        private DevExpress.ExpressApp.Win.Templates.Ribbon.MainRibbonFormV2 MainForm
+        {
+            get
+            {
+                WinWindow main = Application != null ? Application.MainWindow as WinWindow : null;
+                return main != null ? main.Form as DevExpress.ExpressApp.Win.Templates.Ribbon.MainRibbonFormV2 : null;
+            }
         }
 
         /// <summary>The inspector window whose form is active in the main form (null when none).</summary>
@@ -144,11 +172,97 @@ namespace DevExpress.ExpressApp.Win
             }
             return null;
         }
+
+        /// <summary>Views asked for in the main window open as documents.</summary>
+        protected override void ShowViewCore(ShowViewParameters parameters, ShowViewSource showViewSource)
+        {
+            Window source = showViewSource != null ? showViewSource.SourceFrame as Window : null;
+            View view = parameters.CreatedView;
+            if (source != null && source.IsMain && view.IsRoot && parameters.TargetWindow != TargetWindow.NewModalWindow
+                && !parameters.Controllers.OfType<DevExpress.ExpressApp.SystemModule.DialogController>().Any())
+            {
+                WinWindow open = FindOpenWindow(view);
+                if (open != null)
+                {
+                    IObjectSpace objectSpace = view.ObjectSpace;
+                    view.Dispose();
+                    if (objectSpace != null && objectSpace != open.View.ObjectSpace)
+                    {
+                        objectSpace.Dispose();
+                    }
+                    if (open.Form != null)
+                    {
+                        open.Form.Activate();
+                    }
+                    return;
+                }
+                parameters.TargetWindow = TargetWindow.NewWindow;
+            }
+            base.ShowViewCore(parameters, showViewSource);
+        }
+
+        /// <summary>A document window showing the same view of the same object.</summary>
+        private WinWindow FindOpenWindow(View view)
+        {
+            ViewShortcut shortcut = view.CreateShortcut();
+            foreach (WinWindow window in Windows)
+            {
+                if (window.IsMain || window.View == null || window.View.IsDisposed || !(window.Form is DevExpress.ExpressApp.Win.Templates.Ribbon.DetailRibbonFormV2) || window.Form.Modal)
+                {
+                    continue;
+                }
+                ViewShortcut other = window.View.CreateShortcut();
+                if (other.ViewId == shortcut.ViewId && other.ObjectKey == shortcut.ObjectKey)
+                {
+                    return window;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>A form for the window: a dialog over the active form when modal, else a document of the main form.</summary>
+        protected override void ShowWindow(Window window, bool modal)
+        {
+            WinWindow winWindow = (WinWindow)window;
+            var form = new DevExpress.ExpressApp.Win.Templates.Ribbon.DetailRibbonFormV2(winWindow);
+            winWindow.Form = form;
+            window.SetTemplate(form);
+            if (modal)
+            {
+                form.ShowDialog(Form.ActiveForm);
+                return;
+            }
+            var main = MainForm;
+            if (main != null && !main.IsDisposed)
+            {
+                main.AddDocument(form);
+            }
+            else
+            {
+                pendingDocuments.Add(form);
+            }
+        }
+
+        /// <summary>Shows the documents opened before the main form existed.</summary>
+        public void ShowPendingDocuments(DevExpress.ExpressApp.Win.Templates.Ribbon.MainRibbonFormV2 mainForm)
+        {
+            foreach (Form form in pendingDocuments.Where(x => !x.IsDisposed).ToList())
+            {
+                mainForm.AddDocument(form);
+            }
+            pendingDocuments.Clear();
+        }
     }
 
-    /// <summary>The Windows Forms XAF application.</summary>
+    /// <summary>
+    /// The Windows Forms XAF application: the standard Windows editors and grid, the logon form,
+    /// the main form run as the message loop, message boxes. Closing the main form logs off and
+    /// saves the model differences.
+    /// </summary>
     public class WinApplication : DevExpress.ExpressApp.XafApplication
     {
+        private bool exited;
+
         public WinApplication()
         {
         }
@@ -175,6 +289,20 @@ namespace DevExpress.ExpressApp.Win
             return new WinWindow(this, context, controllers, isMain, activateControllersImmediately);
         }
 
+        /// <summary>References to business objects get the lookup editor, list views the grid (the other Windows editors register by attribute).</summary>
+        protected override DevExpress.ExpressApp.Editors.EditorsFactory CreateEditorsFactory()
+        {
+            DevExpress.ExpressApp.Editors.EditorsFactory factory = base.CreateEditorsFactory();
+            factory.LookupPropertyEditorType = typeof(DevExpress.ExpressApp.Win.Editors.LookupPropertyEditor);
+            factory.DefaultListEditorType = typeof(DevExpress.ExpressApp.Win.Editors.GridListEditor);
+            return factory;
+        }
+
+        protected override string GetUserModelDifferencesFolder()
+        {
+            return string.IsNullOrEmpty(UserModelDifferenceFilePath) ? base.GetUserModelDifferencesFolder() : UserModelDifferenceFilePath;
+        }
+
         protected virtual void OnLogonFormShowing(WinWindowShowingEventArgs args)
         {
             EventHandler<WinWindowShowingEventArgs> handler = LogonFormShowing;
@@ -184,13 +312,68 @@ namespace DevExpress.ExpressApp.Win
             }
         }
 
+        /// <summary>The logon form: the logon parameters' editors with Log On and Cancel, shown until one of them closes it.</summary>
+        protected override void ShowLogonWindow(Window logonWindow)
+        {
+            WinWindow window = (WinWindow)logonWindow;
+            OnLogonFormShowing(new WinWindowShowingEventArgs(window));
+            using (var form = new DevExpress.ExpressApp.Win.Templates.Ribbon.DetailRibbonFormV2(window))
+            {
+                form.Text = string.IsNullOrEmpty(Title) ? "Log On" : Title + " - Log On";
+                form.Size = new System.Drawing.Size(440, 220);
+                form.StartPosition = FormStartPosition.CenterScreen;
+                form.ShowInTaskbar = true;
+                window.Form = form;
+                window.SetTemplate(form);
+                form.ShowDialog();
+            }
+        }
+
+        /// <summary>A refused logon shows its message; the logon form stays open.</summary>
+        protected override void OnLogonFailed(Exception exception)
+        {
+            MessageBox.Show(Form.ActiveForm, exception.Message, string.IsNullOrEmpty(Title) ? "Log On" : Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        /// <summary>Runs the main form as the message loop; when it closes, logs off and saves the model.</summary>
+        protected override void ShowMainWindow(Window mainWindow)
+        {
+            WinWindow window = (WinWindow)mainWindow;
+            var form = new DevExpress.ExpressApp.Win.Templates.Ribbon.MainRibbonFormV2(window);
+            window.Form = form;
+            window.SetTemplate(form);
+            MdiShowViewStrategy strategy = ShowViewStrategy as MdiShowViewStrategy;
+            form.Shown += (s, e) =>
+            {
+                if (strategy != null)
+                {
+                    strategy.ShowPendingDocuments(form);
+                }
+            };
+            System.Windows.Forms.Application.Run(form);
+            if (IsLoggedOn)
+            {
+                LogOff();
+            }
+            if (!exited)
+            {
+                Exit();
+            }
+        }
+
+        public override void Exit()
+        {
+            exited = true;
+            base.Exit();
+        }
+
         /// <summary>Passes the error to the CustomHandleException handlers, then shows it in a message box.</summary>
         public override void HandleException(Exception exception)
         {
             base.HandleException(exception);
             if (exception != null)
             {
-                MessageBox.Show(exception.GetBaseException().Message, ApplicationName ?? "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(Form.ActiveForm, exception.GetBaseException().Message, string.IsNullOrEmpty(Title) ? ApplicationName ?? "Error" : Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }

@@ -29,39 +29,53 @@ namespace DevExpress.Xpo
     }
 
     /// <summary>
-    /// A data layer over one data store. Loading and commits are left to a data store that
-    /// overrides them (none yet: objects stay in their sessions); SQL goes to the store's
-    /// connection when it has one.
+    /// A data layer over one data store. Over an SQL connection, objects are loaded from and
+    /// committed to the ObjectStore of that database (one table of serialized objects, shared by
+    /// every data layer on the same database in the process); SQL goes to the store's connection.
+    /// Without a connection nothing is loaded or written and objects stay in their sessions.
     /// </summary>
     public class SimpleDataLayer : IDataLayer
     {
+        readonly ObjectStore objectStore;
+
         public SimpleDataLayer(IDataStore provider)
         {
             DataStore = provider;
+            if (SqlStore?.Connection != null) objectStore = ObjectStore.For(SqlStore.Connection);
         }
 
         public IDataStore DataStore { get; }
 
+        ConnectionProviderSql SqlStore => DataStore as ConnectionProviderSql;
+
         public AutoCreateOption AutoCreateOption => DataStore != null ? DataStore.AutoCreateOption : AutoCreateOption.None;
 
-        public IDbConnection Connection => (DataStore as ConnectionProviderSql)?.Connection;
+        public IDbConnection Connection => SqlStore?.Connection;
 
         public virtual void LoadObjects(Session session, Type type)
         {
+            objectStore?.LoadObjects(SqlStore, session, type);
         }
 
         public virtual void CommitChanges(Session session, IList<object> savedObjects, IList<object> deletedObjects)
         {
+            objectStore?.CommitChanges(SqlStore, session, savedObjects, deletedObjects);
         }
 
+        /// <summary>Deleted objects are removed from the store at commit, so there is nothing left to purge.</summary>
         public virtual void PurgeDeletedObjects(Session session)
         {
         }
 
         public virtual int ExecuteNonQuery(string sql)
         {
-            ConnectionProviderSql sqlStore = DataStore as ConnectionProviderSql;
-            return sqlStore != null ? sqlStore.ExecuteNonQuery(sql) : 0;
+            return SqlStore != null ? SqlStore.ExecuteNonQuery(sql) : 0;
+        }
+
+        /// <summary>The next free integer key of the type in the store; null without a store.</summary>
+        internal int? NextIntegerKey(Type type)
+        {
+            return objectStore?.NextIntegerKey(SqlStore, type);
         }
 
         public virtual void Dispose()

@@ -21,6 +21,7 @@ namespace DevExpress.Xpo.Metadata
     {
         static readonly ConcurrentDictionary<Type, XPClassInfo> cache = new ConcurrentDictionary<Type, XPClassInfo>();
         List<XPMemberInfo> members;
+        Dictionary<string, XPMemberInfo> membersByName;
 
         XPClassInfo(Type classType)
         {
@@ -59,6 +60,7 @@ namespace DevExpress.Xpo.Metadata
                             list.Add(new XPMemberInfo(this, property));
                         }
                     }
+                    membersByName = list.ToDictionary(m => m.Name);
                     members = list;
                 }
                 return members;
@@ -81,7 +83,8 @@ namespace DevExpress.Xpo.Metadata
 
         public XPMemberInfo FindMember(string memberName)
         {
-            return Members.FirstOrDefault(m => m.Name == memberName);
+            XPMemberInfo member;
+            return memberName != null && Members != null && membersByName.TryGetValue(memberName, out member) ? member : null;
         }
 
         public XPMemberInfo GetMember(string memberName)
@@ -118,11 +121,24 @@ namespace DevExpress.Xpo.Metadata
     {
         XPMemberInfo associated;
         bool associatedResolved;
+        ValueConverter converter;
+        bool converterResolved;
 
         internal XPMemberInfo(XPClassInfo owner, PropertyInfo property)
         {
             Owner = owner;
             Property = property;
+            // What the attributes and the type say is read once: the session asks on every property change.
+            IsKey = property.IsDefined(typeof(KeyAttribute), true);
+            AssociationAttribute association = (AssociationAttribute)property.GetCustomAttributes(typeof(AssociationAttribute), true).FirstOrDefault();
+            IsAssociation = association != null;
+            AssociationName = association?.Name;
+            IsAggregated = property.IsDefined(typeof(AggregatedAttribute), true);
+            AliasExpression = ((PersistentAliasAttribute)property.GetCustomAttributes(typeof(PersistentAliasAttribute), true).FirstOrDefault())?.AliasExpression;
+            IsAliased = AliasExpression != null;
+            CollectionElementType = FindCollectionElementType(property.PropertyType, association);
+            ReferenceType = typeof(XPBaseObject).IsAssignableFrom(property.PropertyType) ? property.PropertyType : null;
+            IsPersistent = FindIsPersistent();
         }
 
         public XPClassInfo Owner { get; }
@@ -135,17 +151,17 @@ namespace DevExpress.Xpo.Metadata
 
         public bool IsReadOnly => !Property.CanWrite || Property.GetSetMethod(true) == null;
 
-        public bool IsKey => Property.IsDefined(typeof(KeyAttribute), true);
+        public bool IsKey { get; }
 
-        public bool IsAssociation => Property.IsDefined(typeof(AssociationAttribute), true);
+        public bool IsAssociation { get; }
 
-        public bool IsAggregated => Property.IsDefined(typeof(AggregatedAttribute), true);
+        public bool IsAggregated { get; }
 
-        public string AssociationName => IsAssociation ? ((AssociationAttribute)Property.GetCustomAttributes(typeof(AssociationAttribute), true)[0]).Name : null;
+        public string AssociationName { get; }
 
-        public bool IsAliased => Property.IsDefined(typeof(PersistentAliasAttribute), true);
+        public bool IsAliased { get; }
 
-        public string AliasExpression => IsAliased ? ((PersistentAliasAttribute)Property.GetCustomAttributes(typeof(PersistentAliasAttribute), true)[0]).AliasExpression : null;
+        public string AliasExpression { get; }
 
         public int MappingFieldSize
         {
@@ -160,8 +176,13 @@ namespace DevExpress.Xpo.Metadata
         {
             get
             {
-                object[] converters = Property.GetCustomAttributes(typeof(ValueConverterAttribute), true);
-                return converters.Length > 0 ? ((ValueConverterAttribute)converters[0]).Converter : null;
+                if (!converterResolved)
+                {
+                    object[] converters = Property.GetCustomAttributes(typeof(ValueConverterAttribute), true);
+                    converter = converters.Length > 0 ? ((ValueConverterAttribute)converters[0]).Converter : null;
+                    converterResolved = true;
+                }
+                return converter;
             }
         }
 
@@ -171,35 +192,28 @@ namespace DevExpress.Xpo.Metadata
         public bool IsCollection => CollectionElementType != null;
 
         /// <summary>The element type of an XPCollection&lt;T&gt; member, or null.</summary>
-        public Type CollectionElementType
+        public Type CollectionElementType { get; }
+
+        static Type FindCollectionElementType(Type memberType, AssociationAttribute association)
         {
-            get
+            for (Type t = memberType; t != null; t = t.BaseType)
             {
-                for (Type t = MemberType; t != null; t = t.BaseType)
-                {
-                    if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(XPCollection<>)) return t.GetGenericArguments()[0];
-                }
-                if (typeof(XPBaseCollection).IsAssignableFrom(MemberType))
-                {
-                    object[] attributes = Property.GetCustomAttributes(typeof(AssociationAttribute), true);
-                    return attributes.Length > 0 ? ((AssociationAttribute)attributes[0]).ElementType : null;
-                }
-                return null;
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(XPCollection<>)) return t.GetGenericArguments()[0];
             }
+            return typeof(XPBaseCollection).IsAssignableFrom(memberType) ? association?.ElementType : null;
         }
 
         /// <summary>The persistent class this member refers to, or null for a value member.</summary>
-        public Type ReferenceType => typeof(XPBaseObject).IsAssignableFrom(MemberType) ? MemberType : null;
+        public Type ReferenceType { get; }
 
         /// <summary>Stored: a writable value or reference member, or one marked [Persistent]; not [NonPersistent], not an alias, not a collection.</summary>
-        public bool IsPersistent
+        public bool IsPersistent { get; }
+
+        bool FindIsPersistent()
         {
-            get
-            {
-                if (IsCollection || IsAliased || Property.IsDefined(typeof(NonPersistentAttribute), true)) return false;
-                if (Property.IsDefined(typeof(PersistentAttribute), true)) return true;
-                return Property.CanWrite && Property.GetSetMethod() != null && Property.GetGetMethod() != null;
-            }
+            if (IsCollection || IsAliased || Property.IsDefined(typeof(NonPersistentAttribute), true)) return false;
+            if (Property.IsDefined(typeof(PersistentAttribute), true)) return true;
+            return Property.CanWrite && Property.GetSetMethod() != null && Property.GetGetMethod() != null;
         }
 
         /// <summary>

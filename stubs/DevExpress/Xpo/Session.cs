@@ -14,10 +14,11 @@ namespace DevExpress.Xpo
     /// <summary>
     /// Keeps the objects created or loaded in it, which of them are new, changed or marked
     /// deleted, and the values changed objects had before, so a commit can hand the changes to
-    /// the data layer and a rollback can put the old values back. Without a data layer (or
-    /// before a later phase fills in its hooks) everything stays in memory. Nested units of
-    /// work share their parent's objects and keep their own record of changes to commit into
-    /// the parent or to roll back.
+    /// the data layer and a rollback can put the old values back. The data layer brings in the
+    /// stored objects of a type the first time the session needs that type, and writes a root
+    /// session's commit; without a data layer everything stays in memory. Nested units of work
+    /// share their parent's objects and keep their own record of changes to commit into the
+    /// parent or to roll back.
     /// </summary>
     public class Session : Component
     {
@@ -99,10 +100,52 @@ namespace DevExpress.Xpo
         /// <summary>The objects shared by a root session and the units of work nested in it.</summary>
         sealed class ObjectRegistry
         {
-            public readonly List<XPBaseObject> Objects = new List<XPBaseObject>();
+            public readonly ObjectList Objects = new ObjectList();
             public readonly HashSet<Type> LoadedTypes = new HashSet<Type>();
             public readonly List<Session> Sessions = new List<Session>();
+            public readonly Dictionary<string, XPBaseObject> Stored = new Dictionary<string, XPBaseObject>();
+            public readonly Dictionary<XPBaseObject, string> StoredIds = new Dictionary<XPBaseObject, string>();
+            public readonly List<XPBaseObject> PendingLoaded = new List<XPBaseObject>();
             public int LoadingCount;
+            public int TypeLoadDepth;
+        }
+
+        /// <summary>The objects of a session grouped by class, so finding those of one type doesn't look at all others.</summary>
+        sealed class ObjectList : IEnumerable<XPBaseObject>
+        {
+            readonly Dictionary<Type, List<XPBaseObject>> byType = new Dictionary<Type, List<XPBaseObject>>();
+
+            public void Add(XPBaseObject theObject)
+            {
+                List<XPBaseObject> list;
+                if (!byType.TryGetValue(theObject.GetType(), out list))
+                {
+                    list = new List<XPBaseObject>();
+                    byType[theObject.GetType()] = list;
+                }
+                list.Add(theObject);
+            }
+
+            public void Remove(XPBaseObject theObject)
+            {
+                List<XPBaseObject> list;
+                if (byType.TryGetValue(theObject.GetType(), out list)) list.Remove(theObject);
+            }
+
+            public void Clear()
+            {
+                byType.Clear();
+            }
+
+            /// <summary>The objects that are instances of the type (a class, base class or interface).</summary>
+            public IEnumerable<XPBaseObject> Of(Type type)
+            {
+                return byType.Where(pair => type.IsAssignableFrom(pair.Key)).SelectMany(pair => pair.Value);
+            }
+
+            public IEnumerator<XPBaseObject> GetEnumerator() => byType.Values.SelectMany(list => list).GetEnumerator();
+
+            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         }
 
         /// <summary>What changed in one session since its last commit or rollback.</summary>
@@ -173,8 +216,11 @@ namespace DevExpress.Xpo
             }
         }
 
+        /// <summary>The next free integer key for the type: from the data store when there is one, else one above the session's highest.</summary>
         internal int NextIntegerKey(Type type)
         {
+            int? stored = (DataLayer as SimpleDataLayer)?.NextIntegerKey(type);
+            if (stored.HasValue) return stored.Value;
             XPMemberInfo key = XPClassInfo.Get(type).KeyProperty;
             int max = 0;
             foreach (XPBaseObject o in LiveObjects(type))
@@ -189,22 +235,67 @@ namespace DevExpress.Xpo
         internal IEnumerable<XPBaseObject> LiveObjects(Type type)
         {
             EnsureTypeLoaded(type);
-            return registry.Objects.Where(o => type.IsInstanceOfType(o) && !o.IsDeleted && !o.IsInvalidated).ToList();
+            return registry.Objects.Of(type).Where(o => !o.IsDeleted && !o.IsInvalidated).ToList();
         }
 
-        void EnsureTypeLoaded(Type type)
+        /// <summary>
+        /// Asks the data layer once per type for the stored objects. Loading one type may load the
+        /// types it refers to; OnLoaded runs for all of them when the outermost load is done.
+        /// </summary>
+        internal void EnsureTypeLoaded(Type type)
         {
             IDataLayer layer = DataLayer;
             if (layer == null || committing || !registry.LoadedTypes.Add(type)) return;
             BeginObjectsLoading();
+            registry.TypeLoadDepth++;
             try
             {
                 layer.LoadObjects(RootSession, type);
+                if (registry.TypeLoadDepth == 1)
+                {
+                    for (int i = 0; i < registry.PendingLoaded.Count; i++) registry.PendingLoaded[i].CallOnLoaded();
+                }
             }
             finally
             {
+                if (--registry.TypeLoadDepth == 0) registry.PendingLoaded.Clear();
                 EndObjectsLoading();
             }
+        }
+
+        /// <summary>The stored object with the data store's id ("Type|key") already in the session, or null.</summary>
+        internal XPBaseObject FindStored(string storedId)
+        {
+            XPBaseObject found;
+            return registry.Stored.TryGetValue(storedId, out found) ? found : null;
+        }
+
+        internal string StoredIdOf(XPBaseObject theObject)
+        {
+            string id;
+            return registry.StoredIds.TryGetValue(theObject, out id) ? id : null;
+        }
+
+        /// <summary>Records that the object is the stored one with the id (after it was loaded or written).</summary>
+        internal void SetStored(XPBaseObject theObject, string storedId)
+        {
+            ForgetStored(theObject);
+            registry.Stored[storedId] = theObject;
+            registry.StoredIds[theObject] = storedId;
+        }
+
+        internal void ForgetStored(XPBaseObject theObject)
+        {
+            string old;
+            if (!registry.StoredIds.TryGetValue(theObject, out old)) return;
+            registry.StoredIds.Remove(theObject);
+            registry.Stored.Remove(old);
+        }
+
+        /// <summary>The data store queues each object it put into the session; OnLoaded runs once the load is complete.</summary>
+        internal void QueueLoaded(XPBaseObject theObject)
+        {
+            registry.PendingLoaded.Add(theObject);
         }
 
         Session RootSession => ParentSession == null ? this : ParentSession.RootSession;
@@ -341,7 +432,11 @@ namespace DevExpress.Xpo
                     {
                         if (member.IsAggregated) Delete(item);
                         else if (paired != null && paired.ReferenceType != null && ReferenceEquals(paired.GetValue(item), persistent)) paired.SetValue(item, null);
-                        else if (paired != null && paired.IsAssociationList) ((XPBaseObject)item).GetAssociationCollection(paired.Name, false)?.RemoveFromAssociation(persistent);
+                        else if (paired != null && paired.IsAssociationList)
+                        {
+                            ((XPBaseObject)item).GetAssociationCollection(paired.Name, false)?.RemoveFromAssociation(persistent);
+                            MarkModified((XPBaseObject)item, paired.Name, null);
+                        }
                     }
                 }
                 else if (member.ReferenceType != null)
@@ -441,8 +536,13 @@ namespace DevExpress.Xpo
                 if (ParentSession == null)
                 {
                     List<XPBaseObject> deleted = changes.Deleted.ToList();
+                    AssignIntegerKeys(saved);
                     DataLayer?.CommitChanges(this, saved.Cast<object>().ToList(), deleted.Cast<object>().ToList());
-                    foreach (XPBaseObject o in deleted) registry.Objects.Remove(o);
+                    foreach (XPBaseObject o in deleted)
+                    {
+                        registry.Objects.Remove(o);
+                        ForgetStored(o);
+                    }
                     foreach (Session s in registry.Sessions) s.changes.Clear();
                 }
                 else
@@ -461,6 +561,18 @@ namespace DevExpress.Xpo
                 foreach (XPBaseObject o in saved) o.IsSaving = false;
                 committing = false;
                 InTransaction = false;
+            }
+        }
+
+        /// <summary>Objects with an auto-generated integer key still unset (0 or less, e.g. AppSetting.Id) get the next free key.</summary>
+        void AssignIntegerKeys(IEnumerable<XPBaseObject> objects)
+        {
+            foreach (XPBaseObject o in objects)
+            {
+                XPMemberInfo key = o.ClassInfo.KeyProperty;
+                KeyAttribute keyAttribute = key?.FindAttributeInfo<KeyAttribute>();
+                if (keyAttribute == null || !keyAttribute.AutoGenerate || key.MemberType != typeof(int) || (int)key.GetValue(o) > 0) continue;
+                key.SetValue(o, NextIntegerKey(o.GetType()));
             }
         }
 
@@ -524,8 +636,10 @@ namespace DevExpress.Xpo
                 registry.Sessions.Remove(this);
                 if (ParentSession == null)
                 {
-                    foreach (XPBaseObject o in registry.Objects) o.IsInvalidated = true;
+                    foreach (XPBaseObject o in registry.Objects.ToList()) o.IsInvalidated = true;
                     registry.Objects.Clear();
+                    registry.Stored.Clear();
+                    registry.StoredIds.Clear();
                 }
                 changes.Clear();
             }

@@ -99,11 +99,12 @@ namespace DevExpress.Xpo
         /// </summary>
         internal void FillFromSession()
         {
+            XPMemberInfo paired = member.GetAssociatedMember();
+            // Asking the session first may load stored objects, which join this collection on their own.
+            ICollection candidates = paired == null ? new object[0] : Session.GetObjects(ObjectType, null);
             loaded = true;
             items.Clear();
-            XPMemberInfo paired = member.GetAssociatedMember();
-            if (paired == null) return;
-            foreach (object candidate in Session.GetObjects(ObjectType, null))
+            foreach (object candidate in candidates)
             {
                 XPBaseObject persistent = candidate as XPBaseObject;
                 if (persistent == null || persistent.IsDeleted) continue;
@@ -117,7 +118,7 @@ namespace DevExpress.Xpo
                     XPBaseCollection other = persistent.GetAssociationCollection(paired.Name, false);
                     linked = other != null && other.items.Contains(owner);
                 }
-                if (linked) items.Add(persistent);
+                if (linked && !items.Contains(persistent)) items.Add(persistent);
             }
             ApplySorting();
         }

@@ -30,7 +30,7 @@ namespace DevExpress.XtraGrid
 
         public GridControl()
         {
-            grid = new DataGridView
+            grid = new EnterKeyDataGridView
             {
                 Dock = DockStyle.Fill,
                 AutoGenerateColumns = false,
@@ -115,6 +115,21 @@ namespace DevExpress.XtraGrid
         private void EditingControl_KeyDown(object sender, KeyEventArgs e)
         {
             EditorKeyDown?.Invoke(this, e);
+        }
+
+        /// <summary>A DataGridView that lets KeyDown handlers take Enter before it moves to the next row.</summary>
+        private class EnterKeyDataGridView : DataGridView
+        {
+            protected override bool ProcessDialogKey(Keys keyData)
+            {
+                if (keyData == Keys.Enter && !IsCurrentCellInEditMode)
+                {
+                    var args = new KeyEventArgs(keyData);
+                    OnKeyDown(args);
+                    if (args.Handled) { return true; }
+                }
+                return base.ProcessDialogKey(keyData);
+            }
         }
     }
 

@@ -41,12 +41,16 @@ namespace NorneVio.Module.Helpers.Memsource
     /// </summary>
     public static class HelpersMemsource {
         /// <summary>
+        /// Root of the service's web API: the MemsourceWebUrl setting, else the address below. The
+        /// legacy v2, v4 and v8 calls append their api/... paths to it.
+        /// </summary>
+        static readonly string webUri = Helpers.ServiceAddress("MemsourceWebUrl", "https://cloud.memsource.com/web/");
+        /// <summary>
         /// Prefix for the v1 endpoints built from a relative service path. A call appends a path
         /// such as clients or projects/{id}/jobs, then the token query parameter. Several methods
-        /// below write full literal addresses with other versioned paths instead of using this
-        /// prefix.
+        /// below use other versioned paths under webUri instead of this prefix.
         /// </summary>
-        const string baseUri = "https://cloud.memsource.com/web/api2/v1/";
+        static readonly string baseUri = webUri + "api2/v1/";
 
         //získat zákazníky
         public static List<MemsourceClient> GetClients(IObjectSpace os, int pageNumber = 0) {
@@ -355,7 +359,7 @@ namespace NorneVio.Module.Helpers.Memsource
         /// a login at 10:00 is reused until 09:30 the next day.
         /// </summary>
         public static string Connect(string userName, string password) {
-            string uri = "https://cloud.memsource.com/web/api2/v1/auth/login";
+            string uri = baseUri + "auth/login";
             HttpClient client = new HttpClient();
 
             HttpMethod method = new HttpMethod("POST");
@@ -618,7 +622,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //založit soubor pro překlad
-            string service = "https://cloud.memsource.com/web/api/v8/job/create?token=" + token + "&project=" + projectId + "&due=" + job.Deadline.ToString("yyyy-MM-dd H:mm");
+            string service = webUri + "api/v8/job/create?token=" + token + "&project=" + projectId + "&due=" + job.Deadline.ToString("yyyy-MM-dd H:mm");
             // One targetLang parameter is appended per language, so two languages put targetLang
             // twice in the query. The deadline is written as date, a space, then 24-hour time.
             foreach (var lang in job.TargetLanguage) {
@@ -677,7 +681,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //nastavit status
-            var client = new RestClient("https://cloud.memsource.com/web/api/v8/job/setStatus");
+            var client = new RestClient(webUri + "api/v8/job/setStatus");
             // Token, job part id and status are sent as form parameters of a POST. The status
             // string is passed on exactly as given.
             var request = new RestRequest(Method.POST);
@@ -703,7 +707,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //získat počty segmentů
-            string service = "https://cloud.memsource.com/web/api/v8/job/getSegmentsCount?token=" + token + "&jobPart=" + id;
+            string service = webUri + "api/v8/job/getSegmentsCount?token=" + token + "&jobPart=" + id;
 
             // Any exception, including a reply that is not a JSON array, returns null.
             try {
@@ -739,7 +743,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //upozornit přiřazeného lingvistu
-            var client = new RestClient("https://cloud.memsource.com/web/api/v8/job/notifyAssignedLinguist");
+            var client = new RestClient(webUri + "api/v8/job/notifyAssignedLinguist");
             // The job part id and the mail template id are sent as form parameters. The method
             // returns true only on 200 or 201 and shows no message on failure.
             var request = new RestRequest(Method.POST);
@@ -763,7 +767,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //založit analýzu
-            var client = new RestClient("https://cloud.memsource.com/web/api/v2/analyse/create");
+            var client = new RestClient(webUri + "api/v2/analyse/create");
             var request = new RestRequest(Method.POST);
             request.AddParameter("token", token);
             // jobPart is added once per id, so RestSharp sends the parameter repeatedly; three ids
@@ -789,7 +793,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //získat projekty
-            string uri = "https://cloud.memsource.com/web/api2/v1/projects" + "?token=" + token;
+            string uri = baseUri + "projects" + "?token=" + token;
             // Paging follows the usual rule: only a positive page number is added to the query.
             if (pageNumber > 0) {
                 uri += string.Format("&pageNumber={0}", pageNumber);
@@ -838,7 +842,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //získat projekt
-            string uri = "https://cloud.memsource.com/web/api2/v1/projects/" + id + "?token=" + token;
+            string uri = baseUri + "projects/" + id + "?token=" + token;
 
             // Fetches one project by id and returns null on a failed status or an empty reply.
             using (HttpClient client = new HttpClient()) {
@@ -867,7 +871,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //založit projekt
-            string uri = "https://cloud.memsource.com/web/api2/v1/projects?token=" + token;
+            string uri = baseUri + "projects?token=" + token;
             // MemsourceProjectPost is the request shape and MemsourceProject the reply shape. Null
             // fields of the post object are omitted from the body, and dates are sent in UTC.
             JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings {
@@ -904,7 +908,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //volat službu
-            var client = new RestClient("https://cloud.memsource.com/web/api/v2/referenceFile/create");
+            var client = new RestClient(webUri + "api/v2/referenceFile/create");
             // A form POST to a versioned reference-file endpoint, carrying the token and project
             // id.
             var request = new RestRequest(Method.POST);
@@ -970,7 +974,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //získat termbáze projektu
-            string uri = "https://cloud.memsource.com/web/api2/v1/projects/" + projectId + "/termBases?token=" + token;
+            string uri = baseUri + "projects/" + projectId + "/termBases?token=" + token;
             // Unlike the paged lists, this reply is an object that holds a termBases array rather
             // than a content page. A missing key, a non-array value or a failed status leaves the
             // empty list.
@@ -1003,7 +1007,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //získat translation memories projektu
-            string uri = "https://cloud.memsource.com/web/api2/v1/projects/" + projectId + "/transMemories?token=" + token;
+            string uri = baseUri + "projects/" + projectId + "/transMemories?token=" + token;
             var result = new List<MemsourceProjectTms>();
             using (HttpClient client = new HttpClient()) {
                 HttpResponseMessage res = client.GetAsync(uri).Result;
@@ -1032,7 +1036,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //získat šablony projektů
-            string uri = "https://cloud.memsource.com/web/api2/v1/projectTemplates?token=" + token;
+            string uri = baseUri + "projectTemplates?token=" + token;
             // The usual page rule applies to project templates.
             if (pageNumber > 0) {
                 uri += string.Format("&pageNumber={0}", pageNumber);
@@ -1066,7 +1070,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //založit projekt
-            string uri = "https://cloud.memsource.com/web/api2/v1/projects/applyTemplate/" + templateId + "?token=" + token;
+            string uri = baseUri + "projects/applyTemplate/" + templateId + "?token=" + token;
             // These settings are used only to deserialize the reply; the request body is built by
             // hand below.
             JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings {
@@ -1441,7 +1445,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //vytvoření tm
-            string uri = "https://cloud.memsource.com/web/api2/v1/transMemories?token=" + token;
+            string uri = baseUri + "transMemories?token=" + token;
             // Same settings as the other create calls: null properties are omitted, and dates are
             // sent in UTC.
             JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings {
@@ -1484,7 +1488,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //volat službu
-            var client = new RestClient("https://cloud.memsource.com/web/api/v4/transMemory/listByProject");
+            var client = new RestClient(webUri + "api/v4/transMemory/listByProject");
             var request = new RestRequest(Method.POST);
             request.AddParameter("token", token);
             // A form POST to a versioned listing endpoint, with the project's MemsourceId as the
@@ -1516,7 +1520,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             // projectId becomes a path segment of the project's transMemories endpoint.
-            string uri = "https://cloud.memsource.com/web/api2/v1/projects/" + projectId + "/transMemories?token=" + token;
+            string uri = baseUri + "projects/" + projectId + "/transMemories?token=" + token;
             JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings {
                 NullValueHandling = NullValueHandling.Ignore,
                 MissingMemberHandling = MissingMemberHandling.Ignore,
@@ -1579,7 +1583,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //vytvoření tb
-            string uri = "https://cloud.memsource.com/web/api2/v1/termBases?token=" + token;
+            string uri = baseUri + "termBases?token=" + token;
             // Create settings as elsewhere; the term base object is posted and the reply is read
             // back as the same type.
             JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings {
@@ -1619,7 +1623,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //volat službu
-            string uri = "https://cloud.memsource.com/web/api2/v1/termBases?token=" + token;
+            string uri = baseUri + "termBases?token=" + token;
             // project.Languages holds comma-separated LanguageCombination ids. Each trimmed piece
             // is matched against Id.ToString(), and ids with no match are skipped.
             if (!Helpers.IsNullOrWhiteSpace(project.Languages)) {
@@ -1674,7 +1678,7 @@ namespace NorneVio.Module.Helpers.Memsource
                 return false;
             }
 
-            string uri = "https://cloud.memsource.com/web/api2/v1/projects/" + projectId + "/termBases?token=" + token;
+            string uri = baseUri + "projects/" + projectId + "/termBases?token=" + token;
             JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings {
                 NullValueHandling = NullValueHandling.Ignore,
                 MissingMemberHandling = MissingMemberHandling.Ignore,
@@ -1734,7 +1738,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //získat uživatele
-            string uri = "https://cloud.memsource.com/web/api2/v1/users?token=" + token;
+            string uri = baseUri + "users?token=" + token;
             // The usual page rule applies to users.
             if (pageNumber > 0) {
                 uri += string.Format("&pageNumber={0}", pageNumber);
@@ -1771,7 +1775,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //získat uživatele
-            string uri = "https://cloud.memsource.com/web/api2/v1/users/" + id + "?token=" + token;
+            string uri = baseUri + "users/" + id + "?token=" + token;
 
             using (HttpClient client = new HttpClient()) {
                 HttpResponseMessage res = client.GetAsync(uri).Result;
@@ -1799,7 +1803,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //vytvoření uživatele
-            string uri = "https://cloud.memsource.com/web/api2/v1/users?token=" + token;
+            string uri = baseUri + "users?token=" + token;
             JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings {
                 NullValueHandling = NullValueHandling.Ignore,
                 MissingMemberHandling = MissingMemberHandling.Ignore,
@@ -1871,7 +1875,7 @@ namespace NorneVio.Module.Helpers.Memsource
             }
 
             //odeslání přihlašovacích údajů
-            string uri = "https://cloud.memsource.com/web/api2/v1/users/" + id + "/emailLoginInformation?token=" + token;
+            string uri = baseUri + "users/" + id + "/emailLoginInformation?token=" + token;
             JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings();
             jsonSerializerSettings.NullValueHandling = NullValueHandling.Ignore;
             jsonSerializerSettings.MissingMemberHandling = MissingMemberHandling.Ignore;

@@ -1,0 +1,141 @@
+/*
+ * Bulk mail as the mail composer makes it: a message takes the default account, a template's subject
+ * and text, recipients, a stored and a disk attachment; HelpersMail.SendMailSenderMessage (the
+ * "Send message(s)" action) sends one message per recipient over SMTP, read back from the server.
+ */
+using System.IO;
+using System.Linq;
+using System.Text;
+using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Xpo;
+using DevExpress.Persistent.BaseImpl;
+using DevExpress.Xpo;
+using MimeKit;
+using NorneVio.Module.BusinessObjects.Other;
+using NorneVio.Module.Helpers;
+using Xunit;
+
+namespace NorneVio.Tests.Mail
+{
+    [Collection("Mail server")]
+    public class BulkMailTests
+    {
+        private readonly SmtpServer server;
+
+        public BulkMailTests(SmtpServer server)
+        {
+            this.server = server;
+        }
+
+        /// <summary>The default mail account, pointed at the tests' SMTP server.</summary>
+        internal static EmailAccount Account(IObjectSpace os)
+        {
+            EmailAccount account = os.CreateObject<EmailAccount>();
+            account.Name = "office@agency.example";
+            account.FromName = "Agency Office";
+            account.Login = SmtpServer.Login;
+            account.Password = SmtpServer.Password;
+            account.Smtp = SmtpServer.Host;
+            account.Port = SmtpServer.Port;
+            account.Default = true;
+            return account;
+        }
+
+        [Fact]
+        public void ComposedMessageReachesEachRecipientWithSubjectBodyAndAttachments()
+        {
+            byte[] rates = Encoding.ASCII.GetBytes("%PDF-1.4 rates 2024");
+            string glossary = Path.Combine(SmtpServer.DataFolder(), "glossary.txt");
+            using (UnitOfWork uow = new UnitOfWork())
+            {
+                IObjectSpace os = new XPObjectSpace(uow);
+                EmailAccount account = Account(os);
+                MessageTemplate template = os.CreateObject<MessageTemplate>();
+                template.Name = "Rates";
+                template.Subject = "Rates for {RecipientFirstName}";
+                template.Text = "<html><body><p>Dear {RecipientTitle} {RecipientLastName},</p><p>attached: {Files}</p></body></html>";
+
+                MailSenderMessage message = os.CreateObject<MailSenderMessage>();
+                Assert.Same(account, message.EmailAccount);
+                message.ApplyTemplate(template);
+                // Recipients as the contractor and contact pickers copy them (a contact's second address goes to CC).
+                message.MailMessageRecipientCollection.Add(Recipient(os, "Anna", "Berg", "Ms", "anna.berg@vendors.example", null));
+                message.MailMessageRecipientCollection.Add(Recipient(os, "Tom", "Ray", "Mr", "tom.ray@client.example", "tom@home.example"));
+                InternalFileAttachment stored = os.CreateObject<InternalFileAttachment>();
+                stored.File = os.CreateObject<FileData>();
+                stored.File.FileName = "rates.pdf";
+                stored.File.Content = rates;
+                message.InternalFileAttachmentCollection.Add(stored);
+                MailMessageExternalAttachment onDisk = os.CreateObject<MailMessageExternalAttachment>();
+                onDisk.FilePath = glossary;
+                message.MailMessageExternalAttachmentCollection.Add(onDisk);
+                os.CommitChanges();
+
+                var result = HelpersMail.SendMailSenderMessage(null, os, message);
+
+                Assert.True(result.Key, result.Value);
+                Assert.True(message.Sent);
+                MimeMessage anna = server.ReceivedFor("anna.berg@vendors.example").Single();
+                Assert.Equal("Rates for Anna", anna.Subject);
+                Assert.Equal("office@agency.example", anna.From.Mailboxes.Single().Address);
+                Assert.Equal(new[] { "anna.berg@vendors.example" }, anna.To.Mailboxes.Select(m => m.Address));
+                Assert.Contains("Dear Ms Berg,", anna.HtmlBody);
+                Assert.Contains("attached: rates.pdf, glossary.txt", anna.HtmlBody);
+                var files = anna.Attachments.OfType<MimePart>().ToDictionary(p => p.FileName, Content);
+                Assert.Equal(rates, files["rates.pdf"]);
+                Assert.Equal(File.ReadAllBytes(glossary), files["glossary.txt"]);
+
+                MimeMessage tom = server.ReceivedFor("tom.ray@client.example").Single();
+                Assert.Equal("Rates for Tom", tom.Subject);
+                Assert.Contains("Dear Mr Ray,", tom.HtmlBody);
+                Assert.Equal(new[] { "tom@home.example" }, tom.Cc.Mailboxes.Select(m => m.Address));
+                Assert.Equal(tom.MessageId, server.ReceivedFor("tom@home.example").Single().MessageId);
+                Assert.Equal(2, tom.Attachments.Count());
+            }
+        }
+
+        /// <summary>The rich-text editor's &lt;&lt;Variable&gt;&gt; is filled like {Variable}; a pasted image travels as an inline part.</summary>
+        [Fact]
+        public void EscapedVariablesAreFilledAndPastedImagesTravelInline()
+        {
+            using (UnitOfWork uow = new UnitOfWork())
+            {
+                IObjectSpace os = new XPObjectSpace(uow);
+                Account(os);
+                MailSenderMessage message = os.CreateObject<MailSenderMessage>();
+                message.Subject = "Logo";
+                message.Text = "<p>Hello &lt;&lt;RecipientFirstName&gt;&gt;</p><img src=\"data:image/png;base64,iVBORw0KGgo=\" />";
+                message.MailMessageRecipientCollection.Add(Recipient(os, "Lena", "Gray", null, "lena.gray@vendors.example", null));
+
+                var result = HelpersMail.SendMailSenderMessage(null, os, message);
+
+                Assert.True(result.Key, result.Value);
+                MimeMessage lena = server.ReceivedFor("lena.gray@vendors.example").Single();
+                Assert.Contains("<p>Hello Lena</p>", lena.HtmlBody);
+                MimePart image = lena.BodyParts.OfType<MimePart>().Single(p => p.ContentId != null);
+                Assert.Contains("cid:" + image.ContentId, lena.HtmlBody);
+                Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, Content(image));
+            }
+        }
+
+        internal static MailMessageRecipient Recipient(IObjectSpace os, string name, string lastName, string title, string email, string cc)
+        {
+            MailMessageRecipient recipient = os.CreateObject<MailMessageRecipient>();
+            recipient.Name = name;
+            recipient.LastName = lastName;
+            recipient.Title = title;
+            recipient.Email = email;
+            recipient.CC = cc;
+            return recipient;
+        }
+
+        private static byte[] Content(MimePart part)
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                part.Content.DecodeTo(stream);
+                return stream.ToArray();
+            }
+        }
+    }
+}

@@ -1,0 +1,116 @@
+/*
+ * A small application for the Memsource tests: business objects in a fresh SQLite file (through the
+ * SQL CE stand-in, as the program keeps them locally), non-persistent objects in their own object
+ * spaces, messages collected instead of shown (web mode), application settings stored as the
+ * program stores them (the token cache), and a Memsource account of its own on the stand-in
+ * (MemsourceService on 127.0.0.1:18081), whose login and password the program's user holds.
+ */
+using System;
+using System.Collections.Generic;
+using System.Data.SqlServerCe;
+using System.IO;
+using System.Linq;
+using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.SystemModule;
+using DevExpress.ExpressApp.Xpo;
+using DevExpress.Persistent.Base;
+using Newtonsoft.Json.Linq;
+using NorneVio.Module.BusinessObjects;
+using NorneVio.Module.Helpers;
+using StandInServers;
+
+namespace NorneVio.Tests.Memsource
+{
+    public sealed class MemsourceTestApp : XafApplication
+    {
+        private readonly string file = Path.Combine(Path.GetTempPath(), "nornevio-memsource-" + Guid.NewGuid().ToString("N") + ".sdf");
+
+        /// <summary>An application whose user holds the login of a new account, with the given password (the right one by default).</summary>
+        public MemsourceTestApp(string password = null)
+        {
+            ObjectSpaceProviders.Add(new XPObjectSpaceProvider(null, new SqlCeConnection("Data Source=" + file)));
+            ObjectSpaceProviders.Add(new NonPersistentObjectSpaceProvider(TypesInfo, null));
+            SessionParameters.app = this;
+            SessionParameters.Web = true;
+            ValueManager.GetValueManager<XafApplication>("evvavoApplication").Value = this;
+            SessionParametersUser.MemsourceToken = null;
+            SessionParametersUser.MemsourceTokenDue = DateTime.MinValue;
+
+            Service = StandIns.Host.Get<MemsourceService>();
+            Login = "pm" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Password = "Secret-" + Login;
+            Account = Service.AddUser(Login, Password, "PROJECT_MANAGER", "Petra", "Novak", Login + "@agency.example");
+            SessionParametersUser.MemsourceUserName = Login;
+            using (IObjectSpace os = CreateObjectSpace())
+            {
+                User user = os.CreateObject<User>();
+                user.MemSourceLogin = Login;
+                user.MemSourcePassword = password ?? Password;
+                os.CommitChanges();
+            }
+        }
+
+        public MemsourceService Service { get; private set; }
+        public string Login { get; private set; }
+        public string Password { get; private set; }
+        public JObject Account { get; private set; }
+
+        public List<string> Messages
+        {
+            get { return ShowViewStrategy.ShownMessages.Select(x => x.Message).ToList(); }
+        }
+
+        /// <summary>Shows the view in a frame with the controller, which activates it as the program does.</summary>
+        public T Show<T>(T controller, View view) where T : Controller
+        {
+            var frame = new Frame(this, TemplateContext.View, controller);
+            frame.SetView(view);
+            return controller;
+        }
+
+        /// <summary>Runs an item of a controller's single-choice action.</summary>
+        public static void Run(Controller controller, string actionId, string itemId)
+        {
+            var action = (SingleChoiceAction)controller.Actions.First(x => x.Id == actionId);
+            action.DoExecute(action.Items.First(x => x.Id == itemId));
+        }
+
+        /// <summary>Runs a simple action of a controller.</summary>
+        public static void Run(Controller controller, string actionId)
+        {
+            ((SimpleAction)controller.Actions.First(x => x.Id == actionId)).DoExecute();
+        }
+
+        /// <summary>The view of the newest open popup.</summary>
+        public View Popup
+        {
+            get { return ShowViewStrategy.Windows.Last().View; }
+        }
+
+        /// <summary>Accepts the newest open popup (OK), after choosing its current object when one is given.</summary>
+        public void Accept(object current = null)
+        {
+            Window window = ShowViewStrategy.Windows.Last();
+            if (current != null) window.View.CurrentObject = current;
+            window.GetController<DialogController>().AcceptAction.DoExecute();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                SessionParameters.Web = false;
+                SessionParameters.app = null;
+                ValueManager.GetValueManager<XafApplication>("evvavoApplication").Value = null;
+                SessionParametersUser.MemsourceUserName = null;
+                SessionParametersUser.MemsourceToken = null;
+                SessionParametersUser.MemsourceTokenDue = DateTime.MinValue;
+                foreach (IObjectSpaceProvider provider in ObjectSpaceProviders)
+                    (provider as IDisposable)?.Dispose();
+                try { File.Delete(file); } catch (Exception) { }
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
