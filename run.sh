@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # NorneVio's two commands.
-#   ./run.sh test   installs what is missing (Mono, Xvfb), builds everything and runs the tests under Mono
+#   ./run.sh test   installs what is missing (Mono, Xvfb, aiosmtpd), builds everything and runs the tests under Mono
 #   ./run.sh start  builds and starts the program (under xvfb-run when there is no display)
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -11,6 +11,8 @@ install_missing() {
     local need=()
     command -v mono >/dev/null || need+=(mono-complete)
     command -v xvfb-run >/dev/null || need+=(xvfb xauth)
+    # The mail tests' SMTP server is Debian's aiosmtpd, run by the system python3.
+    /usr/bin/python3 -c 'import aiosmtpd' 2>/dev/null || need+=(python3-aiosmtpd)
     if [ ${#need[@]} -gt 0 ]; then
         apt-get update -qq
         DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null

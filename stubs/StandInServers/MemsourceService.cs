@@ -3,8 +3,8 @@
 // (who are also the accounts that log in), clients, domains, subdomains, project and mail templates, projects, jobs with
 // their files, reference files, analyses, term bases and translation memories in its own state and answers from it.
 // Every call but the login needs a token that a login gave out; refusals carry errorCode and errorDescription as the
-// real API's do. A new service holds one administrator account, one mail template and one project template so that a
-// run from the program's start can log in and pick them; tests add their own with the public members.
+// real API's do. A new service holds one administrator account (admin / memsource), one mail template and one project
+// template so that a run from the program's start can log in and pick them; tests add their own with the public members.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,7 +26,7 @@ namespace StandInServers
     /// <summary>
     /// Records are kept as the JSON objects the API sends (ids are numeric strings, uids are letters and digits; a
     /// project, job or user is found by either). Lists answer in pages of 50: {totalElements, totalPages, pageSize,
-    /// pageNumber, numberOfElements, content}.
+    /// pageNumber, numberOfElements, content}. A project made from a template also names it in templateId.
     /// </summary>
     public class MemsourceService : IStandInService
     {
@@ -672,7 +672,6 @@ namespace StandInServers
         private JObject JobView(JObject job)
         {
             var view = (JObject)job.DeepClone();
-            view.Remove("sourceLang");
             JObject project = FindProject((string)job["project"]["uid"]);
             if (project != null) view["project"] = new JObject { ["uid"] = project["uid"], ["id"] = project["id"], ["name"] = project["name"], ["dateCreated"] = project["dateCreated"], ["purchaseOrder"] = project["purchaseOrder"] };
             return view;

@@ -600,6 +600,7 @@ namespace DevExpress.ExpressApp
         private readonly List<IObjectSpaceProvider> objectSpaceProviders = new List<IObjectSpaceProvider>();
         private readonly List<Type> controllerTypes = new List<Type>();
         private List<Type> frameControllerTypes;
+        private readonly HashSet<Type> failedControllerTypes = new HashSet<Type>();
         private readonly List<WeakReference> listViews = new List<WeakReference>();
         private ISecurityStrategyBase security;
         private IObjectSpace logonObjectSpace;
@@ -1254,7 +1255,7 @@ namespace DevExpress.ExpressApp
 
         public DetailView CreateDetailView(IObjectSpace objectSpace, object obj, View sourceView)
         {
-            return CreateDetailView(objectSpace, obj, sourceView == null || sourceView.IsRoot || objectSpace != sourceView.ObjectSpace);
+            return CreateDetailView(objectSpace, obj, sourceView == null || objectSpace != sourceView.ObjectSpace);
         }
 
         public DetailView CreateDetailView(IObjectSpace objectSpace, string detailViewId, bool isRoot)
@@ -1452,7 +1453,7 @@ namespace DevExpress.ExpressApp
                 }
                 catch (Exception ex)
                 {
-                    Trace.WriteLine("Controller " + type.FullName + ": " + ex.GetBaseException().Message);
+                    if (failedControllerTypes.Add(type)) Trace.WriteLine("Controller " + type.FullName + " cannot be created: " + ex.GetBaseException());
                 }
             }
             return result;

@@ -351,6 +351,7 @@ namespace DevExpress.ExpressApp.Model.Core
             public static string Get_ToolTip(IModelMemberViewItem i) { return i.ModelMember?.ToolTip; }
             public static Type Get_PropertyEditorType(IModelMemberViewItem i) { return ReflectionHelper.FindType(i.ModelMember?.PropertyEditorType); }
             public static string Get_DataSourceProperty(IModelMemberViewItem i) { return i.ModelMember?.MemberInfo?.FindAttribute<DataSourcePropertyAttribute>()?.DataSourceProperty; }
+            public static bool Get_IsPassword(IModelMemberViewItem i) { return i.ModelMember?.MemberInfo?.FindAttribute<PasswordPropertyTextAttribute>()?.Password ?? false; }
             public static string Get_DataSourceCriteria(IModelMemberViewItem i) { return i.ModelMember?.MemberInfo?.FindAttribute<DataSourceCriteriaAttribute>()?.DataSourceCriteria; }
         }
 

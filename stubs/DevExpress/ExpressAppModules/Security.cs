@@ -271,6 +271,8 @@ namespace DevExpress.ExpressApp.Security
     public class SecurityStrategyComplex : SecurityStrategy
     {
         private readonly Dictionary<string, DevExpress.Data.Filtering.CriteriaOperator> parsedCriteria = new Dictionary<string, DevExpress.Data.Filtering.CriteriaOperator>();
+        private List<RoleRights> rights;
+        private object rightsUser;
 
         public SecurityStrategyComplex()
         {
@@ -286,6 +288,40 @@ namespace DevExpress.ExpressApp.Security
         public bool SupportNavigationPermissionsForTypes { get; set; }
         public bool AllowAnonymousAccess { get; set; }
 
+        /// <summary>Logs on and reads the user's roles and permissions once (they hold until the next logon or ReloadPermissions).</summary>
+        public override void Logon(IObjectSpace objectSpace)
+        {
+            base.Logon(objectSpace);
+            ReloadPermissions();
+        }
+
+        public override void Logoff()
+        {
+            rights = null;
+            rightsUser = null;
+            base.Logoff();
+        }
+
+        /// <summary>Reads the roles and permissions of the logged-on user again (after they were edited).</summary>
+        public void ReloadPermissions()
+        {
+            rightsUser = User;
+            rights = RoleRights.Read(User as DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser);
+        }
+
+        /// <summary>The user's role rights; null when nobody (or no permission-policy user) is logged on.</summary>
+        private List<RoleRights> Rights
+        {
+            get
+            {
+                if (!ReferenceEquals(rightsUser, User))
+                {
+                    ReloadPermissions();
+                }
+                return rights;
+            }
+        }
+
         /// <summary>
         /// Checks the operations (';'-separated; each must be granted) over the user's roles: a
         /// role grants an operation when it is administrative, or when its most specific answer
@@ -300,8 +336,8 @@ namespace DevExpress.ExpressApp.Security
         /// </summary>
         public override bool IsGranted(IObjectSpace objectSpace, Type objectType, string operation, object targetObject, string memberName)
         {
-            DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser user = User as DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser;
-            if (user == null)
+            List<RoleRights> roles = Rights;
+            if (roles == null)
             {
                 return true;
             }
@@ -309,12 +345,7 @@ namespace DevExpress.ExpressApp.Security
             {
                 objectType = targetObject.GetType();
             }
-            if (objectType == null || !IsSecuredType(objectType))
-            {
-                return true;
-            }
-            List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRole> roles = user.Roles.Cast<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRole>().ToList();
-            if (roles.Any(r => r.IsAdministrative))
+            if (objectType == null || !IsSecuredType(objectType) || roles.Any(r => r.IsAdministrative))
             {
                 return true;
             }
@@ -335,35 +366,29 @@ namespace DevExpress.ExpressApp.Security
         /// </summary>
         public override bool IsGrantedNavigation(string itemPath, Type objectType)
         {
-            DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser user = User as DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser;
-            if (user == null)
-            {
-                return true;
-            }
-            List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRole> roles = user.Roles.Cast<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRole>().ToList();
-            if (roles.Any(r => r.IsAdministrative))
+            List<RoleRights> roles = Rights;
+            if (roles == null || roles.Any(r => r.IsAdministrative))
             {
                 return true;
             }
             return roles.Any(r => IsNavigationGrantedByRole(r, itemPath ?? string.Empty, objectType));
         }
 
-        private bool IsNavigationGrantedByRole(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRoleBase role, string itemPath, Type objectType)
+        private bool IsNavigationGrantedByRole(RoleRights role, string itemPath, Type objectType)
         {
             string path = itemPath.Trim('/');
             bool childAllowed = false;
-            foreach (DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyNavigationPermissionObject permission in role.NavigationPermissions)
+            foreach (KeyValuePair<string, DevExpress.Persistent.Base.SecurityPermissionState?> permission in role.Navigation)
             {
-                string permissionPath = (permission.ItemPath ?? string.Empty).Trim('/');
-                if (string.Equals(permissionPath, path, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(permission.Key, path, StringComparison.OrdinalIgnoreCase))
                 {
-                    if (permission.NavigateState.HasValue)
+                    if (permission.Value.HasValue)
                     {
-                        return permission.NavigateState.Value == DevExpress.Persistent.Base.SecurityPermissionState.Allow;
+                        return permission.Value.Value == DevExpress.Persistent.Base.SecurityPermissionState.Allow;
                     }
                 }
-                else if (path.Length > 0 && permission.NavigateState == DevExpress.Persistent.Base.SecurityPermissionState.Allow
-                    && permissionPath.StartsWith(path + "/", StringComparison.OrdinalIgnoreCase))
+                else if (path.Length > 0 && permission.Value == DevExpress.Persistent.Base.SecurityPermissionState.Allow
+                    && permission.Key.StartsWith(path + "/", StringComparison.OrdinalIgnoreCase))
                 {
                     childAllowed = true;
                 }
@@ -374,13 +399,13 @@ namespace DevExpress.ExpressApp.Security
             }
             if (SupportNavigationPermissionsForTypes && objectType != null)
             {
-                DevExpress.Persistent.Base.SecurityPermissionState? state = GetTypeState(role, objectType, SecurityOperations.Navigate);
+                DevExpress.Persistent.Base.SecurityPermissionState? state = role.TypeState(objectType, SecurityOperations.Navigate);
                 if (state.HasValue)
                 {
                     return state.Value == DevExpress.Persistent.Base.SecurityPermissionState.Allow;
                 }
             }
-            return role.PermissionPolicy != DevExpress.Persistent.Base.SecurityPermissionPolicy.DenyAllByDefault;
+            return role.Policy != DevExpress.Persistent.Base.SecurityPermissionPolicy.DenyAllByDefault;
         }
 
         /// <summary>Stored (XPO) classes are secured; non-persistent classes are not.</summary>
@@ -394,14 +419,14 @@ namespace DevExpress.ExpressApp.Security
             return (operation ?? string.Empty).Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => x.Length > 0);
         }
 
-        private bool IsGrantedByRole(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRoleBase role, Type objectType, string operation, object targetObject, string memberName)
+        private bool IsGrantedByRole(RoleRights role, Type objectType, string operation, object targetObject, string memberName)
         {
-            List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject> typePermissions = TypePermissionsFor(role, objectType);
+            List<TypeRights> types = role.TypesFor(objectType);
             if (!string.IsNullOrEmpty(memberName) && (operation == SecurityOperations.Read || operation == SecurityOperations.Write))
             {
-                bool? memberAnswer = Combine(typePermissions.SelectMany(t => t.MemberPermissions)
-                    .Where(m => NamesMember(m.Members, memberName))
-                    .Select(m => Answer(operation == SecurityOperations.Read ? m.ReadState : m.WriteState, m.Criteria, targetObject)));
+                bool? memberAnswer = Combine(types.SelectMany(t => t.Members)
+                    .Where(m => m.Members.Contains(memberName))
+                    .Select(m => Answer(m.State(operation), m.Criteria, targetObject)));
                 if (memberAnswer.HasValue)
                 {
                     return memberAnswer.Value;
@@ -409,19 +434,18 @@ namespace DevExpress.ExpressApp.Security
             }
             if (operation != SecurityOperations.Create)
             {
-                bool? objectAnswer = Combine(typePermissions.SelectMany(t => t.ObjectPermissions)
-                    .Select(o => Answer(GetState(o, operation), o.Criteria, targetObject)));
+                bool? objectAnswer = Combine(types.SelectMany(t => t.Objects).Select(o => Answer(o.State(operation), o.Criteria, targetObject)));
                 if (objectAnswer.HasValue)
                 {
                     return objectAnswer.Value;
                 }
             }
-            DevExpress.Persistent.Base.SecurityPermissionState? typeState = GetTypeState(role, objectType, operation);
+            DevExpress.Persistent.Base.SecurityPermissionState? typeState = role.TypeState(objectType, operation);
             if (typeState.HasValue)
             {
                 return typeState.Value == DevExpress.Persistent.Base.SecurityPermissionState.Allow;
             }
-            switch (role.PermissionPolicy)
+            switch (role.Policy)
             {
                 case DevExpress.Persistent.Base.SecurityPermissionPolicy.AllowAllByDefault:
                     return true;
@@ -505,71 +529,130 @@ namespace DevExpress.ExpressApp.Security
             }
         }
 
-        private static bool NamesMember(string members, string memberName)
-        {
-            return (members ?? string.Empty).Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries)
-                .Any(x => string.Equals(x.Trim(), memberName, StringComparison.Ordinal));
-        }
-
-        /// <summary>The role's type permissions for the type and its base types, most specific first.</summary>
-        private static List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject> TypePermissionsFor(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRoleBase role, Type objectType)
-        {
-            List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject> all = role.TypePermissions.ToList();
-            List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject> result = new List<DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject>();
-            for (Type type = objectType; type != null; type = type.BaseType)
-            {
-                string name = type.FullName;
-                result.AddRange(all.Where(p => p.TargetTypeFullName == name));
-            }
-            return result;
-        }
-
-        private static DevExpress.Persistent.Base.SecurityPermissionState? GetTypeState(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRoleBase role, Type objectType, string operation)
-        {
-            foreach (DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject permission in TypePermissionsFor(role, objectType))
-            {
-                DevExpress.Persistent.Base.SecurityPermissionState? state = GetState(permission, operation);
-                if (state.HasValue)
-                {
-                    return state;
-                }
-            }
-            return null;
-        }
-
-        private static DevExpress.Persistent.Base.SecurityPermissionState? GetState(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject permission, string operation)
+        private static DevExpress.Persistent.Base.SecurityPermissionState? StateOf(string operation, DevExpress.Persistent.Base.SecurityPermissionState? read, DevExpress.Persistent.Base.SecurityPermissionState? write,
+            DevExpress.Persistent.Base.SecurityPermissionState? create, DevExpress.Persistent.Base.SecurityPermissionState? delete, DevExpress.Persistent.Base.SecurityPermissionState? navigate)
         {
             switch (operation)
             {
                 case SecurityOperations.Read:
-                    return permission.ReadState;
+                    return read;
                 case SecurityOperations.Write:
-                    return permission.WriteState;
+                    return write;
                 case SecurityOperations.Create:
-                    return permission.CreateState;
+                    return create;
                 case SecurityOperations.Delete:
-                    return permission.DeleteState;
+                    return delete;
                 case SecurityOperations.Navigate:
-                    return permission.NavigateState;
+                    return navigate;
                 default:
                     return null;
             }
         }
 
-        private static DevExpress.Persistent.Base.SecurityPermissionState? GetState(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyObjectPermissionsObject permission, string operation)
+        /// <summary>A role's rights, read from its permission objects at logon.</summary>
+        private sealed class RoleRights
         {
-            switch (operation)
+            public bool IsAdministrative;
+            public DevExpress.Persistent.Base.SecurityPermissionPolicy Policy;
+            public readonly List<TypeRights> Types = new List<TypeRights>();
+            public readonly List<KeyValuePair<string, DevExpress.Persistent.Base.SecurityPermissionState?>> Navigation = new List<KeyValuePair<string, DevExpress.Persistent.Base.SecurityPermissionState?>>();
+
+            public static List<RoleRights> Read(DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyUser user)
             {
-                case SecurityOperations.Read:
-                    return permission.ReadState;
-                case SecurityOperations.Write:
-                    return permission.WriteState;
-                case SecurityOperations.Delete:
-                    return permission.DeleteState;
-                case SecurityOperations.Navigate:
-                    return permission.NavigateState;
-                default:
+                if (user == null)
+                {
                     return null;
+                }
+                List<RoleRights> result = new List<RoleRights>();
+                foreach (DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyRole role in user.Roles)
+                {
+                    RoleRights rights = new RoleRights();
+                    rights.IsAdministrative = role.IsAdministrative;
+                    rights.Policy = role.PermissionPolicy;
+                    foreach (DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyTypePermissionObject permission in role.TypePermissions)
+                    {
+                        TypeRights type = new TypeRights();
+                        type.TypeFullName = permission.TargetTypeFullName;
+                        type.Read = permission.ReadState;
+                        type.Write = permission.WriteState;
+                        type.Create = permission.CreateState;
+                        type.Delete = permission.DeleteState;
+                        type.Navigate = permission.NavigateState;
+                        foreach (DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyObjectPermissionsObject objectPermission in permission.ObjectPermissions)
+                        {
+                            type.Objects.Add(new CriteriaRights(objectPermission.Criteria, objectPermission.ReadState, objectPermission.WriteState, objectPermission.DeleteState, objectPermission.NavigateState, null));
+                        }
+                        foreach (DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyMemberPermissionsObject memberPermission in permission.MemberPermissions)
+                        {
+                            type.Members.Add(new CriteriaRights(memberPermission.Criteria, memberPermission.ReadState, memberPermission.WriteState, null, null, memberPermission.Members));
+                        }
+                        rights.Types.Add(type);
+                    }
+                    foreach (DevExpress.Persistent.BaseImpl.PermissionPolicy.PermissionPolicyNavigationPermissionObject navigation in role.NavigationPermissions)
+                    {
+                        rights.Navigation.Add(new KeyValuePair<string, DevExpress.Persistent.Base.SecurityPermissionState?>((navigation.ItemPath ?? string.Empty).Trim('/'), navigation.NavigateState));
+                    }
+                    result.Add(rights);
+                }
+                return result;
+            }
+
+            /// <summary>The type rights for the type and its base types, most specific first.</summary>
+            public List<TypeRights> TypesFor(Type objectType)
+            {
+                List<TypeRights> result = new List<TypeRights>();
+                for (Type type = objectType; type != null; type = type.BaseType)
+                {
+                    string name = type.FullName;
+                    result.AddRange(Types.Where(t => t.TypeFullName == name));
+                }
+                return result;
+            }
+
+            public DevExpress.Persistent.Base.SecurityPermissionState? TypeState(Type objectType, string operation)
+            {
+                foreach (TypeRights type in TypesFor(objectType))
+                {
+                    DevExpress.Persistent.Base.SecurityPermissionState? state = StateOf(operation, type.Read, type.Write, type.Create, type.Delete, type.Navigate);
+                    if (state.HasValue)
+                    {
+                        return state;
+                    }
+                }
+                return null;
+            }
+        }
+
+        private sealed class TypeRights
+        {
+            public string TypeFullName;
+            public DevExpress.Persistent.Base.SecurityPermissionState? Read, Write, Create, Delete, Navigate;
+            public readonly List<CriteriaRights> Objects = new List<CriteriaRights>();
+            public readonly List<CriteriaRights> Members = new List<CriteriaRights>();
+        }
+
+        /// <summary>An object or member permission: states under a criteria (members: the names it covers).</summary>
+        private sealed class CriteriaRights
+        {
+            private readonly DevExpress.Persistent.Base.SecurityPermissionState? read, write, delete, navigate;
+
+            public CriteriaRights(string criteria, DevExpress.Persistent.Base.SecurityPermissionState? read, DevExpress.Persistent.Base.SecurityPermissionState? write,
+                DevExpress.Persistent.Base.SecurityPermissionState? delete, DevExpress.Persistent.Base.SecurityPermissionState? navigate, string members)
+            {
+                Criteria = criteria;
+                this.read = read;
+                this.write = write;
+                this.delete = delete;
+                this.navigate = navigate;
+                Members = new HashSet<string>((members ?? string.Empty).Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()));
+            }
+
+            public string Criteria { get; private set; }
+            public HashSet<string> Members { get; private set; }
+
+            public DevExpress.Persistent.Base.SecurityPermissionState? State(string operation)
+            {
+                return StateOf(operation, read, write, null, delete, navigate);
             }
         }
     }

@@ -349,7 +349,7 @@ namespace DevExpress.ExpressApp.Validation.AllContextsView
 {
     using DevExpress.Persistent.Validation;
 
-    /// <summary>Offers the Validate action: checks the current object against its Save and Delete rules and reports the broken ones.</summary>
+    /// <summary>Offers the Validate action: checks the current object against its Save rules and reports the broken ones (a ValidationException).</summary>
     public class ShowAllContextsController : DevExpress.ExpressApp.ViewController
     {
         public ShowAllContextsController()
@@ -365,7 +365,7 @@ namespace DevExpress.ExpressApp.Validation.AllContextsView
         {
             if (View != null && View.CurrentObject != null)
             {
-                Validator.RuleSet.Validate(ObjectSpace, View.CurrentObject, DefaultContexts.Save | DefaultContexts.Delete);
+                Validator.RuleSet.Validate(ObjectSpace, View.CurrentObject, DefaultContexts.Save);
             }
         }
     }

@@ -466,8 +466,14 @@ namespace DevExpress.ExpressApp.Win.Templates.Ribbon
             Controls.Add(Toolbar);
             Controls.Add(status);
             MdiChildActivate += MainForm_MdiChildActivate;
+        }
+
+        /// <summary>Shows the actions and the navigation of the main window's controllers (once they are activated).</summary>
+        public void BindControllers()
+        {
+            Toolbar.Rebuild();
             var navigationController = window.GetController<DevExpress.ExpressApp.SystemModule.ShowNavigationItemController>();
-            if (navigationController != null)
+            if (navigationController != null && navigationAction == null)
             {
                 navigationAction = navigationController.ShowNavigationItemAction;
                 navigationAction.ItemsChanged += (s, e) => BuildNavigation();

@@ -233,7 +233,7 @@ namespace DevExpress.ExpressApp.Win
                 return;
             }
             var main = MainForm;
-            if (main != null && !main.IsDisposed)
+            if (main != null && main.Visible)
             {
                 main.AddDocument(form);
             }
@@ -335,13 +335,19 @@ namespace DevExpress.ExpressApp.Win
             MessageBox.Show(Form.ActiveForm, exception.Message, string.IsNullOrEmpty(Title) ? "Log On" : Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
-        /// <summary>Runs the main form as the message loop; when it closes, logs off and saves the model.</summary>
+        /// <summary>
+        /// Makes the main form, activates the main window (its controllers, the startup view), gives
+        /// it the form as its template and runs the form as the message loop; when it closes, logs
+        /// off and saves the model.
+        /// </summary>
         protected override void ShowMainWindow(Window mainWindow)
         {
             WinWindow window = (WinWindow)mainWindow;
             var form = new DevExpress.ExpressApp.Win.Templates.Ribbon.MainRibbonFormV2(window);
             window.Form = form;
+            ActivateMainWindow(window);
             window.SetTemplate(form);
+            form.BindControllers();
             MdiShowViewStrategy strategy = ShowViewStrategy as MdiShowViewStrategy;
             form.Shown += (s, e) =>
             {
@@ -373,6 +379,7 @@ namespace DevExpress.ExpressApp.Win
             base.HandleException(exception);
             if (exception != null)
             {
+                System.Diagnostics.Trace.WriteLine(exception.ToString());
                 MessageBox.Show(Form.ActiveForm, exception.GetBaseException().Message, string.IsNullOrEmpty(Title) ? ApplicationName ?? "Error" : Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }

@@ -31,12 +31,13 @@ namespace DevExpress.XtraReports.UI
     public delegate void DataSourceRowEventHandler(object sender, DataSourceRowEventArgs e);
 
     /// <summary>
-    /// A report: its bands, data source, parameters, rules and page settings. Creating the document walks
-    /// the data rows, raising DataSourceRowChanged for each and AfterPrint at the end.
+    /// A report: its bands, data source, parameters, rules and page settings. Creating the document
+    /// walks the data rows (raising DataSourceRowChanged for each and AfterPrint at the end) and lays
+    /// out what the bands print on the pages of PrintingSystem.Document; ExportToPdf writes those pages.
     /// </summary>
     public class XtraReport : XtraReportBase, ISupportInitialize
     {
-        private int currentRowIndex = -1;
+        private object currentRow;
 
         public XtraReport()
         {
@@ -72,30 +73,28 @@ namespace DevExpress.XtraReports.UI
         /// <summary>The data row being printed, or null outside document creation.</summary>
         public object GetCurrentRow()
         {
-            IList rows = GetRows();
-            if (currentRowIndex < 0 || currentRowIndex >= rows.Count)
-            {
-                return null;
-            }
-            return rows[currentRowIndex];
+            return currentRow;
         }
 
-        /// <summary>Walks the data rows of the report, as printing does.</summary>
+        /// <summary>Creates the document from the data rows, as printing and previewing do.</summary>
         public void CreateDocument()
         {
-            IList rows = GetRows();
-            for (int i = 0; i < rows.Count; i++)
+            try
             {
-                currentRowIndex = i;
-                DataSourceRowChanged?.Invoke(this, new DataSourceRowEventArgs(i, rows.Count));
+                new DocumentBuilder(this, PrintingSystem.Document).Build();
+            }
+            finally
+            {
+                currentRow = null;
             }
             OnAfterPrint(EventArgs.Empty);
-            currentRowIndex = -1;
         }
 
+        /// <summary>Creates the document and writes it to the stream as PDF; the stream is left after the PDF's end.</summary>
         public void ExportToPdf(Stream stream)
         {
             CreateDocument();
+            PdfExport.Write(PrintingSystem.Document, stream);
         }
 
         public void ExportToPdf(string path)
@@ -106,27 +105,11 @@ namespace DevExpress.XtraReports.UI
             }
         }
 
-        /// <summary>The rows of DataSource: a list, a list source or any sequence.</summary>
-        private IList GetRows()
+        /// <summary>Called by the document creation before the bands of each data row are printed.</summary>
+        internal void OnRowPrinting(object row, int index, int count)
         {
-            object source = DataSource;
-            if (source is IListSource)
-            {
-                source = ((IListSource)source).GetList();
-            }
-            if (source is IList)
-            {
-                return (IList)source;
-            }
-            var rows = new ArrayList();
-            if (source is IEnumerable)
-            {
-                foreach (object row in (IEnumerable)source)
-                {
-                    rows.Add(row);
-                }
-            }
-            return rows;
+            currentRow = row;
+            DataSourceRowChanged?.Invoke(this, new DataSourceRowEventArgs(index, count));
         }
 
         public void BeginInit()

@@ -72,6 +72,12 @@ namespace DevExpress.Xpo
             return SqlStore != null ? SqlStore.ExecuteNonQuery(sql) : 0;
         }
 
+        /// <summary>Whether the store holds the object with the id ("Type|key"); null without a store.</summary>
+        internal bool? IsStored(string storedId)
+        {
+            return objectStore?.Contains(SqlStore, storedId);
+        }
+
         /// <summary>The next free integer key of the type in the store; null without a store.</summary>
         internal int? NextIntegerKey(Type type)
         {

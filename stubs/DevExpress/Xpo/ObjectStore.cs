@@ -145,17 +145,53 @@ namespace DevExpress.Xpo
             foreach (Tuple<Type, string, string> row in found)
             {
                 string id = StoredId(row.Item1.FullName, row.Item2);
-                if (session.FindStored(id) != null) continue;
-                XPBaseObject theObject = (XPBaseObject)Activator.CreateInstance(row.Item1, session);
-                XPMemberInfo key = theObject.ClassInfo.KeyProperty;
-                if (key != null) key.SetValue(theObject, ParseKey(row.Item2, key.MemberType));
-                session.SetStored(theObject, id);
+                XPBaseObject theObject = session.FindStored(id);
+                if (theObject != null)
+                {
+                    // Already in the session: taken again only when others stored other values and it has no changes of its own.
+                    if (session.StoredDataOf(theObject) == row.Item3 || session.IsObjectToSave(theObject) || theObject.IsDeleted) continue;
+                    Unlink(theObject);
+                }
+                else
+                {
+                    theObject = (XPBaseObject)Activator.CreateInstance(row.Item1, session);
+                    XPMemberInfo key = theObject.ClassInfo.KeyProperty;
+                    if (key != null) key.SetValue(theObject, ParseKey(row.Item2, key.MemberType));
+                }
+                session.SetStored(theObject, id, row.Item3);
                 made.Add(Tuple.Create(theObject, row.Item3));
             }
             foreach (Tuple<XPBaseObject, string> item in made)
             {
                 Fill(session, item.Item1, Parse(item.Item2));
                 session.QueueLoaded(item.Item1);
+            }
+        }
+
+        /// <summary>Before an object is filled again: its many-to-many links go (the stored ones come back with the values).</summary>
+        static void Unlink(XPBaseObject theObject)
+        {
+            foreach (XPMemberInfo member in theObject.ClassInfo.Members.Where(IsLinkList))
+            {
+                XPBaseCollection links = theObject.GetAssociationCollection(member.Name, false);
+                if (links == null) continue;
+                foreach (XPBaseObject other in links.Cast<object>().OfType<XPBaseObject>().ToList())
+                {
+                    links.RemoveFromAssociation(other);
+                    other.GetAssociationCollection(member.GetAssociatedMember().Name, false)?.RemoveFromAssociation(theObject);
+                }
+            }
+        }
+
+        /// <summary>Whether a row with the id is stored.</summary>
+        public bool Contains(ConnectionProviderSql provider, string storedId)
+        {
+            string[] parts = SplitId(storedId);
+            lock (this)
+            {
+                EnsureLoaded(provider);
+                Dictionary<string, string> ofType;
+                return rows.TryGetValue(parts[0], out ofType) && ofType.ContainsKey(parts[1]);
             }
         }
 
@@ -331,7 +367,7 @@ namespace DevExpress.Xpo
                     if (value is int && lastKeys.TryGetValue(key.Property.DeclaringType.FullName, out last) && (int)value > last) lastKeys[key.Property.DeclaringType.FullName] = (int)value;
                 }
             }
-            foreach (Tuple<XPBaseObject, string, string> write in writes) session.SetStored(write.Item1, write.Item2);
+            foreach (Tuple<XPBaseObject, string, string> write in writes) session.SetStored(write.Item1, write.Item2, write.Item3);
         }
 
         static JObject Serialize(XPBaseObject theObject)

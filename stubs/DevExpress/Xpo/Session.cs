@@ -105,6 +105,7 @@ namespace DevExpress.Xpo
             public readonly List<Session> Sessions = new List<Session>();
             public readonly Dictionary<string, XPBaseObject> Stored = new Dictionary<string, XPBaseObject>();
             public readonly Dictionary<XPBaseObject, string> StoredIds = new Dictionary<XPBaseObject, string>();
+            public readonly Dictionary<XPBaseObject, string> StoredData = new Dictionary<XPBaseObject, string>();
             public readonly List<XPBaseObject> PendingLoaded = new List<XPBaseObject>();
             public int LoadingCount;
             public int TypeLoadDepth;
@@ -276,12 +277,20 @@ namespace DevExpress.Xpo
             return registry.StoredIds.TryGetValue(theObject, out id) ? id : null;
         }
 
-        /// <summary>Records that the object is the stored one with the id (after it was loaded or written).</summary>
-        internal void SetStored(XPBaseObject theObject, string storedId)
+        /// <summary>The stored values the object was last loaded from or written with.</summary>
+        internal string StoredDataOf(XPBaseObject theObject)
+        {
+            string data;
+            return registry.StoredData.TryGetValue(theObject, out data) ? data : null;
+        }
+
+        /// <summary>Records that the object is the stored one with the id and values (after it was loaded or written).</summary>
+        internal void SetStored(XPBaseObject theObject, string storedId, string data)
         {
             ForgetStored(theObject);
             registry.Stored[storedId] = theObject;
             registry.StoredIds[theObject] = storedId;
+            registry.StoredData[theObject] = data;
         }
 
         internal void ForgetStored(XPBaseObject theObject)
@@ -289,7 +298,32 @@ namespace DevExpress.Xpo
             string old;
             if (!registry.StoredIds.TryGetValue(theObject, out old)) return;
             registry.StoredIds.Remove(theObject);
+            registry.StoredData.Remove(theObject);
             registry.Stored.Remove(old);
+        }
+
+        /// <summary>
+        /// Brings the session's stored objects up to date with the data store (for an object space
+        /// refresh, after its rollback): objects others changed get the stored values again (same
+        /// instances), objects others added come in when their type is asked for, objects others
+        /// deleted leave the session. Objects with uncommitted changes are left as they are.
+        /// </summary>
+        internal void ReloadStoredObjects()
+        {
+            SimpleDataLayer layer = DataLayer as SimpleDataLayer;
+            if (layer == null || ParentSession != null) return;
+            foreach (KeyValuePair<XPBaseObject, string> pair in registry.StoredIds.ToList())
+            {
+                XPBaseObject o = pair.Key;
+                if (layer.IsStored(pair.Value) != false || IsObjectToSave(o) || o.IsDeleted) continue;
+                o.IsDeleted = true;
+                DetachFromOwners(o);
+                registry.Objects.Remove(o);
+                ForgetStored(o);
+            }
+            List<Type> types = registry.LoadedTypes.ToList();
+            registry.LoadedTypes.Clear();
+            foreach (Type type in types) EnsureTypeLoaded(type);
         }
 
         /// <summary>The data store queues each object it put into the session; OnLoaded runs once the load is complete.</summary>
@@ -606,13 +640,24 @@ namespace DevExpress.Xpo
             AfterRollbackTransaction?.Invoke(this, new SessionManipulationEventArgs(this));
         }
 
+        /// <summary>The object leaves the collections of the objects it refers to and of its many-to-many partners.</summary>
         static void DetachFromOwners(XPBaseObject theObject)
         {
-            foreach (XPMemberInfo member in theObject.ClassInfo.Members.Where(m => m.IsAssociation && m.ReferenceType != null))
+            foreach (XPMemberInfo member in theObject.ClassInfo.Members.Where(m => m.IsAssociation))
             {
-                XPBaseObject owner = member.GetValue(theObject) as XPBaseObject;
                 XPMemberInfo paired = member.GetAssociatedMember();
-                if (owner != null && paired != null) owner.GetAssociationCollection(paired.Name, false)?.RemoveFromAssociation(theObject);
+                if (paired == null || !paired.IsAssociationList) continue;
+                if (member.ReferenceType != null)
+                {
+                    XPBaseObject owner = member.GetValue(theObject) as XPBaseObject;
+                    if (owner != null) owner.GetAssociationCollection(paired.Name, false)?.RemoveFromAssociation(theObject);
+                }
+                else if (member.IsAssociationList)
+                {
+                    XPBaseCollection links = theObject.GetAssociationCollection(member.Name, false);
+                    if (links == null) continue;
+                    foreach (XPBaseObject other in links.Cast<object>().OfType<XPBaseObject>().ToList()) other.GetAssociationCollection(paired.Name, false)?.RemoveFromAssociation(theObject);
+                }
             }
         }
 
@@ -640,6 +685,7 @@ namespace DevExpress.Xpo
                     registry.Objects.Clear();
                     registry.Stored.Clear();
                     registry.StoredIds.Clear();
+                    registry.StoredData.Clear();
                 }
                 changes.Clear();
             }

@@ -1,17 +1,21 @@
 /*
- * Bulk mail as the mail composer makes it: a message takes the default account, a template's subject
- * and text, recipients, a stored and a disk attachment; HelpersMail.SendMailSenderMessage (the
- * "Send message(s)" action) sends one message per recipient over SMTP, read back from the server.
+ * Bulk mail in the mail composer (MailSenderController, with the Win one's template choice): a message
+ * takes the default account, recipients, a stored and a disk attachment and a template's subject and
+ * text; it is saved as a template, previewed, and sent one message per recipient over SMTP
+ * (HelpersMail.SendMailSenderMessage), read back from the server.
  */
 using System.IO;
 using System.Linq;
 using System.Text;
 using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Utils;
 using DevExpress.ExpressApp.Xpo;
 using DevExpress.Persistent.BaseImpl;
 using DevExpress.Xpo;
 using MimeKit;
+using NorneVio.Module.BusinessObjects.NonPersistent.Dialog;
 using NorneVio.Module.BusinessObjects.Other;
+using NorneVio.Module.Controllers.Other;
 using NorneVio.Module.Helpers;
 using Xunit;
 
@@ -42,22 +46,21 @@ namespace NorneVio.Tests.Mail
         }
 
         [Fact]
-        public void ComposedMessageReachesEachRecipientWithSubjectBodyAndAttachments()
+        public void ComposerAppliesATemplateSavesItPreviewsAndSendsEachRecipientItsMessage()
         {
             byte[] rates = Encoding.ASCII.GetBytes("%PDF-1.4 rates 2024");
             string glossary = Path.Combine(SmtpServer.DataFolder(), "glossary.txt");
-            using (UnitOfWork uow = new UnitOfWork())
+            using (MailTestApp app = new MailTestApp())
+            using (IObjectSpace os = app.CreateObjectSpace())
             {
-                IObjectSpace os = new XPObjectSpace(uow);
                 EmailAccount account = Account(os);
                 MessageTemplate template = os.CreateObject<MessageTemplate>();
                 template.Name = "Rates";
                 template.Subject = "Rates for {RecipientFirstName}";
                 template.Text = "<html><body><p>Dear {RecipientTitle} {RecipientLastName},</p><p>attached: {Files}</p></body></html>";
-
+                os.CommitChanges();
                 MailSenderMessage message = os.CreateObject<MailSenderMessage>();
                 Assert.Same(account, message.EmailAccount);
-                message.ApplyTemplate(template);
                 // Recipients as the contractor and contact pickers copy them (a contact's second address goes to CC).
                 message.MailMessageRecipientCollection.Add(Recipient(os, "Anna", "Berg", "Ms", "anna.berg@vendors.example", null));
                 message.MailMessageRecipientCollection.Add(Recipient(os, "Tom", "Ray", "Mr", "tom.ray@client.example", "tom@home.example"));
@@ -70,11 +73,25 @@ namespace NorneVio.Tests.Mail
                 onDisk.FilePath = glossary;
                 message.MailMessageExternalAttachmentCollection.Add(onDisk);
                 os.CommitChanges();
+                var composer = new MailSenderController();
+                var templates = new NorneVio.Module.Win.Controllers.Other.MailSenderController();
+                app.Show(app.CreateDetailView(os, message), composer, templates);
 
-                var result = HelpersMail.SendMailSenderMessage(null, os, message);
+                MailTestApp.Run(templates, "MailSenderApplyTemplateAction", "Rates");
+                MailTestApp.Run(composer, "MailSenderSaveMessageAsTemplate");
+                ((DialogOneString)app.Opened.CurrentObject).StringValue = "Rates, saved";
+                app.Accept();
+                Assert.Equal(template.Text, os.GetObjects<MessageTemplate>().Single(t => t.Name == "Rates, saved").Text);
+                MailTestApp.Run(composer, "MailSenderPreviewMessage");
+                string preview = ((NPSimpleMessage)app.Opened.CurrentObject).Message;
+                Assert.Contains("<p>To: anna.berg@vendors.example</p>", preview);
+                Assert.Contains("<h3>Subject: Rates for Tom</h3>", preview);
+                Assert.Contains("Dear Ms Berg,", preview);
+                MailTestApp.Run(composer, "MailSenderSendMessage");
 
-                Assert.True(result.Key, result.Value);
                 Assert.True(message.Sent);
+                Assert.False(os.IsModified);
+                Assert.Equal(string.Format(CaptionHelper.GetLocalizedText(@"Captions\mail", "Mail_send_finish"), 1, 0), app.Messages.Last());
                 MimeMessage anna = server.ReceivedFor("anna.berg@vendors.example").Single();
                 Assert.Equal("Rates for Anna", anna.Subject);
                 Assert.Equal("office@agency.example", anna.From.Mailboxes.Single().Address);

@@ -27,11 +27,13 @@ namespace NorneVio.Tests.Mail
             {
                 IObjectSpace os = new XPObjectSpace(uow);
                 HelpersCore.CreateUserBaseDataDefaultMessageTemplates(os);
+                os.CommitChanges();
                 User user = os.CreateObject<User>();
                 user.FirstName = "Eva";
                 user.LastName = "Novak";
                 user.CompanyName = "Novak Translations";
                 user.Email = "eva@novak.example";
+                user.Phone = "+420 100 200";
                 Invoice invoice = os.CreateObject<Invoice>();
                 invoice.Currency = os.CreateObject<Currency>();
                 invoice.Currency.Name = "EUR";
@@ -44,6 +46,7 @@ namespace NorneVio.Tests.Mail
                 MailMessageRecipient anna = BulkMailTests.Recipient(os, "Anna", "Berg", null, "anna@client.example", null);
                 message.MailMessageRecipientCollection.Add(anna);
                 message.ApplyTemplate(os.GetObjects<MessageTemplate>().Single(t => t.Name == "Invoice"));
+                os.CommitChanges();
 
                 string subject = MailSenderController.FillParameters(null, os, message.Subject, message, anna, true);
                 string body = MailSenderController.FillParameters(null, os, message.Text, message, anna, false);
@@ -52,14 +55,14 @@ namespace NorneVio.Tests.Mail
                 Assert.Contains("Dear Anna,", body);
                 Assert.Contains("invoice " + invoice.Number + " of " + invoice.Date.ToString("d"), body);
                 Assert.Contains("for " + 120m.ToString("n2") + " EUR, due on " + invoice.Term.ToString("d"), body);
-                Assert.Contains("Eva Novak<br/>Novak Translations", body);
+                Assert.Contains("Novak Translations<br/>+420 100 200<br/>eva@novak.example", body);
                 Assert.DoesNotContain("{", body);
             }
         }
 
         /// <summary>
         /// Seeding twice adds nothing; each seeded template names only variables FillParameters fills (emptied when the
-        /// record is missing). The job offer is left out: its {AdditionalText} is filled by the assignment action.
+        /// record is missing; the program always has its User). The job offer is left out: its {AdditionalText} is filled by the assignment action.
         /// </summary>
         [Theory]
         [InlineData("Purchase order")]
@@ -73,7 +76,11 @@ namespace NorneVio.Tests.Mail
             {
                 IObjectSpace os = new XPObjectSpace(uow);
                 HelpersCore.CreateUserBaseDataDefaultMessageTemplates(os);
+                os.CommitChanges();
                 HelpersCore.CreateUserBaseDataDefaultMessageTemplates(os);
+                os.CommitChanges();
+                os.CreateObject<User>().CompanyName = "Novak Translations";
+                os.CommitChanges();
                 MessageTemplate template = os.GetObjects<MessageTemplate>().Single(t => t.Name == name);
                 MailSenderMessage message = os.CreateObject<MailSenderMessage>();
                 message.Contractor = os.CreateObject<Contractor>();

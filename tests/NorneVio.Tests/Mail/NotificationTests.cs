@@ -107,6 +107,7 @@ namespace NorneVio.Tests.Mail
                 listening.SendNotifications = true;
                 listening.LimitNotificationUsers.Add(quiet);
                 InvoiceIn invoice = os.CreateObject<InvoiceIn>();
+                os.CommitChanges();
 
                 HelpersNotifications.SendNotification(os, invoice, "Vendor saved an invoice", forceMail);
 

@@ -91,9 +91,45 @@ namespace NorneVio.Tests.Memsource
         /// <summary>Accepts the newest open popup (OK), after choosing its current object when one is given.</summary>
         public void Accept(object current = null)
         {
-            Window window = ShowViewStrategy.Windows.Last();
+            Accept(ShowViewStrategy.Windows.Last(), current);
+        }
+
+        private static void Accept(Window window, object current)
+        {
             if (current != null) window.View.CurrentObject = current;
             window.GetController<DialogController>().AcceptAction.DoExecute();
+        }
+
+        /// <summary>
+        /// The next popup is accepted as soon as it shows, before the code that showed it goes on, as a user
+        /// would accept a modal window of the program.
+        /// </summary>
+        public void AcceptNextPopup(object current = null)
+        {
+            modalAnswers.Enqueue(window => Accept(window, current));
+        }
+
+        private readonly Queue<Action<Window>> modalAnswers = new Queue<Action<Window>>();
+
+        protected override ShowViewStrategyBase CreateShowViewStrategy()
+        {
+            return new Strategy(this);
+        }
+
+        /// <summary>Leaves popups open for the test, or answers the next one at once when an answer waits.</summary>
+        private class Strategy : ShowViewStrategyBase
+        {
+            private readonly MemsourceTestApp app;
+
+            public Strategy(MemsourceTestApp app) : base(app)
+            {
+                this.app = app;
+            }
+
+            protected override void ShowWindow(Window window, bool modal)
+            {
+                if (modal && app.modalAnswers.Count > 0) app.modalAnswers.Dequeue()(window);
+            }
         }
 
         protected override void Dispose(bool disposing)

@@ -709,6 +709,12 @@ namespace NorneVio.Module.Controllers.MainWindow
                     // The invoice starts with the next value of the local invoice counter.
                     Invoice dbInvoice = os.CreateObject<Invoice>();
                     dbInvoice.Id = Guid.NewGuid();
+                    // Date, currency and customer come first: setting them renumbers the invoice
+                    // and the customer's terms replace Term, so number and due date are set after.
+                    dbInvoice.Date = invoice.invoice_date;
+                    dbInvoice.Currency = job.Currency;
+                    dbInvoice.Customer = job.Customer;
+                    dbInvoice.Term = invoice.due_date;
                     dbInvoice.DocNum = invoiceDocNumber;
                     // A purely numeric marketplace invoice number replaces DocNum: 1042 gives
                     // DocNum 1042, while INV-7 keeps the local number. Number always keeps the
@@ -721,10 +727,6 @@ namespace NorneVio.Module.Controllers.MainWindow
                     }
                     dbInvoice.Number = invoice.invoice_number;
                     invoiceDocNumber++;
-                    dbInvoice.Date = invoice.invoice_date;
-                    dbInvoice.Term = invoice.due_date;
-                    dbInvoice.Currency = job.Currency;
-                    dbInvoice.Customer = job.Customer;
                     // Notes and fine print are joined with a blank line, then cut to 4000
                     // characters once they reach that length. The item description below gets the
                     // same limit.

@@ -48,6 +48,8 @@ namespace NorneVio.Module.Win.Controllers.Notification {
                         objecToDisplay = not.TranslationProject;
                     else if (not.Invoice != null)
                         objecToDisplay = not.Invoice;
+                    else if (not.InvoiceIn != null)
+                        objecToDisplay = not.InvoiceIn;
                     else if (not.PaymentOut != null)
                         objecToDisplay = not.PaymentOut;
                     else if (not.Payment != null)

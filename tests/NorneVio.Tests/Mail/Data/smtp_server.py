@@ -12,6 +12,7 @@ port listens; the server stops when its standard input closes.
 """
 import asyncio
 import sys
+import logging
 import threading
 
 from aiosmtpd.handlers import Mailbox
@@ -35,6 +36,8 @@ def authenticator(logins):
 
 
 def main():
+    # aiosmtpd logs a warning of its own (Session.login_data is deprecated) at each login.
+    logging.getLogger("mail.log").setLevel(logging.ERROR)
     port, maildir = int(sys.argv[1]), sys.argv[2]
     logins = {tuple(arg.split(":", 1)) for arg in sys.argv[3:]}
     loop = asyncio.new_event_loop()

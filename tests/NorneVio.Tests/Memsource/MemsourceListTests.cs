@@ -1,0 +1,147 @@
+/*
+ * The Memsource lists the program shows in popups and pickers (Controllers/Memsource/NP): each
+ * shows a page of the service's records; clients, domains and subdomains can be created from their
+ * list; the term bases offered to a project are those in its languages, and the one picked is
+ * attached to the project. Under them, every call reuses the token a login gave while it is due and
+ * logs in again after.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DevExpress.ExpressApp;
+using Newtonsoft.Json.Linq;
+using NorneVio.Module.BusinessObjects.Doc;
+using NorneVio.Module.BusinessObjects.NonPersistent.Memsource;
+using NorneVio.Module.BusinessObjects.Other;
+using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Module.Controllers.Memsource.NP;
+using NorneVio.Module.Helpers.Memsource;
+using StandInServers;
+using Xunit;
+
+namespace NorneVio.Tests.Memsource
+{
+    public class MemsourceListTests
+    {
+        /// <summary>A list of the type shown with its controller, as a popup of the program shows it; its objects as loaded.</summary>
+        private static ListView ShowList(MemsourceTestApp app, Type type, ViewController controller, object tag = null)
+        {
+            ListView list = app.CreateListView(app.CreateObjectSpace(type), type, false);
+            list.Tag = tag;
+            app.Show(controller, list);
+            list.CreateControls();
+            return list;
+        }
+
+        private static List<string> Ids(ListView list, Type type)
+        {
+            return list.ObjectSpace.GetObjects(type).Cast<object>().Select(x => (string)type.GetProperty("id").GetValue(x)).ToList();
+        }
+
+        [Theory]
+        [InlineData(typeof(NPMemsourceClientListController), typeof(MemsourceClient), "Clients")]
+        [InlineData(typeof(NPMemsourceDomainListController), typeof(MemsourceDomain), "Domains")]
+        [InlineData(typeof(NPMemsourceSubDomainListController), typeof(MemsourceSubDomain), "SubDomains")]
+        [InlineData(typeof(NPMemsourceProjectTemplateListController), typeof(MemsourceProjectTemplate), "ProjectTemplates")]
+        [InlineData(typeof(NPMemsourceEmailTemplateListController), typeof(MemsourceMailTemplate), "MailTemplates")]
+        [InlineData(typeof(NPMemsourceVendorListController), typeof(MemsourceUser), "Users")]
+        [InlineData(typeof(NPMemsourceProjectListController), typeof(MemsourceProject), "Projects")]
+        public void AListShowsTheFirstPageOfTheServicesRecords(Type controllerType, Type type, string records)
+        {
+            using (var app = new MemsourceTestApp())
+            using (IObjectSpace os = app.CreateObjectSpace())
+            {
+                HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost { name = "Listed " + app.Login, sourceLang = "en", targetLangs = new List<string> { "de" } });
+                HelpersMemsource.CreateClient(app, os, new MemsourceClient { name = "Listed " + app.Login });
+                HelpersMemsource.CreateDomain(app, os, new MemsourceDomain { name = "Listed " + app.Login });
+                HelpersMemsource.CreateSubDomain(app, os, new MemsourceSubDomain { name = "Listed " + app.Login });
+
+                ListView list = ShowList(app, type, (ViewController)Activator.CreateInstance(controllerType));
+
+                var held = (List<JObject>)typeof(MemsourceService).GetProperty(records).GetValue(app.Service);
+                Assert.NotEmpty(held);
+                Assert.Equal(held.Take(MemsourceService.PageSize).Select(x => (string)x["id"]), Ids(list, type));
+            }
+        }
+
+        [Theory]
+        [InlineData(typeof(NPMemsourceClientListController), "NPMemsourceClientListControllerCreateClient", typeof(MemsourceClient), "Clients")]
+        [InlineData(typeof(NPMemsourceDomainListController), "NPMemsourceDomainListControllerCreateDomain", typeof(MemsourceDomain), "Domains")]
+        [InlineData(typeof(NPMemsourceSubDomainListController), "NPMemsourceSubDomainListControllerCreateDomain", typeof(MemsourceSubDomain), "SubDomains")]
+        public void ANewClientDomainOrSubdomainIsCreatedAndListed(Type controllerType, string actionId, Type type, string records)
+        {
+            using (var app = new MemsourceTestApp())
+            {
+                var controller = (ViewController)Activator.CreateInstance(controllerType);
+                ListView list = ShowList(app, type, controller);
+                var held = (List<JObject>)typeof(MemsourceService).GetProperty(records).GetValue(app.Service);
+                int before = held.Count;
+
+                MemsourceTestApp.Run(controller, actionId);
+                type.GetProperty("name").SetValue(app.Popup.CurrentObject, "New " + app.Login);
+                app.Accept();
+
+                JObject created = held.Single(x => (string)x["name"] == "New " + app.Login);
+                Assert.Equal(before + 1, held.Count);
+                if (held.Count <= MemsourceService.PageSize) Assert.Contains((string)created["id"], Ids(list, type));
+                Assert.StartsWith("New ", app.Messages.Last());
+            }
+        }
+
+        [Fact]
+        public void TermBasesInTheProjectsLanguagesAreOfferedAndThePickedOneAttached()
+        {
+            using (var app = new MemsourceTestApp())
+            using (IObjectSpace os = app.CreateObjectSpace())
+            {
+                var english = os.CreateObject<Language>();
+                english.Iso2 = "en";
+                var czech = os.CreateObject<Language>();
+                czech.Iso2 = "cs";
+                var combination = os.CreateObject<LanguageCombination>();
+                combination.LanguageSource = english;
+                combination.LanguageTarget = czech;
+                var project = os.CreateObject<TranslationProject>();
+                os.CommitChanges();
+                project.Languages = combination.Id.ToString();
+                project.MemsourceId = HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost { name = "Terms " + app.Login, sourceLang = "en", targetLangs = new List<string> { "cs" } }).uid;
+                os.CommitChanges();
+                MemsourceTermbaseCreate fits = HelpersMemsource.TermbaseCreate(app, os, new MemsourceTermbaseCreate { name = "en-cs " + app.Login, langs = new List<string> { "en", "cs" } });
+                HelpersMemsource.TermbaseCreate(app, os, new MemsourceTermbaseCreate { name = "en-pl " + app.Login, langs = new List<string> { "en", "pl" } });
+
+                ListView offered = ShowList(app, typeof(MemsourceTermbaseCreate), new NPMemsourceTermbaseListController(), project);
+                Assert.Contains(fits.id, Ids(offered, typeof(MemsourceTermbaseCreate)));
+                Assert.DoesNotContain(Ids(offered, typeof(MemsourceTermbaseCreate)), id => (string)app.Service.TermBases.Single(x => (string)x["id"] == id)["name"] == "en-pl " + app.Login);
+
+                var controller = new NPMemsourceProjectTbsListController();
+                ListView attached = ShowList(app, typeof(MemsourceProjectTbs), controller, project);
+                MemsourceTestApp.Run(controller, "MemsourceProjectTbsactAdd");
+                app.Accept(offered.ObjectSpace.GetObjects<MemsourceTermbaseCreate>().Single(x => x.id == fits.id));
+
+                JObject assignment = app.Service.ProjectTermBases[project.MemsourceId].Single();
+                Assert.Equal(fits.id, (string)assignment["id"]);
+                Assert.True((bool)assignment["readMode"] && (bool)assignment["writeMode"]);
+                Assert.Equal(fits.id, attached.ObjectSpace.GetObjects<MemsourceProjectTbs>().Single().termBase.id);
+            }
+        }
+
+        [Fact]
+        public void CallsReuseTheTokenWhileItIsDueAndLogInAgainAfter()
+        {
+            using (var app = new MemsourceTestApp())
+            using (IObjectSpace os = app.CreateObjectSpace())
+            {
+                Assert.NotNull(HelpersMemsource.GetClients(os));
+                int logins = app.Service.Tokens.Count;
+                Assert.NotNull(HelpersMemsource.GetDomains(os));
+                Assert.NotNull(HelpersMemsource.GetUsers(os, 0));
+                Assert.Equal(logins, app.Service.Tokens.Count);
+
+                AppSetting.SaveDateValue("MemsourceTokenDue", DateTime.Now.AddMinutes(-1));
+                Assert.NotNull(HelpersMemsource.GetClients(os));
+                Assert.Equal(logins + 1, app.Service.Tokens.Count);
+                Assert.Equal((string)app.Account["id"], app.Service.Tokens[AppSetting.GetStringValue("MemsourceToken", "")]);
+            }
+        }
+    }
+}
