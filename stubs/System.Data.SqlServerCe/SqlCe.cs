@@ -117,6 +117,8 @@ namespace System.Data.SqlServerCe
                 target["Data Source"] = value;
             }
             target["Version"] = 3;
+            // A second connection to the same file waits for the first one's lock, as SQL CE does.
+            target["Default Timeout"] = 30;
             if (source.TryGetValue("Mode", out value) && string.Equals(Convert.ToString(value), "Read Only", StringComparison.OrdinalIgnoreCase))
             {
                 target["Read Only"] = true;

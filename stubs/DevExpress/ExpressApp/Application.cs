@@ -1179,6 +1179,7 @@ namespace DevExpress.ExpressApp
         /// <summary>After a root object space commits, the open root list views of other object spaces reload (unless they hold unsaved changes).</summary>
         private void ObjectSpace_Committed(object sender, EventArgs e)
         {
+            if ((sender as IObjectSpace)?.Owner != null) return;
             listViews.RemoveAll(x => !(x.Target is ListView view) || view.IsDisposed);
             foreach (ListView view in listViews.Select(x => x.Target).OfType<ListView>().ToList())
             {

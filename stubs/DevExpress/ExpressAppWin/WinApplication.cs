@@ -345,6 +345,9 @@ namespace DevExpress.ExpressApp.Win
             WinWindow window = (WinWindow)mainWindow;
             var form = new DevExpress.ExpressApp.Win.Templates.Ribbon.MainRibbonFormV2(window);
             window.Form = form;
+            // Controllers may post work to the form while they activate: its handle exists first.
+            form.CreateControl();
+            IntPtr handle = form.Handle;
             ActivateMainWindow(window);
             window.SetTemplate(form);
             form.BindControllers();

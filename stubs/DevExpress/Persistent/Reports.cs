@@ -11,7 +11,7 @@ namespace DevExpress.Persistent.Base.ReportsV2
     /// A report data source naming a class of objects and a criteria. Whoever prints the report
     /// hands it the objects to list (SetObjects); until then it lists nothing.
     /// </summary>
-    public class CollectionDataSource : Component, IListSource
+    public class CollectionDataSource : Component, IListSource, ISupportInitialize
     {
         IList objects = new ArrayList();
 
@@ -53,6 +53,11 @@ namespace DevExpress.Persistent.Base.ReportsV2
             }
             objects = list;
         }
+
+        /// <summary>Designer code brackets the setup of the data source with these; nothing waits on them.</summary>
+        public void BeginInit() { }
+
+        public void EndInit() { }
 
         public bool ContainsListCollection => false;
 

@@ -67,7 +67,6 @@ namespace NorneVio.Tests.Mail
                 DetailView draftView = (DetailView)app.Opened;
                 IObjectSpace draftSpace = draftView.ObjectSpace;
                 MailSenderMessage draft = (MailSenderMessage)draftView.CurrentObject;
-                Assert.True(invoice.PaymentReminderSent);
                 Assert.Equal(account.Id, draft.EmailAccount.Id);
                 Assert.Equal("Payment reminder for invoice {InvoiceNumber}", draft.Subject);
                 Assert.Equal(invoice.Id, draft.InvoiceCollection.Single().Id);

@@ -167,5 +167,31 @@ namespace NorneVio.Tests.Memsource
                 Assert.False((bool)assigned["writeMode"]);
             }
         }
+
+        [Theory]
+        [InlineData("CreateTB", "TermBases")]
+        [InlineData("CreateTM", "TransMemories")]
+        public void WithoutProjectLanguagesTheServiceRefusesAndTheFormOpensAgain(string item, string records)
+        {
+            using (var app = new MemsourceTestApp())
+            using (IObjectSpace os = app.CreateObjectSpace())
+            {
+                var translationProject = os.CreateObject<TranslationProject>();
+                translationProject.MemsourceId = HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost { name = "Bare " + app.Login, sourceLang = "en", targetLangs = new List<string> { "de" } }).uid;
+                os.CommitChanges();
+                var controller = app.Show(new MemsourceProjectController(), app.CreateDetailView(os, translationProject));
+                var held = (List<JObject>)typeof(StandInServers.MemsourceService).GetProperty(records).GetValue(app.Service);
+                int before = held.Count;
+
+                MemsourceTestApp.Run(controller, Action, item);
+                object form = app.Popup.CurrentObject;
+                form.GetType().GetProperty("name").SetValue(form, "Bare " + app.Login);
+                app.Accept();
+
+                Assert.Equal(before, held.Count);
+                Assert.Equal(InformationType.Error, app.ShowViewStrategy.ShownMessages.Last().Type);
+                Assert.Same(form, app.Popup.CurrentObject);
+            }
+        }
     }
 }

@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DevExpress.Xpo;
 using DevExpress.ExpressApp;
 using Newtonsoft.Json.Linq;
 using NorneVio.Module.BusinessObjects.Doc;
@@ -64,7 +63,8 @@ namespace NorneVio.Tests.Proz
                 Assert.Equal(words, customer.BlueBoardId);
                 Assert.Equal("http://words.example", customer.WebPortal);
                 Assert.EndsWith("United Kingdom", customer.Address);
-                Payment payment = invoices[0].Session.Query<Payment>().Single();
+                Assert.Empty(invoices[1].PaymentDetailCollection);
+                Payment payment = invoices[0].PaymentDetailCollection.Single().Payment;
                 Assert.Equal(100m, payment.Amount);
                 Assert.Equal(new DateTime(2024, 3, 31), payment.Date);
 

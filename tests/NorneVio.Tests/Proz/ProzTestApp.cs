@@ -1,7 +1,8 @@
 /*
  * A small application for the ProZ.com tests: business objects in a fresh SQLite file (through the
  * SQL CE stand-in, as the program keeps them locally), non-persistent objects in their own object
- * spaces, messages collected instead of shown (web mode), and the ProZ.com stand-in reset with the
+ * spaces, the controllers a test names in every window it opens, messages collected instead of
+ * shown (web mode), a main window that keeps its caption, and the ProZ.com stand-in reset with the
  * program's session signed in to its first account.
  */
 using System;
@@ -12,19 +13,35 @@ using System.Linq;
 using System.Net;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.SystemModule;
+using DevExpress.ExpressApp.Templates;
 using DevExpress.ExpressApp.Xpo;
 using Newtonsoft.Json.Linq;
+using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.Helpers;
 using StandInServers;
 
 namespace NorneVio.Tests.Proz
 {
+    public class CaptionTemplate : IWindowTemplate
+    {
+        public string Caption { get; private set; }
+        public bool IsSizeable { get; set; }
+        public IActionContainer DefaultContainer { get { return null; } }
+        public ICollection<IActionContainer> GetContainers() { return new List<IActionContainer>(); }
+        public void SetView(View view) { }
+        public void SetCaption(string caption) { Caption = caption; }
+        public void SetStatus(ICollection<string> statusMessages) { }
+    }
+
     public sealed class ProzTestApp : XafApplication
     {
         private readonly string file = Path.Combine(Path.GetTempPath(), "nornevio-proz-" + Guid.NewGuid().ToString("N") + ".sdf");
 
-        public ProzTestApp()
+        public ProzTestApp(params Type[] controllerTypes)
         {
+            foreach (Type type in controllerTypes)
+                ControllerTypes.Add(type);
             ObjectSpaceProviders.Add(new XPObjectSpaceProvider(null, new SqlCeConnection("Data Source=" + file)));
             ObjectSpaceProviders.Add(new NonPersistentObjectSpaceProvider(TypesInfo, null));
             SessionParameters.app = this;
@@ -32,7 +49,9 @@ namespace NorneVio.Tests.Proz
             SessionParameters.CantCloseReason = string.Empty;
             Proz = StandIns.Host.Get<ProzService>();
             Proz.Reset();
-            Token = SignIn(Proz.SignInUuid);
+            JObject tokens = SignIn(Proz.SignInUuid);
+            Token = (string)tokens["access_token"];
+            RefreshToken = (string)tokens["refresh_token"];
             SessionParametersUser.ProzAccessToken = Token;
             SessionParametersUser.ProZId = Proz.SignInUuid;
             SessionParameters.ProzConnected = true;
@@ -40,8 +59,9 @@ namespace NorneVio.Tests.Proz
 
         public ProzService Proz { get; private set; }
 
-        /// <summary>The access token of the session, for the first account.</summary>
+        /// <summary>The access token of the session, for the first account, and its refresh token.</summary>
         public string Token { get; private set; }
+        public string RefreshToken { get; private set; }
 
         public ProzAccount Me
         {
@@ -54,7 +74,7 @@ namespace NorneVio.Tests.Proz
         }
 
         /// <summary>Tokens for an account, as a browser sign-in and the token exchange would give them.</summary>
-        public string SignIn(string uuid)
+        public JObject SignIn(string uuid)
         {
             string before = Proz.SignInUuid;
             Proz.SignInUuid = uuid;
@@ -65,16 +85,48 @@ namespace NorneVio.Tests.Proz
                 client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
                 string answer = client.UploadString(Helpers.ServiceAddress("ProzTokenUrl", null), "grant_type=authorization_code&code=" + code
                     + "&redirect_uri=" + Uri.EscapeDataString("http://localhost:40588/") + "&client_id=YOUR_PROZ_CLIENT_ID&client_secret=YOUR_PROZ_CLIENT_SECRET");
-                return (string)JObject.Parse(answer)["access_token"];
+                return JObject.Parse(answer);
             }
         }
 
-        /// <summary>Shows the view in a frame with the controller, which activates it as the program does.</summary>
+        /// <summary>Shows the view in a window with the controller, which activates it as the program does.</summary>
         public T Show<T>(T controller, View view) where T : Controller
         {
-            var frame = new Frame(this, TemplateContext.View, controller);
-            frame.SetView(view);
+            Window window = CreateWindow(TemplateContext.View, new Controller[] { controller }, false, true);
+            window.SetView(view);
             return controller;
+        }
+
+        /// <summary>The popup window shown last, or null.</summary>
+        public Window Popup
+        {
+            get { return ShowViewStrategy.Windows.LastOrDefault(); }
+        }
+
+        /// <summary>Presses OK in the popup shown last.</summary>
+        public void AcceptPopup()
+        {
+            Popup.GetController<DialogController>().AcceptAction.DoExecute();
+        }
+
+        /// <summary>A main window whose template keeps the caption the program sets.</summary>
+        public CaptionTemplate OpenMainWindow()
+        {
+            MainWindow = new Window(this, TemplateContext.ApplicationWindow, null, true, true);
+            var template = new CaptionTemplate();
+            MainWindow.SetTemplate(template);
+            return template;
+        }
+
+        /// <summary>A user of the program linked to the account of the session's token.</summary>
+        public User NewUser(IObjectSpace os)
+        {
+            User user = os.CreateObject<User>();
+            user.FirstName = "Ana";
+            user.ProzAccessToken = Token;
+            user.ProzAccessTokenDue = DateTime.Now.AddDays(10);
+            user.ProzId = Proz.SignInUuid;
+            return user;
         }
 
         /// <summary>Runs a simple action of the controller by its id.</summary>

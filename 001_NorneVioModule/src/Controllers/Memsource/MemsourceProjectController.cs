@@ -535,7 +535,7 @@ namespace NorneVio.Module.Controllers.Memsource
 
             Application.ShowViewStrategy.ShowViewInPopupWindow(dvTB, async () =>
                 {
-                    tb.langs = tb.langsEdit.Select(x => x.Iso2).ToList();
+                    tb.langs = tb.langsEdit?.Select(x => x.Iso2).ToList();
 
                     var tbCreated = HelpersMemsource.TermbaseCreate(Application, os, tb);
 
@@ -641,7 +641,7 @@ namespace NorneVio.Module.Controllers.Memsource
                     {
                         tm.sourceLang = tm.sourceLangEdit.Iso2;
                     }
-                    tm.targetLangs = tm.targetLangsEdit.Select(x => x.Iso2).ToList();
+                    tm.targetLangs = tm.targetLangsEdit?.Select(x => x.Iso2).ToList();
 
                     var tmCreated = HelpersMemsource.TMCreate(Application, os, tm);
 
