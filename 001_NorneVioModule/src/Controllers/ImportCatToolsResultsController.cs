@@ -309,18 +309,20 @@ namespace NorneVio.Module.Controllers
                 {
                     // Quotes get one line per language pair; Accepting has already ensured that no
                     // row lacks a pair.
-                    foreach (var item in aResult.NPImportAnalysisResultsRowCollection.GroupBy(x => new { Language = x.LanguagePair }))
+                    // Grouped by the pair's Id: pairs given to a few rows at a time come from
+                    // different object spaces, so the same pair may be several objects.
+                    foreach (var item in aResult.NPImportAnalysisResultsRowCollection.GroupBy(x => x.LanguagePair?.Id))
                     {
-                        FillQuote(quote, aResult, item.Sum(x => x.Lines), importSetting.ConvertTargetUnit, item.Key.Language);
+                        FillQuote(quote, aResult, item.Sum(x => x.Lines), importSetting.ConvertTargetUnit, item.First().LanguagePair);
                     }
                 }
                 else if (prj != null)
                 {
                     // Each language group goes to the project's first job with the same pair; a
                     // group with no matching job produces no line and no message.
-                    foreach (var group in aResult.NPImportAnalysisResultsRowCollection.Where(x => x.LanguagePair != null).GroupBy(x => new { Language = x.LanguagePair }))
+                    foreach (var group in aResult.NPImportAnalysisResultsRowCollection.Where(x => x.LanguagePair != null).GroupBy(x => x.LanguagePair.Id))
                     {
-                        TranslationJob jb = prj.TranslationJobCollection.Where(x => x.LanguageCombination != null).FirstOrDefault(x => x.LanguageCombination.Id == group.Key.Language.Id);
+                        TranslationJob jb = prj.TranslationJobCollection.Where(x => x.LanguageCombination != null).FirstOrDefault(x => x.LanguageCombination.Id == group.Key);
 
                         if (jb != null)
                         {
@@ -417,16 +419,16 @@ namespace NorneVio.Module.Controllers
                 }
                 else if (quote != null)
                 {
-                    foreach (var item in aResult.NPImportAnalysisResultsRowCollection.GroupBy(x => new { Language = x.LanguagePair }))
+                    foreach (var item in aResult.NPImportAnalysisResultsRowCollection.GroupBy(x => x.LanguagePair?.Id))
                     {
-                        FillQuote(quote, aResult, item.Sum(x => x.WordsAverage), importSetting.DefaultUnit, item.Key.Language);
+                        FillQuote(quote, aResult, item.Sum(x => x.WordsAverage), importSetting.DefaultUnit, item.First().LanguagePair);
                     }
                 }
                 else if (prj != null)
                 {
-                    foreach (var group in aResult.NPImportAnalysisResultsRowCollection.Where(x => x.LanguagePair != null).GroupBy(x => new { Language = x.LanguagePair }))
+                    foreach (var group in aResult.NPImportAnalysisResultsRowCollection.Where(x => x.LanguagePair != null).GroupBy(x => x.LanguagePair.Id))
                     {
-                        TranslationJob jb = prj.TranslationJobCollection.Where(x => x.LanguageCombination != null).FirstOrDefault(x => x.LanguageCombination.Id == group.Key.Language.Id);
+                        TranslationJob jb = prj.TranslationJobCollection.Where(x => x.LanguageCombination != null).FirstOrDefault(x => x.LanguageCombination.Id == group.Key);
 
                         if (jb != null)
                             FillJob(jb, aResult, group.Sum(x => x.WordsAverage), importSetting.DefaultUnit);

@@ -57,8 +57,9 @@ namespace NorneVio.Module.Helpers {
                 var progFiles86 = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
                 // This is a case-sensitive substring test, so "C:\Program Files\EvvaVo\" matches
                 // "C:\Program Files". The x86 folder also contains the plain Program Files path as
-                // a prefix, so it matches the first test as well.
-                if (appPath.Contains(progFiles) || appPath.Contains(progFiles86)) {
+                // a prefix, so it matches the first test as well. An empty folder path (Mono on
+                // Linux has no Program Files) matches nothing.
+                if ((progFiles.Length > 0 && appPath.Contains(progFiles)) || (progFiles86.Length > 0 && appPath.Contains(progFiles86))) {
                     appPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                     appPath = System.IO.Path.Combine(appPath, "EvvaVo");
                     if (!System.IO.Directory.Exists(appPath)) System.IO.Directory.CreateDirectory(appPath);

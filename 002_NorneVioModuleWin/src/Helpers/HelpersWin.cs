@@ -82,8 +82,9 @@ namespace NorneVio.Module.Win.Helpers
       string appPath = HelpersWin.GetAppPath();
       string progFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
       string progFilesx86 = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
-      // A substring test, so any application path that contains either Program Files path counts.
-      if (appPath.Contains(progFiles) || appPath.Contains(progFilesx86))
+      // A substring test, so any application path that contains either Program Files path counts;
+      // an empty one (Mono on Linux has no Program Files) counts for nothing.
+      if ((progFiles.Length > 0 && appPath.Contains(progFiles)) || (progFilesx86.Length > 0 && appPath.Contains(progFilesx86)))
         return true;
       else
         return false;

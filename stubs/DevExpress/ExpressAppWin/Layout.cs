@@ -142,7 +142,9 @@ namespace DevExpress.ExpressApp.Win.Layout
                     LayoutControlGroup child = parent.AddGroup(group.Caption ?? group.Id);
                     child.Name = group.Id;
                     child.TextVisible = group.ShowCaption ?? false;
-                    child.DefaultLayoutType = group.Direction == DevExpress.ExpressApp.Layout.FlowDirection.Horizontal ? DevExpress.XtraLayout.Utils.LayoutType.Horizontal : DevExpress.XtraLayout.Utils.LayoutType.Vertical;
+                    // Groups stack their elements unless the model sets them side by side.
+                    bool horizontal = group.HasValue("Direction") && group.Direction == DevExpress.ExpressApp.Layout.FlowDirection.Horizontal;
+                    child.DefaultLayoutType = horizontal ? DevExpress.XtraLayout.Utils.LayoutType.Horizontal : DevExpress.XtraLayout.Utils.LayoutType.Vertical;
                     AddElements(child, group, items);
                     created = child;
                 }

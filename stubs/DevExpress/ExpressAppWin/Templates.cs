@@ -437,6 +437,7 @@ namespace DevExpress.ExpressApp.Win.Templates.Ribbon
         private readonly TabControl documentTabs;
         private readonly DevExpress.XtraBars.Navigation.AccordionControl navigation;
         private readonly ToolStripStatusLabel statusLabel;
+        private readonly List<Form> activationOrder = new List<Form>();
         private SingleChoiceAction navigationAction;
         private bool selectingTab;
 
@@ -544,6 +545,12 @@ namespace DevExpress.ExpressApp.Win.Templates.Ribbon
             {
                 documentTabs.TabPages.Remove(page);
                 page.Dispose();
+                activationOrder.Remove(form);
+                Form previous = activationOrder.LastOrDefault(x => !x.IsDisposed);
+                if (previous != null)
+                {
+                    previous.Activate();
+                }
             };
             documentTabs.TabPages.Add(page);
             form.Show();
@@ -574,6 +581,8 @@ namespace DevExpress.ExpressApp.Win.Templates.Ribbon
             {
                 return;
             }
+            activationOrder.Remove(active);
+            activationOrder.Add(active);
             selectingTab = true;
             documentTabs.SelectedTab = documentTabs.TabPages.Cast<TabPage>().FirstOrDefault(x => x.Tag == active);
             selectingTab = false;

@@ -201,7 +201,7 @@ namespace DevExpress.ExpressApp.Win
             base.ShowViewCore(parameters, showViewSource);
         }
 
-        /// <summary>A document window showing the same view of the same object.</summary>
+        /// <summary>A document window showing the same view (of the same object, for detail views).</summary>
         private WinWindow FindOpenWindow(View view)
         {
             ViewShortcut shortcut = view.CreateShortcut();
@@ -212,7 +212,7 @@ namespace DevExpress.ExpressApp.Win
                     continue;
                 }
                 ViewShortcut other = window.View.CreateShortcut();
-                if (other.ViewId == shortcut.ViewId && other.ObjectKey == shortcut.ObjectKey)
+                if (other.ViewId == shortcut.ViewId && (view is ListView || other.ObjectKey == shortcut.ObjectKey))
                 {
                     return window;
                 }

@@ -56,6 +56,15 @@ namespace DevExpress.XtraReports.UI
         private int rootRowIndex;
         private int calculationDepth;
 
+        /// <summary>Report expressions may call FormatString('{0:d}', [Date]), which the criteria language itself lacks.</summary>
+        static DocumentBuilder()
+        {
+            if (CriteriaOperator.GetCustomFunction(FormatStringFunction.FunctionName) == null)
+            {
+                CriteriaOperator.RegisterCustomFunction(new FormatStringFunction());
+            }
+        }
+
         public DocumentBuilder(XtraReport report, Document document)
         {
             this.report = report;
@@ -1031,6 +1040,38 @@ namespace DevExpress.XtraReports.UI
         }
 
         #endregion
+
+        /// <summary>FormatString(format, value, ...): the values formatted as string.Format does, in the current culture.</summary>
+        private sealed class FormatStringFunction : ICustomFunctionOperator
+        {
+            public const string FunctionName = "FormatString";
+
+            public string Name
+            {
+                get { return FunctionName; }
+            }
+
+            public Type ResultType(params Type[] operands)
+            {
+                return typeof(string);
+            }
+
+            public object Evaluate(params object[] operands)
+            {
+                if (operands.Length == 0 || operands[0] == null)
+                {
+                    return null;
+                }
+                try
+                {
+                    return string.Format(CultureInfo.CurrentCulture, operands[0].ToString(), operands.Skip(1).ToArray());
+                }
+                catch (FormatException)
+                {
+                    return null;
+                }
+            }
+        }
 
         #region scope
 

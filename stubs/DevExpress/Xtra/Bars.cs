@@ -182,9 +182,17 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>A round menu; here a context menu of its links shown at a point.</summary>
-    public class RadialMenu : Component
+    public class RadialMenu : Component, ISupportInitialize
     {
         private ContextMenuStrip menu;
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
 
         public string Name { get; set; }
         public BarManager Manager { get; set; }

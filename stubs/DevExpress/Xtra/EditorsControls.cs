@@ -425,6 +425,7 @@ namespace DevExpress.XtraEditors.Popup
                     if (e.KeyCode == Keys.Enter) { Pick(); }
                 };
             }
+            ListBox.BackColor = SystemColors.Window;
             Controls.Add(ListBox);
             Height = Math.Min(300, Math.Max(60, items.Count * ListBox.ItemHeight + 10));
         }

@@ -82,7 +82,7 @@ namespace NorneVio.Tests.Mail
 
                 Assert.Equal(InvoiceStatus.Sent, draft.InvoiceCollection.Single().Status);
                 MimeMessage mail = server.ReceivedFor("tom.ray@acme.example").Single();
-                Assert.Equal("Payment reminder for invoice " + invoice.Number, mail.Subject);
+                Assert.Equal("Payment reminder for invoice " + draft.InvoiceCollection.Single().Number, mail.Subject);
                 Assert.Equal(new[] { "accounts@acme.example" }, mail.Cc.Mailboxes.Select(m => m.Address));
                 Assert.Contains("Dear Tom,", mail.HtmlBody);
                 Assert.Contains("Novak Translations", mail.HtmlBody);

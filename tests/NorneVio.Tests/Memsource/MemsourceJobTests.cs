@@ -2,7 +2,8 @@
  * Memsource jobs of a translation job (MemsourceJobController on the job's detail view, the calls
  * its Create item makes, and the status sync of TranslationJobController): link to a job of the
  * linked project and unlink; create a job from a file for a vendor, notify the vendor and analyse
- * it, then import the analysis into the job; change the job's status and the Memsource job's with it.
+ * it, then import the analysis into the job; follow the job's progress, and change the job's status
+ * and the Memsource job's with it.
  */
 using System;
 using System.Collections.Generic;
@@ -32,7 +33,7 @@ namespace NorneVio.Tests.Memsource
         {
             project = HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost
             {
-                name = "Manual " + app.Login, sourceLang = "en", targetLangs = new List<string> { "de", "fr" }, purchaseOrder = "PO-77"
+                name = "Manual " + app.Mark, sourceLang = "en", targetLangs = new List<string> { "de", "fr" }, purchaseOrder = "PO-77"
             });
             var translationProject = os.CreateObject<TranslationProject>();
             translationProject.MemsourceId = project.uid;
@@ -64,7 +65,7 @@ namespace NorneVio.Tests.Memsource
 
                 MemsourceTestApp.Run(controller, "JobLinkWithMemsourceAction", "Link");
                 Assert.Equal(project.uid, app.Popup.Tag);
-                MemsourceJob listed = HelpersMemsource.GetJobs(os, 0, project.uid).Single();
+                MemsourceJob listed = app.Popup.ObjectSpace.GetObjects<MemsourceJob>().Single();
                 app.Accept(listed);
 
                 Assert.Equal(CATTool.Memsource, job.LinkedCatTool);
@@ -86,7 +87,7 @@ namespace NorneVio.Tests.Memsource
             {
                 MemsourceProject project;
                 TranslationJob job = LinkedJob(app, os, out project);
-                JObject linguist = app.Service.AddUser("li" + app.Login, "pw-li", "LINGUIST", "Lena", "Ivanova", "lena@vendor.example");
+                JObject linguist = app.Service.AddUser("li" + app.Mark, "pw-li", "LINGUIST", "Lena", "Ivanova", "lena@vendor.example");
                 var vendor = os.CreateObject<Contractor>();
                 vendor.MemsourceId = (string)linguist["id"];
 
@@ -108,7 +109,7 @@ namespace NorneVio.Tests.Memsource
                 // Import analysis: the language parts of the project's analyses, then the rows of the chosen part.
                 var controller = app.Show(new MemsourceJobController(), app.CreateDetailView(os, job));
                 MemsourceTestApp.Run(controller, "JobLinkWithMemsourceAction", "DownloadAnalysis");
-                MemsourceAnalysisLanguagePart part = HelpersMemsource.GetAnalysisByProject(os, 0, project.uid).Single().analyseLanguageParts.Single();
+                MemsourceAnalysisLanguagePart part = app.Popup.ObjectSpace.GetObjects<MemsourceAnalysisLanguagePart>().Single();
                 Assert.Equal(job.LinkedCatToolProjectId, part.jobs.Single().uid);
                 Assert.Equal(11, part.totalVolume);
                 app.Accept(part);
@@ -122,7 +123,7 @@ namespace NorneVio.Tests.Memsource
         }
 
         [Fact]
-        public void FinishingAJobSetsTheMemsourceJobCompletedByTheLinguist()
+        public void AJobShowsTheMemsourceProgressAndFinishingItCompletesTheMemsourceJob()
         {
             using (var app = new MemsourceTestApp())
             using (IObjectSpace os = app.CreateObjectSpace())
@@ -132,7 +133,11 @@ namespace NorneVio.Tests.Memsource
                 var created = (List<KeyValuePair<string, string>>)CreateJob(app, os, project.uid, "de", null);
                 job.LinkedCatTool = CATTool.Memsource;
                 job.LinkedCatToolProjectId = created[0].Key;
+                job.Status = ProjectStatus.Processing;
                 os.CommitChanges();
+                // While it is processed the job shows the Memsource job's progress: 6 of 11 words confirmed.
+                app.Service.ConfirmSegments(created[0].Key, 2);
+                Assert.Equal(55, job.Progress);
 
                 ListView list = app.CreateListView(os, typeof(TranslationJob), true);
                 var controller = app.Show(new TranslationJobController(), list);

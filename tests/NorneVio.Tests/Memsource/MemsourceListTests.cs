@@ -1,8 +1,8 @@
 /*
  * The Memsource lists the program shows in popups and pickers (Controllers/Memsource/NP): each
  * shows a page of the service's records; clients, domains and subdomains can be created from their
- * list; the term bases offered to a project are those in its languages, and the one picked is
- * attached to the project. Under them, every call reuses the token a login gave while it is due and
+ * list; the term bases and memories offered to a project are those in its languages, and the
+ * ones picked are attached to the project. Under them, every call reuses the token a login gave while it is due and
  * logs in again after.
  */
 using System;
@@ -51,10 +51,10 @@ namespace NorneVio.Tests.Memsource
             using (var app = new MemsourceTestApp())
             using (IObjectSpace os = app.CreateObjectSpace())
             {
-                HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost { name = "Listed " + app.Login, sourceLang = "en", targetLangs = new List<string> { "de" } });
-                HelpersMemsource.CreateClient(app, os, new MemsourceClient { name = "Listed " + app.Login });
-                HelpersMemsource.CreateDomain(app, os, new MemsourceDomain { name = "Listed " + app.Login });
-                HelpersMemsource.CreateSubDomain(app, os, new MemsourceSubDomain { name = "Listed " + app.Login });
+                HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost { name = "Listed " + app.Mark, sourceLang = "en", targetLangs = new List<string> { "de" } });
+                HelpersMemsource.CreateClient(app, os, new MemsourceClient { name = "Listed " + app.Mark });
+                HelpersMemsource.CreateDomain(app, os, new MemsourceDomain { name = "Listed " + app.Mark });
+                HelpersMemsource.CreateSubDomain(app, os, new MemsourceSubDomain { name = "Listed " + app.Mark });
 
                 ListView list = ShowList(app, type, (ViewController)Activator.CreateInstance(controllerType));
 
@@ -78,10 +78,10 @@ namespace NorneVio.Tests.Memsource
                 int before = held.Count;
 
                 MemsourceTestApp.Run(controller, actionId);
-                type.GetProperty("name").SetValue(app.Popup.CurrentObject, "New " + app.Login);
+                type.GetProperty("name").SetValue(app.Popup.CurrentObject, "New " + app.Mark);
                 app.Accept();
 
-                JObject created = held.Single(x => (string)x["name"] == "New " + app.Login);
+                JObject created = held.Single(x => (string)x["name"] == "New " + app.Mark);
                 Assert.Equal(before + 1, held.Count);
                 if (held.Count <= MemsourceService.PageSize) Assert.Contains((string)created["id"], Ids(list, type));
                 Assert.StartsWith("New ", app.Messages.Last());
@@ -89,7 +89,7 @@ namespace NorneVio.Tests.Memsource
         }
 
         [Fact]
-        public void TermBasesInTheProjectsLanguagesAreOfferedAndThePickedOneAttached()
+        public void TermBasesAndMemoriesInTheProjectsLanguagesAreOfferedAndThePickedOnesAttached()
         {
             using (var app = new MemsourceTestApp())
             using (IObjectSpace os = app.CreateObjectSpace())
@@ -104,24 +104,38 @@ namespace NorneVio.Tests.Memsource
                 var project = os.CreateObject<TranslationProject>();
                 os.CommitChanges();
                 project.Languages = combination.Id.ToString();
-                project.MemsourceId = HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost { name = "Terms " + app.Login, sourceLang = "en", targetLangs = new List<string> { "cs" } }).uid;
+                project.MemsourceId = HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost { name = "Terms " + app.Mark, sourceLang = "en", targetLangs = new List<string> { "cs" } }).uid;
                 os.CommitChanges();
-                MemsourceTermbaseCreate fits = HelpersMemsource.TermbaseCreate(app, os, new MemsourceTermbaseCreate { name = "en-cs " + app.Login, langs = new List<string> { "en", "cs" } });
-                HelpersMemsource.TermbaseCreate(app, os, new MemsourceTermbaseCreate { name = "en-pl " + app.Login, langs = new List<string> { "en", "pl" } });
+                MemsourceTermbaseCreate termBase = HelpersMemsource.TermbaseCreate(app, os, new MemsourceTermbaseCreate { name = "en-cs " + app.Mark, langs = new List<string> { "en", "cs" } });
+                HelpersMemsource.TermbaseCreate(app, os, new MemsourceTermbaseCreate { name = "en-pl " + app.Mark, langs = new List<string> { "en", "pl" } });
+                MemsourceTranslationMemory memory = HelpersMemsource.TMCreate(app, os, new MemsourceTranslationMemory { name = "en-cs " + app.Mark, sourceLang = "en", targetLangs = new List<string> { "cs" } });
+                HelpersMemsource.TMCreate(app, os, new MemsourceTranslationMemory { name = "en-pl " + app.Mark, sourceLang = "en", targetLangs = new List<string> { "pl" } });
 
-                ListView offered = ShowList(app, typeof(MemsourceTermbaseCreate), new NPMemsourceTermbaseListController(), project);
-                Assert.Contains(fits.id, Ids(offered, typeof(MemsourceTermbaseCreate)));
-                Assert.DoesNotContain(Ids(offered, typeof(MemsourceTermbaseCreate)), id => (string)app.Service.TermBases.Single(x => (string)x["id"] == id)["name"] == "en-pl " + app.Login);
+                var termBases = new NPMemsourceProjectTbsListController();
+                ListView attachedTermBases = ShowList(app, typeof(MemsourceProjectTbs), termBases, project);
+                MemsourceTestApp.Run(termBases, "MemsourceProjectTbsactAdd");
+                var offeredTermBases = app.Popup.ObjectSpace.GetObjects<MemsourceTermbaseCreate>();
+                Assert.Contains(offeredTermBases, x => x.id == termBase.id);
+                Assert.DoesNotContain(offeredTermBases, x => x.name == "en-pl " + app.Mark);
+                app.Accept(offeredTermBases.Single(x => x.id == termBase.id));
 
-                var controller = new NPMemsourceProjectTbsListController();
-                ListView attached = ShowList(app, typeof(MemsourceProjectTbs), controller, project);
-                MemsourceTestApp.Run(controller, "MemsourceProjectTbsactAdd");
-                app.Accept(offered.ObjectSpace.GetObjects<MemsourceTermbaseCreate>().Single(x => x.id == fits.id));
+                var memories = new NPMemsourceProjectTmsListController();
+                ListView attachedMemories = ShowList(app, typeof(MemsourceProjectTms), memories, project);
+                MemsourceTestApp.Run(memories, "MemsourceProjectTmsactAdd");
+                var offeredMemories = app.Popup.ObjectSpace.GetObjects<MemsourceTranslationMemory>();
+                Assert.Contains(offeredMemories, x => x.id == memory.id);
+                Assert.DoesNotContain(offeredMemories, x => x.name == "en-pl " + app.Mark);
+                app.Accept(offeredMemories.Single(x => x.id == memory.id));
 
-                JObject assignment = app.Service.ProjectTermBases[project.MemsourceId].Single();
-                Assert.Equal(fits.id, (string)assignment["id"]);
-                Assert.True((bool)assignment["readMode"] && (bool)assignment["writeMode"]);
-                Assert.Equal(fits.id, attached.ObjectSpace.GetObjects<MemsourceProjectTbs>().Single().termBase.id);
+                JObject assignedTermBase = app.Service.ProjectTermBases[project.MemsourceId].Single();
+                Assert.Equal(termBase.id, (string)assignedTermBase["id"]);
+                Assert.True((bool)assignedTermBase["readMode"] && (bool)assignedTermBase["writeMode"]);
+                Assert.Equal(termBase.id, attachedTermBases.ObjectSpace.GetObjects<MemsourceProjectTbs>().Single().termBase.id);
+                // The first memory of a project is also written to.
+                JObject assignedMemory = app.Service.ProjectTransMemories[project.MemsourceId].Single();
+                Assert.Equal(memory.id, (string)assignedMemory["id"]);
+                Assert.True((bool)assignedMemory["readMode"] && (bool)assignedMemory["writeMode"]);
+                Assert.Equal(memory.id, attachedMemories.ObjectSpace.GetObjects<MemsourceProjectTms>().Single().transMemory.id);
             }
         }
 

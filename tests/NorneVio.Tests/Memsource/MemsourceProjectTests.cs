@@ -47,23 +47,23 @@ namespace NorneVio.Tests.Memsource
             using (IObjectSpace os = app.CreateObjectSpace())
             {
                 var customer = os.CreateObject<Customer>();
-                customer.Name = "Client " + app.Login;
+                customer.Name = "Client " + app.Mark;
                 Language english = Language(os, "en");
                 var translationProject = os.CreateObject<TranslationProject>();
                 os.CommitChanges();
                 MemsourceClient client = HelpersMemsource.CreateClient(app, os, new MemsourceClient { name = customer.Name });
                 HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost
                 {
-                    name = "Brochure " + app.Login, sourceLang = "en", targetLangs = new List<string> { "de", "fr" },
+                    name = "Brochure " + app.Mark, sourceLang = "en", targetLangs = new List<string> { "de", "fr" },
                     client = new MemsourceReferenceId { id = client.id }, dateDue = new DateTime(2030, 1, 2, 12, 0, 0, DateTimeKind.Utc),
                     note = "Print version", purchaseOrder = "PO-1"
                 });
 
                 var controller = app.Show(new MemsourceProjectController(), app.CreateDetailView(os, translationProject));
                 MemsourceTestApp.Run(controller, Action, "Link");
-                app.Accept(HelpersMemsource.GetProjects(os, 0, "Brochure " + app.Login).Single());
+                app.Accept(app.Pick<MemsourceProject>(x => x.name == "Brochure " + app.Mark));
 
-                JObject project = app.Service.Projects.Single(x => (string)x["name"] == "Brochure " + app.Login);
+                JObject project = app.Service.Projects.Single(x => (string)x["name"] == "Brochure " + app.Mark);
                 Assert.Equal((string)project["uid"], translationProject.MemsourceId);
                 Assert.Equal("Print version", translationProject.Description);
                 Assert.Equal("PO-1", translationProject.PONumber);
@@ -85,7 +85,7 @@ namespace NorneVio.Tests.Memsource
                 Language english = Language(os, "en-US"), german = Language(os, "de"), french = Language(os, "fr");
                 LanguageCombination toGerman = Combination(os, english, german);
                 var translationProject = os.CreateObject<TranslationProject>();
-                translationProject.ProjectName = "Catalogue " + app.Login;
+                translationProject.ProjectName = "Catalogue " + app.Mark;
                 translationProject.PONumber = "PO-9";
                 translationProject.Term = new DateTime(2031, 3, 4, 10, 0, 0);
                 translationProject.SourceLanguage = english;
@@ -99,19 +99,19 @@ namespace NorneVio.Tests.Memsource
                 MemsourceTestApp.Run(controller, Action, "Create");
 
                 JObject created = app.Service.FindProject(translationProject.MemsourceId);
-                Assert.Equal("Catalogue " + app.Login, (string)created["name"]);
+                Assert.Equal("Catalogue " + app.Mark, (string)created["name"]);
                 Assert.Equal("en_US", (string)created["sourceLang"]);
                 Assert.Equal(new[] { "de", "fr" }, created["targetLangs"].Select(x => (string)x));
                 Assert.Equal("PO-9", (string)created["purchaseOrder"]);
                 Assert.Equal(translationProject.Term.Value.ToUniversalTime(), (DateTime)created["dateDue"]);
 
-                JObject template = app.Service.AddProjectTemplate("Template " + app.Login, "en-US", "de");
+                JObject template = app.Service.AddProjectTemplate("Template " + app.Mark, "en-US", "de");
                 MemsourceTestApp.Run(controller, Action, "CreateFromTemplate");
-                app.Accept(HelpersMemsource.GetProjectTemplates(os, 0).Single(x => x.id == (string)template["id"]));
+                app.Accept(app.Pick<MemsourceProjectTemplate>(x => x.id == (string)template["id"]));
 
                 JObject fromTemplate = app.Service.FindProject(translationProject.MemsourceId);
                 Assert.Equal((string)template["id"], (string)fromTemplate["templateId"]);
-                Assert.Equal("Catalogue " + app.Login, (string)fromTemplate["name"]);
+                Assert.Equal("Catalogue " + app.Mark, (string)fromTemplate["name"]);
                 Assert.Equal(toGerman.Id.ToString(), translationProject.Languages);
             }
         }
@@ -126,7 +126,7 @@ namespace NorneVio.Tests.Memsource
                 var translationProject = os.CreateObject<TranslationProject>();
                 os.CommitChanges();
                 translationProject.Languages = combination.Id.ToString();
-                translationProject.MemsourceId = HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost { name = "Guide " + app.Login, sourceLang = "en", targetLangs = new List<string> { "de" } }).uid;
+                translationProject.MemsourceId = HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost { name = "Guide " + app.Mark, sourceLang = "en", targetLangs = new List<string> { "de" } }).uid;
                 os.CommitChanges();
                 JObject project = app.Service.FindProject(translationProject.MemsourceId);
 
@@ -137,17 +137,17 @@ namespace NorneVio.Tests.Memsource
 
                 var controller = app.Show(new MemsourceProjectController(), app.CreateDetailView(os, translationProject));
                 MemsourceTestApp.Run(controller, Action, "CreateTB");
-                ((MemsourceTermbaseCreate)app.Popup.CurrentObject).name = "Terms " + app.Login;
+                ((MemsourceTermbaseCreate)app.Popup.CurrentObject).name = "Terms " + app.Mark;
                 app.Accept();
                 MemsourceTestApp.Run(controller, Action, "CreateTM");
                 var tm = (MemsourceTranslationMemory)app.Popup.CurrentObject;
-                tm.name = "Memory " + app.Login;
+                tm.name = "Memory " + app.Mark;
                 tm.sourceLangEdit = combination.LanguageSource;
                 app.Accept();
 
-                JObject termBase = app.Service.TermBases.Single(x => (string)x["name"] == "Terms " + app.Login);
+                JObject termBase = app.Service.TermBases.Single(x => (string)x["name"] == "Terms " + app.Mark);
                 Assert.Equal(new[] { "en", "de" }, termBase["langs"].Select(x => (string)x));
-                JObject memory = app.Service.TransMemories.Single(x => (string)x["name"] == "Memory " + app.Login);
+                JObject memory = app.Service.TransMemories.Single(x => (string)x["name"] == "Memory " + app.Mark);
                 Assert.Equal("en", (string)memory["sourceLang"]);
                 string uid = (string)project["uid"];
                 Assert.Equal(new[] { (string)termBase["id"] }, app.Service.ProjectTermBases[uid].Where(x => (bool)x["readMode"] && (bool)x["writeMode"]).Select(x => (string)x["id"]));
@@ -177,7 +177,7 @@ namespace NorneVio.Tests.Memsource
             using (IObjectSpace os = app.CreateObjectSpace())
             {
                 var translationProject = os.CreateObject<TranslationProject>();
-                translationProject.MemsourceId = HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost { name = "Bare " + app.Login, sourceLang = "en", targetLangs = new List<string> { "de" } }).uid;
+                translationProject.MemsourceId = HelpersMemsource.CreateProject(app, os, new MemsourceProjectPost { name = "Bare " + app.Mark, sourceLang = "en", targetLangs = new List<string> { "de" } }).uid;
                 os.CommitChanges();
                 var controller = app.Show(new MemsourceProjectController(), app.CreateDetailView(os, translationProject));
                 var held = (List<JObject>)typeof(StandInServers.MemsourceService).GetProperty(records).GetValue(app.Service);
@@ -185,7 +185,7 @@ namespace NorneVio.Tests.Memsource
 
                 MemsourceTestApp.Run(controller, Action, item);
                 object form = app.Popup.CurrentObject;
-                form.GetType().GetProperty("name").SetValue(form, "Bare " + app.Login);
+                form.GetType().GetProperty("name").SetValue(form, "Bare " + app.Mark);
                 app.Accept();
 
                 Assert.Equal(before, held.Count);

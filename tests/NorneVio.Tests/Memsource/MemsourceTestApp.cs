@@ -2,8 +2,9 @@
  * A small application for the Memsource tests: business objects in a fresh SQLite file (through the
  * SQL CE stand-in, as the program keeps them locally), non-persistent objects in their own object
  * spaces, messages collected instead of shown (web mode), application settings stored as the
- * program stores them (the token cache), and a Memsource account of its own on the stand-in
- * (MemsourceService on 127.0.0.1:18081), whose login and password the program's user holds.
+ * program stores them (the token cache), and the tests' Memsource account on the stand-in
+ * (MemsourceService on 127.0.0.1:18081), whose login and password the program's user holds. Popups
+ * show their views with the program's Memsource list controllers, which fill them from the service.
  */
 using System;
 using System.Collections.Generic;
@@ -17,6 +18,7 @@ using DevExpress.ExpressApp.Xpo;
 using DevExpress.Persistent.Base;
 using Newtonsoft.Json.Linq;
 using NorneVio.Module.BusinessObjects;
+using NorneVio.Module.Controllers.Memsource.NP;
 using NorneVio.Module.Helpers;
 using StandInServers;
 
@@ -26,7 +28,7 @@ namespace NorneVio.Tests.Memsource
     {
         private readonly string file = Path.Combine(Path.GetTempPath(), "nornevio-memsource-" + Guid.NewGuid().ToString("N") + ".sdf");
 
-        /// <summary>An application whose user holds the login of a new account, with the given password (the right one by default).</summary>
+        /// <summary>An application whose user holds the login of the tests' account, with the given password (the right one by default).</summary>
         public MemsourceTestApp(string password = null)
         {
             ObjectSpaceProviders.Add(new XPObjectSpaceProvider(null, new SqlCeConnection("Data Source=" + file)));
@@ -37,10 +39,19 @@ namespace NorneVio.Tests.Memsource
             SessionParametersUser.MemsourceToken = null;
             SessionParametersUser.MemsourceTokenDue = DateTime.MinValue;
 
+            // The lists of the popups fill themselves as in the program, whose frames get every controller.
+            foreach (Type type in typeof(NPMemsourceJobListController).Assembly.GetTypes().Where(x => x.Namespace == typeof(NPMemsourceJobListController).Namespace && typeof(Controller).IsAssignableFrom(x)))
+                ControllerTypes.Add(type);
+
             Service = StandIns.Host.Get<MemsourceService>();
-            Login = "pm" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Password = "Secret-" + Login;
-            Account = Service.AddUser(Login, Password, "PROJECT_MANAGER", "Petra", "Novak", Login + "@agency.example");
+            lock (typeof(MemsourceTestApp))
+            {
+                if (account == null) account = Service.AddUser(AccountLogin, AccountPassword, "PROJECT_MANAGER", "Petra", "Novak", "petra@agency.example");
+            }
+            Account = account;
+            Login = AccountLogin;
+            Password = AccountPassword;
+            Mark = Guid.NewGuid().ToString("N").Substring(0, 8);
             SessionParametersUser.MemsourceUserName = Login;
             using (IObjectSpace os = CreateObjectSpace())
             {
@@ -51,7 +62,15 @@ namespace NorneVio.Tests.Memsource
             }
         }
 
+        private const string AccountLogin = "petra.novak";
+        private const string AccountPassword = "Secret-2024";
+        private static JObject account;
+
         public MemsourceService Service { get; private set; }
+
+        /// <summary>Unique to this application, to tell the records a test makes from those of other tests.</summary>
+        public string Mark { get; private set; }
+
         public string Login { get; private set; }
         public string Password { get; private set; }
         public JObject Account { get; private set; }
@@ -88,6 +107,24 @@ namespace NorneVio.Tests.Memsource
             get { return ShowViewStrategy.Windows.Last().View; }
         }
 
+        /// <summary>
+        /// The object of the newest popup's list that matches, looked for page by page as a user would (its
+        /// list controller's Next page).
+        /// </summary>
+        public T Pick<T>(Func<T, bool> match)
+        {
+            Window window = ShowViewStrategy.Windows.Last();
+            for (int page = 0; page < 20; page++)
+            {
+                T found = window.View.ObjectSpace.GetObjects<T>().FirstOrDefault(match);
+                if (found != null) return found;
+                ActionBase next = window.Controllers.SelectMany(x => x.Actions).FirstOrDefault(x => x.Id.EndsWith("PageNext"));
+                if (next == null) break;
+                ((SimpleAction)next).DoExecute();
+            }
+            return default(T);
+        }
+
         /// <summary>Accepts the newest open popup (OK), after choosing its current object when one is given.</summary>
         public void Accept(object current = null)
         {
@@ -116,7 +153,7 @@ namespace NorneVio.Tests.Memsource
             return new Strategy(this);
         }
 
-        /// <summary>Leaves popups open for the test, or answers the next one at once when an answer waits.</summary>
+        /// <summary>Shows a popup's view (its controls made), then leaves it open for the test or answers it at once when an answer waits.</summary>
         private class Strategy : ShowViewStrategyBase
         {
             private readonly MemsourceTestApp app;
@@ -128,6 +165,7 @@ namespace NorneVio.Tests.Memsource
 
             protected override void ShowWindow(Window window, bool modal)
             {
+                window.View?.CreateControls();
                 if (modal && app.modalAnswers.Count > 0) app.modalAnswers.Dequeue()(window);
             }
         }

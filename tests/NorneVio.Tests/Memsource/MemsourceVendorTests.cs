@@ -61,14 +61,14 @@ namespace NorneVio.Tests.Memsource
             using (IObjectSpace os = app.CreateObjectSpace())
             {
                 Contractor vendor = Vendor(os, "Anna");
-                MemsourceClient client = HelpersMemsource.CreateClient(app, os, new MemsourceClient { name = "Agency " + app.Login });
+                MemsourceClient client = HelpersMemsource.CreateClient(app, os, new MemsourceClient { name = "Agency " + app.Mark });
                 var controller = app.Show(new MemsourceContractorController(), app.CreateDetailView(os, vendor));
 
-                CreateUser(app, controller, "anna" + app.Login, new List<MemsourceClient> { client });
+                CreateUser(app, controller, "anna" + app.Mark, new List<MemsourceClient> { client });
                 app.Accept(); // "make this user active?" - yes
 
                 JObject user = app.Service.FindUser(vendor.MemsourceId);
-                Assert.Equal("anna" + app.Login, (string)user["userName"]);
+                Assert.Equal("anna" + app.Mark, (string)user["userName"]);
                 Assert.Equal("anna@vendor.example", (string)user["email"]);
                 Assert.Equal("LINGUIST", (string)user["role"]);
                 Assert.Equal(new[] { "en" }, user["sourceLangs"].Select(x => (string)x));
@@ -108,15 +108,15 @@ namespace NorneVio.Tests.Memsource
             using (IObjectSpace os = app.CreateObjectSpace())
             {
                 Contractor vendor = Vendor(os, "Carla");
-                MemsourceDomain domain = HelpersMemsource.CreateDomain(app, os, new MemsourceDomain { name = "Medicine " + app.Login });
-                JObject linguist = app.Service.AddUser("carla" + app.Login, "pw", "LINGUIST", "Carla", "Rossi", "carla@rossi.example");
+                MemsourceDomain domain = HelpersMemsource.CreateDomain(app, os, new MemsourceDomain { name = "Medicine " + app.Mark });
+                JObject linguist = app.Service.AddUser("carla" + app.Mark, "pw", "LINGUIST", "Carla", "Rossi", "carla@rossi.example");
                 linguist["sourceLangs"] = new JArray("en");
                 linguist["targetLangs"] = new JArray("de", "it");
                 linguist["domains"] = new JArray(JObject.FromObject(domain));
                 var controller = app.Show(new MemsourceContractorController(), app.CreateDetailView(os, vendor));
 
                 MemsourceTestApp.Run(controller, Action, "Link");
-                app.Accept(HelpersMemsource.GetUsers(os, 0).Single(x => x.id == (string)linguist["id"]));
+                app.Accept(app.Pick<MemsourceUser>(x => x.id == (string)linguist["id"]));
 
                 Assert.Equal((string)linguist["id"], vendor.MemsourceId);
                 Assert.Equal("Carla", vendor.Name);
@@ -124,7 +124,7 @@ namespace NorneVio.Tests.Memsource
                 Assert.Equal("carla@rossi.example", vendor.Email);
                 var pairs = vendor.ContractorLanguageCollection.Select(x => x.Language.LanguageSource.Iso2 + ">" + x.Language.LanguageTarget.Iso2).ToList();
                 Assert.Equal(new[] { "en>de", "en>de", "en>it" }, pairs.OrderBy(x => x));
-                Assert.Equal("Medicine " + app.Login, vendor.ContractorWorkFieldCollection.Single().WorkField.Name);
+                Assert.Equal("Medicine " + app.Mark, vendor.ContractorWorkFieldCollection.Single().WorkField.Name);
                 Assert.Contains("new languages were created (1)", app.Messages.Last());
             }
         }

@@ -13,6 +13,8 @@ using System.Linq;
 using System.Net;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.Model;
+using DevExpress.ExpressApp.Model.Core;
 using DevExpress.ExpressApp.SystemModule;
 using DevExpress.ExpressApp.Templates;
 using DevExpress.ExpressApp.Xpo;
@@ -97,7 +99,19 @@ namespace NorneVio.Tests.Proz
             return controller;
         }
 
-        /// <summary>The popup window shown last, or null.</summary>
+        /// <summary>
+        /// Gives every action of the window's controllers its node in the application model, as
+        /// the framework does (the program reads Action.Model); the stand-in leaves it unset.
+        /// </summary>
+        protected override Window CreateWindowCore(TemplateContext context, ICollection<Controller> controllers, bool isMain, bool activateControllersImmediately)
+        {
+            var actions = (ModelNode)Model.ActionDesign.Actions;
+            foreach (ActionBase action in controllers.SelectMany(x => x.Actions).Where(x => x.Model == null))
+                action.Model = (IModelAction)(object)(actions.FindChild(action.Id) ?? actions.AddNode(typeof(IModelAction), action.Id));
+            return base.CreateWindowCore(context, controllers, isMain, activateControllersImmediately);
+        }
+
+        /// <summary>The window (popup or not) opened last by showing a view, or null.</summary>
         public Window Popup
         {
             get { return ShowViewStrategy.Windows.LastOrDefault(); }

@@ -1,45 +1,41 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using DevExpress.Persistent.Base.ReportsV2;
-using DevExpress.Xpo;
-using DevExpress.XtraReports.UI;
+using System.Linq;
+using DevExpress.ExpressApp;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Spr;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace NorneVio.Tests.Reports
 {
     public class Scratch
     {
-        readonly ITestOutputHelper output;
-        public Scratch(ITestOutputHelper output) { this.output = output; }
-
         [Fact]
-        public void Smoke()
+        public void Dbg()
         {
-            using (UnitOfWork uow = new UnitOfWork())
+            string s = "";
+            using (var app = new ReportsTestApp())
+            using (IObjectSpace os = app.CreateObjectSpace())
             {
-                Tax vat = new Tax(uow) { Name = "VAT", Rate = 20 };
-                Customer c = new Customer(uow) { Name = "Acme Ltd" };
-                Currency eur = new Currency(uow) { Name = "EUR" };
-                Invoice invoice = new Invoice(uow) { Number = "2024/15", Customer = c, Currency = eur, Date = new DateTime(2024, 3, 1) };
-                invoice.Tax1 = vat;
-                new InvoiceDetail(uow) { Invoice = invoice, Description = "Translation EN-DE", Quantity = 3, Price = 12.345m };
-                new InvoiceDetail(uow) { Invoice = invoice, Description = "Proofreading", Quantity = 2, Price = 100m };
-                foreach (Type t in new[] { typeof(NorneVio.Module.Reports.Invoice_v1), typeof(NorneVio.Module.Reports.Invoice_v8) })
-                {
-                    XtraReport r = (XtraReport)Activator.CreateInstance(t);
-                    ((CollectionDataSource)r.DataSource).SetObjects(new[] { invoice });
-                    string path = Path.Combine(Path.GetTempPath(), t.Name + ".pdf");
-                    r.ExportToPdf(path);
-                    output.WriteLine(r.PrintingSystem.Document.GetText());
-                    var p = Process.Start(new ProcessStartInfo("pdftotext", "-layout " + path + " -") { RedirectStandardOutput = true, UseShellExecute = false });
-                    output.WriteLine("---- pdftotext " + t.Name);
-                    File.WriteAllText("/tmp/i5_" + t.Name + ".txt", r.PrintingSystem.Document.GetText() + "\n==== pdftotext\n" + p.StandardOutput.ReadToEnd());
-                }
+                Action<string> step = name => { try { os.CommitChanges(); s += name + " ok\n"; } catch (Exception ex) { s += name + " FAIL " + ex.Message + "\n"; } };
+                ReportsTestApp.Vendor(os); step("vendor");
+                Currency eur = ReportsTestApp.Currency(os, "EUR"); step("eur");
+                Contractor anna = os.CreateObject<Contractor>(); anna.Name = "Anna"; step("contractor");
+                TranslationAssignment a = os.CreateObject<TranslationAssignment>(); step("a1");
+                a.Contractor = anna; step("a1c");
+                TranslationAssignment b = os.CreateObject<TranslationAssignment>(); step("a2");
+                b.Contractor = anna; step("a2c");
+                WorkingType translation = os.CreateObject<WorkingType>(); translation.Name = "Translation"; step("wt");
+                Unit words = os.CreateObject<Unit>(); words.Name = "words"; step("unit");
+                TranslationAssignmentPayable line = os.CreateObject<TranslationAssignmentPayable>(); step("payable");
+                line.TranslationAssignment = a; step("p.a");
+                line.WorkType = translation; step("p.wt");
+                line.Unit = words; step("p.u");
+                line.Quantity = 2000; line.Rate = 0.08m; line.Amount = 160; step("p.q");
+                TranslationAssignment c = os.CreateObject<TranslationAssignment>(); TranslationAssignment d = os.CreateObject<TranslationAssignment>(); s += "ids " + c.Id + " " + d.Id + "\n"; step("two at once");
+                foreach (var x in os.ModifiedObjects.Cast<object>()) s += "modified " + x.GetType().Name + "\n";
             }
+            File.WriteAllText("/tmp/i5_dbg2.txt", s);
         }
     }
 }

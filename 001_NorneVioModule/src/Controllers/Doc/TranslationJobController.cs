@@ -1225,6 +1225,8 @@ namespace NorneVio.Module.Controllers.Doc
                 // The cast truncates, so a WeightQuantity of 1234.9 gives a word count of 1234.
                 _WIWOEntry.wordcount = (int)job.WeightQuantity;
             }
+            // Linked so that posting the entry stores its id on the job (WIWOEditController).
+            _WIWOEntry.Job = job;
             using (IObjectSpace objectSpace = Application.CreateObjectSpace(typeof(WIWOEntry)))
             {
                 DetailView dvNewJob = Application.CreateDetailView(objectSpace, _WIWOEntry);

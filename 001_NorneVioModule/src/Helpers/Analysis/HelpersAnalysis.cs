@@ -79,7 +79,9 @@ namespace NorneVio.Module.Helpers.Analysis
 					return FindByBand(types, FuzzyTypeMatch.FuzzyInternal, min, max) ?? FindByBand(types, FuzzyTypeMatch.Fuzzy, min, max);
 			}
 
-			Match range = Regex.Match(key, @"(\d{1,3})\D+(\d{1,3})");
+			// The range is read from the name as given, since the key has lost the dash between
+			// the limits.
+			Match range = Regex.Match(fuzzyTypeSource, @"(\d{1,3})\D+(\d{1,3})");
 			if (range.Success)
 			{
 				int rangeMin = Convert.ToInt32(range.Groups[1].Value);

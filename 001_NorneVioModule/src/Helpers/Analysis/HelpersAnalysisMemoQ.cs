@@ -61,9 +61,9 @@ namespace NorneVio.Module.Helpers.Analysis
 				ListView lvImportAnalysisResultsSelector =
 					application.CreateListView(listViewIdAnalysisResultSelectorId, csImportAnalysisResultsSelector, true);
 
-				// Reached only when more than one language was found. With one language or none,
-				// the else branch parses index 0, so a file with no data rows still opens an empty
-				// result.
+				// Reached only when more than one language was found. With one language the else
+				// branch parses that language's row, and with none index 0, so a file with no data
+				// rows still opens an empty result.
 				application.ShowViewStrategy.ShowViewInPopupWindow(lvImportAnalysisResultsSelector
 					, () =>
 					{
@@ -83,7 +83,11 @@ namespace NorneVio.Module.Helpers.Analysis
 			else
 			{
 				//mostro solo la linga che c'è nel file...
-				GetAnalisysRawDataMemoq(application, fileBytes, sourceObject, 0);
+				// A row without a language before it still takes an index, so the listed one's
+				// Index is passed rather than 0.
+				int languageIndex = csImportAnalysisResultsSelector.List.Count == 1
+					? ((NPImportAnalysisLanguageSelector)csImportAnalysisResultsSelector.List[0]).Index : 0;
+				GetAnalisysRawDataMemoq(application, fileBytes, sourceObject, languageIndex);
 			}
 		}
 

@@ -100,7 +100,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent
                     NPImportAnalysisMemoQDirect settings = os.CreateObject<NPImportAnalysisMemoQDirect>();
                     // Both stored integers are cast straight to the memoQ enums; a missing setting
                     // gives 0, the enums' zero value.
-                    settings.SubjectFieldUsage = (MemoqSubjectFieldUsage)BusinessObjects.Other.AppSetting.GetIntValue(ObjectSpace, "SubjectFieldUsage", 0);
+                    settings.SubjectFieldUsage = (MemoqSubjectFieldUsage)BusinessObjects.Other.AppSetting.GetIntValue(ObjectSpace, "MemoQUsageSubject", 0);
                     settings.DomainFieldUsage = (MemoqDomainFieldUsage)BusinessObjects.Other.AppSetting.GetIntValue(ObjectSpace, "MemoQUsageDomain", 0);
                     DetailView view = Application.CreateDetailView(os, settings);
                     Application.ShowViewStrategy.ShowViewInPopupWindow(view, () =>

@@ -83,14 +83,20 @@ namespace NorneVio.Module.Controllers.EInvoice.Ixmenix
                 {
                     doc.Market = EInvoices.Ixmenix.TMarket.EU;
                 }
+                // The serializer writes an optional value only when its Specified flag is set.
+                doc.MarketSpecified = true;
                 doc.DocumentNumber = i.Number;
                 doc.DocumentDate = i.Date;
+                doc.DocumentDateSpecified = true;
                 doc.ServGoodsDate = i.Date;
+                doc.ServGoodsDateSpecified = true;
                 doc.BalancePeriod = new EInvoices.Ixmenix.TBalancePeriod();
                 doc.BalancePeriod.Month = i.Date.ToString("MM");
                 doc.BalancePeriod.Year = i.Date.ToString("yyyy");
                 doc.BookingDate = i.Date;
+                doc.BookingDateSpecified = true;
                 doc.DueDate = i.Term;
+                doc.DueDateSpecified = true;
                 doc.Partner = new EInvoices.Ixmenix.TPartner();
                 doc.Partner.Code = i.Customer.Code;
                 doc.Partner.Title1 = i.Customer.Name;
@@ -99,9 +105,11 @@ namespace NorneVio.Module.Controllers.EInvoice.Ixmenix
                 doc.Partner.Country = i.Customer.CountryRef == null ? string.Empty : i.Customer.CountryRef.Code;
                 doc.Partner.VATNumber = i.Customer.VAT;
                 doc.Partner.VATStatus = EInvoices.Ixmenix.TVATStatus.Taxpayer;
+                doc.Partner.VATStatusSpecified = true;
                 doc.Partner.TaxCode = i.Customer.TaxNumber;
                 doc.Currency = i.Currency.Name;
                 doc.DocumentAmount = i.Amount;
+                doc.DocumentAmountSpecified = true;
 
                 System.Collections.Generic.List<EInvoices.Ixmenix.PackageDocumentAccountingEntry> ae = new System.Collections.Generic.List<EInvoices.Ixmenix.PackageDocumentAccountingEntry>();
                 if(i.Tax1 != null && i.Tax1.Rate > 0)
@@ -112,6 +120,7 @@ namespace NorneVio.Module.Controllers.EInvoice.Ixmenix
                     ae0.Item7 = i.Amount;
                     ae0.Item7ElementName = EInvoices.Ixmenix.Item7ChoiceType.Debit;
                     ae0.TaxationAmount = 0;
+                    ae0.TaxationAmountSpecified = true;
                     ae0.Currency = i.Currency.Name;
                     ae0.Item8 = i.AmountBase;
                     ae0.Item8ElementName = EInvoices.Ixmenix.Item8ChoiceType.DebitInCurr;
@@ -123,6 +132,7 @@ namespace NorneVio.Module.Controllers.EInvoice.Ixmenix
                     ae1.Item7 = i.AmountTax1;
                     ae1.Item7ElementName = EInvoices.Ixmenix.Item7ChoiceType.Credit;
                     ae1.TaxationAmount = i.AmountWithDiscount;
+                    ae1.TaxationAmountSpecified = true;
                     ae1.Currency = i.Currency.Name;
                     ae1.Item8 = Math.Round(i.AmountTax1 * i.CurrencyRate,2,MidpointRounding.AwayFromZero);
                     ae1.Item8ElementName = EInvoices.Ixmenix.Item8ChoiceType.DebitInCurr;
@@ -138,6 +148,7 @@ namespace NorneVio.Module.Controllers.EInvoice.Ixmenix
                     ae2.Item7 = i.AmountWithDiscount;
                     ae2.Item7ElementName = EInvoices.Ixmenix.Item7ChoiceType.Credit;
                     ae2.TaxationAmount = i.AmountWithDiscount;
+                    ae2.TaxationAmountSpecified = true;
                     ae2.Currency = i.Currency.Name;
                     ae2.Item8 = Math.Round(i.AmountWithDiscount * i.CurrencyRate, 2, MidpointRounding.AwayFromZero);
                     ae2.Item8ElementName = EInvoices.Ixmenix.Item8ChoiceType.DebitInCurr;
@@ -156,6 +167,7 @@ namespace NorneVio.Module.Controllers.EInvoice.Ixmenix
                     ae1.Item7 = i.AmountTax1;
                     ae1.Item7ElementName = EInvoices.Ixmenix.Item7ChoiceType.Credit;
                     ae1.TaxationAmount = i.AmountWithDiscount;
+                    ae1.TaxationAmountSpecified = true;
                     ae1.Currency = i.Currency.Name;
                     ae1.Item8 = i.AmountWithDiscount;
                     ae1.Item8ElementName = EInvoices.Ixmenix.Item8ChoiceType.DebitInCurr;

@@ -33,7 +33,7 @@ namespace NorneVio.Module.Controllers.EInvoice.Poland
         {
             base.OnActivated();
             // Hide
-            if (!SessionParametersUser.InvoiceItaly)
+            if (!SessionParametersUser.InvoicePoland)
             {
                 Active["Hidden"] = false;
             }
@@ -170,6 +170,7 @@ namespace NorneVio.Module.Controllers.EInvoice.Poland
                 if (inv.Tax1 == null)
                 {
                     f.P_13_7 = inv.AmountDetails;
+                    f.P_13_7Specified = true;
                 }
 
                 f.P_15 = inv.Amount;

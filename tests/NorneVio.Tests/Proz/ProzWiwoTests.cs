@@ -1,0 +1,100 @@
+/*
+ * WIWO ("who is working on what") entries: posted from a job and later updated from it (the job's
+ * action and the entry's edit view), listed page by page and deleted in the WIWO list view.
+ */
+using System;
+using System.Linq;
+using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.SystemModule;
+using NorneVio.Module.BusinessObjects.Doc;
+using NorneVio.Module.BusinessObjects.NonPersistent;
+using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Module.Controllers.Doc;
+using NorneVio.Module.Controllers.Proz;
+using StandInServers;
+using Xunit;
+
+namespace NorneVio.Tests.Proz
+{
+    public class ProzWiwoTests
+    {
+        /// <summary>Edits the entry in the popup as the user would and presses OK.</summary>
+        private static void EditAndAccept(ProzTestApp app, Action<WIWOEntry> edit)
+        {
+            var entry = (WIWOEntry)app.Popup.View.CurrentObject;
+            edit(entry);
+            app.Popup.View.ObjectSpace.SetModified(entry);
+            app.AcceptPopup();
+        }
+
+        [Fact]
+        public void AnEntryIsPostedFromAJobAndUpdatedFromItLater()
+        {
+            using (var app = new ProzTestApp(typeof(WIWOEditController)))
+            {
+                IObjectSpace os = app.CreateObjectSpace();
+                app.NewUser(os);
+                TranslationJob job = os.CreateObject<TranslationJob>();
+                job.ProjectName = "Supply contract";
+                job.WeightQuantity = 1234.9m;
+                job.LanguageCombination = os.CreateObject<LanguageCombination>();
+                job.LanguageCombination.LanguageSource = os.CreateObject<Language>();
+                job.LanguageCombination.LanguageSource.Iso3 = "eng";
+                job.LanguageCombination.LanguageTarget = os.CreateObject<Language>();
+                job.LanguageCombination.LanguageTarget.Iso3 = "ger";
+                os.CommitChanges();
+                ListView jobs = app.CreateListView(os, typeof(TranslationJob), true);
+                var controller = app.Show(new TranslationJobController(), jobs);
+                jobs.CurrentObject = job;
+
+                ProzTestApp.Run(controller, "JobAddUpdateWIWOEntry");
+                EditAndAccept(app, x => x.message = "Translating a supply contract");
+
+                ProzWiwo posted = app.Proz.Wiwos.Single();
+                Assert.Equal("Translating a supply contract", posted.message);
+                Assert.Equal("eng", posted.source_language);
+                Assert.Equal("ger", posted.target_language);
+                Assert.Equal(1234, posted.wordcount);
+                Assert.True(posted.is_public);
+                Assert.Equal("evvavo", posted.Platform);
+                Assert.Equal(app.Proz.SignInUuid, posted.UserUuid);
+                Assert.Equal(posted.id, job.WIWOId);
+                Assert.True(job.WIWOPosted);
+
+                ProzTestApp.Run(controller, "JobAddUpdateWIWOEntry");
+                EditAndAccept(app, x =>
+                {
+                    Assert.Equal("Translating a supply contract", x.message);
+                    x.percent_complete = 50;
+                });
+
+                Assert.Equal(50, app.Proz.Wiwos.Single().percent_complete);
+                Assert.Equal(posted.id, job.WIWOId);
+            }
+        }
+
+        [Fact]
+        public void TheListShowsTheUsersEntriesAndDeletesTheSelectedOne()
+        {
+            using (var app = new ProzTestApp(typeof(DeleteObjectsViewController)))
+            {
+                string other = app.Proz.Accounts[1].Uuid;
+                app.Proz.Wiwos.Add(new ProzWiwo { id = 1, UserUuid = app.Proz.SignInUuid, message = "Mine, older", time = DateTime.Now.AddDays(-1) });
+                app.Proz.Wiwos.Add(new ProzWiwo { id = 2, UserUuid = other, message = "Someone else's", time = DateTime.Now, Platform = "evvavo" });
+                app.Proz.Wiwos.Add(new ProzWiwo { id = 3, UserUuid = app.Proz.SignInUuid, message = "Mine, newer", time = DateTime.Now, Platform = "evvavo" });
+                IObjectSpace os = app.CreateObjectSpace(typeof(WIWOEntry));
+                ListView list = app.CreateListView(os, typeof(WIWOEntry), true);
+                var controller = app.Show(new WIWOListController(), list);
+
+                Assert.Equal(new[] { "Mine, newer", "Mine, older" }, list.CollectionSource.List.Cast<WIWOEntry>().Select(x => x.message));
+                Assert.Equal("WIWO (1)", list.Caption);
+
+                list.CurrentObject = list.CollectionSource.List.Cast<WIWOEntry>().First();
+                controller.Frame.GetController<DeleteObjectsViewController>().DeleteAction.DoExecute();
+
+                Assert.Equal(new[] { 1, 2 }, app.Proz.Wiwos.Select(x => x.id).OrderBy(x => x));
+                Assert.Equal(new[] { "Mine, older" }, list.CollectionSource.List.Cast<WIWOEntry>().Select(x => x.message));
+            }
+        }
+    }
+}

@@ -1,0 +1,167 @@
+/*
+ * A small application for the report tests: business objects in a fresh SQLite file (through the
+ * SQL CE stand-in, as the program keeps them locally), the reports module with the program's report
+ * storage, the stored predefined reports the module registers (made as records here), messages
+ * collected instead of shown (web mode), views shown in frames with the controllers that act on them,
+ * and the text of a PDF read back with pdftotext.
+ */
+using System;
+using System.Collections.Generic;
+using System.Data.SqlServerCe;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.ReportsV2;
+using DevExpress.ExpressApp.SystemModule;
+using DevExpress.ExpressApp.Xpo;
+using NorneVio.Module.BusinessObjects;
+using NorneVio.Module.BusinessObjects.Doc;
+using NorneVio.Module.BusinessObjects.Other;
+using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Module.Helpers;
+using NorneVio.Module.Other;
+
+namespace NorneVio.Tests.Reports
+{
+    public sealed class ReportsTestApp : XafApplication
+    {
+        private readonly string file = Path.Combine(Path.GetTempPath(), "nornevio-reports-" + Guid.NewGuid().ToString("N") + ".sdf");
+
+        public ReportsTestApp()
+        {
+            ObjectSpaceProviders.Add(new XPObjectSpaceProvider(null, new SqlCeConnection("Data Source=" + file)));
+            ObjectSpaceProviders.Add(new NonPersistentObjectSpaceProvider(TypesInfo, null));
+            Modules.Add(new ReportsModuleV2());
+            ReportDataProvider.ReportObjectSpaceProvider = new ApplicationReportObjectSpaceProvider(this);
+            ReportDataProvider.ReportsStorage = new MyReportsStorage();
+            SessionParameters.app = this;
+            SessionParameters.Web = true;
+            Folder = Path.Combine(Path.GetTempPath(), "nornevio-reports-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Folder);
+        }
+
+        /// <summary>A fresh folder for the files a job writes.</summary>
+        public string Folder { get; private set; }
+
+        public List<string> Messages
+        {
+            get { return ShowViewStrategy.ShownMessages.Select(x => x.Message).ToList(); }
+        }
+
+        /// <summary>The stored report record of a predefined report, as the module's report updater registers it.</summary>
+        public ReportDataV2Evvavo Register<T>(IObjectSpace os, string displayName, Type dataType = null, bool inplace = false)
+        {
+            ReportDataV2Evvavo report = os.CreateObject<ReportDataV2Evvavo>();
+            report.DisplayName = displayName;
+            report.PredefinedReportType = typeof(T);
+            report.DataType = dataType;
+            report.IsInplaceReport = inplace;
+            return report;
+        }
+
+        /// <summary>The user's company, the vendor printed on documents.</summary>
+        public static User Vendor(IObjectSpace os)
+        {
+            User user = os.CreateObject<User>();
+            user.CompanyName = "Novak Translations";
+            user.Email = "jana@novak.example";
+            return user;
+        }
+
+        /// <summary>An invoice of the customer with one line per (description, quantity, price).</summary>
+        public static Invoice Invoice(IObjectSpace os, Customer customer, Currency currency, Tax tax, DateTime date, params object[] lines)
+        {
+            Invoice invoice = os.CreateObject<Invoice>();
+            invoice.Customer = customer;
+            invoice.Currency = currency;
+            invoice.Date = date;
+            invoice.Tax1 = tax;
+            for (int i = 0; i + 2 < lines.Length; i += 3)
+            {
+                InvoiceDetail line = os.CreateObject<InvoiceDetail>();
+                line.Invoice = invoice;
+                line.Description = (string)lines[i];
+                line.Quantity = Convert.ToDecimal(lines[i + 1]);
+                line.Price = Convert.ToDecimal(lines[i + 2]);
+            }
+            return invoice;
+        }
+
+        public static Currency Currency(IObjectSpace os, string name)
+        {
+            Currency currency = os.CreateObject<Currency>();
+            currency.Name = name;
+            return currency;
+        }
+
+        /// <summary>Shows the view in a frame with the controllers, which activate on it as in the program.</summary>
+        public void Show(View view, params Controller[] controllers)
+        {
+            new Frame(this, TemplateContext.View, controllers).SetView(view);
+        }
+
+        /// <summary>Accepts the newest open popup (OK).</summary>
+        public void Accept()
+        {
+            ShowViewStrategy.Windows.Last().GetController<DialogController>().AcceptAction.DoExecute();
+        }
+
+        public static void Run(Controller controller, string actionId)
+        {
+            ((SimpleAction)controller.Actions.First(x => x.Id == actionId)).DoExecute();
+        }
+
+        public static void Run(Controller controller, string actionId, string itemId)
+        {
+            var action = (SingleChoiceAction)controller.Actions.First(x => x.Id == actionId);
+            action.DoExecute(action.Items.First(x => x.Id == itemId));
+        }
+
+        /// <summary>The text of a PDF as pdftotext reads it, columns kept apart by spaces.</summary>
+        public static string PdfText(byte[] pdf)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "nornevio-report-" + Guid.NewGuid().ToString("N") + ".pdf");
+            File.WriteAllBytes(path, pdf);
+            try
+            {
+                return PdfText(path);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        public static string PdfText(string path)
+        {
+            var start = new ProcessStartInfo("pdftotext", "-layout \"" + path + "\" -") { RedirectStandardOutput = true, UseShellExecute = false };
+            using (Process process = Process.Start(start))
+            {
+                string text = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                if (process.ExitCode != 0)
+                {
+                    throw new InvalidOperationException("pdftotext could not read " + path);
+                }
+                return text;
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                SessionParameters.Web = false;
+                SessionParameters.app = null;
+                ReportDataProvider.ReportObjectSpaceProvider = null;
+                foreach (IObjectSpaceProvider provider in ObjectSpaceProviders)
+                    (provider as IDisposable)?.Dispose();
+                try { File.Delete(file); } catch (Exception) { }
+                try { Directory.Delete(Folder, true); } catch (Exception) { }
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
