@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # NorneVio's two commands.
-#   ./run.sh test   installs what is missing (Mono, Xvfb, aiosmtpd), builds everything and runs the tests under Mono
+#   ./run.sh test   installs what is missing (Mono, Xvfb, aiosmtpd, poppler-utils, Firebird), builds everything and runs the tests under Mono
 #   ./run.sh start  builds and starts the program (under xvfb-run when there is no display)
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -14,6 +14,10 @@ install_missing() {
     command -v xvfb-run >/dev/null || need+=(xvfb xauth)
     # The mail tests' SMTP server is Debian's aiosmtpd, run by the system python3.
     /usr/bin/python3 -c 'import aiosmtpd' 2>/dev/null || need+=(python3-aiosmtpd)
+    # The report tests read the PDFs they make back with pdftotext.
+    command -v pdftotext >/dev/null || need+=(poppler-utils)
+    # The TO3000 import tests run a private Firebird server (tests/NorneVio.Tests/DataExchange/Data/firebird_server.sh).
+    { [ -x /usr/sbin/firebird ] && command -v isql-fb >/dev/null; } || need+=(firebird3.0-server firebird3.0-utils)
     if [ ${#need[@]} -gt 0 ]; then
         apt-get update -qq
         DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null

@@ -1042,12 +1042,12 @@ namespace NorneVio.Module.Helpers
             #endregion
             #region Generovani predvolenych dat nepovinnych
             // Environment.GetFolderPath with SpecialFolder.Personal gives the user's documents
-            // folder, and Path.Combine appends EvvaVo\database to it. An exception from either call
+            // folder, and Path.Combine appends EvvaVo and database to it. An exception from either call
             // is caught and ignored, which leaves BackupPath at its previous value and lets setup
             // go on to the commit. The path is only stored; no folder is created here.
             try
             {
-                user.BackupPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"EvvaVo\database");
+                user.BackupPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "EvvaVo", "database");
             }
             catch { }
             #endregion

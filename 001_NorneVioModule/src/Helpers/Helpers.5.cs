@@ -302,8 +302,8 @@ namespace NorneVio.Module.Helpers
         }
 
         /// <summary>
-        /// Null and Npgsql exceptions are never reported. A new report is also dropped when one was
-        /// recorded less than two seconds after ProcessExceptionLastTime.
+        /// Null and Npgsql exceptions are never reported. A new report is also dropped when it comes
+        /// less than two seconds after the last one recorded (ProcessExceptionLastTime).
         /// </summary>
         public static void ProcessException(this Exception e, string additionalInfo = null)
         {
@@ -315,6 +315,7 @@ namespace NorneVio.Module.Helpers
             // The exception is recorded before the background task starts, so a second call made
             // right away already sees it.
             ProcessExceptionLastException = e;
+            ProcessExceptionLastTime = DateTime.Now;
 
             // The report is built and sent on a thread-pool task, so the caller is not blocked.
             // The send result and any failure inside the task are not observed.

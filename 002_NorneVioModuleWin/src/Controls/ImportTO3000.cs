@@ -9,7 +9,9 @@
  * one named after their top-level service) and commits them.
  *
  * The TO3000 tables read are named in the *Sql constants below; both database kinds are read with
- * the same statements.
+ * the same statements. Nothing in the program names TO3000's own table layout, so the statements
+ * read one table per kind of record, with the columns named after the members of the data classes
+ * in Helpers/TO3000.cs.
  */
 using System;
 using System.Collections.Generic;
@@ -30,11 +32,12 @@ namespace NorneVio.Module.Win.Controls
     public class ImportTO3000 : UserControl
     {
         // TO3000 statements: settings (base currency and default unit), units, taxes and the
-        // service tree (a service with a PARENT_ID is a variant of its parent service).
-        private const string SettingsSql = "SELECT CURRENCY_ID, UNIT_ID FROM SETTINGS";
-        private const string UnitsSql = "SELECT UNIT_ID, UNIT_NAME FROM UNITS";
-        private const string TaxesSql = "SELECT TAX_ID, TAX_NAME, TAX_VALUE FROM TAXES";
-        private const string ServicesSql = "SELECT SERVICE_ID, SERVICE_NAME, PARENT_ID FROM SERVICES";
+        // service tree (a service with a ParentId is a variant of its parent service).
+        // VALUE is quoted, as Firebird reserves the word.
+        private const string SettingsSql = "SELECT CurrencyId, UnitId FROM Settings";
+        private const string UnitsSql = "SELECT UnitId, Name FROM Units";
+        private const string TaxesSql = "SELECT TaxId, Name, \"VALUE\" FROM Taxes";
+        private const string ServicesSql = "SELECT ServiceId, Name, ParentId FROM Services";
 
         /// <summary>
         /// Application and object space of the hosting dashboard, set by ImportTO3000Controller
@@ -136,7 +139,7 @@ namespace NorneVio.Module.Win.Controls
             }
             if (units.Count == 0 && taxes.Count == 0 && services.Count == 0)
             {
-                MessageBox.Show(this, "Open a TO3000 database first.", "TO3000 import", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                NorneVio.Module.Helpers.Helpers.ShowMessage(app, "Open a TO3000 database first.", InformationType.Info);
                 return;
             }
             gridUnits.EndEdit();
@@ -198,8 +201,8 @@ namespace NorneVio.Module.Win.Controls
             gridUnits.Refresh();
             gridTaxes.Refresh();
             gridServices.Refresh();
-            MessageBox.Show(this, string.Format("Import finished. Created {0} unit(s), {1} tax(es) and {2} work type(s).", newUnits, newTaxes, newWorkTypes),
-                "TO3000 import", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            NorneVio.Module.Helpers.Helpers.ShowMessage(app, string.Format("Import finished. Created {0} unit(s), {1} tax(es) and {2} work type(s).", newUnits, newTaxes, newWorkTypes),
+                InformationType.Success);
         }
 
         /// <summary>
@@ -229,12 +232,12 @@ namespace NorneVio.Module.Win.Controls
             }
             catch (DbException ex)
             {
-                MessageBox.Show(this, "The TO3000 database could not be read:" + Environment.NewLine + ex.Message, "TO3000 import", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                NorneVio.Module.Helpers.Helpers.ShowMessage(app, "The TO3000 database could not be read:" + Environment.NewLine + ex.Message, InformationType.Warning);
                 return;
             }
             catch (InvalidOperationException ex)
             {
-                MessageBox.Show(this, "The TO3000 database could not be read:" + Environment.NewLine + ex.Message, "TO3000 import", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                NorneVio.Module.Helpers.Helpers.ShowMessage(app, "The TO3000 database could not be read:" + Environment.NewLine + ex.Message, InformationType.Warning);
                 return;
             }
 

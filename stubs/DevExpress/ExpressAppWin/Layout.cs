@@ -187,7 +187,7 @@ namespace DevExpress.ExpressApp.Win.Layout
             ListPropertyEditor list = item as ListPropertyEditor;
             if (list != null && list.Frame != null)
             {
-                return new DevExpress.ExpressApp.Win.Templates.FrameViewPanel(list.Frame) { Height = 220 };
+                return new DevExpress.ExpressApp.Win.Templates.FrameViewPanel(list.Frame) { Height = 260 };
             }
             PropertyEditor editor = item as PropertyEditor;
             if (editor != null && item.View != null)

@@ -318,7 +318,7 @@ namespace DevExpress.ExpressApp.Win.Templates
             this.frame = frame;
             content = new Panel { Dock = DockStyle.Fill };
             buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36, Padding = new Padding(4) };
-            Toolbar = new ActionToolStrip(frame, x => x.Category != "PopupActions" && x.Category != "ViewsNavigation") { Dock = DockStyle.Top };
+            Toolbar = new ActionToolStrip(frame, IsToolbarAction) { Dock = DockStyle.Top };
             bottomActions = new ActionToolStrip(frame, x => x.Category == "PopupActions") { Visible = false };
             bottomActions.Rebuilt += (s, e) => RebuildButtons();
             Controls.Add(content);
@@ -330,6 +330,21 @@ namespace DevExpress.ExpressApp.Win.Templates
         }
 
         public ActionToolStrip Toolbar { get; private set; }
+
+        /// <summary>Popups (and the logon window) show only the search and filter actions, and New over a list; other frames every action.</summary>
+        private bool IsToolbarAction(ActionBase action)
+        {
+            if (action.Category == "PopupActions" || action.Category == "ViewsNavigation")
+            {
+                return false;
+            }
+            if (frame.Context != TemplateContext.PopupWindow && frame.Context != TemplateContext.LogonWindow)
+            {
+                return true;
+            }
+            return action.Category == "Search" || action.Category == "FullTextSearch" || action.Category == "Filters"
+                || (action.Category == "ObjectsCreation" && frame.View is ListView);
+        }
 
         /// <summary>The button of the accept action (Enter presses it).</summary>
         public Button AcceptActionButton { get; private set; }
@@ -450,8 +465,9 @@ namespace DevExpress.ExpressApp.Win.Templates.Ribbon
             this.window = window;
             Text = window.Application != null ? window.Application.Title ?? window.Application.ApplicationName : string.Empty;
             IsMdiContainer = true;
-            Size = new Size(1200, 760);
-            StartPosition = FormStartPosition.CenterScreen;
+            StartPosition = FormStartPosition.Manual;
+            Bounds = Screen.PrimaryScreen.WorkingArea;
+            WindowState = FormWindowState.Maximized;
             documentTabs = new TabControl { Dock = DockStyle.Top, Height = 24 };
             documentTabs.SelectedIndexChanged += DocumentTabs_SelectedIndexChanged;
             navigation = new DevExpress.XtraBars.Navigation.AccordionControl { Dock = DockStyle.Left, Width = 230 };
@@ -467,6 +483,16 @@ namespace DevExpress.ExpressApp.Win.Templates.Ribbon
             Controls.Add(Toolbar);
             Controls.Add(status);
             MdiChildActivate += MainForm_MdiChildActivate;
+            if (DocumentArea != null)
+            {
+                DocumentArea.Resize += (s, e) =>
+                {
+                    foreach (Form document in MdiChildren)
+                    {
+                        FitDocument(document);
+                    }
+                };
+            }
         }
 
         /// <summary>Shows the actions and the navigation of the main window's controllers (once they are activated).</summary>
@@ -539,6 +565,8 @@ namespace DevExpress.ExpressApp.Win.Templates.Ribbon
             form.MdiParent = this;
             form.FormBorderStyle = FormBorderStyle.None;
             form.ControlBox = false;
+            form.WindowState = FormWindowState.Normal;
+            FitDocument(form);
             var page = new TabPage(form.Text) { Tag = form };
             form.TextChanged += (s, e) => page.Text = form.Text;
             form.FormClosed += (s, e) =>
@@ -554,8 +582,24 @@ namespace DevExpress.ExpressApp.Win.Templates.Ribbon
             };
             documentTabs.TabPages.Add(page);
             form.Show();
-            form.WindowState = FormWindowState.Maximized;
+            FitDocument(form);
             form.Activate();
+        }
+
+        /// <summary>The area where documents are shown.</summary>
+        private MdiClient DocumentArea
+        {
+            get { return Controls.OfType<MdiClient>().FirstOrDefault(); }
+        }
+
+        /// <summary>A document covers the whole document area.</summary>
+        private void FitDocument(Form form)
+        {
+            MdiClient area = DocumentArea;
+            if (area != null && !form.IsDisposed)
+            {
+                form.Bounds = area.ClientRectangle;
+            }
         }
 
         /// <summary>The document form of this main form that shows the window, if any.</summary>
@@ -586,7 +630,7 @@ namespace DevExpress.ExpressApp.Win.Templates.Ribbon
             selectingTab = true;
             documentTabs.SelectedTab = documentTabs.TabPages.Cast<TabPage>().FirstOrDefault(x => x.Tag == active);
             selectingTab = false;
-            active.WindowState = FormWindowState.Maximized;
+            FitDocument(active);
             var controller = window.GetController<DevExpress.ExpressApp.Win.SystemModule.WinWindowTemplateController>();
             if (controller != null)
             {

@@ -198,6 +198,12 @@ namespace DevExpress.ExpressApp.Win
                 }
                 parameters.TargetWindow = TargetWindow.NewWindow;
             }
+            else if ((parameters.TargetWindow == TargetWindow.NewModalWindow || !view.IsRoot)
+                && !parameters.Controllers.OfType<DevExpress.ExpressApp.SystemModule.DialogController>().Any())
+            {
+                // A modal window closes with OK or Cancel.
+                parameters.Controllers.Add(new DevExpress.ExpressApp.SystemModule.DialogController());
+            }
             base.ShowViewCore(parameters, showViewSource);
         }
 
@@ -229,7 +235,9 @@ namespace DevExpress.ExpressApp.Win
             window.SetTemplate(form);
             if (modal)
             {
-                form.ShowDialog(Form.ActiveForm);
+                Form owner = Form.ActiveForm ?? (MainForm != null && MainForm.Visible ? MainForm : null);
+                form.StartPosition = owner != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
+                form.ShowDialog(owner);
                 return;
             }
             var main = MainForm;
@@ -262,6 +270,7 @@ namespace DevExpress.ExpressApp.Win
     public class WinApplication : DevExpress.ExpressApp.XafApplication
     {
         private bool exited;
+        private WinWindow logonWindow;
 
         public WinApplication()
         {
@@ -316,6 +325,7 @@ namespace DevExpress.ExpressApp.Win
         protected override void ShowLogonWindow(Window logonWindow)
         {
             WinWindow window = (WinWindow)logonWindow;
+            this.logonWindow = window;
             OnLogonFormShowing(new WinWindowShowingEventArgs(window));
             using (var form = new DevExpress.ExpressApp.Win.Templates.Ribbon.DetailRibbonFormV2(window))
             {
@@ -327,12 +337,30 @@ namespace DevExpress.ExpressApp.Win
                 window.SetTemplate(form);
                 form.ShowDialog();
             }
+            this.logonWindow = null;
         }
 
-        /// <summary>A refused logon shows its message; the logon form stays open.</summary>
+        /// <summary>A refused logon shows its message; the logon form stays open with the password selected for retyping.</summary>
         protected override void OnLogonFailed(Exception exception)
         {
             MessageBox.Show(Form.ActiveForm, exception.Message, string.IsNullOrEmpty(Title) ? "Log On" : Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            CompositeView view = logonWindow != null ? logonWindow.View as CompositeView : null;
+            if (view == null)
+            {
+                return;
+            }
+            var editors = view.GetItems<DevExpress.ExpressApp.Editors.PropertyEditor>();
+            var password = editors.FirstOrDefault(x => x.IsPassword) ?? editors.LastOrDefault();
+            Control control = password != null ? password.Control as Control : null;
+            if (control != null)
+            {
+                control.Focus();
+                TextBoxBase text = control as TextBoxBase;
+                if (text != null)
+                {
+                    text.SelectAll();
+                }
+            }
         }
 
         /// <summary>

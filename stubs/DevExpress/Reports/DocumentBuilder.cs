@@ -467,7 +467,7 @@ namespace DevExpress.XtraReports.UI
             foreach (GroupField field in fields)
             {
                 GroupField f = field;
-                Func<object, object> key = row => EvaluatePath(f.FieldName, scope.WithRow(row, rows));
+                Func<object, object> key = row => FieldValue(f.FieldName, scope.WithRow(row, rows));
                 IComparer<object> comparer = Comparer<object>.Create((a, b) => CompareValues(a, b) * (f.SortOrder == XRColumnSortOrder.Descending ? -1 : 1));
                 ordered = ordered == null ? list.OrderBy(key, comparer) : ordered.ThenBy(key, comparer);
             }
@@ -491,7 +491,7 @@ namespace DevExpress.XtraReports.UI
             object[] currentKey = null;
             foreach (object row in rows)
             {
-                object[] key = header.GroupFields.Select(f => EvaluatePath(f.FieldName, scope.WithRow(row, rows))).ToArray();
+                object[] key = header.GroupFields.Select(f => FieldValue(f.FieldName, scope.WithRow(row, rows))).ToArray();
                 if (current == null || !key.SequenceEqual(currentKey, new ValueComparer()))
                 {
                     if (current != null)
@@ -567,8 +567,10 @@ namespace DevExpress.XtraReports.UI
         }
 
         /// <summary>
-        /// The value of a member path as bindings write it: relative to a row of the scope, or starting
-        /// with the data member of the band ("RowsToPrint.Description" inside the RowsToPrint band).
+        /// The value of a member path as bindings write it, from the data source: a path that starts
+        /// with the data member of a band ("RowsToPrint.Description" inside the RowsToPrint band) is
+        /// read from that band's row, any other from the row of the data source itself ("Notes" of the
+        /// invoice, also inside the RowsToPrint band).
         /// </summary>
         private object EvaluatePath(string path, Scope scope)
         {
@@ -589,7 +591,25 @@ namespace DevExpress.XtraReports.UI
                         return ExpressionEvaluator.GetPropertyValue(s.Row, path.Substring(s.Member.Length + 1));
                     }
                 }
-                return ExpressionEvaluator.GetPropertyValue(new ScopeTable(scope), path);
+                Scope root = scope;
+                while (root.Member.Length > 0 && root.Parent != null)
+                {
+                    root = root.Parent;
+                }
+                return ExpressionEvaluator.GetPropertyValue(new ScopeTable(root), path);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>The value of a group or sort field, a member path from the band's own row.</summary>
+        private object FieldValue(string field, Scope scope)
+        {
+            try
+            {
+                return ExpressionEvaluator.GetPropertyValue(new ScopeTable(scope), field);
             }
             catch (Exception)
             {
@@ -788,9 +808,22 @@ namespace DevExpress.XtraReports.UI
             return color;
         }
 
+        /// <summary>
+        /// Whether a rule's condition holds: evaluated for the row of the rule's data member, or for
+        /// the report's own row when the rule names none.
+        /// </summary>
         private bool Holds(FormattingRule rule, Scope scope)
         {
-            return ExpressionEvaluator.IsTrue(Evaluate(rule.Condition, scope));
+            Scope target = scope;
+            for (Scope s = scope; s != null; s = s.Parent)
+            {
+                if (string.IsNullOrEmpty(rule.DataMember) ? s.Parent == null : s.Member == rule.DataMember)
+                {
+                    target = s;
+                    break;
+                }
+            }
+            return ExpressionEvaluator.IsTrue(Evaluate(rule.Condition, target));
         }
 
         #endregion
@@ -880,7 +913,9 @@ namespace DevExpress.XtraReports.UI
             }
             if (control is XRLine)
             {
-                p.Bricks.Add(new LineBrick { Rect = rect, ForeColor = ForeColorOf(control), LineWidth = ((XRLine)control).LineWidth });
+                // A line with no colour of its own over a background is drawn as a bar of that background.
+                Color line = control.ForeColor.IsEmpty && !back.IsEmpty ? back : ForeColorOf(control);
+                p.Bricks.Add(new LineBrick { Rect = rect, BackColor = back, ForeColor = line, LineWidth = ((XRLine)control).LineWidth });
                 return;
             }
             if (control is XRPictureBox)

@@ -214,11 +214,11 @@ namespace DevExpress.Xpo
 
         void OnChanged(string propertyName, object oldValue, object newValue, ObjectChangeReason reason)
         {
-            if (!IsLoading)
-            {
-                session.MarkModified(this, propertyName, oldValue);
-            }
             SyncAssociation(propertyName, oldValue, newValue);
+            // Values set while the object is loaded from the store are not changes: nothing is marked
+            // modified and no Changed handler runs (the program's handlers would recompute stored data).
+            if (IsLoading) return;
+            session.MarkModified(this, propertyName, oldValue);
             RaiseChanged(propertyName, oldValue, newValue, reason);
         }
 

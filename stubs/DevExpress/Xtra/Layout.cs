@@ -65,7 +65,7 @@ namespace DevExpress.XtraLayout
         {
             if (control == null) { return null; }
             bool tall = IsTall(control);
-            int height = tall ? 200 : control.Height + 6;
+            int height = tall ? Math.Max(200, control.Height) : control.Height + 6;
             control.Dock = DockStyle.Fill;
             var row = new TableLayoutPanel { ColumnCount = 2, RowCount = 1, Height = height };
             row.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, TextVisible ? TextSize : 0));
@@ -371,8 +371,34 @@ namespace DevExpress.XtraLayout
             {
                 content.Dock = Root.Stretch && content.Height <= ClientSize.Height ? DockStyle.Fill : DockStyle.Top;
                 Controls.Add(content);
+                HookMouseWheel(content);
             }
             ResumeLayout(true);
+        }
+
+        /// <summary>The wheel over a control that does not scroll itself scrolls the layout.</summary>
+        private void HookMouseWheel(Control control)
+        {
+            bool scrollsItself = control is DataGridView || control is ListBox || control is TreeView || (control is TextBoxBase && ((TextBoxBase)control).Multiline);
+            if (scrollsItself)
+            {
+                return;
+            }
+            control.MouseWheel -= Child_MouseWheel;
+            control.MouseWheel += Child_MouseWheel;
+            foreach (Control child in control.Controls)
+            {
+                HookMouseWheel(child);
+            }
+        }
+
+        private void Child_MouseWheel(object sender, MouseEventArgs e)
+        {
+            if (VerticalScroll.Visible)
+            {
+                int y = Math.Max(0, -AutoScrollPosition.Y - e.Delta);
+                AutoScrollPosition = new Point(0, y);
+            }
         }
 
         /// <summary>Takes the hosted editors out of the old panels so disposing the panels spares them.</summary>

@@ -56,6 +56,7 @@ namespace NorneVio.Tests.Analysis
                     Line("95% - 99%", 10, 0.05m), Line("Repetitions", 18, 0.03m), Line("Perfect Match", 82, 0m)
                 }, Lines(job));
                 Assert.All(job.TranslationJobDetailCollection, x => Assert.Same(office.Words, x.Unit));
+                Assert.Equal(39.04m, job.Amount);
             }
         }
     
@@ -112,6 +113,7 @@ namespace NorneVio.Tests.Analysis
                 Assert.Same(office.Words, item.Unit);
                 Assert.Same(office.Translation, item.WorkType);
                 Assert.Equal(0.10m, item.Price);
+                Assert.Equal(35.50m, quote.Amount);
             }
         }
 

@@ -59,11 +59,6 @@ namespace NorneVio.Tests.Analysis
         public Customer Customer { get; private set; }
         public Contractor Contractor { get; private set; }
 
-        public FuzzyTypeKit Scheme
-        {
-            get { return User.DefaultFuzzyTypeSet; }
-        }
-
         public TranslationJob Job()
         {
             TranslationJob job = Os.CreateObject<TranslationJob>();

@@ -21,7 +21,7 @@ using DevExpress.ExpressApp.Xpo;
 using DevExpress.Persistent.Base;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Enums;
-using NorneVio.Module.BusinessObjects.Other;
+using NorneVio.Module.BusinessObjects.NonPersistent.CATImport;
 using NorneVio.Module.Controllers;
 using NorneVio.Module.Controllers.MainWindow;
 using NorneVio.Module.Controllers.NonPersistent.CATImport;
@@ -86,7 +86,7 @@ namespace NorneVio.Tests.Analysis
             {
                 Answer(window =>
                 {
-                    var obj = (NorneVio.Module.BusinessObjects.NonPersistent.CATImport.NPImportCATAnalysisFile)window.View.CurrentObject;
+                    var obj = (NPImportCATAnalysisFile)window.View.CurrentObject;
                     obj.CATTool = tool;
                     obj.File.FileName = Path.GetFileName(fileName);
                     obj.File.Content = File.ReadAllBytes(fileName);

@@ -120,12 +120,13 @@ namespace NorneVio.Tests.DataExchange
                 Assert.Empty(fresh.Messages);
                 using (IObjectSpace os = fresh.CreateObjectSpace())
                 {
-                    Console.WriteLine("DBG users " + os.GetObjects<User>().Count + " settings " + os.GetObjects<AppSetting>().Count + " inv " + os.GetObjects<Invoice>().Count + " det " + os.GetObjects<InvoiceDetail>().Count);
                     User user = os.GetObjects<User>().Single();
                     Assert.Equal(new[] { "Studio Rossi", "anna@rossi.example" }, new[] { user.CompanyName, user.Email });
                     AppSetting setting = os.GetObjects<AppSetting>().Single();
                     Assert.Equal(new[] { "InvoiceSaveFolder", "/home/anna/invoices" }, new[] { setting.ParameterName, setting.ValueString });
+                    InvoiceDetail line = os.GetObjects<InvoiceDetail>().Single();
                     Invoice invoice = os.GetObjects<Invoice>().Single();
+                    Assert.Same(invoice, line.Invoice);
                     Assert.Equal(invoiceId, invoice.Id);
                     Assert.Equal(new DateTime(2024, 3, 1), invoice.Date);
                     Assert.Equal(7, invoice.DocNum);
@@ -134,7 +135,6 @@ namespace NorneVio.Tests.DataExchange
                     Assert.Equal("EUR", invoice.Currency.Name);
                     Assert.Equal(22m, invoice.Tax1.Rate);
                     Assert.Equal(new[] { 100m, 22m, 122m }, new[] { invoice.AmountDetails, invoice.AmountTax1, invoice.Amount });
-                    InvoiceDetail line = invoice.InvoiceDetailCollection.Single();
                     Assert.Equal(new object[] { "Translation", 1000m, 0.1m, 100m, "words" }, new object[] { line.Description, line.Quantity, line.Price, line.Amount, line.Unit.Name });
                 }
             }

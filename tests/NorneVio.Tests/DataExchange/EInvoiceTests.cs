@@ -1,164 +1,144 @@
 /*
- * E-invoices: "E-Invoices (Italy)" > "Generate" (FatturaPA), "E-Invoices (Poland)" > "Generate" (JPK_FA)
- * and "Generate E-Invoice" (Slovenia, IXMENIX) on an invoice. The controllers build the document from
- * the invoice, its customer and the user's settings; the Windows module writes it with the XML
- * serializer to a file in a folder the user picks. Here the same serializer writes it to a file,
- * which is read back.
+ * E-invoices, run from the program's start: "E-Invoices (Italy)" > "Generate" (FatturaPA),
+ * "E-Invoices (Poland)" > "Generate" (JPK_FA) and "Generate E-Invoice" (Slovenia, IXMENIX) on an
+ * invoice of the invoice list. The controllers build the document from the invoice, its customer and
+ * the user's settings; their Windows module sides write it with the XML serializer to a file in the
+ * folder the user picks and report the path. The file is read back.
  */
 using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using System.Xml.Linq;
-using System.Xml.Serialization;
 using DevExpress.ExpressApp;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Spr;
-using NorneVio.Module.Controllers.EInvoice.Italy;
-using NorneVio.Module.Controllers.EInvoice.Ixmenix;
-using NorneVio.Module.Controllers.EInvoice.Poland;
 using NorneVio.Module.EInvoices.Italy;
-using NorneVio.Module.EInvoices.Ixmenix;
-using NorneVio.Module.EInvoices.PolandFA;
-using NorneVio.Module.Helpers;
+using NorneVio.Tests.Harness;
 using Xunit;
 
 namespace NorneVio.Tests.DataExchange
 {
     public class EInvoiceTests : IDisposable
     {
-        /// <summary>Writes the document as EInvoiceItalyControllerWin does, to a file of the test.</summary>
-        private class ItalyWriter : EInvoiceItalyController
-        {
-            public string File;
-
-            public override void GenerateInvoiceGenerateFile(FatturaElettronicaType res, string taxId, string number)
-            {
-                File = DataExchangeTestApp.TempFile("_IT" + taxId + "_" + number + ".xml");
-                using (XmlWriter writer = XmlWriter.Create(File))
-                {
-                    new XmlSerializer(typeof(FatturaElettronicaType)).Serialize(writer, res);
-                }
-            }
-        }
-
-        /// <summary>Writes the document as EInvoicePolandControllerWin does.</summary>
-        private class PolandWriter : EInvoicePolandController
-        {
-            public string File;
-
-            public override void GenerateInvoiceGenerateFile(JPK res, string number)
-            {
-                XmlSerializerNamespaces namespaces = new XmlSerializerNamespaces();
-                namespaces.Add("etd", "http://crd.gov.pl/xml/schematy/dziedzinowe/mf/2016/01/25/eD/DefinicjeTypy/");
-                File = DataExchangeTestApp.TempFile("_JPK_FA_" + number + ".xml");
-                using (XmlWriter writer = XmlWriter.Create(File))
-                {
-                    new XmlSerializer(typeof(JPK)).Serialize(writer, res, namespaces);
-                }
-            }
-        }
-
-        /// <summary>Writes the document as SloveniaInvoiceControllerWin does.</summary>
-        private class SloveniaWriter : SloveniaInvoiceController
-        {
-            public string File;
-
-            public override void GenerateFile(Package package, string number)
-            {
-                File = DataExchangeTestApp.TempFile("_Invoice_" + number + ".xml");
-                using (XmlWriter writer = XmlWriter.Create(File))
-                {
-                    new XmlSerializer(typeof(Package)).Serialize(writer, package);
-                }
-            }
-        }
-
-        private readonly DataExchangeTestApp app = new DataExchangeTestApp();
-        private readonly IObjectSpace os;
+        private readonly LocalDatabase db = new LocalDatabase();
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "nornevio-einvoices-" + Guid.NewGuid().ToString("N"));
 
         public EInvoiceTests()
         {
-            os = app.CreateObjectSpace();
+            Directory.CreateDirectory(folder);
         }
 
         public void Dispose()
         {
-            SessionParametersUser.InvoiceItaly = false;
-            SessionParametersUser.InvoicePoland = false;
-            SessionParametersUser.CompanyName = null;
-            os.Dispose();
-            app.Dispose();
+            db.Dispose();
+            Directory.Delete(folder, true);
         }
 
         /// <summary>
-        /// The seller, a customer in the given country and an invoice to it of two lines (1000 words at
-        /// 0.10 and 2 hours at 30.00, net 160.00) with the given tax.
+        /// Starts the program on the data, shows the invoice list with the invoice selected, runs the
+        /// action (and choice item), answering the folder dialog; returns the file reported as saved.
         /// </summary>
-        private Invoice MakeInvoice(string countryCode, string countryName, decimal taxRate)
+        private string Generate(Guid invoiceId, string actionId, string itemId)
         {
-            User user = os.CreateObject<User>();
-            user.CompanyName = "Studio Rossi";
-            user.FirstName = "Anna";
-            user.LastName = "Rossi";
-            user.Email = "anna@rossi.example";
-            user.Phone = "+39 06-1234";
-            user.Address = "Via Roma 1";
-            user.Zip = "00100";
-            user.City = "Roma";
-            user.State = "RM";
-            user.TaxId = "1234567890";
-            user.Country = countryName;
+            using (HeadlessApp app = db.Start())
+            {
+                // The invoice list, as ShowList makes it, but with the invoice lines loaded first: the
+                // XPO stand-in links a line to its invoice only when the line is loaded before it
+                // (real XPO reads an invoice's lines from the store on first use).
+                IObjectSpace os = app.CreateObjectSpace(typeof(Invoice));
+                os.GetObjects<InvoiceDetail>();
+                Window list = app.Show(app.CreateListView(os, typeof(Invoice), true));
+                app.Select(list, os.GetObjectByKey<Invoice>(invoiceId));
+                app.AnswerFile(folder);
+                app.Execute(list, actionId, itemId);
+                string saved = app.Messages.Last();
+                Assert.StartsWith("Successfully saved to ", saved);
+                return saved.Substring("Successfully saved to ".Length).TrimEnd('.');
+            }
+        }
 
-            Country country = os.CreateObject<Country>();
-            country.Code = countryCode;
-            country.Name = countryName;
-            Customer customer = os.CreateObject<Customer>();
-            customer.Name = "Words Ltd";
-            customer.Code = "WL";
-            customer.CountryRef = country;
-            customer.VAT = "IT0987654321";
-            customer.Address = "Via Verdi 5, Milano";
-            customer.Street = "Via Verdi";
-            customer.House = "5";
-            customer.Zip = "20100";
-            customer.City = "Milano";
-            customer.State = "MI";
+        /// <summary>What the tests compare the files with.</summary>
+        private class Made
+        {
+            public Guid Id;
+            public string Number;
+            public string CustomerAddress;
+        }
 
-            Currency eur = os.CreateObject<Currency>();
-            eur.Name = "EUR";
-            Tax tax = os.CreateObject<Tax>();
-            tax.Name = "VAT";
-            tax.Rate = taxRate;
-            Unit words = os.CreateObject<Unit>();
-            words.Name = "words";
-            Unit hours = os.CreateObject<Unit>();
-            hours.Name = "hours";
-            hours.NameL1 = "ore";
+        /// <summary>
+        /// In a first run of the program: the seller's settings (as settings adds to them), a customer in
+        /// the given country and an invoice to it of two lines (1000 words at 0.10 and 2 hours at 30.00,
+        /// net 160.00) with the given tax.
+        /// </summary>
+        private Made MakeInvoice(string countryCode, string countryName, decimal taxRate, Action<IObjectSpace, User> settings)
+        {
+            using (HeadlessApp app = db.Start())
+            using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
+            {
+                User user = os.GetObjects<User>().First();
+                user.CompanyName = "Studio Rossi";
+                user.FirstName = "Anna";
+                user.LastName = "Rossi";
+                user.Email = "anna@rossi.example";
+                user.Phone = "+39 06-1234";
+                user.Address = "Via Roma 1";
+                user.Zip = "00100";
+                user.City = "Roma";
+                user.State = "RM";
+                user.TaxId = "1234567890";
+                user.Country = countryName;
+                settings(os, user);
 
-            Invoice invoice = os.CreateObject<Invoice>();
-            invoice.Customer = customer;
-            invoice.Currency = eur;
-            invoice.Date = new DateTime(2024, 3, 1);
-            invoice.DocNum = 7;
-            invoice.Term = new DateTime(2024, 3, 31);
-            invoice.Tax1 = tax;
-            InvoiceDetail first = os.CreateObject<InvoiceDetail>();
-            first.Invoice = invoice;
-            first.Description = "Translation";
-            first.Quantity = 1000;
-            first.Price = 0.1m;
-            first.Unit = words;
-            InvoiceDetail second = os.CreateObject<InvoiceDetail>();
-            second.Invoice = invoice;
-            second.Description = "Proofreading";
-            second.Quantity = 2;
-            second.Price = 30m;
-            second.Unit = hours;
-            os.CommitChanges();
-            return invoice;
+                Country country = os.CreateObject<Country>();
+                country.Code = countryCode;
+                country.Name = countryName;
+                Customer customer = os.CreateObject<Customer>();
+                customer.Name = "Words Ltd";
+                customer.Code = "WL";
+                customer.CountryRef = country;
+                customer.VAT = "IT0987654321";
+                customer.Street = "Via Verdi";
+                customer.House = "5";
+                customer.Zip = "20100";
+                customer.City = "Milano";
+                customer.State = "MI";
+
+                Currency eur = os.CreateObject<Currency>();
+                eur.Name = "EUR";
+                Tax tax = os.CreateObject<Tax>();
+                tax.Name = "VAT " + taxRate;
+                tax.Rate = taxRate;
+                Unit words = os.CreateObject<Unit>();
+                words.Name = "words";
+                Unit hours = os.CreateObject<Unit>();
+                hours.Name = "hours";
+                hours.NameL1 = "ore";
+
+                Invoice invoice = os.CreateObject<Invoice>();
+                invoice.Customer = customer;
+                invoice.Currency = eur;
+                invoice.Date = new DateTime(2024, 3, 1);
+                invoice.DocNum = 7;
+                invoice.Term = new DateTime(2024, 3, 31);
+                invoice.Tax1 = tax;
+                invoice.CurrencyRate = 1;
+                InvoiceDetail first = os.CreateObject<InvoiceDetail>();
+                first.Invoice = invoice;
+                first.Description = "Translation";
+                first.Quantity = 1000;
+                first.Price = 0.1m;
+                first.Unit = words;
+                InvoiceDetail second = os.CreateObject<InvoiceDetail>();
+                second.Invoice = invoice;
+                second.Description = "Proofreading";
+                second.Quantity = 2;
+                second.Price = 30m;
+                second.Unit = hours;
+                os.CommitChanges();
+                return new Made { Id = invoice.Id, Number = invoice.Number, CustomerAddress = customer.Address };
+            }
         }
 
         private static XElement Only(XContainer parent, string name)
@@ -188,20 +168,20 @@ namespace NorneVio.Tests.DataExchange
         [Fact]
         public void ItalianInvoiceHoldsTheSellerCustomerLinesTaxesAndTotal()
         {
-            Invoice invoice = MakeInvoice("IT", "Italy", 22);
-            UserItaly italy = os.CreateObject<UserItaly>();
-            italy.CountryId = "IT";
-            italy.VAT = "01234567890";
-            italy.TaxId = "RSSNNA80A01H501U";
-            italy.TaxSystemType = RegimeFiscaleType.RF19;
-            os.CommitChanges();
-            SessionParametersUser.InvoiceItaly = true;
-            ItalyWriter controller = app.Show(new ItalyWriter(), app.CreateDetailView(os, invoice));
+            Made invoice = MakeInvoice("IT", "Italy", 22, (os, user) =>
+            {
+                user.InvoiceItaly = true;
+                UserItaly italy = os.CreateObject<UserItaly>();
+                italy.CountryId = "IT";
+                italy.VAT = "01234567890";
+                italy.TaxId = "RSSNNA80A01H501U";
+                italy.TaxSystemType = RegimeFiscaleType.RF19;
+            });
 
-            DataExchangeTestApp.Run(controller, "InvoiceItalyAction", "generate");
+            string file = Generate(invoice.Id, "InvoiceItalyAction", "generate");
 
-            Assert.EndsWith("_ITRSSNNA80A01H501U_" + invoice.Number + ".xml", controller.File);
-            XDocument xml = XDocument.Load(controller.File);
+            Assert.Equal(Path.Combine(folder, "ITRSSNNA80A01H501U_" + invoice.Number + ".xml"), file);
+            XDocument xml = XDocument.Load(file);
             Assert.Equal(XName.Get("FatturaElettronica", FatturaPANamespace.Uri), xml.Root.Name);
             Assert.Equal("FPR12", (string)xml.Root.Attribute("versione"));
             XElement header = Only(xml, "FatturaElettronicaHeader");
@@ -231,25 +211,25 @@ namespace NorneVio.Tests.DataExchange
         [Fact]
         public void PolishInvoiceFileHoldsTheTaxpayerInvoiceLinesAndControlSums()
         {
-            Invoice invoice = MakeInvoice("PL", "Poland", 23);
-            UserPoland poland = os.CreateObject<UserPoland>();
-            poland.Regon = "123456785";
-            poland.AddressState = "mazowieckie";
-            poland.AddressRegion = "Warszawa";
-            poland.AddressCommunity = "Warszawa";
-            poland.AddressStreet = "Prosta";
-            poland.AddressHouse = "20";
-            poland.AddressCity = "Warszawa";
-            poland.AddressZip = "00-850";
-            poland.AddressPostOffice = "Warszawa";
-            os.CommitChanges();
-            SessionParametersUser.InvoicePoland = true;
-            PolandWriter controller = app.Show(new PolandWriter(), app.CreateDetailView(os, invoice));
+            Made invoice = MakeInvoice("PL", "Poland", 23, (os, user) =>
+            {
+                user.InvoicePoland = true;
+                UserPoland poland = os.CreateObject<UserPoland>();
+                poland.Regon = "123456785";
+                poland.AddressState = "mazowieckie";
+                poland.AddressRegion = "Warszawa";
+                poland.AddressCommunity = "Warszawa";
+                poland.AddressStreet = "Prosta";
+                poland.AddressHouse = "20";
+                poland.AddressCity = "Warszawa";
+                poland.AddressZip = "00-850";
+                poland.AddressPostOffice = "Warszawa";
+            });
 
-            DataExchangeTestApp.Run(controller, "InvoicePolandAction", "generate");
+            string file = Generate(invoice.Id, "InvoicePolandAction", "generate");
 
-            Assert.EndsWith("_JPK_FA_" + invoice.Number + ".xml", controller.File);
-            XDocument xml = XDocument.Load(controller.File);
+            Assert.Equal(Path.Combine(folder, "JPK_FA_" + invoice.Number + ".xml"), file);
+            XDocument xml = XDocument.Load(file);
             XNamespace jpk = "http://jpk.mf.gov.pl/wzor/2016/03/09/03095/";
             XNamespace etd = "http://crd.gov.pl/xml/schematy/dziedzinowe/mf/2016/01/25/eD/DefinicjeTypy/";
             Assert.Equal(jpk + "JPK", xml.Root.Name);
@@ -264,7 +244,7 @@ namespace NorneVio.Tests.DataExchange
                 Values(taxpayer.Element(jpk + "AdresPodmiotu")));
 
             XElement faktura = xml.Root.Element(jpk + "Faktura");
-            Assert.Equal(new[] { "2024-03-01", invoice.Number, "Words Ltd", invoice.Customer.Address, "Studio Rossi", "Via Roma 1", "IT0987654321" },
+            Assert.Equal(new[] { "2024-03-01", invoice.Number, "Words Ltd", invoice.CustomerAddress, "Studio Rossi", "Via Roma 1", "IT0987654321" },
                 new[] { "P_1", "P_2A", "P_3A", "P_3B", "P_3C", "P_3D", "P_4B" }.Select(x => faktura.Element(jpk + x).Value));
             // The net amount at the basic rate and, as the code puts it, the rate as a fraction.
             Assert.Equal(new[] { "160", "0.23", "196.8" }, new[] { "P_13_1", "P_14_1", "P_15" }.Select(x => Number(faktura.Element(jpk + x))));
@@ -280,24 +260,21 @@ namespace NorneVio.Tests.DataExchange
         [Fact]
         public void SlovenianInvoicePackageHoldsTheDocumentPartnerAndAccountingEntries()
         {
-            Invoice invoice = MakeInvoice("SI", "Slovenia", 22);
-            invoice.CurrencyRate = 1;
-            os.CommitChanges();
-            SessionParametersUser.CompanyName = "SAMPLE TRADING CO";
-            SloveniaWriter controller = app.Show(new SloveniaWriter(), app.CreateDetailView(os, invoice));
+            // The action is there for one company only (SloveniaInvoiceController).
+            Made invoice = MakeInvoice("SI", "Slovenia", 22, (os, user) => user.CompanyName = "SAMPLE TRADING CO");
 
-            DataExchangeTestApp.Run(controller, "SloveniaGenerateInvoice");
+            string file = Generate(invoice.Id, "SloveniaGenerateInvoice", null);
 
-            Assert.EndsWith("_Invoice_7.xml", controller.File);
-            XDocument xml = XDocument.Load(controller.File);
+            Assert.Equal(Path.Combine(folder, "Invoice_7.xml"), file);
+            XDocument xml = XDocument.Load(file);
             Assert.Equal("Package", xml.Root.Name.LocalName);
-            Assert.Equal("Studio Rossi", Text(Only(xml, "Identification"), "Company"));
+            Assert.Equal("SAMPLE TRADING CO", Text(Only(xml, "Identification"), "Company"));
             XElement document = Only(xml, "Document");
             Assert.Equal(new[] { "IssuedInvoice", "Domac", invoice.Number, "2024-03-01", "2024-03-31", "EUR", "195.2" },
                 new[] { "DocumentType", "Market", "DocumentNumber", "DocumentDate", "DueDate", "Currency", "DocumentAmount" }
                     .Select(x => Number(document.Element(document.Name.Namespace + x))));
             XElement partner = Only(document, "Partner");
-            Assert.Equal(new[] { "WL", "Words Ltd", invoice.Customer.Address, "Milano", "SI", "IT0987654321", "Taxpayer" },
+            Assert.Equal(new[] { "WL", "Words Ltd", invoice.CustomerAddress, "Milano", "SI", "IT0987654321", "Taxpayer" },
                 new[] { "Code", "Title1", "Address", "Place", "Country", "VATNumber", "VATStatus" }.Select(x => Text(partner, x)));
             var entries = document.Descendants().Where(x => x.Name.LocalName == "AccountingEntry").ToList();
             Assert.Equal(new[] { "GrossAmount", "VATStandardRate", "BaseStandardRate" }, entries.Select(x => Text(x, "EntryType")));

@@ -27,7 +27,9 @@
  *       app.Messages                                      // ShowMessage texts and message-box texts, in order
  *       app.Exceptions, app.LogonErrors, app.Caption      // handled errors, refused logons, main window title
  *   }
- *   db.Start(password: "x") / db.Start(false, "a", "b")   // logon form attempts (then cancelled); false = don't throw
+ *   db.Start("pw") / db.Start(false, "a", "b")           // logon form attempts (then cancelled); false = don't throw
+ *   app.Dispose()                                         // log off and close (main window Closing handlers run);
+ *   app.EndProcess()                                      //   or end as a killed process; then db.Start() again
  *   using (var app = db.Create()) { ...; app.Setup(); app.Start(); }   // to hook events before Setup
  *
  * Modal Windows Forms dialogs (message boxes, file and folder dialogs, other modal forms) are
@@ -444,31 +446,40 @@ namespace NorneVio.Tests.Harness
             return (T)Delegate.CreateDelegate(typeof(T), ProgramMethod(name));
         }
 
+        /// <summary>Ends as a killed process does: no log-off, no closing handlers, no model save; the database file is let go.</summary>
+        public void EndProcess()
+        {
+            disposed = true;
+            LetDatabaseGo();
+        }
+
         /// <summary>Logs off and closes the windows as closing the main form does (the main window's Closing handlers run), then lets the database file go.</summary>
         protected override void Dispose(bool disposing)
         {
-            if (disposing && !disposed)
-            {
-                disposed = true;
-                try
-                {
-                    if (IsLoggedOn)
-                        LogOff();
-                    Exit();
-                }
-                finally
-                {
-                    base.Dispose(disposing);
-                    foreach (IObjectSpaceProvider provider in ObjectSpaceProviders)
-                        (provider as IDisposable)?.Dispose();
-                    Connection?.Close();
-                    ForgetStoredObjects();
-                    if (Current == this)
-                        Current = null;
-                }
+            if (!disposing || disposed)
                 return;
+            disposed = true;
+            try
+            {
+                if (IsLoggedOn)
+                    LogOff();
+                Exit();
             }
-            base.Dispose(disposing);
+            finally
+            {
+                base.Dispose(disposing);
+                LetDatabaseGo();
+            }
+        }
+
+        private void LetDatabaseGo()
+        {
+            foreach (IObjectSpaceProvider provider in ObjectSpaceProviders)
+                (provider as IDisposable)?.Dispose();
+            Connection?.Close();
+            ForgetStoredObjects();
+            if (Current == this)
+                Current = null;
         }
 
         /// <summary>

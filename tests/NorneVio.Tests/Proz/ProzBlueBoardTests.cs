@@ -115,9 +115,14 @@ namespace NorneVio.Tests.Proz
 
                 ProzTestApp.Run(controller, "CustomerBlueboardRefreshFeedbackAction");
                 WaitFor(() => customer.BlueBoardEntries.Count == 1 && customer.BlueBoardEntries[0].lwa == 3);
+                string reason = null;
+                app.WhenPopup(dialog =>
+                {
+                    reason = ((DialogOneString)dialog.View.CurrentObject).StringValue;
+                    app.AcceptPopup();
+                });
                 ProzTestApp.Run(controller, "CustomerBlueBoardDeleteAction");
-                Assert.Equal("Added by mistake", ((DialogOneString)app.Popup.View.CurrentObject).StringValue);
-                app.AcceptPopup();
+                Assert.Equal("Added by mistake", reason);
                 Assert.Empty(lingua.Entries);
             }
         }

@@ -44,8 +44,10 @@ namespace NorneVio.Tests.Proz
                 mode.Response = SignInAndReadCode(mode.Url);
                 app.AcceptPopup();
 
-                for (int i = 0; i < 100 && !user.ProzManualMode; i++)
+                // The exchange runs after the dialog closed; it ends with the success message.
+                for (int i = 0; i < 100 && !app.ShowViewStrategy.ShownMessages.Any(); i++)
                     Thread.Sleep(100);
+                Assert.Equal(InformationType.Success, app.ShowViewStrategy.ShownMessages.Single().Type);
                 Assert.True(user.ProzManualMode);
                 Assert.True(app.Proz.IsAccessTokenValid(user.ProzAccessToken));
                 Assert.False(string.IsNullOrWhiteSpace(user.ProzRefreshToken));

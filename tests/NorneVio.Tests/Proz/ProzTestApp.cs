@@ -36,6 +36,25 @@ namespace NorneVio.Tests.Proz
         public void SetStatus(ICollection<string> statusMessages) { }
     }
 
+    /// <summary>
+    /// Popups of the Windows Forms program are modal: the call that shows one returns after the
+    /// user closed it. Here the answer queued for the next popup runs before the call returns.
+    /// </summary>
+    public class ModalShowViewStrategy : ShowViewStrategyBase
+    {
+        public ModalShowViewStrategy(XafApplication application) : base(application)
+        {
+        }
+
+        public Queue<Action<Window>> Answers { get; } = new Queue<Action<Window>>();
+
+        protected override void ShowWindow(Window window, bool modal)
+        {
+            if (modal && Answers.Count > 0)
+                Answers.Dequeue()(window);
+        }
+    }
+
     public sealed class ProzTestApp : XafApplication
     {
         private readonly string file = Path.Combine(Path.GetTempPath(), "nornevio-proz-" + Guid.NewGuid().ToString("N") + ".sdf");
@@ -115,6 +134,17 @@ namespace NorneVio.Tests.Proz
         public Window Popup
         {
             get { return ShowViewStrategy.Windows.LastOrDefault(); }
+        }
+
+        protected override ShowViewStrategyBase CreateShowViewStrategy()
+        {
+            return new ModalShowViewStrategy(this);
+        }
+
+        /// <summary>What the user does in the next popup before it closes, e.g. w => app.AcceptPopup().</summary>
+        public void WhenPopup(Action<Window> answer)
+        {
+            ((ModalShowViewStrategy)ShowViewStrategy).Answers.Enqueue(answer);
         }
 
         /// <summary>Presses OK in the popup shown last.</summary>

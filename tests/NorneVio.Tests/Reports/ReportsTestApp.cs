@@ -2,8 +2,9 @@
  * A small application for the report tests: business objects in a fresh SQLite file (through the
  * SQL CE stand-in, as the program keeps them locally), the reports module with the program's report
  * storage, the stored predefined reports the module registers (made as records here), messages
- * collected instead of shown (web mode), views shown in frames with the controllers that act on them,
- * and the text of a PDF read back with pdftotext.
+ * collected instead of shown (web mode), views shown in frames with the controllers that act on them
+ * (and the batch invoicing controller in the windows the program opens), and the text of a PDF read
+ * back with pdftotext.
  */
 using System;
 using System.Collections.Generic;
@@ -20,6 +21,7 @@ using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Module.Controllers.NonPersistent;
 using NorneVio.Module.Helpers;
 using NorneVio.Module.Other;
 
@@ -34,6 +36,8 @@ namespace NorneVio.Tests.Reports
             ObjectSpaceProviders.Add(new XPObjectSpaceProvider(null, new SqlCeConnection("Data Source=" + file)));
             ObjectSpaceProviders.Add(new NonPersistentObjectSpaceProvider(TypesInfo, null));
             Modules.Add(new ReportsModuleV2());
+            // The module's controller that acts in a window a job opens (the batch invoicing window).
+            ControllerTypes.Add(typeof(NPBatchInvoicingController));
             ReportDataProvider.ReportObjectSpaceProvider = new ApplicationReportObjectSpaceProvider(this);
             ReportDataProvider.ReportsStorage = new MyReportsStorage();
             SessionParameters.app = this;
@@ -100,6 +104,17 @@ namespace NorneVio.Tests.Reports
         public void Show(View view, params Controller[] controllers)
         {
             new Frame(this, TemplateContext.View, controllers).SetView(view);
+        }
+
+        /// <summary>The view of the newest open window, with its controls made as the window makes them when it shows.</summary>
+        public View Opened
+        {
+            get
+            {
+                View view = ShowViewStrategy.Windows.Last().View;
+                view.CreateControls();
+                return view;
+            }
         }
 
         /// <summary>Accepts the newest open popup (OK).</summary>

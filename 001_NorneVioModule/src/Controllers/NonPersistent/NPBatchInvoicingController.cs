@@ -191,6 +191,8 @@ namespace NorneVio.Module.Controllers.NonPersistent
                             {
                             }
                         }
+                        // AttachInvoiceFile leaves saving to its caller: the invoices' files are stored here.
+                        os.CommitChanges();
 
                         if (Application is WinApplication)
                         {

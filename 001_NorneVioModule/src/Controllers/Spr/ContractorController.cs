@@ -167,6 +167,8 @@ namespace NorneVio.Module.Controllers.Spr {
                                     // Prepare file attachment - Create PDF file in memory
                                     using (MemoryStream ms = new MemoryStream()) {
                                         report.ExportToPdf(ms);
+                                        // The export leaves the stream at its end; the file is read from the start.
+                                        ms.Position = 0;
                                         InternalFileAttachment attachment = ObjectSpace.CreateObject<InternalFileAttachment>();
                                         FileData file = ObjectSpace.CreateObject<FileData>();
                                         file.LoadFromStream(report.DisplayName + ".pdf", ms);

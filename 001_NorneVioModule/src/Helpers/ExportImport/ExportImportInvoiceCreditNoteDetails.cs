@@ -12,6 +12,7 @@ namespace NorneVio.Module.Helpers.ExportImport
         public Guid Id { get; set; }
         public Guid? WorkTypeId { get; set; }
         public string Description { get; set; }
+        public decimal Quantity { get; set; }
         public Guid? UnitId { get; set; }
         public decimal Price { get; set; }
         public decimal Amount { get; set; }

@@ -1802,6 +1802,7 @@ namespace NorneVio.Module.Helpers.ExportImport
                     entity.Description = dto.Description;
                     // PartialFactor is converted to decimal with an explicit cast.
                     entity.PartialFactor = (decimal)dto.PartialFactor;
+                    entity.Quantity = dto.Quantity;
                     entity.Price = dto.Price;
                     entity.Sort = dto.Sort;
                     // A row may be tied to the job it bills; an unknown TranslationJobId leaves

@@ -846,6 +846,7 @@ namespace NorneVio.Module.Helpers.ExportImport
                         importItem.InvoiceId = item.Invoice.Id;
                         importItem.Description = item.Description;
                         importItem.PartialFactor = Convert.ToDouble(item.PartialFactor);
+                        importItem.Quantity = item.Quantity;
                         importItem.Price = item.Price;
                         // Sort is copied so the lines of one invoice keep their order.
                         // TranslationJobId may be null for a line that is not tied to a job.

@@ -1,0 +1,72 @@
+/*
+ * "Export/import" on a list (ExportImportExcelController, its Windows side
+ * ExportImportExcelControllerNestedWin), run from the program's start: "Export selected rows" writes
+ * the selected records, with their aggregated child rows, to the xlsx file chosen in the save dialog;
+ * "Import data" reads a chosen file back, matching rows by the Id column or creating them.
+ */
+using System;
+using System.IO;
+using System.Linq;
+using DevExpress.ExpressApp;
+using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Tests.Harness;
+using Xunit;
+
+namespace NorneVio.Tests.DataExchange
+{
+    public class ExcelExportImportTests
+    {
+        [Fact(Skip = "Stand-ins: the Spreadsheet stand-in refuses dates before 1900 (a customer's empty LatestJob), and the "
+            + "type info drops members of [NonPersistent] base classes (Id, Name) from the persistent columns")]
+        public void ExportedCustomersImportIntoAFreshDatabase()
+        {
+            string file = DataExchangeTestApp.TempFile(".xlsx");
+            Guid id;
+            try
+            {
+                using (var db = new LocalDatabase())
+                using (HeadlessApp app = db.Start())
+                {
+                    using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
+                    {
+                        Customer customer = os.CreateObject<Customer>();
+                        customer.Name = "Words Ltd";
+                        customer.Code = "WL";
+                        customer.VAT = "GB123";
+                        customer.City = "Leeds";
+                        customer.StandardTerm = 45;
+                        customer.FirstContact = new DateTime(2023, 5, 2);
+                        os.CreateObject<Customer>().Name = "Not exported";
+                        os.CommitChanges();
+                        id = customer.Id;
+                    }
+                    Window list = app.ShowList<Customer>();
+                    app.Select(list, ((ListView)list.View).ObjectSpace.GetObjectByKey<Customer>(id));
+
+                    app.AnswerFile(file);
+                    app.Execute(list, "ExcelExportImportAction", "export");
+                }
+                Assert.True(File.Exists(file));
+
+                using (var db = new LocalDatabase())
+                using (HeadlessApp app = db.Start())
+                {
+                    Window list = app.ShowList<Customer>();
+                    app.AnswerFile(file);
+                    app.Execute(list, "ExcelExportImportAction", "import");
+
+                    using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
+                    {
+                        Customer customer = os.GetObjects<Customer>().Single();
+                        Assert.Equal(new object[] { id, "Words Ltd", "WL", "GB123", "Leeds", 45, new DateTime(2023, 5, 2) },
+                            new object[] { customer.Id, customer.Name, customer.Code, customer.VAT, customer.City, customer.StandardTerm, customer.FirstContact });
+                    }
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
