@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # NorneVio's two commands.
-#   ./run.sh test   installs what is missing (Mono, Xvfb, aiosmtpd, poppler-utils, Firebird), builds everything and runs the tests under Mono
+#   ./run.sh test   installs what is missing (Mono, Xvfb, aiosmtpd, poppler-utils, Firebird, PostgreSQL), builds everything and runs the tests under Mono
 #   ./run.sh start  builds and starts the program (under xvfb-run when there is no display)
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -14,6 +14,8 @@ install_missing() {
     command -v xvfb-run >/dev/null || need+=(xvfb xauth)
     # The mail tests' SMTP server is Debian's aiosmtpd, run by the system python3.
     /usr/bin/python3 -c 'import aiosmtpd' 2>/dev/null || need+=(python3-aiosmtpd)
+    # The network-mode test runs Debian's PostgreSQL server itself (tests/NorneVio.Tests/Start/NetworkModeTests.cs).
+    ls /usr/lib/postgresql/*/bin/pg_ctl >/dev/null 2>&1 || need+=(postgresql)
     # The report tests read the PDFs they make back with pdftotext.
     command -v pdftotext >/dev/null || need+=(poppler-utils)
     # The TO3000 import tests run a private Firebird server (tests/NorneVio.Tests/DataExchange/Data/firebird_server.sh).
@@ -34,7 +36,7 @@ case "${1:-}" in
         build
         runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
         set +e
-        xvfb-run -a mono "$runner" tests/NorneVio.Tests/bin/Debug/net48/NorneVio.Tests.dll -parallel none -noshadow | tee /tmp/nornevio-tests.log
+        timeout 45m xvfb-run -a mono "$runner" tests/NorneVio.Tests/bin/Debug/net48/NorneVio.Tests.dll -parallel none -noshadow | tee /tmp/nornevio-tests.log
         status=${PIPESTATUS[0]}
         set -e
         # The runner's summary as the plain closing line: "tests: N passed, N failed, N skipped".

@@ -1,6 +1,6 @@
 // Stand-in for ProZ.com as NorneVio calls it: the OAuth sign-in (authorize page, token endpoint, and the page
-// that shows the code in manual mode) and the REST API v2 ProzIntegration uses (Blue Board, definitions, WIWO,
-// media, users/me, job postings, invoices). It answers from its own accounts, tokens, outsourcers and their
+// that shows the code in manual mode), the REST API v2 ProzIntegration uses (Blue Board, definitions, WIWO,
+// media, users/me, job postings, invoices) and the web pages its links open. It answers from its own accounts, tokens, outsourcers and their
 // entries, WIWO entries, postings, invoices and lists; requests change them. Membership is never a Plus package.
 using System;
 using System.Collections.Generic;
@@ -202,12 +202,29 @@ namespace StandInServers
                 else if (path == Prefix + "connect/end" && method == "GET")
                     StandInHost.Reply(context, 200, "text/html", "<html><body><p>Paste this code into the program:</p><pre id=\"code\">"
                         + WebUtility.HtmlEncode(context.Request.QueryString["code"] ?? context.Request.QueryString["error"] ?? "") + "</pre></body></html>");
+                else if (path.StartsWith(Prefix + "blueboard/", StringComparison.Ordinal) || path.StartsWith(Prefix + "jobs/", StringComparison.Ordinal))
+                    WebPage(context, path.Substring(Prefix.Length).Split('/'));
                 else if (path.StartsWith(Api, StringComparison.Ordinal))
                     ApiCall(context, method, path.Substring(Api.Length).TrimEnd('/'));
                 else
                     return false;
                 return true;
             }
+        }
+
+        /// <summary>The public pages web_url points at (an outsourcer's Blue Board page, a job posting).</summary>
+        private void WebPage(HttpListenerContext context, string[] parts)
+        {
+            int id;
+            int.TryParse(parts[1], out id);
+            ProzOutsourcer o = parts[0] == "blueboard" ? Outsourcers.FirstOrDefault(x => x.Id == id) : null;
+            JObject job = parts[0] == "jobs" ? Accounts.SelectMany(x => x.JobPostings).FirstOrDefault(x => (int?)x["id"] == id) : null;
+            string text = o != null ? o.Name + " (" + o.Country + "): " + Summary(o, "")["overall_lwa_avg"] + " LWA from " + o.Entries.Count + " entries"
+                : job != null ? (string)job["summary"] + ": " + (string)job["description"] : null;
+            if (text == null)
+                StandInHost.Reply(context, 404, "text/plain", "no such page");
+            else
+                StandInHost.Reply(context, 200, "text/html", "<html><body><h1>" + WebUtility.HtmlEncode(text) + "</h1></body></html>");
         }
 
         #region OAuth
@@ -418,7 +435,7 @@ namespace StandInServers
             List<int> recent = o.Entries.Where(x => DateTime.Parse((string)x["time_created"]) >= yearAgo).Select(x => (int?)x["lwa"] ?? 0).Where(x => x > 0).ToList();
             return new JObject
             {
-                { "id", o.Id }, { "web_url", baseUrl + "blueboard/" + o.Id }, { "name", o.Name }, { "country", o.Country },
+                { "id", o.Id }, { "web_url", baseUrl.Replace(Api, Prefix) + "blueboard/" + o.Id }, { "name", o.Name }, { "country", o.Country },
                 { "overall_lwa_avg", all.Count == 0 ? 0 : Math.Round(all.Average(), 2) }, { "overall_lwa_num_entries", all.Count },
                 { "12mo_lwa_avg", recent.Count == 0 ? 0 : Math.Round(recent.Average(), 2) }, { "12mo_lwa_num_entries", recent.Count }
             };
@@ -688,7 +705,7 @@ namespace StandInServers
             }
             int id = ++nextId;
             job["id"] = id;
-            job["web_url"] = baseUrl + "jobs/" + id;
+            job["web_url"] = baseUrl.Replace(Api, Prefix) + "jobs/" + id;
             job["time_posted"] = DateTime.Now;
             if (job["status"] == null)
                 job["status"] = "pending";

@@ -573,7 +573,7 @@ namespace DevExpress.ExpressApp
 
         public IObjectSpace CreateUpdatingObjectSpace(bool allowUpdateSchema)
         {
-            return CreateObjectSpace();
+            return new NonPersistentObjectSpace(TypesInfo) { ReadsAllObjects = true };
         }
 
         public void UpdateSchema()
@@ -1019,11 +1019,12 @@ namespace DevExpress.ExpressApp
             ActivateMainWindow(mainWindow);
         }
 
-        /// <summary>Activates the main window's controllers, shows the startup navigation item's view when no controller showed a view, then the modules' startup actions.</summary>
+        /// <summary>Activates the main window's controllers, shows the startup navigation item's view when no controller showed a view (in the main window or one of its own), then the modules' startup actions.</summary>
         protected void ActivateMainWindow(Window mainWindow)
         {
+            int shown = ShowViewStrategy.Windows.Count(x => x.View != null);
             mainWindow.ActivateControllers();
-            if (mainWindow.View == null)
+            if (mainWindow.View == null && ShowViewStrategy.Windows.Count(x => x.View != null) <= shown)
             {
                 mainWindow.GetController<DevExpress.ExpressApp.SystemModule.ShowNavigationItemController>()?.ShowStartupNavigationItem();
             }

@@ -311,6 +311,19 @@ namespace DevExpress.ExpressApp.DC
             }
         }
 
+        private bool hasPersistentDescendant;
+
+        /// <summary>Whether a registered persistent class derives from this XPO class.</summary>
+        internal bool HasPersistentDescendant
+        {
+            get
+            {
+                if (!hasPersistentDescendant && typeof(DevExpress.Xpo.XPBaseObject).IsAssignableFrom(Type))
+                    hasPersistentDescendant = store.AllTypes.Any(x => x.IsPersistent && Type.IsAssignableFrom(x.Type));
+                return hasPersistentDescendant;
+            }
+        }
+
         public bool IsInterface { get { return Type.IsInterface; } }
         public bool IsAbstract { get { return Type.IsAbstract; } }
         public bool IsDomainComponent { get { return IsPersistent || Type.IsDefined(typeof(DomainComponentAttribute), true); } }
@@ -457,7 +470,8 @@ namespace DevExpress.ExpressApp.DC
         {
             get
             {
-                if (!OwnerInfo.IsPersistent) return false;
+                // A [NonPersistent] XPO class is only not mapped itself: its members are stored by its persistent descendants.
+                if (!OwnerInfo.IsPersistent && !OwnerInfo.HasPersistentDescendant) return false;
                 if (FindAttribute<DevExpress.Xpo.NonPersistentAttribute>() != null) return false;
                 if (FindAttribute<DevExpress.Xpo.PersistentAttribute>() != null) return true;
                 if (IsCustom) return true;

@@ -387,6 +387,16 @@ namespace DevExpress.ExpressApp.Model.Core
             public static string Get_Caption(IModelLayoutElementWithCaption l) { return CaptionHelper.SplitName(l.Id); }
         }
 
+        [DomainLogic(typeof(IModelRootNavigationItems))]
+        internal static class RootNavigationItemsLogic
+        {
+            /// <summary>Not set in the model: the first item of the first group that has one (XAF's default).</summary>
+            public static string Get_StartupNavigationItem(IModelRootNavigationItems r)
+            {
+                return r.Items?.SelectMany(g => g.View != null ? new[] { g } : g.Items.Where(i => i.View != null)).FirstOrDefault()?.Id;
+            }
+        }
+
         [DomainLogic(typeof(IModelNavigationItem))]
         internal static class NavigationItemLogic
         {

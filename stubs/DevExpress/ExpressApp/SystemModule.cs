@@ -237,6 +237,7 @@ namespace DevExpress.ExpressApp.SystemModule
             {
                 NewObjectAction.Items.Add(new ChoiceActionItem(View.ObjectTypeInfo.Type.Name, Utils.CaptionHelper.GetClassCaption(View.ObjectTypeInfo.FullName), View.ObjectTypeInfo.Type));
             }
+            NewObjectAction.Active["Security"] = View?.ObjectTypeInfo == null || SecuritySystem.IsGranted(ObjectSpace, View.ObjectTypeInfo.Type, "Create");
         }
 
         private void NewObjectAction_Execute(object sender, SingleChoiceActionExecuteEventArgs e)
@@ -271,6 +272,25 @@ namespace DevExpress.ExpressApp.SystemModule
 
         public event EventHandler<DeletingEventArgs> Deleting;
         public event EventHandler Deleted;
+
+        protected override void OnActivated()
+        {
+            base.OnActivated();
+            View.SelectionChanged += View_SelectionChanged;
+            View_SelectionChanged(View, EventArgs.Empty);
+        }
+
+        protected override void OnDeactivated()
+        {
+            View.SelectionChanged -= View_SelectionChanged;
+            base.OnDeactivated();
+        }
+
+        /// <summary>Delete is enabled only when the user may delete every selected object.</summary>
+        private void View_SelectionChanged(object sender, EventArgs e)
+        {
+            DeleteAction.Enabled["Security"] = View.SelectedObjects.Cast<object>().All(x => SecuritySystem.IsGranted(ObjectSpace, x.GetType(), "Delete", x));
+        }
 
         private void DeleteAction_Execute(object sender, SimpleActionExecuteEventArgs e)
         {
@@ -501,7 +521,11 @@ namespace DevExpress.ExpressApp.SystemModule
             ShowNavigationItemAction.Items.Clear();
             var root = Application?.Model?.GetNode("NavigationItems") as IModelRootNavigationItems;
             if (root == null) return;
-            foreach (IModelNavigationItem item in root.Items) ShowNavigationItemAction.Items.Add(CreateItem(item));
+            foreach (IModelNavigationItem item in root.Items)
+            {
+                ChoiceActionItem choice = CreateItem(item);
+                if (choice != null) ShowNavigationItemAction.Items.Add(choice);
+            }
             NavigationItemCreated?.Invoke(this, EventArgs.Empty);
         }
 
@@ -526,11 +550,29 @@ namespace DevExpress.ExpressApp.SystemModule
             return null;
         }
 
+        /// <summary>The item with its children; null when the security strategy hides it (a group without a view is shown while one of its items is).</summary>
         private static ChoiceActionItem CreateItem(IModelNavigationItem model)
         {
             var item = new ChoiceActionItem(model.Id, model.Caption, model) { ImageName = model.ImageName };
-            foreach (IModelNavigationItem child in model.Items) item.Items.Add(CreateItem(child));
-            return item;
+            foreach (IModelNavigationItem child in model.Items)
+            {
+                ChoiceActionItem choice = CreateItem(child);
+                if (choice != null) item.Items.Add(choice);
+            }
+            bool shown = model.View == null && model.Items.Count > 0 ? item.Items.Count > 0 : IsGrantedNavigation(model);
+            return shown ? item : null;
+        }
+
+        /// <summary>Asks the security strategy with the item's model path ("Application/NavigationItems/Items/Default/Items/Invoice_ListView").</summary>
+        private static bool IsGrantedNavigation(IModelNavigationItem model)
+        {
+            var security = SecuritySystem.Instance as DevExpress.ExpressApp.Security.SecurityStrategy;
+            if (security == null) return true;
+            var path = new List<string>();
+            for (IModelNode node = model; node?.Parent != null; node = node.Parent) path.Insert(0, ((Model.Core.ModelNode)node).Id);
+            path.Insert(0, "Application");
+            Type type = (model.View as IModelObjectView)?.ModelClass?.TypeInfo?.Type;
+            return security.IsGrantedNavigation(string.Join("/", path), type);
         }
 
         private void ShowNavigationItemAction_Execute(object sender, SingleChoiceActionExecuteEventArgs e)

@@ -357,6 +357,13 @@ namespace DevExpress.ExpressApp
             return items.OfType<T>().ToList();
         }
 
+        /// <summary>Creates the items' controls (those a layout manager made already are kept).</summary>
+        protected override object CreateControlsCore()
+        {
+            foreach (ViewItem item in items.ToList()) item.CreateControl();
+            return base.CreateControlsCore();
+        }
+
         protected override void RefreshCore()
         {
             foreach (ViewItem item in items.ToList()) item.Refresh();
@@ -382,6 +389,14 @@ namespace DevExpress.ExpressApp
             Id = model?.Id;
             currentObject = obj;
             if (objectSpace != null) objectSpace.Reloaded += ObjectSpace_Reloaded;
+            UpdateWriteGranted();
+        }
+
+        /// <summary>The view edits its object only when the user may write it (a new object: when it could be created).</summary>
+        private void UpdateWriteGranted()
+        {
+            object obj = currentObject;
+            AllowEdit["Security"] = obj == null || SecuritySystem.IsGranted(ObjectSpace, obj.GetType(), ObjectSpace != null && ObjectSpace.IsNewObject(obj) ? "Create" : "Write", obj);
         }
 
         /// <summary>After the object space re-read its objects, the view shows the fresh copy of its object.</summary>
@@ -421,6 +436,7 @@ namespace DevExpress.ExpressApp
             {
                 if (ReferenceEquals(currentObject, value)) return;
                 currentObject = value;
+                UpdateWriteGranted();
                 foreach (ViewItem item in Items) item.CurrentObject = value;
                 OnCurrentObjectChanged();
                 OnSelectionChanged();

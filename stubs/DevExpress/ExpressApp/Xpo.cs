@@ -82,8 +82,9 @@ namespace DevExpress.ExpressApp.Xpo
         public override object GetObjectByKey(Type type, object key)
         {
             if (key == null) return null;
-            if (typeof(XPBaseObject).IsAssignableFrom(type)) return Session.GetObjectByKey(type, key);
-            return base.GetObjectByKey(type, key);
+            if (!typeof(XPBaseObject).IsAssignableFrom(type)) return base.GetObjectByKey(type, key);
+            object obj = Session.GetObjectByKey(type, key);
+            return IsReadGranted(obj) ? obj : null;
         }
 
         public override object GetKeyValue(object obj)
@@ -247,7 +248,9 @@ namespace DevExpress.ExpressApp.Xpo
 
         public IObjectSpace CreateUpdatingObjectSpace(bool allowUpdateSchema)
         {
-            return CreateObjectSpace();
+            var objectSpace = (XPObjectSpace)CreateObjectSpace();
+            objectSpace.ReadsAllObjects = true;
+            return objectSpace;
         }
 
         public void UpdateSchema()

@@ -537,7 +537,7 @@ namespace DevExpress.ExpressApp.Win.Editors
         }
     }
 
-    /// <summary>Check box of bool properties.</summary>
+    /// <summary>Check box of bool properties; the caption is the check box's text.</summary>
     [PropertyEditor(typeof(bool), true)]
     public class BooleanPropertyEditor : WinPropertyEditor
     {
@@ -548,7 +548,7 @@ namespace DevExpress.ExpressApp.Win.Editors
 
         protected override object CreateControlCore()
         {
-            return new CheckBox { Text = string.Empty, AutoSize = true };
+            return new CheckBox { Text = Caption ?? string.Empty, AutoSize = true };
         }
     }
 

@@ -168,7 +168,8 @@ namespace DevExpress.ExpressApp.Win.Layout
             {
                 return null;
             }
-            bool captioned = !(item is ListPropertyEditor || item is StaticText || item is ControlViewItem || item is DashboardViewItem);
+            bool captioned = !(item is ListPropertyEditor || item is StaticText || item is ControlViewItem || item is DashboardViewItem
+                || item is DevExpress.ExpressApp.Win.Editors.BooleanPropertyEditor);
             string caption = item.Caption ?? (model != null ? model.Caption : null) ?? item.Id;
             LayoutControlItem layoutItem = parent.AddItem(caption, control);
             layoutItem.Name = model != null ? model.Id : item.Id;

@@ -283,9 +283,10 @@ namespace DevExpress.Persistent.Validation
             return null;
         }
 
+        /// <summary>{TargetObject} is the object's display text: its default property (XafDefaultProperty, DefaultProperty), else ToString.</summary>
         static string Format(string template, object target, string memberName)
         {
-            return template.Replace("{TargetObject}", Convert.ToString(target)).Replace("{TargetPropertyName}", memberName ?? string.Empty);
+            return template.Replace("{TargetObject}", DevExpress.ExpressApp.Utils.CaptionHelper.GetDisplayText(target)).Replace("{TargetPropertyName}", memberName ?? string.Empty);
         }
     }
 }

@@ -212,7 +212,7 @@ namespace DevExpress.Xpo
                     else if (member.IsPersistent && member.Property.GetSetMethod(true) != null)
                     {
                         bool known;
-                        object value = ReadValue(session, member, token, out known);
+                        object value = ReadValue(session, theObject, member, token, out known);
                         if (known) member.SetValue(theObject, value);
                     }
                 }
@@ -232,19 +232,26 @@ namespace DevExpress.Xpo
             XPMemberInfo paired = member.GetAssociatedMember();
             foreach (JToken link in links)
             {
-                XPBaseObject other = ResolveReference(session, link);
-                if (other == null || !member.CollectionElementType.IsInstanceOfType(other)) continue;
-                collection.AddFromAssociation(other);
-                other.GetAssociationCollection(paired.Name, false)?.AddFromAssociation(theObject);
+                Action<XPBaseObject> add = other =>
+                {
+                    if (!member.CollectionElementType.IsInstanceOfType(other)) return;
+                    collection.AddFromAssociation(other);
+                    other.GetAssociationCollection(paired.Name, false)?.AddFromAssociation(theObject);
+                };
+                XPBaseObject found = ResolveReference(session, link, add);
+                if (found != null) add(found);
             }
         }
 
-        static object ReadValue(Session session, XPMemberInfo member, JToken token, out bool known)
+        static object ReadValue(Session session, XPBaseObject theObject, XPMemberInfo member, JToken token, out bool known)
         {
             known = true;
             if (member.ReferenceType != null)
             {
-                XPBaseObject referenced = ResolveReference(session, token);
+                XPBaseObject referenced = ResolveReference(session, token, later =>
+                {
+                    if (member.ReferenceType.IsInstanceOfType(later) && member.GetValue(theObject) == null) member.SetValue(theObject, later);
+                });
                 return referenced != null && member.ReferenceType.IsInstanceOfType(referenced) ? referenced : null;
             }
             ValueConverter converter = member.Converter;
@@ -270,8 +277,12 @@ namespace DevExpress.Xpo
             return token.ToObject(plain);
         }
 
-        /// <summary>The object a stored reference names, from the session, loading its type first if needed.</summary>
-        static XPBaseObject ResolveReference(Session session, JToken token)
+        /// <summary>
+        /// The object a stored reference names, from the session, loading its type first if needed.
+        /// An object of a type being loaded right now may not be in the session yet: then null, and
+        /// the session hands it to later once the load is done (still loading: no change is recorded).
+        /// </summary>
+        static XPBaseObject ResolveReference(Session session, JToken token, Action<XPBaseObject> later)
         {
             JObject reference = token as JObject;
             if (reference == null) return null;
@@ -285,6 +296,14 @@ namespace DevExpress.Xpo
             {
                 session.EnsureTypeLoaded(type);
                 found = session.FindStored(id);
+                if (found == null)
+                {
+                    session.QueueReference(() =>
+                    {
+                        XPBaseObject made = session.FindStored(id);
+                        if (made != null && !made.IsDeleted) later(made);
+                    });
+                }
             }
             return found != null && !found.IsDeleted ? found : null;
         }

@@ -107,6 +107,7 @@ namespace DevExpress.Xpo
             public readonly Dictionary<XPBaseObject, string> StoredIds = new Dictionary<XPBaseObject, string>();
             public readonly Dictionary<XPBaseObject, string> StoredData = new Dictionary<XPBaseObject, string>();
             public readonly List<XPBaseObject> PendingLoaded = new List<XPBaseObject>();
+            public readonly List<Action> PendingReferences = new List<Action>();
             public int LoadingCount;
             public int TypeLoadDepth;
         }
@@ -241,7 +242,8 @@ namespace DevExpress.Xpo
 
         /// <summary>
         /// Asks the data layer once per type for the stored objects. Loading one type may load the
-        /// types it refers to; OnLoaded runs for all of them when the outermost load is done.
+        /// types it refers to. When the outermost load is done, references to objects that were not
+        /// in the session yet when their referrer was filled are set, then OnLoaded runs for all.
         /// </summary>
         internal void EnsureTypeLoaded(Type type)
         {
@@ -254,12 +256,17 @@ namespace DevExpress.Xpo
                 layer.LoadObjects(RootSession, type);
                 if (registry.TypeLoadDepth == 1)
                 {
+                    for (int i = 0; i < registry.PendingReferences.Count; i++) registry.PendingReferences[i]();
                     for (int i = 0; i < registry.PendingLoaded.Count; i++) registry.PendingLoaded[i].CallOnLoaded();
                 }
             }
             finally
             {
-                if (--registry.TypeLoadDepth == 0) registry.PendingLoaded.Clear();
+                if (--registry.TypeLoadDepth == 0)
+                {
+                    registry.PendingLoaded.Clear();
+                    registry.PendingReferences.Clear();
+                }
                 EndObjectsLoading();
             }
         }
@@ -330,6 +337,15 @@ namespace DevExpress.Xpo
         internal void QueueLoaded(XPBaseObject theObject)
         {
             registry.PendingLoaded.Add(theObject);
+        }
+
+        /// <summary>
+        /// The data store queues a reference it could not resolve yet: the object it names is still
+        /// being made (a constructor that reads a collection loads other types before the object is in).
+        /// </summary>
+        internal void QueueReference(Action resolve)
+        {
+            registry.PendingReferences.Add(resolve);
         }
 
         Session RootSession => ParentSession == null ? this : ParentSession.RootSession;

@@ -222,9 +222,10 @@ namespace DevExpress.Xpo
             RaiseChanged(propertyName, oldValue, newValue, reason);
         }
 
-        /// <summary>Tells listeners that a (usually computed) property changed.</summary>
+        /// <summary>Tells listeners that a (usually computed) property changed; not while the object is loading.</summary>
         public void RaisePropertyChangedEvent(string propertyName)
         {
+            if (IsLoading) return;
             RaiseChanged(propertyName, null, null, ObjectChangeReason.PropertyChanged);
         }
 

@@ -197,23 +197,24 @@ namespace DevExpress.Xpo
             return true;
         }
 
-        int InsertItem(object item)
+        /// <summary>Adds the item; CollectionChanged is not raised when the collection only follows objects being loaded.</summary>
+        int InsertItem(object item, bool loading = false)
         {
-            CollectionChanged?.Invoke(this, new XPCollectionChangedEventArgs(XPCollectionChangedType.BeforeAdd, item, items.Count));
+            if (!loading) CollectionChanged?.Invoke(this, new XPCollectionChangedEventArgs(XPCollectionChangedType.BeforeAdd, item, items.Count));
             items.Add(item);
             int index = items.Count - 1;
-            CollectionChanged?.Invoke(this, new XPCollectionChangedEventArgs(XPCollectionChangedType.AfterAdd, item, index));
+            if (!loading) CollectionChanged?.Invoke(this, new XPCollectionChangedEventArgs(XPCollectionChangedType.AfterAdd, item, index));
             ListChanged?.Invoke(this, new ListChangedEventArgs(ListChangedType.ItemAdded, index));
             return index;
         }
 
-        bool RemoveItem(object item)
+        bool RemoveItem(object item, bool loading = false)
         {
             int index = items.IndexOf(item);
             if (index < 0) return false;
-            CollectionChanged?.Invoke(this, new XPCollectionChangedEventArgs(XPCollectionChangedType.BeforeRemove, item, index));
+            if (!loading) CollectionChanged?.Invoke(this, new XPCollectionChangedEventArgs(XPCollectionChangedType.BeforeRemove, item, index));
             items.RemoveAt(index);
-            CollectionChanged?.Invoke(this, new XPCollectionChangedEventArgs(XPCollectionChangedType.AfterRemove, item, index));
+            if (!loading) CollectionChanged?.Invoke(this, new XPCollectionChangedEventArgs(XPCollectionChangedType.AfterRemove, item, index));
             ListChanged?.Invoke(this, new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
             return true;
         }
@@ -254,6 +255,12 @@ namespace DevExpress.Xpo
             }
         }
 
+        /// <summary>Stored values are being put back into the owner or the item: the collection is filled, not changed.</summary>
+        bool IsLoading(object item)
+        {
+            return (owner != null && owner.IsLoading) || (item as XPBaseObject)?.IsLoading == true;
+        }
+
         void MarkLinkChanged(XPBaseObject other)
         {
             if (!owner.IsLoading) Session.MarkModified(owner, member.Name, null);
@@ -264,13 +271,13 @@ namespace DevExpress.Xpo
         internal void AddFromAssociation(object item)
         {
             if (!loaded || items.Contains(item)) return;
-            InsertItem(item);
+            InsertItem(item, IsLoading(item));
         }
 
         internal void RemoveFromAssociation(object item)
         {
             if (!loaded) return;
-            RemoveItem(item);
+            RemoveItem(item, IsLoading(item));
         }
 
         public void BaseClear()

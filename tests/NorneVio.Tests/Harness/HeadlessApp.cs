@@ -141,6 +141,7 @@ namespace NorneVio.Tests.Harness
         private readonly Queue<DialogResult> boxAnswers = new Queue<DialogResult>();
         private readonly Queue<string> fileAnswers = new Queue<string>();
         private readonly List<string> stopTexts = new List<string>();
+        private readonly List<Form> stopped = new List<Form>();
         private readonly EventHandler<CustomHandleExceptionEventArgs> programExceptionHandler;
         private bool disposed;
 
@@ -385,6 +386,11 @@ namespace NorneVio.Tests.Harness
 
         private void AnswerDialogs()
         {
+            foreach (Form form in stopped.ToList())
+            {
+                stopped.Remove(form);
+                form.Dispose();
+            }
             foreach (Form form in Application.OpenForms.Cast<Form>().Where(x => x.Modal && x.Visible).ToList())
             {
                 FieldInfo text = form.GetType().GetField("msgbox_text", Instance);
@@ -395,7 +401,11 @@ namespace NorneVio.Tests.Harness
                     Messages.Add(message);
                     if (stopTexts.Any(x => message.Contains(x)))
                     {
-                        form.Close();
+                        stopped.Add(form);
+                        // A timer whose Tick throws does not tick again: the next dialog gets a new one.
+                        watcher.Dispose();
+                        watcher = null;
+                        EnsureDialogWatcher();
                         throw new DialogStoppedException(message);
                     }
                     var buttons = (MessageBoxButtons)form.GetType().GetField("msgbox_buttons", Instance).GetValue(form);

@@ -4,7 +4,6 @@
  * for the part already paid.
  */
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using DevExpress.ExpressApp;
 using Newtonsoft.Json.Linq;
@@ -42,37 +41,32 @@ namespace NorneVio.Tests.Proz
                 app.Me.Invoices.Add(Invoice("1042", 120m, 20m, words));
                 app.Me.Invoices.Add(Invoice("INV-7", 60m, 60m, words));
 
-                // What the import committed, read from its own object space (a fresh one would run
-                // the business objects' rules again while loading them in the XPO stand-in).
-                List<Invoice> invoices = null;
-                app.ObjectSpaceCreated += (s, e) => e.ObjectSpace.Committed += (o, a) =>
-                    invoices = ((IObjectSpace)o).GetObjects<Invoice>().OrderBy(x => x.Number).ToList();
                 var controller = new MainWindowController();
                 controller.SetApplication(app);
                 ProzTestApp.Run(controller, "ImportProzInvoices");
 
-                Assert.Equal(new[] { "1042", "INV-7" }, invoices.Select(x => x.Number));
-                Assert.Equal(1042, invoices[0].DocNum);
-                Assert.Equal(new DateTime(2024, 3, 31), invoices[0].Term);
-                Assert.All(invoices, x => Assert.Equal("EUR", x.Currency.Name));
-                Assert.Equal(100m, invoices[0].InvoiceDetailCollection.Single().TranslationJob.Amount);
-                Assert.Equal("VAT", invoices[0].Tax1.Name);
-                Customer customer = invoices[0].Customer;
-                Assert.Same(customer, invoices[1].Customer);
-                Assert.Equal("Words Ltd", customer.Name);
-                Assert.Equal(words, customer.BlueBoardId);
-                Assert.Equal("http://words.example", customer.WebPortal);
-                Assert.EndsWith("United Kingdom", customer.Address);
-                Assert.Empty(invoices[1].PaymentDetailCollection);
-                Payment payment = invoices[0].PaymentDetailCollection.Single().Payment;
-                Assert.Equal(100m, payment.Amount);
-                Assert.Equal(new DateTime(2024, 3, 31), payment.Date);
-
                 using (IObjectSpace os = app.CreateObjectSpace())
                 {
-                    Assert.Single(os.GetObjects<Customer>());
+                    var invoices = os.GetObjects<Invoice>().OrderBy(x => x.Number).ToList();
+                    Assert.Equal(new[] { "1042", "INV-7" }, invoices.Select(x => x.Number));
+                    Assert.Equal(1042, invoices[0].DocNum);
+                    Assert.Equal(new DateTime(2024, 3, 31), invoices[0].Term);
+                    Assert.All(invoices, x => Assert.Equal("EUR", x.Currency.Name));
+                    Assert.Equal(100m, invoices[0].InvoiceDetailCollection.Single().TranslationJob.Amount);
+                    Assert.Equal("VAT", invoices[0].Tax1.Name);
                     Assert.Equal(2, os.GetObjects<TranslationJob>().Count);
-                    Assert.Equal(2, os.GetObjects<Invoice>().Count);
+
+                    Customer customer = os.GetObjects<Customer>().Single();
+                    Assert.All(invoices, x => Assert.Same(customer, x.Customer));
+                    Assert.Equal("Words Ltd", customer.Name);
+                    Assert.Equal(words, customer.BlueBoardId);
+                    Assert.Equal("http://words.example", customer.WebPortal);
+                    Assert.EndsWith("United Kingdom", customer.Address);
+
+                    Payment payment = os.GetObjects<Payment>().Single();
+                    Assert.Equal(100m, payment.Amount);
+                    Assert.Equal(new DateTime(2024, 3, 31), payment.Date);
+                    Assert.Same(invoices[0], payment.PaymentDetailCollection.Single().Invoice);
                 }
             }
         }

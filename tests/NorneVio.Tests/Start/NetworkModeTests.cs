@@ -1,0 +1,101 @@
+/*
+ * Network mode with PostgreSQL: ProgramSettings name the server, and Program.PrepareDatabase
+ * connects through Npgsql ("PostgresEx" provider). The server is Debian's PostgreSQL, run by this
+ * test from a temp data folder on 127.0.0.1 (as the postgres user when the tests run as root).
+ */
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using DevExpress.ExpressApp;
+using NorneVio.Module.BusinessObjects;
+using NorneVio.Module.BusinessObjects.Enums;
+using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Module.Helpers;
+using NorneVio.Tests.Harness;
+using Xunit;
+
+namespace NorneVio.Tests.Start
+{
+    public class NetworkModeTests
+    {
+        /// <summary>A PostgreSQL server of its own on 127.0.0.1:Port with one database; stopped and removed on Dispose.</summary>
+        private sealed class PostgresServer : IDisposable
+        {
+            public const int Port = 18432;
+            public const string Password = "pg-stand-in";
+            private readonly string bin;
+            private readonly string folder = Path.Combine(Path.GetTempPath(), "nornevio-pg-" + Guid.NewGuid().ToString("N"));
+
+            public PostgresServer(string database)
+            {
+                bin = Directory.GetDirectories("/usr/lib/postgresql").OrderBy(x => int.Parse(Path.GetFileName(x))).Last() + "/bin/";
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "pw"), Password);
+                Run("chown", "-R postgres:postgres " + folder, false);
+                Run(bin + "initdb", "-D " + folder + "/data -U postgres --pwfile=" + folder + "/pw --auth-local=trust --auth-host=scram-sha-256", true);
+                Run(bin + "pg_ctl", "-D " + folder + "/data -l " + folder + "/log -w -o \"-p " + Port + " -k " + folder + " -c listen_addresses=127.0.0.1\" start", true);
+                Run(bin + "createdb", "-h " + folder + " -p " + Port + " -U postgres " + database, true);
+            }
+
+            private void Run(string file, string arguments, bool asPostgres)
+            {
+                bool root = Environment.UserName == "root";
+                if (!root && !asPostgres)
+                    return;
+                var info = new ProcessStartInfo(root && asPostgres ? "runuser" : file, root && asPostgres ? "-u postgres -- " + file + " " + arguments : arguments)
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true
+                };
+                using (Process process = Process.Start(info))
+                {
+                    string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+                    process.WaitForExit();
+                    if (process.ExitCode != 0)
+                        throw new InvalidOperationException(file + " " + arguments + ": " + output);
+                }
+            }
+
+            public void Dispose()
+            {
+                try { Run(bin + "pg_ctl", "-D " + folder + "/data -m fast -w stop", true); } catch (Exception) { }
+                try { Directory.Delete(folder, true); } catch (Exception) { }
+            }
+        }
+
+        [Fact]
+        public void ProgramStoresAndReadsItsDataOnThePostgresServer()
+        {
+            using (var server = new PostgresServer("nornevio"))
+            using (var db = new LocalDatabase())
+            {
+                db.Settings.NetworkMode = true;
+                db.Settings.NetworkDatabaseEngine = DatabaseEngine.PostgreSql;
+                // The server name goes into the connection string as it is, so it can carry a port.
+                db.Settings.NetworkModeDatabaseServerName = "127.0.0.1;Port=" + PostgresServer.Port;
+                db.Settings.NetworkModeDatabaseServerUserName = "postgres";
+                db.Settings.NetworkModeDatabaseServerUserPassword = PostgresServer.Password;
+                db.Settings.NetworkModeDatabaseName = "nornevio";
+
+                using (HeadlessApp app = db.Start())
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
+                {
+                    Assert.IsType<Npgsql.NpgsqlConnection>(app.Connection);
+                    Assert.Single(os.GetObjects<User>());
+                    os.CreateObject<Customer>().Name = "Stored on the server";
+                    os.CommitChanges();
+                }
+                Assert.Equal(0, new FileInfo(db.File).Length);
+
+                using (HeadlessApp app = db.Start())
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
+                {
+                    Assert.True(SessionParameters.ProgramSettings.NetworkMode);
+                    Assert.Contains(os.GetObjects<Customer>(), x => x.Name == "Stored on the server");
+                }
+            }
+        }
+    }
+}
