@@ -1,6 +1,7 @@
 // Stand-in for the Dropbox .NET SDK (Dropbox.Api, Dropbox.Api.Files): list a folder and download a file over the v2 HTTP API, only what NorneVio calls.
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -13,13 +14,14 @@ namespace Dropbox.Api
 {
     /// <summary>
     /// A client for one access token. Calls go to ApiBaseAddress (RPC calls) and
-    /// ContentBaseAddress (downloads); both default to the real Dropbox hosts and can be set,
-    /// for all new clients through the static defaults.
+    /// ContentBaseAddress (downloads); both default to the appSettings "Dropbox.ApiBaseAddress" and
+    /// "Dropbox.ContentBaseAddress", else the real Dropbox hosts, and can be set, for all new clients
+    /// through the static defaults.
     /// </summary>
     public class DropboxClient
     {
-        public static string DefaultApiBaseAddress { get; set; } = "https://api.dropboxapi.com/2/";
-        public static string DefaultContentBaseAddress { get; set; } = "https://content.dropboxapi.com/2/";
+        public static string DefaultApiBaseAddress { get; set; } = ConfigurationManager.AppSettings["Dropbox.ApiBaseAddress"] ?? "https://api.dropboxapi.com/2/";
+        public static string DefaultContentBaseAddress { get; set; } = ConfigurationManager.AppSettings["Dropbox.ContentBaseAddress"] ?? "https://content.dropboxapi.com/2/";
 
         public DropboxClient(string oauth2AccessToken)
         {

@@ -1,6 +1,7 @@
 // Stand-in for the Google Calendar API v3 client (Google.Apis.Calendar.v3): the events resource over the Google.Apis request machinery, only what NorneVio calls.
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using Google.Apis.Calendar.v3.Data;
 using Google.Apis.Discovery;
 using Google.Apis.Requests;
@@ -12,11 +13,11 @@ namespace Google.Apis.Calendar.v3
 {
     /// <summary>
     /// The calendar service. Requests go to the initializer's BaseUri when it is set, else to
-    /// DefaultBaseUri (the real API address, settable).
+    /// DefaultBaseUri (the appSetting "GoogleCalendar.BaseUri", else the real API address; settable).
     /// </summary>
     public class CalendarService : BaseClientService
     {
-        public static string DefaultBaseUri { get; set; } = "https://www.googleapis.com/calendar/v3/";
+        public static string DefaultBaseUri { get; set; } = ConfigurationManager.AppSettings["GoogleCalendar.BaseUri"] ?? "https://www.googleapis.com/calendar/v3/";
 
         public CalendarService(BaseClientService.Initializer initializer)
             : base(initializer)

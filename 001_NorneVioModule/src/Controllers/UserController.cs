@@ -52,17 +52,17 @@ namespace NorneVio.Module.Controllers
         /// </summary>
         public string UrlDropboxConnect
         {
-            get { return @"http://www.app-host.example/DropboxConnect/BeginConnect"; }
+            get { return Helpers.Helpers.ServiceAddress("DropboxConnectUrl", @"http://www.app-host.example/DropboxConnect/BeginConnect"); }
         }
 
         public string UrlGoogleDriveConnect
         {
-            get { return @"http://www.app-host.example/GoogleDriveConnect/BeginConnect"; }
+            get { return Helpers.Helpers.ServiceAddress("GoogleDriveConnectUrl", @"http://www.app-host.example/GoogleDriveConnect/BeginConnect"); }
         }
 
         public string UrlOneDriveConnect
         {
-            get { return @"http://www.app-host.example/OneDriveConnect/BeginConnect"; }
+            get { return Helpers.Helpers.ServiceAddress("OneDriveConnectUrl", @"http://www.app-host.example/OneDriveConnect/BeginConnect"); }
         }
 
         protected override void OnActivated()

@@ -20,6 +20,7 @@ namespace NorneVio.Module.Helpers
 {
     public static class HelpersCalendar
     {
+        private static readonly string GraphUrl = Helpers.ServiceAddress("MicrosoftGraphUrl", "https://graph.microsoft.com/v1.0/");
         private static string RefreshOutlookToken()
         {
             var refreshtoken = AppSetting.GetStringValue("OnedriveRefreshToken", "");
@@ -28,7 +29,7 @@ namespace NorneVio.Module.Helpers
             var scope = "offline_access user.read Calendars.ReadWrite Files.Read.All";
             var clientsecret = "YOUR_OUTLOOK_CLIENT_SECRET";
             var redirecturi = "https://calendar-sync.example/CloudDrive/EndConnect";
-            var tokenendpoint = "https://login.microsoftonline.com/common/oauth2/v2.0/token";
+            var tokenendpoint = Helpers.ServiceAddress("MicrosoftTokenUrl", "https://login.microsoftonline.com/common/oauth2/v2.0/token");
             var httpclient = new HttpClient { DefaultRequestHeaders = { Accept = { new MediaTypeWithQualityHeaderValue("application/json") } } };
             var formcontent = new List<KeyValuePair<string, string>>
                 {
@@ -72,7 +73,7 @@ namespace NorneVio.Module.Helpers
         }
         public static async Task<string> OutlookGetHttpContentWithToken(string token)
         {
-            var calendarEndpoint = $"https://graph.microsoft.com/v1.0/me/events";
+            var calendarEndpoint = $"{GraphUrl}me/events";
             var httpClient = new HttpClient();
             try
             {
@@ -89,7 +90,7 @@ namespace NorneVio.Module.Helpers
         }
         public static async Task<string> OutlookPostHttpContentWithToken(string token, string content)
         {
-            var calendarEndpoint = $"https://graph.microsoft.com/v1.0/me/events";
+            var calendarEndpoint = $"{GraphUrl}me/events";
             var httpClient = new HttpClient();
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             try
@@ -109,7 +110,7 @@ namespace NorneVio.Module.Helpers
         }
         public static async Task<string> OutlookPatchHttpContentWithToken(string token, string content, string id)
         {
-            var calendarEndpoint = $"https://graph.microsoft.com/v1.0/me/events/{id}";
+            var calendarEndpoint = $"{GraphUrl}me/events/{id}";
             var httpClient = new HttpClient();
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             try
@@ -129,7 +130,7 @@ namespace NorneVio.Module.Helpers
         }
         public static async Task<OutlookCalendarEvent> OutlookGetEvent(string token, string id)
         {
-            var calendarEndpoint = $"https://graph.microsoft.com/v1.0/me/events/{id}";
+            var calendarEndpoint = $"{GraphUrl}me/events/{id}";
             var httpClient = new HttpClient();
             try
             {
@@ -149,7 +150,6 @@ namespace NorneVio.Module.Helpers
         {
             var tempaccesstoken = GetOutlooktoken();
             if (tempaccesstoken.IsNullOrWhiteSpace()) return;
-            var timezone = TimeZoneInfo.FindSystemTimeZoneById("Eastern Standard Time");
 
 
             var jsonserializersettings = new JsonSerializerSettings();
@@ -212,7 +212,7 @@ namespace NorneVio.Module.Helpers
         {
             var tempaccesstoken = GetOutlooktoken();
             if (tempaccesstoken.IsNullOrWhiteSpace()) return;
-            var calendarEndpoint = $"https://graph.microsoft.com/v1.0/me/events/{id}";
+            var calendarEndpoint = $"{GraphUrl}me/events/{id}";
             var httpClient = new HttpClient();
             try
             {

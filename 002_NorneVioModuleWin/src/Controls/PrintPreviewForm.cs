@@ -1,16 +1,14 @@
 /*
  * Report preview window that PrintController opens instead of the standard one. It is an MDI
  * child of the main window, titled with the report's DisplayName, which the controller sets from
- * the record being printed (for example "Quote 2024/15"). The body shows the report's text band by
- * band; the toolbar saves the report as a PDF named after the record or opens that PDF with the
- * system viewer. The record ids the controller passes in stay with the form for the actions that
- * work on the printed record.
+ * the record being printed (for example "Quote 2024/15"). The body shows the text of the document
+ * the report creates, page after page; the toolbar saves the report as a PDF named after the record
+ * or opens that PDF with the system viewer. The record ids the controller passes in stay with the
+ * form for the actions that work on the printed record.
  */
 using System;
 using System.Drawing;
 using System.IO;
-using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using DevExpress.ExpressApp;
 using DevExpress.XtraReports.UI;
@@ -47,49 +45,27 @@ namespace NorneVio.Module.Win.Controls
         }
 
         /// <summary>
-        /// Shows the report: the window takes the report's name, the body its text, and the form
-        /// is shown (inside the main window when MdiParent was set).
+        /// Shows the report: the window takes the report's name, the body the text of the document the
+        /// report creates (its pages one after another), and the form is shown (inside the main window
+        /// when MdiParent was set).
         /// </summary>
         public void ShowReport(XtraReport report)
         {
             this.report = report;
             Text = string.IsNullOrWhiteSpace(report.DisplayName) ? "Print preview" : report.DisplayName;
             report.CreateDocument();
-            textPreview.Text = GetReportText(report);
+            textPreview.Text = GetDocumentText(report);
             Show();
         }
 
         /// <summary>
-        /// Text of the report's visible controls, band after band, one control per line.
+        /// The created document's text with Windows line breaks, a dashed line between pages.
         /// </summary>
-        private static string GetReportText(XtraReport report)
+        private static string GetDocumentText(XtraReport report)
         {
-            StringBuilder text = new StringBuilder();
-            foreach (Band band in report.Bands)
-            {
-                if (!band.Visible)
-                {
-                    continue;
-                }
-                AppendControls(text, band);
-            }
-            return text.ToString();
-        }
-
-        private static void AppendControls(StringBuilder text, XRControl parent)
-        {
-            foreach (XRControl control in parent.Controls)
-            {
-                if (!control.Visible)
-                {
-                    continue;
-                }
-                if (!string.IsNullOrWhiteSpace(control.Text))
-                {
-                    text.AppendLine(control.Text);
-                }
-                AppendControls(text, control);
-            }
+            string text = report.PrintingSystem.Document.GetText().Replace("\r\n", "\n");
+            string pageBreak = "\n" + new string('-', 80) + "\n";
+            return text.Replace("\f", pageBreak).Replace("\n", Environment.NewLine);
         }
 
         /// <summary>

@@ -146,10 +146,19 @@ namespace DevExpress.ExpressApp.ReportsV2
         public CriteriaOperator LastCriteria { get; private set; }
         public object LastParametersObject { get; private set; }
 
+        /// <summary>
+        /// Narrows the report's XAF data source by the criteria (added to the data source's own), so the
+        /// document lists only the objects the caller chose, e.g. the one invoice being printed.
+        /// </summary>
         public virtual void SetupBeforePrint(XtraReport report, object parametersObject = null, CriteriaOperator criteria = null, bool canApplyCriteria = true, DevExpress.Xpo.SortProperty[] sortProperty = null, bool canApplySortProperty = true)
         {
             LastParametersObject = parametersObject;
             LastCriteria = canApplyCriteria ? criteria : null;
+            DevExpress.Persistent.Base.ReportsV2.CollectionDataSource source = report != null ? report.DataSource as DevExpress.Persistent.Base.ReportsV2.CollectionDataSource : null;
+            if (canApplyCriteria && !ReferenceEquals(criteria, null) && source != null)
+            {
+                source.Criteria = CriteriaOperator.And(source.Criteria, criteria);
+            }
         }
 
         public void RaiseBeforeShowPreview(XtraReport report)
@@ -170,6 +179,39 @@ namespace DevExpress.ExpressApp.ReportsV2
         public IDictionary<Type, List<IReportDataV2>> Cache
         {
             get { return cache; }
+        }
+
+        /// <summary>
+        /// The in-place reports whose data type is the given type or one of its bases, read once per type from
+        /// the stored reports of the record type (until the cache is cleared).
+        /// </summary>
+        public List<IReportDataV2> GetReportDataList(Type objectType, Type recordType)
+        {
+            List<IReportDataV2> list;
+            if (objectType == null)
+            {
+                return new List<IReportDataV2>();
+            }
+            if (!cache.TryGetValue(objectType, out list))
+            {
+                list = new List<IReportDataV2>();
+                IReportObjectSpaceProvider provider = ReportDataProvider.ReportObjectSpaceProvider;
+                IObjectSpace space = provider != null ? provider.CreateObjectSpace(recordType) : null;
+                if (space != null)
+                {
+                    foreach (object item in space.GetObjects(recordType))
+                    {
+                        DevExpress.Persistent.BaseImpl.ReportDataV2 record = item as DevExpress.Persistent.BaseImpl.ReportDataV2;
+                        if (record != null && record.IsInplaceReport && record.DataType != null && record.DataType.IsAssignableFrom(objectType))
+                        {
+                            list.Add(record);
+                        }
+                    }
+                }
+                list.Sort((a, b) => string.Compare(a.DisplayName, b.DisplayName, StringComparison.CurrentCulture));
+                cache[objectType] = list;
+            }
+            return list;
         }
 
         public void ClearInplaceReportsCache()
@@ -214,6 +256,36 @@ namespace DevExpress.ExpressApp.ReportsV2
         public void AddPredefinedReport<T>(string displayName, Type dataType = null, bool isInplaceReport = false) where T : XtraReport
         {
             reports.Add(new PredefinedReportInfo(typeof(T), displayName, dataType, isInplaceReport));
+        }
+
+        /// <summary>
+        /// Keeps one stored record (of the reports module's ReportDataType) per registered report: a missing
+        /// one is created, an existing one (found by its report class) takes the registered name, data type
+        /// and in-place flag.
+        /// </summary>
+        public override void UpdateDatabaseAfterUpdateSchema()
+        {
+            base.UpdateDatabaseAfterUpdateSchema();
+            ReportsModuleV2 module = Application != null ? ReportsModuleV2.FindReportsModule(Application.Modules) : null;
+            Type recordType = module != null && module.ReportDataType != null ? module.ReportDataType : typeof(DevExpress.Persistent.BaseImpl.ReportDataV2);
+            List<DevExpress.Persistent.BaseImpl.ReportDataV2> stored = new List<DevExpress.Persistent.BaseImpl.ReportDataV2>();
+            foreach (object item in ObjectSpace.GetObjects(recordType))
+            {
+                stored.Add((DevExpress.Persistent.BaseImpl.ReportDataV2)item);
+            }
+            foreach (PredefinedReportInfo info in reports)
+            {
+                DevExpress.Persistent.BaseImpl.ReportDataV2 record = stored.Find(x => x.PredefinedReportType == info.ReportType);
+                if (record == null)
+                {
+                    record = (DevExpress.Persistent.BaseImpl.ReportDataV2)ObjectSpace.CreateObject(recordType);
+                    record.PredefinedReportType = info.ReportType;
+                    stored.Add(record);
+                }
+                record.DisplayName = info.DisplayName;
+                record.DataType = info.DataType;
+                record.IsInplaceReport = info.IsInplaceReport;
+            }
         }
     }
 
@@ -293,7 +365,10 @@ namespace DevExpress.ExpressApp.ReportsV2
         }
     }
 
-    /// <summary>Offers the Show in Report action listing the reports for the view's class.</summary>
+    /// <summary>
+    /// Offers the Show in Report action listing the in-place reports for the view's class (item id and caption:
+    /// the report's name); running an item previews that report for the selected objects.
+    /// </summary>
     public class PrintSelectionBaseController : DevExpress.ExpressApp.ViewController
     {
         public enum ActionEnabledMode
@@ -307,11 +382,82 @@ namespace DevExpress.ExpressApp.ReportsV2
         {
             ShowInReportAction = new DevExpress.ExpressApp.Actions.SingleChoiceAction(this, "ShowInReportV2", "Reports");
             ShowInReportAction.Caption = "Show in Report";
+            ShowInReportAction.ItemType = DevExpress.ExpressApp.Actions.SingleChoiceActionItemType.ItemIsOperation;
+            ShowInReportAction.SelectionDependencyType = DevExpress.ExpressApp.Actions.SelectionDependencyType.RequireMultipleObjects;
+            ShowInReportAction.Execute += ShowInReportAction_Execute;
         }
 
         public DevExpress.ExpressApp.Actions.SingleChoiceAction ShowInReportAction { get; private set; }
 
+        /// <summary>ModifiedChanged: the action is off while the view's object space holds unsaved changes.</summary>
         public ActionEnabledMode ShowInReportActionEnableMode { get; set; }
+
+        protected override void OnActivated()
+        {
+            base.OnActivated();
+            ShowInReportAction.Items.Clear();
+            ReportsModuleV2 module = Application != null ? ReportsModuleV2.FindReportsModule(Application.Modules) : null;
+            ShowInReportAction.Active["InplaceReports"] = module != null && module.EnableInplaceReports && View != null && View.ObjectTypeInfo != null;
+            if (ShowInReportAction.Active["InplaceReports"])
+            {
+                foreach (IReportDataV2 report in module.InplaceReportsCacheHelper.GetReportDataList(View.ObjectTypeInfo.Type, module.ReportDataType))
+                {
+                    ShowInReportAction.Items.Add(new DevExpress.ExpressApp.Actions.ChoiceActionItem(report.DisplayName, report.DisplayName, report));
+                }
+            }
+            if (ObjectSpace != null)
+            {
+                ObjectSpace.ModifiedChanged += ObjectSpace_ModifiedChanged;
+            }
+            UpdateEnabled();
+        }
+
+        /// <summary>Controllers waiting for the list's first change (to edit it) get it once the view shows.</summary>
+        protected override void OnViewControlsCreated()
+        {
+            base.OnViewControlsCreated();
+            if (ShowInReportAction.Items.Count > 0)
+            {
+                ShowInReportAction.Items[0] = ShowInReportAction.Items[0];
+            }
+        }
+
+        protected override void OnDeactivated()
+        {
+            if (ObjectSpace != null)
+            {
+                ObjectSpace.ModifiedChanged -= ObjectSpace_ModifiedChanged;
+            }
+            base.OnDeactivated();
+        }
+
+        private void ObjectSpace_ModifiedChanged(object sender, EventArgs e)
+        {
+            UpdateEnabled();
+        }
+
+        private void UpdateEnabled()
+        {
+            ShowInReportAction.Enabled["ObjectSpaceModified"] = ShowInReportActionEnableMode != ActionEnabledMode.ModifiedChanged || ObjectSpace == null || !ObjectSpace.IsModified;
+        }
+
+        /// <summary>Previews the chosen report narrowed to the selected objects by their keys.</summary>
+        private void ShowInReportAction_Execute(object sender, DevExpress.ExpressApp.Actions.SingleChoiceActionExecuteEventArgs e)
+        {
+            IReportDataV2 report = e.SelectedChoiceActionItem != null ? e.SelectedChoiceActionItem.Data as IReportDataV2 : null;
+            ReportServiceController service = Frame != null ? Frame.GetController<ReportServiceController>() : null;
+            if (report == null || service == null || View.ObjectTypeInfo.KeyMember == null)
+            {
+                return;
+            }
+            List<CriteriaOperator> keys = new List<CriteriaOperator>();
+            foreach (object selected in e.SelectedObjects)
+            {
+                keys.Add(new OperandValue(ObjectSpace.GetKeyValue(selected)));
+            }
+            CriteriaOperator criteria = new InOperator(new OperandProperty(View.ObjectTypeInfo.KeyMember.Name), keys);
+            service.ShowPreview(ReportDataProvider.ReportsStorage.GetReportContainerHandle(report), criteria);
+        }
     }
 
     public sealed class ReportsModuleV2 : DevExpress.ExpressApp.ModuleBase

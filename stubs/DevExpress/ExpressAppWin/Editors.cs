@@ -548,7 +548,7 @@ namespace DevExpress.ExpressApp.Win.Editors
 
         protected override object CreateControlCore()
         {
-            return new CheckBox { Text = Caption ?? string.Empty, AutoSize = true };
+            return new CheckBox { Text = Caption ?? string.Empty, Height = 20 };
         }
     }
 

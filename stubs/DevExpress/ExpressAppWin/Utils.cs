@@ -40,6 +40,7 @@ namespace DevExpress.ExpressApp.Win.Utils
                 form.ShowInTaskbar = false;
                 form.Show();
                 form.Refresh();
+                Application.DoEvents();
             }
             catch (Exception ex)
             {
@@ -70,6 +71,7 @@ namespace DevExpress.ExpressApp.Win.Utils
             {
                 form.Text = displayText;
                 form.Refresh();
+                Application.DoEvents();
             }
         }
     }

@@ -55,8 +55,19 @@ namespace DevExpress.XtraLayout
     public class LayoutControlItem : BaseLayoutItem
     {
         private Control control;
+        private int controlHeight;
 
-        public Control Control { get { return control; } set { control = value; Owner?.Changed(); } }
+        /// <summary>The control; its height when given is kept, as docking in a row shrinks it.</summary>
+        public Control Control
+        {
+            get { return control; }
+            set
+            {
+                control = value;
+                controlHeight = value != null ? value.Height : 0;
+                Owner?.Changed();
+            }
+        }
         public int TextSize { get; set; } = 120;
 
         internal override bool Stretch { get { return control != null && IsTall(control); } }
@@ -65,7 +76,7 @@ namespace DevExpress.XtraLayout
         {
             if (control == null) { return null; }
             bool tall = IsTall(control);
-            int height = tall ? Math.Max(200, control.Height) : control.Height + 6;
+            int height = tall ? Math.Max(200, controlHeight) : controlHeight + 6;
             control.Dock = DockStyle.Fill;
             var row = new TableLayoutPanel { ColumnCount = 2, RowCount = 1, Height = height };
             row.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, TextVisible ? TextSize : 0));

@@ -22,12 +22,19 @@ using BlueBoard = NorneVio.Module.BusinessObjects.Other.BlueBoard;
 
 namespace NorneVio.Tests.Proz
 {
-    public class ProzBlueBoardTests
+    public class ProzBlueBoardTests : IDisposable
     {
+        private readonly SynchronizationContext before = SynchronizationContext.Current;
+
         public ProzBlueBoardTests()
         {
             // The customer's ratings arrive on the thread of the view (the UI thread in the program).
             SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+        }
+
+        public void Dispose()
+        {
+            SynchronizationContext.SetSynchronizationContext(before);
         }
 
         private static void WaitFor(Func<bool> done)

@@ -1,7 +1,8 @@
 /*
  * A small application for the ProZ.com tests: business objects in a fresh SQLite file (through the
  * SQL CE stand-in, as the program keeps them locally), non-persistent objects in their own object
- * spaces, the controllers a test names in every window it opens, messages collected instead of
+ * spaces, the application registered as the module's Setup does (AppSetting reads it), the
+ * controllers a test names in every window it opens, messages collected instead of
  * shown (web mode), a main window that keeps its caption, and the ProZ.com stand-in reset with the
  * program's session signed in to its first account.
  */
@@ -18,6 +19,7 @@ using DevExpress.ExpressApp.Model.Core;
 using DevExpress.ExpressApp.SystemModule;
 using DevExpress.ExpressApp.Templates;
 using DevExpress.ExpressApp.Xpo;
+using DevExpress.Persistent.Base;
 using Newtonsoft.Json.Linq;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.Helpers;
@@ -66,6 +68,7 @@ namespace NorneVio.Tests.Proz
             ObjectSpaceProviders.Add(new XPObjectSpaceProvider(null, new SqlCeConnection("Data Source=" + file)));
             ObjectSpaceProviders.Add(new NonPersistentObjectSpaceProvider(TypesInfo, null));
             SessionParameters.app = this;
+            ValueManager.GetValueManager<XafApplication>("evvavoApplication").Value = this;
             SessionParameters.Web = true;
             SessionParameters.CantCloseReason = string.Empty;
             Proz = StandIns.Host.Get<ProzService>();
@@ -185,6 +188,7 @@ namespace NorneVio.Tests.Proz
             {
                 SessionParameters.Web = false;
                 SessionParameters.app = null;
+                ValueManager.GetValueManager<XafApplication>("evvavoApplication").Value = null;
                 SessionParameters.ProzConnected = false;
                 SessionParametersUser.ProzAccessToken = null;
                 SessionParametersUser.ProZId = null;

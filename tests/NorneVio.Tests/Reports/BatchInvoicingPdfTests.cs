@@ -14,7 +14,6 @@ using NorneVio.Module.BusinessObjects.NonPersistent;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Controllers.Doc;
 using NorneVio.Module.Helpers;
-using NorneVio.Module.Reports;
 using Xunit;
 
 namespace NorneVio.Tests.Reports
@@ -38,13 +37,12 @@ namespace NorneVio.Tests.Reports
             return job;
         }
 
-        [Fact(Skip = "Needs the XPO stand-in to give a new [Key(true)] Guid key on save (TranslationAssignment, TranslationJobReceivable and others don't call base.AfterConstruction, so their new objects share Guid.Empty), DialogController to close its window after every AcceptAction.Execute handler (NPBatchInvoicingController adds one), the XPO stand-in to fill an association collection of an object read before its details (Invoice.InvoiceDetailCollection is empty) and ReportsDataSourceHelper.SetupBeforePrint to narrow the report's CollectionDataSource by the given criteria")]
+        [Fact(Skip = "Needs the XPO stand-in to give a new [Key(true)] Guid key on save (TranslationAssignment, TranslationJobReceivable and others don't call base.AfterConstruction, so their new objects share Guid.Empty) and DialogController to close its window after every AcceptAction.Execute handler (NPBatchInvoicingController adds one)")]
         public void AcceptedBatchWritesTheInvoicePdfsToTheFolder()
         {
             using (var app = new ReportsTestApp())
             using (IObjectSpace os = app.CreateObjectSpace())
             {
-                app.Register<Invoice_v1>(os, "Invoice v1", typeof(Invoice), true);
                 ReportsTestApp.Vendor(os);
                 Currency eur = ReportsTestApp.Currency(os, "EUR");
                 WorkingType translation = os.CreateObject<WorkingType>();

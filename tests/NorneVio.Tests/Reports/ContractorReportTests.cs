@@ -17,7 +17,6 @@ using NorneVio.Module.BusinessObjects.NonPersistent.Dialog;
 using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Controllers.Spr;
-using NorneVio.Module.Reports.Custom_reports;
 using Xunit;
 
 namespace NorneVio.Tests.Reports
@@ -50,9 +49,8 @@ namespace NorneVio.Tests.Reports
         }
 
         /// <summary>Anna with two assignments in March and one in January, Bob with one in March.</summary>
-        private static Contractor Contractors(ReportsTestApp app, IObjectSpace os)
+        private static Contractor Contractors(IObjectSpace os)
         {
-            app.Register<ContractorsJobs>(os, "Contractors - List of jobs with ratings", typeof(TranslationAssignment));
             Contractor anna = os.CreateObject<Contractor>();
             anna.Name = "Anna";
             anna.LastName = "Berg";
@@ -99,7 +97,7 @@ namespace NorneVio.Tests.Reports
             using (var app = new ReportsTestApp())
             using (IObjectSpace os = app.CreateObjectSpace())
             {
-                Contractor anna = Contractors(app, os);
+                Contractor anna = Contractors(os);
 
                 Generate(app, os, new FilesContractorController { Folder = app.Folder }, anna, "files");
 
@@ -115,7 +113,7 @@ namespace NorneVio.Tests.Reports
             using (var app = new ReportsTestApp())
             using (IObjectSpace os = app.CreateObjectSpace())
             {
-                Contractor anna = Contractors(app, os);
+                Contractor anna = Contractors(os);
                 MessageTemplate template = os.CreateObject<MessageTemplate>();
                 template.Name = "Monthly report";
                 template.Subject = "Your jobs this month";

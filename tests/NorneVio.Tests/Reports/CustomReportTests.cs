@@ -11,7 +11,6 @@ using DevExpress.XtraReports.UI;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Spr;
-using NorneVio.Module.Reports.Custom_reports;
 using Xunit;
 
 namespace NorneVio.Tests.Reports
@@ -49,7 +48,7 @@ namespace NorneVio.Tests.Reports
             using (var app = new ReportsTestApp())
             using (IObjectSpace os = app.CreateObjectSpace())
             {
-                ReportDataV2Evvavo record = app.Register<UnpaidInvoices>(os, "Invoices - Unpaid invoices", typeof(Invoice));
+                ReportDataV2Evvavo record = ReportsTestApp.Report(os, "Invoices - Unpaid invoices");
                 Currency eur = ReportsTestApp.Currency(os, "EUR");
                 Currency usd = ReportsTestApp.Currency(os, "USD");
                 Customer acme = os.CreateObject<Customer>();
@@ -88,7 +87,7 @@ namespace NorneVio.Tests.Reports
             using (var app = new ReportsTestApp())
             using (IObjectSpace os = app.CreateObjectSpace())
             {
-                ReportDataV2Evvavo record = app.Register<Transactions>(os, "Transactions");
+                ReportDataV2Evvavo record = ReportsTestApp.Report(os, "Transactions");
                 Currency eur = ReportsTestApp.Currency(os, "EUR");
                 Customer acme = os.CreateObject<Customer>();
                 acme.Name = "Acme Ltd";

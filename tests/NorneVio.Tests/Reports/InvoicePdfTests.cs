@@ -12,21 +12,18 @@ using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Controllers.Doc;
 using NorneVio.Module.Helpers;
-using NorneVio.Module.Reports;
 using Xunit;
 
 namespace NorneVio.Tests.Reports
 {
     public class InvoicePdfTests
     {
-        [Fact(Skip = "Needs the XPO stand-in to fill an association collection of an object read before its details (Invoice.InvoiceDetailCollection is empty) and ReportsDataSourceHelper.SetupBeforePrint to narrow the report's CollectionDataSource by the given criteria")]
+        [Fact]
         public void GeneratePdfsAttachesThePrintedInvoiceInItsCustomersTemplate()
         {
             using (var app = new ReportsTestApp())
             using (IObjectSpace os = app.CreateObjectSpace())
             {
-                app.Register<Invoice_v1>(os, "Invoice v1", typeof(Invoice), true);
-                app.Register<Invoice_v8>(os, "Invoice v8", typeof(Invoice), true);
                 ReportsTestApp.Vendor(os);
                 Currency eur = ReportsTestApp.Currency(os, "EUR");
                 Tax vat = os.CreateObject<Tax>();

@@ -29,9 +29,6 @@ namespace NorneVio.Tests.Reports
             using (var app = new ReportsTestApp())
             using (IObjectSpace os = app.CreateObjectSpace())
             {
-                app.Register<Invoice_v1>(os, "Invoice v1", typeof(Invoice), true);
-                app.Register<Invoice_v3>(os, "Invoice v3", typeof(Invoice), true);
-                app.Register<Invoice_v8>(os, "Invoice v8", typeof(Invoice), true);
                 Customer customer = os.CreateObject<Customer>();
                 customer.Name = "Acme Ltd";
                 customer.DefaultInvoiceTemplate = customerTemplate;

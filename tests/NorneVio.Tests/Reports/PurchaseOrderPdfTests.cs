@@ -12,20 +12,18 @@ using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Controllers.Doc;
 using NorneVio.Module.Helpers;
-using NorneVio.Module.Reports;
 using Xunit;
 
 namespace NorneVio.Tests.Reports
 {
     public class PurchaseOrderPdfTests
     {
-        [Fact(Skip = "Needs the XPO stand-in to give a new [Key(true)] Guid key on save (TranslationAssignment, TranslationJobReceivable and others don't call base.AfterConstruction, so their new objects share Guid.Empty) and ReportsDataSourceHelper.SetupBeforePrint to narrow the report's CollectionDataSource by the given criteria")]
+        [Fact(Skip = "Needs the XPO stand-in to give a new [Key(true)] Guid key on save (TranslationAssignment, TranslationJobReceivable and others don't call base.AfterConstruction, so their new objects share Guid.Empty)")]
         public void GeneratePosAttachesThePurchaseOrderOfTheAssignment()
         {
             using (var app = new ReportsTestApp())
             using (IObjectSpace os = app.CreateObjectSpace())
             {
-                app.Register<PurchaseOrder>(os, "Purchase order", typeof(TranslationAssignment), true);
                 ReportsTestApp.Vendor(os);
                 Currency eur = ReportsTestApp.Currency(os, "EUR");
                 Contractor anna = os.CreateObject<Contractor>();

@@ -1,7 +1,7 @@
 /*
  * A small application for the report tests: business objects in a fresh SQLite file (through the
  * SQL CE stand-in, as the program keeps them locally), the reports module with the program's report
- * storage, the stored predefined reports the module registers (made as records here), messages
+ * storage, the stored predefined reports the module registers (made by its report updater), messages
  * collected instead of shown (web mode), views shown in frames with the controllers that act on them
  * (and the batch invoicing controller in the windows the program opens), and the text of a PDF read
  * back with pdftotext.
@@ -16,7 +16,9 @@ using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.ReportsV2;
 using DevExpress.ExpressApp.SystemModule;
+using DevExpress.ExpressApp.Updating;
 using DevExpress.ExpressApp.Xpo;
+using NorneVio.Module;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Other;
@@ -35,7 +37,8 @@ namespace NorneVio.Tests.Reports
         {
             ObjectSpaceProviders.Add(new XPObjectSpaceProvider(null, new SqlCeConnection("Data Source=" + file)));
             ObjectSpaceProviders.Add(new NonPersistentObjectSpaceProvider(TypesInfo, null));
-            Modules.Add(new ReportsModuleV2());
+            // The reports module keeps its reports as the program's records (NorneVioWindowsFormsApplication).
+            Modules.Add(new ReportsModuleV2 { ReportDataType = typeof(ReportDataV2Evvavo) });
             // The module's controller that acts in a window a job opens (the batch invoicing window).
             ControllerTypes.Add(typeof(NPBatchInvoicingController));
             ReportDataProvider.ReportObjectSpaceProvider = new ApplicationReportObjectSpaceProvider(this);
@@ -44,6 +47,25 @@ namespace NorneVio.Tests.Reports
             SessionParameters.Web = true;
             Folder = Path.Combine(Path.GetTempPath(), "nornevio-reports-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
+            UpdatePredefinedReports();
+        }
+
+        /// <summary>
+        /// The stored predefined reports as a database update makes them: the report updater of the
+        /// program's module (set up with this application) run on the test database.
+        /// </summary>
+        private void UpdatePredefinedReports()
+        {
+            var module = new NorneVioModule();
+            module.Setup(this);
+            using (IObjectSpace os = CreateObjectSpace())
+            {
+                foreach (ModuleUpdater updater in module.GetModuleUpdaters(os, new Version(0, 0, 0, 0)).OfType<PredefinedReportsUpdater>())
+                {
+                    updater.UpdateDatabaseAfterUpdateSchema();
+                }
+                os.CommitChanges();
+            }
         }
 
         /// <summary>A fresh folder for the files a job writes.</summary>
@@ -54,15 +76,10 @@ namespace NorneVio.Tests.Reports
             get { return ShowViewStrategy.ShownMessages.Select(x => x.Message).ToList(); }
         }
 
-        /// <summary>The stored report record of a predefined report, as the module's report updater registers it.</summary>
-        public ReportDataV2Evvavo Register<T>(IObjectSpace os, string displayName, Type dataType = null, bool inplace = false)
+        /// <summary>The stored report record the module's report updater made under the name.</summary>
+        public static ReportDataV2Evvavo Report(IObjectSpace os, string displayName)
         {
-            ReportDataV2Evvavo report = os.CreateObject<ReportDataV2Evvavo>();
-            report.DisplayName = displayName;
-            report.PredefinedReportType = typeof(T);
-            report.DataType = dataType;
-            report.IsInplaceReport = inplace;
-            return report;
+            return os.GetObjects<ReportDataV2Evvavo>().Single(x => x.DisplayName == displayName);
         }
 
         /// <summary>The user's company, the vendor printed on documents.</summary>

@@ -31,6 +31,13 @@ namespace NorneVio.Tests.Start
             return null;
         }
 
+        /// <summary>Hands the error to the application as the program's windows do, once the last report is two seconds old (Helpers.ProcessException drops reports closer than that).</summary>
+        private static void Handle(HeadlessApp app, Exception error)
+        {
+            Thread.Sleep(2100);
+            app.HandleException(error);
+        }
+
         [Fact]
         public void UnexpectedErrorIsReportedToTheErrorReportService()
         {
@@ -38,7 +45,7 @@ namespace NorneVio.Tests.Start
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                app.HandleException(new ApplicationException("Ledger total went negative " + Guid.NewGuid()));
+                Handle(app, new ApplicationException("Ledger total went negative " + Guid.NewGuid()));
 
                 string text = app.Exceptions.Single().Message;
                 ErrorReportService.MailgunMessage report = WaitForReport(service, text);
@@ -61,10 +68,9 @@ namespace NorneVio.Tests.Start
             {
                 string expected = "Expected " + Guid.NewGuid();
                 var error = (Exception)Activator.CreateInstance(kind, expected);
-                app.HandleException(wrapped ? new Exception("Wrapper", error) : error);
+                Handle(app, wrapped ? new Exception("Wrapper", error) : error);
                 string marker = "Unexpected " + Guid.NewGuid();
-                Thread.Sleep(2100); // Helpers.ProcessException drops a report made within two seconds of the last one's start
-                app.HandleException(new ApplicationException(marker));
+                Handle(app, new ApplicationException(marker));
 
                 Assert.NotNull(WaitForReport(service, marker));
                 Thread.Sleep(200);

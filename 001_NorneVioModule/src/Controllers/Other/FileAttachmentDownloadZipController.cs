@@ -35,7 +35,7 @@ namespace NorneVio.Module.Controllers.Other
             ZipFile zip = new ZipFile();
             foreach (InternalFileAttachment attachment in e.SelectedObjects.OfType<InternalFileAttachment>())
             {
-                if (attachment.File == null || string.IsNullOrEmpty(attachment.File.FileName))
+                if (attachment.File == null || string.IsNullOrEmpty(attachment.File.FileName) || !string.IsNullOrWhiteSpace(attachment.DropboxId))
                     continue;
                 using (MemoryStream ms = new MemoryStream())
                 {

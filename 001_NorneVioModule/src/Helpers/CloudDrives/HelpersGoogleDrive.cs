@@ -21,6 +21,8 @@ namespace NorneVio.Module.Helpers.CloudDrives
 {
 	public static class HelpersGoogleDrive
 	{
+		private static readonly string DriveApiUrl = Helpers.ServiceAddress("GoogleDriveApiUrl", "https://www.googleapis.com/drive/v3/");
+
 		/// <summary>
 		/// Returns the new access token, or empty in three cases: no refresh token is stored, the
 		/// endpoint answers with a failure status, or the answer carries a blank token. Only a
@@ -35,7 +37,7 @@ namespace NorneVio.Module.Helpers.CloudDrives
 
 			string clientId = "YOUR_GOOGLE_CLIENT_ID";
 			string clientSecret = "YOUR_GOOGLE_CLIENT_SECRET";
-			string url = "https://www.googleapis.com/oauth2/v4/token";
+			string url = Helpers.ServiceAddress("GoogleTokenUrl", "https://www.googleapis.com/oauth2/v4/token");
 
 			List<KeyValuePair<string, string>> formContent = new List<KeyValuePair<string, string>>();
 			formContent.Add(new KeyValuePair<string, string>("refresh_token", refreshToken));
@@ -106,7 +108,7 @@ namespace NorneVio.Module.Helpers.CloudDrives
 			if(Helpers.IsNullOrWhiteSpace(accessToken))
 				return null;
 
-			string url = "https://www.googleapis.com/drive/v3/files?fields=kind,files(kind,name,id,size,mimeType)";
+			string url = DriveApiUrl + "files?fields=kind,files(kind,name,id,size,mimeType)";
 
 			if(!Helpers.IsNullOrWhiteSpace(folderId))
 			{
@@ -153,7 +155,7 @@ namespace NorneVio.Module.Helpers.CloudDrives
 			if(Helpers.IsNullOrWhiteSpace(accessToken))
 				return null;
 
-			string url = $"https://www.googleapis.com/drive/v3/files/{fileId}";
+			string url = $"{DriveApiUrl}files/{fileId}";
 
 			try
 			{
@@ -172,7 +174,7 @@ namespace NorneVio.Module.Helpers.CloudDrives
 
 				if(fileItem != null)
 				{
-					string urlFile = $"https://www.googleapis.com/drive/v3/files/{fileId}?alt=media";
+					string urlFile = $"{DriveApiUrl}files/{fileId}?alt=media";
 					string responseFileName = fileItem.name;
 
 					#region Esporta in caso di Documenti google
@@ -182,17 +184,17 @@ namespace NorneVio.Module.Helpers.CloudDrives
 					// downloads its stored bytes as they are.
 					if(fileItem.mimeType == "application/vnd.google-apps.document")
 					{
-						urlFile = $"https://www.googleapis.com/drive/v3/files/{fileId}/export?alt=media&mimeType=application/vnd.openxmlformats-officedocument.wordprocessingml.document";
+						urlFile = $"{DriveApiUrl}files/{fileId}/export?alt=media&mimeType=application/vnd.openxmlformats-officedocument.wordprocessingml.document";
 						responseFileName += ".docx";
 					}
 					else if(fileItem.mimeType == "application/vnd.google-apps.presentation")
 					{
-						urlFile = $"https://www.googleapis.com/drive/v3/files/{fileId}/export?alt=media&mimeType=application/vnd.openxmlformats-officedocument.presentationml.presentation";
+						urlFile = $"{DriveApiUrl}files/{fileId}/export?alt=media&mimeType=application/vnd.openxmlformats-officedocument.presentationml.presentation";
 						responseFileName += ".pptx";
 					}
 					else if(fileItem.mimeType == "application/vnd.google-apps.spreadsheet")
 					{
-						urlFile = $"https://www.googleapis.com/drive/v3/files/{fileId}/export?alt=media&mimeType=application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
+						urlFile = $"{DriveApiUrl}files/{fileId}/export?alt=media&mimeType=application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
 						responseFileName += ".xlsx";
 					}
 					//Effettuo la connessione per il download diretto

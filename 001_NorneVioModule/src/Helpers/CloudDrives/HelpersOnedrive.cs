@@ -18,6 +18,8 @@ namespace NorneVio.Module.Helpers.CloudDrives
 {
 	public static class HelpersOnedrive
 	{
+		private static readonly string GraphUrl = Helpers.ServiceAddress("MicrosoftGraphUrl", "https://graph.microsoft.com/v1.0/");
+
 		//https://docs.microsoft.com/it-it/onedrive/developer/rest-api/api/driveitem_list_children?view=odsp-graph-online
 		public static List<OneDriveItem> GetOnedriveItems(string itemId)
 		{
@@ -32,9 +34,9 @@ namespace NorneVio.Module.Helpers.CloudDrives
 
 			// An empty item id lists the drive root; any other id lists that item's children, so
 			// passing a folder id from an earlier listing walks one level down.
-			string url = $"https://graph.microsoft.com/v1.0/me/drive/root/children";
+			string url = $"{GraphUrl}me/drive/root/children";
 			if(!Helpers.IsNullOrWhiteSpace(itemId))
-				url = $"https://graph.microsoft.com/v1.0/me/drive/items/{itemId}/children";
+				url = $"{GraphUrl}me/drive/items/{itemId}/children";
 
 			try
 			{
@@ -72,7 +74,7 @@ namespace NorneVio.Module.Helpers.CloudDrives
 				return null;
 
 			//Il contenuto dove si trova https://docs.microsoft.com/en-us/onedrive/developer/rest-api/api/driveitem_get_content?view=odsp-graph-online
-			string url = $"https://graph.microsoft.com/v1.0/me/drive/items/{fileId}/content";
+			string url = $"{GraphUrl}me/drive/items/{fileId}/content";
 
 			try
 			{

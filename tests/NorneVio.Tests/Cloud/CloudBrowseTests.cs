@@ -1,0 +1,83 @@
+/*
+ * Browsing a cloud drive as the file pickers show it: the drive's list (DropboxController,
+ * GoogleDriveController, OnedriveController) shows the root folder in the tree editor
+ * (TreeListEditorMy); expanding a folder's node lists that folder at the drive, and a file found there
+ * downloads with the drive's helper.
+ */
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.ExpressApp;
+using DevExpress.XtraTreeList.Nodes;
+using NorneVio.Module.BusinessObjects.NonPersistent.Dropbox;
+using NorneVio.Module.Helpers.CloudDrives;
+using NorneVio.Module.Helpers.Dropbox;
+using NorneVio.Module.Win.Editors;
+using NorneVio.Tests.Harness;
+using StandInServers;
+using Xunit;
+using ListView = DevExpress.ExpressApp.ListView;
+
+namespace NorneVio.Tests.Cloud
+{
+    public class CloudBrowseTests
+    {
+        [Theory]
+        [InlineData("SettingsDropboxConnectAction")]
+        [InlineData("SettingsGoogleDriveConnectAction")]
+        [InlineData("SettingsOneDriveConnectAction")]
+        public void ExpandingAFolderListsItsFilesWhichDownload(string connectActionId)
+        {
+            string drive = CloudDrives.Drive(connectActionId);
+            CloudItem folder = CloudDrives.Service.AddFolder(drive, null, CloudDrives.Unique("Projects"));
+            CloudDrives.Service.AddFile(drive, folder, "brief.txt", new byte[] { 66, 114, 105, 101, 102 }, "text/plain");
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                CloudDrives.Connect(app, connectActionId);
+                Window list = CloudDrives.ShowDrive(app, drive);
+                var listView = (ListView)list.View;
+                object folderRow = CloudDrives.Rows(list).Single(x => CloudDrives.Name(x) == folder.Name);
+
+                // The user expands the folder's node in the tree.
+                var tree = ((TreeListEditorMy)listView.Editor).TreeList;
+                var form = new Form();
+                form.Controls.Add(tree);
+                IntPtr handle = tree.Handle;
+                TreeListNode node = tree.AppendNode(new object[] { folder.Name }, null);
+                node.Tag = folderRow;
+                node.HasChildren = true;
+                node.Expanded = true;
+
+                var children = ((DevExpress.Persistent.Base.General.ITreeNode)folderRow).Children.Cast<object>().ToList();
+                Assert.Equal(new[] { "brief.txt" }, children.Select(CloudDrives.Name));
+                byte[] content;
+                if (children[0] is NPDropboxFolder dropboxFile)
+                    content = HelpersDropbox.DropboxGetFile(listView.ObjectSpace, dropboxFile.DropboxId);
+                else if (children[0] is NPGoogleDriveItem googleFile)
+                    content = HelpersGoogleDrive.DownloadGoogleDriveFile(googleFile.GoogleDriveId).Stream.ToArray();
+                else
+                    content = HelpersOnedrive.DownloadOneDriveFile(((NPOnedriveItem)children[0]).OnedriveId).ToArray();
+                Assert.Equal("Brief", System.Text.Encoding.ASCII.GetString(content));
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AGoogleDocumentDownloadsAsItsOfficeExport()
+        {
+            byte[] docx = { 80, 75, 3, 4 };
+            CloudItem doc = CloudDrives.Service.AddFile(CloudService.Google, null, CloudDrives.Unique("Report"), docx, "application/vnd.google-apps.document");
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                CloudDrives.Connect(app, "SettingsGoogleDriveConnectAction");
+
+                GoogleDriveItemDownload download = HelpersGoogleDrive.DownloadGoogleDriveFile(doc.Id);
+
+                Assert.Equal(doc.Name + ".docx", download.Name);
+                Assert.Equal(docx, download.Stream.ToArray());
+            }
+        }
+    }
+}

@@ -1,0 +1,85 @@
+/*
+ * Connecting the cloud drives from the User view (UserController and UserControllerWin): the code the
+ * connect page shows is pasted into the dialog and kept (the Dropbox access token on the User, the
+ * Google Drive and OneDrive refresh tokens in the settings), after which the drive's list shows its
+ * root folder. Clearing the Dropbox token disconnects it; a refresh token the service does not know
+ * reads as not connected.
+ */
+using System.Linq;
+using DevExpress.ExpressApp;
+using NorneVio.Module.BusinessObjects;
+using NorneVio.Module.BusinessObjects.NonPersistent.Dropbox;
+using NorneVio.Module.BusinessObjects.Other;
+using NorneVio.Tests.Harness;
+using StandInServers;
+using Xunit;
+
+namespace NorneVio.Tests.Cloud
+{
+    public class CloudConnectTests
+    {
+        [Theory]
+        [InlineData("SettingsDropboxConnectAction")]
+        [InlineData("SettingsGoogleDriveConnectAction")]
+        [InlineData("SettingsOneDriveConnectAction")]
+        public void ConnectKeepsThePastedCodeAndTheDriveListShowsItsRoot(string connectActionId)
+        {
+            string drive = CloudDrives.Drive(connectActionId);
+            string name = CloudDrives.Unique("offer.docx");
+            CloudDrives.Service.AddFile(drive, null, name, new byte[] { 1, 2, 3 });
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                int messages = app.Messages.Count;
+                CloudDrives.Connect(app, connectActionId);
+
+                Assert.Equal(messages + 1, app.Messages.Count);
+                if (drive == CloudService.Dropbox)
+                    Assert.Equal(CloudService.Dropbox, CloudDrives.Service.AccessTokens[CloudDrives.CurrentUser(app).DropboxAccessToken]);
+                else
+                    Assert.Equal(drive, CloudDrives.Service.RefreshTokens[AppSetting.GetStringValue(drive == CloudService.Google ? "GoogleDriveRefreshToken" : "OnedriveRefreshToken", "")]);
+
+                Window list = CloudDrives.ShowDrive(app, drive);
+                Assert.Contains(name, CloudDrives.Rows(list).Select(CloudDrives.Name));
+            }
+        }
+
+        [Fact]
+        public void ClearingTheDropboxTokenDisconnects()
+        {
+            string name = CloudDrives.Unique("kept.txt");
+            CloudDrives.Service.AddFile(CloudService.Dropbox, null, name, new byte[] { 7 });
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                CloudDrives.Connect(app, "SettingsDropboxConnectAction");
+                Window detail = app.ShowDetail(CloudDrives.CurrentUser(app));
+                User user = (User)detail.View.CurrentObject;
+                Assert.True(user.DropboxConnected);
+                user.DropboxAccessToken = null;
+                detail.View.ObjectSpace.CommitChanges();
+
+                Assert.False(CloudDrives.CurrentUser(app).DropboxConnected);
+                Assert.Empty(CloudDrives.Rows(CloudDrives.ShowDrive(app, CloudService.Dropbox)));
+            }
+        }
+
+        [Theory]
+        [InlineData(CloudService.Google, "GoogleDrive", "You're not connected to Google Drive")]
+        [InlineData(CloudService.Microsoft, "Onedrive", "You're not connected to OneDrive")]
+        public void AnUnknownRefreshTokenReadsAsNotConnected(string drive, string setting, string message)
+        {
+            Assert.False(CloudDrives.Service.RefreshTokens.ContainsKey("forgotten"));
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                AppSetting.SaveStringValue(setting + "RefreshToken", "forgotten");
+                AppSetting.SaveStringValue(setting + "AccessToken", "due");
+                AppSetting.SaveDateValue(setting + "AccessTokenDue", System.DateTime.Now.AddDays(-1));
+
+                Assert.Empty(CloudDrives.Rows(CloudDrives.ShowDrive(app, drive)));
+                Assert.StartsWith(message, app.Messages.Last());
+            }
+        }
+    }
+}
