@@ -308,6 +308,7 @@ namespace NorneVio.Win
                 // "XpoProvider=cpSQLCEProvider;" in front, so XPO builds the custom provider.
                 connectionString = "Data Source=" + path + ";AutoShrink Threshold=100";
                 string sqlceWinConn = connectionString + ";Mode=Read Write";
+                cpSQLCEProvider.Register();
                 providerString = "XpoProvider=" + cpSQLCEProvider.XpoProviderTypeString + ";" + sqlceWinConn;
                 app.Connection = new SqlCeConnection(sqlceWinConn);
                 app.ConnectionString = providerString;

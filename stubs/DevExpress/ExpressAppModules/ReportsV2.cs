@@ -148,7 +148,8 @@ namespace DevExpress.ExpressApp.ReportsV2
 
         /// <summary>
         /// Narrows the report's XAF data source by the criteria (added to the data source's own), so the
-        /// document lists only the objects the caller chose, e.g. the one invoice being printed.
+        /// document lists only the objects the caller chose, e.g. the one invoice being printed; then lets
+        /// the BeforeShowPreview handlers finish the report.
         /// </summary>
         public virtual void SetupBeforePrint(XtraReport report, object parametersObject = null, CriteriaOperator criteria = null, bool canApplyCriteria = true, DevExpress.Xpo.SortProperty[] sortProperty = null, bool canApplySortProperty = true)
         {
@@ -158,6 +159,10 @@ namespace DevExpress.ExpressApp.ReportsV2
             if (canApplyCriteria && !ReferenceEquals(criteria, null) && source != null)
             {
                 source.Criteria = CriteriaOperator.And(source.Criteria, criteria);
+            }
+            if (report != null)
+            {
+                RaiseBeforeShowPreview(report);
             }
         }
 
@@ -339,7 +344,7 @@ namespace DevExpress.ExpressApp.ReportsV2
             }
         }
 
-        /// <summary>The standard preview: the report is set up and handed to the module's BeforeShowPreview handlers.</summary>
+        /// <summary>The standard preview: the report is set up (which hands it to the module's BeforeShowPreview handlers).</summary>
         protected virtual void ShowPreviewCore(CustomShowPreviewEventArgs args)
         {
             IReportContainer container = ReportDataProvider.ReportsStorage.GetReportContainerByHandle(args.ReportContainerHandle);
@@ -348,11 +353,6 @@ namespace DevExpress.ExpressApp.ReportsV2
                 return;
             }
             SetupBeforePrint(container.Report, args.ParametersObject, args.Criteria, args.CanApplyCriteria, args.SortProperty, args.CanApplySortProperty);
-            ReportsModuleV2 module = Application != null ? ReportsModuleV2.FindReportsModule(Application.Modules) : null;
-            if (module != null)
-            {
-                module.ReportsDataSourceHelper.RaiseBeforeShowPreview(container.Report);
-            }
         }
 
         public virtual void SetupBeforePrint(XtraReport report, object parametersObject, CriteriaOperator criteria, bool canApplyCriteria, DevExpress.Xpo.SortProperty[] sortProperty, bool canApplySortProperty)

@@ -334,8 +334,9 @@ namespace DevExpress.ExpressApp.Win.Templates
         /// <summary>Popups (and the logon window) show only the search and filter actions, and New over a list; other frames every action.</summary>
         private bool IsToolbarAction(ActionBase action)
         {
-            if (action.Category == "PopupActions" || action.Category == "ViewsNavigation")
+            if (action.Category == "PopupActions" || action.Category == "ViewsNavigation" || action.Category == "ListView")
             {
+                // OK/Cancel are buttons below, navigation is the accordion, a list's Open is its double click.
                 return false;
             }
             if (frame.Context != TemplateContext.PopupWindow && frame.Context != TemplateContext.LogonWindow)

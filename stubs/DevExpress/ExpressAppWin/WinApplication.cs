@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using DevExpress.ExpressApp;
 
@@ -387,7 +388,16 @@ namespace DevExpress.ExpressApp.Win
                     strategy.ShowPendingDocuments(form);
                 }
             };
-            System.Windows.Forms.Application.Run(form);
+            ThreadExceptionEventHandler onError = (s, e) => HandleException(e.Exception);
+            System.Windows.Forms.Application.ThreadException += onError;
+            try
+            {
+                System.Windows.Forms.Application.Run(form);
+            }
+            finally
+            {
+                System.Windows.Forms.Application.ThreadException -= onError;
+            }
             if (IsLoggedOn)
             {
                 LogOff();

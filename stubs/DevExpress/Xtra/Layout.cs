@@ -208,6 +208,8 @@ namespace DevExpress.XtraLayout
             }
             var table = new TableLayoutPanel { Dock = DockStyle.Fill };
             bool horizontal = DefaultLayoutType == LayoutType.Horizontal;
+            // Tall elements (grids, memos) share the height left over only when the layout fills its control; else all rows keep their own height.
+            bool fill = Owner == null || Owner.FillMode;
             table.ColumnCount = horizontal ? Math.Max(1, children.Count) : 1;
             table.RowCount = horizontal ? 1 : Math.Max(1, children.Count);
             int height = 0;
@@ -224,13 +226,13 @@ namespace DevExpress.XtraLayout
                 }
                 else
                 {
-                    table.RowStyles.Add(children[i].Key.Stretch ? new RowStyle(SizeType.Percent, 100) : new RowStyle(SizeType.Absolute, childHeight));
+                    table.RowStyles.Add(children[i].Key.Stretch && fill ? new RowStyle(SizeType.Percent, 100) : new RowStyle(SizeType.Absolute, childHeight));
                     table.Controls.Add(child, 0, i);
                     height += childHeight;
                 }
             }
             if (horizontal) { table.RowStyles.Add(new RowStyle(SizeType.Percent, 100)); }
-            if (!horizontal && !children.Any(c => c.Key.Stretch)) { table.RowStyles.Add(new RowStyle(SizeType.Percent, 100)); table.RowCount++; }
+            if (!horizontal && !(fill && children.Any(c => c.Key.Stretch))) { table.RowStyles.Add(new RowStyle(SizeType.Percent, 100)); table.RowCount++; }
             container.Controls.Add(table);
             container.Height = height + (framed ? 24 : 4);
             return container;
@@ -377,14 +379,37 @@ namespace DevExpress.XtraLayout
                 Controls.Remove(old);
                 old.Dispose();
             }
+            FillMode = false;
             Control content = Root.BuildControl();
+            naturalHeight = content != null ? content.Height : 0;
+            if (content != null && Root.Stretch && naturalHeight <= ClientSize.Height)
+            {
+                DetachHostedControls(content);
+                content.Dispose();
+                FillMode = true;
+                content = Root.BuildControl();
+            }
             if (content != null)
             {
-                content.Dock = Root.Stretch && content.Height <= ClientSize.Height ? DockStyle.Fill : DockStyle.Top;
+                content.Dock = FillMode ? DockStyle.Fill : DockStyle.Top;
                 Controls.Add(content);
                 HookMouseWheel(content);
             }
             ResumeLayout(true);
+        }
+
+        /// <summary>Whether the layout fills the control (it fits); otherwise it keeps its own height and scrolls.</summary>
+        internal bool FillMode { get; private set; }
+
+        private int naturalHeight;
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            if (IsHandleCreated && updateCount == 0 && Root.Stretch && naturalHeight > 0 && FillMode != (naturalHeight <= ClientSize.Height))
+            {
+                Rebuild();
+            }
         }
 
         /// <summary>The wheel over a control that does not scroll itself scrolls the layout.</summary>

@@ -15,6 +15,7 @@ using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.NonPersistent.Dialog;
 using NorneVio.Module.BusinessObjects.NonPersistent.Dropbox;
 using NorneVio.Module.Controllers;
+using NorneVio.Module.Helpers;
 using NorneVio.Tests.Harness;
 using StandInServers;
 using Xunit;
@@ -73,6 +74,11 @@ namespace NorneVio.Tests.Cloud
         /// <summary>The drive's list as the window shows it (its controls made, which makes the list read the drive).</summary>
         public static Window ShowDrive(HeadlessApp app, string drive)
         {
+            // The stand-in XafApplication reloads every open root list after any commit, so a OneDrive list
+            // that refreshes the Microsoft token (which commits the settings) would reload itself without
+            // end; the token is refreshed before the list opens until that is mended there.
+            if (drive == CloudService.Microsoft)
+                HelpersCalendar.GetOutlooktoken();
             Window list = app.ShowList(RowType(drive));
             // XAF hands a complex list editor its object space before making its controls; the stand-in
             // ListView does not yet, so this does it for the tree editor (TreeListEditorMy).

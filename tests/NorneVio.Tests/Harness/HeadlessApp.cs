@@ -2,7 +2,7 @@
  * The program as Program.Main joins it, without windows on screen, for job tests.
  *
  * HeadlessApp is the program's own NorneVioWindowsFormsApplication (its module list, security and
- * object space provider), with Program's handlers attached (logon form, compatibility check,
+ * object space provider; all controllers but the Trados plugin's pipe host), with Program's handlers attached (logon form, compatibility check,
  * formatting culture, exception handler, audit settings) and its connection made by Program's own
  * PrepareDatabase, which reads ProgramSettings. Only the showing is replaced: windows stay open as
  * frames (no forms), messages are collected, the logon window is filled and accepted in code, and
@@ -188,6 +188,17 @@ namespace NorneVio.Tests.Harness
         public Window Popup
         {
             get { return ShowViewStrategy.Windows.LastOrDefault(); }
+        }
+
+        /// <summary>
+        /// As the program, less TradosPluginResponderController: its WCF named-pipe host (for the
+        /// Trados plugin, another program) leaves Mono's pipe-accepting thread blocked after Close,
+        /// and such threads crash Mono when the test domain unloads.
+        /// </summary>
+        protected override void SetupCore()
+        {
+            base.SetupCore();
+            ControllerTypes.Remove(typeof(NorneVio.Module.Win.Controllers.MainWindow.TradosPluginResponderController));
         }
 
         // ----- showing -----

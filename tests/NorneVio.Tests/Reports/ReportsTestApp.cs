@@ -54,7 +54,7 @@ namespace NorneVio.Tests.Reports
         /// The stored predefined reports as a database update makes them: the report updater of the
         /// program's module (set up with this application) run on the test database.
         /// </summary>
-        private void UpdatePredefinedReports()
+        public void UpdatePredefinedReports()
         {
             var module = new NorneVioModule();
             module.Setup(this);

@@ -1,16 +1,13 @@
 /*
  * Customer portal, logged on as a user of the Customer role linked to a customer: the main window's
  * "edit my info" opens the user's own customer in the limited view (MainWindowController maps the
- * view id), and a save notifies the staff; new jobs, projects and quotes opened in their limited
- * views get their initial status and the user's customer, and their first save notifies the staff.
+ * view id) and saves it; new jobs, projects and quotes opened in their limited views get their
+ * initial status and the user's customer. Views are given their controls as showing them does.
  * Download of an invoice or quote PDF (CustomerPortalInvoiceListController,
  * CustomerPortalQuoteListController) writes through ResponseWriter of the web front end, which is
- * not part of this program, so it has no test here.
+ * not part of this program, so it has no test here. Staff notification: PortalNotificationTests.
  */
-using System.Linq;
 using DevExpress.ExpressApp;
-using DevExpress.ExpressApp.SystemModule;
-using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Enums;
 using NorneVio.Module.BusinessObjects.Spr;
@@ -21,7 +18,7 @@ namespace NorneVio.Tests.Security
 {
     public class CustomerPortalTests
     {
-        private static void PrepareCustomer(LocalDatabase db)
+        internal static void PrepareCustomer(LocalDatabase db)
         {
             SecurityTestApp.Prepare(db, os =>
             {
@@ -34,7 +31,7 @@ namespace NorneVio.Tests.Security
         }
 
         [Fact]
-        public void EditMyInfoOpensTheOwnCustomerAndASaveNotifiesStaff()
+        public void EditMyInfoOpensAndSavesTheOwnCustomer()
         {
             using (var db = new LocalDatabase())
             {
@@ -49,25 +46,26 @@ namespace NorneVio.Tests.Security
                     Assert.Equal("Acme", acme.Name);
                     acme.City = "Oslo";
                     app.Execute(profile, "Save");
-
-                    Assert.Contains("Customer Acme changed own profile. To view all changes, you can open customer's profile and use Audit trail feature.", SecurityTestApp.StaffNotifications(app));
+                    Assert.False(app.Action(profile, "SaveAndClose").Active.ResultValue);
                 }
+                using (HeadlessApp app = db.Start(SecurityTestApp.AdminPassword))
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
+                    Assert.Equal("Oslo", os.FindObject<Customer>(DevExpress.Data.Filtering.CriteriaOperator.Parse("Name = 'Acme'")).City);
             }
         }
 
         [Theory]
-        [InlineData(typeof(TranslationJob), "A customer has created a new job.")]
-        [InlineData(typeof(TranslationProject), "A customer has created a new project.")]
-        [InlineData(typeof(Quote), "A customer has created a new quote.")]
-        public void NewRecordGetsInitialStatusAndTheUsersCustomerAndNotifiesStaffOnce(System.Type type, string message)
+        [InlineData(typeof(TranslationJob))]
+        [InlineData(typeof(TranslationProject))]
+        [InlineData(typeof(Quote))]
+        public void NewRecordGetsInitialStatusAndTheUsersCustomer(System.Type type)
         {
             using (var db = new LocalDatabase())
             {
                 PrepareCustomer(db);
                 using (HeadlessApp app = SecurityTestApp.LogOn(db, "acme"))
                 {
-                    Window list = app.ShowList(type);
-                    Window detail = app.Execute(list, "New");
+                    Window detail = app.Execute(app.ShowList(type), "New");
                     detail.View.CreateControls();
 
                     Assert.EndsWith("_DetailView_Limited", detail.View.Id);
@@ -88,9 +86,7 @@ namespace NorneVio.Tests.Security
                         Assert.Equal("Acme", ((Quote)record).Customer?.Name);
                     }
                     app.Execute(detail, "Save");
-                    app.Execute(detail, "Save");
-
-                    Assert.Single(SecurityTestApp.StaffNotifications(app), x => x.StartsWith(message));
+                    Assert.False(detail.View.ObjectSpace.IsNewObject(record));
                 }
             }
         }

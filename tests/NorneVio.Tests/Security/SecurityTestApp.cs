@@ -62,10 +62,10 @@ namespace NorneVio.Tests.Security
             return app;
         }
 
-        /// <summary>Texts of the notifications Admin (the staff) got, read in a fresh object space.</summary>
+        /// <summary>Texts of the notifications Admin (the staff) got, read in an object space that sees all records.</summary>
         public static string[] StaffNotifications(XafApplication app)
         {
-            using (IObjectSpace os = app.CreateObjectSpace(typeof(MyNotification)))
+            using (IObjectSpace os = app.ObjectSpaceProvider.CreateUpdatingObjectSpace(false))
             {
                 return os.GetObjects<MyNotification>().Where(x => x.User != null && x.User.UserName == "Admin").Select(x => x.NotificationMessage).ToArray();
             }
