@@ -487,10 +487,8 @@ namespace DevExpress.ExpressApp.ReportsV2
         public override void Setup(XafApplication application)
         {
             base.Setup(application);
-            if (ReportDataProvider.ReportObjectSpaceProvider == null)
-            {
-                ReportDataProvider.ReportObjectSpaceProvider = new ApplicationReportObjectSpaceProvider(application);
-            }
+            // The reports are read through the application being set up (one per process in the program).
+            ReportDataProvider.ReportObjectSpaceProvider = new ApplicationReportObjectSpaceProvider(application);
         }
 
         public static ReportsModuleV2 FindReportsModule(DevExpress.ExpressApp.ModuleList modules)

@@ -614,13 +614,19 @@ namespace DevExpress.Xpo
             }
         }
 
-        /// <summary>Objects with an auto-generated integer key still unset (0 or less, e.g. AppSetting.Id) get the next free key.</summary>
+        /// <summary>Objects with an auto-generated key still unset get one: an empty Guid a new Guid, an integer key
+        /// (0 or less, e.g. AppSetting.Id) the next free number.</summary>
         void AssignIntegerKeys(IEnumerable<XPBaseObject> objects)
         {
             foreach (XPBaseObject o in objects)
             {
                 XPMemberInfo key = o.ClassInfo.KeyProperty;
                 KeyAttribute keyAttribute = key?.FindAttributeInfo<KeyAttribute>();
+                if (keyAttribute != null && keyAttribute.AutoGenerate && key.MemberType == typeof(Guid) && (Guid)key.GetValue(o) == Guid.Empty)
+                {
+                    key.SetValue(o, XpoDefault.NewGuid());
+                    continue;
+                }
                 if (keyAttribute == null || !keyAttribute.AutoGenerate || key.MemberType != typeof(int) || (int)key.GetValue(o) > 0) continue;
                 key.SetValue(o, NextIntegerKey(o.GetType()));
             }

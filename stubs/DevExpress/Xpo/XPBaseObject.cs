@@ -21,7 +21,7 @@ namespace DevExpress.Xpo
     /// [Association] in step.
     /// </summary>
     [NonPersistent]
-    public abstract class XPBaseObject : IXPSimpleObject, INotifyPropertyChanged
+    public abstract class XPBaseObject : IXPSimpleObject, INotifyPropertyChanged, IComparable
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         readonly Dictionary<string, XPBaseCollection> collections = new Dictionary<string, XPBaseCollection>();
@@ -237,6 +237,16 @@ namespace DevExpress.Xpo
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
         #endregion
+
+        /// <summary>Orders persistent objects by their key values, so lists can be sorted by a reference.</summary>
+        public int CompareTo(object obj)
+        {
+            XPBaseObject other = obj as XPBaseObject;
+            if (other == null) return obj == null ? 1 : -1;
+            object key = ClassInfo.KeyProperty?.GetValue(this);
+            object otherKey = other.ClassInfo.KeyProperty?.GetValue(other);
+            return System.Collections.Comparer.Default.Compare(key is IComparable ? key : Convert.ToString(key), otherKey is IComparable ? otherKey : Convert.ToString(otherKey));
+        }
 
         #region associations
         /// <summary>

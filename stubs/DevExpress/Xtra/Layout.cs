@@ -198,7 +198,6 @@ namespace DevExpress.XtraLayout
             {
                 container = new Panel();
             }
-            container.Dock = DockStyle.Fill;
             if (!expanded) { container.Height = 24; return container; }
             var children = new List<KeyValuePair<BaseLayoutItem, Control>>();
             foreach (BaseLayoutItem item in Items.Where(i => i.Visible))
@@ -285,19 +284,22 @@ namespace DevExpress.XtraLayout
 
         internal override Control BuildControl()
         {
-            tabControl = new TabControl { Dock = DockStyle.Fill, Multiline = MultiLine == DefaultBoolean.True, Height = 60 };
+            tabControl = new TabControl { Multiline = MultiLine == DefaultBoolean.True };
+            int height = 60;
             foreach (LayoutGroup page in TabPages.Where(p => p.Visible))
             {
                 var tabPage = new TabPage(page.Text);
                 Control content = page.BuildControl();
                 if (content != null)
                 {
+                    // The page's own height is read before docking sizes it to the page.
+                    height = Math.Max(height, content.Height + 30);
                     content.Dock = DockStyle.Fill;
                     tabPage.Controls.Add(content);
-                    tabControl.Height = Math.Max(tabControl.Height, content.Height + 30);
                 }
                 tabControl.TabPages.Add(tabPage);
             }
+            tabControl.Height = height;
             if (selectedTabPageIndex >= 0 && selectedTabPageIndex < tabControl.TabPages.Count) { tabControl.SelectedIndex = selectedTabPageIndex; }
             tabControl.SelectedIndexChanged += (s, e) =>
             {

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace NorneVio.Tests.Documents
 {
-    public class AssignmentInvoicingTests : DocumentsTest
+    public class AssignmentInvoicingTests
     {
         /// <summary>A job in work with two assignments of one contractor, in one currency.</summary>
         private static Guid[] JobWithAssignments(HeadlessApp app, out Guid jobId)
@@ -263,6 +263,26 @@ namespace NorneVio.Tests.Documents
                     TranslationJob job = os.GetObjectByKey<TranslationJob>(jobId);
                     Assert.Equal(new[] { "QA report", "Spell check" }, job.ChecklistItemCollection.Select(x => x.Contents).OrderBy(x => x));
                     Assert.All(job.ChecklistItemCollection, x => Assert.False(x.Completed));
+                }
+            }
+        }
+
+        [Fact]
+        public void ChangeStatusSetsTheStatusOfEverySelectedInvoice()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid[] ids = Invoices(app, 100, 250, 40);
+
+                Window list = DocumentsTestData.ListWith<Invoice>(app, ids[0], ids[1]);
+                app.Execute(list, "InvoiceChangeStatusAction", "Sent");
+
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
+                {
+                    Assert.Equal(InvoiceStatus.Sent, os.GetObjectByKey<Invoice>(ids[0]).Status);
+                    Assert.Equal(InvoiceStatus.Sent, os.GetObjectByKey<Invoice>(ids[1]).Status);
+                    Assert.NotEqual(InvoiceStatus.Sent, os.GetObjectByKey<Invoice>(ids[2]).Status);
                 }
             }
         }

@@ -11,18 +11,6 @@ using NorneVio.Tests.Harness;
 
 namespace NorneVio.Tests.Documents
 {
-    /// <summary>
-    /// Base of the document test classes: the reports module keeps the first application's report
-    /// object space provider for the process, so each test's application sets its own.
-    /// </summary>
-    public abstract class DocumentsTest
-    {
-        protected DocumentsTest()
-        {
-            DevExpress.ExpressApp.ReportsV2.ReportDataProvider.ReportObjectSpaceProvider = null;
-        }
-    }
-
     internal static class DocumentsTestData
     {
         public static Customer Customer(IObjectSpace os, string name)

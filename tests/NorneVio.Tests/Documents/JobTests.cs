@@ -9,13 +9,14 @@ using DevExpress.ExpressApp;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Enums;
+using NorneVio.Module.BusinessObjects.NonPersistent.Dialog;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Tests.Harness;
 using Xunit;
 
 namespace NorneVio.Tests.Documents
 {
-    public class JobTests : DocumentsTest
+    public class JobTests
     {
         [Fact]
         public void ChangeStatusSetsTheStatusOfEverySelectedJob()
@@ -153,6 +154,37 @@ namespace NorneVio.Tests.Documents
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
                 {
                     Assert.Equal("Manual", os.GetObjectByKey<TranslationJob>(job.Id).ProjectName);
+                }
+            }
+        }
+
+        [Fact]
+        public void ChangeDeadlineSetsTheTermOfEverySelectedJob()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid[] ids = new Guid[3];
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    Customer acme = DocumentsTestData.Customer(os, "Acme");
+                    for (int i = 0; i < 3; i++)
+                    {
+                        ids[i] = DocumentsTestData.Job(os, acme).Id;
+                    }
+                    os.CommitChanges();
+                }
+
+                Window list = DocumentsTestData.ListWith<TranslationJob>(app, ids[0], ids[1]);
+                Window popup = app.Execute(list, "JobChangeDeadlineAction");
+                ((DialogDate)popup.View.CurrentObject).Date = new DateTime(2030, 5, 6, 17, 0, 0);
+                app.Accept();
+
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    Assert.Equal(new DateTime(2030, 5, 6, 17, 0, 0), os.GetObjectByKey<TranslationJob>(ids[0]).Term);
+                    Assert.Equal(new DateTime(2030, 5, 6, 17, 0, 0), os.GetObjectByKey<TranslationJob>(ids[1]).Term);
+                    Assert.NotEqual(new DateTime(2030, 5, 6, 17, 0, 0), os.GetObjectByKey<TranslationJob>(ids[2]).Term);
                 }
             }
         }

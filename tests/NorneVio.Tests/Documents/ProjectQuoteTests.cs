@@ -1,6 +1,8 @@
 /*
  * Projects and quotes: "Create jobs" in a project's job list (TranslationJobListInProjectController)
- * makes the jobs of the target languages that have none; "Accept quote" (QuoteController) makes the
+ * makes the jobs of the target languages that have none; "Change status" on projects
+ * (TranslationProjectController) is refused for the whole selection while a project to be finished
+ * has an open checklist item; "Accept quote" (QuoteController) makes the
  * project and one job per language pair of the quote's items; "Decline quote" cancels the quote and
  * keeps the reason typed in its dialog as a message of the quote.
  */
@@ -17,7 +19,7 @@ using Xunit;
 
 namespace NorneVio.Tests.Documents
 {
-    public class ProjectQuoteTests : DocumentsTest
+    public class ProjectQuoteTests
     {
         [Fact]
         public void CreateJobsInAProjectMakesAJobForEachTargetLanguageWithoutOne()
@@ -130,6 +132,47 @@ namespace NorneVio.Tests.Documents
                     Assert.Equal(QuoteStatus.Cancelled, quote.Status);
                     Assert.Equal("Too expensive", quote.QuoteMessageCollection.Single().Message);
                 }
+            }
+        }
+
+        /// <summary>Finished refuses the whole selection while one project has an open checklist item.</summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ChangeStatusFinishesTheSelectedProjectsUnlessAChecklistItemIsOpen(bool openItem)
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid[] ids = new Guid[2];
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationProject)))
+                {
+                    for (int i = 0; i < 2; i++)
+                    {
+                        TranslationProject project = os.CreateObject<TranslationProject>();
+                        project.ProjectName = "Project " + i;
+                        project.Status = ProjectBigStatus.InWork;
+                        ids[i] = project.Id;
+                    }
+                    if (openItem)
+                    {
+                        DocumentChecklistItem item = os.CreateObject<DocumentChecklistItem>();
+                        item.Contents = "QA report";
+                        item.Priority = ChecklistPriority.High;
+                        item.TranslationProject = os.GetObjectByKey<TranslationProject>(ids[1]);
+                    }
+                    os.CommitChanges();
+                }
+
+                Window list = DocumentsTestData.ListWith<TranslationProject>(app, ids);
+                app.Execute(list, "ProjectChangeStatus", "Finished");
+
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationProject)))
+                {
+                    ProjectBigStatus expected = openItem ? ProjectBigStatus.InWork : ProjectBigStatus.Finished;
+                    Assert.All(ids, x => Assert.Equal(expected, os.GetObjectByKey<TranslationProject>(x).Status));
+                }
+                Assert.Equal(openItem ? 1 : 0, app.Messages.Count);
             }
         }
     }

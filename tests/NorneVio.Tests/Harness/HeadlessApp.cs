@@ -2,11 +2,13 @@
  * The program as Program.Main joins it, without windows on screen, for job tests.
  *
  * HeadlessApp is the program's own NorneVioWindowsFormsApplication (its module list, security and
- * object space provider; all controllers but the Trados plugin's pipe host), with Program's handlers attached (logon form, compatibility check,
- * formatting culture, exception handler, audit settings) and its connection made by Program's own
- * PrepareDatabase, which reads ProgramSettings. Only the showing is replaced: windows stay open as
- * frames (no forms), messages are collected, the logon window is filled and accepted in code, and
- * the main window gets a template that keeps its caption and status lines.
+ * object space provider; every controller but the Trados plugin's pipe host), with Program's
+ * handlers attached (logon form, compatibility check, formatting culture, exception handler, audit
+ * settings) and its connection made by Program's own PrepareDatabase, which reads ProgramSettings.
+ * Only the showing is replaced: windows stay open as frames (no forms shown), messages are
+ * collected, the logon window is filled and accepted in code, and the main window has a hidden
+ * form (controllers post work to it) and a template that keeps its caption and status lines.
+ * After Start the main window shows the startup navigation item's view, as in the program.
  *
  * LocalDatabase is one local database for a test: a fresh temp folder that ProgramSettings.xml names
  * as DatabasePath (the file lives beside the test assembly, as the program keeps it beside the exe;
@@ -19,10 +21,11 @@
  *   {
  *       Window list = app.ShowList<Customer>();           // a root list view in a window with all controllers
  *       app.Select(list, customer);                       // current (and selected) objects
- *       app.Execute(list, "Delete");                      // an action by id (throws if inactive/disabled);
+ *       app.Execute(list, "Delete");                      // an action by id (throws if inactive/disabled;
+ *                                                         //   the action's own errors reach the test);
  *                                                         //   app.Execute(w, "Id", "itemId") for a choice item,
  *                                                         //   app.Execute(w, "Id", value) for a parametrized action
- *       Window detail = app.ShowDetail(obj);               // a detail view of obj in its own object space
+ *       Window detail = app.ShowDetail(obj);              // a detail view of obj in its own object space (or of a new object: ShowDetail(typeof(T)))
  *       app.Accept(); app.Cancel();                       // OK / Cancel of the newest popup (app.Popup)
  *       app.Messages                                      // ShowMessage texts and message-box texts, in order
  *       app.Exceptions, app.LogonErrors, app.Caption      // handled errors, refused logons, main window title
@@ -32,12 +35,14 @@
  *   app.EndProcess()                                      //   or end as a killed process; then db.Start() again
  *   using (var app = db.Create()) { ...; app.Setup(); app.Start(); }   // to hook events before Setup
  *
+ *   ModalDialogs d = db.RunProgramMain();                 // Program.Main itself, for a start that fails
+ *
  * Modal Windows Forms dialogs (message boxes, file and folder dialogs, other modal forms) are
- * answered by a timer on the thread that shows them; this needs a display (run.sh test runs the
- * tests under xvfb-run). Unqueued message boxes get their first button (OK/Yes), unqueued file
- * dialogs Cancel, other modal forms are closed with Cancel. app.Answer(DialogResult.No),
- * app.AnswerFile("/path") queue answers; app.StopAt("text") makes the message box with that text
- * throw DialogStoppedException out of its Show, for paths that end the process after it.
+ * answered by ModalDialogs (app.Dialogs), a timer on the thread that shows them; the harness needs
+ * a display (run.sh test runs the tests under xvfb-run). Unqueued message boxes get their first
+ * button (OK/Yes), unqueued file dialogs Cancel, other modal forms Cancel. app.Answer(DialogResult.No)
+ * and app.AnswerFile("/path") queue answers; app.StopAt("text") makes the message box with that
+ * text throw DialogStoppedException out of its Show, for paths that end the process after it.
  */
 using System;
 using System.Collections;
@@ -66,11 +71,9 @@ namespace NorneVio.Tests.Harness
     public sealed class LocalDatabase : IDisposable
     {
         private readonly byte[] previousSettings;
-        private readonly bool programFolder;
 
         public LocalDatabase(bool programFolder = false)
         {
-            this.programFolder = programFolder;
             previousSettings = System.IO.File.Exists(ProgramSettings.GetSettingsFilePath()) ? System.IO.File.ReadAllBytes(ProgramSettings.GetSettingsFilePath()) : null;
             Folder = programFolder ? Path.Combine(NorneVio.Module.Helpers.Helpers.GetAppPath(), "database")
                 : Path.Combine(Path.GetTempPath(), "nornevio-db-" + Guid.NewGuid().ToString("N"));
@@ -123,6 +126,36 @@ namespace NorneVio.Tests.Harness
             }
         }
 
+        /// <summary>
+        /// Runs Program.Main itself (log trimming, tracing, splash, the real Windows Forms application)
+        /// with these settings, its message boxes answered; only for starts that fail before the main
+        /// form would run. The forms it leaves open and the model differences it writes beside the
+        /// program are removed.
+        /// </summary>
+        public ModalDialogs RunProgramMain()
+        {
+            Settings.SaveProgramSettings();
+            var dialogs = new ModalDialogs();
+            string model = Path.Combine(NorneVio.Module.Helpers.Helpers.GetAppPath(), DevExpress.ExpressApp.XafApplication.UserModelDifferencesFileName);
+            bool hadModel = System.IO.File.Exists(model);
+            List<Form> before = System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList();
+            dialogs.Activate();
+            try
+            {
+                typeof(NorneVioWindowsFormsApplication).Assembly.GetType("NorneVio.Win.Program", true)
+                    .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            finally
+            {
+                dialogs.Deactivate();
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Except(before).ToList())
+                    form.Dispose();
+                if (!hadModel)
+                    System.IO.File.Delete(model);
+            }
+            return dialogs;
+        }
+
         public void Dispose()
         {
             if (previousSettings != null)
@@ -137,11 +170,6 @@ namespace NorneVio.Tests.Harness
     {
         private static readonly Type program = typeof(NorneVioWindowsFormsApplication).Assembly.GetType("NorneVio.Win.Program", true);
         private static bool auditConfigured;
-        internal static HeadlessApp Current;
-        private readonly Queue<DialogResult> boxAnswers = new Queue<DialogResult>();
-        private readonly Queue<string> fileAnswers = new Queue<string>();
-        private readonly List<string> stopTexts = new List<string>();
-        private readonly List<Form> stopped = new List<Form>();
         private readonly EventHandler<CustomHandleExceptionEventArgs> programExceptionHandler;
         private bool disposed;
 
@@ -150,8 +178,8 @@ namespace NorneVio.Tests.Harness
             Database = database;
             database.Settings.SaveProgramSettings();
             UserModelDifferenceFilePath = database.Folder;
-            Current = this;
-            EnsureDialogWatcher();
+            Dialogs = new ModalDialogs(Messages);
+            Dialogs.Activate();
 
             // As Program.Main: audit settings, the application's handlers, security adapter, connection.
             if (!auditConfigured)
@@ -255,7 +283,7 @@ namespace NorneVio.Tests.Harness
         /// <summary>Shows the view as the program does from the main window: a new window with every controller.</summary>
         public Window Show(View view)
         {
-            EnsureDialogWatcher();
+            Dialogs.Activate();
             var parameters = new ShowViewParameters(view) { TargetWindow = TargetWindow.NewWindow };
             ShowViewStrategy.ShowView(parameters, new ShowViewSource(MainWindow, null));
             return ShowViewStrategy.Windows.Last(x => x.View == view);
@@ -313,7 +341,7 @@ namespace NorneVio.Tests.Harness
         /// </summary>
         public Window Execute(Frame frame, string actionId, object itemOrValue = null)
         {
-            EnsureDialogWatcher();
+            Dialogs.Activate();
             ActionBase action = Action(frame, actionId);
             if (!action.Active.ResultValue || !action.Enabled.ResultValue)
                 throw new InvalidOperationException("Action " + actionId + " is not available: active " + Keys(action.Active) + ", enabled " + Keys(action.Enabled));
@@ -356,100 +384,21 @@ namespace NorneVio.Tests.Harness
 
         // ----- modal dialogs -----
 
+        public ModalDialogs Dialogs { get; private set; }
+
         public void Answer(params DialogResult[] results)
         {
-            foreach (DialogResult result in results)
-                boxAnswers.Enqueue(result);
+            Dialogs.Answer(results);
         }
 
-        /// <summary>The next file or folder dialog gets this path and OK (null: Cancel).</summary>
         public void AnswerFile(string path)
         {
-            fileAnswers.Enqueue(path);
+            Dialogs.AnswerFile(path);
         }
 
         public void StopAt(string messageText)
         {
-            stopTexts.Add(messageText);
-        }
-
-        [ThreadStatic]
-        private static Timer watcher;
-        private static bool threadExceptionHandled;
-
-        /// <summary>Starts the dialog-answering timer on this thread (when there is a display).</summary>
-        public static void EnsureDialogWatcher()
-        {
-            if (watcher != null || string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
-                return;
-            if (!threadExceptionHandled)
-            {
-                // An error inside a dialog's message loop leaves the dialog's Show (instead of a modal error dialog).
-                Application.ThreadException += (s, e) => ExceptionDispatchInfo.Capture(e.Exception).Throw();
-                threadExceptionHandled = true;
-            }
-            watcher = new Timer { Interval = 100 };
-            watcher.Tick += (s, e) => Current?.AnswerDialogs();
-            watcher.Start();
-        }
-
-        private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-
-        private void AnswerDialogs()
-        {
-            foreach (Form form in stopped.ToList())
-            {
-                stopped.Remove(form);
-                form.Dispose();
-            }
-            foreach (Form form in Application.OpenForms.Cast<Form>().Where(x => x.Modal && x.Visible).ToList())
-            {
-                FieldInfo text = form.GetType().GetField("msgbox_text", Instance);
-                FieldInfo owner = form.GetType().GetField("owner", Instance);
-                if (text != null)
-                {
-                    string message = (string)text.GetValue(form);
-                    Messages.Add(message);
-                    if (stopTexts.Any(x => message.Contains(x)))
-                    {
-                        stopped.Add(form);
-                        // A timer whose Tick throws does not tick again: the next dialog gets a new one.
-                        watcher.Dispose();
-                        watcher = null;
-                        EnsureDialogWatcher();
-                        throw new DialogStoppedException(message);
-                    }
-                    var buttons = (MessageBoxButtons)form.GetType().GetField("msgbox_buttons", Instance).GetValue(form);
-                    form.DialogResult = boxAnswers.Count > 0 ? boxAnswers.Dequeue()
-                        : buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel ? DialogResult.Yes
-                        : buttons == MessageBoxButtons.RetryCancel ? DialogResult.Cancel : buttons == MessageBoxButtons.AbortRetryIgnore ? DialogResult.Ignore : DialogResult.OK;
-                }
-                else if (owner != null && owner.GetValue(form) is FileDialog fileDialog)
-                {
-                    string path = fileAnswers.Count > 0 ? fileAnswers.Dequeue() : null;
-                    Messages.Add(form.Text + ": " + path);
-                    if (path == null)
-                    {
-                        form.DialogResult = DialogResult.Cancel;
-                        continue;
-                    }
-                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Instance).GetValue(fileDialog)).Text = path;
-                    ((Button)typeof(FileDialog).GetField("openSaveButton", Instance).GetValue(fileDialog)).PerformClick();
-                }
-                else if (owner != null && owner.GetValue(form) is FolderBrowserDialog folderDialog)
-                {
-                    string path = fileAnswers.Count > 0 ? fileAnswers.Dequeue() : null;
-                    Messages.Add(form.Text + ": " + path);
-                    if (path != null)
-                        folderDialog.SelectedPath = path;
-                    form.DialogResult = path == null ? DialogResult.Cancel : DialogResult.OK;
-                }
-                else
-                {
-                    Messages.Add(form.Text);
-                    form.DialogResult = DialogResult.Cancel;
-                }
-            }
+            Dialogs.StopAt(messageText);
         }
 
         // ----- Program's own members -----
@@ -499,8 +448,7 @@ namespace NorneVio.Tests.Harness
                 (provider as IDisposable)?.Dispose();
             Connection?.Close();
             ForgetStoredObjects();
-            if (Current == this)
-                Current = null;
+            Dialogs.Deactivate();
         }
 
         /// <summary>
@@ -536,6 +484,130 @@ namespace NorneVio.Tests.Harness
             {
                 app.Messages.Add(options.Message);
                 options.OkDelegate?.Invoke();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Answers the modal Windows Forms dialogs the program shows (message boxes, file and folder
+    /// dialogs, other modal forms) with a timer on the thread that shows them; the active instance
+    /// answers. Needs a display. Unqueued message boxes get their first button (OK/Yes), unqueued file
+    /// dialogs Cancel, other modal forms Cancel; each box's text (or the dialog's title) is recorded.
+    /// </summary>
+    public sealed class ModalDialogs
+    {
+        private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+        private static ModalDialogs active;
+        [ThreadStatic]
+        private static Timer watcher;
+        private static bool threadExceptionHandled;
+        private readonly Queue<DialogResult> boxAnswers = new Queue<DialogResult>();
+        private readonly Queue<string> fileAnswers = new Queue<string>();
+        private readonly List<string> stopTexts = new List<string>();
+        private readonly List<Form> stopped = new List<Form>();
+
+        public ModalDialogs(List<string> messages = null)
+        {
+            Messages = messages ?? new List<string>();
+        }
+
+        public List<string> Messages { get; private set; }
+
+        public void Answer(params DialogResult[] results)
+        {
+            foreach (DialogResult result in results)
+                boxAnswers.Enqueue(result);
+        }
+
+        /// <summary>The next file or folder dialog gets this path and OK (null: Cancel).</summary>
+        public void AnswerFile(string path)
+        {
+            fileAnswers.Enqueue(path);
+        }
+
+        /// <summary>The message box with this text throws DialogStoppedException out of its Show (for paths that end the process after it).</summary>
+        public void StopAt(string messageText)
+        {
+            stopTexts.Add(messageText);
+        }
+
+        /// <summary>Makes this the answering instance and starts the timer on this thread (when there is a display).</summary>
+        public void Activate()
+        {
+            active = this;
+            if (watcher != null || string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
+                return;
+            if (!threadExceptionHandled)
+            {
+                // An error inside a dialog's message loop leaves the dialog's Show (instead of a modal error dialog).
+                Application.ThreadException += (s, e) => ExceptionDispatchInfo.Capture(e.Exception).Throw();
+                threadExceptionHandled = true;
+            }
+            watcher = new Timer { Interval = 100 };
+            watcher.Tick += (s, e) => active?.AnswerOpenDialogs();
+            watcher.Start();
+        }
+
+        public void Deactivate()
+        {
+            if (active == this)
+                active = null;
+        }
+
+        private void AnswerOpenDialogs()
+        {
+            foreach (Form form in stopped.ToList())
+            {
+                stopped.Remove(form);
+                form.Dispose();
+            }
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(x => x.Modal && x.Visible).ToList())
+            {
+                FieldInfo text = form.GetType().GetField("msgbox_text", Instance);
+                FieldInfo owner = form.GetType().GetField("owner", Instance);
+                if (text != null)
+                {
+                    string message = (string)text.GetValue(form);
+                    Messages.Add(message);
+                    if (stopTexts.Any(x => message.Contains(x)))
+                    {
+                        stopped.Add(form);
+                        // A timer whose Tick throws does not tick again: the next dialog gets a new one.
+                        watcher.Dispose();
+                        watcher = null;
+                        Activate();
+                        throw new DialogStoppedException(message);
+                    }
+                    var buttons = (MessageBoxButtons)form.GetType().GetField("msgbox_buttons", Instance).GetValue(form);
+                    form.DialogResult = boxAnswers.Count > 0 ? boxAnswers.Dequeue()
+                        : buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel ? DialogResult.Yes
+                        : buttons == MessageBoxButtons.RetryCancel ? DialogResult.Cancel : buttons == MessageBoxButtons.AbortRetryIgnore ? DialogResult.Ignore : DialogResult.OK;
+                }
+                else if (owner != null && owner.GetValue(form) is FileDialog fileDialog)
+                {
+                    string path = fileAnswers.Count > 0 ? fileAnswers.Dequeue() : null;
+                    Messages.Add(form.Text + ": " + path);
+                    if (path == null)
+                    {
+                        form.DialogResult = DialogResult.Cancel;
+                        continue;
+                    }
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Instance).GetValue(fileDialog)).Text = path;
+                    ((Button)typeof(FileDialog).GetField("openSaveButton", Instance).GetValue(fileDialog)).PerformClick();
+                }
+                else if (owner != null && owner.GetValue(form) is FolderBrowserDialog folderDialog)
+                {
+                    string path = fileAnswers.Count > 0 ? fileAnswers.Dequeue() : null;
+                    Messages.Add(form.Text + ": " + path);
+                    if (path != null)
+                        folderDialog.SelectedPath = path;
+                    form.DialogResult = path == null ? DialogResult.Cancel : DialogResult.OK;
+                }
+                else
+                {
+                    Messages.Add(form.Text);
+                    form.DialogResult = DialogResult.Cancel;
+                }
             }
         }
     }

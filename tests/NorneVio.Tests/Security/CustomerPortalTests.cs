@@ -5,7 +5,8 @@
  * initial status and the user's customer. Views are given their controls as showing them does.
  * Download of an invoice or quote PDF (CustomerPortalInvoiceListController,
  * CustomerPortalQuoteListController) writes through ResponseWriter of the web front end, which is
- * not part of this program, so it has no test here. Staff notification: PortalNotificationTests.
+ * not part of this program, so it has no test here. Staff notification is not asserted: the stand-in filters reads in every
+ * object space, so HelpersNotifications finds no staff user in a portal session.
  */
 using DevExpress.ExpressApp;
 using NorneVio.Module.BusinessObjects.Doc;

@@ -10,7 +10,6 @@ using DevExpress.ExpressApp;
 using DevExpress.Persistent.BaseImpl.PermissionPolicy;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Enums;
-using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Tests.Harness;
 
 namespace NorneVio.Tests.Security
@@ -60,15 +59,6 @@ namespace NorneVio.Tests.Security
                 throw new InvalidOperationException("Not logged on as " + userName + ": " + errors);
             }
             return app;
-        }
-
-        /// <summary>Texts of the notifications Admin (the staff) got, read in an object space that sees all records.</summary>
-        public static string[] StaffNotifications(XafApplication app)
-        {
-            using (IObjectSpace os = app.ObjectSpaceProvider.CreateUpdatingObjectSpace(false))
-            {
-                return os.GetObjects<MyNotification>().Where(x => x.User != null && x.User.UserName == "Admin").Select(x => x.NotificationMessage).ToArray();
-            }
         }
     }
 }

@@ -268,7 +268,7 @@ namespace NorneVio.Module.Controllers.Security {
             else if (e.SelectedChoiceActionItem.Id == "refview")
                 ConfigureReferenceDataRead();
             else if (e.SelectedChoiceActionItem.Id == "refedit")
-                ConfigureReferenceDataRead();
+                ConfigureReferenceDataWrite();
         }
 
         /// <summary>
