@@ -239,6 +239,7 @@ namespace DevExpress.ExpressApp.Win
                 Form owner = Form.ActiveForm ?? (MainForm != null && MainForm.Visible ? MainForm : null);
                 form.StartPosition = owner != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
                 form.ShowDialog(owner);
+                form.Dispose();
                 return;
             }
             var main = MainForm;

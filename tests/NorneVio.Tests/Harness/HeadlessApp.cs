@@ -194,6 +194,7 @@ namespace NorneVio.Tests.Harness
             programExceptionHandler = ProgramHandler<EventHandler<CustomHandleExceptionEventArgs>>("WinApplication_CustomHandleException");
             SecurityAdapterHelper.Enable();
             ProgramMethod("PrepareDatabase").Invoke(null, new object[] { this });
+            CountLiveApp();
         }
 
         public LocalDatabase Database { get; private set; }
@@ -451,20 +452,58 @@ namespace NorneVio.Tests.Harness
             Dialogs.Deactivate();
         }
 
+        private static readonly Dictionary<object, int> liveApps = new Dictionary<object, int>();
+
         /// <summary>
         /// The XPO stand-in keeps a database's committed objects in memory for the whole process;
         /// a new process reads the file again. So that a restart in the same test process reads the
-        /// file too (after a restore, say), its copy of this database is dropped when the application ends.
+        /// file too (after a restore, say), its copy of this database is dropped when the last
+        /// application on it ends.
         /// </summary>
         private void ForgetStoredObjects()
         {
-            Type store = typeof(DevExpress.Xpo.Session).Assembly.GetType("DevExpress.Xpo.ObjectStore");
-            var stores = store?.GetField("stores", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null) as IDictionary;
-            MethodInfo key = store?.GetMethod("DatabaseKey", BindingFlags.NonPublic | BindingFlags.Static);
-            if (stores == null || key == null || Connection == null)
-                throw new MissingMemberException("DevExpress.Xpo.ObjectStore.stores/DatabaseKey");
+            var stores = StoreType.GetField("stores", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null) as IDictionary;
+            if (stores == null)
+                throw new MissingMemberException("DevExpress.Xpo.ObjectStore.stores");
+            object key = DatabaseKey();
+            lock (liveApps)
+            {
+                int live;
+                liveApps.TryGetValue(key, out live);
+                if (live > 1)
+                {
+                    liveApps[key] = live - 1;
+                    return;
+                }
+                liveApps.Remove(key);
+            }
             lock (stores)
-                stores.Remove(key.Invoke(null, new object[] { Connection.ConnectionString }));
+                stores.Remove(key);
+        }
+
+        private void CountLiveApp()
+        {
+            object key = DatabaseKey();
+            lock (liveApps)
+            {
+                int live;
+                liveApps.TryGetValue(key, out live);
+                liveApps[key] = live + 1;
+            }
+        }
+
+        private static Type StoreType
+        {
+            get { return typeof(DevExpress.Xpo.Session).Assembly.GetType("DevExpress.Xpo.ObjectStore", true); }
+        }
+
+        /// <summary>The stand-in's key of this application's database (server or file and database name).</summary>
+        private object DatabaseKey()
+        {
+            MethodInfo databaseKey = StoreType.GetMethod("DatabaseKey", BindingFlags.NonPublic | BindingFlags.Static);
+            if (databaseKey == null)
+                throw new MissingMethodException("DevExpress.Xpo.ObjectStore", "DatabaseKey");
+            return databaseKey.Invoke(null, new object[] { Connection != null ? Connection.ConnectionString : ConnectionString });
         }
 
         private sealed class HeadlessStrategy : MdiShowViewStrategy
