@@ -35,9 +35,16 @@ case "${1:-}" in
         install_missing
         build
         runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+        # Each area's tests (a folder of tests/NorneVio.Tests) run in a process of their own, as the
+        # program runs one application per process.
+        : > /tmp/nornevio-tests.log
+        status=0
         set +e
-        timeout 45m xvfb-run -a mono "$runner" tests/NorneVio.Tests/bin/Debug/net48/NorneVio.Tests.dll -parallel none -noshadow | tee /tmp/nornevio-tests.log
-        status=${PIPESTATUS[0]}
+        for area in $(find tests/NorneVio.Tests -name '*.cs' -not -path '*/obj/*' -not -path '*/bin/*' -not -path '*/Harness/*' | cut -d/ -f3 | grep -v '\.cs$' | sort -u); do
+            timeout 20m xvfb-run -a mono "$runner" tests/NorneVio.Tests/bin/Debug/net48/NorneVio.Tests.dll -parallel none -noshadow \
+                -namespace "NorneVio.Tests.$area" 2>&1 | grep -v '^NamedPipeChannelListener' | tee -a /tmp/nornevio-tests.log
+            [ "${PIPESTATUS[0]}" = 0 ] || status=1
+        done
         set -e
         # The runner's summary as the plain closing line: "tests: N passed, N failed, N skipped".
         sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' /tmp/nornevio-tests.log |

@@ -451,6 +451,8 @@ namespace DevExpress.ExpressApp.Actions
         {
             var args = new CustomizePopupWindowParamsEventArgs(this, Application);
             args.IsSizeable = IsSizeable;
+            // As in XAF, handlers find the popup's dialog controller ready (to hook Accepting or tune its actions).
+            args.DialogController = Application?.CreateController<DevExpress.ExpressApp.SystemModule.DialogController>() ?? new DevExpress.ExpressApp.SystemModule.DialogController();
             CustomizePopupWindowParams?.Invoke(this, args);
             return args;
         }

@@ -173,6 +173,7 @@ namespace DevExpress.ExpressApp.SystemModule
             AcceptAction = new SimpleAction(this, "DialogOK", "PopupActions") { Caption = "OK", ActionMeaning = ActionMeaning.Accept };
             CancelAction = new SimpleAction(this, "DialogCancel", "PopupActions") { Caption = "Cancel", ActionMeaning = ActionMeaning.Cancel };
             AcceptAction.Execute += AcceptAction_Execute;
+            AcceptAction.Executed += (s, e) => { if (IsAccepted) CloseWindow(); };
             CancelAction.Execute += CancelAction_Execute;
             CanCloseWindow = true;
             SaveOnAccept = true;
@@ -188,14 +189,15 @@ namespace DevExpress.ExpressApp.SystemModule
         public event EventHandler<CancelEventArgs> Cancelling;
         public event EventHandler WindowClosing;
 
+        /// <summary>Accepting, then the save; the window closes once every Execute handler of AcceptAction ran (as a modal form closes after its click).</summary>
         private void AcceptAction_Execute(object sender, SimpleActionExecuteEventArgs e)
         {
+            IsAccepted = false;
             var args = new DialogControllerAcceptingEventArgs(e);
             Accepting?.Invoke(this, args);
             if (args.Cancel) return;
             IsAccepted = true;
             if (SaveOnAccept && Frame?.View?.ObjectSpace != null && Frame.View.ObjectSpace.IsModified && Frame.View.IsRoot) Frame.View.ObjectSpace.CommitChanges();
-            CloseWindow();
         }
 
         private void CancelAction_Execute(object sender, SimpleActionExecuteEventArgs e)

@@ -37,7 +37,7 @@ namespace NorneVio.Tests.Reports
             return job;
         }
 
-        [Fact(Skip = "Needs the XPO stand-in to give a new [Key(true)] Guid key on save (TranslationAssignment, TranslationJobReceivable and others don't call base.AfterConstruction, so their new objects share Guid.Empty) and DialogController to close its window after every AcceptAction.Execute handler (NPBatchInvoicingController adds one)")]
+        [Fact]
         public void AcceptedBatchWritesTheInvoicePdfsToTheFolder()
         {
             using (var app = new ReportsTestApp())

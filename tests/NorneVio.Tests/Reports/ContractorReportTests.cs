@@ -91,7 +91,7 @@ namespace NorneVio.Tests.Reports
             Assert.DoesNotContain("Bob Stone", text);
         }
 
-        [Fact(Skip = "Needs the XPO stand-in to give a new [Key(true)] Guid key on save (TranslationAssignment, TranslationJobReceivable and others don't call base.AfterConstruction, so their new objects share Guid.Empty)")]
+        [Fact]
         public void VendorsReportFilesListTheContractorsJobsOfThePeriod()
         {
             using (var app = new ReportsTestApp())
@@ -107,7 +107,7 @@ namespace NorneVio.Tests.Reports
             }
         }
 
-        [Fact(Skip = "Needs the XPO stand-in to give a new [Key(true)] Guid key on save (TranslationAssignment, TranslationJobReceivable and others don't call base.AfterConstruction, so their new objects share Guid.Empty)")]
+        [Fact]
         public void VendorsReportMailDraftCarriesTheReport()
         {
             using (var app = new ReportsTestApp())

@@ -18,7 +18,7 @@ namespace NorneVio.Tests.Reports
 {
     public class PurchaseOrderPdfTests
     {
-        [Fact(Skip = "Needs the XPO stand-in to give a new [Key(true)] Guid key on save (TranslationAssignment, TranslationJobReceivable and others don't call base.AfterConstruction, so their new objects share Guid.Empty)")]
+        [Fact]
         public void GeneratePosAttachesThePurchaseOrderOfTheAssignment()
         {
             using (var app = new ReportsTestApp())
