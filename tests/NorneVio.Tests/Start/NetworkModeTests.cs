@@ -49,6 +49,8 @@ namespace NorneVio.Tests.Start
                     RedirectStandardOutput = true,
                     RedirectStandardError = true
                 };
+                // The server takes the C locale: the program's locale may not be installed on the machine.
+                info.EnvironmentVariables["LC_ALL"] = "C";
                 using (Process process = Process.Start(info))
                 {
                     string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
