@@ -515,7 +515,7 @@ namespace NorneVio.Module.BusinessObjects
         /// limit set, so XPO's default string length applies to each.
         /// </summary>
         private string fInvoiceNumberFormat;
-        [XafDisplayName("Invoice number format"), VisibleInReports(false), VisibleInDashboards(false)]
+        [XafDisplayName("Invoice number format"), EditorAlias("NumberTemplateEditor"), VisibleInReports(false), VisibleInDashboards(false)]
         public string InvoiceNumberFormat
         {
             get { return fInvoiceNumberFormat; }
@@ -523,7 +523,7 @@ namespace NorneVio.Module.BusinessObjects
         }
 
         private string fJobNumberFormat;
-        [XafDisplayName("Job number format"), VisibleInReports(false), VisibleInDashboards(false)]
+        [XafDisplayName("Job number format"), EditorAlias("NumberTemplateEditor"), VisibleInReports(false), VisibleInDashboards(false)]
         public string JobNumberFormat
         {
             get { return fJobNumberFormat; }
@@ -531,7 +531,7 @@ namespace NorneVio.Module.BusinessObjects
         }
 
         private string fAssignmentNumberFormat;
-        [XafDisplayName("Translation assignment number format"), VisibleInReports(false), VisibleInDashboards(false)]
+        [XafDisplayName("Translation assignment number format"), EditorAlias("NumberTemplateEditor"), VisibleInReports(false), VisibleInDashboards(false)]
         public string AssignmentNumberFormat
         {
             get { return fAssignmentNumberFormat; }

@@ -1168,8 +1168,8 @@ namespace NorneVio.Module.Win.Controllers
                     licExpire = licInfo.LicenseDue.Value;
                 }
             }
-            var url = @"http://updates.vendor.example/updates/sdl_test/version.txt";
-            var yu = @"http://updates.vendor.example/updates/seq2/versionDate.txt";
+            var url = NorneVio.Module.Helpers.Helpers.ServiceAddress("UpdateVersionUrl", @"http://updates.vendor.example/updates/sdl_test/version.txt");
+            var yu = NorneVio.Module.Helpers.Helpers.ServiceAddress("UpdateVersionDateUrl", @"http://updates.vendor.example/updates/seq2/versionDate.txt");
             Version latest;
             string ls;
             string lsDate = string.Empty;

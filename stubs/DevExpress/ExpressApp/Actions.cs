@@ -97,6 +97,7 @@ namespace DevExpress.ExpressApp.Actions
             {
                 item.Controller = Owner;
                 item.Active["Controller active"] = Owner.IsActivated;
+                item.ApplyModel(Owner.Application);
             }
         }
 
@@ -179,6 +180,13 @@ namespace DevExpress.ExpressApp.Actions
         public string DiagnosticInfo { get; set; }
         public IModelAction Model { get; set; }
 
+        /// <summary>Takes the action's node of the application's model (ActionDesign/Actions/Id), once the model is built.</summary>
+        internal void ApplyModel(XafApplication application)
+        {
+            IModelApplication model = application?.BuiltModel;
+            if (model != null && !string.IsNullOrEmpty(Id)) Model = model.ActionDesign?.Actions?[Id] ?? Model;
+        }
+
         /// <summary>Named votes for showing the action.</summary>
         public BoolList Active { get; private set; }
 
@@ -202,6 +210,7 @@ namespace DevExpress.ExpressApp.Actions
         public void SetApplication(XafApplication application)
         {
             this.application = application;
+            ApplyModel(application);
         }
 
         /// <summary>The view whose objects the action works on; by default the controller's view.</summary>

@@ -321,17 +321,20 @@ namespace DevExpress.ExpressApp
                 cancelDelegate, okButtonCaption, cancelButtonCaption, sourceFrame, null);
         }
 
-        /// <summary>The popup window of a view: a DialogController whose Accepting runs accept (false keeps the window open).</summary>
+        /// <summary>
+        /// The popup window of a view: a DialogController whose Accepting runs accept (false keeps the window open) after the
+        /// Accepting handlers of the popup's own controllers, and only when none of them cancelled.
+        /// </summary>
         internal Window ShowViewInPopupWindow(View view, Func<DevExpress.ExpressApp.SystemModule.DialogController, bool> accept, Action cancel, string okButtonCaption, string cancelButtonCaption,
             Frame sourceFrame, DevExpress.ExpressApp.SystemModule.DialogController dialogController)
         {
             var controller = dialogController ?? new DevExpress.ExpressApp.SystemModule.DialogController();
             if (okButtonCaption != null) controller.AcceptAction.Caption = okButtonCaption;
             if (cancelButtonCaption != null) controller.CancelAction.Caption = cancelButtonCaption;
-            if (accept != null) controller.Accepting += (s, e) => { if (!accept(controller)) e.Cancel = true; };
             if (cancel != null) controller.Cancelling += (s, e) => cancel();
             Window window = Application.CreatePopupWindow(TemplateContext.PopupWindow, view.Id, true, controller);
             window.SetView(view, sourceFrame);
+            if (accept != null) controller.Accepting += (s, e) => { if (!e.Cancel && !accept(controller)) e.Cancel = true; };
             RegisterWindow(window);
             OnViewShown(window, sourceFrame);
             ShowWindow(window, true);
@@ -573,7 +576,7 @@ namespace DevExpress.ExpressApp
 
         public IObjectSpace CreateUpdatingObjectSpace(bool allowUpdateSchema)
         {
-            return new NonPersistentObjectSpace(TypesInfo) { ReadsAllObjects = true };
+            return new NonPersistentObjectSpace(TypesInfo);
         }
 
         public void UpdateSchema()
@@ -585,8 +588,8 @@ namespace DevExpress.ExpressApp
     /// The application: its modules, model, object space providers, views and windows. Setup
     /// collects the modules, their types, controllers and editors and builds the model (generated
     /// from the business classes, the modules' Model.DesignedDiffs.xafml, then the user's
-    /// Model.User.xafml); Start checks the database (updating it when needed), logs on and shows
-    /// the main window. The platform layer draws through the virtual hooks: CreateListEditor /
+    /// Model.User.xafml) and checks the database (updating it when needed) before SetupComplete;
+    /// Start logs on and shows the main window. The platform layer draws through the virtual hooks: CreateListEditor /
     /// CreateEditorsFactory, CreateWindowCore, CreateShowViewStrategy (ShowWindow, ShowMessageCore),
     /// ShowLogonWindow / OnLogonFailed, ShowMainWindow, GetUserModelDifferencesFolder.
     /// </summary>
@@ -615,7 +618,18 @@ namespace DevExpress.ExpressApp
         }
 
         public string ApplicationName { get; set; }
-        public string Title { get; set; }
+        private string title;
+
+        /// <summary>The application's title: the model's Application/Title (which defaults to the title set here, else the application name).</summary>
+        public string Title
+        {
+            get { return model != null ? model.Title : title ?? ApplicationName; }
+            set
+            {
+                title = value;
+                if (model != null) model.Title = value;
+            }
+        }
         public string ConnectionString { get; set; }
         public IDbConnection Connection { get; set; }
         public ModuleList Modules { get; private set; }
@@ -763,6 +777,8 @@ namespace DevExpress.ExpressApp
                 objectSpaceProviders.AddRange(args.ObjectSpaceProviders);
             }
             SetFormattingCulture(null);
+            // The database is checked (and updated) before SetupComplete, so its handlers see the updated data and what the updaters set.
+            CheckCompatibility();
             IsSetupComplete = true;
             SetupComplete?.Invoke(this, EventArgs.Empty);
         }
@@ -827,6 +843,10 @@ namespace DevExpress.ExpressApp
                 ? typesInfo.AllTypes.Where(x => assemblies.Contains(x.Type.Assembly) || Modules.Any(m => m.AdditionalExportedTypes.Contains(x.Type))).Cast<ITypeInfo>()
                 : Enumerable.Empty<ITypeInfo>();
             ModelGenerator.Generate(root, classes.OrderBy(x => x.Type.Assembly == typeof(XafApplication).Assembly ? 1 : 0).ToList());
+            root.SetGeneratedValue("Title", title ?? ApplicationName);
+            List<Controller> actionOwners = CreateControllersOnce();
+            ModelGenerator.GenerateActions(root, actionOwners);
+            foreach (Controller controller in actionOwners) controller.Dispose();
             foreach (Assembly assembly in assemblies) ModelXml.MergeResources(root, assembly);
             root.AcceptChanges();
             try
@@ -837,7 +857,32 @@ namespace DevExpress.ExpressApp
             {
                 Trace.WriteLine("Model differences " + GetUserModelDifferencesFile() + ": " + ex.Message);
             }
+            ModelGenerator.GenerateDashboardLayouts(root);
             return (IModelApplication)root;
+        }
+
+        /// <summary>One instance of each registered controller class (for the actions the model describes).</summary>
+        private List<Controller> CreateControllersOnce()
+        {
+            var result = new List<Controller>();
+            foreach (Type type in controllerTypes)
+            {
+                try
+                {
+                    result.Add((Controller)Activator.CreateInstance(type));
+                }
+                catch (Exception ex)
+                {
+                    if (failedControllerTypes.Add(type)) Trace.WriteLine("Controller " + type.FullName + " cannot be created: " + ex.GetBaseException());
+                }
+            }
+            return result;
+        }
+
+        /// <summary>The model once it is built (null before), for parts that must not build it early.</summary>
+        internal IModelApplication BuiltModel
+        {
+            get { return model; }
         }
 
         /// <summary>The folder of the user's model differences; the Windows Forms layer answers UserModelDifferenceFilePath.</summary>
@@ -866,12 +911,12 @@ namespace DevExpress.ExpressApp
         // ----- start -----
 
         /// <summary>
-        /// Checks the database (and updates it when needed), logs on and shows the main window
+        /// Logs on (the database was checked and updated at the end of Setup) and shows the main window
         /// with the startup navigation item's view. When the logon is cancelled the application exits.
         /// </summary>
         public virtual void Start()
         {
-            CheckCompatibility();
+            if (!compatibilityChecked) CheckCompatibility();
             if (!ProcessLogon())
             {
                 SplashScreen?.Stop();
@@ -881,10 +926,13 @@ namespace DevExpress.ExpressApp
             ShowStartupWindow();
         }
 
+        private bool compatibilityChecked;
+
         /// <summary>Raises CustomCheckCompatibility, then runs the module updaters when DatabaseUpdateMode or the stored module versions ask for it.</summary>
         public void CheckCompatibility()
         {
             if (ObjectSpaceProvider == null) return;
+            compatibilityChecked = true;
             var args = new CustomCheckCompatibilityEventArgs(ObjectSpaceProvider, Modules, ApplicationName);
             CustomCheckCompatibility?.Invoke(this, args);
             if (args.Handled) return;
@@ -1177,18 +1225,33 @@ namespace DevExpress.ExpressApp
             return nested;
         }
 
-        /// <summary>After a root object space commits, the open root list views of other object spaces reload (unless they hold unsaved changes).</summary>
+        /// <summary>
+        /// After a root object space commits, the open root list views of persistent objects in other object spaces
+        /// reload (unless they hold unsaved changes). Lists of non-persistent objects keep their objects; a commit made
+        /// while the lists reload reloads nothing again.
+        /// </summary>
         private void ObjectSpace_Committed(object sender, EventArgs e)
         {
-            if ((sender as IObjectSpace)?.Owner != null) return;
+            if ((sender as IObjectSpace)?.Owner != null || reloadingLists) return;
             listViews.RemoveAll(x => !(x.Target is ListView view) || view.IsDisposed);
-            foreach (ListView view in listViews.Select(x => x.Target).OfType<ListView>().ToList())
+            reloadingLists = true;
+            try
             {
-                if (view.ObjectSpace == null || view.ObjectSpace == sender || !view.IsRoot || view.ObjectSpace.IsModified) continue;
-                view.ObjectSpace.Refresh();
-                view.Refresh(true);
+                foreach (ListView view in listViews.Select(x => x.Target).OfType<ListView>().ToList())
+                {
+                    if (view.IsDisposed || view.ObjectSpace == null || view.ObjectSpace == sender || !view.IsRoot || view.ObjectSpace.IsModified) continue;
+                    if (view.ObjectSpace is NonPersistentObjectSpace || (view.ObjectTypeInfo != null && !view.ObjectTypeInfo.IsPersistent)) continue;
+                    view.ObjectSpace.Refresh();
+                    view.Refresh(true);
+                }
+            }
+            finally
+            {
+                reloadingLists = false;
             }
         }
+
+        private bool reloadingLists;
 
         // ----- views -----
 
@@ -1282,12 +1345,13 @@ namespace DevExpress.ExpressApp
         {
             var view = new DetailView(modelDetailView, objectSpace, obj, this, isRoot);
             if (view.Id == null && obj != null) view.Id = FindDetailViewId(obj.GetType());
+            view.LayoutManager = CreateLayoutManager(false);
             AddViewItems(view, modelDetailView, view.ObjectTypeInfo?.Type ?? obj?.GetType(), objectSpace);
             OnViewCreated(view);
             return view;
         }
 
-        private void AddViewItems(CompositeView view, IModelCompositeView viewModel, Type objectType, IObjectSpace objectSpace)
+        internal void AddViewItems(CompositeView view, IModelCompositeView viewModel, Type objectType, IObjectSpace objectSpace)
         {
             if (viewModel?.Items == null) return;
             foreach (IModelViewItem itemModel in viewModel.Items)
@@ -1353,6 +1417,18 @@ namespace DevExpress.ExpressApp
             return view;
         }
 
+        /// <summary>The layout manager that lays out a detail or dashboard view's items (the platform layer's).</summary>
+        public Layout.LayoutManager CreateLayoutManager(bool simple)
+        {
+            return CreateLayoutManagerCore(simple);
+        }
+
+        /// <summary>No layout without a user interface: the Windows Forms layer gives its layout manager.</summary>
+        protected virtual Layout.LayoutManager CreateLayoutManagerCore(bool simple)
+        {
+            return null;
+        }
+
         /// <summary>The list editor for a list view: the editors factory's (the platform layer registers a grid there or overrides this).</summary>
         protected virtual ListEditor CreateListEditor(IModelListView modelListView, CollectionSourceBase collectionSource)
         {
@@ -1376,6 +1452,7 @@ namespace DevExpress.ExpressApp
             if (custom is DashboardView customDashboard) return customDashboard;
             var viewModel = FindOrCreateViewModel(viewId, typeof(IModelDashboardView), null) as IModelDashboardView;
             var view = new DashboardView(viewModel, objectSpace, this, isRoot);
+            view.LayoutManager = CreateLayoutManager(false);
             AddViewItems(view, viewModel, null, objectSpace);
             OnViewCreated(view);
             return view;

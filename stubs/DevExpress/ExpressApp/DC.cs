@@ -151,13 +151,14 @@ namespace DevExpress.ExpressApp.DC
             }
         }
 
+        /// <summary>The business types: persistent classes and domain components (non-persistent ones too).</summary>
         public IEnumerable<ITypeInfo> PersistentTypes
         {
             get
             {
                 lock (sync)
                 {
-                    return types.Values.Where(x => x.IsPersistent).Cast<ITypeInfo>().ToList();
+                    return types.Values.Where(x => x.IsDomainComponent).Cast<ITypeInfo>().ToList();
                 }
             }
         }

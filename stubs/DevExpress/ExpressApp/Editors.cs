@@ -231,7 +231,7 @@ namespace DevExpress.ExpressApp.Editors
         private void EnsureFrame()
         {
             if (frame != null || Application == null || Model?.View == null) return;
-            frame = Application.CreateFrame(TemplateContext.View);
+            frame = Application.CreateNestedFrame(this, TemplateContext.View);
             View view = Application.CreateView(Model.View);
             if (view is ListView listView && !string.IsNullOrEmpty(Model.Criteria) && listView.CollectionSource != null)
             {
@@ -448,6 +448,13 @@ namespace DevExpress.ExpressApp.Editors
                 source.SetMasterObject(CurrentObject);
                 view.RefreshDataSource();
             }
+        }
+
+        /// <summary>Reads the collection property again (a computed collection gives a new list on each read).</summary>
+        public override void Refresh()
+        {
+            base.Refresh();
+            if (frame?.View is ListView view && view.CollectionSource is PropertyCollectionSource source) source.Reload();
         }
 
         protected override void Dispose(bool disposing)

@@ -111,9 +111,11 @@ namespace DevExpress.ExpressApp
         public event EventHandler FrameAssigned;
         public event EventHandler AfterConstruction;
 
+        /// <summary>Sets the application; the actions take their nodes of its model (ActionDesign/Actions).</summary>
         public void SetApplication(XafApplication application)
         {
             Application = application;
+            foreach (ActionBase action in Actions) action.ApplyModel(application);
         }
 
         public void SetFrame(Frame frame)
@@ -133,7 +135,7 @@ namespace DevExpress.ExpressApp
             this.frame = frame;
             if (frame != null)
             {
-                if (frame.Application != null) Application = frame.Application;
+                if (frame.Application != null && frame.Application != Application) SetApplication(frame.Application);
                 OnFrameAssigned();
                 FrameAssigned?.Invoke(this, EventArgs.Empty);
             }

@@ -772,11 +772,15 @@ namespace DevExpress.ExpressApp.Model.Core
             var interfaces = new List<Type> { nodeType };
             if (root != null)
             {
-                foreach (Type target in new[] { nodeType }.Concat(nodeType.GetInterfaces()))
+                // An extender interface may itself be extended (IModelLayoutGroup -> IModelWinLayoutGroup -> its extenders).
+                for (int i = 0; i < interfaces.Count; i++)
                 {
-                    foreach (Type extender in root.Extenders.GetInterfaceExtenders(target))
+                    foreach (Type target in new[] { interfaces[i] }.Concat(interfaces[i].GetInterfaces()))
                     {
-                        if (!interfaces.Contains(extender)) interfaces.Add(extender);
+                        foreach (Type extender in root.Extenders.GetInterfaceExtenders(target))
+                        {
+                            if (!interfaces.Contains(extender)) interfaces.Add(extender);
+                        }
                     }
                 }
             }

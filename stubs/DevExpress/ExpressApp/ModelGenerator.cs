@@ -184,6 +184,34 @@ namespace DevExpress.ExpressApp.Model.Core
             }
         }
 
+        /// <summary>
+        /// A dashboard view whose layout nobody wrote gets the generated root group "Main" holding its
+        /// items in item order (as the framework generates a composite view's layout).
+        /// </summary>
+        public static void GenerateDashboardLayouts(ModelApplicationBase root)
+        {
+            bool tracking = root.TrackChanges;
+            root.TrackChanges = false;
+            try
+            {
+                foreach (IModelDashboardView view in ((IModelApplication)root).Views.OfType<IModelDashboardView>().ToList())
+                {
+                    ModelNode layout = ((ModelNode)view).GetChildNode("Layout", typeof(IModelViewLayout));
+                    if (layout.NodeCount > 0) continue;
+                    ModelNode main = layout.AddGeneratedNode(typeof(IModelLayoutGroup), "Main");
+                    int index = 0;
+                    foreach (IModelViewItem item in view.Items)
+                    {
+                        main.AddGeneratedNode(typeof(IModelLayoutViewItem), item.Id).SetGeneratedValue("Index", index++);
+                    }
+                }
+            }
+            finally
+            {
+                root.TrackChanges = tracking;
+            }
+        }
+
         private static void FillDetailView(ModelNode view, ITypeInfo typeInfo)
         {
             ModelNode items = view.GetChildNode("Items", typeof(IModelViewItems));
@@ -214,6 +242,33 @@ namespace DevExpress.ExpressApp.Model.Core
                 }
             }
             if (tabs != null) tabs.SetGeneratedValue("Index", index);
+        }
+
+        /// <summary>An ActionDesign/Actions node per action of the controllers (the first action of an id), holding the action's own settings.</summary>
+        public static void GenerateActions(ModelApplicationBase root, IEnumerable<Controller> controllers)
+        {
+            bool tracking = root.TrackChanges;
+            root.TrackChanges = false;
+            try
+            {
+                var actions = (ModelNode)((IModelApplication)root).ActionDesign.Actions;
+                foreach (DevExpress.ExpressApp.Actions.ActionBase action in controllers.SelectMany(x => x.Actions))
+                {
+                    if (string.IsNullOrEmpty(action.Id) || actions.FindChild(action.Id) != null) continue;
+                    ModelNode node = actions.AddGeneratedNode(typeof(IModelAction), action.Id);
+                    node.SetGeneratedValue("Caption", action.Caption);
+                    if (action.ImageName != null) node.SetGeneratedValue("ImageName", action.ImageName);
+                    if (action.ToolTip != null) node.SetGeneratedValue("ToolTip", action.ToolTip);
+                    if (action.Category != null) node.SetGeneratedValue("Category", action.Category);
+                    if (action.Shortcut != null) node.SetGeneratedValue("Shortcut", action.Shortcut);
+                    if (action.ConfirmationMessage != null) node.SetGeneratedValue("ConfirmationMessage", action.ConfirmationMessage);
+                    if (action.TargetObjectsCriteria != null) node.SetGeneratedValue("TargetObjectsCriteria", action.TargetObjectsCriteria);
+                }
+            }
+            finally
+            {
+                root.TrackChanges = tracking;
+            }
         }
 
         private static void AddNavigationItems(ModelApplicationBase root, IEnumerable<ITypeInfo> classes)

@@ -276,22 +276,13 @@ namespace DevExpress.ExpressApp
             return GetObjects(type, criteria, false);
         }
 
-        /// <summary>Set on the object spaces of CreateUpdatingObjectSpace: they see every object, whatever the user may read.</summary>
-        internal bool ReadsAllObjects { get; set; }
-
-        /// <summary>Whether the logged-on user may read the object (objects the user can't read are left out of what the space gives).</summary>
-        protected bool IsReadGranted(object obj)
-        {
-            return obj == null || ReadsAllObjects || SecuritySystem.IsGranted(this, obj.GetType(), "Read", obj, null);
-        }
-
         public IList GetObjects(Type type, CriteriaOperator criteria, bool inTransaction)
         {
             IEnumerable all = GetObjectsCore(type, criteria, inTransaction);
             var result = new ArrayList();
             foreach (object obj in all)
             {
-                if (obj == null || !IsReadGranted(obj)) continue;
+                if (obj == null) continue;
                 if (!inTransaction && IsNewObject(obj) && newObjects.Contains(obj) && !IncludesNewObjects) continue;
                 if (IsObjectToDelete(obj) && inTransaction) continue;
                 if (!ReferenceEquals(criteria, null) && !IsObjectFitForCriteria(obj, criteria)) continue;

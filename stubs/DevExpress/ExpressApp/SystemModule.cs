@@ -251,6 +251,11 @@ namespace DevExpress.ExpressApp.SystemModule
             ObjectCreating?.Invoke(this, creating);
             if (creating.Cancel) return;
             object obj = creating.NewObject ?? creating.ObjectSpace.CreateObject(creating.ObjectType);
+            // In a nested list the new object joins the master object's collection (is linked to the parent) at once.
+            if (View is ListView nested && !nested.IsRoot && nested.CollectionSource is PropertyCollectionSource && creating.ObjectSpace == ObjectSpace)
+            {
+                nested.CollectionSource.Add(obj);
+            }
             ObjectCreated?.Invoke(this, new ObjectCreatedEventArgs(obj, creating.ObjectSpace));
             if (creating.ShowDetailView)
             {
@@ -437,13 +442,18 @@ namespace DevExpress.ExpressApp.SystemModule
             var custom = new CustomProcessListViewSelectedItemEventArgs(e);
             CustomProcessSelectedItem?.Invoke(this, custom);
             if (custom.Handled || Application == null || e.CurrentObject == null) return;
-            IObjectSpace objectSpace = Application.CreateObjectSpace(e.CurrentObject.GetType());
+            // A nested list's object opens in the master's object space (it may be new there); a root list's in its own.
+            IObjectSpace objectSpace = View.IsRoot ? Application.CreateObjectSpace(e.CurrentObject.GetType()) : View.ObjectSpace;
             e.ShowViewParameters.CreatedView = Application.CreateDetailView(objectSpace, objectSpace.GetObject(e.CurrentObject), View);
             CustomizeShowViewParameters?.Invoke(this, new CustomizeShowViewParametersEventArgs(e.ShowViewParameters));
         }
     }
 
-    /// <summary>Link and Unlink for nested lists of many-to-many collections.</summary>
+    /// <summary>
+    /// Link and Unlink for nested lists of collections that are not aggregated. Link shows a list of the
+    /// element type's objects not yet in the collection; OK adds the selected ones to the master's
+    /// collection. Unlink takes the selected objects out of the collection (they are not deleted).
+    /// </summary>
     public class LinkUnlinkController : ViewController<ListView>
     {
         public LinkUnlinkController()
@@ -452,10 +462,66 @@ namespace DevExpress.ExpressApp.SystemModule
             UnlinkAction = new SimpleAction(this, "Unlink", "Link") { Caption = "Unlink", ImageName = "Action_LinkUnlink_Unlink" };
             UnlinkAction.SelectionDependencyType = SelectionDependencyType.RequireMultipleObjects;
             TargetViewNesting = Nesting.Nested;
+            LinkAction.CustomizePopupWindowParams += LinkAction_CustomizePopupWindowParams;
+            LinkAction.Execute += LinkAction_Execute;
+            UnlinkAction.Execute += UnlinkAction_Execute;
         }
 
         public PopupWindowShowAction LinkAction { get; private set; }
         public SimpleAction UnlinkAction { get; private set; }
+
+        protected override void OnViewChanged()
+        {
+            base.OnViewChanged();
+            var source = View?.CollectionSource as PropertyCollectionSource;
+            Active["LinkableCollection"] = source?.MemberInfo != null && !source.MemberInfo.IsAggregated;
+        }
+
+        private void LinkAction_CustomizePopupWindowParams(object sender, CustomizePopupWindowParamsEventArgs e)
+        {
+            Type type = View.ObjectTypeInfo.Type;
+            IObjectSpace objectSpace = Application.CreateObjectSpace(type);
+            string viewId = Application.FindLookupListViewId(type);
+            var linked = new HashSet<object>(View.CollectionSource.List.Cast<object>().Select(x => ObjectSpace.GetKeyValue(x)));
+            e.View = Application.CreateListView(viewId, new LinkCandidates(objectSpace, type, linked), true);
+        }
+
+        private void LinkAction_Execute(object sender, PopupWindowShowActionExecuteEventArgs e)
+        {
+            foreach (object obj in e.PopupWindowViewSelectedObjects.Cast<object>().ToList())
+            {
+                View.CollectionSource.Add(ObjectSpace.GetObject(obj));
+            }
+        }
+
+        private void UnlinkAction_Execute(object sender, SimpleActionExecuteEventArgs e)
+        {
+            foreach (object obj in e.SelectedObjects.Cast<object>().ToList())
+            {
+                View.CollectionSource.Remove(obj);
+            }
+        }
+
+        /// <summary>The objects of a type that are not linked yet.</summary>
+        private class LinkCandidates : CollectionSource
+        {
+            private readonly HashSet<object> linkedKeys;
+
+            public LinkCandidates(IObjectSpace objectSpace, Type objectType, HashSet<object> linkedKeys) : base(objectSpace, objectType)
+            {
+                this.linkedKeys = linkedKeys;
+            }
+
+            protected override IList CreateCollection()
+            {
+                var result = new ArrayList();
+                foreach (object obj in base.CreateCollection())
+                {
+                    if (!linkedKeys.Contains(ObjectSpace.GetKeyValue(obj))) result.Add(obj);
+                }
+                return result;
+            }
+        }
     }
 
     /// <summary>The Filter choice (model filters) and the full-text search of a list view.</summary>

@@ -357,10 +357,30 @@ namespace DevExpress.ExpressApp
             return items.OfType<T>().ToList();
         }
 
-        /// <summary>Creates the items' controls (those a layout manager made already are kept).</summary>
+        /// <summary>
+        /// Reads the view's model again: the items are made anew from the model's items, and the
+        /// controls (the layout too) are made anew when the view is shown next.
+        /// </summary>
+        public override void LoadModel(bool refresh)
+        {
+            IModelCompositeView model = ((View)this).Model as IModelCompositeView;
+            if (Application != null && model != null)
+            {
+                foreach (ViewItem item in items.ToList()) item.Dispose();
+                items.Clear();
+                LayoutManager?.BreakLinksToControls();
+                BreakLinksToControls();
+                Application.AddViewItems(this, model, ObjectTypeInfo?.Type, ObjectSpace);
+                ItemsChanged?.Invoke(this, EventArgs.Empty);
+            }
+            base.LoadModel(refresh);
+        }
+
+        /// <summary>Creates the items' controls; the layout manager (if any) lays them out, and its control is the view's.</summary>
         protected override object CreateControlsCore()
         {
             foreach (ViewItem item in items.ToList()) item.CreateControl();
+            if (LayoutManager != null) return LayoutManager.LayoutControls((((View)this).Model as IModelCompositeView)?.Layout, items.ToList());
             return base.CreateControlsCore();
         }
 
@@ -475,11 +495,18 @@ namespace DevExpress.ExpressApp
             Id = model?.Id;
             CollectionSource = collectionSource;
             if (ObjectSpace != null) ObjectSpace.Reloaded += ObjectSpace_Reloaded;
+            if (collectionSource != null) collectionSource.CollectionChanged += CollectionSource_CollectionChanged;
         }
 
         private void ObjectSpace_Reloaded(object sender, EventArgs e)
         {
             RefreshDataSource();
+        }
+
+        /// <summary>The list editor shows the collection source's list again after it changed (new criteria, objects deleted or added).</summary>
+        private void CollectionSource_CollectionChanged(object sender, EventArgs e)
+        {
+            if (editor != null && !IsDisposed) editor.DataSource = CollectionSource.Collection;
         }
 
         public ListView(CollectionSourceBase collectionSource, ListEditor listEditor, bool isRoot)
@@ -518,6 +545,7 @@ namespace DevExpress.ExpressApp
                 editor.ProcessSelectedItem -= Editor_ProcessSelectedItem;
             }
             editor = listEditor;
+            if (editor is IComplexViewItem complex) complex.Setup(ObjectSpace, Application);
             if (editor != null)
             {
                 editor.SelectionChanged += Editor_SelectionChanged;
@@ -585,8 +613,8 @@ namespace DevExpress.ExpressApp
 
         public override void RefreshDataSource()
         {
-            CollectionSource?.Reload();
-            if (editor != null) editor.DataSource = CollectionSource?.Collection;
+            if (CollectionSource != null) CollectionSource.Reload();
+            else if (editor != null) editor.DataSource = null;
         }
 
         protected override void RefreshCore()
@@ -602,6 +630,7 @@ namespace DevExpress.ExpressApp
         public override void Dispose()
         {
             if (ObjectSpace != null) ObjectSpace.Reloaded -= ObjectSpace_Reloaded;
+            if (CollectionSource != null) CollectionSource.CollectionChanged -= CollectionSource_CollectionChanged;
             editor?.Dispose();
             base.Dispose();
         }
@@ -619,7 +648,7 @@ namespace DevExpress.ExpressApp
 
         public new IModelDashboardView Model
         {
-            get { return base.Model as IModelDashboardView; }
+            get { return ((View)this).Model as IModelDashboardView; }
         }
 
         public override object CurrentObject
@@ -727,6 +756,23 @@ namespace DevExpress.ExpressApp
             Criteria = new CriteriaDictionary();
             Criteria.Changed += (s, e) => Reload();
             Sorting = new List<DevExpress.Xpo.SortProperty>();
+            if (objectSpace != null) objectSpace.ObjectDeleted += ObjectSpace_ObjectDeleted;
+        }
+
+        /// <summary>Objects deleted in the object space leave the list at once.</summary>
+        private void ObjectSpace_ObjectDeleted(object sender, ObjectsManipulatingEventArgs e)
+        {
+            if (collection == null) return;
+            bool removed = false;
+            foreach (object obj in e.Objects)
+            {
+                if (collection.Contains(obj))
+                {
+                    collection.Remove(obj);
+                    removed = true;
+                }
+            }
+            if (removed) CollectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public IObjectSpace ObjectSpace { get; private set; }
@@ -802,6 +848,7 @@ namespace DevExpress.ExpressApp
 
         public virtual void Dispose()
         {
+            if (ObjectSpace != null) ObjectSpace.ObjectDeleted -= ObjectSpace_ObjectDeleted;
             collection = null;
         }
     }
@@ -850,13 +897,17 @@ namespace DevExpress.ExpressApp
             get { return objectTypeInfo; }
         }
 
+        /// <summary>
+        /// The objects of the type that fit the criteria and that the logged-on user may read: the
+        /// security filters what the list shows, while code reading the object space sees every object.
+        /// </summary>
         protected override IList CreateCollection()
         {
             var result = new ArrayList();
             if (ObjectSpace == null) return result;
             foreach (object obj in ObjectSpace.GetObjects(ObjectType))
             {
-                if (Fits(obj)) result.Add(obj);
+                if (Fits(obj) && SecuritySystem.IsGranted(ObjectSpace, obj.GetType(), "Read", obj)) result.Add(obj);
             }
             return result;
         }
@@ -887,11 +938,27 @@ namespace DevExpress.ExpressApp
             Reload();
         }
 
+        /// <summary>Adds the object to the master object's collection (which links it to the master), then to the list.</summary>
+        public override void Add(object obj)
+        {
+            if (obj != null && MasterObject != null && MemberInfo?.GetValue(MasterObject) is IList items && !items.Contains(obj)) items.Add(obj);
+            base.Add(obj);
+        }
+
+        /// <summary>Takes the object out of the master object's collection, then out of the list.</summary>
+        public override void Remove(object obj)
+        {
+            if (obj != null && MasterObject != null && MemberInfo?.GetValue(MasterObject) is IList items && items.Contains(obj)) items.Remove(obj);
+            base.Remove(obj);
+        }
+
+        /// <summary>The master object's collection as it is now; the list follows its changes (objects linked or unlinked in code show at once).</summary>
         protected override IList CreateCollection()
         {
             var result = new ArrayList();
-            if (MasterObject == null || MemberInfo == null) return result;
-            if (MemberInfo.GetValue(MasterObject) is IEnumerable items)
+            IEnumerable items = MasterObject == null || MemberInfo == null ? null : MemberInfo.GetValue(MasterObject) as IEnumerable;
+            Follow(items as IBindingList);
+            if (items != null)
             {
                 foreach (object obj in items)
                 {
@@ -899,6 +966,27 @@ namespace DevExpress.ExpressApp
                 }
             }
             return result;
+        }
+
+        private IBindingList followed;
+
+        private void Follow(IBindingList masterCollection)
+        {
+            if (followed == masterCollection) return;
+            if (followed != null) followed.ListChanged -= MasterCollection_ListChanged;
+            followed = masterCollection;
+            if (followed != null) followed.ListChanged += MasterCollection_ListChanged;
+        }
+
+        private void MasterCollection_ListChanged(object sender, ListChangedEventArgs e)
+        {
+            if (IsLoaded && e.ListChangedType != ListChangedType.ItemChanged) Reload();
+        }
+
+        public override void Dispose()
+        {
+            Follow(null);
+            base.Dispose();
         }
     }
 }

@@ -83,8 +83,7 @@ namespace DevExpress.ExpressApp.Xpo
         {
             if (key == null) return null;
             if (!typeof(XPBaseObject).IsAssignableFrom(type)) return base.GetObjectByKey(type, key);
-            object obj = Session.GetObjectByKey(type, key);
-            return IsReadGranted(obj) ? obj : null;
+            return Session.GetObjectByKey(type, key);
         }
 
         public override object GetKeyValue(object obj)
@@ -248,9 +247,7 @@ namespace DevExpress.ExpressApp.Xpo
 
         public IObjectSpace CreateUpdatingObjectSpace(bool allowUpdateSchema)
         {
-            var objectSpace = (XPObjectSpace)CreateObjectSpace();
-            objectSpace.ReadsAllObjects = true;
-            return objectSpace;
+            return CreateObjectSpace();
         }
 
         public void UpdateSchema()

@@ -13,7 +13,7 @@ namespace DevExpress.ExpressApp.FileAttachments
 
 namespace DevExpress.ExpressApp.FileAttachments.Win
 {
-    /// <summary>Offers the Open and Save To actions for objects holding a file.</summary>
+    /// <summary>Offers the Open and Save To actions in views of objects holding a file ([FileAttachment] classes).</summary>
     public class FileAttachmentController : DevExpress.ExpressApp.ViewController
     {
         public FileAttachmentController()
@@ -22,6 +22,13 @@ namespace DevExpress.ExpressApp.FileAttachments.Win
             OpenAction.Caption = "Open";
             SaveToAction = new DevExpress.ExpressApp.Actions.SimpleAction(this, "SaveTo", "RecordEdit");
             SaveToAction.Caption = "Save To...";
+        }
+
+        protected override void OnViewChanged()
+        {
+            base.OnViewChanged();
+            Type type = View?.ObjectTypeInfo?.Type;
+            Active["FileAttachment"] = type != null && type.IsDefined(typeof(DevExpress.Persistent.Base.FileAttachmentAttribute), true);
         }
 
         public DevExpress.ExpressApp.Actions.SimpleAction OpenAction { get; private set; }

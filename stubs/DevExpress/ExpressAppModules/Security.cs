@@ -44,6 +44,8 @@ namespace DevExpress.ExpressApp.Security
         public string UserName { get; private set; }
     }
 
+    /// <summary>The user name and password the logon form edits (the password typed hidden).</summary>
+    [DevExpress.ExpressApp.DC.DomainComponent]
     public class AuthenticationStandardLogonParameters
     {
         public AuthenticationStandardLogonParameters()
@@ -57,6 +59,8 @@ namespace DevExpress.ExpressApp.Security
         }
 
         public string UserName { get; set; }
+
+        [System.ComponentModel.PasswordPropertyText(true)]
         public string Password { get; set; }
     }
 
@@ -675,12 +679,34 @@ namespace DevExpress.ExpressApp.Security
 
     public sealed class SecurityModule : DevExpress.ExpressApp.ModuleBase
     {
+        private XafApplication application;
+
         public SecurityModule()
         {
         }
 
         public Type UserType { get; set; }
         public Type RoleType { get; set; }
+
+        public override void Setup(XafApplication application)
+        {
+            base.Setup(application);
+            this.application = application;
+        }
+
+        /// <summary>The user and role lists of the security in use go to the Default navigation group.</summary>
+        public override void CustomizeTypesInfo(DevExpress.ExpressApp.DC.ITypesInfo typesInfo)
+        {
+            base.CustomizeTypesInfo(typesInfo);
+            SecurityStrategy security = application != null ? application.Security as SecurityStrategy : null;
+            foreach (Type type in new[] { UserType ?? (security != null ? security.UserType : null), RoleType ?? (security != null ? security.RoleType : null) })
+            {
+                if (type != null)
+                {
+                    typesInfo.FindTypeInfo(type).AddAttribute(new DevExpress.Persistent.Base.NavigationItemAttribute("Default"));
+                }
+            }
+        }
     }
 }
 

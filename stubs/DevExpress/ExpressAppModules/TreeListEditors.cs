@@ -50,14 +50,61 @@ namespace DevExpress.ExpressApp.TreeListEditors.Win
         protected override object CreateControlsCore()
         {
             treeList = new DevExpress.XtraTreeList.TreeList();
+            treeList.AfterSelect += (s, e) =>
+            {
+                FocusedObject = (treeList.SelectedNode?.Tag as DevExpress.XtraTreeList.Nodes.TreeListNode)?.Tag;
+                OnSelectionChanged();
+            };
+            treeList.NodeMouseDoubleClick += (s, e) => OnProcessSelectedItem();
             return treeList;
         }
 
+        /// <summary>The nodes are the shown objects without a parent, each with its children under it (a node's Tag is its object).</summary>
         protected override void AssignDataSourceToControl(object dataSource)
         {
             if (treeList != null)
             {
+                FillNodes();
                 treeList.DataSource = dataSource;
+            }
+        }
+
+        public override void Refresh()
+        {
+            if (treeList != null)
+            {
+                FillNodes();
+            }
+        }
+
+        private void FillNodes()
+        {
+            treeList.Nodes.Clear();
+            foreach (object obj in List)
+            {
+                DevExpress.Persistent.Base.General.ITreeNode node = obj as DevExpress.Persistent.Base.General.ITreeNode;
+                if (node != null && node.Parent == null)
+                {
+                    AddNode(null, node);
+                }
+            }
+        }
+
+        private void AddNode(DevExpress.XtraTreeList.Nodes.TreeListNode parent, DevExpress.Persistent.Base.General.ITreeNode obj)
+        {
+            DevExpress.XtraTreeList.Nodes.TreeListNode node = treeList.AppendNode(obj.Name, parent);
+            node.Tag = obj;
+            if (obj.Children == null)
+            {
+                return;
+            }
+            foreach (object child in obj.Children)
+            {
+                DevExpress.Persistent.Base.General.ITreeNode childNode = child as DevExpress.Persistent.Base.General.ITreeNode;
+                if (childNode != null)
+                {
+                    AddNode(node, childNode);
+                }
             }
         }
     }

@@ -469,7 +469,7 @@ namespace DevExpress.ExpressApp.Win.Editors
             get { return (RepositoryItemDateTimeEdit)base.Properties; }
         }
 
-        /// <summary>Opens the calendar when the editor gets the focus.</summary>
+        /// <summary>Opens the calendar when the user clicks into the editor (not when the focus comes back to it with its form).</summary>
         public bool CanShowPopupOnEnter { get; set; }
 
         protected override RepositoryItem CreateRepositoryItem()
@@ -480,7 +480,7 @@ namespace DevExpress.ExpressApp.Win.Editors
         protected override void OnEnter(EventArgs e)
         {
             base.OnEnter(e);
-            if (CanShowPopupOnEnter && !Properties.ReadOnly)
+            if (CanShowPopupOnEnter && !Properties.ReadOnly && (MouseButtons & MouseButtons.Left) != 0 && ClientRectangle.Contains(PointToClient(MousePosition)))
             {
                 ShowPopup();
             }
@@ -586,17 +586,20 @@ namespace DevExpress.ExpressApp.Win.Editors
             {
                 return new ArrayList();
             }
+            IList objects = null;
             if (model != null && !string.IsNullOrEmpty(model.DataSourceCriteria))
             {
                 try
                 {
-                    return ObjectSpace.GetObjects(LookupObjectType, DevExpress.Data.Filtering.CriteriaOperator.Parse(model.DataSourceCriteria));
+                    objects = ObjectSpace.GetObjects(LookupObjectType, DevExpress.Data.Filtering.CriteriaOperator.Parse(model.DataSourceCriteria));
                 }
                 catch (Exception)
                 {
                 }
             }
-            return ObjectSpace.GetObjects(LookupObjectType);
+            // The lookup offers only the objects the logged-on user may read.
+            return new ArrayList((objects ?? ObjectSpace.GetObjects(LookupObjectType)).Cast<object>()
+                .Where(x => DevExpress.ExpressApp.SecuritySystem.IsGranted(ObjectSpace, x.GetType(), "Read", x)).ToList());
         }
     }
 

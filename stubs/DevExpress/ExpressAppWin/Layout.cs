@@ -213,16 +213,8 @@ namespace DevExpress.ExpressApp.Win.Layout
             CompositeView composite = view as CompositeView;
             if (composite != null && !view.IsControlCreated && composite.LayoutManager == null)
             {
-                // Laid out before ControlsCreated, so controllers find the items' controls.
+                // A view made without the application's layout manager is laid out by one too.
                 composite.LayoutManager = new WinLayoutManager();
-                EventHandler creating = null;
-                creating = (s, e) =>
-                {
-                    view.ControlsCreating -= creating;
-                    IModelCompositeView model = view.Model as IModelCompositeView;
-                    composite.LayoutManager.LayoutControls(model != null ? model.Layout : null, composite.Items);
-                };
-                view.ControlsCreating += creating;
             }
             view.CreateControls();
             Control control = view.Control as Control;

@@ -14,6 +14,13 @@ namespace DevExpress.ExpressApp.Win.SystemModule
         {
             RequiredModuleTypes.Add(typeof(DevExpress.ExpressApp.SystemModule.SystemModule));
         }
+
+        /// <summary>Layout groups carry the Windows Forms group settings (IModelWinLayoutGroup) and what extends those.</summary>
+        public override void ExtendModelInterfaces(DevExpress.ExpressApp.Model.ModelInterfaceExtenders extenders)
+        {
+            base.ExtendModelInterfaces(extenders);
+            extenders.Add<DevExpress.ExpressApp.Model.IModelLayoutGroup, DevExpress.ExpressApp.Win.Layout.IModelWinLayoutGroup>();
+        }
     }
 
     /// <summary>Raised when another user saved the object being edited.</summary>

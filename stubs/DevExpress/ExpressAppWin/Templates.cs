@@ -331,7 +331,7 @@ namespace DevExpress.ExpressApp.Win.Templates
 
         public ActionToolStrip Toolbar { get; private set; }
 
-        /// <summary>Popups (and the logon window) show only the search and filter actions, and New over a list; other frames every action.</summary>
+        /// <summary>Popups (and the logon window) show only the search and filter actions, and New, Edit and Save actions over a list; other frames every action.</summary>
         private bool IsToolbarAction(ActionBase action)
         {
             if (action.Category == "PopupActions" || action.Category == "ViewsNavigation" || action.Category == "ListView")
@@ -344,7 +344,7 @@ namespace DevExpress.ExpressApp.Win.Templates
                 return true;
             }
             return action.Category == "Search" || action.Category == "FullTextSearch" || action.Category == "Filters"
-                || (action.Category == "ObjectsCreation" && frame.View is ListView);
+                || ((action.Category == "ObjectsCreation" || action.Category == "Edit" || action.Category == "Save") && frame.View is ListView);
         }
 
         /// <summary>The button of the accept action (Enter presses it).</summary>
@@ -568,8 +568,10 @@ namespace DevExpress.ExpressApp.Win.Templates.Ribbon
             form.ControlBox = false;
             form.WindowState = FormWindowState.Normal;
             FitDocument(form);
-            var page = new TabPage(form.Text) { Tag = form };
-            form.TextChanged += (s, e) => page.Text = form.Text;
+            // The tab shows the document's view caption; the form's text is the window caption (view and application title).
+            Func<string> tabText = () => form is IViewHolder && ((IViewHolder)form).View != null ? ((IViewHolder)form).View.Caption : form.Text;
+            var page = new TabPage(tabText()) { Tag = form };
+            form.TextChanged += (s, e) => page.Text = tabText();
             form.FormClosed += (s, e) =>
             {
                 documentTabs.TabPages.Remove(page);

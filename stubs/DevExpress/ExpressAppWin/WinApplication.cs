@@ -179,6 +179,12 @@ namespace DevExpress.ExpressApp.Win
         {
             Window source = showViewSource != null ? showViewSource.SourceFrame as Window : null;
             View view = parameters.CreatedView;
+            // A view asked for from a modal window (or a list inside one) opens in a new modal window over it: a document would be unreachable behind it.
+            WinWindow owner = FindWindow(showViewSource != null ? showViewSource.SourceFrame : null);
+            if (owner != null && !owner.IsMain && owner.Form != null && owner.Form.Modal && parameters.TargetWindow != TargetWindow.Current)
+            {
+                parameters.TargetWindow = TargetWindow.NewModalWindow;
+            }
             if (source != null && source.IsMain && view.IsRoot && parameters.TargetWindow != TargetWindow.NewModalWindow
                 && !parameters.Controllers.OfType<DevExpress.ExpressApp.SystemModule.DialogController>().Any())
             {
@@ -206,6 +212,18 @@ namespace DevExpress.ExpressApp.Win
                 parameters.Controllers.Add(new DevExpress.ExpressApp.SystemModule.DialogController());
             }
             base.ShowViewCore(parameters, showViewSource);
+        }
+
+        /// <summary>The window of a frame: the frame itself, or for a nested frame the window showing the view that holds it.</summary>
+        private WinWindow FindWindow(Frame frame)
+        {
+            NestedFrame nested = frame as NestedFrame;
+            if (nested != null)
+            {
+                View holder = nested.ViewItem != null ? nested.ViewItem.View : null;
+                return holder == null ? null : Windows.FirstOrDefault(x => x.View == holder);
+            }
+            return frame as WinWindow;
         }
 
         /// <summary>A document window showing the same view (of the same object, for detail views).</summary>
@@ -307,6 +325,12 @@ namespace DevExpress.ExpressApp.Win
             factory.LookupPropertyEditorType = typeof(DevExpress.ExpressApp.Win.Editors.LookupPropertyEditor);
             factory.DefaultListEditorType = typeof(DevExpress.ExpressApp.Win.Editors.GridListEditor);
             return factory;
+        }
+
+        /// <summary>Detail and dashboard views are laid out on an XafLayoutControl.</summary>
+        protected override DevExpress.ExpressApp.Layout.LayoutManager CreateLayoutManagerCore(bool simple)
+        {
+            return new DevExpress.ExpressApp.Win.Layout.WinLayoutManager();
         }
 
         protected override string GetUserModelDifferencesFolder()

@@ -373,6 +373,8 @@ namespace DevExpress.Spreadsheet
             }
         }
 
+        private static readonly DateTime FirstFileDate = new DateTime(1900, 1, 1);
+
         /// <summary>Puts the value in every cell, keeping its type (text stays text).</summary>
         public void SetValue(object value)
         {
@@ -385,6 +387,11 @@ namespace DevExpress.Spreadsheet
                 else if (value is string)
                 {
                     cell.SetValue((string)value);
+                }
+                else if (value is DateTime && (DateTime)value < FirstFileDate)
+                {
+                    // The file's dates count from 1 January 1900; an earlier date stays text, as in a spreadsheet.
+                    cell.SetValue(value.ToString());
                 }
                 else if (value is DateTime)
                 {

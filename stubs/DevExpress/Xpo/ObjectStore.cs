@@ -17,6 +17,20 @@ using Newtonsoft.Json.Linq;
 namespace DevExpress.Xpo
 {
     /// <summary>
+    /// The process-wide copies of committed objects that the stand-in keeps per database. A real
+    /// process reads its database anew; a test that restarts the program in the same process
+    /// drops the copy so that the next data layer reads the database file again.
+    /// </summary>
+    public static class ObjectStoreCache
+    {
+        /// <summary>Drops the copy kept for the database the connection string points to (same server or file and database name).</summary>
+        public static void Drop(string connectionString)
+        {
+            ObjectStore.Drop(connectionString);
+        }
+    }
+
+    /// <summary>
     /// The committed objects of one database, shared by every data layer on that database in the
     /// process. They are kept in the table XpoObjects(TypeName, ObjectKey, Data), one row per
     /// object, Data being a JSON object of the persistent member values: simple values as they
@@ -53,6 +67,11 @@ namespace DevExpress.Xpo
                 }
                 return store;
             }
+        }
+
+        internal static void Drop(string connectionString)
+        {
+            lock (stores) stores.Remove(DatabaseKey(connectionString));
         }
 
         static string DatabaseKey(string connectionString)

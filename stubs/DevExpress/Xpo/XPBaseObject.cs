@@ -222,17 +222,21 @@ namespace DevExpress.Xpo
             RaiseChanged(propertyName, oldValue, newValue, reason);
         }
 
-        /// <summary>Tells listeners that a (usually computed) property changed; not while the object is loading.</summary>
+        /// <summary>
+        /// Tells listeners that a (usually computed) property changed; not while the object is loading.
+        /// The object's own Changed handlers don't run: they are for stored values, and a handler that
+        /// raises this for a computed property (UISettings) would call itself.
+        /// </summary>
         public void RaisePropertyChangedEvent(string propertyName)
         {
             if (IsLoading) return;
-            RaiseChanged(propertyName, null, null, ObjectChangeReason.PropertyChanged);
+            RaiseChanged(propertyName, null, null, ObjectChangeReason.PropertyChanged, false);
         }
 
-        void RaiseChanged(string propertyName, object oldValue, object newValue, ObjectChangeReason reason)
+        void RaiseChanged(string propertyName, object oldValue, object newValue, ObjectChangeReason reason, bool objectHandlers = true)
         {
             ObjectChangeEventArgs args = new ObjectChangeEventArgs(session, this, reason, propertyName, oldValue, newValue);
-            Changed?.Invoke(this, args);
+            if (objectHandlers) Changed?.Invoke(this, args);
             session.OnObjectChanged(this, args);
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }

@@ -421,22 +421,61 @@ namespace DevExpress.XtraEditors
 
         public event EventHandler Popup;
 
-        /// <summary>Shows the window that CreatePopupForm builds below the editor.</summary>
+        /// <summary>
+        /// Shows the window that CreatePopupForm builds below the editor, while the editor is on screen. The popup
+        /// closes when a value is picked, on Escape, when it loses the activation, and when the editor loses the focus,
+        /// is hidden or goes, or its form is left (another document activated, the form closed).
+        /// </summary>
         public virtual void ShowPopup()
         {
             if (IsPopupOpen || ReadOnly) { return; }
+            Form owner = FindForm();
+            if (!Visible || owner == null || !owner.Visible) { return; }
             Form form = CreatePopupForm();
             if (form == null) { return; }
             popupWindow = form;
-            form.Width = Math.Max(form.Width < 100 ? Width : form.Width, Width);
+            if (!(form is PopupDateEditForm)) { form.Width = Math.Max(form.Width < 100 ? Width : form.Width, Width); }
             Point location = PointToScreen(new Point(0, Height));
             form.Location = location;
+            EventHandler close = (s, e) =>
+            {
+                if (!form.IsDisposed && !form.ContainsFocus) { form.Close(); }
+            };
+            // The focus went elsewhere (another editor, form or program): neither the editor nor the popup holds it.
+            var focusWatch = new System.Windows.Forms.Timer { Interval = 200 };
+            focusWatch.Tick += (s, e) =>
+            {
+                if (!ContainsFocus) { close(s, e); }
+            };
+            EventHandler hidden = (s, e) =>
+            {
+                if (!Visible || !owner.Visible) { close(s, e); }
+            };
+            EventHandler otherDocument = (s, e) =>
+            {
+                if (owner.MdiParent != null && owner.MdiParent.ActiveMdiChild != owner) { close(s, e); }
+            };
+            FormClosedEventHandler ownerClosed = (s, e) => close(s, e);
+            Leave += close;
+            VisibleChanged += hidden;
+            Disposed += close;
+            owner.VisibleChanged += hidden;
+            owner.FormClosed += ownerClosed;
+            if (owner.MdiParent != null) { owner.MdiParent.MdiChildActivate += otherDocument; }
             form.FormClosed += (s, e) =>
             {
+                focusWatch.Dispose();
+                Leave -= close;
+                VisibleChanged -= hidden;
+                Disposed -= close;
+                owner.VisibleChanged -= hidden;
+                owner.FormClosed -= ownerClosed;
+                if (owner.MdiParent != null) { owner.MdiParent.MdiChildActivate -= otherDocument; }
                 OnPopupClosed(form);
                 popupWindow = null;
             };
-            form.Show(FindForm());
+            form.Show(owner);
+            focusWatch.Start();
             Popup?.Invoke(this, EventArgs.Empty);
             Properties.RaisePopup(this);
         }

@@ -471,9 +471,11 @@ namespace DevExpress.XtraEditors.Popup
     {
         public PopupDateEditForm(PopupBaseEdit ownerEdit) : base(ownerEdit)
         {
-            Calendar = new PopupCalendarControl { Dock = DockStyle.Fill };
+            Calendar = new PopupCalendarControl { Location = new Point(1, 1) };
             Controls.Add(Calendar);
-            ClientSize = Calendar.Size;
+            Size calendarSize = Calendar.GetPreferredSize(Size.Empty);
+            Calendar.Size = calendarSize;
+            ClientSize = new Size(calendarSize.Width + 2, calendarSize.Height + 2);
             Calendar.DateSelected += (s, e) =>
             {
                 Picked = true;

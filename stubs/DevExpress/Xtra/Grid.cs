@@ -562,16 +562,58 @@ namespace DevExpress.XtraGrid.Views.Base
             get { return new GridColumnReadOnlyCollection(Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex)); }
         }
 
+        /// <summary>The filter of the rows as criteria text; only the rows that fit it are shown (while ActiveFilterEnabled).</summary>
         public string ActiveFilterString
         {
             get { return activeFilterString; }
-            set { activeFilterString = value ?? string.Empty; }
+            set
+            {
+                activeFilterString = value ?? string.Empty;
+                activeFilterCriteria = string.IsNullOrEmpty(activeFilterString) ? null : DevExpress.Data.Filtering.CriteriaOperator.Parse(activeFilterString);
+                ApplyActiveFilter();
+            }
         }
 
+        /// <summary>The filter of the rows as criteria (kept as given, so object operands stay objects).</summary>
         public DevExpress.Data.Filtering.CriteriaOperator ActiveFilterCriteria
         {
-            get { return string.IsNullOrEmpty(activeFilterString) ? null : DevExpress.Data.Filtering.CriteriaOperator.Parse(activeFilterString); }
-            set { ActiveFilterString = ReferenceEquals(value, null) ? string.Empty : value.ToString(); }
+            get { return activeFilterCriteria; }
+            set
+            {
+                activeFilterCriteria = value;
+                activeFilterString = ReferenceEquals(value, null) ? string.Empty : value.ToString();
+                ApplyActiveFilter();
+            }
+        }
+
+        private DevExpress.Data.Filtering.CriteriaOperator activeFilterCriteria;
+
+        /// <summary>Shows only the rows whose objects fit the active filter.</summary>
+        private void ApplyActiveFilter()
+        {
+            DataGridView grid = Grid;
+            if (grid == null) { return; }
+            var evaluator = ActiveFilterEnabled && !ReferenceEquals(activeFilterCriteria, null) ? new DevExpress.Data.Filtering.Helpers.ExpressionEvaluator(activeFilterCriteria) : null;
+            List<DataGridViewRow> rows = grid.Rows.Cast<DataGridViewRow>().ToList();
+            List<bool> fits = rows.Select(r => evaluator == null || r.DataBoundItem == null || evaluator.Fit(r.DataBoundItem)).ToList();
+            // The grid's current row can't be hidden: the first shown row becomes the current one first.
+            CurrencyManager manager = grid.DataSource != null && grid.BindingContext != null ? grid.BindingContext[grid.DataSource] as CurrencyManager : null;
+            int first = fits.IndexOf(true);
+            grid.CurrentCell = null;
+            if (manager != null && first >= 0 && manager.Count > first) { manager.Position = first; }
+            bool suspended = manager != null && first < 0;
+            if (suspended) { manager.SuspendBinding(); }
+            try
+            {
+                for (int i = 0; i < rows.Count; i++)
+                {
+                    if (rows[i].Visible != fits[i]) { rows[i].Visible = fits[i]; }
+                }
+            }
+            finally
+            {
+                if (suspended) { manager.ResumeBinding(); }
+            }
         }
 
         public bool ActiveFilterEnabled { get; set; }
@@ -745,6 +787,8 @@ namespace DevExpress.XtraGrid.Views.Base
         internal override void OnDataSourceChanged()
         {
             if (Grid == null) { return; }
+            // The grid lets go of the old list first: it may have changed without telling (rows gone).
+            Grid.DataSource = null;
             if (Columns.Count == 0 && GridControl.DataSource != null) { PopulateColumns(); }
             BuildGridColumns();
             Grid.DataSource = GridControl.DataSource;
@@ -885,6 +929,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         private void Grid_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
         {
+            if (!ReferenceEquals(activeFilterCriteria, null)) { ApplyActiveFilter(); }
             ApplyRowHeights();
             if (!layoutRaised)
             {

@@ -235,10 +235,18 @@ namespace DevExpress.Utils.Filtering
 
     /// <summary>
     /// Filtering panel built from the properties of ModelType. RetrieveFields lists the fields in
-    /// the accordion given as Control, each with its lookup values from QueryLookupData.
+    /// the accordion given as Control, each with its values: the lookup values from QueryLookupData,
+    /// else the enum's values, true/false, or the whole numbers of a [FilterRange] (meaning "at
+    /// least"). Ticking values filters: per field one condition on the property of the same name
+    /// (Equal for one value, In for several, >= for a range), passed through QueryFilterCriteria,
+    /// which may replace it; the fields' conditions joined with And become the ActiveFilterCriteria
+    /// of the target given to SetFilterCriteriaBinding (a grid view).
     /// </summary>
     public class FilteringUIContext : Component
     {
+        private readonly Dictionary<string, List<object>> checkedValues = new Dictionary<string, List<object>>();
+        private bool restoringChecks;
+
         public Type ModelType { get; set; }
         public Control Control { get; set; }
         public object FilterCriteriaBindingTarget { get; private set; }
@@ -254,25 +262,118 @@ namespace DevExpress.Utils.Filtering
         public void RetrieveFields()
         {
             if (ModelType == null || !(Control is DevExpress.XtraBars.Navigation.AccordionControl accordion)) { return; }
+            accordion.CheckBoxes = true;
+            accordion.AfterCheck -= Accordion_AfterCheck;
+            accordion.AfterCheck += Accordion_AfterCheck;
             accordion.Elements.Clear();
             foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(ModelType))
             {
                 var group = new DevExpress.XtraBars.Navigation.AccordionControlElement(DevExpress.XtraBars.Navigation.ElementStyle.Group) { Text = property.DisplayName, Name = property.Name };
-                var args = new QueryLookupDataEventArgs(property.Name);
-                QueryLookupData?.Invoke(this, args);
-                if (args.Result.DataSource is System.Collections.IEnumerable values)
+                foreach (object value in FieldValues(property))
                 {
-                    foreach (object value in values)
-                    {
-                        group.Elements.Add(new DevExpress.XtraBars.Navigation.AccordionControlElement(DevExpress.XtraBars.Navigation.ElementStyle.Item) { Text = Convert.ToString(value), Tag = value });
-                    }
+                    string text = property.Attributes[typeof(FilterRangeAttribute)] != null ? ">= " + value : Convert.ToString(value);
+                    group.Elements.Add(new DevExpress.XtraBars.Navigation.AccordionControlElement(DevExpress.XtraBars.Navigation.ElementStyle.Item) { Text = text, Name = property.Name, Tag = value });
                 }
                 accordion.Elements.Add(group);
             }
+            RestoreChecks(accordion.Nodes);
         }
 
         public void UpdateMemberBindings()
         {
+            ApplyFilter();
+        }
+
+        private IEnumerable<object> FieldValues(PropertyDescriptor property)
+        {
+            var args = new QueryLookupDataEventArgs(property.Name);
+            QueryLookupData?.Invoke(this, args);
+            if (args.Result.DataSource is System.Collections.IEnumerable values)
+            {
+                return values.Cast<object>();
+            }
+            FilterRangeAttribute range = property.Attributes[typeof(FilterRangeAttribute)] as FilterRangeAttribute;
+            if (range != null)
+            {
+                int min = Convert.ToInt32(range.Minimum), max = Convert.ToInt32(range.Maximum);
+                return Enumerable.Range(min, max - min + 1).Select(x => Convert.ChangeType(x, property.PropertyType)).ToList();
+            }
+            if (property.PropertyType.IsEnum)
+            {
+                return Enum.GetValues(property.PropertyType).Cast<object>();
+            }
+            if (property.PropertyType == typeof(bool))
+            {
+                return new object[] { true, false };
+            }
+            return new object[0];
+        }
+
+        private void Accordion_AfterCheck(object sender, TreeViewEventArgs e)
+        {
+            if (restoringChecks || !(e.Node?.Tag is DevExpress.XtraBars.Navigation.AccordionControlElement element) || element.Style != DevExpress.XtraBars.Navigation.ElementStyle.Item) { return; }
+            List<object> values;
+            if (!checkedValues.TryGetValue(element.Name, out values))
+            {
+                values = checkedValues[element.Name] = new List<object>();
+            }
+            values.Remove(element.Tag);
+            if (e.Node.Checked) { values.Add(element.Tag); }
+            ApplyFilter();
+        }
+
+        private void RestoreChecks(TreeNodeCollection nodes)
+        {
+            restoringChecks = true;
+            try
+            {
+                foreach (TreeNode node in nodes)
+                {
+                    if (node.Tag is DevExpress.XtraBars.Navigation.AccordionControlElement element && element.Style == DevExpress.XtraBars.Navigation.ElementStyle.Item)
+                    {
+                        List<object> values;
+                        node.Checked = checkedValues.TryGetValue(element.Name, out values) && values.Contains(element.Tag);
+                    }
+                    RestoreChecks(node.Nodes);
+                }
+            }
+            finally
+            {
+                restoringChecks = false;
+            }
+        }
+
+        /// <summary>The panel's criteria: one condition per field with ticked values, joined with And (null when nothing is ticked).</summary>
+        private DevExpress.Data.Filtering.CriteriaOperator GetFilterCriteria()
+        {
+            var conditions = new List<DevExpress.Data.Filtering.CriteriaOperator>();
+            foreach (KeyValuePair<string, List<object>> field in checkedValues.Where(x => x.Value.Count > 0))
+            {
+                PropertyDescriptor property = ModelType != null ? TypeDescriptor.GetProperties(ModelType)[field.Key] : null;
+                DevExpress.Data.Filtering.CriteriaOperator condition;
+                if (property != null && property.Attributes[typeof(FilterRangeAttribute)] != null)
+                {
+                    condition = new DevExpress.Data.Filtering.BinaryOperator(field.Key, field.Value.Min(), DevExpress.Data.Filtering.BinaryOperatorType.GreaterOrEqual);
+                }
+                else if (field.Value.Count == 1)
+                {
+                    condition = new DevExpress.Data.Filtering.BinaryOperator(field.Key, field.Value[0]);
+                }
+                else
+                {
+                    condition = new DevExpress.Data.Filtering.InOperator(field.Key, field.Value.ToArray());
+                }
+                var args = new QueryFilterCriteriaEventArgs(field.Key, condition);
+                QueryFilterCriteria?.Invoke(this, args);
+                if (!ReferenceEquals(args.FilterCriteria, null)) { conditions.Add(args.FilterCriteria); }
+            }
+            return conditions.Count == 0 ? null : conditions.Count == 1 ? conditions[0] : new DevExpress.Data.Filtering.GroupOperator(DevExpress.Data.Filtering.GroupOperatorType.And, conditions);
+        }
+
+        private void ApplyFilter()
+        {
+            System.Reflection.PropertyInfo target = FilterCriteriaBindingTarget?.GetType().GetProperty("ActiveFilterCriteria");
+            if (target != null) { target.SetValue(FilterCriteriaBindingTarget, GetFilterCriteria()); }
         }
     }
 }

@@ -199,12 +199,13 @@ namespace NorneVio.Tests.DataExchange
             Assert.Equal(new[] { "Via Verdi", "5", "20100", "Milano", "MI", "IT" }, Only(buyer, "Sede").Elements().Select(x => x.Value));
 
             XElement body = Only(xml, "FatturaElettronicaBody");
-            Assert.Equal(new[] { "TD01", "EUR", "2024-03-01", invoice.Number, "195.2" }, Values(Only(body, "DatiGeneraliDocumento")));
+            // Amounts and rates as the schema writes them: two decimals; quantities and prices two to eight.
+            Assert.Equal(new[] { "TD01", "EUR", "2024-03-01", invoice.Number, "195.20" }, Only(body, "DatiGeneraliDocumento").Elements().Select(x => x.Value));
             var lines = body.Descendants().Where(x => x.Name.LocalName == "DettaglioLinee").ToList();
-            Assert.Equal(new[] { "1", "Translation", "1000", "words", "0.1", "100", "22" }, Values(lines[0]));
-            Assert.Equal(new[] { "2", "Proofreading", "2", "ore", "30", "60", "22" }, Values(lines[1]));
-            Assert.Equal(new[] { "22", "160", "35.2", "I" }, Values(Only(body, "DatiRiepilogo")));
-            Assert.Equal(new[] { "MP05", "2024-03-31", "195.2" }, Values(Only(body, "DettaglioPagamento")));
+            Assert.Equal(new[] { "1", "Translation", "1000.00", "words", "0.10", "100.00", "22.00" }, lines[0].Elements().Select(x => x.Value));
+            Assert.Equal(new[] { "2", "Proofreading", "2.00", "ore", "30.00", "60.00", "22.00" }, lines[1].Elements().Select(x => x.Value));
+            Assert.Equal(new[] { "22.00", "160.00", "35.20", "I" }, Only(body, "DatiRiepilogo").Elements().Select(x => x.Value));
+            Assert.Equal(new[] { "MP05", "2024-03-31", "195.20" }, Only(body, "DettaglioPagamento").Elements().Select(x => x.Value));
             Assert.Equal("TP02", Text(body, "CondizioniPagamento"));
         }
 

@@ -6,10 +6,13 @@
 using System;
 using System.Linq;
 using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Editors;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Enums;
+using NorneVio.Module.BusinessObjects.NonPersistent;
 using NorneVio.Module.BusinessObjects.NonPersistent.Dialog;
+using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Tests.Harness;
 using Xunit;
@@ -185,6 +188,232 @@ namespace NorneVio.Tests.Documents
                     Assert.Equal(new DateTime(2030, 5, 6, 17, 0, 0), os.GetObjectByKey<TranslationJob>(ids[0]).Term);
                     Assert.Equal(new DateTime(2030, 5, 6, 17, 0, 0), os.GetObjectByKey<TranslationJob>(ids[1]).Term);
                     Assert.NotEqual(new DateTime(2030, 5, 6, 17, 0, 0), os.GetObjectByKey<TranslationJob>(ids[2]).Term);
+                }
+            }
+        }
+            [Fact]
+        public void BatchChangeOverwritesTheTickedFieldsOfEverySelectedJob()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid[] ids = new Guid[3];
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    Customer acme = DocumentsTestData.Customer(os, "Acme");
+                    for (int i = 0; i < 3; i++)
+                    {
+                        TranslationJob job = DocumentsTestData.Job(os, acme);
+                        job.PONumber = "PO-" + i;
+                        job.Notes = "old";
+                        ids[i] = job.Id;
+                    }
+                    os.CommitChanges();
+                }
+
+                Window list = DocumentsTestData.ListWith<TranslationJob>(app, ids[0], ids[1]);
+                Window popup = app.Execute(list, "JobBatchChange");
+                var parameters = (BatchChangeParameters)popup.View.CurrentObject;
+                parameters.ActiveNotes = true;
+                parameters.Notes = "batch note";
+                parameters.PO = "PO-77";                     // not ticked: stays as it was
+                app.Accept();
+
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    TranslationJob[] jobs = ids.Select(x => os.GetObjectByKey<TranslationJob>(x)).ToArray();
+                    Assert.Equal(new[] { "batch note", "batch note", "old" }, jobs.Select(x => x.Notes));
+                    Assert.Equal(new[] { "PO-0", "PO-1", "PO-2" }, jobs.Select(x => x.PONumber));
+                }
+            }
+        }
+
+        /// <summary>A month item filters the grid to the jobs dated in that month, a customer item to the customer's jobs.</summary>
+        [Fact]
+        public void QuickFilterFiltersTheGridByMonthAndByCustomer()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                DateTime thisMonth = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    Customer acme = DocumentsTestData.Customer(os, "Acme");
+                    Customer globex = DocumentsTestData.Customer(os, "Globex");
+                    DocumentsTestData.Job(os, acme).Date = thisMonth.AddDays(1);
+                    DocumentsTestData.Job(os, globex).Date = thisMonth.AddDays(2);
+                    DocumentsTestData.Job(os, acme).Date = thisMonth.AddMonths(-1).AddDays(3);
+                    os.CommitChanges();
+                }
+
+                Window list = app.ShowList<TranslationJob>();
+                list.View.CreateControls();
+                var grid = (DevExpress.XtraGrid.Views.Grid.GridView)((DevExpress.XtraGrid.GridControl)((ListView)list.View).Editor.Control).FocusedView;
+                var jobs = list.View.ObjectSpace.GetObjects<TranslationJob>().ToList();
+                Func<string[]> shown = () => jobs.Where(x => new DevExpress.Data.Filtering.Helpers.ExpressionEvaluator(grid.ActiveFilterCriteria).Fit(x))
+                    .Select(x => x.Customer.Name + " " + x.Date.Day).OrderBy(x => x).ToArray();
+
+                app.Execute(list, "JobQuickFilterAction", thisMonth);
+                Assert.Equal(new[] { "Acme 2", "Globex 3" }, shown());
+                app.Execute(list, "JobQuickFilterAction", jobs.First(x => x.Customer.Name == "Acme").Customer);
+                Assert.Equal(new[] { "Acme 2", "Acme 4" }, shown());
+            }
+        }
+
+        [Fact]
+        public void SaveAsTemplateKeepsTheJobAsANamedTemplateThatQuickCreationClones()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid customerId;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
+                {
+                    customerId = DocumentsTestData.Customer(os, "Acme").Id;
+                    os.CommitChanges();
+                }
+
+                Window detail = app.ShowDetail(typeof(TranslationJob));
+                var job = (TranslationJob)detail.View.CurrentObject;
+                job.Customer = detail.View.ObjectSpace.GetObjectByKey<Customer>(customerId);
+                job.Instructions = "Use the glossary";
+                app.AnswerPopup(w => { ((DialogOneString)w.View.CurrentObject).StringValue = "Acme standard"; app.Accept(w); });
+                app.Execute(detail, "JobSaveOptionsAction", "template");
+
+                Guid templateId;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(JobTemplate)))
+                {
+                    JobTemplate template = os.GetObjects<JobTemplate>().Single();
+                    Assert.Equal("Acme standard", template.Name);
+                    Assert.Equal(job.Id, template.Job.Id);
+                    templateId = template.Id;
+                }
+                app.Execute(app.MainWindow, "QuickCreateJobAction", "refresh");
+                Window shown = app.Execute(app.MainWindow, "QuickCreateJobAction", templateId.ToString());
+                var clone = (TranslationJob)shown.View.CurrentObject;
+                Assert.NotEqual(job.Id, clone.Id);
+                Assert.Equal("Acme", clone.Customer.Name);
+                Assert.Equal("Use the glossary", clone.Instructions);
+            }
+        }
+
+        /// <summary>"empty" opens a new job; a customer's item opens a copy of the customer's newest job.</summary>
+        [Fact]
+        public void QuickCreateOpensAnEmptyJobOrACopyOfTheCustomersLatestJob()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid customerId;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    Customer acme = DocumentsTestData.Customer(os, "Acme");
+                    customerId = acme.Id;
+                    TranslationJob old = DocumentsTestData.Job(os, acme);
+                    old.Date = DateTime.Today.AddDays(-10);
+                    old.Instructions = "old";
+                    TranslationJob latest = DocumentsTestData.Job(os, acme);
+                    latest.Date = DateTime.Today.AddDays(-1);
+                    latest.Instructions = "latest";
+                    os.CommitChanges();
+                }
+
+                Window empty = app.Execute(app.MainWindow, "QuickCreateJobAction", "empty");
+                Assert.Null(((TranslationJob)empty.View.CurrentObject).Customer);
+                app.Execute(app.MainWindow, "QuickCreateJobAction", "refresh");
+                Window copy = app.Execute(app.MainWindow, "QuickCreateJobAction", customerId.ToString());
+                var job = (TranslationJob)copy.View.CurrentObject;
+                Assert.True(job.Session.IsNewObject(job));
+                Assert.Equal("latest", job.Instructions);
+                Assert.Equal(customerId, job.Customer.Id);
+            }
+        }
+
+        /// <summary>The job becomes a line of the invoice picked from the customer's invoices.</summary>
+        [Fact]
+        public void SaveAndAddToExistingInvoiceAddsTheJobAsALineOfThePickedInvoice()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid invoiceId, jobId, otherId;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    Customer acme = DocumentsTestData.Customer(os, "Acme");
+                    WorkingType translation = DocumentsTestData.WorkType(os, "Translation");
+                    TranslationJob other = DocumentsTestData.Job(os, acme, translation, 100, 1m);
+                    otherId = other.Id;
+                    jobId = DocumentsTestData.Job(os, acme, translation, 1000, 0.1m).Id;
+                    os.CommitChanges();
+                    Invoice invoice = os.CreateObject<Invoice>();
+                    invoice.CreateOnBasisOfTranslationProject(new System.Collections.Generic.List<TranslationJob> { other });
+                    os.CommitChanges();
+                    invoiceId = invoice.Id;
+                }
+
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(TranslationJob)).GetObjectByKey<TranslationJob>(jobId));
+                Window picker = app.Execute(detail, "JobSaveOptionsAction", "invoice_add");
+                app.Select(picker, picker.View.ObjectSpace.GetObjectByKey<Invoice>(invoiceId));
+                app.Accept();
+
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
+                {
+                    Invoice invoice = os.GetObjectByKey<Invoice>(invoiceId);
+                    Assert.Equal(new[] { jobId, otherId }.OrderBy(x => x), invoice.InvoiceDetailCollection.Select(x => x.TranslationJob.Id).OrderBy(x => x));
+                    Assert.Equal(100m, invoice.InvoiceDetailCollection.Single(x => x.TranslationJob.Id == jobId).Amount);
+                }
+                Assert.Single(app.Messages);
+            }
+        }
+
+        /// <summary>The mail goes to the job's contact with the picked files; a job without a contact gets an error.</summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void WriteMessageToPMComposesAMailWithThePickedJobFiles(bool withContact)
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                string folder = System.IO.Path.Combine(db.Folder, "job files");
+                System.IO.Directory.CreateDirectory(folder);
+                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "source.docx"), "s");
+                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "target.docx"), "t");
+                Guid jobId;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    TranslationJob job = DocumentsTestData.Job(os, DocumentsTestData.Customer(os, "Acme"));
+                    job.Folder = folder;
+                    if (withContact)
+                    {
+                        job.CustomerContact = os.CreateObject<Employee>();
+                        job.CustomerContact.FirstName = "Ann";
+                        job.CustomerContact.Email = "ann@acme.test";
+                    }
+                    os.CommitChanges();
+                    jobId = job.Id;
+                }
+
+                Window list = DocumentsTestData.ListWith<TranslationJob>(app, jobId);
+                app.AnswerPopup(w =>
+                {
+                    Frame files = ((ListPropertyEditor)((DetailView)w.View).FindItem("Files")).Frame;
+                    app.Select(files, ((System.Collections.IEnumerable)((ListView)files.View).CollectionSource.List).Cast<object>().ToArray());
+                    app.Accept(w);
+                });
+                Window shown = app.Execute(list, "JobWriteMessageToPMAction");
+
+                if (withContact)
+                {
+                    var mail = Assert.IsType<MailSenderMessage>(shown.View.CurrentObject);
+                    Assert.Equal(jobId, mail.Job.Id);
+                    Assert.Equal("ann@acme.test", mail.MailMessageRecipientCollection.Single().Email);
+                    Assert.Equal(new[] { "source.docx", "target.docx" }, mail.MailMessageExternalAttachmentCollection.Select(x => System.IO.Path.GetFileName(x.FilePath)).OrderBy(x => x));
+                }
+                else
+                {
+                    Assert.Same(list, shown);
+                    Assert.Single(app.Messages);
                 }
             }
         }

@@ -6,8 +6,8 @@
  * handlers attached (logon form, compatibility check, formatting culture, exception handler, audit
  * settings) and its connection made by Program's own PrepareDatabase, which reads ProgramSettings.
  * Only the showing is replaced: windows stay open as frames (no forms shown), messages are
- * collected, the logon window is filled and accepted in code, and the main window has a hidden
- * form (controllers post work to it) and a template that keeps its caption and status lines.
+ * collected, the logon window is filled and accepted in code, and the main window's form and
+ * template is one hidden form (controllers post work to it) that keeps its caption and status lines.
  * After Start the main window shows the startup navigation item's view, as in the program.
  *
  * LocalDatabase is one local database for a test: a fresh temp folder that ProgramSettings.xml names
@@ -27,6 +27,7 @@
  *                                                         //   app.Execute(w, "Id", value) for a parametrized action
  *       Window detail = app.ShowDetail(obj);              // a detail view of obj in its own object space (or of a new object: ShowDetail(typeof(T)))
  *       app.Accept(); app.Cancel();                       // OK / Cancel of the newest popup (app.Popup)
+ *       app.AnswerPopup(w => { ...; app.Accept(w); });    // answers the next modal popup while it is shown
  *       app.Messages                                      // ShowMessage texts and message-box texts, in order
  *       app.Exceptions, app.LogonErrors, app.Caption      // handled errors, refused logons, main window title
  *   }
@@ -263,11 +264,10 @@ namespace NorneVio.Tests.Harness
         /// </summary>
         protected override void ShowMainWindow(Window mainWindow)
         {
-            var form = new Form { ShowInTaskbar = false };
-            IntPtr handle = form.Handle;
-            ((WinWindow)mainWindow).Form = form;
+            MainTemplate = new HeadlessTemplate { ShowInTaskbar = false };
+            IntPtr handle = MainTemplate.Handle;
+            ((WinWindow)mainWindow).Form = MainTemplate;
             ActivateMainWindow(mainWindow);
-            MainTemplate = new HeadlessTemplate();
             mainWindow.SetTemplate(MainTemplate);
             Application.DoEvents();
         }
@@ -373,6 +373,20 @@ namespace NorneVio.Tests.Harness
             return string.Join(",", list.GetKeys().Select(x => x + "=" + list[x]));
         }
 
+        private readonly Queue<Action<Window>> popupAnswers = new Queue<Action<Window>>();
+
+        /// <summary>The next modal popup is answered while it is shown (for code that reads the answer after ShowViewInPopupWindow
+        /// returns): the action gets the popup window, fills its view and calls Accept(window) or Cancel(window).</summary>
+        public void AnswerPopup(Action<Window> answer)
+        {
+            popupAnswers.Enqueue(answer);
+        }
+
+        public void Accept(Window popup)
+        {
+            popup.GetController<DialogController>().AcceptAction.DoExecute();
+        }
+
         public void Accept()
         {
             Popup.GetController<DialogController>().AcceptAction.DoExecute();
@@ -452,20 +466,20 @@ namespace NorneVio.Tests.Harness
             Dialogs.Deactivate();
         }
 
-        private static readonly Dictionary<object, int> liveApps = new Dictionary<object, int>();
+        private static readonly Dictionary<string, int> liveApps = new Dictionary<string, int>();
 
         /// <summary>
         /// The XPO stand-in keeps a database's committed objects in memory for the whole process;
         /// a new process reads the file again. So that a restart in the same test process reads the
         /// file too (after a restore, say), its copy of this database is dropped when the last
-        /// application on it ends.
+        /// application on it ends. The program's "evvavoApplication" value forgets this application.
         /// </summary>
         private void ForgetStoredObjects()
         {
-            var stores = StoreType.GetField("stores", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null) as IDictionary;
-            if (stores == null)
-                throw new MissingMemberException("DevExpress.Xpo.ObjectStore.stores");
-            object key = DatabaseKey();
+            var current = DevExpress.Persistent.Base.ValueManager.GetValueManager<DevExpress.ExpressApp.XafApplication>("evvavoApplication");
+            if (current.Value == this)
+                current.Value = null;
+            string key = DatabaseKey();
             lock (liveApps)
             {
                 int live;
@@ -477,13 +491,12 @@ namespace NorneVio.Tests.Harness
                 }
                 liveApps.Remove(key);
             }
-            lock (stores)
-                stores.Remove(key);
+            DevExpress.Xpo.ObjectStoreCache.Drop(key);
         }
 
         private void CountLiveApp()
         {
-            object key = DatabaseKey();
+            string key = DatabaseKey();
             lock (liveApps)
             {
                 int live;
@@ -492,18 +505,10 @@ namespace NorneVio.Tests.Harness
             }
         }
 
-        private static Type StoreType
+        /// <summary>This application's database (its connection string).</summary>
+        private string DatabaseKey()
         {
-            get { return typeof(DevExpress.Xpo.Session).Assembly.GetType("DevExpress.Xpo.ObjectStore", true); }
-        }
-
-        /// <summary>The stand-in's key of this application's database (server or file and database name).</summary>
-        private object DatabaseKey()
-        {
-            MethodInfo databaseKey = StoreType.GetMethod("DatabaseKey", BindingFlags.NonPublic | BindingFlags.Static);
-            if (databaseKey == null)
-                throw new MissingMethodException("DevExpress.Xpo.ObjectStore", "DatabaseKey");
-            return databaseKey.Invoke(null, new object[] { Connection != null ? Connection.ConnectionString : ConnectionString });
+            return Connection != null ? Connection.ConnectionString : ConnectionString;
         }
 
         private sealed class HeadlessStrategy : MdiShowViewStrategy
@@ -515,8 +520,11 @@ namespace NorneVio.Tests.Harness
                 this.app = app;
             }
 
+            /// <summary>A modal window answered by the next queued AnswerPopup while it is shown, as a modal form returns after its OK/Cancel.</summary>
             protected override void ShowWindow(Window window, bool modal)
             {
+                if (modal && app.popupAnswers.Count > 0)
+                    app.popupAnswers.Dequeue()(window);
             }
 
             protected override void ShowMessageCore(MessageOptions options)
@@ -574,6 +582,7 @@ namespace NorneVio.Tests.Harness
         public void Activate()
         {
             active = this;
+            ForgetClosedModalForm(null, EventArgs.Empty);
             if (watcher != null || string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
                 return;
             if (!threadExceptionHandled)
@@ -593,8 +602,23 @@ namespace NorneVio.Tests.Harness
                 active = null;
         }
 
+        /// <summary>
+        /// Mono leaves the thread's application context on the last modal form (MainForm) after its loop ends when no
+        /// other message loop runs (tests), and a tool strip made later asks that disposed form for its handle and fails.
+        /// A context whose form is disposed is let go.
+        /// </summary>
+        private static void ForgetClosedModalForm(object sender, EventArgs e)
+        {
+            Type thread = typeof(Application).GetNestedType("MWFThread", BindingFlags.NonPublic);
+            object current = thread?.GetProperty("Current", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+            PropertyInfo context = thread?.GetProperty("Context", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            if (current != null && context != null && (context.GetValue(current) as ApplicationContext)?.MainForm?.IsDisposed == true)
+                context.SetValue(current, null);
+        }
+
         private void AnswerOpenDialogs()
         {
+            ForgetClosedModalForm(null, EventArgs.Empty);
             foreach (Form form in stopped.ToList())
             {
                 stopped.Remove(form);
@@ -602,6 +626,8 @@ namespace NorneVio.Tests.Harness
             }
             foreach (Form form in Application.OpenForms.Cast<Form>().Where(x => x.Modal && x.Visible).ToList())
             {
+                form.Disposed -= ForgetClosedModalForm;
+                form.Disposed += ForgetClosedModalForm;
                 FieldInfo text = form.GetType().GetField("msgbox_text", Instance);
                 FieldInfo owner = form.GetType().GetField("owner", Instance);
                 if (text != null)
@@ -651,8 +677,9 @@ namespace NorneVio.Tests.Harness
         }
     }
 
-    /// <summary>The main window's template without a form: keeps the caption and status lines it is given.</summary>
-    public sealed class HeadlessTemplate : IWindowTemplate
+    /// <summary>The main window's template, a form never shown (the program's long operations parent their
+    /// wait form on it): keeps the caption and status lines it is given.</summary>
+    public sealed class HeadlessTemplate : Form, IWindowTemplate
     {
         public string Caption { get; private set; }
         public List<string> Status { get; } = new List<string>();

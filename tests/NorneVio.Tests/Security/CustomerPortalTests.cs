@@ -2,11 +2,10 @@
  * Customer portal, logged on as a user of the Customer role linked to a customer: the main window's
  * "edit my info" opens the user's own customer in the limited view (MainWindowController maps the
  * view id) and saves it; new jobs, projects and quotes opened in their limited views get their
- * initial status and the user's customer. Views are given their controls as showing them does.
- * Download of an invoice or quote PDF (CustomerPortalInvoiceListController,
- * CustomerPortalQuoteListController) writes through ResponseWriter of the web front end, which is
- * not part of this program, so it has no test here. Staff notification is not asserted: the stand-in filters reads in every
- * object space, so HelpersNotifications finds no staff user in a portal session.
+ * initial status and the user's customer. Each save notifies the staff (Admin). Views are given
+ * their controls as showing them does. Download of an invoice or quote PDF
+ * (CustomerPortalInvoiceListController, CustomerPortalQuoteListController) writes through
+ * ResponseWriter of the web front end, which is not part of this program, so it has no test here.
  */
 using DevExpress.ExpressApp;
 using NorneVio.Module.BusinessObjects.Doc;
@@ -48,6 +47,7 @@ namespace NorneVio.Tests.Security
                     acme.City = "Oslo";
                     app.Execute(profile, "Save");
                     Assert.False(app.Action(profile, "SaveAndClose").Active.ResultValue);
+                    Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.StartsWith("Customer Acme changed own profile."));
                 }
                 using (HeadlessApp app = db.Start(SecurityTestApp.AdminPassword))
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
@@ -88,6 +88,7 @@ namespace NorneVio.Tests.Security
                     }
                     app.Execute(detail, "Save");
                     Assert.False(detail.View.ObjectSpace.IsNewObject(record));
+                    Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.StartsWith("A customer has created a new " + type.Name.Replace("Translation", string.Empty).ToLowerInvariant() + "."));
                 }
             }
         }

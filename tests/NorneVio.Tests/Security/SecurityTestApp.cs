@@ -44,6 +44,16 @@ namespace NorneVio.Tests.Security
             return user;
         }
 
+        /// <summary>The texts of the in-app notifications stored for Admin (the staff), read in a fresh object space.</summary>
+        public static string[] StaffNotifications(HeadlessApp app)
+        {
+            using (IObjectSpace os = app.CreateObjectSpace(typeof(NorneVio.Module.BusinessObjects.Other.MyNotification)))
+            {
+                return os.GetObjects<NorneVio.Module.BusinessObjects.Other.MyNotification>()
+                    .Where(x => x.User != null && x.User.UserName == "Admin").Select(x => x.NotificationMessage).ToArray();
+            }
+        }
+
         /// <summary>Setup and Start with the logon form filled with the user's name and Password.</summary>
         public static HeadlessApp LogOn(LocalDatabase db, string userName)
         {

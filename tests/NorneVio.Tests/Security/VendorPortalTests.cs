@@ -3,13 +3,13 @@
  * assignment list (MainWindowController maps the list view id) shows only the contractor's own
  * assignments; partial and final delivery upload files and add notes to the selected assignment,
  * the final one also needs every checklist item confirmed and marks the assignment Delivered; the
- * profile change request and a saved supplier invoice end with their confirmation messages. Staff
- * notification is not asserted: the stand-in filters reads in every object space, so
- * HelpersNotifications finds no staff user in a portal session.
+ * profile change request (from "My professional info") and a saved supplier invoice end with their
+ * confirmation messages. Each job notifies the staff (Admin).
  */
 using System.Linq;
 using DevExpress.Data.Filtering;
 using DevExpress.ExpressApp;
+using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Enums;
 using NorneVio.Module.BusinessObjects.NonPersistent;
@@ -57,7 +57,7 @@ namespace NorneVio.Tests.Security
             return own;
         }
 
-        [Fact(Skip = "Stand-in fault: PopupWindowShowAction.GetPopupWindowParams (stubs/DevExpress/ExpressApp/Actions.cs) raises CustomizePopupWindowParams with e.DialogController null, so VendorPortalDeliveryAction_CustomizePopupWindowParams throws at e.DialogController.Accepting")]
+        [Fact]
         public void FinalDeliveryNeedsTheChecklistThenUploadsFilesAddsNotesAndMarksDelivered()
         {
             using (var db = new LocalDatabase())
@@ -83,6 +83,7 @@ namespace NorneVio.Tests.Security
                     Assert.Equal(new byte[] { 1, 2, 3 }, own.InternalFileAttachmentCollection.Single().File.Content);
                     Assert.Contains("Your files has been successfully uploaded.", app.Messages);
                     Assert.False(list.View.ObjectSpace.IsModified);
+                    Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.StartsWith("Vendor Vera partially or fully delivered"));
                 }
             }
         }
@@ -118,14 +119,15 @@ namespace NorneVio.Tests.Security
                 PrepareVendor(db);
                 using (HeadlessApp app = SecurityTestApp.LogOn(db, "vera"))
                 {
-                    IObjectSpace os = app.CreateObjectSpace(typeof(Contractor));
-                    Window profile = app.ShowDetail(os.GetObjects<Contractor>().Single());
+                    Window profile = app.Execute(app.MainWindow, "VendorPortalEditMyInfoAction");
                     Assert.Equal("Contractor_DetailView_Vendor", profile.View.Id);
+                    Assert.Equal("Vera", ((Contractor)profile.View.CurrentObject).Name);
                     Window popup = app.Execute(profile, "VendorPortalRequestChanges");
                     ((DialogOneString)popup.View.CurrentObject).StringValue = "New bank account";
                     app.Accept();
 
                     Assert.Contains("Your request has been sent. Thank you!", app.Messages);
+                    Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.Contains("Description of requested changes:" + System.Environment.NewLine + "New bank account"));
                 }
             }
         }
@@ -140,11 +142,12 @@ namespace NorneVio.Tests.Security
                 {
                     Window detail = app.Execute(app.ShowList<InvoiceIn>(), "New");
                     var invoice = (InvoiceIn)detail.View.CurrentObject;
-                    invoice.Contractor = detail.View.ObjectSpace.GetObjects<Contractor>().Single();
+                    invoice.Contractor = detail.View.ObjectSpace.GetObject(((PermissionPolicyUserEvvavo)SecuritySystem.CurrentUser).Contractor);
                     invoice.Number = "V-1";
                     app.Execute(detail, "Save");
 
                     Assert.Contains("Your invoice has been successfully created/updated.", app.Messages);
+                    Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.StartsWith("Vendor Vera registered an invoice nr. V-1"));
                 }
             }
         }

@@ -174,7 +174,7 @@ namespace NorneVio.Module.Controllers.Dashboard
 
 				// This synthetic root is the top of the entry tree; apply changes finds it again
 				// by having no parent and the caption "Root".
-				DashboardItemEvvavo root = ObjectSpace.CreateObject<DashboardItemEvvavo>();
+				DashboardItemEvvavo root = new DashboardItemEvvavo(ObjectSpace);
 				root.IsGroup = true;
 				root.ID = "root";
 				root.Caption = "Root";
@@ -479,8 +479,8 @@ namespace NorneVio.Module.Controllers.Dashboard
 		}
 
 		/// <summary>
-		/// Entries are checked before the model is touched. Every widget must have a view, and
-		/// every entry in ViewList, groups included, must have an entity type.
+		/// Entries are checked before the model is touched. Every widget must have a view and an
+		/// entity type; groups have neither.
 		/// </summary>
 		private void ManageDashboardApplyChanges_Execute(object sender, SimpleActionExecuteEventArgs e)
 		{
@@ -489,7 +489,7 @@ namespace NorneVio.Module.Controllers.Dashboard
 				Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages\\Dashboard", "ApplyChangesErrorNoView"), InformationType.Error);
 				return;
 			}
-			if (ViewList.Count(x => x.EntityType == null) > 0)
+			if (ViewList.Count(x => x.IsGroup == false && x.EntityType == null) > 0)
 			{
 				Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages\\Dashboard", "ApplyChangesErrorNoEntityType"), InformationType.Error);
 				return;

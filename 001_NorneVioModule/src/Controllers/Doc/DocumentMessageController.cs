@@ -43,7 +43,8 @@ namespace NorneVio.Module.Controllers.Doc {
         public DocumentMessageController() {
             InitializeComponent();
             TargetObjectType = typeof(DocumentMessage);
-            TargetViewType = ViewType.DetailView;
+            // The messages are shown as the nested list of a quote's, job's or project's collection.
+            TargetViewType = ViewType.ListView;
         }
         protected override void OnActivated() {
             base.OnActivated();

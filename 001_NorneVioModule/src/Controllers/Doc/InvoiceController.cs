@@ -348,10 +348,11 @@ namespace NorneVio.Module.Controllers.Doc
                             {
                                 // Adds the remaining due to the detail, the payment total and the
                                 // payment's Charges. With a due of 2.50 on a detail of 97.50, the
-                                // detail becomes 100.00 and Charges grows by 2.50.
+                                // detail becomes 100.00 and Charges grows by 2.50. In one currency
+                                // both amounts of the detail are equal.
                                 decimal due = invoice.AmountDue;
                                 pd.Amount += due;
-                                pd.AmountInvoiceCurrency += due;
+                                pd.AmountInvoiceCurrency = pd.Amount;
                                 pd.Payment.Amount += due;
                                 pd.Payment.Charges += due;
                                 paymentList.Add(pd.Payment);

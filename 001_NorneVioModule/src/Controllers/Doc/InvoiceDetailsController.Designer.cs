@@ -48,7 +48,7 @@ namespace NorneVio.Module.Controllers.Doc
             this.InvoiceAddJobAction.PaintStyle = DevExpress.ExpressApp.Templates.ActionItemPaintStyle.CaptionAndImage;
             this.InvoiceAddJobAction.TargetViewId = "";
             this.InvoiceAddJobAction.TargetViewNesting = DevExpress.ExpressApp.Nesting.Nested;
-            this.InvoiceAddJobAction.TargetViewType = DevExpress.ExpressApp.ViewType.DetailView;
+            this.InvoiceAddJobAction.TargetViewType = DevExpress.ExpressApp.ViewType.ListView;
             this.InvoiceAddJobAction.ToolTip = "Add a job to the invoice";
             this.InvoiceAddJobAction.TypeOfView = typeof(DevExpress.ExpressApp.ListView);
             this.InvoiceAddJobAction.CustomizePopupWindowParams += new DevExpress.ExpressApp.Actions.CustomizePopupWindowParamsEventHandler(this.InvoiceAddJobAction_CustomizePopupWindowParams);
@@ -65,7 +65,7 @@ namespace NorneVio.Module.Controllers.Doc
             this.InvoiceReloadJobDataAction.SelectionDependencyType = DevExpress.ExpressApp.Actions.SelectionDependencyType.RequireSingleObject;
             this.InvoiceReloadJobDataAction.TargetViewId = "";
             this.InvoiceReloadJobDataAction.TargetViewNesting = DevExpress.ExpressApp.Nesting.Nested;
-            this.InvoiceReloadJobDataAction.TargetViewType = DevExpress.ExpressApp.ViewType.DetailView;
+            this.InvoiceReloadJobDataAction.TargetViewType = DevExpress.ExpressApp.ViewType.ListView;
             this.InvoiceReloadJobDataAction.ToolTip = "Click to reload data of the selected job (for example, when job amount was changed" +
     ")";
             this.InvoiceReloadJobDataAction.TypeOfView = typeof(DevExpress.ExpressApp.ListView);
@@ -83,7 +83,7 @@ namespace NorneVio.Module.Controllers.Doc
             this.InvoiceAddExpenseAction.PaintStyle = DevExpress.ExpressApp.Templates.ActionItemPaintStyle.CaptionAndImage;
             this.InvoiceAddExpenseAction.TargetViewId = "";
             this.InvoiceAddExpenseAction.TargetViewNesting = DevExpress.ExpressApp.Nesting.Nested;
-            this.InvoiceAddExpenseAction.TargetViewType = DevExpress.ExpressApp.ViewType.DetailView;
+            this.InvoiceAddExpenseAction.TargetViewType = DevExpress.ExpressApp.ViewType.ListView;
             this.InvoiceAddExpenseAction.ToolTip = "Add an amount from Expenses list. Allows to select expense document and create a " +
     "new invoice row not linked with translation job.";
             this.InvoiceAddExpenseAction.TypeOfView = typeof(DevExpress.ExpressApp.ListView);

@@ -27,7 +27,7 @@ namespace NorneVio.Module.Controllers.Doc
         {
             InitializeComponent();
             TargetObjectType = typeof(InvoiceDetail);
-            TargetViewType = DevExpress.ExpressApp.ViewType.DetailView;
+            TargetViewType = DevExpress.ExpressApp.ViewType.ListView;
             TargetViewId = "Invoice_InvoiceDetailCollection_ListView;Invoice_InvoiceDetailCollection_ListView_Add";
         }
         protected override void OnActivated()

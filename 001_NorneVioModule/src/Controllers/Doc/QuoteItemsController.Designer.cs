@@ -23,7 +23,7 @@ namespace NorneVio.Module.Controllers.Doc {
             this.QuoteDetailInsertSetOfTasks.ImageName = "spr.taskset";
             this.QuoteDetailInsertSetOfTasks.ItemType = DevExpress.ExpressApp.Actions.SingleChoiceActionItemType.ItemIsOperation;
             this.QuoteDetailInsertSetOfTasks.ShowItemsOnClick = true;
-            this.QuoteDetailInsertSetOfTasks.TargetViewType = DevExpress.ExpressApp.ViewType.DetailView;
+            this.QuoteDetailInsertSetOfTasks.TargetViewType = DevExpress.ExpressApp.ViewType.ListView;
             this.QuoteDetailInsertSetOfTasks.ToolTip = "To create/edit new sets, go to Reference data - Sets of job tasks";
             this.QuoteDetailInsertSetOfTasks.TypeOfView = typeof(DevExpress.ExpressApp.ListView);
             this.QuoteDetailInsertSetOfTasks.Execute += new DevExpress.ExpressApp.Actions.SingleChoiceActionExecuteEventHandler(this.QuoteDetailInsertSetOfTasks_Execute);

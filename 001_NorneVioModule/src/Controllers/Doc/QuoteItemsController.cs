@@ -34,7 +34,8 @@ namespace NorneVio.Module.Controllers.Doc {
         public QuoteItemsController() {
             InitializeComponent();
             TargetObjectType = typeof(QuoteItem);
-            TargetViewType = ViewType.DetailView;
+            // The items are shown as the nested list of the quote's QuoteItemCollection.
+            TargetViewType = ViewType.ListView;
         }
         protected override void OnActivated() {
             base.OnActivated();

@@ -25,7 +25,7 @@ namespace NorneVio.Module.Controllers.Doc {
             this.AssignmentAddCandidateAction.ImageName = "Actions_AddCircled";
             this.AssignmentAddCandidateAction.PaintStyle = DevExpress.ExpressApp.Templates.ActionItemPaintStyle.Image;
             this.AssignmentAddCandidateAction.TargetViewNesting = DevExpress.ExpressApp.Nesting.Nested;
-            this.AssignmentAddCandidateAction.TargetViewType = DevExpress.ExpressApp.ViewType.DetailView;
+            this.AssignmentAddCandidateAction.TargetViewType = DevExpress.ExpressApp.ViewType.ListView;
             this.AssignmentAddCandidateAction.ToolTip = "Add a candidate from a list of available contractors";
             this.AssignmentAddCandidateAction.TypeOfView = typeof(DevExpress.ExpressApp.ListView);
             this.AssignmentAddCandidateAction.CustomizePopupWindowParams += new DevExpress.ExpressApp.Actions.CustomizePopupWindowParamsEventHandler(this.AssignmentAddCandidateAction_CustomizePopupWindowParams);

@@ -35,7 +35,7 @@ namespace NorneVio.Module.Controllers.Doc {
         public TranslationAssignmentCandidatesController() {
             InitializeComponent();
             TargetObjectType = typeof(TranslationAssignmentPick);
-            TargetViewType = ViewType.DetailView;
+            TargetViewType = ViewType.ListView;
             TargetViewId = "TranslationAssignment_TranslationAssignmentPickCollection_ListView";
         }
         protected override void OnActivated() {

@@ -178,6 +178,9 @@ namespace NorneVio.Module.Controllers.Trados
                     return;
                 }
                 project.GroupShareId = selProject.ProjectId;
+                // Saved before the jobs change: saving a job reloads its project, which would
+                // drop an unsaved id.
+                this.ObjectSpace.CommitChanges();
                 // Every existing job is marked as GroupShare-linked with the chosen id. CreateJob
                 // treats a job as already present only when its LinkedCatToolProjectId equals
                 // GroupShareId, so this stops a later sync from duplicating these jobs.
@@ -592,6 +595,8 @@ namespace NorneVio.Module.Controllers.Trados
                 // StudioSync later needs TradosProjectFilePath.
                 project.TradosProjectId = selProject.Id.ToString();
                 project.TradosProjectFilePath = selProject.ProjectFilePath;
+                // Saved before the jobs change, as in Link.
+                this.ObjectSpace.CommitChanges();
                 foreach (TranslationJob job in project.TranslationJobCollection)
                 {
                     job.LinkedCatTool = CATTool.Trados;
@@ -614,6 +619,8 @@ namespace NorneVio.Module.Controllers.Trados
             // null, in the view's ObjectSpace, then committed together.
             project.TradosProjectId = string.Empty;
             project.TradosProjectFilePath = string.Empty;
+            // Saved before the jobs change, as in Link.
+            this.ObjectSpace.CommitChanges();
             foreach (TranslationJob job in project.TranslationJobCollection)
             {
                 // * we do not clear CAT tool language files because they are still new/extracted etc. and language pairs are the same as the ones which job is based on

@@ -6,6 +6,7 @@
  * values the program sets only sometimes are written only when set.
  */
 using System;
+using System.Globalization;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
@@ -14,6 +15,29 @@ namespace NorneVio.Module.EInvoices.Italy
     public static class FatturaPANamespace
     {
         public const string Uri = "http://ivaservizi.agenziaentrate.gov.it/docs/xsd/fatture/v1.2";
+    }
+
+    /// <summary>
+    /// Numbers as the schema's types write them: amounts and rates with two decimals
+    /// (Amount2DecimalType, RateType), quantities and prices with two to eight (QuantitaType,
+    /// Amount8DecimalType); a point as the separator.
+    /// </summary>
+    public static class FatturaPANumber
+    {
+        public static string Amount(decimal value)
+        {
+            return value.ToString("0.00", CultureInfo.InvariantCulture);
+        }
+
+        public static string Amount8(decimal value)
+        {
+            return Math.Round(value, 8).ToString("0.00######", CultureInfo.InvariantCulture);
+        }
+
+        public static decimal Parse(string value)
+        {
+            return decimal.Parse(value, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
+        }
     }
 
     #region Document
@@ -179,13 +203,16 @@ namespace NorneVio.Module.EInvoices.Italy
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
         public string NumeroREA { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlIgnore]
         public decimal CapitaleSociale { get; set; }
+
+        [XmlElement("CapitaleSociale", Form = XmlSchemaForm.Unqualified)]
+        public string CapitaleSocialeText { get { return FatturaPANumber.Amount(CapitaleSociale); } set { CapitaleSociale = FatturaPANumber.Parse(value); } }
 
         /// <summary>
         /// The share capital is optional; a zero capital is left out.
         /// </summary>
-        public bool ShouldSerializeCapitaleSociale()
+        public bool ShouldSerializeCapitaleSocialeText()
         {
             return CapitaleSociale != 0;
         }
@@ -271,8 +298,11 @@ namespace NorneVio.Module.EInvoices.Italy
         [XmlElement("ScontoMaggiorazione", Form = XmlSchemaForm.Unqualified)]
         public ScontoMaggiorazioneType[] ScontoMaggiorazione { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlIgnore]
         public decimal ImportoTotaleDocumento { get; set; }
+
+        [XmlElement("ImportoTotaleDocumento", Form = XmlSchemaForm.Unqualified)]
+        public string ImportoTotaleDocumentoText { get { return FatturaPANumber.Amount(ImportoTotaleDocumento); } set { ImportoTotaleDocumento = FatturaPANumber.Parse(value); } }
     }
 
     [Serializable]
@@ -282,11 +312,17 @@ namespace NorneVio.Module.EInvoices.Italy
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
         public TipoRitenutaType TipoRitenuta { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlIgnore]
         public decimal ImportoRitenuta { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlElement("ImportoRitenuta", Form = XmlSchemaForm.Unqualified)]
+        public string ImportoRitenutaText { get { return FatturaPANumber.Amount(ImportoRitenuta); } set { ImportoRitenuta = FatturaPANumber.Parse(value); } }
+
+        [XmlIgnore]
         public decimal AliquotaRitenuta { get; set; }
+
+        [XmlElement("AliquotaRitenuta", Form = XmlSchemaForm.Unqualified)]
+        public string AliquotaRitenutaText { get { return FatturaPANumber.Amount(AliquotaRitenuta); } set { AliquotaRitenuta = FatturaPANumber.Parse(value); } }
 
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
         public CausalePagamentoType CausalePagamento { get; set; }
@@ -299,11 +335,17 @@ namespace NorneVio.Module.EInvoices.Italy
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
         public TipoScontoMaggiorazioneType Tipo { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlIgnore]
         public decimal Percentuale { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlElement("Percentuale", Form = XmlSchemaForm.Unqualified)]
+        public string PercentualeText { get { return FatturaPANumber.Amount(Percentuale); } set { Percentuale = FatturaPANumber.Parse(value); } }
+
+        [XmlIgnore]
         public decimal Importo { get; set; }
+
+        [XmlElement("Importo", Form = XmlSchemaForm.Unqualified)]
+        public string ImportoText { get { return FatturaPANumber.Amount(Importo); } set { Importo = FatturaPANumber.Parse(value); } }
     }
 
     /// <summary>
@@ -352,23 +394,40 @@ namespace NorneVio.Module.EInvoices.Italy
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
         public string Descrizione { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlIgnore]
         public decimal Quantita { get; set; }
+
+        [XmlElement("Quantita", Form = XmlSchemaForm.Unqualified)]
+        public string QuantitaText { get { return FatturaPANumber.Amount8(Quantita); } set { Quantita = FatturaPANumber.Parse(value); } }
 
         [XmlIgnore]
         public bool QuantitaSpecified { get; set; }
 
+        public bool ShouldSerializeQuantitaText()
+        {
+            return QuantitaSpecified;
+        }
+
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
         public string UnitaMisura { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlIgnore]
         public decimal PrezzoUnitario { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlElement("PrezzoUnitario", Form = XmlSchemaForm.Unqualified)]
+        public string PrezzoUnitarioText { get { return FatturaPANumber.Amount8(PrezzoUnitario); } set { PrezzoUnitario = FatturaPANumber.Parse(value); } }
+
+        [XmlIgnore]
         public decimal PrezzoTotale { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlElement("PrezzoTotale", Form = XmlSchemaForm.Unqualified)]
+        public string PrezzoTotaleText { get { return FatturaPANumber.Amount8(PrezzoTotale); } set { PrezzoTotale = FatturaPANumber.Parse(value); } }
+
+        [XmlIgnore]
         public decimal AliquotaIVA { get; set; }
+
+        [XmlElement("AliquotaIVA", Form = XmlSchemaForm.Unqualified)]
+        public string AliquotaIVAText { get { return FatturaPANumber.Amount(AliquotaIVA); } set { AliquotaIVA = FatturaPANumber.Parse(value); } }
 
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
         public RitenutaType? Ritenuta { get; set; }
@@ -383,14 +442,23 @@ namespace NorneVio.Module.EInvoices.Italy
     [XmlType(Namespace = FatturaPANamespace.Uri)]
     public class DatiRiepilogoType
     {
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlIgnore]
         public decimal AliquotaIVA { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlElement("AliquotaIVA", Form = XmlSchemaForm.Unqualified)]
+        public string AliquotaIVAText { get { return FatturaPANumber.Amount(AliquotaIVA); } set { AliquotaIVA = FatturaPANumber.Parse(value); } }
+
+        [XmlIgnore]
         public decimal ImponibileImporto { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlElement("ImponibileImporto", Form = XmlSchemaForm.Unqualified)]
+        public string ImponibileImportoText { get { return FatturaPANumber.Amount(ImponibileImporto); } set { ImponibileImporto = FatturaPANumber.Parse(value); } }
+
+        [XmlIgnore]
         public decimal Imposta { get; set; }
+
+        [XmlElement("Imposta", Form = XmlSchemaForm.Unqualified)]
+        public string ImpostaText { get { return FatturaPANumber.Amount(Imposta); } set { Imposta = FatturaPANumber.Parse(value); } }
 
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
         public EsigibilitaIVAType EsigibilitaIVA { get; set; }
@@ -417,8 +485,11 @@ namespace NorneVio.Module.EInvoices.Italy
         [XmlElement(Form = XmlSchemaForm.Unqualified, DataType = "date")]
         public DateTime DataScadenzaPagamento { get; set; }
 
-        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        [XmlIgnore]
         public decimal ImportoPagamento { get; set; }
+
+        [XmlElement("ImportoPagamento", Form = XmlSchemaForm.Unqualified)]
+        public string ImportoPagamentoText { get { return FatturaPANumber.Amount(ImportoPagamento); } set { ImportoPagamento = FatturaPANumber.Parse(value); } }
     }
     #endregion
 

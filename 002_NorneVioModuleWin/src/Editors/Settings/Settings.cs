@@ -200,7 +200,7 @@ namespace NorneVio.Module.Win.Editors.Settings
     /// Behaves like PONumberTemplateEditor for the popup, and adds an apply button that renumbers
     /// existing documents using the property's name.
     /// </summary>
-    [PropertyEditor(typeof(string), false)]
+    [PropertyEditor(typeof(string), "NumberTemplateEditor", false)]
     public class NumberTemplateEditor : StringPropertyEditor, IComplexViewItem
     {
         ButtonEdit buttonEdit;
@@ -240,6 +240,8 @@ namespace NorneVio.Module.Win.Editors.Settings
         private void ButtonApply_Click(object sender, EventArgs e)
         {
             SplashScreenManager.ShowDefaultWaitForm();
+            // UpdateNumber reads the formats from the session parameters, filled at start: take the edited ones.
+            SessionParametersUser.FillData(CurrentObject as NorneVio.Module.BusinessObjects.User);
             using (var os = app.CreateObjectSpace())
             { 
                 // Exact name matches: at most one branch runs, and any other property name commits

@@ -1,0 +1,119 @@
+/*
+ * Configuring a dashboard as the user does (DashboardController's Configure dashboard, the
+ * DashboardItemEvvavo list of DashboardConfigurationListController): a new coloured group and a
+ * widget in it are applied to the application model, and the dashboard shows them when the list
+ * closes; a widget's list opens in full screen (DashboardFullScreenController).
+ */
+using System;
+using System.Linq;
+using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Editors;
+using DevExpress.ExpressApp.Model;
+using NorneVio.Module.BusinessObjects.NonPersistent;
+using NorneVio.Module.BusinessObjects.NonPersistent.Dashboard;
+using NorneVio.Module.ModelExtenders;
+using NorneVio.Module.Win.Extenders;
+using NorneVio.Tests.Harness;
+using Xunit;
+
+namespace NorneVio.Tests.Dashboards
+{
+    public class DashboardConfigurationTests
+    {
+        /// <summary>Adds a widget of the entity type's first view under the parent group through the New widget popup.</summary>
+        internal static void NewWidget(HeadlessApp app, Window configuration, string caption, string entityTypeName, string parentCaption, System.Drawing.Color color)
+        {
+            Window popup = app.Execute(configuration, "ManageDashboardNew");
+            var item = (DashboardItemEvvavo)popup.View.CurrentObject;
+            item.Caption = caption;
+            item.EntityType = item.EntityTypes.Single(x => x.FullName == entityTypeName || x.Name == entityTypeName);
+            item.ViewName = item.AvailableViews.First();
+            item.ParentGroup = item.AvailableGroups.Single(x => x.Caption == parentCaption);
+            item.Color = color;
+            app.Accept();
+        }
+
+        [Fact]
+        public void NewGroupAndWidgetAppearOnTheDashboardAfterApplying()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                DashboardsTestData.SavedJob(app, "Acme", 2000, 0.12m, DateTime.Today, DateTime.Today.AddDays(3));
+                Window dashboard = DashboardsTestData.Dashboard(app, "DashboardMy1");
+                Window configuration = app.Execute(dashboard, "DashboardManageAction");
+                DashboardsTestData.Rows(configuration);
+
+                app.Select(configuration, ((ListView)configuration.View).CollectionSource.List.Cast<DashboardItemEvvavo>().Single(x => x.ID == "root"));
+                Window groupPopup = app.Execute(configuration, "ManageDashboardNewGroup");
+                ((DashboardItemEvvavo)groupPopup.View.CurrentObject).Caption = "Money";
+                app.Accept();
+                NewWidget(app, configuration, "Balances", typeof(DashboardBalance).FullName, "Money", System.Drawing.Color.Green);
+                NewWidget(app, configuration, "Earnings", "Earnings chart", "Root", System.Drawing.Color.Empty);
+                app.Execute(configuration, "ManageDashboardApplyChanges");
+                Assert.Contains("The dashboard changes were applied.", app.Messages);
+                configuration.Close();
+
+                var view = (DashboardView)dashboard.View;
+                DashboardViewItem balances = view.GetItems<DashboardViewItem>().Single();
+                Assert.Equal("Balances", balances.Caption);
+                Assert.Equal(System.Drawing.Color.Green, ((IModelDashboardViewItemExtender)balances.Model).Color);
+                IModelLayoutGroup money = view.Model.Layout.OfType<IModelLayoutGroup>().Single().OfType<IModelLayoutGroup>().Single(x => x.Caption == "Money");
+                Assert.True(((IModelWinLayoutGroupExtender)money).Expandable);
+
+                view.CreateControls();
+                Assert.IsType<NorneVio.Module.Win.Controls.EarningsChart>(view.GetItems<ControlViewItem>().Single().Control);
+                var balanceList = (ListView)((DashboardViewItem)balances).InnerView;
+                Assert.Equal(240m, balanceList.CollectionSource.List.Cast<DashboardBalance>().Single().Amount);
+            }
+        }
+
+        [Fact]
+        public void ApplyingRefusesAWidgetWithoutAView()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window dashboard = DashboardsTestData.Dashboard(app, "DashboardMy1");
+                Window configuration = app.Execute(dashboard, "DashboardManageAction");
+                DashboardsTestData.Rows(configuration);
+                Window popup = app.Execute(configuration, "ManageDashboardNew");
+                var item = (DashboardItemEvvavo)popup.View.CurrentObject;
+                item.Caption = "Balances";
+                item.EntityType = item.EntityTypes.Single(x => x.FullName == typeof(DashboardBalance).FullName);
+                item.ParentGroup = item.AvailableGroups.Single(x => x.Caption == "Root");
+                app.Accept();
+
+                app.Execute(configuration, "ManageDashboardApplyChanges");
+
+                Assert.Contains("Select a view for every item.", app.Messages);
+                Assert.DoesNotContain("The dashboard changes were applied.", app.Messages);
+                Assert.Empty(((IModelDashboardView)app.Model.Views["DashboardMy1"]).Items);
+            }
+        }
+
+        [Fact]
+        public void WidgetListOpensInFullScreenWithTheSameRows()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                DashboardsTestData.SavedJob(app, "Acme", 2000, 0.12m, DateTime.Today, DateTime.Today.AddDays(3));
+                Window dashboard = DashboardsTestData.Dashboard(app, "DashboardMy1");
+                Window configuration = app.Execute(dashboard, "DashboardManageAction");
+                DashboardsTestData.Rows(configuration);
+                NewWidget(app, configuration, "Balances", typeof(DashboardBalance).FullName, "Root", System.Drawing.Color.Empty);
+                app.Execute(configuration, "ManageDashboardApplyChanges");
+                configuration.Close();
+
+                dashboard.View.CreateControls();
+                DashboardViewItem widget = ((DashboardView)dashboard.View).GetItems<DashboardViewItem>().Single();
+                Window full = app.Execute(widget.Frame, "DashboardFullScreenView");
+
+                Assert.Equal("DashboardBalance_ListView", full.View.Id);
+                Assert.NotSame(widget.InnerView, full.View);
+                Assert.Equal("Acme", DashboardsTestData.Rows(full).Cast<DashboardBalance>().Single().Client);
+            }
+        }
+    }
+}

@@ -1,0 +1,112 @@
+/*
+ * Reference data lists: replacing every link to an entry by another entry, the work-field
+ * categories, read-only lookup lists and cloning a record.
+ */
+using System;
+using System.Linq;
+using DevExpress.ExpressApp;
+using NorneVio.Module.BusinessObjects.Doc;
+using NorneVio.Module.BusinessObjects.Enums;
+using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Tests.Harness;
+using Xunit;
+
+namespace NorneVio.Tests.ReferenceData
+{
+    public class ReferenceDataTests
+    {
+        [Fact]
+        public void ReplaceLinksMovesEveryReferenceToTheChosenEntry()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid typo, english, pairId, nativeId;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Language)))
+                {
+                    Language wrong = CustomerContractorTests.Lang(os, "Englsh");
+                    Language right = CustomerContractorTests.Lang(os, "English");
+                    LanguageCombination pair = CustomerContractorTests.Pair(os, wrong, CustomerContractorTests.Lang(os, "German"));
+                    Contractor anna = CustomerContractorTests.Vendor(os, "Anna", "anna@example.com");
+                    anna.NativeLanguage = wrong;
+                    os.CommitChanges();
+                    typo = wrong.Id; english = right.Id; pairId = pair.Id; nativeId = anna.Id;
+                }
+
+                Window list = app.ShowList<Language>();
+                app.Select(list, list.View.ObjectSpace.GetObjectByKey<Language>(typo));
+                Window popup = app.Execute(list, "ReferenceDataReplaceLink");
+                app.Select(popup, popup.View.ObjectSpace.GetObjectByKey<Language>(english));
+                app.Accept();
+
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Language)))
+                {
+                    Assert.Equal(english, os.GetObjectByKey<LanguageCombination>(pairId).LanguageSource.Id);
+                    Assert.Equal(english, os.GetObjectByKey<Contractor>(nativeId).NativeLanguage.Id);
+                }
+                Assert.Contains("Operation completed. Number of replacements: 2", app.Messages);
+            }
+        }
+
+        [Fact]
+        public void WorkFieldListOpensItsCategories()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window list = app.ShowList<WorkingField>();
+                Window categories = app.Execute(list, "WorkFieldViewCategoriesAction");
+                Assert.Equal(typeof(WorkingFieldCategory), categories.View.ObjectTypeInfo.Type);
+                Assert.True(categories.View.IsRoot);
+            }
+        }
+
+        [Fact]
+        public void ListsShownForALookupAreReadOnly()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                IObjectSpace os = app.CreateObjectSpace(typeof(Currency));
+                Window lookup = app.CreateWindow(TemplateContext.LookupWindow, null, false);
+                lookup.SetView(app.CreateListView(os, typeof(Currency), false));
+                Assert.False(((ListView)lookup.View).Editor.AllowEdit);
+
+                Window list = app.ShowList<Currency>();
+                Assert.True(((ListView)list.View).Editor.AllowEdit);
+            }
+        }
+
+        [Fact]
+        public void ACloneOfAJobIsANewProcessingJob()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid id;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    TranslationJob job = os.CreateObject<TranslationJob>();
+                    job.Customer = CustomerContractorTests.Make(os, "Acme", null);
+                    job.ProjectName = "Manual";
+                    job.Status = ProjectStatus.OnHold;
+                    os.CommitChanges();
+                    id = job.Id;
+                }
+
+                Window list = app.ShowList<TranslationJob>();
+                app.Select(list, list.View.ObjectSpace.GetObjectByKey<TranslationJob>(id));
+                Window shown = app.Execute(list, "CloneObject");
+
+                var clone = Assert.IsType<TranslationJob>(shown.View.CurrentObject);
+                Assert.NotEqual(id, clone.Id);
+                Assert.Equal("Acme", clone.Customer.Name);
+                Assert.Null(clone.ProjectName);
+                Assert.Equal(ProjectStatus.Processing, clone.Status);
+                shown.View.ObjectSpace.CommitChanges();
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                    Assert.Equal(2, os.GetObjects<TranslationJob>().Count);
+            }
+        }
+    }
+}

@@ -1,0 +1,198 @@
+/*
+ * The main window's own tools as the user meets them: the welcome message on the first launch, the
+ * lists it opens, the update check against the update server and the start of the updater, the idea
+ * or bug report.
+ */
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Actions;
+using NorneVio.Module.BusinessObjects;
+using NorneVio.Module.BusinessObjects.Doc;
+using NorneVio.Module.BusinessObjects.Other;
+using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Tests.Harness;
+using StandInServers;
+using Xunit;
+using Application = System.Windows.Forms.Application;
+using View = DevExpress.ExpressApp.View;
+using ListView = DevExpress.ExpressApp.ListView;
+
+namespace NorneVio.Tests.ReferenceData
+{
+    public class ShellTests
+    {
+        [Fact]
+        public void WelcomeMessageShowsOnTheFirstLaunchOnly()
+        {
+            using (var db = new LocalDatabase())
+            {
+                using (HeadlessApp app = db.Start())
+                {
+                    Application.DoEvents();
+                    Assert.Equal("NPSimpleMessage_DetailView_FirstLaunch", app.Popup.View.Id);
+                }
+                using (HeadlessApp app = db.Start())
+                {
+                    Application.DoEvents();
+                    Assert.DoesNotContain(app.ShowViewStrategy.Windows, x => x.View != null && x.View.Id == "NPSimpleMessage_DetailView_FirstLaunch");
+                }
+            }
+        }
+
+        [Fact]
+        public void MainWindowOpensTheCommonListsAndTheSettings()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window main = app.MainWindow;
+                Assert.Equal(typeof(Customer), app.Execute(main, "OpenCustomersAction").View.ObjectTypeInfo.Type);
+                Assert.Equal(typeof(TranslationJob), app.Execute(main, "OpenJobsAction").View.ObjectTypeInfo.Type);
+                Assert.Equal(typeof(Invoice), app.Execute(main, "OpenInvoicesAction").View.ObjectTypeInfo.Type);
+                Assert.Equal(typeof(TranslationProject), app.Execute(main, "OpenProjectsAction").View.ObjectTypeInfo.Type);
+                Assert.Equal(typeof(TranslationAssignment), app.Execute(main, "OpenAssignmentsAction").View.ObjectTypeInfo.Type);
+                Assert.Equal(typeof(MailSenderMessage), app.Execute(main, "MailSenderAction").View.ObjectTypeInfo.Type);
+                View settings = app.Execute(main, "SettingsAction").View;
+                Assert.IsType<User>(settings.CurrentObject);
+                Assert.Equal(app.CreateObjectSpace(typeof(User)).GetObjects<User>().First().Id, ((User)settings.CurrentObject).Id);
+            }
+        }
+
+        [Fact]
+        public void UpdateCheckShowsTheUpdateActionForANewerVersionAndStartsTheUpdater()
+        {
+            UpdateService server = StandIns.Host.Get<UpdateService>();
+            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wyUpdate.log");
+            File.Delete(log);
+            try
+            {
+                server.Publish("99.0.0.0", DateTime.Today.ToString("yyyy-MM-dd"));
+                using (var db = new LocalDatabase())
+                using (HeadlessApp app = db.Start())
+                {
+                    var update = (SimpleAction)app.Action(app.MainWindow, "MainWindowApplicationUpdateAction");
+                    Assert.False(update.Active.ResultValue);
+                    // The window's toolbar makes the action's control (a bar item), which starts the check.
+                    update.OnCustomizeControl(new DevExpress.XtraBars.BarButtonItem());
+                    Stopwatch wait = Stopwatch.StartNew();
+                    while (!update.Active.ResultValue && wait.ElapsedMilliseconds < 10000)
+                        System.Threading.Thread.Sleep(50);
+                    Assert.True(update.Active.ResultValue);
+
+                    app.Execute(app.MainWindow, "MainWindowApplicationUpdateAction");
+                    wait.Restart();
+                    while (!File.Exists(log) && wait.ElapsedMilliseconds < 10000)
+                        System.Threading.Thread.Sleep(50);
+                    Assert.Contains("started in", File.ReadAllText(log));
+                }
+            }
+            finally
+            {
+                server.Publish(null, null);
+                File.Delete(log);
+            }
+        }
+
+        [Fact]
+        public void NoUpdateActionWhenTheServerHasTheRunningVersion()
+        {
+            UpdateService server = StandIns.Host.Get<UpdateService>();
+            server.Publish(typeof(NorneVio.Module.Win.Controllers.MainWindowController).Assembly.GetName().Version.ToString(), null);
+            try
+            {
+                using (var db = new LocalDatabase())
+                using (HeadlessApp app = db.Start())
+                {
+                    var update = (SimpleAction)app.Action(app.MainWindow, "MainWindowApplicationUpdateAction");
+                    update.OnCustomizeControl(new DevExpress.XtraBars.BarButtonItem());
+                    System.Threading.Thread.Sleep(1500);
+                    Assert.False(update.Active.ResultValue);
+                }
+            }
+            finally
+            {
+                server.Publish(null, null);
+            }
+        }
+
+        [Fact]
+        public void SubmitIdeaSendsTheMessageWithTheUsersAddressInCopy()
+        {
+            ErrorReportService mail = StandIns.Host.Get<ErrorReportService>();
+            mail.Clear();
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                EventHandler fill = null;
+                fill = (s, e) =>
+                {
+                    Form idea = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Name == "IdeaWindow" && x.Visible);
+                    if (idea == null)
+                        return;
+                    Application.Idle -= fill;
+                    TextBox[] boxes = idea.Controls.OfType<TextBox>().ToArray();
+                    boxes.Single(x => x.Multiline).Text = "Please add a dark theme.\r\nThanks";
+                    boxes[2].Text = "me@example.com";
+                    idea.Controls.OfType<Button>().Single(x => x.Text == "Send").PerformClick();
+                };
+                Application.Idle += fill;
+                app.Execute(app.MainWindow, "MainWindowSubmitIdeaAction");
+                Application.Idle -= fill;
+
+                ErrorReportService.MailgunMessage sent = Assert.Single(mail.Messages);
+                Assert.Equal("Idea: Please add a dark theme.", sent.Field("subject"));
+                Assert.Equal("me@example.com", sent.Field("cc"));
+                Assert.Contains("Please add a dark theme.", sent.Field("text"));
+                Assert.Contains("Thank you, your message was sent.", app.Messages);
+            }
+        }
+
+        [Fact]
+        public void AListTabIsReloadedWhenActivatedAfterASaveElsewhere()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid id;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
+                {
+                    id = CustomerContractorTests.Make(os, "Acme", null).Id;
+                    os.CommitChanges();
+                }
+                Window list = app.ShowList<Customer>();
+                Assert.Equal(new[] { "Acme" }, ((ListView)list.View).CollectionSource.List.Cast<Customer>().Select(x => x.Name));
+
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(Customer)).GetObjectByKey<Customer>(id));
+                ((Customer)detail.View.CurrentObject).Name = "Acme Ltd";
+                app.Execute(detail, "Save");
+                // (The stand-in's object spaces see committed data at once; the list is marked for a reload.)
+                var tabs = list.GetController<NorneVio.Module.Win.Controllers.TabsRefreshController>();
+                Assert.True(tabs.NeedRefresh);
+
+                // The main form activates the list's document tab.
+                using (var document = new DocumentForm(list.View))
+                {
+                    app.MainWindow.GetController<DevExpress.ExpressApp.Win.SystemModule.WinWindowTemplateController>().RaiseDocumentActivated(
+                        new DevExpress.XtraBars.Docking2010.Views.DocumentEventArgs(new DevExpress.XtraBars.Docking2010.Views.BaseDocument(document)));
+                }
+                Assert.False(tabs.NeedRefresh);
+                Assert.Equal(new[] { "Acme Ltd" }, ((ListView)list.View).CollectionSource.List.Cast<Customer>().Select(x => x.Name));
+            }
+        }
+
+        /// <summary>A document's form as the main form holds it: it shows one view.</summary>
+        private sealed class DocumentForm : Form, DevExpress.ExpressApp.Templates.IViewHolder
+        {
+            public DocumentForm(View view)
+            {
+                View = view;
+            }
+
+            public View View { get; private set; }
+        }
+    }
+}
