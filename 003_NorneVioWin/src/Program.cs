@@ -63,6 +63,8 @@ namespace NorneVio.Win
             }
             ProfileOptimization.StartProfile("Startup.Profile");
             Application.EnableVisualStyles();
+            // The version the window caption shows (LicenseHelper.GenerateWindowCaption), as the splash screen shows it.
+            SessionParameters.CurrentVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString(3);
 
             //Log clean up
             string path = Path.Combine(NorneVio.Module.Win.Helpers.HelpersWin.GetAppPath(), "evvavo.log");

@@ -209,6 +209,7 @@ namespace NorneVio.Module.Helpers
                 Email = user.Email;
                 ProZId = user.ProzId;
                 ProzAccessToken = user.ProzAccessToken;
+                SessionParameters.ProzConnected = user.ProzComConnected;
 
                 InvoiceFileName = user.InvoiceFileName;
                 JobNumberFormat = user.JobNumberFormat;

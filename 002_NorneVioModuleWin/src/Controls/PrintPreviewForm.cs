@@ -3,14 +3,17 @@
  * child of the main window, titled with the report's DisplayName, which the controller sets from
  * the record being printed (for example "Quote 2024/15"). The body shows the text of the document
  * the report creates, page after page; the toolbar saves the report as a PDF named after the record
- * or opens that PDF with the system viewer. The record ids the controller passes in stay with the
- * form for the actions that work on the printed record.
+ * or opens that PDF with the system viewer. A report that requests its visible parameters shows an
+ * editor for each above the body (a check box for a yes/no value); Submit creates the document
+ * again with the values entered. The record ids the controller passes in stay with the form for the
+ * actions that work on the printed record.
  */
 using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using DevExpress.ExpressApp;
+using DevExpress.XtraReports.Parameters;
 using DevExpress.XtraReports.UI;
 using NorneVio.Module.Win.Helpers;
 
@@ -38,6 +41,7 @@ namespace NorneVio.Module.Win.Controls
         private ToolStripButton buttonSavePdf;
         private ToolStripButton buttonOpenPdf;
         private TextBox textPreview;
+        private FlowLayoutPanel parametersPanel;
 
         public PrintPreviewForm()
         {
@@ -53,9 +57,70 @@ namespace NorneVio.Module.Win.Controls
         {
             this.report = report;
             Text = string.IsNullOrWhiteSpace(report.DisplayName) ? "Print preview" : report.DisplayName;
+            ShowParameters();
             report.CreateDocument();
             textPreview.Text = GetDocumentText(report);
             Show();
+        }
+
+        /// <summary>
+        /// An editor per visible parameter of a report that requests them, holding its value, and a
+        /// Submit button; the panel stays hidden when there is nothing to ask.
+        /// </summary>
+        private void ShowParameters()
+        {
+            parametersPanel.Controls.Clear();
+            if (report.RequestParameters)
+            {
+                foreach (Parameter parameter in report.Parameters)
+                {
+                    if (!parameter.Visible) continue;
+                    Control editor;
+                    if (parameter.Type == typeof(bool))
+                    {
+                        editor = new CheckBox { Text = parameter.Description ?? parameter.Name, Checked = true.Equals(parameter.Value), AutoSize = true };
+                    }
+                    else
+                    {
+                        parametersPanel.Controls.Add(new Label { Text = parameter.Description ?? parameter.Name, AutoSize = true, Margin = new Padding(3, 6, 0, 0) });
+                        object value = parameter.Value;
+                        editor = new TextBox { Width = 110, Text = value is DateTime ? ((DateTime)value).ToShortDateString() : Convert.ToString(value) };
+                    }
+                    editor.Tag = parameter;
+                    parametersPanel.Controls.Add(editor);
+                }
+            }
+            if (parametersPanel.Controls.Count > 0)
+            {
+                var submit = new Button { Text = "Submit", AutoSize = true };
+                submit.Click += ButtonSubmit_Click;
+                parametersPanel.Controls.Add(submit);
+            }
+            parametersPanel.Visible = parametersPanel.Controls.Count > 0;
+        }
+
+        /// <summary>
+        /// Takes the entered values into the parameters (converted to each one's type) and creates the
+        /// document again.
+        /// </summary>
+        private void ButtonSubmit_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                foreach (Control editor in parametersPanel.Controls)
+                {
+                    var parameter = editor.Tag as Parameter;
+                    if (parameter == null) continue;
+                    parameter.Value = editor is CheckBox ? (object)((CheckBox)editor).Checked : Convert.ChangeType(editor.Text, parameter.Type);
+                }
+            }
+            catch (FormatException ex)
+            {
+                MessageBox.Show(this, ex.Message, Text);
+                return;
+            }
+            report.CreateDocument();
+            textPreview.Text = GetDocumentText(report);
         }
 
         /// <summary>
@@ -119,6 +184,7 @@ namespace NorneVio.Module.Win.Controls
             buttonSavePdf = new ToolStripButton();
             buttonOpenPdf = new ToolStripButton();
             textPreview = new TextBox();
+            parametersPanel = new FlowLayoutPanel();
             SuspendLayout();
 
             toolStrip.GripStyle = ToolStripGripStyle.Hidden;
@@ -136,7 +202,12 @@ namespace NorneVio.Module.Win.Controls
             textPreview.BackColor = Color.White;
             textPreview.Font = new Font(FontFamily.GenericMonospace, 10f);
 
+            parametersPanel.Dock = DockStyle.Top;
+            parametersPanel.AutoSize = true;
+            parametersPanel.Visible = false;
+
             Controls.Add(textPreview);
+            Controls.Add(parametersPanel);
             Controls.Add(toolStrip);
             ClientSize = new Size(800, 600);
             Name = "PrintPreviewForm";

@@ -295,10 +295,16 @@ namespace DevExpress.ExpressApp
                 || parameters.Controllers.OfType<DevExpress.ExpressApp.SystemModule.DialogController>().Any();
             TemplateContext context = parameters.Context == default(TemplateContext) ? (modal ? TemplateContext.PopupWindow : TemplateContext.View) : parameters.Context;
             Window window = Application.CreateWindow(context, parameters.Controllers, false, true);
+            CreateWindowTemplate(window, modal);
             window.SetView(view, sourceFrame);
             RegisterWindow(window);
             OnViewShown(window, sourceFrame);
             ShowWindow(window, modal);
+        }
+
+        /// <summary>Gives a new window its template before its view is set, so the view's controllers find it when they activate. Nothing without a user interface.</summary>
+        protected virtual void CreateWindowTemplate(Window window, bool modal)
+        {
         }
 
         /// <summary>Shows a new window that holds its view (a form; a modal one returns when it is closed). Nothing without a user interface: the window stays open.</summary>
@@ -333,6 +339,7 @@ namespace DevExpress.ExpressApp
             if (cancelButtonCaption != null) controller.CancelAction.Caption = cancelButtonCaption;
             if (cancel != null) controller.Cancelling += (s, e) => cancel();
             Window window = Application.CreatePopupWindow(TemplateContext.PopupWindow, view.Id, true, controller);
+            CreateWindowTemplate(window, true);
             window.SetView(view, sourceFrame);
             if (accept != null) controller.Accepting += (s, e) => { if (!e.Cancel && !accept(controller)) e.Cancel = true; };
             RegisterWindow(window);

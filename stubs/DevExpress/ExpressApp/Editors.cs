@@ -436,7 +436,16 @@ namespace DevExpress.ExpressApp.Editors
         {
             ListView view = ListView;
             if (view == null) return null;
-            view.CreateControls();
+            if (view.IsControlCreated) return view.Control;
+            // As in XAF, the list view's ControlsCreated comes after this editor's ControlCreated (whose handlers hook it).
+            view.CreateControlsDeferred();
+            EventHandler raise = null;
+            raise = (s, e) =>
+            {
+                ControlCreated -= raise;
+                view.RaiseDeferredControlsCreated();
+            };
+            ControlCreated += raise;
             return view.Control;
         }
 
@@ -730,6 +739,9 @@ namespace DevExpress.ExpressApp.Editors
             Registration exact = propertyEditors.LastOrDefault(x => x.IsDefault && x.PropertyType == memberType)
                 ?? (memberType.IsEnum ? propertyEditors.LastOrDefault(x => x.IsDefault && x.PropertyType == typeof(Enum)) : null);
             if (exact != null) return exact.EditorType;
+            // An interface registration (IFileData) serves its implementers before the lookup of business classes.
+            Registration byInterface = propertyEditors.LastOrDefault(x => x.IsDefault && x.PropertyType.IsInterface && x.PropertyType.IsAssignableFrom(memberType));
+            if (byInterface != null) return byInterface.EditorType;
             if (ModelGenerator.IsCollection(member)) return ListPropertyEditorType ?? DefaultPropertyEditorType;
             if (LookupPropertyEditorType != null && memberType.IsClass && memberType != typeof(string) && ModelGenerator.IsBusinessClass(XafTypesInfo.Instance.FindTypeInfo(memberType)))
             {
@@ -740,8 +752,7 @@ namespace DevExpress.ExpressApp.Editors
                 Registration inherited = propertyEditors.LastOrDefault(x => x.IsDefault && x.PropertyType == type);
                 if (inherited != null) return inherited.EditorType;
             }
-            Registration byInterface = propertyEditors.LastOrDefault(x => x.IsDefault && x.PropertyType.IsInterface && x.PropertyType.IsAssignableFrom(memberType));
-            return byInterface?.EditorType ?? DefaultPropertyEditorType;
+            return DefaultPropertyEditorType;
         }
 
         /// <summary>The view item for a model item: a property editor for member items, the registered view item class for the others.</summary>

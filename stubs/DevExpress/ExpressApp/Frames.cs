@@ -411,6 +411,39 @@ namespace DevExpress.ExpressApp
         {
             base.OnFrameAssigned();
             UpdateWindowType();
+            if (watchedFrame != null) watchedFrame.ViewChanged -= Frame_ViewChanged;
+            watchedFrame = Frame;
+            if (watchedFrame != null) watchedFrame.ViewChanged += Frame_ViewChanged;
+            WatchView(watchedFrame?.View);
+        }
+
+        private Frame watchedFrame;
+        private View watchedView;
+
+        /// <summary>The actions' selection rules follow the window's view (a popup's OK that needs a selected object).</summary>
+        private void Frame_ViewChanged(object sender, ViewChangedEventArgs e)
+        {
+            WatchView(watchedFrame?.View);
+        }
+
+        private void WatchView(View view)
+        {
+            if (watchedView != null)
+            {
+                watchedView.SelectionChanged -= View_SelectionChanged;
+                watchedView.CurrentObjectChanged -= View_SelectionChanged;
+            }
+            watchedView = view;
+            if (view != null)
+            {
+                view.SelectionChanged += View_SelectionChanged;
+                view.CurrentObjectChanged += View_SelectionChanged;
+            }
+        }
+
+        private void View_SelectionChanged(object sender, EventArgs e)
+        {
+            if (IsActivated) UpdateActionsState();
         }
 
         private void UpdateWindowType()

@@ -478,7 +478,8 @@ namespace DevExpress.ExpressApp.Model.Core
     /// Reads model differences (.xafml) into the model and writes the changed part back. An
     /// element whose name is a node property of its parent (Views, Items, Layout, Localization...)
     /// is that child; any other element is a list item found or added by its Id (or Name);
-    /// Removed="True" removes it. Attributes are values; ClassName is the ModelClass reference.
+    /// Removed="True" removes it. Attributes are values; ClassName is the ModelClass reference,
+    /// a navigation item's ViewId its View.
     /// </summary>
     public static class ModelXml
     {
@@ -530,7 +531,7 @@ namespace DevExpress.ExpressApp.Model.Core
             {
                 string name = attribute.Name.LocalName;
                 if (name == "Id" || name == "Removed" || name == "IsNewNode" || attribute.IsNamespaceDeclaration) continue;
-                target.SetValue<string>(name == "ClassName" ? "ModelClass" : name, attribute.Value);
+                target.SetValue<string>(name == "ClassName" ? "ModelClass" : name == "ViewId" && target is IModelNavigationItem ? "View" : name, attribute.Value);
             }
             if (added && target is IModelObjectView view && view.ModelClass?.TypeInfo != null) ModelGenerator.FillView(target, view.ModelClass.TypeInfo);
             foreach (XElement child in element.Elements())
@@ -638,7 +639,7 @@ namespace DevExpress.ExpressApp.Model.Core
                 if (!stored.TryGetValue(name, out value)) continue;
                 string text = Format(value);
                 if (text == null) continue;
-                element.SetAttributeValue(XmlConvert(name == "ModelClass" ? "ClassName" : name), text);
+                element.SetAttributeValue(XmlConvert(name == "ModelClass" ? "ClassName" : name == "View" && node is IModelNavigationItem ? "ViewId" : name), text);
                 any = true;
             }
             foreach (ModelNode child in node.Nodes)

@@ -126,6 +126,32 @@ namespace DevExpress.ExpressApp
             ControlsCreating?.Invoke(this, EventArgs.Empty);
             control = CreateControlsCore();
             if (control == null) control = new object();
+            if (deferControlsCreated) return;
+            OnControlsCreated();
+            ControlsCreated?.Invoke(this, EventArgs.Empty);
+        }
+
+        private bool deferControlsCreated;
+
+        /// <summary>
+        /// Makes the controls but tells of it (ControlsCreated) only at RaiseDeferredControlsCreated: a nested list's
+        /// editor does so after its own ControlCreated handlers ran, which hook the list view's ControlsCreated.
+        /// </summary>
+        internal void CreateControlsDeferred()
+        {
+            deferControlsCreated = true;
+            try
+            {
+                CreateControls();
+            }
+            finally
+            {
+                deferControlsCreated = false;
+            }
+        }
+
+        internal void RaiseDeferredControlsCreated()
+        {
             OnControlsCreated();
             ControlsCreated?.Invoke(this, EventArgs.Empty);
         }

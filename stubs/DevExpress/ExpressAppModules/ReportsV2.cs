@@ -460,6 +460,35 @@ namespace DevExpress.ExpressApp.ReportsV2
         }
     }
 
+    /// <summary>
+    /// Offers Show Report on the list and detail views of stored reports: it previews the selected
+    /// report through the frame's report service (so the program's preview handler shows it).
+    /// </summary>
+    public class ExecuteReportController : DevExpress.ExpressApp.ViewController
+    {
+        public ExecuteReportController()
+        {
+            TargetObjectType = typeof(IReportDataV2);
+            ExecuteReportAction = new DevExpress.ExpressApp.Actions.SimpleAction(this, "ExecuteReportV2", "Reports");
+            ExecuteReportAction.Caption = "Show Report";
+            ExecuteReportAction.SelectionDependencyType = DevExpress.ExpressApp.Actions.SelectionDependencyType.RequireSingleObject;
+            ExecuteReportAction.Execute += ExecuteReportAction_Execute;
+        }
+
+        public DevExpress.ExpressApp.Actions.SimpleAction ExecuteReportAction { get; private set; }
+
+        private void ExecuteReportAction_Execute(object sender, DevExpress.ExpressApp.Actions.SimpleActionExecuteEventArgs e)
+        {
+            var reportData = View.CurrentObject as IReportDataV2;
+            ReportServiceController service = Frame.GetController<ReportServiceController>();
+            if (reportData == null || service == null)
+            {
+                return;
+            }
+            service.ShowPreview(ReportDataProvider.ReportsStorage.GetReportContainerHandle(reportData));
+        }
+    }
+
     public sealed class ReportsModuleV2 : DevExpress.ExpressApp.ModuleBase
     {
         private readonly ReportsDataSourceHelper reportsDataSourceHelper = new ReportsDataSourceHelper();

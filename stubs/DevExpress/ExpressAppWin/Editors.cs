@@ -795,9 +795,16 @@ namespace DevExpress.ExpressApp.Win.Editors
         {
             grid = new DevExpress.XtraGrid.GridControl();
             gridView = new XafGridView();
-            gridView.OptionsBehavior.Editable = false;
+            // Cells are edited in place in list views whose model allows editing (ListView AllowEdit, [DefaultListViewOptions(true)]).
+            gridView.OptionsBehavior.Editable = AllowEdit && Model != null && Model.AllowEdit;
             AddModelColumns();
             grid.MainView = gridView;
+            // The list view's model filter is the grid's active filter (shown rows only), on while FilterEnabled.
+            if (Model != null && !string.IsNullOrEmpty(Model.Filter))
+            {
+                gridView.ActiveFilterEnabled = Model.FilterEnabled;
+                gridView.ActiveFilterString = Model.Filter;
+            }
             grid.DataSource = dataSource;
             gridView.SelectionChanged += GridView_SelectionChanged;
             gridView.KeyDown += GridView_KeyDown;
@@ -909,7 +916,8 @@ namespace DevExpress.ExpressApp.Win.Editors
 
         private void GridView_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Enter && gridView.GetFocusedRow() != null)
+            // Enter in a cell's editor belongs to the editing (and the program's key handlers), not to opening the row.
+            if (e.KeyCode == Keys.Enter && !gridView.IsEditing && gridView.GetFocusedRow() != null)
             {
                 e.Handled = true;
                 OnProcessSelectedItem();

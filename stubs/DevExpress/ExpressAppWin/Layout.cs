@@ -190,6 +190,15 @@ namespace DevExpress.ExpressApp.Win.Layout
             {
                 return new DevExpress.ExpressApp.Win.Templates.FrameViewPanel(list.Frame) { Height = 260 };
             }
+            // A dashboard item shows its inner view with the inner frame's actions above it, unless its model hides
+            // the toolbar (by default shown over list views).
+            DashboardViewItem dashboardItem = item as DashboardViewItem;
+            if (dashboardItem != null && dashboardItem.Model != null && dashboardItem.Frame != null && dashboardItem.InnerView != null
+                && (dashboardItem.Model.ActionsToolbarVisibility == DevExpress.ExpressApp.Model.ActionsToolbarVisibility.Show
+                    || (dashboardItem.Model.ActionsToolbarVisibility == DevExpress.ExpressApp.Model.ActionsToolbarVisibility.Default && dashboardItem.InnerView is DevExpress.ExpressApp.ListView)))
+            {
+                return new DevExpress.ExpressApp.Win.Templates.FrameViewPanel(dashboardItem.Frame);
+            }
             PropertyEditor editor = item as PropertyEditor;
             if (editor != null && item.View != null)
             {

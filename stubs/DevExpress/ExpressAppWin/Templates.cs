@@ -60,7 +60,48 @@ namespace DevExpress.ExpressApp.Win.Templates
             this.filter = filter;
             GripStyle = ToolStripGripStyle.Hidden;
             frame.ViewChanged += (s, e) => ScheduleRebuild();
+            OverflowButton.DropDown.Opening += OverflowDropDown_Opening;
             Rebuild();
+        }
+
+        /// <summary>
+        /// The actions that don't fit open as a menu from the overflow button: a single-choice action
+        /// as a submenu of its items, a parametrized one as a text box, the others as menu items.
+        /// </summary>
+        private void OverflowDropDown_Opening(object sender, CancelEventArgs e)
+        {
+            e.Cancel = true;
+            var menu = new ContextMenuStrip();
+            foreach (ToolStripItem item in Items.Cast<ToolStripItem>().Where(x => x.Placement == ToolStripItemPlacement.Overflow))
+            {
+                ActionBase action = item.Tag as ActionBase;
+                if (action == null)
+                {
+                    continue;
+                }
+                ToolStripItem menuItem;
+                if (action is SingleChoiceAction)
+                {
+                    var choice = (SingleChoiceAction)action;
+                    var subMenu = new ToolStripMenuItem(action.Caption);
+                    AddChoiceItems(choice, subMenu.DropDownItems, choice.Items.Where(x => x.Active.ResultValue).ToList());
+                    menuItem = subMenu;
+                }
+                else if (action is ParametrizedAction)
+                {
+                    menuItem = CreateParameterItem((ParametrizedAction)action);
+                }
+                else
+                {
+                    menuItem = new ToolStripMenuItem(action.Caption);
+                    menuItem.Click += (s, a) => Execute(action, () => RunSimpleAction(action));
+                }
+                menuItem.Enabled = action.Enabled.ResultValue;
+                menuItem.ToolTipText = action.ToolTip;
+                menu.Items.Add(menuItem);
+            }
+            menu.Closed += (s, a) => BeginInvoke((MethodInvoker)menu.Dispose);
+            menu.Show(this, new System.Drawing.Point(OverflowButton.Bounds.Right, OverflowButton.Bounds.Bottom), ToolStripDropDownDirection.BelowLeft);
         }
 
         /// <summary>Raised after the items were made again.</summary>
@@ -126,6 +167,11 @@ namespace DevExpress.ExpressApp.Win.Templates
                     choice.ItemsChanged += (s, e) => ScheduleRebuild();
                 }
             }
+            // Bar items are made for every action of the strip, active or not, so CustomizeControl runs for inactive ones too.
+            foreach (ActionBase action in frame.Controllers.SelectMany(x => x.Actions).Where(filter))
+            {
+                GetBarItem(action);
+            }
             SuspendLayout();
             Items.Clear();
             foreach (ActionBase action in GetActions())
@@ -146,8 +192,8 @@ namespace DevExpress.ExpressApp.Win.Templates
             }
         }
 
-        /// <summary>The action's CustomizeControl runs once with a bar item whose look the strip item takes.</summary>
-        private void ApplyBarItem(ActionBase action, ToolStripItem item)
+        /// <summary>The action's bar item, made once; the action's CustomizeControl runs with it when it is made.</summary>
+        private DevExpress.XtraBars.BarItem GetBarItem(ActionBase action)
         {
             DevExpress.XtraBars.BarItem barItem;
             if (!barItems.TryGetValue(action, out barItem))
@@ -156,6 +202,13 @@ namespace DevExpress.ExpressApp.Win.Templates
                 barItems[action] = barItem;
                 action.OnCustomizeControl(barItem);
             }
+            return barItem;
+        }
+
+        /// <summary>The strip item takes the look of the action's bar item.</summary>
+        private void ApplyBarItem(ActionBase action, ToolStripItem item)
+        {
+            DevExpress.XtraBars.BarItem barItem = GetBarItem(action);
             DevExpress.Utils.AppearanceObject look = barItem.ItemAppearance.Normal;
             if (!look.BackColor.IsEmpty)
             {
@@ -180,18 +233,20 @@ namespace DevExpress.ExpressApp.Win.Templates
                 return CreateParameterItem(parametrized);
             }
             var button = new ToolStripButton(action.Caption);
-            button.Click += (s, e) => Execute(action, () =>
-            {
-                if (action is SimpleAction)
-                {
-                    ((SimpleAction)action).DoExecute();
-                }
-                else if (action is PopupWindowShowAction)
-                {
-                    ((PopupWindowShowAction)action).DoExecute();
-                }
-            });
+            button.Click += (s, e) => Execute(action, () => RunSimpleAction(action));
             return button;
+        }
+
+        private static void RunSimpleAction(ActionBase action)
+        {
+            if (action is SimpleAction)
+            {
+                ((SimpleAction)action).DoExecute();
+            }
+            else if (action is PopupWindowShowAction)
+            {
+                ((PopupWindowShowAction)action).DoExecute();
+            }
         }
 
         /// <summary>Operations: a split button that runs the first (or last run) item; modes: a drop-down that checks the selected item.</summary>

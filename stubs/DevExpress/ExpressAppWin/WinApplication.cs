@@ -245,13 +245,24 @@ namespace DevExpress.ExpressApp.Win
             return null;
         }
 
-        /// <summary>A form for the window: a dialog over the active form when modal, else a document of the main form.</summary>
-        protected override void ShowWindow(Window window, bool modal)
+        /// <summary>The window's form is its template from the start (its view's controllers find it when they activate).</summary>
+        protected override void CreateWindowTemplate(Window window, bool modal)
         {
             WinWindow winWindow = (WinWindow)window;
             var form = new DevExpress.ExpressApp.Win.Templates.Ribbon.DetailRibbonFormV2(winWindow);
             winWindow.Form = form;
             window.SetTemplate(form);
+        }
+
+        /// <summary>Shows the window's form: a dialog over the active form when modal, else a document of the main form.</summary>
+        protected override void ShowWindow(Window window, bool modal)
+        {
+            WinWindow winWindow = (WinWindow)window;
+            if (!(winWindow.Form is DevExpress.ExpressApp.Win.Templates.Ribbon.DetailRibbonFormV2))
+            {
+                CreateWindowTemplate(window, modal);
+            }
+            var form = (DevExpress.ExpressApp.Win.Templates.Ribbon.DetailRibbonFormV2)winWindow.Form;
             if (modal)
             {
                 Form owner = Form.ActiveForm ?? (MainForm != null && MainForm.Visible ? MainForm : null);

@@ -167,6 +167,7 @@ namespace DevExpress.Xpo
                 XPBaseObject theObject = session.FindStored(id);
                 if (theObject != null)
                 {
+                    if (session.LoadsNewObjectsOnly) continue;
                     // Already in the session: taken again only when others stored other values and it has no changes of its own.
                     if (session.StoredDataOf(theObject) == row.Item3 || session.IsObjectToSave(theObject) || theObject.IsDeleted) continue;
                     Unlink(theObject);

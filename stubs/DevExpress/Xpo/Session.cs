@@ -110,6 +110,7 @@ namespace DevExpress.Xpo
             public readonly List<Action> PendingReferences = new List<Action>();
             public int LoadingCount;
             public int TypeLoadDepth;
+            public bool NewObjectsOnly;
         }
 
         /// <summary>The objects of a session grouped by class, so finding those of one type doesn't look at all others.</summary>
@@ -241,16 +242,23 @@ namespace DevExpress.Xpo
         }
 
         /// <summary>
-        /// Asks the data layer once per type for the stored objects. Loading one type may load the
-        /// types it refers to. When the outermost load is done, references to objects that were not
-        /// in the session yet when their referrer was filled are set, then OnLoaded runs for all.
+        /// Asks the data layer for the stored objects of the type each time they are read, as XPO reads
+        /// the data store: the first time all of them, later only those others stored since (objects
+        /// already in the session keep their state). Loading one type may load the types it refers to
+        /// (not read again while a load is going on). When the outermost load is done, references to
+        /// objects that were not in the session yet when their referrer was filled are set, then OnLoaded
+        /// runs for all.
         /// </summary>
         internal void EnsureTypeLoaded(Type type)
         {
             IDataLayer layer = DataLayer;
-            if (layer == null || committing || !registry.LoadedTypes.Add(type)) return;
+            if (layer == null || committing) return;
+            bool first = registry.LoadedTypes.Add(type);
+            if (!first && registry.TypeLoadDepth > 0) return;
             BeginObjectsLoading();
             registry.TypeLoadDepth++;
+            bool outerNewOnly = registry.NewObjectsOnly;
+            registry.NewObjectsOnly = !first;
             try
             {
                 layer.LoadObjects(RootSession, type);
@@ -262,6 +270,7 @@ namespace DevExpress.Xpo
             }
             finally
             {
+                registry.NewObjectsOnly = outerNewOnly;
                 if (--registry.TypeLoadDepth == 0)
                 {
                     registry.PendingLoaded.Clear();
@@ -270,6 +279,9 @@ namespace DevExpress.Xpo
                 EndObjectsLoading();
             }
         }
+
+        /// <summary>Whether the load going on brings in only objects not yet in the session (a type read again).</summary>
+        internal bool LoadsNewObjectsOnly => registry.NewObjectsOnly;
 
         /// <summary>The stored object with the data store's id ("Type|key") already in the session, or null.</summary>
         internal XPBaseObject FindStored(string storedId)

@@ -35,7 +35,8 @@ namespace DevExpress.Xpo
 
         public IQueryProvider Provider => NullSafeQueryProvider.Instance;
 
-        public IEnumerator<T> GetEnumerator() => session.LiveObjects(typeof(T)).Cast<T>().ToList().GetEnumerator();
+        // Query<T>() reads what the data store holds: objects new in the session are seen only in transaction (QueryInTransaction).
+        public IEnumerator<T> GetEnumerator() => session.LiveObjects(typeof(T)).Where(o => InTransaction || !session.IsNewObject(o)).Cast<T>().ToList().GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -117,18 +117,74 @@ namespace DevExpress.XtraGrid
             EditorKeyDown?.Invoke(this, e);
         }
 
-        /// <summary>A DataGridView that lets KeyDown handlers take Enter before it moves to the next row.</summary>
+        /// <summary>A DataGridView that lets KeyDown handlers take Enter (and Shift+Enter), also from a cell's editor, before it moves to the next row.</summary>
         private class EnterKeyDataGridView : DataGridView
         {
+            private List<int> ctrlClickSelection;
+
+            /// <summary>Ctrl+click adds the row to the selection or takes it out, the other selected rows staying selected.</summary>
+            protected override void OnMouseDown(MouseEventArgs e)
+            {
+                HitTestInfo hit = HitTest(e.X, e.Y);
+                if ((ModifierKeys & Keys.Control) == 0 || e.Button != MouseButtons.Left || hit.Type != DataGridViewHitTestType.Cell || hit.RowIndex < 0
+                    || !MultiSelect || SelectionMode != DataGridViewSelectionMode.FullRowSelect)
+                {
+                    base.OnMouseDown(e);
+                    return;
+                }
+                ctrlClickSelection = SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).ToList();
+                if (!ctrlClickSelection.Remove(hit.RowIndex)) { ctrlClickSelection.Add(hit.RowIndex); }
+                base.OnMouseDown(e);
+                ApplyCtrlClickSelection();
+            }
+
+            protected override void OnMouseUp(MouseEventArgs e)
+            {
+                base.OnMouseUp(e);
+                ApplyCtrlClickSelection();
+                ctrlClickSelection = null;
+            }
+
+            private void ApplyCtrlClickSelection()
+            {
+                if (ctrlClickSelection == null) { return; }
+                foreach (DataGridViewRow row in Rows)
+                {
+                    bool selected = ctrlClickSelection.Contains(row.Index) && row.Visible;
+                    if (row.Selected != selected) { row.Selected = selected; }
+                }
+            }
+
+            private KeyEventArgs keyDownArgs;
+
+            private static bool IsEnter(Keys keyData)
+            {
+                return keyData == Keys.Enter || keyData == (Keys.Enter | Keys.Shift);
+            }
+
+            protected override void OnKeyDown(KeyEventArgs e)
+            {
+                KeyEventArgs outer = keyDownArgs;
+                keyDownArgs = e;
+                try { base.OnKeyDown(e); }
+                finally { keyDownArgs = outer; }
+            }
+
+            /// <summary>Enter (and Shift+Enter) goes to the KeyDown handlers first; the grid's own Enter handling runs only when none of them handled it.</summary>
             protected override bool ProcessDialogKey(Keys keyData)
             {
-                if (keyData == Keys.Enter && !IsCurrentCellInEditMode)
-                {
-                    var args = new KeyEventArgs(keyData);
-                    OnKeyDown(args);
-                    if (args.Handled) { return true; }
-                }
-                return base.ProcessDialogKey(keyData);
+                if (!IsEnter(keyData)) { return base.ProcessDialogKey(keyData); }
+                OnKeyDown(new KeyEventArgs(keyData));
+                return true;
+            }
+
+            /// <summary>The grid's own key handling (after KeyDown); Enter typed in a cell's editor comes here first and is passed through OnKeyDown.</summary>
+            protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+            {
+                if (!IsEnter(e.KeyData)) { return base.ProcessDataGridViewKey(e); }
+                if (ReferenceEquals(e, keyDownArgs)) { return e.Handled || base.ProcessDataGridViewKey(e); }
+                OnKeyDown(e);
+                return e.Handled;
             }
         }
     }
@@ -238,9 +294,13 @@ namespace DevExpress.XtraGrid.Columns
             }
         }
 
+        /// <summary>The index the column was given, which orders the shown columns.</summary>
+        internal int OrderIndex { get { return visibleIndex; } }
+
+        /// <summary>The column's place among the shown columns (0, 1, 2...), -1 when hidden.</summary>
         public int VisibleIndex
         {
-            get { return visibleIndex; }
+            get { return visible && View != null ? View.Columns.Where(c => c.visible).OrderBy(c => c.visibleIndex).ToList().IndexOf(this) : visibleIndex; }
             set
             {
                 visibleIndex = value;
@@ -553,13 +613,27 @@ namespace DevExpress.XtraGrid.Views.Base
 
         /// <summary>Whether rows grow to show wrapped cell text.</summary>
         protected virtual bool RowAutoHeight { get { return false; } }
-        public BaseEdit ActiveEditor { get; private set; }
+        private TextEdit activeEditor;
+
+        /// <summary>The in-place editor while a cell is edited (its EditValue is the text being edited), else null.</summary>
+        public BaseEdit ActiveEditor
+        {
+            get
+            {
+                DataGridView grid = Grid;
+                if (grid == null || !grid.IsCurrentCellInEditMode || grid.CurrentCell == null) { return null; }
+                if (activeEditor == null) { activeEditor = new TextEdit(); }
+                activeEditor.EditValue = grid.EditingControl != null ? grid.EditingControl.Text : grid.CurrentCell.EditedFormattedValue;
+                return activeEditor;
+            }
+        }
+
         public bool IsEditing { get { return ActiveEditor != null; } }
 
         /// <summary>Columns shown, in display order.</summary>
         public GridColumnReadOnlyCollection VisibleColumns
         {
-            get { return new GridColumnReadOnlyCollection(Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex)); }
+            get { return new GridColumnReadOnlyCollection(Columns.Where(c => c.Visible).OrderBy(c => c.OrderIndex)); }
         }
 
         /// <summary>The filter of the rows as criteria text; only the rows that fit it are shown (while ActiveFilterEnabled).</summary>
@@ -596,23 +670,60 @@ namespace DevExpress.XtraGrid.Views.Base
             var evaluator = ActiveFilterEnabled && !ReferenceEquals(activeFilterCriteria, null) ? new DevExpress.Data.Filtering.Helpers.ExpressionEvaluator(activeFilterCriteria) : null;
             List<DataGridViewRow> rows = grid.Rows.Cast<DataGridViewRow>().ToList();
             List<bool> fits = rows.Select(r => evaluator == null || r.DataBoundItem == null || evaluator.Fit(r.DataBoundItem)).ToList();
-            // The grid's current row can't be hidden: the first shown row becomes the current one first.
-            CurrencyManager manager = grid.DataSource != null && grid.BindingContext != null ? grid.BindingContext[grid.DataSource] as CurrencyManager : null;
+            // The grid's current row can't be hidden: the rows that fit are shown, the first of them becomes
+            // the current one, and only then are the others hidden (and leave the selection).
+            CurrencyManager manager = GridDataManager(grid);
             int first = fits.IndexOf(true);
             grid.CurrentCell = null;
+            for (int i = 0; i < rows.Count; i++)
+            {
+                if (fits[i] && !rows[i].Visible) { rows[i].Visible = true; }
+            }
             if (manager != null && first >= 0 && manager.Count > first) { manager.Position = first; }
+            int firstColumn = FirstVisibleGridColumn();
+            if (first >= 0 && firstColumn >= 0) { grid.CurrentCell = rows[first].Cells[firstColumn]; }
             bool suspended = manager != null && first < 0;
             if (suspended) { manager.SuspendBinding(); }
             try
             {
                 for (int i = 0; i < rows.Count; i++)
                 {
-                    if (rows[i].Visible != fits[i]) { rows[i].Visible = fits[i]; }
+                    if (fits[i]) { continue; }
+                    if (rows[i].Selected) { rows[i].Selected = false; }
+                    if (rows[i].Visible) { HideRow(rows[i], suspended ? null : manager); }
                 }
             }
             finally
             {
                 if (suspended) { manager.ResumeBinding(); }
+            }
+        }
+
+        /// <summary>The currency manager the grid binds through (Mono's DataGridView keeps its own when the grid has no binding context of a form).</summary>
+        private static CurrencyManager GridDataManager(DataGridView grid)
+        {
+            if (grid.DataSource == null) { return null; }
+            System.Reflection.PropertyInfo own = typeof(DataGridView).GetProperty("DataManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            CurrencyManager manager = own != null ? own.GetValue(grid, null) as CurrencyManager : null;
+            return manager ?? (grid.BindingContext != null ? grid.BindingContext[grid.DataSource] as CurrencyManager : null);
+        }
+
+        /// <summary>Hides a row; the row the grid's currency manager still points at (binding not settled yet) is hidden with the binding suspended.</summary>
+        private static void HideRow(DataGridViewRow row, CurrencyManager manager)
+        {
+            try
+            {
+                row.Visible = false;
+            }
+            catch (InvalidOperationException)
+            {
+                // A grid bound without a currency manager of its own (no form's binding context) keeps that row shown,
+                // and so does Mono's grid for the row at the position when no row fits (it refuses even with the binding suspended).
+                if (manager == null) { return; }
+                manager.SuspendBinding();
+                try { row.Visible = false; }
+                catch (InvalidOperationException) { }
+                finally { manager.ResumeBinding(); }
             }
         }
 
@@ -664,7 +775,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public int[] GetSelectedRows()
         {
             if (Grid == null) { return new int[0]; }
-            return Grid.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
+            // Rows the active filter hides are not selectable (a Shift range over them leaves them out).
+            return Grid.SelectedRows.Cast<DataGridViewRow>().Where(r => r.Visible).Select(r => r.Index).OrderBy(i => i).ToArray();
         }
 
         public void ClearSelection()
@@ -781,6 +893,8 @@ namespace DevExpress.XtraGrid.Views.Base
                 grid.DataError -= Grid_DataError;
                 grid.CellBeginEdit -= Grid_CellBeginEdit;
             }
+            foreach (INotifyPropertyChanged item in watchedRows) { item.PropertyChanged -= RowObject_PropertyChanged; }
+            watchedRows.Clear();
             attached = false;
         }
 
@@ -927,8 +1041,39 @@ namespace DevExpress.XtraGrid.Views.Base
             e.Cancel = true;
         }
 
+        private readonly HashSet<INotifyPropertyChanged> watchedRows = new HashSet<INotifyPropertyChanged>();
+
+        /// <summary>Follows the bound objects' PropertyChanged, so a row repaints with the values the code sets on its object.</summary>
+        private void WatchRowObjects()
+        {
+            foreach (INotifyPropertyChanged item in watchedRows) { item.PropertyChanged -= RowObject_PropertyChanged; }
+            watchedRows.Clear();
+            DataGridView grid = Grid;
+            if (grid == null) { return; }
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                if (row.DataBoundItem is INotifyPropertyChanged item && watchedRows.Add(item)) { item.PropertyChanged += RowObject_PropertyChanged; }
+            }
+        }
+
+        private void RowObject_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            DataGridView grid = Grid;
+            if (grid == null || grid.IsDisposed) { return; }
+            if (grid.InvokeRequired)
+            {
+                if (grid.IsHandleCreated) { grid.BeginInvoke((MethodInvoker)(() => RowObject_PropertyChanged(sender, e))); }
+                return;
+            }
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                if (ReferenceEquals(row.DataBoundItem, sender)) { grid.InvalidateRow(row.Index); }
+            }
+        }
+
         private void Grid_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
         {
+            WatchRowObjects();
             if (!ReferenceEquals(activeFilterCriteria, null)) { ApplyActiveFilter(); }
             ApplyRowHeights();
             if (!layoutRaised)

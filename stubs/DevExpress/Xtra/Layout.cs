@@ -191,8 +191,9 @@ namespace DevExpress.XtraLayout
             bool framed = TextVisible && GroupBordersVisible && !string.IsNullOrEmpty(Text) && Parent != null && !(Parent is TabbedGroup);
             if (framed)
             {
-                container = new GroupBox { Text = Text };
+                container = new GroupFrame { Text = Text, BorderColor = AppearanceGroup.BorderColor };
                 if (!AppearanceGroup.ForeColor.IsEmpty) { container.ForeColor = AppearanceGroup.ForeColor; }
+                AddExpandButton(container);
             }
             else
             {
@@ -235,6 +236,53 @@ namespace DevExpress.XtraLayout
             container.Controls.Add(table);
             container.Height = height + (framed ? 24 : 4);
             return container;
+        }
+
+        /// <summary>The header's +/- button (ExpandButtonVisible) and double click on the header (ExpandOnDoubleClick) fold the group.</summary>
+        private void AddExpandButton(Control container)
+        {
+            // The layout is made again when Expanded changes, so the toggle runs after the click's own handling.
+            MethodInvoker toggle = () => { if (container.IsHandleCreated) { container.BeginInvoke((MethodInvoker)(() => Expanded = !Expanded)); } };
+            if (ExpandOnDoubleClick)
+            {
+                container.MouseDoubleClick += (s, e) => { if (e.Y < 20) { toggle(); } };
+            }
+            if (!ExpandButtonVisible) { return; }
+            var button = new Label
+            {
+                Text = expanded ? "-" : "+",
+                Size = new Size(16, 16),
+                BorderStyle = BorderStyle.FixedSingle,
+                TextAlign = ContentAlignment.MiddleCenter,
+                BackColor = SystemColors.Control,
+                Cursor = Cursors.Hand
+            };
+            bool before = HeaderButtonsLocation == GroupElementLocation.BeforeText;
+            button.Location = new Point(before ? 2 : container.Width - 20, 0);
+            button.Anchor = before ? AnchorStyles.Top | AnchorStyles.Left : AnchorStyles.Top | AnchorStyles.Right;
+            button.Click += (s, e) => toggle();
+            container.Controls.Add(button);
+            button.BringToFront();
+        }
+
+        /// <summary>A group box whose frame is drawn in BorderColor when one is set.</summary>
+        private sealed class GroupFrame : GroupBox
+        {
+            public Color BorderColor { get; set; }
+
+            protected override void OnPaint(PaintEventArgs e)
+            {
+                if (BorderColor.IsEmpty || BorderColor.A == 0) { base.OnPaint(e); return; }
+                Size textSize = TextRenderer.MeasureText(e.Graphics, Text, Font);
+                int top = textSize.Height / 2;
+                using (var pen = new Pen(BorderColor, 2))
+                {
+                    e.Graphics.DrawRectangle(pen, 1, top, Width - 2, Height - top - 2);
+                }
+                var textBounds = new Rectangle(8, 0, textSize.Width, textSize.Height);
+                using (var background = new SolidBrush(BackColor)) { e.Graphics.FillRectangle(background, textBounds); }
+                TextRenderer.DrawText(e.Graphics, Text, Font, textBounds, ForeColor);
+            }
         }
     }
 

@@ -34,7 +34,6 @@ namespace DevExpress.XtraSplashScreen
             ControlBox = false;
             StartPosition = FormStartPosition.CenterScreen;
             ShowInTaskbar = false;
-            TopMost = true;
             ClientSize = new Size(260, 66);
             captionLabel = new Label { Text = "Please Wait", Dock = DockStyle.Top, Height = 28, Font = new Font(Control.DefaultFont, FontStyle.Bold), TextAlign = ContentAlignment.MiddleCenter };
             descriptionLabel = new Label { Text = "Loading ...", Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter };
@@ -104,7 +103,16 @@ namespace DevExpress.XtraSplashScreen
             {
                 if (IsSplashFormVisible) { return; }
                 form = (Form)Activator.CreateInstance(formType);
-                form.Show();
+                // Owned by the program's form (not top-most), so a message box shown while it waits comes over it.
+                Form owner = parentForm ?? Form.ActiveForm ?? Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Visible);
+                if (owner != null && !owner.IsDisposed && owner.Visible)
+                {
+                    form.Show(owner);
+                }
+                else
+                {
+                    form.Show();
+                }
                 form.Refresh();
             });
         }

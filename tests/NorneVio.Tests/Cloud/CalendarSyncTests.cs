@@ -22,7 +22,10 @@ namespace NorneVio.Tests.Cloud
     public class CalendarSyncTests
     {
         /// <summary>The Google sign-in the program keeps (FileDataStore of the Google APIs client, user "user").</summary>
-        private static readonly string GoogleSignIn = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "EvvaVo", "Google.Apis.Auth.OAuth2.Responses.TokenResponse-user");
+        private static string GoogleSignIn
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "EvvaVo", "Google.Apis.Auth.OAuth2.Responses.TokenResponse-user"); }
+        }
 
         private static MyEvent SaveNewEvent(HeadlessApp app, out Window detail)
         {
@@ -52,7 +55,11 @@ namespace NorneVio.Tests.Cloud
         public void SavingAnEventSyncsItToTheGoogleCalendar()
         {
             CloudService cloud = CloudDrives.Service;
-            byte[] previous = File.Exists(GoogleSignIn) ? File.ReadAllBytes(GoogleSignIn) : null;
+            // The sign-in goes to a folder of this test's own (Mono reads %AppData% from XDG_CONFIG_HOME): the
+            // ~/.config/EvvaVo of the machine is shared with every other test run, whose own stand-in knows other tokens.
+            string configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            string privateConfig = Path.Combine(Path.GetTempPath(), "nornevio-config-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", privateConfig);
             Directory.CreateDirectory(Path.GetDirectoryName(GoogleSignIn));
             File.WriteAllText(GoogleSignIn, new JObject { { "access_token", cloud.IssueAccessToken(CloudService.Google) }, { "token_type", "Bearer" }, { "expires_in", 3599 },
                 { "refresh_token", cloud.IssueRefreshToken(CloudService.Google) }, { "Issued", DateTime.Now }, { "IssuedUtc", DateTime.UtcNow } }.ToString());
@@ -84,8 +91,8 @@ namespace NorneVio.Tests.Cloud
             finally
             {
                 UseCalendar(CalendarType.Google, false);
-                if (previous != null) File.WriteAllBytes(GoogleSignIn, previous);
-                else File.Delete(GoogleSignIn);
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                Directory.Delete(privateConfig, true);
             }
         }
 

@@ -1,9 +1,10 @@
 /*
- * Import from TO3000, run from the program's start: on the "ImportTO3000" dashboard
- * (ImportTO3000Controller), "Open database file (TO3000 v11)" reads the TO3000 Firebird database
- * chosen in the file dialog into the ImportTO3000 control, which maps its units, taxes and services to
- * this program's units, taxes and work types by name (taxes by rate); "Begin import" creates what has
- * no match. The database is one the test makes on Debian's Firebird server (FirebirdServer).
+ * Import from TO3000, run from the program's start: on the "ImportTO3000" dashboard, opened by its
+ * navigation item (Default group), ImportTO3000Controller's "Open database file (TO3000 v11)" reads
+ * the TO3000 Firebird database chosen in the file dialog into the ImportTO3000 control, which maps
+ * its units, taxes and services to this program's units, taxes and work types by name (taxes by
+ * rate); "Begin import" creates what has no match. The database is one the test makes on Debian's
+ * Firebird server (FirebirdServer).
  */
 using System;
 using System.IO;
@@ -79,7 +80,9 @@ namespace NorneVio.Tests.DataExchange
                     vat.Rate = 22;
                     setup.CommitChanges();
                 }
-                Window window = app.Show(app.CreateDashboardView(app.CreateObjectSpace(typeof(Unit)), "ImportTO3000", true));
+                // The dashboard is opened from its navigation item, as the user does.
+                app.Execute(app.MainWindow, "ShowNavigationItem", "ImportTO3000");
+                Window window = app.ShowViewStrategy.Windows.Last(x => x.View?.Id == "ImportTO3000");
                 // As the Windows Forms layout does when it shows the dashboard: the item's control, then the view's.
                 ((DashboardView)window.View).FindItem("ImportTO3000").CreateControl();
                 window.View.CreateControls();

@@ -13,7 +13,6 @@ using DevExpress.ExpressApp.Editors;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Enums;
 using NorneVio.Module.BusinessObjects.NonPersistent;
-using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Tests.Harness;
 using Xunit;
@@ -92,34 +91,6 @@ namespace NorneVio.Tests.Documents
                     Assert.Equal("Jana", stored.Contractor.Name);
                     Assert.Equal(ids.OrderBy(x => x), stored.InvoiceInDetailCollection.Select(x => x.TranslationAssignment.Id).OrderBy(x => x));
                     Assert.All(ids, x => Assert.Equal(ProjectAssignmentStatusPayment.Invoiced, os.GetObjectByKey<TranslationAssignment>(x).StatusPayment));
-                }
-            }
-        }
-
-        [Fact]
-        public void CreateNotificationOnAnInvoicedAssignmentLinksTheAssignment()
-        {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
-            {
-                Guid jobId;
-                Guid[] ids = JobWithAssignments(app, out jobId);
-                Window shown = app.Execute(DocumentsTestData.ListWith<TranslationAssignment>(app, ids), "AssignmentRegisterInvoiceAction");
-                ((InvoiceIn)shown.View.CurrentObject).Number = "J-17";
-                app.Execute(shown, "Save");
-                shown.Close();
-
-                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(TranslationAssignment)).GetObjectByKey<TranslationAssignment>(ids[0]));
-                Window reminder = app.Execute(detail, "CreateNotificationAction");
-                var notice = Assert.IsType<MyNotification>(reminder.View.CurrentObject);
-                notice.NotificationMessage = "Check J-17";
-                app.Execute(reminder, "Save");
-
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(MyNotification)))
-                {
-                    MyNotification stored = os.GetObjects<MyNotification>().Single(x => x.NotificationMessage == "Check J-17");
-                    Assert.Equal(NotificationLinkedObjectType.TranslationAssignment, stored.LinkedObjectType);
-                    Assert.Equal(ids[0], stored.TranslationAssignment.Id);
                 }
             }
         }

@@ -270,6 +270,10 @@ namespace NorneVio.Tests.Documents
                         Contractor contractor = os.CreateObject<Contractor>();
                         contractor.Name = name;
                         contractor.Email = name.ToLowerInvariant() + "@example.org";
+                        // The candidates popup offers contractors working in the job's language pair.
+                        ContractorLanguage language = os.CreateObject<ContractorLanguage>();
+                        language.Contractor = contractor;
+                        language.Language = os.GetObjectByKey<TranslationAssignment>(ids[0]).TranslationJob.LanguageCombination;
                         if (name == "Olga")
                         {
                             ContractorDefaultPrice price = os.CreateObject<ContractorDefaultPrice>();

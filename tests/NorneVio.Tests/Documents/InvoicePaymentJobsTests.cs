@@ -1,9 +1,10 @@
 /*
  * Invoicing and payment jobs as the user runs them: an invoice (simple, in advance) from selected
- * jobs and its customer check, an invoice from the ready-to-invoice list, payment reminders to the
- * customer (drafts), jobs and expenses added to an invoice and its job data reloaded, due amounts
- * fixed, invoices added to a payment and supplier invoices to an outgoing payment, assignments and
- * expenses added to a supplier invoice (and its invoice-type check), expense types moved to a category.
+ * jobs, its customer check and per-client numbering, an invoice from the ready-to-invoice list,
+ * payment reminders to the customer (drafts), jobs and expenses added to an invoice and its job data
+ * reloaded, due amounts fixed, invoices added to a payment and supplier invoices to an outgoing
+ * payment, assignments and expenses added to a supplier invoice (and its invoice-type check),
+ * expense types moved to a category.
  */
 using System;
 using System.Linq;
@@ -62,6 +63,26 @@ namespace NorneVio.Tests.Documents
                 Assert.Equal("Acme", invoice.Customer.Name);
                 Assert.Equal(ids.OrderBy(x => x), invoice.InvoiceDetailCollection.Select(x => x.TranslationJob.Id).OrderBy(x => x));
                 Assert.Equal(200m, invoice.AmountDetails);
+            }
+        }
+
+        [Fact]
+        public void PerClientNumberingStartsEachCustomersInvoicesAtOne()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                foreach (Guid id in Jobs(app, "Acme", "Globex", "Acme"))
+                {
+                    Window shown = app.Execute(DocumentsTestData.ListWith<TranslationJob>(app, id), "JobCreateInvoiceAction", "simple");
+                    app.Execute(shown, "Save");
+                    shown.Close();
+                }
+
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
+                {
+                    Assert.Equal(new[] { "Acme 0001", "Acme 0002", "Globex 0001" }, os.GetObjects<Invoice>().Select(x => x.Customer.Name + " " + x.Number).OrderBy(x => x));
+                }
             }
         }
 

@@ -7,7 +7,8 @@
  * settings) and its connection made by Program's own PrepareDatabase, which reads ProgramSettings.
  * Only the showing is replaced: windows stay open as frames (no forms shown), messages are
  * collected, the logon window is filled and accepted in code, and the main window's form and
- * template is one hidden form (controllers post work to it) that keeps its caption and status lines.
+ * template is one hidden form (controllers post work to it) that keeps its caption and status lines;
+ * every other window gets such a form as its template before its view, as in the program.
  * After Start the main window shows the startup navigation item's view, as in the program.
  *
  * LocalDatabase is one local database for a test: a fresh temp folder that ProgramSettings.xml names
@@ -520,6 +521,14 @@ namespace NorneVio.Tests.Harness
                 this.app = app;
             }
 
+            /// <summary>A window's template is a form never shown, given before its view as in the program (controllers find Frame.Template as a Form).</summary>
+            protected override void CreateWindowTemplate(Window window, bool modal)
+            {
+                var template = new HeadlessTemplate { ShowInTaskbar = false };
+                ((WinWindow)window).Form = template;
+                window.SetTemplate(template);
+            }
+
             /// <summary>A modal window answered by the next queued AnswerPopup while it is shown, as a modal form returns after its OK/Cancel.</summary>
             protected override void ShowWindow(Window window, bool modal)
             {
@@ -677,8 +686,8 @@ namespace NorneVio.Tests.Harness
         }
     }
 
-    /// <summary>The main window's template, a form never shown (the program's long operations parent their
-    /// wait form on it): keeps the caption and status lines it is given.</summary>
+    /// <summary>The template of the main window (and of every other window), a form never shown (the program's long
+    /// operations parent their wait form on it): keeps the caption and status lines it is given.</summary>
     public sealed class HeadlessTemplate : Form, IWindowTemplate
     {
         public string Caption { get; private set; }

@@ -119,6 +119,7 @@ namespace NorneVio.Tests.Mail
             {
                 IObjectSpace os = new XPObjectSpace(uow);
                 Account(os);
+                os.CommitChanges();
                 MailSenderMessage message = os.CreateObject<MailSenderMessage>();
                 message.Subject = "Logo";
                 message.Text = "<p>Hello &lt;&lt;RecipientFirstName&gt;&gt;</p><img src=\"data:image/png;base64,iVBORw0KGgo=\" />";

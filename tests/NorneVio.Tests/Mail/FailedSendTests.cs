@@ -39,6 +39,7 @@ namespace NorneVio.Tests.Mail
             {
                 IObjectSpace os = new XPObjectSpace(uow);
                 EmailAccount account = BulkMailTests.Account(os);
+                os.CommitChanges();
                 MailSenderMessage message = os.CreateObject<MailSenderMessage>();
                 message.Subject = "Quote";
                 message.Text = "<p>Dear {RecipientFirstName}</p>";

@@ -38,6 +38,7 @@ namespace NorneVio.Tests.Proz
                 user.FirstName = "Ana";
                 os.CommitChanges();
 
+                SessionParameters.ProzConnected = false;
                 var controller = app.Show(new UserController(), app.CreateDetailView(os, user, true));
                 ProzTestApp.Run(controller, "UserProzConnectManualAction");
                 var mode = (ProzConnectManualMode)app.Popup.View.CurrentObject;
@@ -54,6 +55,8 @@ namespace NorneVio.Tests.Proz
                 Assert.Equal(app.Proz.SignInUuid, user.ProzId);
                 Assert.False(HelpersCrypt.DecryptBool(user.ProzPlusSubscriber));
                 Assert.Equal(user.ProzAccessToken, SessionParametersUser.ProzAccessToken);
+                // The Blue Board, feedback and WIWO actions ask the session whether it is connected.
+                Assert.True(SessionParameters.ProzConnected);
             }
         }
 

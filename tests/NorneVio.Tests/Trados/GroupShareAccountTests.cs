@@ -84,7 +84,6 @@ namespace NorneVio.Tests.Trados
             {
                 TradosTestData.Connect(app);
                 GroupShareService.GsUser petr = TradosTestData.Server.AddUser(Unique("petr"), "pw", "Petr Novak", "petr@example.com");
-                TradosTestData.UseFormTemplate(app);
                 Guid id;
                 Window list = ContractorList(app, out id);
 
@@ -118,9 +117,6 @@ namespace NorneVio.Tests.Trados
                 app.Execute(list, "ContractorGroupShareIntegrationAction", "create");
                 FillNewUser(app, "Secret-1", "Translator");
                 app.Accept();
-                // The stand-in shell runs the popup's okDelegate (the commit) before the dialog's Accepting
-                // handlers, XAF after them (request in shell_requests.md): the commit the program makes.
-                list.View.ObjectSpace.CommitChanges();
 
                 GroupShareService.GsUser created = TradosTestData.Server.Users.Single(x => x.Name == name);
                 Assert.Equal("Secret-1", created.Password);

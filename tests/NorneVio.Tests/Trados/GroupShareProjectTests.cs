@@ -184,7 +184,6 @@ namespace NorneVio.Tests.Trados
                 german.Phase = 2;
                 german.Assignees[2] = new List<string> { anna.UniqueId };
                 Guid id = MakeProject(app, (os, x) => x.GroupShareId = manual.ProjectId);
-                TradosTestData.UseFormTemplate(app);
 
                 app.Execute(ShowProject(app, id), "ProjectGroupShareAction", "sync");
 

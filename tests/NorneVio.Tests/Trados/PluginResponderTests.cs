@@ -44,7 +44,6 @@ namespace NorneVio.Tests.Trados
 
         private static TradosPluginResponder Responder(HeadlessApp app)
         {
-            TradosTestData.UseFormTemplate(app);
             return new TradosPluginResponder { Application = app };
         }
 

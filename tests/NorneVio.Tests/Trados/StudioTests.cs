@@ -3,9 +3,9 @@
  * (HelpersTrados.GetPluginConnector); Mono's WCF can't open that channel, so every plugin job run from
  * the program ends at the "plugin not found" message (first test). The rest run the program's own code
  * on the plugin's answers, made by the plugin stand-in (stubs/TradosStudioPlugin) on projects it keeps:
- * the analysis of a project imported, the project list a link picks from, packages per contractor, a
- * project published to GroupShare; and the Studio customers and users the program keeps in Studio's
- * projects.xml (CustomerStudioIntegrationController, ContractorStudioIntegrationController).
+ * the analysis of a project imported, the project list a link picks from, packages per contractor; and
+ * the Studio customers and users the program keeps in Studio's projects.xml
+ * (CustomerStudioIntegrationController, ContractorStudioIntegrationController).
  */
 using System;
 using System.Collections.Generic;
@@ -26,7 +26,6 @@ using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Helpers.Trados;
 using NorneVio.Module.Interfaces;
 using NorneVio.Tests.Harness;
-using StandInServers;
 using TradosStudioPlugin;
 using Xunit;
 
@@ -108,22 +107,6 @@ namespace NorneVio.Tests.Trados
             string package = Directory.GetFiles(Path.Combine(packages, "en-US_de-DE_Anna Weber")).Single();
             using (ZipArchive archive = ZipFile.OpenRead(package))
                 Assert.Contains("de-DE/brochure.txt", archive.Entries.Select(x => x.FullName));
-        }
-
-        [Fact]
-        public void PublishPutsTheProjectOnTheGroupShareServer()
-        {
-            StudioPlugin plugin = PluginResponderTests.Plugin();
-            string name = "Flyer " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            string path = PluginResponderTests.StudioProject(plugin, name, "Fresh fruit.");
-
-            KeyValuePair<bool, string> result = plugin.PublishProject(path, StandIns.Host.BaseAddress + "groupshare", GroupShareService.AdminUserName, GroupShareService.AdminPassword, "/");
-
-            Assert.True(result.Key, result.Value);
-            GroupShareService.GsProject published = TradosTestData.Server.Project(result.Value);
-            Assert.Equal(name, published.Name);
-            Assert.Contains(published.Files, x => x.FileRole == "Source" && x.FileName == "brochure.txt");
-            Assert.False(plugin.PublishProject(path, StandIns.Host.BaseAddress + "groupshare", GroupShareService.AdminUserName, "wrong", "/").Key);
         }
 
         [Fact]

@@ -75,28 +75,6 @@ namespace NorneVio.Tests.Trados
             return found;
         }
 
-        /// <summary>
-        /// The program's main window template is its main form (MainRibbonFormV2); the harness keeps a plain
-        /// template, so calls that need the form (LongOperations' wait form, the responder's Control.Invoke) get one.
-        /// </summary>
-        public static void UseFormTemplate(HeadlessApp app)
-        {
-            var template = new FormTemplate();
-            IntPtr handle = template.Handle;
-            app.MainWindow.SetTemplate(template);
-        }
-
-        private sealed class FormTemplate : System.Windows.Forms.Form, DevExpress.ExpressApp.Templates.IWindowTemplate
-        {
-            public FormTemplate() { ShowInTaskbar = false; }
-            public bool IsSizeable { get; set; }
-            public DevExpress.ExpressApp.Templates.IActionContainer DefaultContainer { get { return null; } }
-            public System.Collections.Generic.ICollection<DevExpress.ExpressApp.Templates.IActionContainer> GetContainers() { return new System.Collections.Generic.List<DevExpress.ExpressApp.Templates.IActionContainer>(); }
-            public void SetView(View view) { }
-            public void SetCaption(string caption) { Text = caption; }
-            public void SetStatus(System.Collections.Generic.ICollection<string> statusMessages) { }
-        }
-
         public static ListPropertyEditor Nested(View view, string property)
         {
             return (ListPropertyEditor)((DetailView)view).FindItem(property);
