@@ -341,8 +341,18 @@ namespace DevExpress.ExpressApp.Editors
         public void WriteValue()
         {
             ValueStoring?.Invoke(this, EventArgs.Empty);
+            object oldValue = PropertyValue;
             WriteValueCore();
             ValueStored?.Invoke(this, EventArgs.Empty);
+            // A stored change marks the object modified in the view's object space (persistent
+            // objects are tracked by their session already).
+            object newValue = PropertyValue;
+            if (CurrentObject != null && MemberInfo != null && View?.ObjectSpace != null && !Equals(oldValue, newValue)
+                && ObjectTypeInfo != null && !ObjectTypeInfo.IsPersistent)
+            {
+                if (View.ObjectSpace is BaseObjectSpace baseObjectSpace) baseObjectSpace.SetModified(CurrentObject, MemberInfo, oldValue, newValue);
+                else View.ObjectSpace.SetModified(CurrentObject);
+            }
         }
 
         protected virtual void WriteValueCore()

@@ -389,7 +389,72 @@ namespace DevExpress.ExpressApp.SystemModule
             OpenObjectAction.Execute += OpenObjectAction_Execute;
         }
 
+        private DevExpress.ExpressApp.Editors.PropertyEditor focusedEditor;
+
         public SimpleAction OpenObjectAction { get; private set; }
+
+        protected override void OnActivated()
+        {
+            base.OnActivated();
+            View.CurrentObjectChanged += View_FocusChanged;
+            View.ControlsCreated += View_ControlsCreated;
+            UpdateActionState(FindObjectToOpen());
+        }
+
+        protected override void OnDeactivated()
+        {
+            View.CurrentObjectChanged -= View_FocusChanged;
+            View.ControlsCreated -= View_ControlsCreated;
+            focusedEditor = null;
+            base.OnDeactivated();
+        }
+
+        /// <summary>Follows the focused grid cell of a list view and the focused (or edited) property editor of a detail view.</summary>
+        private void View_ControlsCreated(object sender, EventArgs e)
+        {
+            if (View is ListView listView && listView.Editor is DevExpress.ExpressApp.Win.Editors.GridListEditor gridEditor && gridEditor.Grid != null)
+            {
+                gridEditor.Grid.Grid.CurrentCellChanged += View_FocusChanged;
+            }
+            if (View is DetailView detailView)
+            {
+                foreach (DevExpress.ExpressApp.Editors.PropertyEditor editor in detailView.GetItems<DevExpress.ExpressApp.Editors.PropertyEditor>())
+                {
+                    DevExpress.ExpressApp.Editors.PropertyEditor item = editor;
+                    item.ControlValueChanged += (s, args) => { focusedEditor = item; View_FocusChanged(s, args); };
+                    if (item.Control is System.Windows.Forms.Control control) control.Enter += (s, args) => { focusedEditor = item; View_FocusChanged(s, args); };
+                }
+            }
+            UpdateActionState(FindObjectToOpen());
+        }
+
+        private void View_FocusChanged(object sender, EventArgs e)
+        {
+            if (View != null) UpdateActionState(FindObjectToOpen());
+        }
+
+        /// <summary>The business object held by the focused reference: the focused column's member of the current row, or the focused property editor's value.</summary>
+        private object FindObjectToOpen()
+        {
+            object owner = null;
+            IMemberInfo member = null;
+            if (View is ListView listView && listView.Editor is DevExpress.ExpressApp.Win.Editors.GridListEditor gridEditor)
+            {
+                string fieldName = gridEditor.GridView?.FocusedColumn?.FieldName;
+                owner = listView.CurrentObject;
+                if (!string.IsNullOrEmpty(fieldName)) member = listView.ObjectTypeInfo?.FindMember(fieldName);
+            }
+            else if (View is DetailView && focusedEditor != null && !focusedEditor.IsDisposed)
+            {
+                owner = focusedEditor.CurrentObject;
+                member = focusedEditor.MemberInfo;
+            }
+            if (owner == null || member == null) return null;
+            object value = member.GetValue(owner);
+            if (value == null) return null;
+            ITypeInfo typeInfo = XafTypesInfo.Instance.FindTypeInfo(value.GetType());
+            return typeInfo != null && typeInfo.IsPersistent ? value : null;
+        }
 
         protected virtual void UpdateActionState(object objectToOpen)
         {
@@ -398,7 +463,7 @@ namespace DevExpress.ExpressApp.SystemModule
 
         private void OpenObjectAction_Execute(object sender, SimpleActionExecuteEventArgs e)
         {
-            object obj = e.CurrentObject;
+            object obj = FindObjectToOpen();
             if (obj == null || Application == null) return;
             IObjectSpace objectSpace = Application.CreateObjectSpace(obj.GetType());
             e.ShowViewParameters.CreatedView = Application.CreateDetailView(objectSpace, objectSpace.GetObject(obj), true);

@@ -449,6 +449,68 @@ namespace DevExpress.ExpressApp.Win.Editors
         }
     }
 
+    /// <summary>Editor of Color properties: the colour's name (or #RRGGBB), typed or chosen in the colour dialog of its button.</summary>
+    [PropertyEditor(typeof(System.Drawing.Color), true)]
+    public class ColorPropertyEditor : DXPropertyEditor
+    {
+        public ColorPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
+        {
+        }
+
+        protected override object CreateControlCore()
+        {
+            return new ColorEdit();
+        }
+
+        protected override RepositoryItem CreateRepositoryItem()
+        {
+            return new RepositoryItemColorEdit();
+        }
+    }
+
+    /// <summary>Settings of the colour editor: a colour shows as its name, or as #RRGGBB when it has none.</summary>
+    public class RepositoryItemColorEdit : RepositoryItemButtonEdit
+    {
+        public override string GetDisplayText(object editValue)
+        {
+            if (editValue is System.Drawing.Color color) return color.IsEmpty ? NullText : color.IsNamedColor ? color.Name : System.Drawing.ColorTranslator.ToHtml(color);
+            return base.GetDisplayText(editValue);
+        }
+    }
+
+    /// <summary>Colour editor control: typed text is read as a colour name or #RRGGBB; the button opens the colour dialog.</summary>
+    public class ColorEdit : ButtonEdit
+    {
+        protected override RepositoryItem CreateRepositoryItem()
+        {
+            return new RepositoryItemColorEdit();
+        }
+
+        protected override object ParseText(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text)) return null;
+            try
+            {
+                return System.Drawing.ColorTranslator.FromHtml(text.Trim());
+            }
+            catch (Exception ex) when (!(ex is FormatException))
+            {
+                throw new FormatException(ex.Message, ex);
+            }
+        }
+
+        protected override void OnButtonClick(DevExpress.XtraEditors.Controls.EditorButton button)
+        {
+            base.OnButtonClick(button);
+            if (Properties.ReadOnly) return;
+            using (var dialog = new ColorDialog())
+            {
+                if (EditValue is System.Drawing.Color color) dialog.Color = color;
+                if (dialog.ShowDialog(FindForm()) == DialogResult.OK) EditValue = dialog.Color;
+            }
+        }
+    }
+
     /// <summary>Settings of the date and time editor.</summary>
     public class RepositoryItemDateTimeEdit : RepositoryItemDateEdit
     {

@@ -268,10 +268,13 @@ namespace DevExpress.Utils.Filtering
             accordion.Elements.Clear();
             foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(ModelType))
             {
-                var group = new DevExpress.XtraBars.Navigation.AccordionControlElement(DevExpress.XtraBars.Navigation.ElementStyle.Group) { Text = property.DisplayName, Name = property.Name };
+                // Fields are captioned by their [Display(Name = ...)], values of enums by their display names.
+                string caption = (property.Attributes[typeof(System.ComponentModel.DataAnnotations.DisplayAttribute)] as System.ComponentModel.DataAnnotations.DisplayAttribute)?.GetName() ?? property.DisplayName;
+                var group = new DevExpress.XtraBars.Navigation.AccordionControlElement(DevExpress.XtraBars.Navigation.ElementStyle.Group) { Text = caption, Name = property.Name };
                 foreach (object value in FieldValues(property))
                 {
-                    string text = property.Attributes[typeof(FilterRangeAttribute)] != null ? ">= " + value : Convert.ToString(value);
+                    string text = property.Attributes[typeof(FilterRangeAttribute)] != null ? ">= " + value
+                        : value is Enum ? DevExpress.ExpressApp.Utils.CaptionHelper.GetDisplayText(value) : Convert.ToString(value);
                     group.Elements.Add(new DevExpress.XtraBars.Navigation.AccordionControlElement(DevExpress.XtraBars.Navigation.ElementStyle.Item) { Text = text, Name = property.Name, Tag = value });
                 }
                 accordion.Elements.Add(group);

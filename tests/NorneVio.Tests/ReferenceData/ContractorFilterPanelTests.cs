@@ -60,6 +60,8 @@ namespace NorneVio.Tests.ReferenceData
                     var grid = ((GridListEditor)((ListView)list.View).Editor).GridView;
 
                     Assert.Equal(new[] { "Latvia", "Norway" }, Values(panel, "Country"));
+                    Assert.Equal("Type", Field(panel, "ContractorType").Text);
+                    Assert.Contains("Staff", Values(panel, "ContractorType"));
                     Tick(panel, "Country", "Norway");
                     Assert.Equal(new[] { "Anna", "Clara" }, Filtered(list, grid.ActiveFilterCriteria));
 

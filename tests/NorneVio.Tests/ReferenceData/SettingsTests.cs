@@ -173,6 +173,30 @@ namespace NorneVio.Tests.ReferenceData
         }
 
         [Fact]
+        public void ANewAppearanceRuleTypedInItsEditorsIsStoredOnSave()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window list = app.ShowList<Contractor>();
+                Window rules = app.Execute(list, "EditAppearanceRulesAction");
+                Window detail = app.Execute(rules, "New");
+                detail.View.CreateControls();
+                var name = ((DetailView)detail.View).GetItems<DevExpress.ExpressApp.Editors.PropertyEditor>().First(x => x.PropertyName == "RuleName");
+                ((System.Windows.Forms.Control)name.Control).Text = "Typed";
+                Assert.True(detail.View.ObjectSpace.IsModified);
+                var back = ((DetailView)detail.View).GetItems<DevExpress.ExpressApp.Editors.PropertyEditor>().First(x => x.PropertyName == "BackgroundColor");
+                ((System.Windows.Forms.Control)back.Control).Text = "Yellow";
+                app.Execute(detail, "Save");
+                detail.Close();
+                rules.Close();
+
+                var model = (IModelConditionalAppearance)app.Model.BOModel.GetClass(typeof(Contractor));
+                Assert.Equal(System.Drawing.Color.Yellow, ((IModelAppearanceRule)model.AppearanceRules.GetNode("Typed")).BackColor);
+            }
+        }
+
+        [Fact]
         public void ACustomFieldMadeInTheSettingsIsAFieldOfItsRecordsAfterTheNextStart()
         {
             using (var db = new LocalDatabase())
