@@ -3,6 +3,9 @@
 // endpoint, the Drive v3 files API (listing, metadata, download, export), the Calendar v3 events API, Microsoft's
 // OAuth token endpoint and Microsoft Graph (OneDrive children and content, /me/events). It answers from its own
 // drive items, tokens and calendar events; requests change them.
+// The drives' files live on disk under $HOME/CloudDrives: Dropbox/, GoogleDrive/ and OneDrive/ each hold one drive's
+// folders and files as they are (a tester puts files there; each request reads the folder again). Items added through
+// AddFolder/AddFile are kept in memory beside them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +21,10 @@ namespace StandInServers
 {
     public static partial class Services
     {
-        public static void AddCloud(StandInHost host) { host.Add(new CloudService()); }
+        public static void AddCloud(StandInHost host)
+        {
+            host.Add(new CloudService(Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? ".", "CloudDrives")));
+        }
     }
 
     /// <summary>A file or folder on one of the drives; a null Parent is the drive's root.</summary>
@@ -29,9 +35,17 @@ namespace StandInServers
         public string Name { get; set; }
         public CloudItem Parent { get; set; }
         public bool IsFolder { get; set; }
-        public byte[] Content { get; set; }
         public string MimeType { get; set; }
         public bool Trashed { get; set; }
+        /// <summary>The file or folder on disk the item stands for; null for an item kept in memory.</summary>
+        public string DiskPath { get; set; }
+
+        public byte[] Content
+        {
+            get { return DiskPath != null ? File.ReadAllBytes(DiskPath) : content; }
+            set { content = value; }
+        }
+        private byte[] content;
 
         /// <summary>The Dropbox path, e.g. /projects/offer.docx, lowercased as path_lower.</summary>
         public string PathLower
@@ -48,6 +62,14 @@ namespace StandInServers
         public const string GoogleFolderType = "application/vnd.google-apps.folder";
 
         private int next;
+
+        /// <summary>Folder holding each drive's files (Dropbox, GoogleDrive, OneDrive); null keeps the drives in memory only.</summary>
+        public string Root { get; }
+
+        public CloudService(string root = null)
+        {
+            Root = root;
+        }
 
         public List<CloudItem> Items { get; } = new List<CloudItem>();
         /// <summary>Valid access tokens and the provider each one is for.</summary>
@@ -95,6 +117,46 @@ namespace StandInServers
             return token;
         }
 
+        private static string DiskFolder(string drive)
+        {
+            return drive == Dropbox ? "Dropbox" : drive == Google ? "GoogleDrive" : "OneDrive";
+        }
+
+        /// <summary>
+        /// Brings the drive's items in line with its folder on disk: new files and folders become items (their ids
+        /// come from their path, so they stay the same across restarts), removed ones go.
+        /// </summary>
+        private void ReadDisk(string drive)
+        {
+            if (Root == null) return;
+            string top = Path.Combine(Root, DiskFolder(drive));
+            lock (Items)
+            {
+                Items.RemoveAll(x => x.Drive == drive && x.DiskPath != null && !File.Exists(x.DiskPath) && !Directory.Exists(x.DiskPath));
+                if (Directory.Exists(top)) ReadDisk(drive, top, top, null);
+            }
+        }
+
+        private void ReadDisk(string drive, string top, string folder, CloudItem parent)
+        {
+            foreach (string path in Directory.GetFileSystemEntries(folder))
+            {
+                bool isFolder = Directory.Exists(path);
+                CloudItem item = Items.FirstOrDefault(x => x.DiskPath == path);
+                if (item == null)
+                {
+                    string hash;
+                    using (var sha = System.Security.Cryptography.SHA1.Create())
+                        hash = BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(path.Substring(top.Length)))).Replace("-", "").Substring(0, 16).ToLowerInvariant();
+                    item = new CloudItem { Drive = drive, Parent = parent, Name = Path.GetFileName(path), IsFolder = isFolder, DiskPath = path,
+                        Id = (drive == Dropbox ? "id:db" : drive == Google ? "g" : "od") + hash,
+                        MimeType = isFolder ? (drive == Google ? GoogleFolderType : null) : "application/octet-stream" };
+                    Items.Add(item);
+                }
+                if (isFolder) ReadDisk(drive, top, path, item);
+            }
+        }
+
         public bool Handle(HttpListenerContext context, string path)
         {
             if (!path.StartsWith("/cloud/")) return false;
@@ -122,11 +184,13 @@ namespace StandInServers
             }
             if (p.StartsWith("dropbox/"))
             {
+                ReadDisk(Dropbox);
                 if (Authorized(context, Dropbox)) Dropbox2(context, p.Substring("dropbox/".Length));
                 return true;
             }
             if (p.StartsWith("google/drive/v3/files"))
             {
+                ReadDisk(Google);
                 if (Authorized(context, Google)) Drive(context, p.Substring("google/drive/v3/files".Length).TrimStart('/'));
                 return true;
             }
@@ -137,6 +201,7 @@ namespace StandInServers
             }
             if ((m = Regex.Match(p, "^graph/v1.0/me/drive/(?:root|items/([^/]+))/(children|content)$")).Success)
             {
+                ReadDisk(Microsoft);
                 if (Authorized(context, Microsoft)) OneDrive(context, m.Groups[1].Success ? m.Groups[1].Value : null, m.Groups[2].Value);
                 return true;
             }

@@ -648,7 +648,8 @@ namespace DevExpress.ExpressApp.Editors
     /// list views. At Setup the [PropertyEditor], [ListEditor] and [ViewItem] classes of the
     /// module assemblies are registered; the platform layer registers its editors (by member
     /// type, by alias, the defaults below) in its override of XafApplication.CreateEditorsFactory.
-    /// A property editor is chosen by: the model's PropertyEditorType, the member's [EditorAlias],
+    /// A property editor is chosen by: the model's PropertyEditorType, the member's [EditorAlias] (the
+    /// alias's editor for the member's type, else its default editor),
     /// the default editor of the member type (nullable unwrapped, enums under typeof(Enum), base
     /// types), LookupPropertyEditorType for business object references, ListPropertyEditorType
     /// for collections, else DefaultPropertyEditorType. Later registrations win.
@@ -740,12 +741,16 @@ namespace DevExpress.ExpressApp.Editors
             IMemberInfo member = objectType == null ? null : XafTypesInfo.Instance.FindTypeInfo(objectType)?.FindMember(model?.PropertyName ?? model?.Id);
             if (member == null) return DefaultPropertyEditorType;
             string alias = member.FindAttribute<DevExpress.Persistent.Base.EditorAliasAttribute>()?.Alias;
+            Type memberType = Nullable.GetUnderlyingType(member.MemberType) ?? member.MemberType;
             if (alias != null)
             {
-                Registration byAlias = propertyEditors.LastOrDefault(x => x.Alias == alias);
+                // Several editors may share an alias, one per property type: the one registered for the
+                // member's type (or a type it derives from) serves; else the alias's default editor.
+                Registration byAlias = propertyEditors.LastOrDefault(x => x.Alias == alias && (x.PropertyType == member.MemberType || x.PropertyType == memberType))
+                    ?? propertyEditors.LastOrDefault(x => x.Alias == alias && x.PropertyType != null && (x.PropertyType.IsAssignableFrom(memberType) || (x.PropertyType == typeof(Enum) && memberType.IsEnum)))
+                    ?? propertyEditors.LastOrDefault(x => x.Alias == alias && x.IsDefault);
                 if (byAlias != null) return byAlias.EditorType;
             }
-            Type memberType = Nullable.GetUnderlyingType(member.MemberType) ?? member.MemberType;
             Registration exact = propertyEditors.LastOrDefault(x => x.IsDefault && x.PropertyType == memberType)
                 ?? (memberType.IsEnum ? propertyEditors.LastOrDefault(x => x.IsDefault && x.PropertyType == typeof(Enum)) : null);
             if (exact != null) return exact.EditorType;

@@ -842,6 +842,13 @@ namespace DevExpress.ExpressApp.SystemModule
     [DomainComponent]
     public class AboutInfo
     {
+        /// <summary>The version is the program's (the entry assembly's); the rest comes from whoever shows the window.</summary>
+        public AboutInfo()
+        {
+            System.Version version = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(AboutInfo).Assembly).GetName().Version;
+            Version = version == null ? null : "Version " + version.ToString(3);
+        }
+
         public string ProductName { get; set; }
         public string Version { get; set; }
         public string Copyright { get; set; }

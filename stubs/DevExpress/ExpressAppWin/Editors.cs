@@ -379,6 +379,16 @@ namespace DevExpress.ExpressApp.Win.Editors
         }
     }
 
+    /// <summary>The string editor the "PasswordEditor" alias names: always masked.</summary>
+    [PropertyEditor(typeof(string), "PasswordEditor", false)]
+    public class PasswordPropertyEditor : StringPropertyEditor
+    {
+        public PasswordPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
+        {
+            IsPassword = true;
+        }
+    }
+
     /// <summary>Settings of the enum editor: one item per enum value.</summary>
     public class RepositoryItemEnumEdit : RepositoryItemImageComboBox
     {
@@ -611,6 +621,23 @@ namespace DevExpress.ExpressApp.Win.Editors
         protected override object CreateControlCore()
         {
             return new CheckBox { Text = Caption ?? string.Empty, Height = 20 };
+        }
+    }
+
+    /// <summary>Picture of Image properties (shown as they are; a read-only property just shows its picture).</summary>
+    [PropertyEditor(typeof(System.Drawing.Image), true)]
+    public class ImagePropertyEditor : WinPropertyEditor
+    {
+        public ImagePropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
+        {
+            ControlBindingProperty = "EditValue";
+        }
+
+        protected override object CreateControlCore()
+        {
+            PictureEdit edit = new PictureEdit { Height = 64 };
+            edit.SizeMode = PictureBoxSizeMode.Zoom;
+            return edit;
         }
     }
 

@@ -78,6 +78,12 @@ namespace DevExpress.Xpo
             return objectStore?.Contains(SqlStore, storedId);
         }
 
+        /// <summary>Gives the object the values the store holds for it now.</summary>
+        internal void ReloadObject(Session session, XPBaseObject theObject)
+        {
+            objectStore?.ReloadObject(SqlStore, session, theObject);
+        }
+
         /// <summary>The next free integer key of the type in the store; null without a store.</summary>
         internal int? NextIntegerKey(Type type)
         {

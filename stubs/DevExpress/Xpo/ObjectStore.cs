@@ -188,6 +188,26 @@ namespace DevExpress.Xpo
             }
         }
 
+        /// <summary>Fills an object the session holds with its stored values again when others stored other ones (Session.Reload).</summary>
+        public void ReloadObject(ConnectionProviderSql provider, Session session, XPBaseObject theObject)
+        {
+            string id = session.StoredIdOf(theObject);
+            if (id == null) return;
+            string[] parts = SplitId(id);
+            string data;
+            lock (this)
+            {
+                EnsureLoaded(provider);
+                Dictionary<string, string> ofType;
+                if (!rows.TryGetValue(parts[0], out ofType) || !ofType.TryGetValue(parts[1], out data)) return;
+            }
+            if (session.StoredDataOf(theObject) == data) return;
+            Unlink(theObject);
+            session.SetStored(theObject, id, data);
+            Fill(session, theObject, Parse(data));
+            theObject.CallOnLoaded();
+        }
+
         /// <summary>Before an object is filled again: its many-to-many links go (the stored ones come back with the values).</summary>
         static void Unlink(XPBaseObject theObject)
         {

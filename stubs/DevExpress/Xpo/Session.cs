@@ -523,7 +523,7 @@ namespace DevExpress.Xpo
             foreach (object o in objectsToDelete.Cast<object>().ToList()) Delete(o);
         }
 
-        /// <summary>Puts back the values the object had when it was loaded or last committed.</summary>
+        /// <summary>Drops the object's unsaved changes and gives it the values stored now.</summary>
         public void Reload(object theObject)
         {
             XPBaseObject persistent = theObject as XPBaseObject;
@@ -531,6 +531,8 @@ namespace DevExpress.Xpo
             RevertValues(persistent, changes);
             changes.Originals.Remove(persistent);
             changes.Modified.Remove(persistent);
+            // Then the values others committed since it was loaded (a root session reads the store).
+            if (ParentSession == null && !IsObjectToSave(persistent)) (DataLayer as SimpleDataLayer)?.ReloadObject(this, persistent);
         }
 
         static void RevertValues(XPBaseObject persistent, ChangeSet set)

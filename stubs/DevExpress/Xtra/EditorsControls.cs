@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
@@ -290,19 +291,50 @@ namespace DevExpress.XtraEditors.Controls
     {
     }
 
-    /// <summary>A month calendar whose EditValue is the selected date.</summary>
-    public class CalendarControl : MonthCalendar
+    /// <summary>
+    /// A month calendar whose EditValue is the selected date, drawn by itself (Mono's MonthCalendar
+    /// draws no day numbers): the month with arrows, the day names, six weeks, today's date. A click
+    /// on a day or on today's date picks it; the arrows change the month.
+    /// </summary>
+    public class CalendarControl : Control
     {
+        private DateTime selection = DateTime.Today;
+        private DateTime month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+        private bool showWeekNumbers;
+
         public CalendarControl()
         {
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
+            BackColor = SystemColors.Window;
             MaxSelectionCount = 1;
+            MinDate = new DateTime(1753, 1, 1);
+            MaxDate = new DateTime(9998, 12, 31);
             CalendarTimeProperties = new RepositoryItemTimeEdit();
-            DateChanged += (s, e) => EditValueChanged?.Invoke(this, EventArgs.Empty);
+            Size = GetPreferredSize(Size.Empty);
         }
 
         public RepositoryItemTimeEdit CalendarTimeProperties { get; private set; }
         public DefaultBoolean CalendarTimeEditing { get; set; }
         public VistaCalendarViewStyle VistaCalendarViewStyle { get; set; }
+        public int MaxSelectionCount { get; set; }
+        public DateTime MinDate { get; set; }
+        public DateTime MaxDate { get; set; }
+        public DateTime SelectionStart { get { return selection; } }
+
+        public bool ShowWeekNumbers
+        {
+            get { return showWeekNumbers; }
+            set
+            {
+                bool fitted = Size == GetPreferredSize(Size.Empty);
+                showWeekNumbers = value;
+                if (fitted) { Size = GetPreferredSize(Size.Empty); }
+                Invalidate();
+            }
+        }
+
+        public event DateRangeEventHandler DateChanged;
+        public event DateRangeEventHandler DateSelected;
 
         public DateTime DateTime
         {
@@ -320,6 +352,130 @@ namespace DevExpress.XtraEditors.Controls
         }
 
         public event EventHandler EditValueChanged;
+
+        /// <summary>Selects the date (kept within MinDate..MaxDate) and shows its month.</summary>
+        public void SetDate(DateTime date)
+        {
+            date = date < MinDate ? MinDate : date > MaxDate ? MaxDate : date;
+            month = new DateTime(date.Year, date.Month, 1);
+            bool changed = selection != date;
+            selection = date;
+            Invalidate();
+            if (changed)
+            {
+                DateChanged?.Invoke(this, new DateRangeEventArgs(date, date));
+                EditValueChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        private Size CellSize
+        {
+            get { return new Size(TextRenderer.MeasureText("00", Font).Width + 10, Font.Height + 6); }
+        }
+
+        private int Columns
+        {
+            get { return ShowWeekNumbers ? 8 : 7; }
+        }
+
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            Size cell = CellSize;
+            return new Size(cell.Width * Columns + 4, cell.Height * 9 + 4);
+        }
+
+        /// <summary>The first day the grid shows: the week start on or before the month's first day.</summary>
+        private DateTime FirstShown
+        {
+            get
+            {
+                DayOfWeek first = CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
+                return month.AddDays(-(((int)month.DayOfWeek - (int)first + 7) % 7));
+            }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            Graphics g = e.Graphics;
+            Size cell = CellSize;
+            int left = 2 + (ShowWeekNumbers ? cell.Width : 0);
+            DateTimeFormatInfo format = CultureInfo.CurrentCulture.DateTimeFormat;
+            var title = new Rectangle(0, 0, Width, cell.Height + 4);
+            g.FillRectangle(SystemBrushes.ActiveCaption, title);
+            using (var bold = new Font(Font, FontStyle.Bold))
+            {
+                TextRenderer.DrawText(g, month.ToString("MMMM yyyy", format), bold, title, SystemColors.ActiveCaptionText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+                TextRenderer.DrawText(g, "<", bold, new Rectangle(0, 0, cell.Width, title.Height), SystemColors.ActiveCaptionText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+                TextRenderer.DrawText(g, ">", bold, new Rectangle(Width - cell.Width, 0, cell.Width, title.Height), SystemColors.ActiveCaptionText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+                int top = title.Bottom;
+                for (int i = 0; i < 7; i++)
+                {
+                    string name = format.AbbreviatedDayNames[((int)format.FirstDayOfWeek + i) % 7];
+                    TextRenderer.DrawText(g, name.Length > 2 ? name.Substring(0, 2) : name, Font, new Rectangle(left + i * cell.Width, top, cell.Width, cell.Height), SystemColors.GrayText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+                }
+                g.DrawLine(SystemPens.ControlDark, 2, top + cell.Height, Width - 2, top + cell.Height);
+                top += cell.Height + 1;
+                DateTime day = FirstShown;
+                for (int week = 0; week < 6; week++)
+                {
+                    if (ShowWeekNumbers)
+                    {
+                        int number = format.Calendar.GetWeekOfYear(day, format.CalendarWeekRule, format.FirstDayOfWeek);
+                        TextRenderer.DrawText(g, number.ToString(CultureInfo.CurrentCulture), Font, new Rectangle(2, top + week * cell.Height, cell.Width, cell.Height), SystemColors.GrayText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+                    }
+                    for (int i = 0; i < 7; i++, day = day.AddDays(1))
+                    {
+                        var bounds = new Rectangle(left + i * cell.Width, top + week * cell.Height, cell.Width, cell.Height);
+                        Color color = day.Month == month.Month ? ForeColor : SystemColors.GrayText;
+                        if (day == selection.Date)
+                        {
+                            g.FillRectangle(SystemBrushes.Highlight, bounds);
+                            color = SystemColors.HighlightText;
+                        }
+                        if (day == DateTime.Today) { g.DrawRectangle(Pens.Red, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1); }
+                        TextRenderer.DrawText(g, day.Day.ToString(CultureInfo.CurrentCulture), day == DateTime.Today ? bold : Font, bounds, color, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+                    }
+                }
+                TextRenderer.DrawText(g, "Today: " + DateTime.Today.ToString("d", format), bold, new Rectangle(0, top + 6 * cell.Height, Width, cell.Height), ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+            }
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            Focus();
+            Size cell = CellSize;
+            int titleHeight = cell.Height + 4;
+            if (e.Y < titleHeight)
+            {
+                if (e.X < cell.Width) { ShowMonth(-1); }
+                else if (e.X >= Width - cell.Width) { ShowMonth(1); }
+                return;
+            }
+            int row = (e.Y - titleHeight - cell.Height - 1) / cell.Height;
+            if (e.Y < titleHeight + cell.Height + 1) { return; }
+            DateTime picked;
+            if (row >= 6) { picked = DateTime.Today; }
+            else
+            {
+                int column = (e.X - 2 - (ShowWeekNumbers ? cell.Width : 0)) / cell.Width;
+                if (column < 0 || column > 6 || e.X < 2 + (ShowWeekNumbers ? cell.Width : 0)) { return; }
+                picked = FirstShown.AddDays(row * 7 + column);
+            }
+            if (picked < MinDate || picked > MaxDate) { return; }
+            SetDate(picked.Add(selection.TimeOfDay));
+            DateSelected?.Invoke(this, new DateRangeEventArgs(selection, selection));
+        }
+
+        /// <summary>Shows another month; the selection stays.</summary>
+        private void ShowMonth(int months)
+        {
+            DateTime shown = month.AddMonths(months);
+            if (shown.AddMonths(1) <= MinDate || shown > MaxDate) { return; }
+            month = shown;
+            Invalidate();
+        }
     }
 }
 
@@ -476,6 +632,7 @@ namespace DevExpress.XtraEditors.Popup
             Size calendarSize = Calendar.GetPreferredSize(Size.Empty);
             Calendar.Size = calendarSize;
             ClientSize = new Size(calendarSize.Width + 2, calendarSize.Height + 2);
+            Calendar.SizeChanged += (s, e) => ClientSize = new Size(Calendar.Width + 2, Calendar.Height + 2);
             Calendar.DateSelected += (s, e) =>
             {
                 Picked = true;

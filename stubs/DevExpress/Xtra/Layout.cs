@@ -64,7 +64,8 @@ namespace DevExpress.XtraLayout
             set
             {
                 control = value;
-                controlHeight = value != null ? value.Height : 0;
+                // A self-sizing label not placed yet has not taken its text's height: its preferred one counts.
+                controlHeight = value == null ? 0 : value is Label && value.AutoSize ? Math.Max(value.Height, value.PreferredSize.Height) : value.Height;
                 Owner?.Changed();
             }
         }
@@ -372,6 +373,7 @@ namespace DevExpress.XtraLayout
             Root = new LayoutControlGroup { Name = "Root", TextVisible = false };
             Root.SetRootOwner(this);
             AutoScroll = true;
+            RegisterForWheel();
         }
 
         public LayoutControlGroup Root { get; private set; }
@@ -443,7 +445,6 @@ namespace DevExpress.XtraLayout
             {
                 content.Dock = FillMode ? DockStyle.Fill : DockStyle.Top;
                 Controls.Add(content);
-                HookMouseWheel(content);
             }
             ResumeLayout(true);
         }
@@ -462,28 +463,58 @@ namespace DevExpress.XtraLayout
             }
         }
 
-        /// <summary>The wheel over a control that does not scroll itself scrolls the layout.</summary>
-        private void HookMouseWheel(Control control)
+        /// <summary>
+        /// The wheel scrolls the layout under the pointer (the system sends it to the focused control,
+        /// which may be anywhere on the form), unless the control under the pointer scrolls itself.
+        /// </summary>
+        private sealed class WheelFilter : IMessageFilter
         {
-            bool scrollsItself = control is DataGridView || control is ListBox || control is TreeView || (control is TextBoxBase && ((TextBoxBase)control).Multiline);
-            if (scrollsItself)
+            public bool PreFilterMessage(ref Message m)
             {
-                return;
+                if (m.Msg != 0x020A) { return false; }
+                Control focused = Control.FromChildHandle(m.HWnd);
+                Point pointer = Control.MousePosition;
+                LayoutControl target = null;
+                lock (live)
+                {
+                    live.RemoveAll(x => !x.IsAlive);
+                    foreach (LayoutControl layout in live.Select(x => x.Target).OfType<LayoutControl>())
+                    {
+                        if (layout.IsDisposed || !layout.IsHandleCreated || !layout.Visible || !layout.VerticalScroll.Visible) { continue; }
+                        if (focused != null && layout.TopLevelControl != focused.TopLevelControl) { continue; }
+                        if (!layout.RectangleToScreen(layout.ClientRectangle).Contains(pointer)) { continue; }
+                        if (target == null || target.Contains(layout)) { target = layout; }
+                    }
+                }
+                if (target == null) { return false; }
+                for (Control under = target.GetChildAtPoint(target.PointToClient(pointer)); under != null; under = under.GetChildAtPoint(under.PointToClient(pointer)))
+                {
+                    if (ScrollsItself(under)) { return false; }
+                }
+                int delta = (short)((long)m.WParam >> 16);
+                target.AutoScrollPosition = new Point(-target.AutoScrollPosition.X, Math.Max(0, -target.AutoScrollPosition.Y - delta));
+                return true;
             }
-            control.MouseWheel -= Child_MouseWheel;
-            control.MouseWheel += Child_MouseWheel;
-            foreach (Control child in control.Controls)
+
+            private static bool ScrollsItself(Control control)
             {
-                HookMouseWheel(child);
+                return control is DataGridView || control is ListBox || control is TreeView || (control is TextBoxBase && ((TextBoxBase)control).Multiline);
             }
         }
 
-        private void Child_MouseWheel(object sender, MouseEventArgs e)
+        private static readonly List<WeakReference> live = new List<WeakReference>();
+        private static WheelFilter wheelFilter;
+
+        private void RegisterForWheel()
         {
-            if (VerticalScroll.Visible)
+            lock (live)
             {
-                int y = Math.Max(0, -AutoScrollPosition.Y - e.Delta);
-                AutoScrollPosition = new Point(0, y);
+                live.Add(new WeakReference(this));
+                if (wheelFilter == null)
+                {
+                    wheelFilter = new WheelFilter();
+                    Application.AddMessageFilter(wheelFilter);
+                }
             }
         }
 

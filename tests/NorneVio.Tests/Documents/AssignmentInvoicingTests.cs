@@ -28,8 +28,7 @@ namespace NorneVio.Tests.Documents
             {
                 TranslationJob job = DocumentsTestData.Job(os, DocumentsTestData.Customer(os, "Acme"));
                 job.Status = ProjectStatus.Processing;
-                Contractor jana = os.CreateObject<Contractor>();
-                jana.Name = "Jana";
+                Contractor jana = DocumentsTestData.Contractor(os, "Jana");
                 Currency eur = os.CreateObject<Currency>();
                 eur.Name = "EUR";
                 var assignments = new TranslationAssignment[2];
@@ -101,27 +100,7 @@ namespace NorneVio.Tests.Documents
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid[] ids;
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(InvoiceIn)))
-                {
-                    Contractor jana = os.CreateObject<Contractor>();
-                    jana.Name = "Jana";
-                    Currency eur = os.CreateObject<Currency>();
-                    eur.Name = "EUR";
-                    var invoices = new InvoiceIn[2];
-                    for (int i = 0; i < 2; i++)
-                    {
-                        InvoiceIn invoice = invoices[i] = os.CreateObject<InvoiceIn>();
-                        invoice.Contractor = jana;
-                        invoice.Currency = eur;
-                        invoice.Number = "J-" + i;
-                        InvoiceInDetail line = os.CreateObject<InvoiceInDetail>();
-                        line.Invoice = invoice;
-                        line.Amount = 100 * (i + 1);
-                    }
-                    os.CommitChanges();
-                    ids = invoices.Select(x => x.Id).ToArray();
-                }
+                Guid[] ids = DocumentsTestData.SupplierInvoices(app, 100, 200);
 
                 Window list = DocumentsTestData.ListWith<InvoiceIn>(app, ids);
                 Window shown = app.Execute(list, "InvoiceInCreatePaymentAction");
@@ -133,39 +112,13 @@ namespace NorneVio.Tests.Documents
             }
         }
 
-        /// <summary>Two invoices of the customer with one line each (amount), in one currency.</summary>
-        private static Guid[] Invoices(HeadlessApp app, params decimal[] amounts)
-        {
-            using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
-            {
-                Customer acme = DocumentsTestData.Customer(os, "Acme");
-                Currency eur = os.CreateObject<Currency>();
-                eur.Name = "EUR";
-                Guid[] ids = new Guid[amounts.Length];
-                for (int i = 0; i < amounts.Length; i++)
-                {
-                    Invoice invoice = os.CreateObject<Invoice>();
-                    invoice.Customer = acme;
-                    invoice.Currency = eur;
-                    InvoiceDetail line = os.CreateObject<InvoiceDetail>();
-                    line.Invoice = invoice;
-                    line.Description = "Translation";
-                    line.Quantity = 1;
-                    line.Price = amounts[i];
-                    ids[i] = invoice.Id;
-                }
-                os.CommitChanges();
-                return ids;
-            }
-        }
-
         [Fact]
         public void CreatePaymentFromInvoicesPaysWhatEachIsDue()
         {
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid[] ids = Invoices(app, 100, 250);
+                Guid[] ids = DocumentsTestData.Invoices(app, 100, 250);
 
                 Window list = DocumentsTestData.ListWith<Invoice>(app, ids);
                 Window shown = app.Execute(list, "InvoiceCreatePayment");
@@ -183,7 +136,7 @@ namespace NorneVio.Tests.Documents
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid[] ids = Invoices(app, 100);
+                Guid[] ids = DocumentsTestData.Invoices(app, 100);
 
                 Window list = DocumentsTestData.ListWith<Invoice>(app, ids);
                 Window shown = app.Execute(list, "InvoiceCreateCreditNoteAction");
@@ -273,7 +226,7 @@ namespace NorneVio.Tests.Documents
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid[] ids = Invoices(app, 100, 250, 40);
+                Guid[] ids = DocumentsTestData.Invoices(app, 100, 250, 40);
 
                 Window list = DocumentsTestData.ListWith<Invoice>(app, ids[0], ids[1]);
                 app.Execute(list, "InvoiceChangeStatusAction", "Sent");

@@ -126,43 +126,13 @@ namespace NorneVio.Tests.Documents
             }
         }
 
-        /// <summary>Invoices of Acme (one line each), Acme's invoicing contact has an e-mail.</summary>
-        private static Guid[] Invoices(HeadlessApp app, params decimal[] amounts)
-        {
-            using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
-            {
-                Customer acme = DocumentsTestData.Customer(os, "Acme");
-                Employee contact = os.CreateObject<Employee>();
-                contact.Customer = acme;
-                contact.FirstName = "Ann";
-                contact.Email = "ann@acme.example";
-                contact.Invoicing = true;
-                Currency eur = os.GetObjects<Currency>().FirstOrDefault(x => x.Name == "EUR");
-                Guid[] ids = new Guid[amounts.Length];
-                for (int i = 0; i < amounts.Length; i++)
-                {
-                    Invoice invoice = os.CreateObject<Invoice>();
-                    invoice.Customer = acme;
-                    invoice.Currency = eur;
-                    InvoiceDetail line = os.CreateObject<InvoiceDetail>();
-                    line.Invoice = invoice;
-                    line.Description = "Translation";
-                    line.Quantity = 1;
-                    line.Price = amounts[i];
-                    ids[i] = invoice.Id;
-                }
-                os.CommitChanges();
-                return ids;
-            }
-        }
-
         [Fact]
         public void PaymentRemindersAreADraftPerInvoiceToTheInvoicingContact()
         {
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid[] ids = Invoices(app, 100, 250);
+                Guid[] ids = DocumentsTestData.Invoices(app, 100, 250);
 
                 Window list = DocumentsTestData.ListWith<Invoice>(app, ids);
                 Window shown = app.Execute(list, "InvoiceWriteMessageToCustomerAction", "reminders");
@@ -229,7 +199,7 @@ namespace NorneVio.Tests.Documents
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid[] ids = Invoices(app, 100, 250);
+                Guid[] ids = DocumentsTestData.Invoices(app, 100, 250);
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(Payment)))
                 {
                     Payment payment = os.CreateObject<Payment>();
@@ -268,7 +238,7 @@ namespace NorneVio.Tests.Documents
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid[] ids = Invoices(app, 100, 250);
+                Guid[] ids = DocumentsTestData.Invoices(app, 100, 250);
 
                 Window detail = app.ShowDetail(typeof(Payment));
                 var payment = (Payment)detail.View.CurrentObject;
@@ -289,39 +259,13 @@ namespace NorneVio.Tests.Documents
             }
         }
 
-        /// <summary>Supplier invoices of Jana (one line each).</summary>
-        private static Guid[] SupplierInvoices(HeadlessApp app, params decimal[] amounts)
-        {
-            using (IObjectSpace os = app.CreateObjectSpace(typeof(InvoiceIn)))
-            {
-                Contractor jana = os.CreateObject<Contractor>();
-                jana.Name = "Jana";
-                Currency eur = os.GetObjects<Currency>().FirstOrDefault(x => x.Name == "EUR");
-                var ids = new Guid[amounts.Length];
-                for (int i = 0; i < amounts.Length; i++)
-                {
-                    InvoiceIn invoice = os.CreateObject<InvoiceIn>();
-                    invoice.Contractor = jana;
-                    invoice.Currency = eur;
-                    invoice.Number = "J-" + i;
-                    InvoiceInDetail line = os.CreateObject<InvoiceInDetail>();
-                    line.Invoice = invoice;
-                    line.Amount = amounts[i];
-                    os.CommitChanges();
-                    // The keys are given on commit.
-                    ids[i] = invoice.Id;
-                }
-                return ids;
-            }
-        }
-
         [Fact]
         public void SupplierInvoicesWithDueAreAddedToAnOutgoingPayment()
         {
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid[] ids = SupplierInvoices(app, 100, 200);
+                Guid[] ids = DocumentsTestData.SupplierInvoices(app, 100, 200);
 
                 Window detail = app.ShowDetail(typeof(PaymentOut));
                 var payment = (PaymentOut)detail.View.CurrentObject;
@@ -351,8 +295,7 @@ namespace NorneVio.Tests.Documents
                 Guid invoiceId;
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(InvoiceIn)))
                 {
-                    Contractor jana = os.CreateObject<Contractor>();
-                    jana.Name = "Jana";
+                    Contractor jana = DocumentsTestData.Contractor(os, "Jana");
                     Currency eur = os.GetObjects<Currency>().FirstOrDefault(x => x.Name == "EUR");
                     TranslationJob job = DocumentsTestData.Job(os, DocumentsTestData.Customer(os, "Acme"));
                     for (int i = 1; i <= 2; i++)

@@ -27,31 +27,16 @@ namespace NorneVio.Tests.Documents
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid first, second, third;
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
-                {
-                    Customer acme = os.CreateObject<Customer>();
-                    acme.Name = "Acme";
-                    TranslationJob a = os.CreateObject<TranslationJob>();
-                    a.Customer = acme;
-                    TranslationJob b = os.CreateObject<TranslationJob>();
-                    b.Customer = acme;
-                    TranslationJob c = os.CreateObject<TranslationJob>();
-                    c.Customer = acme;
-                    os.CommitChanges();
-                    first = a.Id; second = b.Id; third = c.Id;
-                }
+                Guid[] ids = DocumentsTestData.Jobs(app, 3);
 
-                Window list = app.ShowList<TranslationJob>();
-                IObjectSpace listSpace = list.View.ObjectSpace;
-                app.Select(list, listSpace.GetObjectByKey<TranslationJob>(first), listSpace.GetObjectByKey<TranslationJob>(second));
+                Window list = DocumentsTestData.ListWith<TranslationJob>(app, ids[0], ids[1]);
                 app.Execute(list, "JobChangeStatus", "OnHold");
 
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
                 {
-                    Assert.Equal(ProjectStatus.OnHold, os.GetObjectByKey<TranslationJob>(first).Status);
-                    Assert.Equal(ProjectStatus.OnHold, os.GetObjectByKey<TranslationJob>(second).Status);
-                    Assert.NotEqual(ProjectStatus.OnHold, os.GetObjectByKey<TranslationJob>(third).Status);
+                    Assert.Equal(ProjectStatus.OnHold, os.GetObjectByKey<TranslationJob>(ids[0]).Status);
+                    Assert.Equal(ProjectStatus.OnHold, os.GetObjectByKey<TranslationJob>(ids[1]).Status);
+                    Assert.NotEqual(ProjectStatus.OnHold, os.GetObjectByKey<TranslationJob>(ids[2]).Status);
                 }
             }
         }
@@ -138,16 +123,8 @@ namespace NorneVio.Tests.Documents
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid customerId;
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
-                {
-                    customerId = DocumentsTestData.Customer(os, "Acme").Id;
-                    os.CommitChanges();
-                }
-
-                Window detail = app.ShowDetail(typeof(TranslationJob));
+                Window detail = DocumentsTestData.NewJobOf(app, "Acme");
                 var job = (TranslationJob)detail.View.CurrentObject;
-                job.Customer = detail.View.ObjectSpace.GetObjectByKey<Customer>(customerId);
                 job.ProjectName = "Manual";
                 Window shown = app.Execute(detail, "JobSaveOptionsAction", "invoice_create");
 
@@ -167,16 +144,7 @@ namespace NorneVio.Tests.Documents
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid[] ids = new Guid[3];
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
-                {
-                    Customer acme = DocumentsTestData.Customer(os, "Acme");
-                    for (int i = 0; i < 3; i++)
-                    {
-                        ids[i] = DocumentsTestData.Job(os, acme).Id;
-                    }
-                    os.CommitChanges();
-                }
+                Guid[] ids = DocumentsTestData.Jobs(app, 3);
 
                 Window list = DocumentsTestData.ListWith<TranslationJob>(app, ids[0], ids[1]);
                 Window popup = app.Execute(list, "JobChangeDeadlineAction");
@@ -191,25 +159,14 @@ namespace NorneVio.Tests.Documents
                 }
             }
         }
-            [Fact]
+
+        [Fact]
         public void BatchChangeOverwritesTheTickedFieldsOfEverySelectedJob()
         {
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid[] ids = new Guid[3];
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
-                {
-                    Customer acme = DocumentsTestData.Customer(os, "Acme");
-                    for (int i = 0; i < 3; i++)
-                    {
-                        TranslationJob job = DocumentsTestData.Job(os, acme);
-                        job.PONumber = "PO-" + i;
-                        job.Notes = "old";
-                        ids[i] = job.Id;
-                    }
-                    os.CommitChanges();
-                }
+                Guid[] ids = DocumentsTestData.Jobs(app, 3, (job, i) => { job.PONumber = "PO-" + i; job.Notes = "old"; });
 
                 Window list = DocumentsTestData.ListWith<TranslationJob>(app, ids[0], ids[1]);
                 Window popup = app.Execute(list, "JobBatchChange");
@@ -266,16 +223,8 @@ namespace NorneVio.Tests.Documents
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid customerId;
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
-                {
-                    customerId = DocumentsTestData.Customer(os, "Acme").Id;
-                    os.CommitChanges();
-                }
-
-                Window detail = app.ShowDetail(typeof(TranslationJob));
+                Window detail = DocumentsTestData.NewJobOf(app, "Acme");
                 var job = (TranslationJob)detail.View.CurrentObject;
-                job.Customer = detail.View.ObjectSpace.GetObjectByKey<Customer>(customerId);
                 job.Instructions = "Use the glossary";
                 app.AnswerPopup(w => { ((DialogOneString)w.View.CurrentObject).StringValue = "Acme standard"; app.Accept(w); });
                 app.Execute(detail, "JobSaveOptionsAction", "template");

@@ -339,6 +339,27 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void SavingAnInvoiceRefreshesTheOpenWindowOfItsJob()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid jobId;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    jobId = DocumentsTestData.Job(os, DocumentsTestData.Customer(os, "Acme"), DocumentsTestData.WorkType(os, "Translation"), 1000, 0.1m).Id;
+                    os.CommitChanges();
+                }
+                Window jobWindow = app.ShowDetail(app.CreateObjectSpace(typeof(TranslationJob)).GetObjectByKey<TranslationJob>(jobId));
+
+                Window invoice = app.Execute(DocumentsTestData.ListWith<TranslationJob>(app, jobId), "JobCreateInvoiceAction", "simple");
+                app.Execute(invoice, "Save");
+
+                Assert.Equal(JobStatusPayment.Invoiced, ((TranslationJob)jobWindow.View.CurrentObject).StatusPayment);
+            }
+        }
+
+        [Fact]
         public void NumberFormatTestShowsAnExampleAndKeepsTheTestedFormat()
         {
             using (var db = new LocalDatabase())

@@ -1,9 +1,10 @@
 /*
  * Bulk mail in the mail composer (MailSenderController, with the Win one's template choice): a message
- * takes the default account, recipients, a stored and a disk attachment and a template's subject and
+ * takes the default account, recipients, a stored, a disk and cloud-drive attachments and a template's subject and
  * text; it is saved as a template, previewed, and sent one message per recipient over SMTP
  * (HelpersMail.SendMailSenderMessage), read back from the server.
  */
+using System;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -17,6 +18,9 @@ using NorneVio.Module.BusinessObjects.NonPersistent.Dialog;
 using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.Controllers.Other;
 using NorneVio.Module.Helpers;
+using NorneVio.Tests.Cloud;
+using NorneVio.Tests.Harness;
+using StandInServers;
 using Xunit;
 
 namespace NorneVio.Tests.Mail
@@ -133,6 +137,51 @@ namespace NorneVio.Tests.Mail
                 MimePart image = lena.BodyParts.OfType<MimePart>().Single(p => p.ContentId != null);
                 Assert.Contains("cid:" + image.ContentId, lena.HtmlBody);
                 Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, Content(image));
+            }
+        }
+
+        /// <summary>Files kept in the cloud drives travel with the message, downloaded from their drive as it is sent.</summary>
+        [Fact]
+        public void CloudFilesAreDownloadedFromTheirDrivesAndAttached()
+        {
+            CloudService cloud = CloudDrives.Service;
+            var files = new[]
+            {
+                Tuple.Create("dropbox", cloud.AddFile(CloudService.Dropbox, null, CloudDrives.Unique("a.txt"), Encoding.UTF8.GetBytes("from Dropbox"))),
+                Tuple.Create("googledrive", cloud.AddFile(CloudService.Google, null, CloudDrives.Unique("b.txt"), Encoding.UTF8.GetBytes("from Google Drive"), "text/plain")),
+                Tuple.Create("onedrive", cloud.AddFile(CloudService.Microsoft, null, CloudDrives.Unique("c.txt"), Encoding.UTF8.GetBytes("from OneDrive"), "text/plain")),
+            };
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                foreach (string action in new[] { "SettingsDropboxConnectAction", "SettingsGoogleDriveConnectAction", "SettingsOneDriveConnectAction" })
+                    CloudDrives.Connect(app, action);
+                MailSenderMessage message;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(MailSenderMessage)))
+                {
+                    Account(os);
+                    os.CommitChanges();
+                    message = os.CreateObject<MailSenderMessage>();
+                    message.Subject = "Cloud files";
+                    message.MailMessageRecipientCollection.Add(Recipient(os, "Eva", "Lind", null, "eva.lind@vendors.example", null));
+                    foreach (var file in files)
+                    {
+                        InternalFileAttachment attachment = os.CreateObject<InternalFileAttachment>();
+                        attachment.File = os.CreateObject<FileData>();
+                        attachment.File.FileName = file.Item1;
+                        attachment.DropboxId = file.Item2.Id;
+                        attachment.DropboxFileName = file.Item2.Name;
+                        attachment.DropboxFilePath = file.Item2.PathLower;
+                        message.InternalFileAttachmentCollection.Add(attachment);
+                    }
+                    os.CommitChanges();
+                }
+
+                app.Execute(app.ShowDetail(message), "MailSenderSendMessage");
+
+                MimeMessage eva = server.ReceivedFor("eva.lind@vendors.example").Single();
+                Assert.Equal(files.Select(x => x.Item2.Name + "=" + Encoding.UTF8.GetString(x.Item2.Content)),
+                    eva.Attachments.OfType<MimePart>().Select(p => p.FileName + "=" + Encoding.UTF8.GetString(Content(p))));
             }
         }
 

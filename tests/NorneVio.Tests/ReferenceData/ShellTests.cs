@@ -152,6 +152,29 @@ namespace NorneVio.Tests.ReferenceData
         }
 
         [Fact]
+        public void WithTheModelOptionOnTheOpenActionNamesTheClassOfTheFocusedReference()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
+                {
+                    Customer acme = CustomerContractorTests.Make(os, "Acme", null);
+                    acme.Category = os.CreateObject<CustomerCategory>();
+                    acme.Category.Name = "Key accounts";
+                    os.CommitChanges();
+                }
+                ((NorneVio.Module.Win.Controllers.General.IModelOpenObjectOptions)app.Model.Options).ShowTypeNameInOpenObject = true;
+                Window list = app.ShowList<Customer>();
+                list.View.CreateControls();
+                var grid = (DevExpress.ExpressApp.Win.Editors.GridListEditor)((ListView)list.View).Editor;
+                grid.GridView.FocusedColumn = grid.GridView.Columns["Category"];
+                app.Select(list, list.View.ObjectSpace.GetObjects<Customer>().Single());
+                Assert.Equal("Open Customer category", app.Action(list, "OpenObject").Caption);
+            }
+        }
+
+        [Fact]
         public void AListTabIsReloadedWhenActivatedAfterASaveElsewhere()
         {
             using (var db = new LocalDatabase())

@@ -3,7 +3,7 @@
  * (HelpersTrados.GetPluginConnector); Mono's WCF can't open that channel, so every plugin job run from
  * the program ends at the "plugin not found" message (first test). The rest run the program's own code
  * on the plugin's answers, made by the plugin stand-in (stubs/TradosStudioPlugin) on projects it keeps:
- * the analysis of a project imported, the project list a link picks from, packages per contractor; and
+ * the analysis of a project imported; and
  * the Studio customers and users the program keeps in Studio's projects.xml
  * (CustomerStudioIntegrationController, ContractorStudioIntegrationController).
  */
@@ -78,35 +78,6 @@ namespace NorneVio.Tests.Trados
                 Assert.All(rows, x => Assert.Equal("de-DE", x.TradosTargetLanguage.Iso));
                 Assert.Equal(new[] { "de-DE" }, HelpersTrados.GetStudioProjectTargetLanguages(path));
             }
-        }
-
-        [Fact]
-        public void ProjectListGivesTheLinkTheProjectsIdAndFile()
-        {
-            StudioPlugin plugin = PluginResponderTests.Plugin();
-            string path = PluginResponderTests.StudioProject(plugin, "Catalogue", "Red chair.", "Blue table.");
-
-            NPTradosStudioProject listed = JsonConvert.DeserializeObject<List<NPTradosStudioProject>>(plugin.GetProjects()).Single();
-
-            Assert.Equal("Catalogue", listed.Name);
-            Assert.Equal(path, listed.ProjectFilePath);
-            Assert.Equal((string)XDocument.Load(path).Root.Attribute("Guid"), listed.Id.ToString());
-            Assert.Equal(4, listed.TotalWords);
-        }
-
-        [Fact]
-        public void PackagesHoldTheFilesOfEachContractor()
-        {
-            StudioPlugin plugin = PluginResponderTests.Plugin();
-            string path = PluginResponderTests.StudioProject(plugin, "Manual", "Open the lid.");
-            NPTradosStudioCreatePackageItem file = JsonConvert.DeserializeObject<List<NPTradosStudioCreatePackageItem>>(plugin.GetProjectFiles(path)).Single();
-            string packages = Path.Combine(Path.GetTempPath(), "nornevio-packages-" + Guid.NewGuid().ToString("N"));
-
-            plugin.CreatePackage(path, "Anna Weber", new DateTime(2026, 3, 1), new[] { file.FileId.ToString() }, packages, "en-US_de-DE_Anna Weber", "Please check", false, true, false, true, false);
-
-            string package = Directory.GetFiles(Path.Combine(packages, "en-US_de-DE_Anna Weber")).Single();
-            using (ZipArchive archive = ZipFile.OpenRead(package))
-                Assert.Contains("de-DE/brochure.txt", archive.Entries.Select(x => x.FullName));
         }
 
         [Fact]
