@@ -18,6 +18,8 @@ install_missing() {
     ls /usr/lib/postgresql/*/bin/pg_ctl >/dev/null 2>&1 || need+=(postgresql)
     # The report tests read the PDFs they make back with pdftotext.
     command -v pdftotext >/dev/null || need+=(poppler-utils)
+    # Web addresses and folders open through the system's opener (stubs/WindowsShell).
+    command -v xdg-open >/dev/null || need+=(xdg-utils)
     # The TO3000 import tests run a private Firebird server (tests/NorneVio.Tests/DataExchange/Data/firebird_server.sh).
     { [ -x /usr/sbin/firebird ] && command -v isql-fb >/dev/null; } || need+=(firebird3.0-server firebird3.0-utils)
     if [ ${#need[@]} -gt 0 ]; then
@@ -55,6 +57,8 @@ case "${1:-}" in
         install_missing
         build
         exe=003_NorneVioWin/bin/Debug/net48/NorneVio.Win.exe
+        # The program starts IExplore.exe and explorer.exe by name: their stand-ins hand on to xdg-open.
+        export PATH="$PWD/stubs/WindowsShell:$PATH"
         # The outside services the program calls answer from the stand-in host on 127.0.0.1:18080 (App.config).
         mono stubs/StandInServers/bin/Debug/net48/StandInServers.exe 18080 >/dev/null 2>&1 &
         trap 'kill $! 2>/dev/null' EXIT

@@ -1,7 +1,8 @@
 // Stand-in for ProZ.com as NorneVio calls it: the OAuth sign-in (authorize page, token endpoint, and the page
 // that shows the code in manual mode), the REST API v2 ProzIntegration uses (Blue Board, definitions, WIWO,
-// media, users/me, job postings, invoices) and the web pages its links open. It answers from its own accounts, tokens, outsourcers and their
-// entries, WIWO entries, postings, invoices and lists; requests change them. Membership is never a Plus package.
+// media, users/me, job postings, invoices), the web pages its links open and the invoicing form that makes an
+// invoice. It answers from its own accounts, tokens, outsourcers and their entries, WIWO entries, postings, invoices
+// and lists; requests change them. Membership is never a Plus package.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -202,6 +203,8 @@ namespace StandInServers
                 else if (path == Prefix + "connect/end" && method == "GET")
                     StandInHost.Reply(context, 200, "text/html", "<html><body><p>Paste this code into the program:</p><pre id=\"code\">"
                         + WebUtility.HtmlEncode(context.Request.QueryString["code"] ?? context.Request.QueryString["error"] ?? "") + "</pre></body></html>");
+                else if (path == Prefix + "invoicing/invoices" && method == "POST")
+                    InvoiceCreate(context);
                 else if (path.StartsWith(Prefix + "blueboard/", StringComparison.Ordinal) || path.StartsWith(Prefix + "jobs/", StringComparison.Ordinal))
                     WebPage(context, path.Substring(Prefix.Length).Split('/'));
                 else if (path.StartsWith(Api, StringComparison.Ordinal))
@@ -225,6 +228,22 @@ namespace StandInServers
                 StandInHost.Reply(context, 404, "text/plain", "no such page");
             else
                 StandInHost.Reply(context, 200, "text/html", "<html><body><h1>" + WebUtility.HtmlEncode(text) + "</h1></body></html>");
+        }
+
+        /// <summary>The invoicing page's form: the signed-in user (the one at the browser) makes an invoice, which gets its id and uuid.</summary>
+        private void InvoiceCreate(HttpListenerContext context)
+        {
+            JObject invoice = Body(context);
+            ProzAccount me = Account(SignInUuid);
+            if (invoice == null || me == null || string.IsNullOrWhiteSpace((string)invoice["invoice_number"]))
+            {
+                Error(context, 422, "An invoice needs an invoice_number.");
+                return;
+            }
+            invoice["id"] = ++nextId;
+            invoice["uuid"] = Guid.NewGuid().ToString();
+            me.Invoices.Add(invoice);
+            Json(context, 201, new JObject { { "data", invoice } });
         }
 
         #region OAuth

@@ -499,9 +499,10 @@ namespace DevExpress.ExpressApp.Model.Core
 
         public string CurrentAspect { get; set; }
 
+        /// <summary>The added aspects (languages); the default aspect is not among them.</summary>
         public IEnumerable<string> GetAspectNames()
         {
-            return aspects;
+            return aspects.Where(a => a.Length > 0);
         }
 
         public void AddAspect(string aspect)

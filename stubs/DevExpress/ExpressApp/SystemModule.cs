@@ -261,6 +261,12 @@ namespace DevExpress.ExpressApp.SystemModule
             {
                 e.ShowViewParameters.CreatedView = Application.CreateDetailView(creating.ObjectSpace, obj, View);
             }
+            // A root list of non-persistent objects reads its objects again once the new one is committed from its own object space.
+            ListView source = View as ListView;
+            if (source != null && source.IsRoot && source.ObjectSpace is NonPersistentObjectSpace && creating.ObjectSpace != source.ObjectSpace)
+            {
+                creating.ObjectSpace.Committed += (s, args) => { if (!source.IsDisposed && source.ObjectSpace != null) source.ObjectSpace.Refresh(); };
+            }
         }
     }
 

@@ -170,7 +170,26 @@ namespace DevExpress.ExpressApp.ConditionalAppearance
         protected override void OnViewControlsCreated()
         {
             base.OnViewControlsCreated();
+            var gridView = ((View as ListView)?.Editor as DevExpress.ExpressApp.Win.Editors.GridListEditor)?.GridView;
+            if (gridView != null && gridView != styledGrid)
+            {
+                if (styledGrid != null) styledGrid.RowCellStyle -= Grid_RowCellStyle;
+                styledGrid = gridView;
+                styledGrid.RowCellStyle += Grid_RowCellStyle;
+            }
             ApplyAppearance();
+        }
+
+        private DevExpress.XtraGrid.Views.Base.ColumnView styledGrid;
+
+        /// <summary>A list grid's cell takes the colours and font style the rules give its row's object and column.</summary>
+        private void Grid_RowCellStyle(object sender, DevExpress.XtraGrid.Views.Base.RowCellStyleEventArgs e)
+        {
+            if (!IsActivated) return;
+            AppearanceState state = GetAppearance(styledGrid.GetRow(e.RowHandle), e.Column.FieldName, "ViewItem");
+            if (state.BackColor.HasValue) e.Appearance.BackColor = state.BackColor.Value;
+            if (state.FontColor.HasValue) e.Appearance.ForeColor = state.FontColor.Value;
+            if (state.FontStyle.HasValue) e.Appearance.Font = new Font(e.Appearance.Font, state.FontStyle.Value);
         }
 
         protected override void OnDeactivated()
@@ -188,6 +207,11 @@ namespace DevExpress.ExpressApp.ConditionalAppearance
                 subscribedObjectSpace.Reloaded -= View_Changed;
                 subscribedObjectSpace.RolledBack -= View_Changed;
                 subscribedObjectSpace = null;
+            }
+            if (styledGrid != null)
+            {
+                styledGrid.RowCellStyle -= Grid_RowCellStyle;
+                styledGrid = null;
             }
             base.OnDeactivated();
         }
@@ -293,6 +317,7 @@ namespace DevExpress.ExpressApp.ConditionalAppearance
                     }
                 }
             }
+            styledGrid?.GridControl?.Invalidate(true);
             EventHandler handler = AppearanceApplied;
             if (handler != null)
             {

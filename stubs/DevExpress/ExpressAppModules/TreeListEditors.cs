@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.ExpressApp.TreeListEditors (+ .Win) (tree list editor for ITreeNode objects): only what NorneVio calls.
 using System;
+using System.Linq;
 using System.Collections;
 using DevExpress.ExpressApp.Model;
 
@@ -56,6 +57,7 @@ namespace DevExpress.ExpressApp.TreeListEditors.Win
                 OnSelectionChanged();
             };
             treeList.NodeMouseDoubleClick += (s, e) => OnProcessSelectedItem();
+            treeList.VirtualTreeGetChildNodes += (s, e) => ShowChildren(e.Node);
             return treeList;
         }
 
@@ -94,18 +96,64 @@ namespace DevExpress.ExpressApp.TreeListEditors.Win
         {
             DevExpress.XtraTreeList.Nodes.TreeListNode node = treeList.AppendNode(obj.Name, parent);
             node.Tag = obj;
-            if (obj.Children == null)
+            if (obj.Children != null)
+            {
+                foreach (object child in obj.Children)
+                {
+                    DevExpress.Persistent.Base.General.ITreeNode childNode = child as DevExpress.Persistent.Base.General.ITreeNode;
+                    if (childNode != null)
+                    {
+                        AddNode(node, childNode);
+                    }
+                }
+            }
+            // Virtual mode: a node shows its expand button until it is first expanded.
+            if (node.Nodes.Count == 0)
+            {
+                node.HasChildren = true;
+            }
+        }
+
+        /// <summary>Virtual mode: when a node expands, its object's children not yet shown get their nodes; a node with none loses its button.</summary>
+        private void ShowChildren(object obj)
+        {
+            DevExpress.XtraTreeList.Nodes.TreeListNode node = Find(treeList.Nodes, obj);
+            DevExpress.Persistent.Base.General.ITreeNode item = obj as DevExpress.Persistent.Base.General.ITreeNode;
+            if (node == null || item == null)
             {
                 return;
             }
-            foreach (object child in obj.Children)
+            if (item.Children != null)
             {
-                DevExpress.Persistent.Base.General.ITreeNode childNode = child as DevExpress.Persistent.Base.General.ITreeNode;
-                if (childNode != null)
+                foreach (DevExpress.Persistent.Base.General.ITreeNode child in item.Children.OfType<DevExpress.Persistent.Base.General.ITreeNode>())
                 {
-                    AddNode(node, childNode);
+                    if (!node.Nodes.Any(x => x.Tag == child))
+                    {
+                        AddNode(node, child);
+                    }
                 }
             }
+            if (node.Nodes.Count == 0)
+            {
+                node.HasChildren = false;
+            }
+        }
+
+        private static DevExpress.XtraTreeList.Nodes.TreeListNode Find(DevExpress.XtraTreeList.Nodes.TreeListNodes nodes, object obj)
+        {
+            foreach (DevExpress.XtraTreeList.Nodes.TreeListNode n in nodes)
+            {
+                if (n.Tag == obj)
+                {
+                    return n;
+                }
+                DevExpress.XtraTreeList.Nodes.TreeListNode found = Find(n.Nodes, obj);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
     }
 

@@ -658,6 +658,26 @@ namespace DevExpress.ExpressApp.Win.Editors
         /// <summary>The editor whose model may narrow the objects ([DataSourceProperty], [DataSourceCriteria]).</summary>
         public PropertyEditor Editor { get; set; }
 
+        /// <summary>
+        /// A lookup of objects that are not persistent lists them as XAF does: through the lookup list
+        /// view in a LookupControl frame over the editor's object space, whose controllers (the program's
+        /// list controllers) fill it and offer their actions. Null for persistent objects.
+        /// </summary>
+        public Frame CreateLookupFrame()
+        {
+            DevExpress.ExpressApp.DC.ITypeInfo typeInfo = LookupObjectType == null ? null : DevExpress.ExpressApp.XafTypesInfo.Instance.FindTypeInfo(LookupObjectType);
+            if (Application == null || ObjectSpace == null || typeInfo == null || typeInfo.IsPersistent)
+            {
+                return null;
+            }
+            string viewId = Application.FindLookupListViewId(LookupObjectType) ?? Application.FindListViewId(LookupObjectType);
+            DevExpress.ExpressApp.ListView view = Application.CreateListView(viewId, Application.CreateCollectionSource(ObjectSpace, LookupObjectType, viewId), false);
+            Frame frame = Application.CreateFrame(TemplateContext.LookupControl);
+            frame.SetView(view);
+            view.CreateControls();
+            return frame;
+        }
+
         public IList GetObjects()
         {
             IModelMemberViewItem model = Editor != null ? Editor.Model : null;
@@ -738,17 +758,41 @@ namespace DevExpress.ExpressApp.Win.Editors
             return EditValue;
         }
 
+        private Frame lookupFrame;
+
+        /// <summary>The objects (and none) in a list; a lookup list frame's RecordActions actions above it.</summary>
         protected override Form CreatePopupForm()
         {
-            var items = new List<KeyValuePair<object, string>> { new KeyValuePair<object, string>(null, "(none)") };
-            if (Properties.Helper != null)
+            lookupFrame = Properties.Helper != null ? Properties.Helper.CreateLookupFrame() : null;
+            PopupListBoxForm form = (PopupListBoxForm)CreateListPopup(GetItems());
+            DevExpress.ExpressApp.ListView view = lookupFrame != null ? lookupFrame.View as DevExpress.ExpressApp.ListView : null;
+            if (view != null)
             {
-                foreach (object obj in Properties.Helper.GetObjects())
+                var toolbar = new DevExpress.ExpressApp.Win.Templates.ActionToolStrip(lookupFrame, x => x.Category == "RecordActions") { Dock = DockStyle.Top };
+                form.Controls.Add(toolbar);
+                toolbar.SendToBack();
+                form.Height += toolbar.Height;
+                view.CollectionSource.CollectionChanged += (s, e) =>
+                {
+                    if (!form.IsDisposed) form.SetItems(GetItems());
+                };
+            }
+            return form;
+        }
+
+        private List<KeyValuePair<object, string>> GetItems()
+        {
+            var items = new List<KeyValuePair<object, string>> { new KeyValuePair<object, string>(null, "(none)") };
+            DevExpress.ExpressApp.ListView view = lookupFrame != null ? lookupFrame.View as DevExpress.ExpressApp.ListView : null;
+            IEnumerable objects = view != null ? (IEnumerable)view.CollectionSource.List : Properties.Helper != null ? Properties.Helper.GetObjects() : null;
+            if (objects != null)
+            {
+                foreach (object obj in objects)
                 {
                     items.Add(new KeyValuePair<object, string>(obj, Properties.GetDisplayText(obj)));
                 }
             }
-            return CreateListPopup(items);
+            return items;
         }
 
         protected override void OnPopupClosed(Form form)
@@ -757,6 +801,13 @@ namespace DevExpress.ExpressApp.Win.Editors
             if (list != null && list.Picked)
             {
                 EditValue = list.SelectedValue;
+            }
+            if (lookupFrame != null)
+            {
+                Frame frame = lookupFrame;
+                lookupFrame = null;
+                frame.SetView(null);
+                frame.Dispose();
             }
         }
     }
@@ -944,6 +995,13 @@ namespace DevExpress.ExpressApp.Win.Editors
                 object focused = base.FocusedObject;
                 grid.DataSource = null;
                 grid.DataSource = dataSource;
+                // Objects read again are new instances: the focus stays on the one with the same key.
+                if (focused != null && List != null && !List.Contains(focused))
+                {
+                    IMemberInfo key = XafTypesInfo.Instance.FindTypeInfo(focused.GetType())?.KeyMember;
+                    object keyValue = key?.GetValue(focused);
+                    focused = keyValue == null ? null : List.Cast<object>().FirstOrDefault(o => o != null && o.GetType() == focused.GetType() && Equals(key.GetValue(o), keyValue));
+                }
                 if (focused != null && List.Contains(focused))
                 {
                     FocusedObject = focused;

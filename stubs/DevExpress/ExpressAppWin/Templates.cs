@@ -386,7 +386,7 @@ namespace DevExpress.ExpressApp.Win.Templates
 
         public ActionToolStrip Toolbar { get; private set; }
 
-        /// <summary>Popups (and the logon window) show only the search and filter actions, and New, Edit and Save actions over a list; other frames every action.</summary>
+        /// <summary>Popups show the program's controllers' actions; popups and the logon window show the search and filter actions, and New, Edit and Save actions over a list; other frames every action.</summary>
         private bool IsToolbarAction(ActionBase action)
         {
             if (action.Category == "PopupActions" || action.Category == "ViewsNavigation" || action.Category == "ListView")
@@ -395,6 +395,11 @@ namespace DevExpress.ExpressApp.Win.Templates
                 return false;
             }
             if (frame.Context != TemplateContext.PopupWindow && frame.Context != TemplateContext.LogonWindow)
+            {
+                return true;
+            }
+            // The program's own controllers active in the popup show their actions there too (Send in a modal mail draft).
+            if (frame.Context == TemplateContext.PopupWindow && action.Controller != null && action.Controller.GetType().Assembly != typeof(ActionBase).Assembly)
             {
                 return true;
             }

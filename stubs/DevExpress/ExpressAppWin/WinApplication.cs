@@ -62,6 +62,51 @@ namespace DevExpress.ExpressApp.Win
             {
                 handler(this, e);
             }
+            Action run;
+            if (!e.Handled && (run = FindShortcut(e.KeyData)) != null)
+            {
+                e.Handled = e.SuppressKeyPress = true;
+                // After the key's own messages: a menu the action opens must not get this key's character.
+                ((Form)sender).BeginInvoke(new Action(() => DevExpress.ExpressApp.Win.Templates.ActionToolStrip.RunAction(Application, run)));
+            }
+        }
+
+        /// <summary>The run of the active, enabled action of the window (or a choice item of it) whose model Shortcut is these keys.</summary>
+        private Action FindShortcut(Keys keys)
+        {
+            foreach (Controller controller in Controllers.Where(c => c.Active.ResultValue).ToList())
+            {
+                foreach (DevExpress.ExpressApp.Actions.ActionBase action in controller.Actions)
+                {
+                    if (!action.Active.ResultValue || !action.Enabled.ResultValue) continue;
+                    if (ParseShortcut(action.Model?.Shortcut ?? action.Shortcut) == keys)
+                    {
+                        if (action is DevExpress.ExpressApp.Actions.SimpleAction simple) return () => simple.DoExecute();
+                        if (action is DevExpress.ExpressApp.Actions.PopupWindowShowAction popup) return () => popup.DoExecute();
+                    }
+                    var choice = action as DevExpress.ExpressApp.Actions.SingleChoiceAction;
+                    var item = choice?.Items.FirstOrDefault(i => i.Active.ResultValue && i.Enabled.ResultValue && ParseShortcut(i.Shortcut) == keys);
+                    if (item != null) return () => choice.DoExecute(item);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Keys of a shortcut text: "Alt+X", "F1", XAF's "CtrlShiftW".</summary>
+        private static Keys ParseShortcut(string text)
+        {
+            Keys keys = Keys.None;
+            string rest = (text ?? string.Empty).Replace("+", string.Empty).Trim();
+            foreach (var modifier in new[] { Tuple.Create("Control", Keys.Control), Tuple.Create("Ctrl", Keys.Control), Tuple.Create("Shift", Keys.Shift), Tuple.Create("Alt", Keys.Alt) })
+            {
+                while (rest.Length > modifier.Item1.Length && rest.StartsWith(modifier.Item1, StringComparison.OrdinalIgnoreCase))
+                {
+                    keys |= modifier.Item2;
+                    rest = rest.Substring(modifier.Item1.Length);
+                }
+            }
+            Keys key;
+            return rest.Length > 0 && Enum.TryParse(rest, true, out key) ? keys | key : Keys.None;
         }
 
         /// <summary>The user closes the form: the window closes unless a Closing handler cancels.</summary>
@@ -267,6 +312,8 @@ namespace DevExpress.ExpressApp.Win
             {
                 Form owner = Form.ActiveForm ?? (MainForm != null && MainForm.Visible ? MainForm : null);
                 form.StartPosition = owner != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
+                // A menu or tooltip may still hold the activation: the dialog takes it once shown.
+                form.Shown += (s, e) => { form.BringToFront(); form.Activate(); };
                 form.ShowDialog(owner);
                 form.Dispose();
                 return;

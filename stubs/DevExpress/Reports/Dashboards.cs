@@ -486,7 +486,10 @@ namespace DevExpress.DashboardCommon
         {
             DefaultPropertyAttribute defaultProperty = value == null || value is string || value.GetType().IsValueType ? null
                 : (DefaultPropertyAttribute)Attribute.GetCustomAttribute(value.GetType(), typeof(DefaultPropertyAttribute));
-            return defaultProperty != null && defaultProperty.Name != null ? GetValue(value, defaultProperty.Name) : value;
+            if (defaultProperty != null && defaultProperty.Name != null) return GetValue(value, defaultProperty.Name);
+            // A business object shows as the list grids show it (its class's default property).
+            return value == null || value is string || value.GetType().IsValueType || DevExpress.ExpressApp.XafTypesInfo.Instance.FindTypeInfo(value.GetType())?.DefaultMember == null
+                ? value : DevExpress.ExpressApp.Utils.CaptionHelper.GetDisplayText(value);
         }
     }
 

@@ -588,6 +588,14 @@ namespace DevExpress.XtraEditors.Popup
 
         public IList<KeyValuePair<object, string>> Items { get; private set; }
         public ListBox ListBox { get; private set; }
+
+        /// <summary>Shows other values (a list that changed while open).</summary>
+        public void SetItems(IList<KeyValuePair<object, string>> items)
+        {
+            Items = items;
+            ListBox.Items.Clear();
+            foreach (KeyValuePair<object, string> pair in items) { ListBox.Items.Add(pair.Value); }
+        }
         public bool Picked { get; private set; }
 
         /// <summary>The values whose boxes are checked (check lists only).</summary>

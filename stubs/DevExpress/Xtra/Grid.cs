@@ -559,6 +559,23 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
 
+    /// <summary>A cell about to be drawn: handlers set its Appearance (colours, font).</summary>
+    public class RowCellStyleEventArgs : EventArgs
+    {
+        public RowCellStyleEventArgs(int rowHandle, GridColumn column, AppearanceObject appearance)
+        {
+            RowHandle = rowHandle;
+            Column = column;
+            Appearance = appearance;
+        }
+
+        public int RowHandle { get; private set; }
+        public GridColumn Column { get; private set; }
+        public AppearanceObject Appearance { get; private set; }
+    }
+
+    public delegate void RowCellStyleEventHandler(object sender, RowCellStyleEventArgs e);
+
     /// <summary>
     /// A view with columns. While it is the main view of a GridControl it fills the grid's
     /// DataGridView with its visible columns and raises its events from the grid's.
@@ -753,6 +770,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public event KeyEventHandler KeyDown;
         public event EventHandler DataSourceChanged;
         public event RowCellCustomDrawEventHandler CustomDrawCell;
+        public event RowCellStyleEventHandler RowCellStyle;
 
         private DataGridView Grid { get { return attached ? GridControl?.Grid : null; } }
 
@@ -878,7 +896,28 @@ namespace DevExpress.XtraGrid.Views.Base
             grid.DataBindingComplete += Grid_DataBindingComplete;
             grid.DataError += Grid_DataError;
             grid.CellBeginEdit += Grid_CellBeginEdit;
+            grid.ColumnHeaderMouseClick += Grid_ColumnHeaderMouseClick;
             OnDataSourceChanged();
+        }
+
+        /// <summary>Right click on a column header: a menu of the column's values; picking one filters the rows to it, "(All)" clears the filter.</summary>
+        private void Grid_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            DataGridView grid = (DataGridView)sender;
+            var column = e.ColumnIndex >= 0 ? grid.Columns[e.ColumnIndex].Tag as GridColumn : null;
+            if (e.Button != MouseButtons.Right || column == null || string.IsNullOrEmpty(column.FieldName)) { return; }
+            var menu = new ContextMenuStrip();
+            menu.Items.Add("(All)", null, (s, a) => ActiveFilterString = null);
+            var values = grid.Rows.Cast<DataGridViewRow>().Where(r => r.DataBoundItem != null)
+                .Select(r => GetFieldValue(r.DataBoundItem, column.FieldName)).Where(v => v != null).Distinct()
+                .Select(v => new { Value = v, Text = column.GetDisplayText(v) }).OrderBy(x => x.Text, StringComparer.CurrentCulture);
+            foreach (var value in values)
+            {
+                object filterValue = value.Value;
+                menu.Items.Add(value.Text, null, (s, a) => ActiveFilterCriteria = new DevExpress.Data.Filtering.BinaryOperator(column.FieldName, filterValue));
+            }
+            menu.Closed += (s, a) => grid.BeginInvoke(new Action(menu.Dispose));
+            menu.Show(grid, grid.PointToClient(Control.MousePosition));
         }
 
         internal override void Detach()
@@ -892,6 +931,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 grid.DataBindingComplete -= Grid_DataBindingComplete;
                 grid.DataError -= Grid_DataError;
                 grid.CellBeginEdit -= Grid_CellBeginEdit;
+                grid.ColumnHeaderMouseClick -= Grid_ColumnHeaderMouseClick;
             }
             foreach (INotifyPropertyChanged item in watchedRows) { item.PropertyChanged -= RowObject_PropertyChanged; }
             watchedRows.Clear();
@@ -992,6 +1032,14 @@ namespace DevExpress.XtraGrid.Views.Base
             var column = grid.Columns[e.ColumnIndex].Tag as GridColumn;
             object row = grid.Rows[e.RowIndex].DataBoundItem;
             if (column == null || row == null) { return; }
+            if (RowCellStyle != null)
+            {
+                var appearance = new AppearanceObject { Font = e.CellStyle.Font, ForeColor = e.CellStyle.ForeColor, BackColor = e.CellStyle.BackColor };
+                RowCellStyle(this, new RowCellStyleEventArgs(e.RowIndex, column, appearance));
+                if (appearance.Font != (e.CellStyle.Font ?? Control.DefaultFont)) { e.CellStyle.Font = appearance.Font; }
+                e.CellStyle.ForeColor = appearance.ForeColor;
+                e.CellStyle.BackColor = appearance.BackColor;
+            }
             if (!grid.Columns[e.ColumnIndex].ReadOnly)
             {
                 // Editable cells keep their value; DataGridView formats it with the column's format string.

@@ -121,11 +121,43 @@ namespace DevExpress.Utils.VisualEffects
                 Form ownerForm = Owner?.FindForm() ?? Owner as Form;
                 if (ownerForm != null) { flyoutForm.Owner = ownerForm; }
             }
+            WatchTarget(guide.TargetElement as Control);
             flyoutForm.Location = CalcLocation(guide, flyoutForm.Size);
             if (!flyoutForm.Visible) { flyoutForm.Show(); }
         }
 
-        private Point CalcLocation(Guide guide, Size size)
+        private readonly List<Control> watched = new List<Control>();
+
+        /// <summary>The flyout follows its target: it is placed again when the target or a control holding it moves, resizes or shows.</summary>
+        private void WatchTarget(Control target)
+        {
+            var chain = new List<Control>();
+            for (Control c = target; c != null; c = c.Parent) { chain.Add(c); }
+            if (chain.SequenceEqual(watched)) { return; }
+            foreach (Control c in watched)
+            {
+                c.LocationChanged -= Target_Moved;
+                c.SizeChanged -= Target_Moved;
+                c.VisibleChanged -= Target_Moved;
+                c.ParentChanged -= Target_Moved;
+            }
+            watched.Clear();
+            watched.AddRange(chain);
+            foreach (Control c in watched)
+            {
+                c.LocationChanged += Target_Moved;
+                c.SizeChanged += Target_Moved;
+                c.VisibleChanged += Target_Moved;
+                c.ParentChanged += Target_Moved;
+            }
+        }
+
+        private void Target_Moved(object sender, EventArgs e)
+        {
+            if (flyoutForm != null && !flyoutForm.IsDisposed && flyoutForm.Visible) { UpdateFlyout(); }
+        }
+
+        private Point CalcTargetLocation(Guide guide, Size size)
         {
             Rectangle target = Rectangle.Empty;
             if (guide.TargetElement is Control control && control.IsHandleCreated)
@@ -147,6 +179,17 @@ namespace DevExpress.Utils.VisualEffects
                 case GuideFlyoutLocation.DetailLeft: return new Point(target.Left - size.Width, target.Top);
                 default: return new Point(target.Left, target.Bottom);
             }
+        }
+
+        /// <summary>Where the flyout goes beside its target, kept inside the owner form (else the screen's working area).</summary>
+        private Point CalcLocation(Guide guide, Size size)
+        {
+            Point location = CalcTargetLocation(guide, size);
+            Form ownerForm = Owner?.FindForm() ?? Owner as Form;
+            Rectangle area = ownerForm != null && ownerForm.IsHandleCreated ? ownerForm.Bounds : Screen.FromPoint(location).WorkingArea;
+            int x = Math.Max(area.Left, Math.Min(location.X, area.Right - size.Width));
+            int y = Math.Max(area.Top, Math.Min(location.Y, area.Bottom - size.Height));
+            return new Point(x, y);
         }
 
         private void HideFlyout()

@@ -61,6 +61,11 @@ namespace DevExpress.XtraEditors.Repository
                 CustomDisplayText(this, args);
                 text = args.DisplayText;
             }
+            // HTML drawing shows images inline; the plain text of the shell leaves the image tags out.
+            if (AllowHtmlDraw == DefaultBoolean.True && text != null && text.Contains("<image="))
+            {
+                text = System.Text.RegularExpressions.Regex.Replace(text, "<image=[^>]*>", string.Empty).Trim();
+            }
             return text ?? string.Empty;
         }
 

@@ -290,10 +290,11 @@ namespace DevExpress.XtraTreeList
         {
             base.OnBeforeExpand(e);
             if (!(e.Node?.Tag is TreeListNode node)) { return; }
-            VirtualTreeGetChildNodes?.Invoke(this, new VirtualTreeGetChildNodesInfo(node.Tag));
             var args = new BeforeExpandEventArgs(node);
             BeforeExpand?.Invoke(this, args);
             e.Cancel = !args.CanExpand;
+            // Virtual mode: the children are asked for once the node may expand.
+            if (args.CanExpand) { VirtualTreeGetChildNodes?.Invoke(this, new VirtualTreeGetChildNodesInfo(node.Tag)); }
         }
 
         protected override void OnAfterExpand(TreeViewEventArgs e)

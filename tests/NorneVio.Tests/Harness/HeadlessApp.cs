@@ -436,6 +436,9 @@ namespace NorneVio.Tests.Harness
         public void EndProcess()
         {
             disposed = true;
+            // What runs on the process's timers ends with it.
+            foreach (ModuleBase module in Modules.ToList())
+                module.Dispose();
             LetDatabaseGo();
         }
 
@@ -559,6 +562,8 @@ namespace NorneVio.Tests.Harness
         private static bool threadExceptionHandled;
         private readonly Queue<DialogResult> boxAnswers = new Queue<DialogResult>();
         private readonly Queue<string> fileAnswers = new Queue<string>();
+        private readonly Queue<Action<Form>> formAnswers = new Queue<Action<Form>>();
+        private readonly List<Form> answered = new List<Form>();
         private readonly List<string> stopTexts = new List<string>();
         private readonly List<Form> stopped = new List<Form>();
 
@@ -579,6 +584,12 @@ namespace NorneVio.Tests.Harness
         public void AnswerFile(string path)
         {
             fileAnswers.Enqueue(path);
+        }
+
+        /// <summary>The next modal form of the program's own (not a message box or file dialog) is handed to this, which fills and closes it.</summary>
+        public void AnswerForm(Action<Form> fill)
+        {
+            formAnswers.Enqueue(fill);
         }
 
         /// <summary>The message box with this text throws DialogStoppedException out of its Show (for paths that end the process after it).</summary>
@@ -676,6 +687,14 @@ namespace NorneVio.Tests.Harness
                     if (path != null)
                         folderDialog.SelectedPath = path;
                     form.DialogResult = path == null ? DialogResult.Cancel : DialogResult.OK;
+                }
+                else if (answered.Contains(form))
+                    continue;
+                else if (formAnswers.Count > 0)
+                {
+                    // Filled after this tick, so the dialogs it opens are answered by the next ticks.
+                    answered.Add(form);
+                    form.BeginInvoke(formAnswers.Dequeue(), form);
                 }
                 else
                 {

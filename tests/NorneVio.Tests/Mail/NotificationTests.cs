@@ -2,10 +2,13 @@
  * Notifications: a message posted on a job (as DocumentMessageController posts it for staff) notifies the
  * customer's users through HelpersNotifications, in the program (MyNotification) and by mail from the
  * notification account to the server of the NotificationSmtpServer setting, each as the user's method says.
+ * A due notification shows in the notifications window; opening it (MyWinNotificationsMessageListViewController)
+ * shows the record behind it.
  */
 using System;
 using System.Linq;
 using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Notifications;
 using DevExpress.ExpressApp.Xpo;
 using DevExpress.Xpo;
 using MimeKit;
@@ -15,6 +18,7 @@ using NorneVio.Module.BusinessObjects.Enums;
 using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Helpers;
+using NorneVio.Tests.Harness;
 using Xunit;
 
 namespace NorneVio.Tests.Mail
@@ -122,6 +126,39 @@ namespace NorneVio.Tests.Mail
                 Assert.Equal(byMail ? 1 : 0, server.ReceivedFor(address).Count);
                 Assert.Empty(server.ReceivedFor("quiet-" + address));
                 Assert.Empty(server.ReceivedFor("listening-" + address));
+            }
+        }
+
+        /// <summary>A due notification shows in the notifications window after logon; opening it shows the record behind it.</summary>
+        [Fact]
+        public void OpeningANotificationShowsTheRecordBehindIt()
+        {
+            using (var db = new LocalDatabase())
+            using (var app = db.Start())
+            {
+                Guid quoteId;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(MyNotification)))
+                {
+                    Quote quote = os.CreateObject<Quote>();
+                    PermissionPolicyUserEvvavo admin = os.GetObjects<PermissionPolicyUserEvvavo>().Single(x => x.UserName == "Admin");
+                    HelpersNotifications.SendNotificationToUser(os, admin, quote, "Customer declined the quote");
+                    quoteId = quote.Id;
+                }
+                Window notifications = null;
+                DateTime until = DateTime.Now.AddSeconds(10);
+                while (notifications == null && DateTime.Now < until)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    notifications = app.ShowViewStrategy.Windows.LastOrDefault(x => x.View?.ObjectTypeInfo?.Type == typeof(Notification));
+                }
+                Assert.NotNull(notifications);
+                var due = (Notification)((ListView)notifications.View).CollectionSource.List.Cast<object>().Single();
+                Assert.Equal("Customer declined the quote", due.Subject);
+
+                app.Select(notifications, due);
+                Window opened = app.Execute(notifications, "ListViewShowObject");
+
+                Assert.Equal(quoteId, ((Quote)opened.View.CurrentObject).Id);
             }
         }
     }

@@ -31,7 +31,7 @@ namespace NorneVio.Tests.Proz
         }
 
         /// <summary>Prepares a posting from a job as the job list's action does and publishes it; returns the posting.</summary>
-        private static ProzJobPosting PrepareAndPublish(ProzTestApp app, string sourceName, string sourceIso3, string contactCountry)
+        private static ProzJobPosting PrepareAndPublish(ProzTestApp app, string sourceName, string sourceIso3, string contactCountry, bool saveFirst = false)
         {
             IObjectSpace os = app.CreateObjectSpace();
             ProzJobPostingContactInfo contact = os.CreateObject<ProzJobPostingContactInfo>();
@@ -50,6 +50,8 @@ namespace NorneVio.Tests.Proz
 
             ProzTestApp.Run(controller, "JobCreateProzJobPostingAction");
             var posting = (ProzJobPosting)app.Popup.View.CurrentObject;
+            if (saveFirst)
+                app.Popup.View.ObjectSpace.CommitChanges();
             ProzTestApp.Run(app.Popup.GetController<ProzJobPostingController>(), "ProzJobPostingSend");
             return posting;
         }
@@ -73,6 +75,18 @@ namespace NorneVio.Tests.Proz
                 Assert.Equal((int)sent["id"], posting.id_ext);
                 Assert.Equal(JobPostingStatus.pending, posting.status);
                 Assert.False(posting.Session.IsNewObject(posting));
+            }
+        }
+
+        [Fact]
+        public void APostingSavedBeforePublishingKeepsItsProzComId()
+        {
+            using (var app = new ProzTestApp(typeof(ProzJobPostingController)))
+            {
+                PrepareAndPublish(app, "English", "eng", "DE", true);
+
+                using (IObjectSpace os = app.CreateObjectSpace())
+                    Assert.Equal((int)app.Me.JobPostings.Single()["id"], os.GetObjects<ProzJobPosting>().Single().id_ext);
             }
         }
 

@@ -127,21 +127,14 @@ namespace NorneVio.Tests.ReferenceData
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                EventHandler fill = null;
-                fill = (s, e) =>
+                app.Dialogs.AnswerForm(idea =>
                 {
-                    Form idea = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Name == "IdeaWindow" && x.Visible);
-                    if (idea == null)
-                        return;
-                    Application.Idle -= fill;
                     TextBox[] boxes = idea.Controls.OfType<TextBox>().ToArray();
                     boxes.Single(x => x.Multiline).Text = "Please add a dark theme.\r\nThanks";
                     boxes[2].Text = "me@example.com";
                     idea.Controls.OfType<Button>().Single(x => x.Text == "Send").PerformClick();
-                };
-                Application.Idle += fill;
+                });
                 app.Execute(app.MainWindow, "MainWindowSubmitIdeaAction");
-                Application.Idle -= fill;
 
                 ErrorReportService.MailgunMessage sent = Assert.Single(mail.Messages);
                 Assert.Equal("Idea: Please add a dark theme.", sent.Field("subject"));
@@ -171,6 +164,35 @@ namespace NorneVio.Tests.ReferenceData
                 grid.GridView.FocusedColumn = grid.GridView.Columns["Category"];
                 app.Select(list, list.View.ObjectSpace.GetObjects<Customer>().Single());
                 Assert.Equal("Open Customer category", app.Action(list, "OpenObject").Caption);
+            }
+        }
+
+        [Fact]
+        public void DocumentationOpensItsAddressWithTheBrowserFoundOnThePath()
+        {
+            // Mono's shell-execute opens no address; the program's fallback starts IExplore.exe with it, found on PATH
+            // (here a script that writes down its argument).
+            string dir = Path.Combine(Path.GetTempPath(), "ie" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string browser = Path.Combine(dir, "IExplore.exe"), opened = Path.Combine(dir, "opened.txt");
+            File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > '" + opened + "'\n");
+            Process.Start("chmod", "+x " + browser).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+            try
+            {
+                using (var db = new LocalDatabase())
+                using (HeadlessApp app = db.Start())
+                {
+                    app.Execute(app.MainWindow, "MainWindowSupportAction", "help");
+                    for (int i = 0; i < 50 && !File.Exists(opened); i++) System.Threading.Thread.Sleep(100);
+                    Assert.Equal("http://docs.vendor.example/product", File.ReadAllText(opened).Trim());
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(dir, true);
             }
         }
 

@@ -397,6 +397,9 @@ namespace NorneVio.Module.Controllers.Proz
                 // import action matches on the same field, so a later import updates this object
                 // instead of creating a second one.
                 currentObject.id_ext = posted_job.id;
+                // status and id_ext raise no change notification, so a posting saved before
+                // publishing is marked modified here to have them stored.
+                ObjectSpace.SetModified(currentObject);
 
                 // Changes are committed only on success. After a failure the edits remain
                 // uncommitted in the view's object space.
