@@ -3,9 +3,7 @@
  * refers to, the credited amount in its currency and the notes. A credit note has no lines, so each
  * one is a single detail band ending its page.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
-using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
 
@@ -13,21 +11,11 @@ namespace NorneVio.Module.Reports
 {
     public class CreditNote : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource CreditNoteSource;
 
         public CreditNote()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -50,11 +38,7 @@ namespace NorneVio.Module.Reports
                 Field("[Notes]", 0F, 240F, PageWidth));
             detail.PageBreak = PageBreak.AfterBand;
 
-            Bands.Add(detail);
-            ComponentStorage.Add(CreditNoteSource);
-            DataSource = CreditNoteSource;
-            DisplayName = "Credit note";
-            Font = BaseFont;
+            Finish(this, CreditNoteSource, "Credit note", detail);
         }
     }
 }

@@ -4,9 +4,7 @@
  * (description, quantity, unit, price, amount), then the subtotal, taxes, discount, charged expenses,
  * total and amount due, and the notes. Each invoice starts a page group of its own.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
-using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
 
@@ -14,21 +12,11 @@ namespace NorneVio.Module.Reports
 {
     public class Invoice_v1 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Invoice;
 
         public Invoice_v1()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -55,7 +43,6 @@ namespace NorneVio.Module.Reports
                 Field("[Term]", 470F, 180F, 180F, "{0:d}"),
                 Text("Currency", 0F, 180F, 120F, BoldFont),
                 Field("[Currency.Name]", 120F, 180F, 180F));
-            header.GroupFields.Add(new GroupField("Id", XRColumnSortOrder.Ascending));
 
             DetailReportBand rows = Section(Invoice, "RowsToPrint", 0,
                 Captions(20F, widths, formats, "Description", "Quantity", "Unit", "Price", "Amount"),
@@ -78,17 +65,8 @@ namespace NorneVio.Module.Reports
                 Text("Amount due", 350F, 130F, 180F, BoldFont),
                 Field("[AmountDue]", 530F, 130F, 120F, "{0:n2}", BoldFont),
                 Field("[Notes]", 0F, 160F, PageWidth));
-            totals.PageBreak = PageBreak.AfterBand;
 
-            Bands.AddRange(new Band[] {
-                header,
-                Band<DetailBand>(),
-                rows,
-                totals});
-            ComponentStorage.Add(Invoice);
-            DataSource = Invoice;
-            DisplayName = "Invoice v1";
-            Font = BaseFont;
+            Finish(this, Invoice, "Invoice v1", PerDocument(header, totals, rows));
         }
     }
 }

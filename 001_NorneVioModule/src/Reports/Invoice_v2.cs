@@ -4,7 +4,6 @@
  * quantity, unit, price and amount, then the subtotal, taxes and total. Each invoice starts a page
  * group of its own.
  */
-using System.ComponentModel;
 using System.Drawing;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraPrinting;
@@ -15,21 +14,11 @@ namespace NorneVio.Module.Reports
 {
     public class Invoice_v2 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Invoice;
 
         public Invoice_v2()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -54,7 +43,6 @@ namespace NorneVio.Module.Reports
                 Field("'Invoice No. ' + [Number]", 0F, 140F, 300F, null, BoldFont),
                 Field("'Date: ' + FormatString('{0:d}', [Date])", 350F, 140F, 300F),
                 Field("'Payable by: ' + FormatString('{0:d}', [Term])", 350F, 160F, 300F));
-            header.GroupFields.Add(new GroupField("Id", XRColumnSortOrder.Ascending));
 
             DetailReportBand rows = Section(Invoice, "RowsToPrint", 0,
                 Captions(20F, widths, formats, "Service", "PO / date", "Quantity", "Unit", "Price", "Amount"),
@@ -71,17 +59,8 @@ namespace NorneVio.Module.Reports
                 Field("'Total, ' + [Currency.Name]", 350F, 75F, 180F, null, BoldFont),
                 Field("[Amount]", 530F, 75F, 120F, "{0:n2}", BoldFont),
                 Field("[Notes]", 0F, 110F, PageWidth));
-            totals.PageBreak = PageBreak.AfterBand;
 
-            Bands.AddRange(new Band[] {
-                header,
-                Band<DetailBand>(),
-                rows,
-                totals});
-            ComponentStorage.Add(Invoice);
-            DataSource = Invoice;
-            DisplayName = "Invoice v2";
-            Font = BaseFont;
+            Finish(this, Invoice, "Invoice v2", PerDocument(header, totals, rows));
         }
     }
 }

@@ -3,9 +3,7 @@
  * description, net amount, the amounts of both taxes and the gross amount; the invoice totals follow,
  * then the amount already paid and the amount due. Each invoice starts a page group of its own.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
-using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
 
@@ -13,21 +11,11 @@ namespace NorneVio.Module.Reports
 {
     public class Invoice_v3 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Invoice;
 
         public Invoice_v3()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -48,7 +36,6 @@ namespace NorneVio.Module.Reports
                 Field("[Customer.Address]", 350F, 100F, 300F),
                 Field("'VAT: ' + [Customer.VAT]", 350F, 120F, 300F),
                 Field("'Due date: ' + FormatString('{0:d}', [Term]) + ', currency: ' + [Currency.Name]", 0F, 150F, PageWidth));
-            header.GroupFields.Add(new GroupField("Id", XRColumnSortOrder.Ascending));
 
             DetailReportBand rows = Section(Invoice, "RowsToPrint", 0,
                 Captions(20F, widths, formats, "Description", "Net", "Tax 1", "Tax 2", "Gross"),
@@ -71,17 +58,8 @@ namespace NorneVio.Module.Reports
                 Text("Amount due", 350F, 135F, 180F, BoldFont),
                 Field("[AmountDue]", 530F, 135F, 120F, "{0:n2}", BoldFont),
                 Field("[Notes]", 0F, 170F, PageWidth));
-            totals.PageBreak = PageBreak.AfterBand;
 
-            Bands.AddRange(new Band[] {
-                header,
-                Band<DetailBand>(),
-                rows,
-                totals});
-            ComponentStorage.Add(Invoice);
-            DataSource = Invoice;
-            DisplayName = "Invoice v3";
-            Font = BaseFont;
+            Finish(this, Invoice, "Invoice v3", PerDocument(header, totals, rows));
         }
     }
 }

@@ -3,7 +3,6 @@
  * quantity, the list price, the discount in percent, the discounted price and the amount; the totals
  * give the discount of the whole invoice separately. Each invoice starts a page group of its own.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
@@ -13,21 +12,11 @@ namespace NorneVio.Module.Reports
 {
     public class Invoice_v4 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Invoice;
 
         public Invoice_v4()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -48,7 +37,6 @@ namespace NorneVio.Module.Reports
                 Field("[Date]", 550F, 90F, 100F, "{0:d}"),
                 Text("Due", 450F, 110F, 100F),
                 Field("[Term]", 550F, 110F, 100F, "{0:d}"));
-            header.GroupFields.Add(new GroupField("Id", XRColumnSortOrder.Ascending));
 
             DetailReportBand rows = Section(Invoice, "RowsToPrint", 0,
                 Captions(20F, widths, formats, "Description", "Quantity", "List price", "Disc. %", "Price", "Amount"),
@@ -67,17 +55,8 @@ namespace NorneVio.Module.Reports
                 Field("'Total, ' + [Currency.Name]", 350F, 95F, 180F, null, BoldFont),
                 Field("[Amount]", 530F, 95F, 120F, "{0:n2}", BoldFont),
                 Field("[Notes]", 0F, 130F, PageWidth));
-            totals.PageBreak = PageBreak.AfterBand;
 
-            Bands.AddRange(new Band[] {
-                header,
-                Band<DetailBand>(),
-                rows,
-                totals});
-            ComponentStorage.Add(Invoice);
-            DataSource = Invoice;
-            DisplayName = "Invoice v4";
-            Font = BaseFont;
+            Finish(this, Invoice, "Invoice v4", PerDocument(header, totals, rows));
         }
     }
 }

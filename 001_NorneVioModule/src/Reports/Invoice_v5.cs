@@ -4,9 +4,7 @@
  * methods chosen for the invoice with their details (bank account and the like). Each invoice starts
  * a page group of its own.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
-using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
 
@@ -14,21 +12,11 @@ namespace NorneVio.Module.Reports
 {
     public class Invoice_v5 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Invoice;
 
         public Invoice_v5()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -42,7 +30,6 @@ namespace NorneVio.Module.Reports
                 Field("'From: ' + [User.FullName] + ', ' + [User.FullAddress]", 0F, 35F, PageWidth),
                 Field("'To: ' + [Customer.Name] + ', ' + [Customer.Address]", 0F, 55F, PageWidth),
                 Field("'Due date: ' + FormatString('{0:d}', [Term])", 0F, 75F, PageWidth));
-            header.GroupFields.Add(new GroupField("Id", XRColumnSortOrder.Ascending));
 
             DetailReportBand rows = Section(Invoice, "RowsToPrint", 0,
                 Captions(10F, widths, formats, "Description", "Amount"),
@@ -58,18 +45,8 @@ namespace NorneVio.Module.Reports
                 Text("Amount due", 350F, 30F, 180F),
                 Field("[AmountDue]", 530F, 30F, 120F, "{0:n2}"),
                 Field("[Notes]", 0F, 60F, PageWidth));
-            totals.PageBreak = PageBreak.AfterBand;
 
-            Bands.AddRange(new Band[] {
-                header,
-                Band<DetailBand>(),
-                rows,
-                paymentMethods,
-                totals});
-            ComponentStorage.Add(Invoice);
-            DataSource = Invoice;
-            DisplayName = "Invoice v5";
-            Font = BaseFont;
+            Finish(this, Invoice, "Invoice v5", PerDocument(header, totals, rows, paymentMethods));
         }
     }
 }

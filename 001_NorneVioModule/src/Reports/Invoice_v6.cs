@@ -3,9 +3,7 @@
  * its description, the fuzzy (match) category, quantity, price and amount; the header adds the
  * contract the invoice is issued under. Each invoice starts a page group of its own.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
-using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
 
@@ -13,21 +11,11 @@ namespace NorneVio.Module.Reports
 {
     public class Invoice_v6 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Invoice;
 
         public Invoice_v6()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -46,7 +34,6 @@ namespace NorneVio.Module.Reports
                 Field("[Customer.Address]", 350F, 80F, 300F),
                 Field("'Contract: ' + [ContractNumber] + ' ' + FormatString('{0:d}', [ContractDate])", 0F, 120F, 400F),
                 Field("'Due date: ' + FormatString('{0:d}', [Term])", 450F, 120F, 200F));
-            header.GroupFields.Add(new GroupField("Id", XRColumnSortOrder.Ascending));
 
             DetailReportBand rows = Section(Invoice, "RowsToPrint", 0,
                 Captions(20F, widths, formats, "Description", "Match", "Quantity", "Price", "Amount"),
@@ -63,17 +50,8 @@ namespace NorneVio.Module.Reports
                 Field("'Total, ' + [Currency.Name]", 350F, 75F, 180F, null, BoldFont),
                 Field("[Amount]", 530F, 75F, 120F, "{0:n2}", BoldFont),
                 Field("[Notes]", 0F, 110F, PageWidth));
-            totals.PageBreak = PageBreak.AfterBand;
 
-            Bands.AddRange(new Band[] {
-                header,
-                Band<DetailBand>(),
-                rows,
-                totals});
-            ComponentStorage.Add(Invoice);
-            DataSource = Invoice;
-            DisplayName = "Invoice v6";
-            Font = BaseFont;
+            Finish(this, Invoice, "Invoice v6", PerDocument(header, totals, rows));
         }
     }
 }

@@ -3,9 +3,7 @@
  * and each printed row shows the service, quantity, unit, price and amount with the row's notes on a
  * second line. Each invoice starts a page group of its own.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
-using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
 
@@ -13,21 +11,11 @@ namespace NorneVio.Module.Reports
 {
     public class Invoice_v7 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Invoice;
 
         public Invoice_v7()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -45,7 +33,6 @@ namespace NorneVio.Module.Reports
                 Field("[Customer.Address]", 350F, 110F, 300F),
                 Field("'Invoice ' + [Number]", 0F, 150F, 300F, null, HeadingFont),
                 Field("'Date: ' + FormatString('{0:d}', [Date]) + ', due: ' + FormatString('{0:d}', [Term])", 350F, 150F, 300F));
-            header.GroupFields.Add(new GroupField("Id", XRColumnSortOrder.Ascending));
 
             XRControl[] row = Fields(0F, widths, formats,
                 "[WorkType.Name]", "[Quantity]", "[Unit.Name]", "[Price]", "[Amount]");
@@ -61,17 +48,8 @@ namespace NorneVio.Module.Reports
                 Field("'Total, ' + [Currency.Name]", 350F, 55F, 180F, null, BoldFont),
                 Field("[Amount]", 530F, 55F, 120F, "{0:n2}", BoldFont),
                 Field("[Notes]", 0F, 90F, PageWidth));
-            totals.PageBreak = PageBreak.AfterBand;
 
-            Bands.AddRange(new Band[] {
-                header,
-                Band<DetailBand>(),
-                rows,
-                totals});
-            ComponentStorage.Add(Invoice);
-            DataSource = Invoice;
-            DisplayName = "Invoice v7";
-            Font = BaseFont;
+            Finish(this, Invoice, "Invoice v7", PerDocument(header, totals, rows));
         }
     }
 }

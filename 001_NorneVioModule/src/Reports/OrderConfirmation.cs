@@ -4,9 +4,7 @@
  * match category, quantity, unit, rate, amount), the total in the job currency and the job notes.
  * Each job starts a page group of its own.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
-using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
 
@@ -14,21 +12,11 @@ namespace NorneVio.Module.Reports
 {
     public class OrderConfirmation : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource TranslationJob;
 
         public OrderConfirmation()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -48,7 +36,6 @@ namespace NorneVio.Module.Reports
                 Field("'Project: ' + [ProjectName]", 0F, 140F, 300F),
                 Field("'Languages: ' + [LanguageCombination.Name]", 350F, 140F, 300F),
                 Field("'Deadline: ' + FormatString('{0:g}', [Term])", 0F, 160F, 300F));
-            header.GroupFields.Add(new GroupField("Id", XRColumnSortOrder.Ascending));
 
             DetailReportBand rows = Section(TranslationJob, "RowsToPrint", 0,
                 Captions(20F, widths, formats, "Service", "Match", "Quantity", "Unit", "Rate", "Amount"),
@@ -59,17 +46,8 @@ namespace NorneVio.Module.Reports
                 Field("'Total, ' + [Currency.Name]", 350F, 10F, 180F, null, BoldFont),
                 Field("[Amount]", 530F, 10F, 120F, "{0:n2}", BoldFont),
                 Field("[Notes]", 0F, 45F, PageWidth));
-            totals.PageBreak = PageBreak.AfterBand;
 
-            Bands.AddRange(new Band[] {
-                header,
-                Band<DetailBand>(),
-                rows,
-                totals});
-            ComponentStorage.Add(TranslationJob);
-            DataSource = TranslationJob;
-            DisplayName = "Order confirmation";
-            Font = BaseFont;
+            Finish(this, TranslationJob, "Order confirmation", PerDocument(header, totals, rows));
         }
     }
 }

@@ -4,9 +4,7 @@
  * per printed assignment row (service, match category, quantity, unit, rate, amount), the total and
  * the instructions. Each assignment starts a page group of its own.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
-using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
 
@@ -14,21 +12,11 @@ namespace NorneVio.Module.Reports
 {
     public class PurchaseOrder : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource TranslationAssignment;
 
         public PurchaseOrder()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -49,7 +37,6 @@ namespace NorneVio.Module.Reports
                 Field("'Job: ' + [JobName]", 0F, 160F, 300F),
                 Field("'Languages: ' + [TranslationJob.LanguageCombination.Name]", 350F, 140F, 300F),
                 Field("'Deadline: ' + FormatString('{0:g}', [Term])", 350F, 160F, 300F));
-            header.GroupFields.Add(new GroupField("Id", XRColumnSortOrder.Ascending));
 
             DetailReportBand rows = Section(TranslationAssignment, "RowsToPrint", 0,
                 Captions(20F, widths, formats, "Service", "Match", "Quantity", "Unit", "Rate", "Amount"),
@@ -61,17 +48,8 @@ namespace NorneVio.Module.Reports
                 Field("[Amount]", 530F, 10F, 120F, "{0:n2}", BoldFont),
                 Text("Instructions", 0F, 45F, PageWidth, BoldFont),
                 Field("[Instructions]", 0F, 65F, PageWidth));
-            totals.PageBreak = PageBreak.AfterBand;
 
-            Bands.AddRange(new Band[] {
-                header,
-                Band<DetailBand>(),
-                rows,
-                totals});
-            ComponentStorage.Add(TranslationAssignment);
-            DataSource = TranslationAssignment;
-            DisplayName = "Purchase order";
-            Font = BaseFont;
+            Finish(this, TranslationAssignment, "Purchase order", PerDocument(header, totals, rows));
         }
     }
 }

@@ -4,9 +4,7 @@
  * price, amount), then the net amount, taxes, additional expenses and total, the payment terms and the
  * notes. Each quote starts a page group of its own.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
-using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
 
@@ -14,21 +12,11 @@ namespace NorneVio.Module.Reports
 {
     public class Quotation : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Quote;
 
         public Quotation()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -50,7 +38,6 @@ namespace NorneVio.Module.Reports
                 Field("'Valid until: ' + FormatString('{0:d}', [QuoteDueDate])", 350F, 160F, 300F),
                 Field("'Delivery: ' + [DeliveryDate]", 350F, 180F, 300F),
                 Field("[JobTitle]", 0F, 160F, 300F));
-            header.GroupFields.Add(new GroupField("Id", XRColumnSortOrder.Ascending));
 
             DetailReportBand items = Section(Quote, "QuoteItemCollection", 0,
                 Captions(20F, widths, formats, "Description", "Languages", "Quantity", "Unit", "Price", "Amount"),
@@ -70,17 +57,8 @@ namespace NorneVio.Module.Reports
                 Field("[Amount]", 530F, 95F, 120F, "{0:n2}", BoldFont),
                 Field("[PaymentPolicy]", 0F, 130F, PageWidth),
                 Field("[Notes]", 0F, 155F, PageWidth));
-            totals.PageBreak = PageBreak.AfterBand;
 
-            Bands.AddRange(new Band[] {
-                header,
-                Band<DetailBand>(),
-                items,
-                totals});
-            ComponentStorage.Add(Quote);
-            DataSource = Quote;
-            DisplayName = "Quote";
-            Font = BaseFont;
+            Finish(this, Quote, "Quote", PerDocument(header, totals, items));
         }
     }
 }

@@ -2,10 +2,12 @@
  * Small factories the predefined report classes build their bands from: fixed texts and headings,
  * labels whose text is an expression over the current data row, running totals, rows of such labels
  * side by side, bands sized to their controls, nested sections over a collection member, a page
- * number footer, and the XAF data source of a business class. Sizes are in hundredths of an inch; a
+ * number footer, the XAF data source of a business class, the bands of a layout that prints each
+ * document on pages of its own, and the finishing of a report. Sizes are in hundredths of an inch; a
  * page has 650 of them between the default margins.
  */
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraPrinting;
@@ -129,6 +131,31 @@ namespace NorneVio.Module.Reports
             section.ReportPrintOptions.PrintOnEmptyDataSource = false;
             section.Bands.AddRange(new Band[] { Band<ReportHeaderBand>(header), Band<DetailBand>(row) });
             return section;
+        }
+
+        /// <summary>
+        /// The bands of a layout that prints each document on pages of its own: the header, grouped by
+        /// the document's Id, an empty detail band, the sections over its collections, then the footer,
+        /// after which a new page starts.
+        /// </summary>
+        public static Band[] PerDocument(GroupHeaderBand header, GroupFooterBand footer, params DetailReportBand[] sections)
+        {
+            header.GroupFields.Add(new GroupField("Id", XRColumnSortOrder.Ascending));
+            footer.PageBreak = PageBreak.AfterBand;
+            List<Band> bands = new List<Band> { header, Band<DetailBand>() };
+            bands.AddRange(sections);
+            bands.Add(footer);
+            return bands.ToArray();
+        }
+
+        /// <summary>Gives the report its bands, its data source, its display name and the base font.</summary>
+        public static void Finish(XtraReport report, CollectionDataSource source, string displayName, params Band[] bands)
+        {
+            report.Bands.AddRange(bands);
+            report.ComponentStorage.Add(source);
+            report.DataSource = source;
+            report.DisplayName = displayName;
+            report.Font = BaseFont;
         }
 
         /// <summary>A page footer with "Page n of m" at the right.</summary>

@@ -489,6 +489,10 @@ namespace NorneVio.Module.Win.Controllers
             if (radialMenu == null)
             {
                 InitializeRadialMenu(form);
+                // Once per start, when the template can take the caption and UpdateDatabase has filled
+                // the session: the licence (or ProZ.com membership) check, then the ProZ.com actions.
+                LicenseHelper.CheckOutProductLicense(Application);
+                ((Frame)Window).GetController<NorneVio.Module.Controllers.MainWindow.MainWindowController>()?.FillFeedbackAction();
             }
         }
 

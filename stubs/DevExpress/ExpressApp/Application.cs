@@ -323,8 +323,10 @@ namespace DevExpress.ExpressApp
         public void ShowViewInPopupWindow(View view, Action okDelegate = null, Action cancelDelegate = null, string okButtonCaption = null, string cancelButtonCaption = null, Frame sourceFrame = null)
         {
             if (view == null) return;
-            ShowViewInPopupWindow(view, okDelegate == null ? (Func<DevExpress.ExpressApp.SystemModule.DialogController, bool>)null : x => { okDelegate(); return true; },
-                cancelDelegate, okButtonCaption, cancelButtonCaption, sourceFrame, null);
+            // The okDelegate runs once OK was done: after the popup's object space was saved.
+            var controller = new DevExpress.ExpressApp.SystemModule.DialogController();
+            if (okDelegate != null) controller.Accepted += (s, e) => okDelegate();
+            ShowViewInPopupWindow(view, null, cancelDelegate, okButtonCaption, cancelButtonCaption, sourceFrame, controller);
         }
 
         /// <summary>
@@ -1240,13 +1242,40 @@ namespace DevExpress.ExpressApp
         private void ObjectSpace_Committed(object sender, EventArgs e)
         {
             if ((sender as IObjectSpace)?.Owner != null || reloadingLists) return;
+            if (deferListRefresh > 0)
+            {
+                deferredSenders.Add(sender);
+                return;
+            }
+            RefreshRootLists(new[] { sender });
+        }
+
+        private int deferListRefresh;
+        private readonly List<object> deferredSenders = new List<object>();
+
+        /// <summary>While a popup's OK saves it and runs its okDelegate, the lists are read again only afterwards (the okDelegate works on the objects it captured).</summary>
+        internal void BeginDeferListRefresh()
+        {
+            deferListRefresh++;
+        }
+
+        internal void EndDeferListRefresh()
+        {
+            if (--deferListRefresh > 0 || deferredSenders.Count == 0) return;
+            List<object> senders = deferredSenders.ToList();
+            deferredSenders.Clear();
+            RefreshRootLists(senders);
+        }
+
+        private void RefreshRootLists(ICollection<object> senders)
+        {
             listViews.RemoveAll(x => !(x.Target is ListView view) || view.IsDisposed);
             reloadingLists = true;
             try
             {
                 foreach (ListView view in listViews.Select(x => x.Target).OfType<ListView>().ToList())
                 {
-                    if (view.IsDisposed || view.ObjectSpace == null || view.ObjectSpace == sender || !view.IsRoot || view.ObjectSpace.IsModified) continue;
+                    if (view.IsDisposed || view.ObjectSpace == null || senders.Contains(view.ObjectSpace) || !view.IsRoot || view.ObjectSpace.IsModified) continue;
                     if (view.ObjectSpace is NonPersistentObjectSpace || (view.ObjectTypeInfo != null && !view.ObjectTypeInfo.IsPersistent)) continue;
                     view.ObjectSpace.Refresh();
                     view.Refresh(true);

@@ -299,7 +299,9 @@ namespace DevExpress.ExpressApp.DC
                 if (defaultProperty != null) return FindMember(defaultProperty.Name);
                 var defaultPropertyAttr = FindAttribute<DefaultPropertyAttribute>();
                 if (defaultPropertyAttr != null) return FindMember(defaultPropertyAttr.Name);
-                return FindMember("Name") ?? FindMember("Title") ?? FindMember("Caption");
+                // Else a member named Name (Title, Caption), else the first visible text member with "name" in its name.
+                return FindMember("Name") ?? FindMember("Title") ?? FindMember("Caption")
+                    ?? Members.FirstOrDefault(x => x.IsPublic && x.IsVisible && x.MemberType == typeof(string) && x.Name.IndexOf("Name", StringComparison.OrdinalIgnoreCase) >= 0);
             }
         }
 
@@ -510,7 +512,9 @@ namespace DevExpress.ExpressApp.DC
             if (property != null) return property.GetValue(obj, null);
             if (fieldInfo != null) return fieldInfo.GetValue(obj);
             StrongBox<object> box;
-            return customValues.TryGetValue(obj, out box) ? box.Value : (MemberType.IsValueType ? Activator.CreateInstance(MemberType) : null);
+            // A persistent object keeps the value among its own (stored and loaded with it); other objects beside them.
+            object value = obj is DevExpress.Xpo.XPBaseObject xpo ? xpo.GetMemberValue(Name) : customValues.TryGetValue(obj, out box) ? box.Value : null;
+            return value ?? (MemberType.IsValueType ? Activator.CreateInstance(MemberType) : null);
         }
 
         public void SetValue(object obj, object value)
@@ -518,6 +522,7 @@ namespace DevExpress.ExpressApp.DC
             if (obj == null) return;
             if (property != null) { property.SetValue(obj, value, null); return; }
             if (fieldInfo != null) { fieldInfo.SetValue(obj, value); return; }
+            if (obj is DevExpress.Xpo.XPBaseObject xpo) { xpo.SetMemberValue(Name, value); return; }
             customValues.GetValue(obj, x => new StrongBox<object>()).Value = value;
         }
 

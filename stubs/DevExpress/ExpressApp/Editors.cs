@@ -567,6 +567,16 @@ namespace DevExpress.ExpressApp.Editors
         public event EventHandler ProcessSelectedItem;
         public event EventHandler<CancelEventArgs> FocusedObjectChanging;
 
+        /// <summary>A new row is wanted: the list view makes its object (AddedObject; null when it may not).</summary>
+        public event EventHandler<NewObjectAddingEventArgs> NewObjectAdding;
+
+        protected object OnNewObjectAdding()
+        {
+            var args = new NewObjectAddingEventArgs();
+            NewObjectAdding?.Invoke(this, args);
+            return args.AddedObject;
+        }
+
         public void CreateControls()
         {
             if (control != null) return;
@@ -633,6 +643,11 @@ namespace DevExpress.ExpressApp.Editors
             IsDisposed = true;
             control = null;
         }
+    }
+
+    public class NewObjectAddingEventArgs : EventArgs
+    {
+        public object AddedObject { get; set; }
     }
 
     /// <summary>A list editor that shows columns from the list view model.</summary>

@@ -197,8 +197,21 @@ namespace DevExpress.ExpressApp.SystemModule
             Accepting?.Invoke(this, args);
             if (args.Cancel) return;
             IsAccepted = true;
-            if (SaveOnAccept && Frame?.View?.ObjectSpace != null && Frame.View.ObjectSpace.IsModified && Frame.View.IsRoot) Frame.View.ObjectSpace.CommitChanges();
+            XafApplication application = Accepted != null ? Application : null;
+            application?.BeginDeferListRefresh();
+            try
+            {
+                if (SaveOnAccept && Frame?.View?.ObjectSpace != null && Frame.View.ObjectSpace.IsModified && Frame.View.IsRoot) Frame.View.ObjectSpace.CommitChanges();
+                Accepted?.Invoke(this, EventArgs.Empty);
+            }
+            finally
+            {
+                application?.EndDeferListRefresh();
+            }
         }
+
+        /// <summary>After an accept's save, before the window closes (ShowViewInPopupWindow's okDelegate).</summary>
+        internal event EventHandler Accepted;
 
         private void CancelAction_Execute(object sender, SimpleActionExecuteEventArgs e)
         {
@@ -246,7 +259,8 @@ namespace DevExpress.ExpressApp.SystemModule
         {
             Type objectType = e.SelectedChoiceActionItem?.Data as Type ?? View?.ObjectTypeInfo?.Type;
             if (objectType == null || Application == null) return;
-            IObjectSpace objectSpace = View is ListView && View.IsRoot ? Application.CreateObjectSpace(objectType) : (ObjectSpace ?? Application.CreateObjectSpace(objectType));
+            // A root view's New gets its own object space (a new root detail view); nested lists share the master's.
+            IObjectSpace objectSpace = View != null && View.IsRoot ? Application.CreateObjectSpace(objectType) : (ObjectSpace ?? Application.CreateObjectSpace(objectType));
             var creating = new ObjectCreatingEventArgs(objectType, objectSpace);
             ObjectCreating?.Invoke(this, creating);
             if (creating.Cancel) return;
@@ -349,11 +363,23 @@ namespace DevExpress.ExpressApp.SystemModule
             return !ObjectSpace.IsModified;
         }
 
+        /// <summary>Save and New offers the view's class (its button runs it).</summary>
+        protected override void OnActivated()
+        {
+            base.OnActivated();
+            SaveAndNewAction.Items.Clear();
+            if (View?.ObjectTypeInfo != null)
+            {
+                SaveAndNewAction.Items.Add(new ChoiceActionItem(View.ObjectTypeInfo.Type.Name, Utils.CaptionHelper.GetClassCaption(View.ObjectTypeInfo.FullName), View.ObjectTypeInfo.Type));
+            }
+        }
+
         private void SaveAndNewAction_Execute(object sender, SingleChoiceActionExecuteEventArgs e)
         {
-            if (!Save() || Application == null || View?.ObjectTypeInfo == null) return;
-            IObjectSpace objectSpace = Application.CreateObjectSpace(View.ObjectTypeInfo.Type);
-            object obj = objectSpace.CreateObject(View.ObjectTypeInfo.Type);
+            Type objectType = e.SelectedChoiceActionItem?.Data as Type ?? View?.ObjectTypeInfo?.Type;
+            if (!Save() || Application == null || objectType == null) return;
+            IObjectSpace objectSpace = Application.CreateObjectSpace(objectType);
+            object obj = objectSpace.CreateObject(objectType);
             e.ShowViewParameters.CreatedView = Application.CreateDetailView(objectSpace, obj, true);
         }
     }
@@ -610,10 +636,35 @@ namespace DevExpress.ExpressApp.SystemModule
         public SingleChoiceAction SetFilterAction { get; private set; }
         public ParametrizedAction FullTextFilterAction { get; private set; }
 
+        /// <summary>The list view model's predefined filters (by Index) are the items; the model's current filter (else the first) is selected and applied.</summary>
+        protected override void OnActivated()
+        {
+            base.OnActivated();
+            SetFilterAction.Items.Clear();
+            IModelListViewFilters filters = (View.Model as IModelListViewFilter)?.Filters;
+            if (filters == null || filters.Count == 0) return;
+            foreach (IModelListViewFilterItem filter in filters.OrderBy(x => x.Index))
+            {
+                SetFilterAction.Items.Add(new ChoiceActionItem(filter.Id, filter.Caption ?? filter.Id, filter.Criteria));
+            }
+            SetFilterAction.SelectedItem = SetFilterAction.FindItemByID(filters.CurrentFilterId ?? "") ?? SetFilterAction.Items[0];
+            ApplyFilter(SetFilterAction.SelectedItem);
+        }
+
         private void SetFilterAction_Execute(object sender, SingleChoiceActionExecuteEventArgs e)
         {
+            ApplyFilter(e.SelectedChoiceActionItem);
+            IModelListViewFilters filters = (View?.Model as IModelListViewFilter)?.Filters;
+            if (filters != null && e.SelectedChoiceActionItem?.Id != null && filters.Any(x => x.Id == e.SelectedChoiceActionItem.Id))
+            {
+                filters.CurrentFilterId = e.SelectedChoiceActionItem.Id;
+            }
+        }
+
+        private void ApplyFilter(ChoiceActionItem item)
+        {
             if (View?.CollectionSource == null) return;
-            string criteria = e.SelectedChoiceActionItem?.Data as string;
+            string criteria = item?.Data as string;
             View.CollectionSource.Criteria["Filter"] = string.IsNullOrEmpty(criteria) ? null : DevExpress.Data.Filtering.CriteriaOperator.Parse(criteria);
         }
 

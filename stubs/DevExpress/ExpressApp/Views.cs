@@ -569,6 +569,7 @@ namespace DevExpress.ExpressApp
                 editor.SelectionChanged -= Editor_SelectionChanged;
                 editor.FocusedObjectChanged -= Editor_FocusedObjectChanged;
                 editor.ProcessSelectedItem -= Editor_ProcessSelectedItem;
+                editor.NewObjectAdding -= Editor_NewObjectAdding;
             }
             editor = listEditor;
             if (editor is IComplexViewItem complex) complex.Setup(ObjectSpace, Application);
@@ -577,6 +578,7 @@ namespace DevExpress.ExpressApp
                 editor.SelectionChanged += Editor_SelectionChanged;
                 editor.FocusedObjectChanged += Editor_FocusedObjectChanged;
                 editor.ProcessSelectedItem += Editor_ProcessSelectedItem;
+                editor.NewObjectAdding += Editor_NewObjectAdding;
                 editor.DataSource = CollectionSource?.Collection;
             }
             EditorChanged?.Invoke(this, EventArgs.Empty);
@@ -596,6 +598,14 @@ namespace DevExpress.ExpressApp
         private void Editor_ProcessSelectedItem(object sender, EventArgs e)
         {
             OnProcessSelectedItem();
+        }
+
+        /// <summary>A row added in the editor (its new item row) is a new object of the view's object space in the view's collection (linked to the master in a nested list).</summary>
+        private void Editor_NewObjectAdding(object sender, NewObjectAddingEventArgs e)
+        {
+            if (ObjectSpace == null || ObjectTypeInfo == null || CollectionSource == null || !AllowNew || (Model != null && !Model.AllowNew)) return;
+            e.AddedObject = ObjectSpace.CreateObject(ObjectTypeInfo.Type);
+            CollectionSource.Add(e.AddedObject);
         }
 
         /// <summary>Raised when the user opens the current object (double click, Enter).</summary>

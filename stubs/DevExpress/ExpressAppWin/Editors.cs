@@ -768,7 +768,7 @@ namespace DevExpress.ExpressApp.Win.Editors
             DevExpress.ExpressApp.ListView view = lookupFrame != null ? lookupFrame.View as DevExpress.ExpressApp.ListView : null;
             if (view != null)
             {
-                var toolbar = new DevExpress.ExpressApp.Win.Templates.ActionToolStrip(lookupFrame, x => x.Category == "RecordActions") { Dock = DockStyle.Top };
+                var toolbar = new DevExpress.ExpressApp.Win.Templates.ActionToolStrip(lookupFrame, IsLookupAction) { Dock = DockStyle.Top };
                 form.Controls.Add(toolbar);
                 toolbar.SendToBack();
                 form.Height += toolbar.Height;
@@ -780,11 +780,21 @@ namespace DevExpress.ExpressApp.Win.Editors
             return form;
         }
 
+        /// <summary>The lookup list's record actions and the Edit actions its (the program's) list controllers add.</summary>
+        private static bool IsLookupAction(DevExpress.ExpressApp.Actions.ActionBase action)
+        {
+            return action.Category == "RecordActions"
+                || (action.Category == "Edit" && action.Controller != null && action.Controller.GetType().Assembly != typeof(DevExpress.ExpressApp.Actions.ActionBase).Assembly);
+        }
+
         private List<KeyValuePair<object, string>> GetItems()
         {
             var items = new List<KeyValuePair<object, string>> { new KeyValuePair<object, string>(null, "(none)") };
             DevExpress.ExpressApp.ListView view = lookupFrame != null ? lookupFrame.View as DevExpress.ExpressApp.ListView : null;
-            IEnumerable objects = view != null ? (IEnumerable)view.CollectionSource.List : Properties.Helper != null ? Properties.Helper.GetObjects() : null;
+            // The model's data source property gives the objects (else the lookup list view's collection).
+            LookupEditorHelper helper = Properties.Helper;
+            bool dataSourceProperty = helper != null && helper.Editor != null && helper.Editor.Model != null && !string.IsNullOrEmpty(helper.Editor.Model.DataSourceProperty);
+            IEnumerable objects = view != null && !dataSourceProperty ? (IEnumerable)view.CollectionSource.List : helper != null ? helper.GetObjects() : null;
             if (objects != null)
             {
                 foreach (object obj in objects)
@@ -806,8 +816,19 @@ namespace DevExpress.ExpressApp.Win.Editors
             {
                 Frame frame = lookupFrame;
                 lookupFrame = null;
-                frame.SetView(null);
-                frame.Dispose();
+                // An action of the drop-down still running (its dialog open) keeps the frame until it has finished.
+                List<DevExpress.ExpressApp.Actions.ActionBase> running = frame.Controllers.SelectMany(c => c.Actions).Where(a => a.IsExecuting).ToList();
+                Action dispose = () =>
+                {
+                    if (running.Any(a => a.IsExecuting) || frame.View == null) { return; }
+                    frame.SetView(null);
+                    frame.Dispose();
+                };
+                foreach (DevExpress.ExpressApp.Actions.ActionBase action in running)
+                {
+                    action.ExecuteCompleted += (s, e) => dispose();
+                }
+                dispose();
             }
         }
     }
@@ -901,6 +922,22 @@ namespace DevExpress.ExpressApp.Win.Editors
         public XafGridView()
         {
         }
+
+        /// <summary>Makes the object of a new row (the list editor asks its list view); null: none.</summary>
+        internal Func<object> NewRowObject { get; set; }
+
+        /// <summary>The new row is a new object of the list view, focused.</summary>
+        public override void AddNewRow()
+        {
+            object obj = NewRowObject != null ? NewRowObject() : null;
+            if (obj == null)
+            {
+                base.AddNewRow();
+                return;
+            }
+            RefreshData();
+            MoveLast();
+        }
     }
 
     /// <summary>
@@ -937,6 +974,7 @@ namespace DevExpress.ExpressApp.Win.Editors
             gridView = new XafGridView();
             // Cells are edited in place in list views whose model allows editing (ListView AllowEdit, [DefaultListViewOptions(true)]).
             gridView.OptionsBehavior.Editable = AllowEdit && Model != null && Model.AllowEdit;
+            gridView.NewRowObject = () => gridView.OptionsBehavior.Editable ? OnNewObjectAdding() : null;
             AddModelColumns();
             grid.MainView = gridView;
             // The list view's model filter is the grid's active filter (shown rows only), on while FilterEnabled.

@@ -165,6 +165,11 @@ namespace DevExpress.ExpressApp.Win.Templates
                 if (choice != null)
                 {
                     choice.ItemsChanged += (s, e) => ScheduleRebuild();
+                    // A mode's button shows (and its menu ticks) the selected item.
+                    if (choice.ItemType == SingleChoiceActionItemType.ItemIsMode)
+                    {
+                        choice.SelectedItemChanged += (s, e) => ScheduleRebuild();
+                    }
                 }
             }
             // Bar items are made for every action of the strip, active or not, so CustomizeControl runs for inactive ones too.

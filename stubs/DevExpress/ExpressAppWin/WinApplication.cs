@@ -311,6 +311,9 @@ namespace DevExpress.ExpressApp.Win
             if (modal)
             {
                 Form owner = Form.ActiveForm ?? (MainForm != null && MainForm.Visible ? MainForm : null);
+                // A dialog opened from an editor's drop-down (an action on its toolbar) belongs to the editor's window.
+                var dropDown = owner as DevExpress.XtraEditors.Popup.PopupBaseForm;
+                if (dropDown != null && dropDown.OwnerEdit != null && dropDown.OwnerEdit.FindForm() != null) { owner = dropDown.OwnerEdit.FindForm(); }
                 form.StartPosition = owner != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
                 // A menu or tooltip may still hold the activation: the dialog takes it once shown.
                 form.Shown += (s, e) => { form.BringToFront(); form.Activate(); };

@@ -256,6 +256,11 @@ namespace DevExpress.Xpo
                         if (known) member.SetValue(theObject, value);
                     }
                 }
+                foreach (DevExpress.ExpressApp.DC.IMemberInfo custom in CustomMembers(theObject))
+                {
+                    JToken token;
+                    if (values.TryGetValue(custom.Name, out token)) custom.SetValue(theObject, ReadSimple(token, custom.MemberType));
+                }
             }
             finally
             {
@@ -445,7 +450,20 @@ namespace DevExpress.Xpo
                     if (token != null) values[member.Name] = token;
                 }
             }
+            foreach (DevExpress.ExpressApp.DC.IMemberInfo custom in CustomMembers(theObject))
+            {
+                values[custom.Name] = WriteSimple(custom.GetValue(theObject));
+            }
             return values;
+        }
+
+        /// <summary>The members of simple types added to the object's class at run time (XAF custom fields): stored like declared ones.</summary>
+        static IEnumerable<DevExpress.ExpressApp.DC.IMemberInfo> CustomMembers(XPBaseObject theObject)
+        {
+            DevExpress.ExpressApp.DC.ITypeInfo typeInfo = DevExpress.ExpressApp.XafTypesInfo.Instance.FindTypeInfo(theObject.GetType());
+            if (typeInfo == null) return Enumerable.Empty<DevExpress.ExpressApp.DC.IMemberInfo>();
+            return typeInfo.Members.Where(x => x is DevExpress.ExpressApp.DC.MemberInfo && ((DevExpress.ExpressApp.DC.MemberInfo)x).IsCustom && IsSimple(x.MemberType)
+                && theObject.ClassInfo.FindMember(x.Name) == null).ToList();
         }
 
         static JToken WriteValue(XPMemberInfo member, object value)
@@ -458,6 +476,11 @@ namespace DevExpress.Xpo
             ValueConverter converter = member.Converter;
             if (converter != null) value = converter.ConvertToStorageType(value);
             if (!IsSimple(converter != null ? converter.StorageType : member.MemberType)) return null;
+            return WriteSimple(value);
+        }
+
+        static JToken WriteSimple(object value)
+        {
             if (value == null) return JValue.CreateNull();
             if (value is DateTime) return new JValue(((DateTime)value).ToString("o", CultureInfo.InvariantCulture));
             if (value is DateTimeOffset) return new JValue(((DateTimeOffset)value).ToString("o", CultureInfo.InvariantCulture));

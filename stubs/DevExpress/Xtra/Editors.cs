@@ -439,7 +439,9 @@ namespace DevExpress.XtraEditors
             form.Location = location;
             EventHandler close = (s, e) =>
             {
-                if (!form.IsDisposed && !form.ContainsFocus) { form.Close(); }
+                var popup = form as DevExpress.XtraEditors.Popup.PopupBaseForm;
+                if (form.IsDisposed || form.ContainsFocus || (popup != null && popup.UnderOtherModal)) { return; }
+                if (popup != null) { popup.ClosePopup(); } else { form.Close(); }
             };
             // The focus went elsewhere (another editor, form or program): neither the editor nor the popup holds it.
             var focusWatch = new System.Windows.Forms.Timer { Interval = 200 };
@@ -517,6 +519,14 @@ namespace DevExpress.XtraEditors
                 return;
             }
             base.OnKeyDown(e);
+        }
+
+        /// <summary>While the popup is open without the focus, its keys (Escape, Enter, arrows) go to it, not to the window's buttons.</summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            var popup = popupWindow as DevExpress.XtraEditors.Popup.PopupBaseForm;
+            if (IsPopupOpen && popup != null && !popup.ContainsFocus && popup.ProcessOwnerKey(keyData)) { return true; }
+            return base.ProcessCmdKey(ref msg, keyData);
         }
 
         /// <summary>A list popup over value/text pairs.</summary>

@@ -548,12 +548,53 @@ namespace DevExpress.XtraEditors.Popup
             KeyPreview = true;
             KeyDown += (s, e) =>
             {
-                if (e.KeyCode == Keys.Escape) { Close(); }
+                if (e.KeyCode == Keys.Escape) { ClosePopup(); e.Handled = true; }
             };
-            Deactivate += (s, e) => Close();
+            Deactivate += (s, e) =>
+            {
+                if (IsDisposed || Disposing || !IsHandleCreated) { return; }
+                BeginInvoke((MethodInvoker)(() =>
+                {
+                    if (!IsDisposed && !ContainsFocus && !UnderOtherModal) { ClosePopup(); }
+                }));
+            };
         }
 
         public PopupBaseEdit OwnerEdit { get; private set; }
+
+        /// <summary>Whether a modal window opened over the editor's window (the dialog of an action on the popup, a message) is active: the popup stays open under it.</summary>
+        public bool UnderOtherModal
+        {
+            get
+            {
+                Form active = Form.ActiveForm;
+                return active != null && active != this && active.Modal && (OwnerEdit == null || active != OwnerEdit.FindForm());
+            }
+        }
+
+        /// <summary>
+        /// Closes the popup. Mono refuses to close a form while another (modal) form is the active one, so a popup over a
+        /// modal window is then closed by hand: closing events, hidden, disposed.
+        /// </summary>
+        public void ClosePopup()
+        {
+            Close();
+            if (IsDisposed || !Visible) { return; }
+            var closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
+            OnFormClosing(closing);
+            if (closing.Cancel) { return; }
+            Hide();
+            OnFormClosed(new FormClosedEventArgs(CloseReason.UserClosing));
+            Dispose();
+        }
+
+        /// <summary>A key pressed in the editor while this popup is open without the focus: Escape closes it.</summary>
+        public virtual bool ProcessOwnerKey(Keys keyData)
+        {
+            if (keyData != Keys.Escape) { return false; }
+            ClosePopup();
+            return true;
+        }
     }
 
     /// <summary>Popup listing values; a click or Enter picks one.</summary>
@@ -578,7 +619,7 @@ namespace DevExpress.XtraEditors.Popup
                 ListBox.MouseClick += (s, e) => Pick();
                 ListBox.KeyDown += (s, e) =>
                 {
-                    if (e.KeyCode == Keys.Enter) { Pick(); }
+                    if (e.KeyCode == Keys.Enter) { Pick(); e.Handled = true; }
                 };
             }
             ListBox.BackColor = SystemColors.Window;
@@ -617,11 +658,28 @@ namespace DevExpress.XtraEditors.Popup
             get { return ListBox.SelectedIndex < 0 ? null : Items[ListBox.SelectedIndex].Key; }
         }
 
+        /// <summary>Up and Down move through the list, Enter picks (closes a check list), Escape closes.</summary>
+        public override bool ProcessOwnerKey(Keys keyData)
+        {
+            if (keyData == Keys.Up || keyData == Keys.Down)
+            {
+                int index = ListBox.SelectedIndex + (keyData == Keys.Down ? 1 : -1);
+                if (index >= 0 && index < ListBox.Items.Count) { ListBox.SelectedIndex = index; }
+                return true;
+            }
+            if (keyData == Keys.Enter)
+            {
+                if (ListBox is CheckedListBox) { ClosePopup(); } else { Pick(); }
+                return true;
+            }
+            return base.ProcessOwnerKey(keyData);
+        }
+
         private void Pick()
         {
             if (ListBox.SelectedIndex < 0) { return; }
             Picked = true;
-            Close();
+            ClosePopup();
         }
     }
 
@@ -644,7 +702,7 @@ namespace DevExpress.XtraEditors.Popup
             Calendar.DateSelected += (s, e) =>
             {
                 Picked = true;
-                Close();
+                ClosePopup();
             };
         }
 

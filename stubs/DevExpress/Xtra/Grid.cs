@@ -584,6 +584,7 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         private int focusedRowHandle = -1;
         private GridColumn focusedColumn;
+        private bool noFocusedColumn;
         private string activeFilterString = string.Empty;
         private bool attached;
         private bool layoutRaised;
@@ -606,6 +607,7 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             get
             {
+                if (noFocusedColumn) { return null; }
                 if (Grid != null && Grid.CurrentCell != null) { return Grid.Columns[Grid.CurrentCell.ColumnIndex].Tag as GridColumn; }
                 return focusedColumn;
             }
@@ -613,6 +615,9 @@ namespace DevExpress.XtraGrid.Views.Base
             {
                 focusedColumn = value;
                 DataGridView grid = Grid;
+                // Null leaves no column focused (the cell's editor closes) until a column is focused again, by code or a click.
+                noFocusedColumn = value == null && grid != null;
+                if (noFocusedColumn && grid.IsCurrentCellInEditMode) { grid.EndEdit(); }
                 if (grid == null || value == null || grid.CurrentCell == null) { return; }
                 foreach (DataGridViewColumn gridColumn in grid.Columns)
                 {
@@ -679,11 +684,21 @@ namespace DevExpress.XtraGrid.Views.Base
 
         private DevExpress.Data.Filtering.CriteriaOperator activeFilterCriteria;
 
-        /// <summary>Shows only the rows whose objects fit the active filter.</summary>
-        private void ApplyActiveFilter()
+        /// <summary>Whether the grid was let go of its rows because none fit the filter (Mono can't hide the row at the binding's position).</summary>
+        private bool emptiedByFilter;
+
+        /// <summary>Shows only the rows whose objects fit the active filter; none fitting leaves the grid without rows.</summary>
+        private void ApplyActiveFilter(bool afterBinding = false)
         {
             DataGridView grid = Grid;
             if (grid == null) { return; }
+            if (emptiedByFilter && !afterBinding)
+            {
+                // The filter changed: the rows come back and the filter applies again once they are bound.
+                emptiedByFilter = false;
+                grid.DataSource = GridControl.DataSource;
+                if (ReferenceEquals(activeFilterCriteria, null)) { return; }
+            }
             var evaluator = ActiveFilterEnabled && !ReferenceEquals(activeFilterCriteria, null) ? new DevExpress.Data.Filtering.Helpers.ExpressionEvaluator(activeFilterCriteria) : null;
             List<DataGridViewRow> rows = grid.Rows.Cast<DataGridViewRow>().ToList();
             List<bool> fits = rows.Select(r => evaluator == null || r.DataBoundItem == null || evaluator.Fit(r.DataBoundItem)).ToList();
@@ -691,6 +706,12 @@ namespace DevExpress.XtraGrid.Views.Base
             // the current one, and only then are the others hidden (and leave the selection).
             CurrencyManager manager = GridDataManager(grid);
             int first = fits.IndexOf(true);
+            if (first < 0 && rows.Count > 0)
+            {
+                emptiedByFilter = true;
+                grid.DataSource = null;
+                return;
+            }
             grid.CurrentCell = null;
             for (int i = 0; i < rows.Count; i++)
             {
@@ -699,20 +720,11 @@ namespace DevExpress.XtraGrid.Views.Base
             if (manager != null && first >= 0 && manager.Count > first) { manager.Position = first; }
             int firstColumn = FirstVisibleGridColumn();
             if (first >= 0 && firstColumn >= 0) { grid.CurrentCell = rows[first].Cells[firstColumn]; }
-            bool suspended = manager != null && first < 0;
-            if (suspended) { manager.SuspendBinding(); }
-            try
+            for (int i = 0; i < rows.Count; i++)
             {
-                for (int i = 0; i < rows.Count; i++)
-                {
-                    if (fits[i]) { continue; }
-                    if (rows[i].Selected) { rows[i].Selected = false; }
-                    if (rows[i].Visible) { HideRow(rows[i], suspended ? null : manager); }
-                }
-            }
-            finally
-            {
-                if (suspended) { manager.ResumeBinding(); }
+                if (fits[i]) { continue; }
+                if (rows[i].Selected) { rows[i].Selected = false; }
+                if (rows[i].Visible) { HideRow(rows[i], manager); }
             }
         }
 
@@ -734,8 +746,7 @@ namespace DevExpress.XtraGrid.Views.Base
             }
             catch (InvalidOperationException)
             {
-                // A grid bound without a currency manager of its own (no form's binding context) keeps that row shown,
-                // and so does Mono's grid for the row at the position when no row fits (it refuses even with the binding suspended).
+                // A grid bound without a currency manager of its own (no form's binding context) keeps that row shown.
                 if (manager == null) { return; }
                 manager.SuspendBinding();
                 try { row.Visible = false; }
@@ -825,7 +836,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public virtual void ShowEditor()
         {
             DataGridView grid = Grid;
-            if (grid != null && grid.CurrentCell != null && !grid.CurrentCell.ReadOnly) { grid.BeginEdit(true); }
+            if (grid != null && !noFocusedColumn && grid.CurrentCell != null && !grid.CurrentCell.ReadOnly) { grid.BeginEdit(true); }
         }
 
         public virtual void HideEditor()
@@ -897,7 +908,13 @@ namespace DevExpress.XtraGrid.Views.Base
             grid.DataError += Grid_DataError;
             grid.CellBeginEdit += Grid_CellBeginEdit;
             grid.ColumnHeaderMouseClick += Grid_ColumnHeaderMouseClick;
+            grid.CellMouseDown += Grid_CellMouseDown;
             OnDataSourceChanged();
+        }
+
+        private void Grid_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            if (e.ColumnIndex >= 0) { noFocusedColumn = false; }
         }
 
         /// <summary>Right click on a column header: a menu of the column's values; picking one filters the rows to it, "(All)" clears the filter.</summary>
@@ -932,6 +949,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 grid.DataError -= Grid_DataError;
                 grid.CellBeginEdit -= Grid_CellBeginEdit;
                 grid.ColumnHeaderMouseClick -= Grid_ColumnHeaderMouseClick;
+                grid.CellMouseDown -= Grid_CellMouseDown;
             }
             foreach (INotifyPropertyChanged item in watchedRows) { item.PropertyChanged -= RowObject_PropertyChanged; }
             watchedRows.Clear();
@@ -942,6 +960,7 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             if (Grid == null) { return; }
             // The grid lets go of the old list first: it may have changed without telling (rows gone).
+            emptiedByFilter = false;
             Grid.DataSource = null;
             if (Columns.Count == 0 && GridControl.DataSource != null) { PopulateColumns(); }
             BuildGridColumns();
@@ -1122,7 +1141,7 @@ namespace DevExpress.XtraGrid.Views.Base
         private void Grid_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
         {
             WatchRowObjects();
-            if (!ReferenceEquals(activeFilterCriteria, null)) { ApplyActiveFilter(); }
+            if (!ReferenceEquals(activeFilterCriteria, null) && !emptiedByFilter) { ApplyActiveFilter(true); }
             ApplyRowHeights();
             if (!layoutRaised)
             {

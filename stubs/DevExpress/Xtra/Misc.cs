@@ -119,7 +119,7 @@ namespace DevExpress.Utils.VisualEffects
                 args.Control.Dock = DockStyle.Fill;
                 flyoutForm.Controls.Add(args.Control);
                 Form ownerForm = Owner?.FindForm() ?? Owner as Form;
-                if (ownerForm != null) { flyoutForm.Owner = ownerForm; }
+                if (ownerForm != null) { flyoutForm.Owner = ownerForm.MdiParent ?? ownerForm; }
             }
             WatchTarget(guide.TargetElement as Control);
             flyoutForm.Location = CalcLocation(guide, flyoutForm.Size);

@@ -193,7 +193,7 @@ namespace DevExpress.Utils
     public class ToolTipItem : BaseToolTipItem
     {
         public string Text { get; set; }
-        public DefaultBoolean AllowHtmlText { get; set; }
+        public DefaultBoolean AllowHtmlText { get; set; } = DefaultBoolean.Default;
     }
 
     public class ToolTipTitleItem : ToolTipItem
@@ -219,14 +219,19 @@ namespace DevExpress.Utils
         }
 
         public ToolTipItemCollection Items { get; private set; }
-        public DefaultBoolean AllowHtmlText { get; set; }
+        public DefaultBoolean AllowHtmlText { get; set; } = DefaultBoolean.Default;
 
         public override string ToString()
         {
             var lines = new List<string>();
             foreach (BaseToolTipItem item in Items)
             {
-                if (item is ToolTipItem text && !string.IsNullOrEmpty(text.Text)) { lines.Add(text.Text); }
+                if (item is ToolTipItem text && !string.IsNullOrEmpty(text.Text))
+                {
+                    // HTML text is drawn, not printed: the plain tooltip shows it without its tags.
+                    bool html = text.AllowHtmlText == DefaultBoolean.True || (text.AllowHtmlText == DefaultBoolean.Default && AllowHtmlText == DefaultBoolean.True);
+                    lines.Add(html ? System.Text.RegularExpressions.Regex.Replace(text.Text, "</?(b|i|u|s|color|size|backcolor|href)(=[^>]*)?>", string.Empty) : text.Text);
+                }
             }
             return string.Join(Environment.NewLine, lines);
         }
@@ -256,7 +261,7 @@ namespace DevExpress.Utils
     /// <summary>Shows tooltips for controls through a System.Windows.Forms.ToolTip; BeforeShow may change the text.</summary>
     public class ToolTipController : Component
     {
-        private readonly ToolTip toolTip = new ToolTip();
+        private readonly ToolTip toolTip = new ToolTip { ShowAlways = true };
 
         public ToolTipController()
         {

@@ -1,15 +1,14 @@
 /*
- * A small application for the CAT-tool analysis import tests: business objects in a fresh SQLite file
- * (through the SQL CE stand-in, as the program keeps them locally), the program's first-run reference
- * data (CreateUserBaseData: the Default fuzzy scheme, units, work types, analysis import settings),
- * non-persistent objects in their own object spaces with the main window's shared persistent space
- * added to them (AdditionalPersonObjectSpaceController, as in the program), messages collected instead
- * of shown (web mode), and the popups the import opens: they carry the controllers the program gives
- * them (the results, direct-import and results-row controllers) and wait for the test's answers.
+ * A small application for the CAT-tool analysis import tests (TestApplication: a fresh SQLite file,
+ * web-mode messages), the program's first-run reference data (CreateUserBaseData: the Default fuzzy
+ * scheme, units, work types, analysis import settings), non-persistent objects in their own object
+ * spaces with the main window's shared persistent space added to them
+ * (AdditionalPersonObjectSpaceController, as in the program), and the popups the import opens: they
+ * carry the controllers the program gives them (the results, direct-import and results-row
+ * controllers) and wait for the test's answers.
  */
 using System;
 using System.Collections.Generic;
-using System.Data.SqlServerCe;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -17,7 +16,6 @@ using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.SystemModule;
-using DevExpress.ExpressApp.Xpo;
 using DevExpress.Persistent.Base;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Enums;
@@ -27,25 +25,21 @@ using NorneVio.Module.Controllers.MainWindow;
 using NorneVio.Module.Controllers.NonPersistent.CATImport;
 using NorneVio.Module.Helpers;
 using NorneVio.Module.Win.Controllers.NonPersistent;
+using NorneVio.Tests.Harness;
 
 namespace NorneVio.Tests.Analysis
 {
-    public sealed class AnalysisTestApp : XafApplication
+    public sealed class AnalysisTestApp : TestApplication
     {
-        private readonly string file = Path.Combine(Path.GetTempPath(), "nornevio-analysis-" + Guid.NewGuid().ToString("N") + ".sdf");
         private readonly Queue<Action<Window>> answers = new Queue<Action<Window>>();
         private readonly Window mainWindow;
 
         public AnalysisTestApp()
         {
-            ObjectSpaceProviders.Add(new XPObjectSpaceProvider(null, new SqlCeConnection("Data Source=" + file)));
-            ObjectSpaceProviders.Add(new NonPersistentObjectSpaceProvider(TypesInfo, null));
             ControllerTypes.Add(typeof(ImportCatToolsResultsController));
             ControllerTypes.Add(typeof(NPImportAnalysisResultsRowController));
             ControllerTypes.Add(typeof(NPImportAnalysisTradosDirectController));
             ControllerTypes.Add(typeof(NPImportAnalysisMemoQDirectController));
-            SessionParameters.app = this;
-            SessionParameters.Web = true;
             ValueManager.GetValueManager<XafApplication>("evvavoApplication").Value = this;
             using (IObjectSpace os = CreateObjectSpace())
             {
@@ -60,11 +54,6 @@ namespace NorneVio.Tests.Analysis
         public static string Data(string name, [CallerFilePath] string sourceFile = "")
         {
             return Path.Combine(Path.GetDirectoryName(sourceFile), "Data", name);
-        }
-
-        public List<string> Messages
-        {
-            get { return ShowViewStrategy.ShownMessages.Select(x => x.Message).ToList(); }
         }
 
         /// <summary>Shows the document's detail view in a frame with the import controllers (shared and Windows), as the program does.</summary>
@@ -154,12 +143,7 @@ namespace NorneVio.Tests.Analysis
             if (disposing)
             {
                 mainWindow.Close();
-                SessionParameters.Web = false;
-                SessionParameters.app = null;
                 ValueManager.GetValueManager<XafApplication>("evvavoApplication").Value = null;
-                foreach (IObjectSpaceProvider provider in ObjectSpaceProviders)
-                    (provider as IDisposable)?.Dispose();
-                try { File.Delete(file); } catch (Exception) { }
             }
             base.Dispose(disposing);
         }

@@ -2,8 +2,8 @@
  * Connecting the cloud drives from the User view (UserController and UserControllerWin): the code the
  * connect page shows is pasted into the dialog and kept (the Dropbox access token on the User, the
  * Google Drive and OneDrive refresh tokens in the settings), after which the drive's list shows its
- * root folder. Clearing the Dropbox token disconnects it; a refresh token the service does not know
- * reads as not connected.
+ * root folder. A refresh token the service does not know reads as not connected. (The program has no
+ * disconnect for the drives: the User view offers only the connect actions.)
  */
 using System.Linq;
 using DevExpress.ExpressApp;
@@ -41,26 +41,6 @@ namespace NorneVio.Tests.Cloud
 
                 Window list = CloudDrives.ShowDrive(app, drive);
                 Assert.Contains(name, CloudDrives.Rows(list).Select(CloudDrives.Name));
-            }
-        }
-
-        [Fact]
-        public void ClearingTheDropboxTokenDisconnects()
-        {
-            string name = CloudDrives.Unique("kept.txt");
-            CloudDrives.Service.AddFile(CloudService.Dropbox, null, name, new byte[] { 7 });
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
-            {
-                CloudDrives.Connect(app, "SettingsDropboxConnectAction");
-                Window detail = app.ShowDetail(CloudDrives.CurrentUser(app));
-                User user = (User)detail.View.CurrentObject;
-                Assert.True(user.DropboxConnected);
-                user.DropboxAccessToken = null;
-                detail.View.ObjectSpace.CommitChanges();
-
-                Assert.False(CloudDrives.CurrentUser(app).DropboxConnected);
-                Assert.Empty(CloudDrives.Rows(CloudDrives.ShowDrive(app, CloudService.Dropbox)));
             }
         }
 

@@ -225,5 +225,32 @@ namespace NorneVio.Tests.Documents
                 Assert.Equal(0.1m, lines[0].Rate);
             }
         }
+
+        /// <summary>Keyboard entry in the grid (002 DetailViewAllGridsController): Shift+Enter in the filled last cell of the last row adds a task.</summary>
+        [Fact]
+        public void ShiftEnterInTheLastCellOfTheLastTaskAddsATask()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid jobId = MakeJob(app);
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(TranslationJob)).GetObjectByKey<TranslationJob>(jobId));
+                detail.View.CreateControls();
+                var tasks = (ListPropertyEditor)((DetailView)detail.View).FindItem("TranslationJobDetailCollection");
+                tasks.ListView.CreateControls();
+                var grid = ((DevExpress.XtraGrid.GridControl)tasks.ListView.Editor.Control).Controls.OfType<System.Windows.Forms.DataGridView>().Single();
+                IntPtr handle = grid.Handle;               // cells are edited in a grid that is on screen
+
+                var last = grid.Columns.Cast<System.Windows.Forms.DataGridViewColumn>().Where(x => x.Visible).OrderBy(x => x.DisplayIndex).Last();
+                grid.CurrentCell = grid.Rows[grid.Rows.Count - 1].Cells[last.Index];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "last";
+                // the key as the grid gets it from the keyboard
+                typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Enter | System.Windows.Forms.Keys.Shift) });
+
+                Assert.Equal(3, ((TranslationJob)detail.View.CurrentObject).TranslationJobDetailCollection.Count);
+            }
+        }
     }
 }

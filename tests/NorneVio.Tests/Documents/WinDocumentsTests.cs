@@ -3,7 +3,7 @@
  * rows under a list, the delivery-date buttons (mark Sent, delivery = deadline or now) and preset
  * deadlines of a job, the stopwatch of a job's work time, renumbering invoices after a number-format
  * change, saving a document with its ledger postings and the linked open windows
- * (EntityBaseController), and the assignments' quick filter on the grid.
+ * (EntityBaseController), and the quick filters on the grids (the invoices' rebuilt once per refresh).
  */
 using System;
 using System.Collections.Generic;
@@ -480,6 +480,22 @@ namespace NorneVio.Tests.Documents
                 var criteria = DevExpress.Data.Filtering.CriteriaOperator.Parse(filter);
                 Assert.Equal(2, list.View.ObjectSpace.GetObjects(type).Cast<object>().Count(x => list.View.ObjectSpace.IsObjectFitForCriteria(x, criteria)));
                 Assert.Equal(2, grid.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Count(x => x.Visible));
+            }
+        }
+
+        [Fact]
+        public void RefreshingTheInvoiceListRebuildsItsQuickFilterOnce()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                DocumentsTestData.Invoices(app, 100m, 50m);
+                Window list = app.ShowList<Invoice>();
+                list.View.ObjectSpace.Refresh();
+
+                var items = ((DevExpress.ExpressApp.Actions.SingleChoiceAction)app.Action(list, "InvoiceQuickFilterAction")).Items;
+                Assert.Equal(2, items.Count);
+                Assert.All(items, x => Assert.Contains((150m).ToString("n2"), x.Caption));
             }
         }
     }

@@ -91,11 +91,20 @@ namespace NorneVio.Tests.Memsource
                 translationProject.SourceLanguage = english;
                 translationProject.TargetLanguageCollection.Add(german);
                 translationProject.TargetLanguageCollection.Add(french);
+                // The form offers the client named as the customer and the domain named as the work field's category.
+                translationProject.Customer = os.CreateObject<Customer>();
+                translationProject.Customer.Name = "Client " + app.Mark;
+                translationProject.Field = os.CreateObject<WorkingField>();
+                translationProject.Field.Category = os.CreateObject<WorkingFieldCategory>();
+                translationProject.Field.Category.Name = "Medical " + app.Mark;
                 os.CommitChanges();
+                MemsourceClient client = HelpersMemsource.CreateClient(app, os, new MemsourceClient { name = "Client " + app.Mark });
+                MemsourceDomain domain = HelpersMemsource.CreateDomain(app, os, new MemsourceDomain { name = "Medical " + app.Mark });
+                MemsourceSubDomain subDomain = HelpersMemsource.CreateSubDomain(app, os, new MemsourceSubDomain { name = "Devices " + app.Mark });
                 var controller = app.Show(new MemsourceProjectController(), app.CreateDetailView(os, translationProject));
 
-                // The form is modal: the user accepts it before the action goes on.
-                app.AcceptNextPopup();
+                // The form is modal: the user picks the subdomain and accepts it before the action goes on.
+                app.AcceptNextPopup(view => ((MemsourceProject)view.CurrentObject).subDomain = subDomain);
                 MemsourceTestApp.Run(controller, Action, "Create");
 
                 JObject created = app.Service.FindProject(translationProject.MemsourceId);
@@ -104,6 +113,7 @@ namespace NorneVio.Tests.Memsource
                 Assert.Equal(new[] { "de", "fr" }, created["targetLangs"].Select(x => (string)x));
                 Assert.Equal("PO-9", (string)created["purchaseOrder"]);
                 Assert.Equal(translationProject.Term.Value.ToUniversalTime(), (DateTime)created["dateDue"]);
+                Assert.Equal(new[] { client.id, domain.id, subDomain.id }, new[] { "client", "domain", "subDomain" }.Select(x => (string)created[x]["id"]));
 
                 JObject template = app.Service.AddProjectTemplate("Template " + app.Mark, "en-US", "de");
                 MemsourceTestApp.Run(controller, Action, "CreateFromTemplate");

@@ -146,6 +146,12 @@ namespace NorneVio.Tests.Memsource
             modalAnswers.Enqueue(window => Accept(window, current));
         }
 
+        /// <summary>As AcceptNextPopup, after filling the popup's view as the user would.</summary>
+        public void AcceptNextPopup(Action<View> fill)
+        {
+            modalAnswers.Enqueue(window => { fill(window.View); Accept(window, null); });
+        }
+
         private readonly Queue<Action<Window>> modalAnswers = new Queue<Action<Window>>();
 
         protected override ShowViewStrategyBase CreateShowViewStrategy()

@@ -2,6 +2,7 @@
  * The membership check of the licensing state: a user who was once told of a Plus package is asked
  * about again every five days; ProZ.com (the stand-in) never reports one, so the program stays in
  * demo mode, and after fourteen days without an answer the user is warned and the flag is dropped.
+ * The program runs the check when it starts, before it offers the ProZ.com actions of the main window.
  */
 using System;
 using System.Linq;
@@ -9,6 +10,8 @@ using DevExpress.ExpressApp;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.Helpers;
 using NorneVio.Module.Win.Licensing;
+using NorneVio.Tests.Harness;
+using StandInServers;
 using Xunit;
 
 namespace NorneVio.Tests.Proz
@@ -48,6 +51,26 @@ namespace NorneVio.Tests.Proz
                     Assert.True(HelpersCrypt.DecryptDate(user.ProzLastCheck) > DateTime.Now.AddMinutes(-5));
                     Assert.Equal("Horvat", user.LastName);
                 }
+            }
+        }
+
+        [Fact]
+        public void AtStartTheMembershipIsAskedAgainAndTheProzComActionsAreOffered()
+        {
+            using (LocalDatabase db = ProzTestApp.ConnectedDatabase(StandIns.Host.Get<ProzService>(), user =>
+            {
+                user.ProzPlusSubscriber = HelpersCrypt.EncryptBool(true);
+                user.ProzLastCheck = HelpersCrypt.EncryptDate(DateTime.Now.AddDays(-6));
+            }))
+            using (HeadlessApp app = db.Start())
+            using (IObjectSpace os = app.CreateObjectSpace())
+            {
+                User user = os.GetObjects<User>().First();
+                Assert.False(HelpersCrypt.DecryptBool(user.ProzPlusSubscriber));
+                Assert.True(HelpersCrypt.DecryptDate(user.ProzLastCheck) > DateTime.Now.AddMinutes(-5));
+                Assert.Equal("Horvat", user.LastName);
+                Assert.EndsWith("(demo)", app.Caption);
+                Assert.True(app.Action(app.MainWindow, "QuickCreateWiwo").Active.ResultValue);
             }
         }
 

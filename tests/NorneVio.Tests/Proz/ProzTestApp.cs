@@ -23,6 +23,7 @@ using DevExpress.Persistent.Base;
 using Newtonsoft.Json.Linq;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.Helpers;
+using NorneVio.Tests.Harness;
 using StandInServers;
 
 namespace NorneVio.Tests.Proz
@@ -100,10 +101,15 @@ namespace NorneVio.Tests.Proz
         /// <summary>Tokens for an account, as a browser sign-in and the token exchange would give them.</summary>
         public JObject SignIn(string uuid)
         {
-            string before = Proz.SignInUuid;
-            Proz.SignInUuid = uuid;
-            string code = Proz.IssueCode("YOUR_PROZ_CLIENT_ID", "http://localhost:40588/");
-            Proz.SignInUuid = before;
+            return SignIn(Proz, uuid);
+        }
+
+        public static JObject SignIn(ProzService proz, string uuid)
+        {
+            string before = proz.SignInUuid;
+            proz.SignInUuid = uuid;
+            string code = proz.IssueCode("YOUR_PROZ_CLIENT_ID", "http://localhost:40588/");
+            proz.SignInUuid = before;
             using (var client = new WebClient())
             {
                 client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
@@ -111,6 +117,24 @@ namespace NorneVio.Tests.Proz
                     + "&redirect_uri=" + Uri.EscapeDataString("http://localhost:40588/") + "&client_id=YOUR_PROZ_CLIENT_ID&client_secret=YOUR_PROZ_CLIENT_SECRET");
                 return JObject.Parse(answer);
             }
+        }
+
+        /// <summary>A database of the whole program whose first User is signed in to the stand-in's first account (fresh stand-in state).</summary>
+        public static LocalDatabase ConnectedDatabase(ProzService proz, Action<User> change = null)
+        {
+            proz.Reset();
+            var db = new LocalDatabase();
+            using (HeadlessApp app = db.Start())
+            using (IObjectSpace os = app.CreateObjectSpace())
+            {
+                User user = os.GetObjects<User>().First();
+                user.ProzAccessToken = (string)SignIn(proz, proz.SignInUuid)["access_token"];
+                user.ProzAccessTokenDue = DateTime.Now.AddDays(10);
+                user.ProzId = proz.SignInUuid;
+                change?.Invoke(user);
+                os.CommitChanges();
+            }
+            return db;
         }
 
         /// <summary>Shows the view in a window with the controller, which activates it as the program does.</summary>

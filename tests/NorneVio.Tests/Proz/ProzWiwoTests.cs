@@ -1,6 +1,7 @@
 /*
  * WIWO ("who is working on what") entries: posted from a job and later updated from it (the job's
- * action and the entry's edit view), listed page by page and deleted in the WIWO list view.
+ * action and the entry's edit view), posted when a job flagged for it is saved, listed page by page
+ * and deleted in the WIWO list view.
  */
 using System;
 using System.Linq;
@@ -11,6 +12,7 @@ using NorneVio.Module.BusinessObjects.NonPersistent;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Controllers.Doc;
 using NorneVio.Module.Controllers.Proz;
+using NorneVio.Tests.Harness;
 using StandInServers;
 using Xunit;
 
@@ -70,6 +72,53 @@ namespace NorneVio.Tests.Proz
 
                 Assert.Equal(50, app.Proz.Wiwos.Single().percent_complete);
                 Assert.Equal(posted.id, job.WIWOId);
+            }
+        }
+
+        [Fact]
+        public void SavingAJobFlaggedForWiwoPostsTheEntryAndKeepsItsId()
+        {
+            ProzService proz = StandIns.Host.Get<ProzService>();
+            using (LocalDatabase db = ProzTestApp.ConnectedDatabase(proz))
+            using (HeadlessApp app = db.Start())
+            {
+                // As Program.Main gives it (the entry's commit shows it).
+                app.SplashScreen = new DevExpress.ExpressApp.Win.Utils.DXSplashScreen(typeof(NorneVio.Win.SplashScreen1));
+                Window detail = app.ShowDetail(typeof(TranslationJob));
+                var job = (TranslationJob)detail.View.CurrentObject;
+                job.Customer = detail.View.ObjectSpace.CreateObject<Customer>();
+                job.Customer.Name = "Lingua Berlin";
+                job.ProjectName = "Pump manual";
+                job.WIWOPosted = true;
+                app.AnswerPopup(w => app.Accept(w));
+                app.Execute(detail, "Save");
+
+                using (IObjectSpace os = app.CreateObjectSpace())
+                    Assert.Equal(proz.Wiwos.Single(x => x.message == "Pump manual").id, os.GetObjects<TranslationJob>().Single().WIWOId);
+            }
+        }
+
+        [Fact]
+        public void OnlyTheUsersOwnEntriesOpenFromTheListForUpdating()
+        {
+            ProzService proz = StandIns.Host.Get<ProzService>();
+            using (LocalDatabase db = ProzTestApp.ConnectedDatabase(proz))
+            using (HeadlessApp app = db.Start())
+            {
+                proz.Wiwos.Add(new ProzWiwo { id = 1, UserUuid = proz.SignInUuid, message = "Pump manual", time = DateTime.Now, Platform = "evvavo" });
+                app.SplashScreen = new DevExpress.ExpressApp.Win.Utils.DXSplashScreen(typeof(NorneVio.Win.SplashScreen1));
+                Window list = app.ShowList<WIWOEntry>();
+                app.Select(list, ((ListView)list.View).CollectionSource.List[0]);
+                app.Execute(list, "SetFilter", "All");
+                Assert.Same(list, app.Execute(list, "ListViewShowObject"));
+
+                app.Execute(list, "SetFilter", "OnlyMine");
+                app.Select(list, ((ListView)list.View).CollectionSource.List[0]);
+                Window detail = app.Execute(list, "ListViewShowObject");
+                ((WIWOEntry)detail.View.CurrentObject).percent_complete = 50;
+                app.Execute(detail, "Save");
+
+                Assert.Equal(50, proz.Wiwos.Single().percent_complete);
             }
         }
 

@@ -63,6 +63,28 @@ namespace NorneVio.Tests.ReferenceData
         }
 
         [Fact]
+        public void AltXShowsTheQuickMenuWhoseJobsItemOpensTheJobList()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                bool shown = false;
+                app.Action(app.MainWindow, "MainWindowShowRadialMenu").Executed += (s, e) => shown = true;
+                typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(app.MainTemplate, new object[] { new KeyEventArgs(Keys.Alt | Keys.X) });
+                Application.DoEvents();
+                Assert.True(shown);
+
+                var menu = (DevExpress.XtraBars.RadialMenu)typeof(NorneVio.Module.Win.Controllers.MainWindowController)
+                    .GetField("radialMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .GetValue(app.MainWindow.GetController<NorneVio.Module.Win.Controllers.MainWindowController>());
+                string jobs = DevExpress.ExpressApp.Utils.CaptionHelper.GetLocalizedText(@"Messages\Editors", "RadialJobs");
+                menu.LinksPersistInfo.Cast<DevExpress.XtraBars.LinkPersistInfo>().Single(x => x.Item.Caption == jobs).Item.PerformClick();
+                Assert.Contains(app.ShowViewStrategy.Windows, x => x.View is ListView && x.View.ObjectTypeInfo.Type == typeof(TranslationJob));
+            }
+        }
+
+        [Fact]
         public void UpdateCheckShowsTheUpdateActionForANewerVersionAndStartsTheUpdater()
         {
             UpdateService server = StandIns.Host.Get<UpdateService>();

@@ -1,50 +1,37 @@
 /*
- * A small application for the report tests: business objects in a fresh SQLite file (through the
- * SQL CE stand-in, as the program keeps them locally), the reports module with the program's report
- * storage, the stored predefined reports the module registers (made by its report updater), messages
- * collected instead of shown (web mode), views shown in frames with the controllers that act on them
- * (and the batch invoicing controller in the windows the program opens), and the text of a PDF read
- * back with pdftotext.
+ * A small application for the report tests (TestApplication: a fresh SQLite file, web-mode messages,
+ * views in frames with their controllers), and the reports module with the program's report
+ * storage, the stored predefined reports the module registers (made by its report updater), the batch
+ * invoicing controller in the windows the program opens, and the text of a PDF read back with pdftotext.
  */
 using System;
-using System.Collections.Generic;
-using System.Data.SqlServerCe;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using DevExpress.ExpressApp;
-using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.ReportsV2;
-using DevExpress.ExpressApp.SystemModule;
 using DevExpress.ExpressApp.Updating;
-using DevExpress.ExpressApp.Xpo;
 using NorneVio.Module;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Controllers.NonPersistent;
-using NorneVio.Module.Helpers;
 using NorneVio.Module.Other;
+using NorneVio.Tests.Harness;
 
 namespace NorneVio.Tests.Reports
 {
-    public sealed class ReportsTestApp : XafApplication
+    public sealed class ReportsTestApp : TestApplication
     {
-        private readonly string file = Path.Combine(Path.GetTempPath(), "nornevio-reports-" + Guid.NewGuid().ToString("N") + ".sdf");
-
         public ReportsTestApp()
         {
-            ObjectSpaceProviders.Add(new XPObjectSpaceProvider(null, new SqlCeConnection("Data Source=" + file)));
-            ObjectSpaceProviders.Add(new NonPersistentObjectSpaceProvider(TypesInfo, null));
             // The reports module keeps its reports as the program's records (NorneVioWindowsFormsApplication).
             Modules.Add(new ReportsModuleV2 { ReportDataType = typeof(ReportDataV2Evvavo) });
             // The module's controller that acts in a window a job opens (the batch invoicing window).
             ControllerTypes.Add(typeof(NPBatchInvoicingController));
             ReportDataProvider.ReportObjectSpaceProvider = new ApplicationReportObjectSpaceProvider(this);
             ReportDataProvider.ReportsStorage = new MyReportsStorage();
-            SessionParameters.app = this;
-            SessionParameters.Web = true;
             Folder = Path.Combine(Path.GetTempPath(), "nornevio-reports-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
             UpdatePredefinedReports();
@@ -70,11 +57,6 @@ namespace NorneVio.Tests.Reports
 
         /// <summary>A fresh folder for the files a job writes.</summary>
         public string Folder { get; private set; }
-
-        public List<string> Messages
-        {
-            get { return ShowViewStrategy.ShownMessages.Select(x => x.Message).ToList(); }
-        }
 
         /// <summary>The stored report record the module's report updater made under the name.</summary>
         public static ReportDataV2Evvavo Report(IObjectSpace os, string displayName)
@@ -117,12 +99,6 @@ namespace NorneVio.Tests.Reports
             return currency;
         }
 
-        /// <summary>Shows the view in a frame with the controllers, which activate on it as in the program.</summary>
-        public void Show(View view, params Controller[] controllers)
-        {
-            new Frame(this, TemplateContext.View, controllers).SetView(view);
-        }
-
         /// <summary>The view of the newest open window, with its controls made as the window makes them when it shows.</summary>
         public View Opened
         {
@@ -132,23 +108,6 @@ namespace NorneVio.Tests.Reports
                 view.CreateControls();
                 return view;
             }
-        }
-
-        /// <summary>Accepts the newest open popup (OK).</summary>
-        public void Accept()
-        {
-            ShowViewStrategy.Windows.Last().GetController<DialogController>().AcceptAction.DoExecute();
-        }
-
-        public static void Run(Controller controller, string actionId)
-        {
-            ((SimpleAction)controller.Actions.First(x => x.Id == actionId)).DoExecute();
-        }
-
-        public static void Run(Controller controller, string actionId, string itemId)
-        {
-            var action = (SingleChoiceAction)controller.Actions.First(x => x.Id == actionId);
-            action.DoExecute(action.Items.First(x => x.Id == itemId));
         }
 
         /// <summary>The text of a PDF as pdftotext reads it, columns kept apart by spaces.</summary>
@@ -185,12 +144,7 @@ namespace NorneVio.Tests.Reports
         {
             if (disposing)
             {
-                SessionParameters.Web = false;
-                SessionParameters.app = null;
                 ReportDataProvider.ReportObjectSpaceProvider = null;
-                foreach (IObjectSpaceProvider provider in ObjectSpaceProviders)
-                    (provider as IDisposable)?.Dispose();
-                try { File.Delete(file); } catch (Exception) { }
                 try { Directory.Delete(Folder, true); } catch (Exception) { }
             }
             base.Dispose(disposing);

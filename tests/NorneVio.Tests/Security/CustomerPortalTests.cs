@@ -61,36 +61,32 @@ namespace NorneVio.Tests.Security
         [InlineData(typeof(Quote))]
         public void NewRecordGetsInitialStatusAndTheUsersCustomer(System.Type type)
         {
-            using (var db = new LocalDatabase())
+            SecurityTestApp.Run(PrepareCustomer, "acme", app =>
             {
-                PrepareCustomer(db);
-                using (HeadlessApp app = SecurityTestApp.LogOn(db, "acme"))
-                {
-                    Window detail = app.Execute(app.ShowList(type), "New");
-                    detail.View.CreateControls();
+                Window detail = app.Execute(app.ShowList(type), "New");
+                detail.View.CreateControls();
 
-                    Assert.EndsWith("_DetailView_Limited", detail.View.Id);
-                    object record = detail.View.CurrentObject;
-                    if (record is TranslationJob job)
-                    {
-                        Assert.Equal(ProjectStatus.Received, job.Status);
-                        Assert.Equal("Acme", job.Customer?.Name);
-                    }
-                    else if (record is TranslationProject project)
-                    {
-                        Assert.Equal(ProjectBigStatus.Received, project.Status);
-                        Assert.Equal("Acme", project.Customer?.Name);
-                    }
-                    else
-                    {
-                        Assert.Equal(QuoteStatus.Prepare, ((Quote)record).Status);
-                        Assert.Equal("Acme", ((Quote)record).Customer?.Name);
-                    }
-                    app.Execute(detail, "Save");
-                    Assert.False(detail.View.ObjectSpace.IsNewObject(record));
-                    Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.StartsWith("A customer has created a new " + type.Name.Replace("Translation", string.Empty).ToLowerInvariant() + "."));
+                Assert.EndsWith("_DetailView_Limited", detail.View.Id);
+                object record = detail.View.CurrentObject;
+                if (record is TranslationJob job)
+                {
+                    Assert.Equal(ProjectStatus.Received, job.Status);
+                    Assert.Equal("Acme", job.Customer?.Name);
                 }
-            }
+                else if (record is TranslationProject project)
+                {
+                    Assert.Equal(ProjectBigStatus.Received, project.Status);
+                    Assert.Equal("Acme", project.Customer?.Name);
+                }
+                else
+                {
+                    Assert.Equal(QuoteStatus.Prepare, ((Quote)record).Status);
+                    Assert.Equal("Acme", ((Quote)record).Customer?.Name);
+                }
+                app.Execute(detail, "Save");
+                Assert.False(detail.View.ObjectSpace.IsNewObject(record));
+                Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.StartsWith("A customer has created a new " + type.Name.Replace("Translation", string.Empty).ToLowerInvariant() + "."));
+            });
         }
     }
 }

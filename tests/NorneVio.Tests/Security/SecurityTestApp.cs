@@ -54,6 +54,17 @@ namespace NorneVio.Tests.Security
             }
         }
 
+        /// <summary>Runs the test logged on as the user, on a fresh database that prepare filled.</summary>
+        public static void Run(Action<LocalDatabase> prepare, string userName, Action<HeadlessApp> test)
+        {
+            using (var db = new LocalDatabase())
+            {
+                prepare(db);
+                using (HeadlessApp app = LogOn(db, userName))
+                    test(app);
+            }
+        }
+
         /// <summary>Setup and Start with the logon form filled with the user's name and Password.</summary>
         public static HeadlessApp LogOn(LocalDatabase db, string userName)
         {

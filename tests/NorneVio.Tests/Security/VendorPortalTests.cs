@@ -60,96 +60,80 @@ namespace NorneVio.Tests.Security
         [Fact]
         public void FinalDeliveryNeedsTheChecklistThenUploadsFilesAddsNotesAndMarksDelivered()
         {
-            using (var db = new LocalDatabase())
+            SecurityTestApp.Run(PrepareVendor, "vera", app =>
             {
-                PrepareVendor(db);
-                using (HeadlessApp app = SecurityTestApp.LogOn(db, "vera"))
-                {
-                    TranslationAssignment own = OwnAssignment(app, out Window list);
-                    Window popup = app.Execute(list, "VendorPortalDeliveryAction");
-                    var delivery = (NPAssignmentDelivery)popup.View.CurrentObject;
-                    delivery.File1 = new NPFileData { FileName = "done.docx", Content = new byte[] { 1, 2, 3 } };
-                    delivery.Notes = "Final version";
+                TranslationAssignment own = OwnAssignment(app, out Window list);
+                Window popup = app.Execute(list, "VendorPortalDeliveryAction");
+                var delivery = (NPAssignmentDelivery)popup.View.CurrentObject;
+                delivery.File1 = new NPFileData { FileName = "done.docx", Content = new byte[] { 1, 2, 3 } };
+                delivery.Notes = "Final version";
 
-                    Assert.ThrowsAny<System.Exception>(() => app.Accept());
-                    Assert.Equal(ProjectAssignmentStatus.Sent, own.Status);
+                Assert.ThrowsAny<System.Exception>(() => app.Accept());
+                Assert.Equal(ProjectAssignmentStatus.Sent, own.Status);
 
-                    delivery.ChecklistItems.Single().Completed = true;
-                    app.Accept();
+                delivery.ChecklistItems.Single().Completed = true;
+                app.Accept();
 
-                    Assert.Equal(ProjectAssignmentStatus.Delivered, own.Status);
-                    Assert.True(own.ChecklistItemCollection.Single().Completed);
-                    Assert.EndsWith("Final version", own.NoteFromVendor);
-                    Assert.Equal(new byte[] { 1, 2, 3 }, own.InternalFileAttachmentCollection.Single().File.Content);
-                    Assert.Contains("Your files has been successfully uploaded.", app.Messages);
-                    Assert.False(list.View.ObjectSpace.IsModified);
-                    Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.StartsWith("Vendor Vera partially or fully delivered"));
-                }
-            }
+                Assert.Equal(ProjectAssignmentStatus.Delivered, own.Status);
+                Assert.True(own.ChecklistItemCollection.Single().Completed);
+                Assert.EndsWith("Final version", own.NoteFromVendor);
+                Assert.Equal(new byte[] { 1, 2, 3 }, own.InternalFileAttachmentCollection.Single().File.Content);
+                Assert.Contains("Your files has been successfully uploaded.", app.Messages);
+                Assert.False(list.View.ObjectSpace.IsModified);
+                Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.StartsWith("Vendor Vera partially or fully delivered"));
+            });
         }
 
         [Fact]
         public void PartialDeliveryUploadsAndKeepsTheAssignmentInWork()
         {
-            using (var db = new LocalDatabase())
+            SecurityTestApp.Run(PrepareVendor, "vera", app =>
             {
-                PrepareVendor(db);
-                using (HeadlessApp app = SecurityTestApp.LogOn(db, "vera"))
-                {
-                    TranslationAssignment own = OwnAssignment(app, out Window list);
-                    Window popup = app.Execute(list, "VendorPortalDeliveryPartialAction");
-                    var delivery = (NPAssignmentDelivery)popup.View.CurrentObject;
-                    delivery.File1 = new NPFileData { FileName = "part1.docx", Content = new byte[] { 7 } };
-                    delivery.Notes = "First half";
-                    app.Accept();
+                TranslationAssignment own = OwnAssignment(app, out Window list);
+                Window popup = app.Execute(list, "VendorPortalDeliveryPartialAction");
+                var delivery = (NPAssignmentDelivery)popup.View.CurrentObject;
+                delivery.File1 = new NPFileData { FileName = "part1.docx", Content = new byte[] { 7 } };
+                delivery.Notes = "First half";
+                app.Accept();
 
-                    Assert.Equal(ProjectAssignmentStatus.Sent, own.Status);
-                    Assert.Contains("First half", own.NoteFromVendor);
-                    Assert.Equal("part1.docx", own.InternalFileAttachmentCollection.Single().File.FileName);
-                    Assert.False(list.View.ObjectSpace.IsModified);
-                }
-            }
+                Assert.Equal(ProjectAssignmentStatus.Sent, own.Status);
+                Assert.Contains("First half", own.NoteFromVendor);
+                Assert.Equal("part1.docx", own.InternalFileAttachmentCollection.Single().File.FileName);
+                Assert.False(list.View.ObjectSpace.IsModified);
+            });
         }
 
         [Fact]
         public void ProfileChangeRequestIsSentFromTheOwnContractor()
         {
-            using (var db = new LocalDatabase())
+            SecurityTestApp.Run(PrepareVendor, "vera", app =>
             {
-                PrepareVendor(db);
-                using (HeadlessApp app = SecurityTestApp.LogOn(db, "vera"))
-                {
-                    Window profile = app.Execute(app.MainWindow, "VendorPortalEditMyInfoAction");
-                    Assert.Equal("Contractor_DetailView_Vendor", profile.View.Id);
-                    Assert.Equal("Vera", ((Contractor)profile.View.CurrentObject).Name);
-                    Window popup = app.Execute(profile, "VendorPortalRequestChanges");
-                    ((DialogOneString)popup.View.CurrentObject).StringValue = "New bank account";
-                    app.Accept();
+                Window profile = app.Execute(app.MainWindow, "VendorPortalEditMyInfoAction");
+                Assert.Equal("Contractor_DetailView_Vendor", profile.View.Id);
+                Assert.Equal("Vera", ((Contractor)profile.View.CurrentObject).Name);
+                Window popup = app.Execute(profile, "VendorPortalRequestChanges");
+                ((DialogOneString)popup.View.CurrentObject).StringValue = "New bank account";
+                app.Accept();
 
-                    Assert.Contains("Your request has been sent. Thank you!", app.Messages);
-                    Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.Contains("Description of requested changes:" + System.Environment.NewLine + "New bank account"));
-                }
-            }
+                Assert.Contains("Your request has been sent. Thank you!", app.Messages);
+                Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.Contains("Description of requested changes:" + System.Environment.NewLine + "New bank account"));
+            });
         }
 
         [Fact]
         public void SavingASupplierInvoiceConfirmsIt()
         {
-            using (var db = new LocalDatabase())
+            SecurityTestApp.Run(PrepareVendor, "vera", app =>
             {
-                PrepareVendor(db);
-                using (HeadlessApp app = SecurityTestApp.LogOn(db, "vera"))
-                {
-                    Window detail = app.Execute(app.ShowList<InvoiceIn>(), "New");
-                    var invoice = (InvoiceIn)detail.View.CurrentObject;
-                    invoice.Contractor = detail.View.ObjectSpace.GetObject(((PermissionPolicyUserEvvavo)SecuritySystem.CurrentUser).Contractor);
-                    invoice.Number = "V-1";
-                    app.Execute(detail, "Save");
+                Window detail = app.Execute(app.ShowList<InvoiceIn>(), "New");
+                var invoice = (InvoiceIn)detail.View.CurrentObject;
+                invoice.Contractor = detail.View.ObjectSpace.GetObject(((PermissionPolicyUserEvvavo)SecuritySystem.CurrentUser).Contractor);
+                invoice.Number = "V-1";
+                app.Execute(detail, "Save");
 
-                    Assert.Contains("Your invoice has been successfully created/updated.", app.Messages);
-                    Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.StartsWith("Vendor Vera registered an invoice nr. V-1"));
-                }
-            }
+                Assert.Contains("Your invoice has been successfully created/updated.", app.Messages);
+                Assert.Contains(SecurityTestApp.StaffNotifications(app), x => x.StartsWith("Vendor Vera registered an invoice nr. V-1"));
+            });
         }
     }
 }

@@ -57,10 +57,8 @@ namespace NorneVio.Tests.Trados
         [Fact]
         public void LinkStoresTheChosenServerUserOnTheContractor()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 GroupShareService.GsUser anna = TradosTestData.Server.AddUser(Unique("anna"), "pw", "Anna Weber", "anna@example.com");
                 Guid id;
                 Window popup = app.Execute(ContractorList(app, out id), "ContractorGroupShareIntegrationAction", "link");
@@ -73,16 +71,14 @@ namespace NorneVio.Tests.Trados
                     Assert.Equal(anna.UniqueId, contractor.GroupShareId);
                     Assert.Equal(anna.Name, contractor.GroupShareUserName);
                 }
-            }
+            });
         }
 
         [Fact]
         public void ImportMakesAContractorForEachServerUserNotYetLinked()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 GroupShareService.GsUser petr = TradosTestData.Server.AddUser(Unique("petr"), "pw", "Petr Novak", "petr@example.com");
                 Guid id;
                 Window list = ContractorList(app, out id);
@@ -101,16 +97,14 @@ namespace NorneVio.Tests.Trados
 
                 app.Execute(list, "ContractorGroupShareIntegrationAction", "import");
                 Assert.StartsWith("Number of created users: 0.", app.Messages.Last());
-            }
+            });
         }
 
         [Fact]
         public void CreateMakesAServerUserWithTheChosenRoleForTheContractor()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 string name = Unique("Anna Weber ");
                 Guid id;
                 Window list = ContractorList(app, out id, name);
@@ -124,16 +118,14 @@ namespace NorneVio.Tests.Trados
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(Contractor)))
                     Assert.Equal(created.UniqueId, os.GetObjectByKey<Contractor>(id).GroupShareId);
                 Assert.Equal("User has been created", app.Messages.Last());
-            }
+            });
         }
 
         [Fact]
         public void RefusedUserIsReportedAndTheDialogStaysOpen()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 Guid id;
                 app.Execute(ContractorList(app, out id, GroupShareService.AdminUserName), "ContractorGroupShareIntegrationAction", "create");
                 FillNewUser(app, "Secret-1", "Translator");
@@ -144,16 +136,14 @@ namespace NorneVio.Tests.Trados
                 Assert.Equal("User has not been created. Server returned the following message:" + Environment.NewLine + "A user named admin already exists.", app.Messages.Last());
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(Contractor)))
                     Assert.Null(os.GetObjectByKey<Contractor>(id).GroupShareId);
-            }
+            });
         }
 
         [Fact]
         public void StaffUserGetsAServerAccountAndAPassword()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 string name = Unique("clerk");
                 Guid id;
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(PermissionPolicyUserEvvavo)))
@@ -182,7 +172,7 @@ namespace NorneVio.Tests.Trados
                     Assert.Equal(name, clerk.GroupShareLogin);
                     Assert.Equal("Second-2", clerk.GroupSharePassword);
                 }
-            }
+            });
         }
     }
 }

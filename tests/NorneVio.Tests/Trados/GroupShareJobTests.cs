@@ -40,10 +40,8 @@ namespace NorneVio.Tests.Trados
         [Fact]
         public void LinkStoresTheChosenServerProjectOnTheJob()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 GroupShareService.GsProject manual = TradosTestData.Project("Manual", "Press the button.");
                 Guid id = MakeJob(app);
 
@@ -57,16 +55,14 @@ namespace NorneVio.Tests.Trados
                     Assert.Equal(CATTool.GroupShare, job.LinkedCatTool);
                     Assert.Equal(manual.ProjectId, job.LinkedCatToolProjectId);
                 }
-            }
+            });
         }
 
         [Fact]
         public void SetStatusChangesTheLinkedServerProject()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 GroupShareService.GsProject manual = TradosTestData.Project("Manual", "Press the button.");
                 Guid id = MakeJob(app, x => { x.LinkedCatTool = CATTool.GroupShare; x.LinkedCatToolProjectId = manual.ProjectId; });
 
@@ -76,16 +72,14 @@ namespace NorneVio.Tests.Trados
                 app.Execute(detail, "IntegrationTradosAction", "status_archived");
                 Assert.Equal("Archived", manual.Status);
                 Assert.Equal("Status has been successfully set", app.Messages.Last());
-            }
+            });
         }
 
         [Fact]
         public void ImportAnalysisShowsTheServerCountsOfTheJobsTargetLanguage()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 GroupShareService.GsProject manual = TradosTestData.Project("Manual", "Press the red button now.", "Wait.", "Press the red button now.");
                 Guid id = MakeJob(app, x => { x.LinkedCatTool = CATTool.GroupShare; x.LinkedCatToolProjectId = manual.ProjectId; });
 
@@ -94,16 +88,14 @@ namespace NorneVio.Tests.Trados
                 var results = Assert.IsType<NPImportAnalysisResults>(popup.View.CurrentObject);
                 Assert.Equal(new[] { "repeated:5", "new:6" }, results.NPImportAnalysisResultsRowCollection.Select(x => x.FuzzyTypeSource + ":" + x.Words));
                 Assert.All(results.NPImportAnalysisResultsRowCollection, x => Assert.Equal("de-DE", x.TradosTargetLanguage.Iso));
-            }
+            });
         }
 
         [Fact]
         public void JobNotLinkedWithGroupShareIsReportedAndNothingIsAsked()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 int tokens = TradosTestData.Server.Tokens.Count;
                 Guid id = MakeJob(app);
 
@@ -111,7 +103,7 @@ namespace NorneVio.Tests.Trados
 
                 Assert.Equal("This job is not linked with GroupShare project", app.Messages.Last());
                 Assert.Equal(tokens, TradosTestData.Server.Tokens.Count);
-            }
+            });
         }
     }
 }

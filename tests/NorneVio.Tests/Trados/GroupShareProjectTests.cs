@@ -78,10 +78,8 @@ namespace NorneVio.Tests.Trados
         [Fact]
         public void CreateMakesAServerProjectWithTheProjectsFilesAndLinksIt()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 string name = "Manual " + Guid.NewGuid().ToString("N").Substring(0, 6);
                 Guid id = MakeProject(app, (os, x) => x.Folder = Folder("intro.txt", "Welcome to the manual.\nRead it."));
 
@@ -93,16 +91,14 @@ namespace NorneVio.Tests.Trados
                 Assert.All(created.Files, x => Assert.Equal("intro.txt", x.FileName));
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationProject)))
                     Assert.Equal(created.ProjectId, os.GetObjectByKey<TranslationProject>(id).GroupShareId);
-            }
+            });
         }
 
         [Fact]
         public void JobCreateMakesAServerProjectWithTheJobsFilesAndLinksIt()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 string name = "Leaflet " + Guid.NewGuid().ToString("N").Substring(0, 6);
                 Guid id;
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
@@ -125,16 +121,14 @@ namespace NorneVio.Tests.Trados
                     Assert.Equal(created.ProjectId, job.LinkedCatToolProjectId);
                 }
                 Assert.Equal("A new project has been successfully created!", app.Messages.Last());
-            }
+            });
         }
 
         [Fact]
         public void LinkStoresTheServerProjectOnTheProjectAndItsJobs()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 GroupShareService.GsProject manual = TradosTestData.Project("Manual", "Press the button.");
                 Guid id = MakeProject(app, (os, x) => TradosTestData.Job(os, "Acme", x.SourceLanguage, TradosTestData.Language(os, "German", "de-DE")).TranslationProjectBig = x);
 
@@ -148,16 +142,14 @@ namespace NorneVio.Tests.Trados
                     Assert.Equal(manual.ProjectId, project.GroupShareId);
                     Assert.Equal(manual.ProjectId, project.TranslationJobCollection.Single().LinkedCatToolProjectId);
                 }
-            }
+            });
         }
 
         [Fact]
         public void ImportAnalysisShowsTheServerCountsOfEveryTargetLanguage()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 GroupShareService.GsProject manual = TradosTestData.Project("Manual", "Open the lid.", "Open the lid.");
                 Guid id = MakeProject(app, (os, x) => x.GroupShareId = manual.ProjectId);
 
@@ -168,16 +160,14 @@ namespace NorneVio.Tests.Trados
                     results.NPImportAnalysisResultsRowCollection.Select(x => x.TradosTargetLanguage.Iso + " " + x.FuzzyTypeSource + ":" + x.Words));
                 app.Cancel();
                 Assert.Empty(app.Exceptions);
-            }
+            });
         }
 
         [Fact]
         public void SyncMakesAJobPerTargetLanguageAndAssignmentsForTheTranslators()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 GroupShareService.GsProject manual = TradosTestData.Project("Manual", "Close the lid.", "Turn it on.");
                 GroupShareService.GsUser anna = TradosTestData.Server.AddUser("anna" + Guid.NewGuid().ToString("N").Substring(0, 6), "pw", "Anna Weber", "anna@example.com");
                 GroupShareService.GsFile german = manual.Files.Single(x => x.LanguageCode == "de-DE");
@@ -200,16 +190,14 @@ namespace NorneVio.Tests.Trados
 
                 app.Execute(ShowProject(app, id), "ProjectGroupShareAction", "sync");
                 Assert.Equal("There was nothing to sync. All jobs from this GroupShare project already exist in EvvaVo.", app.Messages.Last());
-            }
+            });
         }
 
         [Fact]
         public void SetStatusChangesTheLinkedServerProject()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 GroupShareService.GsProject manual = TradosTestData.Project("Manual", "Press the button.");
                 Guid id = MakeProject(app, (os, x) => x.GroupShareId = manual.ProjectId);
 
@@ -218,16 +206,14 @@ namespace NorneVio.Tests.Trados
                 Assert.Equal("Completed", manual.Status);
                 app.Execute(detail, "ProjectGroupShareAction", "status_progress");
                 Assert.Equal("Started", manual.Status);
-            }
+            });
         }
 
         [Fact]
         public void ChangePhaseAssignsTheChosenVendorsAndMovesTheirFiles()
         {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
+            TradosTestData.Run(app =>
             {
-                TradosTestData.Connect(app);
                 GroupShareService.GsProject manual = TradosTestData.Project("Manual", "Press the button.");
                 GroupShareService.GsUser anna = TradosTestData.Server.AddUser("anna" + Guid.NewGuid().ToString("N").Substring(0, 6), "pw", "Anna Weber", "anna@example.com");
                 Guid jobId;
@@ -263,7 +249,7 @@ namespace NorneVio.Tests.Trados
                 Assert.Equal(new[] { anna.UniqueId }, file.Assignees[2]);
                 Assert.Equal(1, manual.Files.Single(x => x.LanguageCode == "fr-FR").Phase);
                 Assert.Equal("Your changes has been successfully applied!", app.Messages.Last());
-            }
+            });
         }
     }
 }

@@ -39,6 +39,17 @@ namespace NorneVio.Tests.Trados
             SessionParametersUser.GroupShareTokenDue = DateTime.MinValue;
         }
 
+        /// <summary>Runs the test on the program started on a fresh database, connected to the stand-in server.</summary>
+        public static void Run(Action<HeadlessApp> test)
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Connect(app);
+                test(app);
+            }
+        }
+
         /// <summary>A project on the server from its standard template (en-US to de-DE and fr-FR), with a source file of the lines given.</summary>
         public static GroupShareService.GsProject Project(string name, params string[] lines)
         {

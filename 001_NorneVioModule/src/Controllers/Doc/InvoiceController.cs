@@ -152,6 +152,7 @@ namespace NorneVio.Module.Controllers.Doc
         /// </summary>
         private void FillQuickFilter()
         {
+            InvoiceQuickFilterAction.Items.Clear();
             // Keeps invoices dated after the same moment twelve months ago and groups them by
             // calendar year and month. An invoice dated on the 17th of a month lands in that
             // month's group, and the item built from the group carries the 1st of that month.

@@ -3,7 +3,6 @@
  * section each for the language pairs, the work experience, the education and the software tools. The
  * data source is the user record that holds the CV collections.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
@@ -12,21 +11,11 @@ namespace NorneVio.Module.Reports.CV
 {
     public class CV1_0 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource User;
 
         public CV1_0()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -41,7 +30,7 @@ namespace NorneVio.Module.Reports.CV
                 Field("[Email] + '  ' + [Phone] + '  ' + [Web]", 0F, 85F, PageWidth),
                 Field("[PersonalDetails]", 0F, 115F, PageWidth));
 
-            Bands.AddRange(new Band[] {
+            Finish(this, User, "CV1",
                 detail,
                 Section(User, "UserLanguageCollection", 0, new XRControl[] { Heading("Languages") },
                     Fields(0F, new[] { 300F, 350F }, text2, "[LanguagePair.Name]", "[Fluency]")),
@@ -56,11 +45,7 @@ namespace NorneVio.Module.Reports.CV
                         Field("[Institution]", 120F, 0F, 530F, null, BoldFont),
                         Field("[Degree] + ', ' + [SubjectArea]", 120F, LineHeight, 530F) }),
                 Section(User, "UserSoftwareToolCollection", 3, new XRControl[] { Heading("Software") },
-                    Fields(0F, new[] { 300F, 350F }, text2, "[ApplicationName]", "[Version]"))});
-            ComponentStorage.Add(User);
-            DataSource = User;
-            DisplayName = "CV1";
-            Font = BaseFont;
+                    Fields(0F, new[] { 300F, 350F }, text2, "[ApplicationName]", "[Version]")));
         }
     }
 }

@@ -3,7 +3,6 @@
  * language pairs, skills with their level and the translation tools, meant to stand beside the right
  * column of the same layout. The data source is the user record that holds the CV collections.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
@@ -12,21 +11,11 @@ namespace NorneVio.Module.Reports.CV
 {
     public class CV1_1 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource User;
 
         public CV1_1()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -42,18 +31,14 @@ namespace NorneVio.Module.Reports.CV
                 Field("[Web]", 0F, 90F, column),
                 Field("'Native language: ' + [NativeLanguage]", 0F, 120F, column));
 
-            Bands.AddRange(new Band[] {
+            Finish(this, User, "CV1 (left column)",
                 detail,
                 Section(User, "UserLanguageCollection", 0, new XRControl[] { Text("Languages", 0F, 10F, column, HeadingFont) },
                     new XRControl[] { Field("[LanguagePair.Name] + ' (' + [Fluency] + ')'", 0F, 0F, column) }),
                 Section(User, "UserSkillCollection", 1, new XRControl[] { Text("Skills", 0F, 10F, column, HeadingFont) },
                     new XRControl[] { Field("[Skill]", 0F, 0F, 150F), Field("[Value]", 150F, 0F, 50F, "{0}") }),
                 Section(User, "UserTranslationToolCollection", 2, new XRControl[] { Text("Translation tools", 0F, 10F, column, HeadingFont) },
-                    new XRControl[] { Field("[ApplicationName] + ' ' + [Version]", 0F, 0F, column) })});
-            ComponentStorage.Add(User);
-            DataSource = User;
-            DisplayName = "CV1 (left column)";
-            Font = BaseFont;
+                    new XRControl[] { Field("[ApplicationName] + ' ' + [Version]", 0F, 0F, column) }));
         }
     }
 }

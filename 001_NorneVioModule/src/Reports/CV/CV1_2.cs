@@ -3,7 +3,6 @@
  * experience and the education, laid out in the wide strip beside the left column of the same
  * layout. The data source is the user record that holds the CV collections.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
@@ -12,21 +11,11 @@ namespace NorneVio.Module.Reports.CV
 {
     public class CV1_2 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource User;
 
         public CV1_2()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -39,7 +28,7 @@ namespace NorneVio.Module.Reports.CV
                 Field("[PersonalSlogan]", 0F, 40F, column),
                 Field("[PersonalDetails]", 0F, 70F, column));
 
-            Bands.AddRange(new Band[] {
+            Finish(this, User, "CV1 (right column)",
                 detail,
                 Section(User, "UserWorkExperienceCollection", 0, new XRControl[] { Text("Work experience", 0F, 10F, column, HeadingFont) },
                     new XRControl[] {
@@ -49,11 +38,7 @@ namespace NorneVio.Module.Reports.CV
                 Section(User, "UserEducationCollection", 1, new XRControl[] { Text("Education", 0F, 10F, column, HeadingFont) },
                     new XRControl[] {
                         Field("ToStr([StartYear]) + ' - ' + ToStr([FinishYear]) + ': ' + [Institution]", 0F, 0F, column, null, BoldFont),
-                        Field("[Degree] + ', ' + [SubjectArea]", 0F, LineHeight, column) })});
-            ComponentStorage.Add(User);
-            DataSource = User;
-            DisplayName = "CV1 (right column)";
-            Font = BaseFont;
+                        Field("[Degree] + ', ' + [SubjectArea]", 0F, LineHeight, column) }));
         }
     }
 }

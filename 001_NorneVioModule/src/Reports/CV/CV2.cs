@@ -4,7 +4,6 @@
  * the other software and the diplomas by year. The data source is the user record that holds the CV
  * collections.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
@@ -13,21 +12,11 @@ namespace NorneVio.Module.Reports.CV
 {
     public class CV2 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource User;
 
         public CV2()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -42,7 +31,7 @@ namespace NorneVio.Module.Reports.CV
                 Field("[Email] + '  ' + [Phone]", 0F, 60F, PageWidth),
                 Field("[PersonalDetails]", 0F, 90F, PageWidth));
 
-            Bands.AddRange(new Band[] {
+            Finish(this, User, "CV2",
                 detail,
                 Section(User, "UserFieldCollection", 0, new XRControl[] { Heading("Fields of expertise") },
                     Fields(0F, halves, text2, "[FieldName]", "[Comment]")),
@@ -51,11 +40,7 @@ namespace NorneVio.Module.Reports.CV
                 Section(User, "UserSoftwareToolCollection", 2, new XRControl[] { Heading("Other software") },
                     Fields(0F, halves, text2, "[ApplicationName]", "[Version]")),
                 Section(User, "UserDiplomaCollection", 3, new XRControl[] { Heading("Diplomas and certificates") },
-                    new XRControl[] { Field("ToStr([Year])", 0F, 0F, 100F), Field("[Name]", 100F, 0F, 550F) })});
-            ComponentStorage.Add(User);
-            DataSource = User;
-            DisplayName = "CV2";
-            Font = BaseFont;
+                    new XRControl[] { Field("ToStr([Year])", 0F, 0F, 100F), Field("[Name]", 100F, 0F, 550F) }));
         }
     }
 }

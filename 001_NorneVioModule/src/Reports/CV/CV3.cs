@@ -3,7 +3,6 @@
  * fluency, usual rate and daily volume, then what customers said (feedback with its author) and the
  * customers given as references. The data source is the user record that holds the CV collections.
  */
-using System.ComponentModel;
 using System.Linq;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
@@ -13,21 +12,11 @@ namespace NorneVio.Module.Reports.CV
 {
     public class CV3 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource User;
 
         public CV3()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -41,7 +30,7 @@ namespace NorneVio.Module.Reports.CV
                 Field("[PersonalSlogan]", 0F, 40F, PageWidth, null, BoldFont),
                 Field("[FullAddress] + '  ' + [Email] + '  ' + [Web]", 0F, 65F, PageWidth));
 
-            Bands.AddRange(new Band[] {
+            Finish(this, User, "CV3",
                 detail,
                 Section(User, "UserLanguageCollection", 0,
                     new XRControl[] { Heading("Languages") }
@@ -51,11 +40,7 @@ namespace NorneVio.Module.Reports.CV
                 Section(User, "UserFeedbackCollection", 1, new XRControl[] { Heading("Feedback") },
                     new XRControl[] { Field("[Text]", 0F, 0F, PageWidth), Field("'- ' + [Author]", 0F, LineHeight, PageWidth, null, BoldFont) }),
                 Section(User, "UserReferenceCollection", 2, new XRControl[] { Heading("References") },
-                    new XRControl[] { Field("[Customer.Name] + ', ' + [CustomerContact.FirstName] + ' ' + [CustomerContact.LastName] + ' ' + [CustomerContact.Email]", 0F, 0F, PageWidth) })});
-            ComponentStorage.Add(User);
-            DataSource = User;
-            DisplayName = "CV3";
-            Font = BaseFont;
+                    new XRControl[] { Field("[Customer.Name] + ', ' + [CustomerContact.FirstName] + ' ' + [CustomerContact.LastName] + ' ' + [CustomerContact.Email]", 0F, 0F, PageWidth) }));
         }
     }
 }

@@ -3,7 +3,6 @@
  * pairs, the work experience with its clients, the education and the user's own custom entries. The
  * data source is the user record that holds the CV collections.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
@@ -12,21 +11,11 @@ namespace NorneVio.Module.Reports.CV
 {
     public class CV4_0 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource User;
 
         public CV4_0()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -38,7 +27,7 @@ namespace NorneVio.Module.Reports.CV
                 Field("[FullAddress]", 0F, 40F, PageWidth),
                 Field("[Email] + '  ' + [Phone] + '  ' + [WebLinkedIn]", 0F, 60F, PageWidth));
 
-            Bands.AddRange(new Band[] {
+            Finish(this, User, "CV4",
                 detail,
                 Section(User, "UserSkillCollection", 0, new XRControl[] { Heading("Skills") },
                     new XRControl[] { Field("[Skill]", 0F, 0F, 400F), Field("[Value]", 400F, 0F, 60F, "{0}") }),
@@ -57,11 +46,7 @@ namespace NorneVio.Module.Reports.CV
                     new XRControl[] {
                         Field("[CustomValue1]", 0F, 0F, 200F, null, BoldFont),
                         Field("[CustomValue2]", 200F, 0F, 450F),
-                        Field("[MemoValue]", 200F, LineHeight, 450F) })});
-            ComponentStorage.Add(User);
-            DataSource = User;
-            DisplayName = "CV4";
-            Font = BaseFont;
+                        Field("[MemoValue]", 200F, LineHeight, 450F) }));
         }
     }
 }

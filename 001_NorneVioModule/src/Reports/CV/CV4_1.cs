@@ -3,7 +3,6 @@
  * level, fields of expertise and diplomas, meant to stand beside the right column of the same layout.
  * The data source is the user record that holds the CV collections.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
@@ -12,21 +11,11 @@ namespace NorneVio.Module.Reports.CV
 {
     public class CV4_1 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource User;
 
         public CV4_1()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -41,18 +30,14 @@ namespace NorneVio.Module.Reports.CV
                 Field("[Skype]", 0F, 70F, column),
                 Field("[City] + ', ' + [Country]", 0F, 90F, column));
 
-            Bands.AddRange(new Band[] {
+            Finish(this, User, "CV4 (left column)",
                 detail,
                 Section(User, "UserSkillCollection", 0, new XRControl[] { Text("Skills", 0F, 10F, column, HeadingFont) },
                     new XRControl[] { Field("[Skill]", 0F, 0F, 150F), Field("[Value]", 150F, 0F, 50F, "{0}") }),
                 Section(User, "UserFieldCollection", 1, new XRControl[] { Text("Fields", 0F, 10F, column, HeadingFont) },
                     new XRControl[] { Field("[FieldName]", 0F, 0F, column) }),
                 Section(User, "UserDiplomaCollection", 2, new XRControl[] { Text("Diplomas", 0F, 10F, column, HeadingFont) },
-                    new XRControl[] { Field("ToStr([Year]) + ' ' + [Name]", 0F, 0F, column) })});
-            ComponentStorage.Add(User);
-            DataSource = User;
-            DisplayName = "CV4 (left column)";
-            Font = BaseFont;
+                    new XRControl[] { Field("ToStr([Year]) + ' ' + [Name]", 0F, 0F, column) }));
         }
     }
 }

@@ -3,7 +3,6 @@
  * clients, the education and what customers said, laid out in the wide strip beside the left column
  * of the same layout. The data source is the user record that holds the CV collections.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
@@ -12,21 +11,11 @@ namespace NorneVio.Module.Reports.CV
 {
     public class CV4_2 : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource User;
 
         public CV4_2()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -38,7 +27,7 @@ namespace NorneVio.Module.Reports.CV
                 Field("[FullName]", 0F, 0F, column, null, TitleFont),
                 Field("[PersonalSlogan]", 0F, 40F, column));
 
-            Bands.AddRange(new Band[] {
+            Finish(this, User, "CV4 (right column)",
                 detail,
                 Section(User, "UserWorkExperienceCollection", 0, new XRControl[] { Text("Experience", 0F, 10F, column, HeadingFont) },
                     new XRControl[] {
@@ -48,11 +37,7 @@ namespace NorneVio.Module.Reports.CV
                 Section(User, "UserEducationCollection", 1, new XRControl[] { Text("Education", 0F, 10F, column, HeadingFont) },
                     new XRControl[] { Field("ToStr([FinishYear]) + ': ' + [Institution] + ', ' + [Degree]", 0F, 0F, column) }),
                 Section(User, "UserFeedbackCollection", 2, new XRControl[] { Text("Feedback", 0F, 10F, column, HeadingFont) },
-                    new XRControl[] { Field("[Text] + ' - ' + [Author]", 0F, 0F, column) })});
-            ComponentStorage.Add(User);
-            DataSource = User;
-            DisplayName = "CV4 (right column)";
-            Font = BaseFont;
+                    new XRControl[] { Field("[Text] + ' - ' + [Author]", 0F, 0F, column) }));
         }
     }
 }

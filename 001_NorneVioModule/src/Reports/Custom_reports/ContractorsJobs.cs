@@ -6,7 +6,6 @@
  * narrow the list to that contractor and period; left empty, they narrow nothing.
  */
 using System;
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.Parameters;
 using DevExpress.XtraReports.UI;
@@ -16,21 +15,11 @@ namespace NorneVio.Module.Reports.Custom_reports
 {
     public class ContractorsJobs : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Assignments;
 
         public ContractorsJobs()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -62,11 +51,7 @@ namespace NorneVio.Module.Reports.Custom_reports
                 Total("[Rating]", SummaryRunning.Group, 450F, 0F, 70F, "{0:n1}", "sumAvg"),
                 Total("[AmountBase]", SummaryRunning.Group, 520F, 0F, 130F));
 
-            Bands.AddRange(new Band[] { pageHeader, contractor, detail, contractorTotals, PageNumbers() });
-            ComponentStorage.Add(Assignments);
-            DataSource = Assignments;
-            DisplayName = "Contractors - List of jobs with ratings";
-            Font = BaseFont;
+            Finish(this, Assignments, "Contractors - List of jobs with ratings", pageHeader, contractor, detail, contractorTotals, PageNumbers());
         }
     }
 }

@@ -2,7 +2,6 @@
  * Custom report "Customers - Contacts list": all customers by name, each with its phone and address,
  * followed by its contact persons (name, title, e-mail, phone).
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
@@ -11,21 +10,11 @@ namespace NorneVio.Module.Reports.Custom_reports
 {
     public class CustomersContacts : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Customers;
 
         public CustomersContacts()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -45,15 +34,11 @@ namespace NorneVio.Module.Reports.Custom_reports
                 Fields(0F, widths, formats,
                     "[FirstName] + ' ' + [LastName]", "[Title]", "[Email]", "[Phone]"));
 
-            Bands.AddRange(new Band[] {
+            Finish(this, Customers, "Customers - Contacts list",
                 Band<ReportHeaderBand>(Text("Customers - Contacts list", 0F, 0F, PageWidth, HeadingFont)),
                 detail,
                 contacts,
-                PageNumbers()});
-            ComponentStorage.Add(Customers);
-            DataSource = Customers;
-            DisplayName = "Customers - Contacts list";
-            Font = BaseFont;
+                PageNumbers());
         }
     }
 }

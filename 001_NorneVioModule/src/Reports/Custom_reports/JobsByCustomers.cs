@@ -3,7 +3,6 @@
  * jobs sorted by date (number, date, project, language pair, amount in base currency) and their total.
  * Customers without jobs show only their name.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
@@ -12,21 +11,11 @@ namespace NorneVio.Module.Reports.Custom_reports
 {
     public class JobsByCustomers : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Customers;
 
         public JobsByCustomers()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -47,15 +36,11 @@ namespace NorneVio.Module.Reports.Custom_reports
                 Text("Total", 0F, 0F, 300F, BoldFont),
                 Total("[AmountBase]", SummaryRunning.Report, 520F, 0F, 130F)));
 
-            Bands.AddRange(new Band[] {
+            Finish(this, Customers, "Customers - List of jobs",
                 Band<ReportHeaderBand>(Text("Customers - List of jobs", 0F, 0F, PageWidth, HeadingFont)),
                 detail,
                 jobs,
-                PageNumbers()});
-            ComponentStorage.Add(Customers);
-            DataSource = Customers;
-            DisplayName = "Customers - List of jobs";
-            Font = BaseFont;
+                PageNumbers());
         }
     }
 }

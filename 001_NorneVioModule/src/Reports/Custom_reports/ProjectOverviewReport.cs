@@ -3,7 +3,6 @@
  * deadline and status, the money side (amount, assigned to contractors, expenses, margin), then the
  * project's jobs, its assignments to contractors and its outgoing invoices, each as a list.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
@@ -12,21 +11,11 @@ namespace NorneVio.Module.Reports.Custom_reports
 {
     public class ProjectOverviewReport : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Project;
 
         public ProjectOverviewReport()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -50,7 +39,7 @@ namespace NorneVio.Module.Reports.Custom_reports
                 Field("[AmountExpenses]", 320F, 115F, 160F, "{0:n2}"),
                 Field("FormatString('{0:n2} ({1:n1} %)', [AmountMargin], [AmountMarginPercentage])", 480F, 115F, 170F, "{0}"));
 
-            Bands.AddRange(new Band[] {
+            Finish(this, Project, "Project overview",
                 detail,
                 Section(Project, "TranslationJobCollection", 0,
                     new XRControl[] { Heading("Jobs") },
@@ -60,11 +49,7 @@ namespace NorneVio.Module.Reports.Custom_reports
                     Fields(0F, widths, formats, "[Number]", "[Contractor.FullName]", "[JobName]", "[Amount]")),
                 Section(Project, "InvoicesOutgoing", 2,
                     new XRControl[] { Heading("Invoices") },
-                    Fields(0F, widths, formats, "[Number]", "FormatString('{0:d}', [Date])", "[Customer.Name]", "[Amount]"))});
-            ComponentStorage.Add(Project);
-            DataSource = Project;
-            DisplayName = "Project overview";
-            Font = BaseFont;
+                    Fields(0F, widths, formats, "[Number]", "FormatString('{0:d}', [Date])", "[Customer.Name]", "[Amount]")));
         }
     }
 }

@@ -4,7 +4,6 @@
  * the two tax amounts, gross amount), with all amounts totalled per currency.
  */
 using System;
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.Parameters;
 using DevExpress.XtraReports.UI;
@@ -14,7 +13,6 @@ namespace NorneVio.Module.Reports.Custom_reports
 {
     public class TaxReport : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Invoices;
         private Parameter DateStart;
         private Parameter DateEnd;
@@ -22,15 +20,6 @@ namespace NorneVio.Module.Reports.Custom_reports
         public TaxReport()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -61,12 +50,8 @@ namespace NorneVio.Module.Reports.Custom_reports
                 Total("[AmountTax2]", SummaryRunning.Group, 490F, 0F, 80F),
                 Total("[Amount]", SummaryRunning.Group, 570F, 0F, 80F));
 
-            Bands.AddRange(new Band[] { pageHeader, currency, detail, currencyTotals, PageNumbers() });
             Parameters.AddRange(new Parameter[] { DateStart, DateEnd });
-            ComponentStorage.Add(Invoices);
-            DataSource = Invoices;
-            DisplayName = "Invoices - Tax report";
-            Font = BaseFont;
+            Finish(this, Invoices, "Invoices - Tax report", pageHeader, currency, detail, currencyTotals, PageNumbers());
         }
     }
 }

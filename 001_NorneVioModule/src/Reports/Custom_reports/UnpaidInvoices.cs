@@ -3,7 +3,6 @@
  * currency and sorted by due date, one line per invoice (number, date, due date, customer, amount,
  * amount due), with the amount due totalled per currency.
  */
-using System.ComponentModel;
 using DevExpress.Persistent.Base.ReportsV2;
 using DevExpress.XtraReports.UI;
 using static NorneVio.Module.Reports.ReportParts;
@@ -12,21 +11,11 @@ namespace NorneVio.Module.Reports.Custom_reports
 {
     public class UnpaidInvoices : XtraReport
     {
-        private IContainer components = null;
         private CollectionDataSource Invoices;
 
         public UnpaidInvoices()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -51,11 +40,7 @@ namespace NorneVio.Module.Reports.Custom_reports
                 Field("'Total due, ' + [Currency.Name]", 0F, 0F, 300F, null, BoldFont),
                 Total("[AmountDue]", SummaryRunning.Group, 550F, 0F, 100F));
 
-            Bands.AddRange(new Band[] { pageHeader, currency, detail, currencyTotals, PageNumbers() });
-            ComponentStorage.Add(Invoices);
-            DataSource = Invoices;
-            DisplayName = "Invoices - Unpaid invoices";
-            Font = BaseFont;
+            Finish(this, Invoices, "Invoices - Unpaid invoices", pageHeader, currency, detail, currencyTotals, PageNumbers());
         }
     }
 }
