@@ -456,6 +456,19 @@ namespace DevExpress.ExpressApp.Editors
                 view.RaiseDeferredControlsCreated();
             };
             ControlCreated += raise;
+            // The grid reads the rows when it is first shown: a plain list (no change notifications) filled after the
+            // controls were made (in a controller's OnViewControlsCreated) is read again then.
+            var control = view.Control as System.Windows.Forms.Control;
+            if (control != null && view.CollectionSource is PropertyCollectionSource source)
+            {
+                EventHandler shown = null;
+                shown = (s, e) =>
+                {
+                    control.HandleCreated -= shown;
+                    if (source.MasterObject != null && !(MemberInfo.GetValue(source.MasterObject) is IBindingList)) source.Reload();
+                };
+                control.HandleCreated += shown;
+            }
             return view.Control;
         }
 

@@ -780,6 +780,12 @@ namespace DevExpress.ExpressApp.Win.Editors
             return form;
         }
 
+        /// <summary>The drop-down stays open while one of its actions runs (its dialog open).</summary>
+        protected internal override bool KeepPopupOpen
+        {
+            get { return lookupFrame != null && lookupFrame.Controllers.SelectMany(c => c.Actions).Any(a => a.IsExecuting); }
+        }
+
         /// <summary>The lookup list's record actions and the Edit actions its (the program's) list controllers add.</summary>
         private static bool IsLookupAction(DevExpress.ExpressApp.Actions.ActionBase action)
         {

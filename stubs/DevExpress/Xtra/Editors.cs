@@ -307,7 +307,12 @@ namespace DevExpress.XtraEditors
                     AutoSize = false
                 };
                 if (!string.IsNullOrEmpty(button.ToolTip)) { new ToolTip().SetToolTip(control, button.ToolTip); }
-                control.Click += (s, e) => OnButtonClick(current);
+                // A click on a button focuses the editor first, as on the editor's text.
+                control.Click += (s, e) =>
+                {
+                    if (!Focused && CanFocus) { Focus(); }
+                    OnButtonClick(current);
+                };
                 buttonControls.Add(control);
                 Controls.Add(control);
             }
@@ -440,7 +445,7 @@ namespace DevExpress.XtraEditors
             EventHandler close = (s, e) =>
             {
                 var popup = form as DevExpress.XtraEditors.Popup.PopupBaseForm;
-                if (form.IsDisposed || form.ContainsFocus || (popup != null && popup.UnderOtherModal)) { return; }
+                if (form.IsDisposed || form.ContainsFocus || KeepPopupOpen || (popup != null && popup.UnderOtherModal)) { return; }
                 if (popup != null) { popup.ClosePopup(); } else { form.Close(); }
             };
             // The focus went elsewhere (another editor, form or program): neither the editor nor the popup holds it.
@@ -480,6 +485,12 @@ namespace DevExpress.XtraEditors
             focusWatch.Start();
             Popup?.Invoke(this, EventArgs.Empty);
             Properties.RaisePopup(this);
+        }
+
+        /// <summary>Whether the popup stays open although it lost the focus (something started from it is still running).</summary>
+        protected internal virtual bool KeepPopupOpen
+        {
+            get { return false; }
         }
 
         /// <summary>The popup window; null when the editor has none.</summary>

@@ -555,7 +555,7 @@ namespace DevExpress.XtraEditors.Popup
                 if (IsDisposed || Disposing || !IsHandleCreated) { return; }
                 BeginInvoke((MethodInvoker)(() =>
                 {
-                    if (!IsDisposed && !ContainsFocus && !UnderOtherModal) { ClosePopup(); }
+                    if (!IsDisposed && !ContainsFocus && !UnderOtherModal && (OwnerEdit == null || !OwnerEdit.KeepPopupOpen)) { ClosePopup(); }
                 }));
             };
         }
