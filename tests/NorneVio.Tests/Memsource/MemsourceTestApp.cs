@@ -8,33 +8,25 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Data.SqlServerCe;
-using System.IO;
 using System.Linq;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.SystemModule;
-using DevExpress.ExpressApp.Xpo;
 using DevExpress.Persistent.Base;
 using Newtonsoft.Json.Linq;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.Controllers.Memsource.NP;
 using NorneVio.Module.Helpers;
+using NorneVio.Tests.Harness;
 using StandInServers;
 
 namespace NorneVio.Tests.Memsource
 {
-    public sealed class MemsourceTestApp : XafApplication
+    public sealed class MemsourceTestApp : TestApplication
     {
-        private readonly string file = Path.Combine(Path.GetTempPath(), "nornevio-memsource-" + Guid.NewGuid().ToString("N") + ".sdf");
-
         /// <summary>An application whose user holds the login of the tests' account, with the given password (the right one by default).</summary>
         public MemsourceTestApp(string password = null)
         {
-            ObjectSpaceProviders.Add(new XPObjectSpaceProvider(null, new SqlCeConnection("Data Source=" + file)));
-            ObjectSpaceProviders.Add(new NonPersistentObjectSpaceProvider(TypesInfo, null));
-            SessionParameters.app = this;
-            SessionParameters.Web = true;
             ValueManager.GetValueManager<XafApplication>("evvavoApplication").Value = this;
             SessionParametersUser.MemsourceToken = null;
             SessionParametersUser.MemsourceTokenDue = DateTime.MinValue;
@@ -75,30 +67,12 @@ namespace NorneVio.Tests.Memsource
         public string Password { get; private set; }
         public JObject Account { get; private set; }
 
-        public List<string> Messages
-        {
-            get { return ShowViewStrategy.ShownMessages.Select(x => x.Message).ToList(); }
-        }
-
         /// <summary>Shows the view in a frame with the controller, which activates it as the program does.</summary>
         public T Show<T>(T controller, View view) where T : Controller
         {
             var frame = new Frame(this, TemplateContext.View, controller);
             frame.SetView(view);
             return controller;
-        }
-
-        /// <summary>Runs an item of a controller's single-choice action.</summary>
-        public static void Run(Controller controller, string actionId, string itemId)
-        {
-            var action = (SingleChoiceAction)controller.Actions.First(x => x.Id == actionId);
-            action.DoExecute(action.Items.First(x => x.Id == itemId));
-        }
-
-        /// <summary>Runs a simple action of a controller.</summary>
-        public static void Run(Controller controller, string actionId)
-        {
-            ((SimpleAction)controller.Actions.First(x => x.Id == actionId)).DoExecute();
         }
 
         /// <summary>The view of the newest open popup.</summary>
@@ -180,15 +154,10 @@ namespace NorneVio.Tests.Memsource
         {
             if (disposing)
             {
-                SessionParameters.Web = false;
-                SessionParameters.app = null;
                 ValueManager.GetValueManager<XafApplication>("evvavoApplication").Value = null;
                 SessionParametersUser.MemsourceUserName = null;
                 SessionParametersUser.MemsourceToken = null;
                 SessionParametersUser.MemsourceTokenDue = DateTime.MinValue;
-                foreach (IObjectSpaceProvider provider in ObjectSpaceProviders)
-                    (provider as IDisposable)?.Dispose();
-                try { File.Delete(file); } catch (Exception) { }
             }
             base.Dispose(disposing);
         }

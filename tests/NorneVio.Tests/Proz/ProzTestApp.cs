@@ -8,8 +8,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Data.SqlServerCe;
-using System.IO;
 using System.Linq;
 using System.Net;
 using DevExpress.ExpressApp;
@@ -18,7 +16,6 @@ using DevExpress.ExpressApp.Model;
 using DevExpress.ExpressApp.Model.Core;
 using DevExpress.ExpressApp.SystemModule;
 using DevExpress.ExpressApp.Templates;
-using DevExpress.ExpressApp.Xpo;
 using DevExpress.Persistent.Base;
 using Newtonsoft.Json.Linq;
 using NorneVio.Module.BusinessObjects;
@@ -58,19 +55,13 @@ namespace NorneVio.Tests.Proz
         }
     }
 
-    public sealed class ProzTestApp : XafApplication
+    public sealed class ProzTestApp : TestApplication
     {
-        private readonly string file = Path.Combine(Path.GetTempPath(), "nornevio-proz-" + Guid.NewGuid().ToString("N") + ".sdf");
-
         public ProzTestApp(params Type[] controllerTypes)
         {
             foreach (Type type in controllerTypes)
                 ControllerTypes.Add(type);
-            ObjectSpaceProviders.Add(new XPObjectSpaceProvider(null, new SqlCeConnection("Data Source=" + file)));
-            ObjectSpaceProviders.Add(new NonPersistentObjectSpaceProvider(TypesInfo, null));
-            SessionParameters.app = this;
             ValueManager.GetValueManager<XafApplication>("evvavoApplication").Value = this;
-            SessionParameters.Web = true;
             SessionParameters.CantCloseReason = string.Empty;
             Proz = StandIns.Host.Get<ProzService>();
             Proz.Reset();
@@ -91,11 +82,6 @@ namespace NorneVio.Tests.Proz
         public ProzAccount Me
         {
             get { return Proz.Account(Proz.SignInUuid); }
-        }
-
-        public List<string> Messages
-        {
-            get { return ShowViewStrategy.ShownMessages.Select(x => x.Message).ToList(); }
         }
 
         /// <summary>Tokens for an account, as a browser sign-in and the token exchange would give them.</summary>
@@ -200,25 +186,14 @@ namespace NorneVio.Tests.Proz
             return user;
         }
 
-        /// <summary>Runs a simple action of the controller by its id.</summary>
-        public static void Run(Controller controller, string actionId)
-        {
-            ((SimpleAction)controller.Actions.First(x => x.Id == actionId)).DoExecute();
-        }
-
         protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
-                SessionParameters.Web = false;
-                SessionParameters.app = null;
                 ValueManager.GetValueManager<XafApplication>("evvavoApplication").Value = null;
                 SessionParameters.ProzConnected = false;
                 SessionParametersUser.ProzAccessToken = null;
                 SessionParametersUser.ProZId = null;
-                foreach (IObjectSpaceProvider provider in ObjectSpaceProviders)
-                    (provider as IDisposable)?.Dispose();
-                try { File.Delete(file); } catch (Exception) { }
             }
             base.Dispose(disposing);
         }
