@@ -154,9 +154,13 @@ namespace Sdl.Common.Licensing.Manager
             return new ProductLicense(GetProvider(), new List<string>());
         }
 
-        /// <summary>Activation is refused: returns false and changes nothing.</summary>
+        /// <summary>Activation is refused: shows the current licence and the refusal in a plain window, returns false and changes nothing.</summary>
         public bool ShowLicensingDialog(LicensingFormConfiguration formConfiguration, IList<CustomStatusPage> customPages)
         {
+            string info = formConfiguration?.LicenseInfoProvider?.Invoke(GetCurrentProductLicense());
+            System.Windows.Forms.MessageBox.Show(string.Join(Environment.NewLine + Environment.NewLine, new[] { formConfiguration?.StatusPageSubtitle, info,
+                "Activation refused: there is no licence server to activate with, so no licence was granted." }.Where(x => !string.IsNullOrEmpty(x))),
+                formConfiguration?.StatusPageTitle ?? "Product Activation", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
             return false;
         }
 

@@ -707,6 +707,125 @@ namespace DevExpress.ExpressApp.Security
                 }
             }
         }
+
+        /// <summary>A user who must change the password (ChangePasswordOnFirstLogon) is asked for a new one after logon.</summary>
+        public override IList<DevExpress.ExpressApp.Actions.PopupWindowShowAction> GetStartupActions()
+        {
+            IList<DevExpress.ExpressApp.Actions.PopupWindowShowAction> actions = base.GetStartupActions();
+            DevExpress.Persistent.Base.Security.IAuthenticationStandardUser user = SecuritySystem.CurrentUser as DevExpress.Persistent.Base.Security.IAuthenticationStandardUser;
+            if (user != null && user.ChangePasswordOnFirstLogon)
+            {
+                DevExpress.ExpressApp.Actions.PopupWindowShowAction action = new DevExpress.ExpressApp.Actions.PopupWindowShowAction();
+                action.Caption = "Change Password";
+                action.CustomizePopupWindowParams += (s, e) => e.View = application.CreateDetailView(application.CreateObjectSpace(typeof(ChangePasswordOnLogonParameters)), new ChangePasswordOnLogonParameters());
+                action.Execute += (s, e) =>
+                {
+                    ChangePasswordOnLogonParameters parameters = (ChangePasswordOnLogonParameters)e.PopupWindowViewCurrentObject;
+                    using (IObjectSpace objectSpace = application.CreateObjectSpace(user.GetType()))
+                    {
+                        ChangePasswordController.SetPassword((DevExpress.Persistent.Base.Security.IAuthenticationStandardUser)objectSpace.GetObject(user), parameters.NewPassword, parameters.ConfirmPassword, false);
+                        objectSpace.CommitChanges();
+                    }
+                };
+                actions.Insert(0, action);
+            }
+            return actions;
+        }
+    }
+
+    /// <summary>The new password, typed twice (asked after logon when the user must change it).</summary>
+    [DevExpress.ExpressApp.DC.DomainComponent]
+    public class ChangePasswordOnLogonParameters
+    {
+        [System.ComponentModel.PasswordPropertyText(true)]
+        public string NewPassword { get; set; }
+
+        [System.ComponentModel.PasswordPropertyText(true)]
+        public string ConfirmPassword { get; set; }
+    }
+
+    /// <summary>The current password and the new one typed twice (Change My Password).</summary>
+    [DevExpress.ExpressApp.DC.DomainComponent]
+    public class ChangePasswordParameters
+    {
+        [System.ComponentModel.PasswordPropertyText(true)]
+        public string OldPassword { get; set; }
+
+        [System.ComponentModel.PasswordPropertyText(true)]
+        public string NewPassword { get; set; }
+
+        [System.ComponentModel.PasswordPropertyText(true)]
+        public string ConfirmPassword { get; set; }
+    }
+
+    /// <summary>The password a user is given by Reset Password.</summary>
+    [DevExpress.ExpressApp.DC.DomainComponent]
+    public class ResetPasswordParameters
+    {
+        [System.ComponentModel.PasswordPropertyText(true)]
+        public string Password { get; set; }
+    }
+
+    /// <summary>
+    /// Change My Password on the logged-on user's own detail view; Reset Password on a user, for
+    /// those who may change users: the user must change it at the next logon. Both save at once.
+    /// </summary>
+    public class ChangePasswordController : ViewController
+    {
+        public ChangePasswordController()
+        {
+            ChangePasswordByUserAction = new DevExpress.ExpressApp.Actions.PopupWindowShowAction(this, "ChangePasswordByUser", DevExpress.Persistent.Base.PredefinedCategory.Edit) { Caption = "Change My Password", ImageName = "Action_ChangePassword" };
+            ChangePasswordByUserAction.CustomizePopupWindowParams += (s, e) => e.View = Application.CreateDetailView(Application.CreateObjectSpace(typeof(ChangePasswordParameters)), new ChangePasswordParameters());
+            ChangePasswordByUserAction.Execute += ChangePasswordByUserAction_Execute;
+            ResetPasswordAction = new DevExpress.ExpressApp.Actions.PopupWindowShowAction(this, "ResetPassword", DevExpress.Persistent.Base.PredefinedCategory.Edit) { Caption = "Reset Password", ImageName = "Action_ResetPassword" };
+            ResetPasswordAction.SelectionDependencyType = DevExpress.ExpressApp.Actions.SelectionDependencyType.RequireSingleObject;
+            ResetPasswordAction.CustomizePopupWindowParams += (s, e) => e.View = Application.CreateDetailView(Application.CreateObjectSpace(typeof(ResetPasswordParameters)), new ResetPasswordParameters());
+            ResetPasswordAction.Execute += ResetPasswordAction_Execute;
+        }
+
+        public DevExpress.ExpressApp.Actions.PopupWindowShowAction ChangePasswordByUserAction { get; private set; }
+        public DevExpress.ExpressApp.Actions.PopupWindowShowAction ResetPasswordAction { get; private set; }
+
+        protected override void OnActivated()
+        {
+            base.OnActivated();
+            Type type = View.ObjectTypeInfo != null ? View.ObjectTypeInfo.Type : null;
+            bool users = type != null && typeof(DevExpress.Persistent.Base.Security.IAuthenticationStandardUser).IsAssignableFrom(type);
+            object currentUser = SecuritySystem.CurrentUser;
+            ChangePasswordByUserAction.Active["CurrentUser"] = users && View is DetailView && View.CurrentObject != null && currentUser != null
+                && Equals(ObjectSpace.GetKeyValue(View.CurrentObject), ObjectSpace.GetKeyValue(currentUser));
+            ResetPasswordAction.Active["Security"] = users && SecuritySystem.IsGranted(ObjectSpace, type, SecurityOperations.Write);
+        }
+
+        /// <summary>Sets the new password when it was typed the same twice; the user need not change it at logon any more.</summary>
+        internal static void SetPassword(DevExpress.Persistent.Base.Security.IAuthenticationStandardUser user, string newPassword, string confirmPassword, bool changeOnLogon)
+        {
+            if ((newPassword ?? string.Empty) != (confirmPassword ?? string.Empty))
+            {
+                throw new UserFriendlyException("The passwords do not match.");
+            }
+            user.SetPassword(newPassword ?? string.Empty);
+            user.ChangePasswordOnFirstLogon = changeOnLogon;
+        }
+
+        private void ChangePasswordByUserAction_Execute(object sender, DevExpress.ExpressApp.Actions.PopupWindowShowActionExecuteEventArgs e)
+        {
+            ChangePasswordParameters parameters = (ChangePasswordParameters)e.PopupWindowViewCurrentObject;
+            DevExpress.Persistent.Base.Security.IAuthenticationStandardUser user = (DevExpress.Persistent.Base.Security.IAuthenticationStandardUser)View.CurrentObject;
+            if (!user.ComparePassword(parameters.OldPassword ?? string.Empty))
+            {
+                throw new UserFriendlyException("The old password is wrong.");
+            }
+            SetPassword(user, parameters.NewPassword, parameters.ConfirmPassword, false);
+            ObjectSpace.CommitChanges();
+        }
+
+        private void ResetPasswordAction_Execute(object sender, DevExpress.ExpressApp.Actions.PopupWindowShowActionExecuteEventArgs e)
+        {
+            string password = ((ResetPasswordParameters)e.PopupWindowViewCurrentObject).Password;
+            SetPassword((DevExpress.Persistent.Base.Security.IAuthenticationStandardUser)View.CurrentObject, password, password, true);
+            ObjectSpace.CommitChanges();
+        }
     }
 }
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -306,8 +305,8 @@ namespace DevExpress.Persistent.Base
     public enum FileLocation { None, ApplicationFolder, CurrentUserApplicationDataFolder }
 
     /// <summary>
-    /// The program's log file: LogName.log, placed as the "eXpressAppFrameworkTraceLevel" and
-    /// "LogFileLocation" settings of the app config say (default: the user's application-data folder).
+    /// The program's log file: LogName.log in the program folder (the program's config names no other
+    /// location), begun at each start with a line naming the program and where it runs.
     /// </summary>
     public static class Tracing
     {
@@ -321,11 +320,7 @@ namespace DevExpress.Persistent.Base
 
         public static FileLocation GetFileLocationFromSettings()
         {
-            string setting = null;
-            try { setting = ConfigurationManager.AppSettings["LogFileLocation"]; } catch (ConfigurationErrorsException) { }
-            FileLocation location;
-            if (!string.IsNullOrEmpty(setting) && Enum.TryParse(setting, true, out location)) return location;
-            return FileLocation.CurrentUserApplicationDataFolder;
+            return FileLocation.ApplicationFolder;
         }
 
         public static void Initialize()
@@ -343,6 +338,8 @@ namespace DevExpress.Persistent.Base
                 listener = new TextWriterTraceListener(Path.Combine(folder, LogName + ".log"));
                 Trace.Listeners.Add(listener);
                 Trace.AutoFlush = true;
+                LogText("Started " + (System.Reflection.Assembly.GetEntryAssembly()?.GetName().ToString() ?? AppDomain.CurrentDomain.FriendlyName)
+                    + " in " + folder + " on " + Environment.OSVersion + ", runtime " + Environment.Version);
             }
             catch (IOException) { }
             catch (UnauthorizedAccessException) { }

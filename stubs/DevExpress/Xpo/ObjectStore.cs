@@ -9,6 +9,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using DevExpress.Xpo.DB;
 using DevExpress.Xpo.Metadata;
 using Newtonsoft.Json;
@@ -38,7 +39,9 @@ namespace DevExpress.Xpo
     /// {"$t": type, "$k": key}, the many-to-many link lists of both ends as lists of such
     /// references. One-to-many collections are not stored: they rebuild from the references. The
     /// table is read once, on first use; after that commits write through to it in one
-    /// transaction and to the copy kept here, so a new session sees what others committed.
+    /// transaction and to the copy kept here, so a new session sees what others committed. A
+    /// server database is shared with other program instances: there each session reads the
+    /// table anew on its first load, and integer keys come from the database's sequence XpoKeys.
     /// </summary>
     internal sealed class ObjectStore
     {
@@ -51,6 +54,7 @@ namespace DevExpress.Xpo
         readonly Dictionary<string, Dictionary<string, string>> rows = new Dictionary<string, Dictionary<string, string>>();
         /// <summary>The last integer key given out per class that declares the key property.</summary>
         readonly Dictionary<string, int> lastKeys = new Dictionary<string, int>();
+        readonly ConditionalWeakTable<Session, object> readFor = new ConditionalWeakTable<Session, object>();
         bool loaded;
 
         /// <summary>The store of the database the connection points to (same server or file and database name).</summary>
@@ -89,12 +93,13 @@ namespace DevExpress.Xpo
         }
 
         #region database
-        /// <summary>Creates the table if it is missing and reads all rows (once).</summary>
+        /// <summary>Creates the table (and on a server database the key sequence) if it is missing and reads all rows, unless they are read already.</summary>
         void EnsureLoaded(ConnectionProviderSql provider)
         {
             if (loaded) return;
             provider.OpenConnection();
             Execute(provider, "CREATE TABLE IF NOT EXISTS " + TableName + " (TypeName VARCHAR(255) NOT NULL, ObjectKey VARCHAR(100) NOT NULL, Data TEXT, PRIMARY KEY (TypeName, ObjectKey))");
+            if (provider is PostgreSqlConnectionProvider) Execute(provider, "CREATE SEQUENCE IF NOT EXISTS XpoKeys");
             rows.Clear();
             using (IDbCommand command = provider.Connection.CreateCommand())
             {
@@ -152,6 +157,12 @@ namespace DevExpress.Xpo
             List<Tuple<Type, string, string>> found = new List<Tuple<Type, string, string>>();
             lock (this)
             {
+                object read;
+                if (provider is PostgreSqlConnectionProvider && !readFor.TryGetValue(session, out read))
+                {
+                    readFor.Add(session, this);
+                    loaded = false;
+                }
                 EnsureLoaded(provider);
                 foreach (KeyValuePair<string, Dictionary<string, string>> ofType in rows)
                 {
@@ -518,8 +529,11 @@ namespace DevExpress.Xpo
                         }
                     }
                 }
-                lastKeys[group] = ++last;
-                return last;
+                // On a server database the sequence gives each key once to all instances (keys up to those stored before it are passed over).
+                int next = last + 1;
+                if (provider is PostgreSqlConnectionProvider) do next = Convert.ToInt32(provider.ExecuteScalar("SELECT nextval('XpoKeys')")); while (next <= last);
+                lastKeys[group] = next;
+                return next;
             }
         }
 

@@ -4,11 +4,13 @@
  * stored UI customizations; a user of the Vendor role can't be saved with a second role. Registering
  * as a new vendor (RegisterUserParameters on the logon window) is switched off by
  * ManageUsersOnLogonController in the Windows client, so its processing is run directly: it makes a
- * Vendor user with a candidate freelancer and notifies the staff.
+ * Vendor user with a candidate freelancer and notifies the staff. A password Admin resets on a user
+ * must be changed at the user's next logon; the user then changes it again with Change My Password.
  */
 using System.Linq;
 using DevExpress.Data.Filtering;
 using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Security;
 using DevExpress.Persistent.BaseImpl.PermissionPolicy;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Enums;
@@ -97,6 +99,50 @@ namespace NorneVio.Tests.Security
 
                 Assert.True(detail.View.ObjectSpace.IsModified);
                 Assert.Contains(app.Messages, x => x.StartsWith("If you assign 'Vendor' or 'Customer' role to a user, this role must be the only role"));
+            }
+        }
+
+        [Fact]
+        public void AResetPasswordIsChangedAtTheNextLogonAndByTheUser()
+        {
+            using (var db = new LocalDatabase())
+            {
+                SecurityTestApp.Prepare(db, os => SecurityTestApp.User(os, "vera", "Default").Email = "vera@example.org");
+                using (HeadlessApp app = db.Start(SecurityTestApp.AdminPassword))
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(PermissionPolicyUserEvvavo)))
+                {
+                    Window reset = app.Execute(app.ShowDetail(os.FindObject<PermissionPolicyUserEvvavo>(new BinaryOperator("UserName", "vera"))), "ResetPassword");
+                    ((ResetPasswordParameters)reset.View.CurrentObject).Password = "temp";
+                    app.Accept(reset);
+                }
+                using (HeadlessApp app = db.Create())
+                {
+                    app.LogonUserName = "vera";
+                    app.LogonPasswords.Add("temp");
+                    app.AnswerPopup(window =>
+                    {
+                        var parameters = (ChangePasswordOnLogonParameters)window.View.CurrentObject;
+                        parameters.NewPassword = parameters.ConfirmPassword = "mine";
+                        app.Accept(window);
+                    });
+                    app.Setup();
+                    app.Start();
+                    Assert.True(app.IsLoggedOn);
+                }
+                using (HeadlessApp app = db.Create())
+                {
+                    app.LogonUserName = "vera";
+                    app.LogonPasswords.Add("mine");
+                    app.Setup();
+                    app.Start();
+                    Window change = app.Execute(app.ShowDetail(SecuritySystem.CurrentUser), "ChangePasswordByUser");
+                    var parameters = (ChangePasswordParameters)change.View.CurrentObject;
+                    parameters.OldPassword = "mine";
+                    parameters.NewPassword = parameters.ConfirmPassword = SecurityTestApp.Password;
+                    app.Accept(change);
+                }
+                using (HeadlessApp app = SecurityTestApp.LogOn(db, "vera"))
+                    Assert.False(((PermissionPolicyUserEvvavo)SecuritySystem.CurrentUser).ChangePasswordOnFirstLogon);
             }
         }
 

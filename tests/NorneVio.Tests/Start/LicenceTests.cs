@@ -1,5 +1,5 @@
 /*
- * Licence state: the licence server (stand-in) grants nothing and Product Activation is refused, so
+ * Licence state: the licence server (stand-in) grants nothing and Product Activation shows its refusal, so
  * LicenseHelper keeps the program unlicensed and the main window's title carries the demo text;
  * DemoController then holds the demo limits on every object space: at most 40 jobs, 15 invoices
  * and 15 quotes, and none of them may be deleted.
@@ -29,6 +29,7 @@ namespace NorneVio.Tests.Start
 
                 app.Execute(app.MainWindow, "MainWindowActivateAction");
 
+                Assert.Contains(app.Messages, x => x.Contains("Unlicensed") && x.Contains("Activation refused"));
                 Assert.Equal(LicenseStatus.NotLicensed, EvvaVoLicense.CurrentProductLicense.Status);
                 Assert.False(LicenseHelper.LicenseInfo.IsLicensed);
                 Assert.EndsWith(demo, app.Caption);

@@ -46,7 +46,7 @@ namespace NorneVio.Tests.Start
             }
         }
 
-        /// <summary>The stored NorneVioModule version against the program's (Application.ProductVersion); a missing record or a pending custom-field change also updates.</summary>
+        /// <summary>The stored NorneVioModule version against the program's (3.2.7.0, the updater's newest step, which the update stores); a missing record or a pending custom-field change also updates.</summary>
         [Theory]
         [InlineData("9.9.9.9", false, true)]
         [InlineData(null, false, true)]
@@ -63,7 +63,7 @@ namespace NorneVio.Tests.Start
                     if (storedVersion == null)
                         os.Delete(info);
                     else
-                        info.Version = storedVersion == "same" ? System.Windows.Forms.Application.ProductVersion : storedVersion;
+                        info.Version = storedVersion == "same" ? "3.2.7.0" : storedVersion;
                     os.CommitChanges();
                 }
 
@@ -75,7 +75,7 @@ namespace NorneVio.Tests.Start
                     {
                         Assert.Equal(updated ? DatabaseUpdateMode.UpdateDatabaseAlways : DatabaseUpdateMode.Never, app.DatabaseUpdateMode);
                         string version = os.GetObjects<ModuleInfo>().Single(x => x.Name == "NorneVioModule").Version;
-                        Assert.Equal(updated ? typeof(NorneVio.Module.NorneVioModule).Assembly.GetName().Version.ToString() : System.Windows.Forms.Application.ProductVersion, version);
+                        Assert.Equal("3.2.7.0", version);
                     }
                 }
                 finally

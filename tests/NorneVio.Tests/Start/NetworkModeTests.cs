@@ -10,6 +10,7 @@ using System.Linq;
 using DevExpress.ExpressApp;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Enums;
+using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.Helpers;
 using NorneVio.Tests.Harness;
@@ -67,20 +68,24 @@ namespace NorneVio.Tests.Start
             }
         }
 
+        private static void UseServer(LocalDatabase db)
+        {
+            db.Settings.NetworkMode = true;
+            db.Settings.NetworkDatabaseEngine = DatabaseEngine.PostgreSql;
+            // The server name goes into the connection string as it is, so it can carry a port.
+            db.Settings.NetworkModeDatabaseServerName = "127.0.0.1;Port=" + PostgresServer.Port;
+            db.Settings.NetworkModeDatabaseServerUserName = "postgres";
+            db.Settings.NetworkModeDatabaseServerUserPassword = PostgresServer.Password;
+            db.Settings.NetworkModeDatabaseName = "nornevio";
+        }
+
         [Fact]
         public void ProgramStoresAndReadsItsDataOnThePostgresServer()
         {
             using (var server = new PostgresServer("nornevio"))
             using (var db = new LocalDatabase())
             {
-                db.Settings.NetworkMode = true;
-                db.Settings.NetworkDatabaseEngine = DatabaseEngine.PostgreSql;
-                // The server name goes into the connection string as it is, so it can carry a port.
-                db.Settings.NetworkModeDatabaseServerName = "127.0.0.1;Port=" + PostgresServer.Port;
-                db.Settings.NetworkModeDatabaseServerUserName = "postgres";
-                db.Settings.NetworkModeDatabaseServerUserPassword = PostgresServer.Password;
-                db.Settings.NetworkModeDatabaseName = "nornevio";
-
+                UseServer(db);
                 using (HeadlessApp app = db.Start())
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
                 {
@@ -96,6 +101,36 @@ namespace NorneVio.Tests.Start
                 {
                     Assert.True(SessionParameters.ProgramSettings.NetworkMode);
                     Assert.Contains(os.GetObjects<Customer>(), x => x.Name == "Stored on the server");
+                }
+            }
+        }
+
+        [Fact]
+        public void TwoInstancesOnOneServerSeeEachOthersRecordsAndTakeDistinctKeys()
+        {
+            using (var server = new PostgresServer("nornevio"))
+            using (var db = new LocalDatabase())
+            {
+                UseServer(db);
+                using (HeadlessApp first = db.Start())
+                {
+                    // The second instance keeps its own copy of the database, as another process does.
+                    DevExpress.Xpo.ObjectStoreCache.Drop(first.Connection.ConnectionString);
+                    using (HeadlessApp second = db.Start())
+                    {
+                        // Both read the settings before either saves a new one, which takes a new integer key.
+                        IObjectSpace[] spaces = { first.CreateObjectSpace(typeof(AppSetting)), second.CreateObjectSpace(typeof(AppSetting)) };
+                        foreach (IObjectSpace os in spaces)
+                            os.GetObjects<AppSetting>();
+                        foreach (IObjectSpace os in spaces)
+                        {
+                            os.CreateObject<AppSetting>().ParameterName = os == spaces[0] ? "first" : "second";
+                            os.CommitChanges();
+                        }
+                        foreach (HeadlessApp app in new[] { first, second })
+                            using (IObjectSpace os = app.CreateObjectSpace(typeof(AppSetting)))
+                                Assert.Equal(new[] { "first", "second" }, os.GetObjects<AppSetting>().Select(x => x.ParameterName).Where(x => x == "first" || x == "second").OrderBy(x => x));
+                    }
                 }
             }
         }

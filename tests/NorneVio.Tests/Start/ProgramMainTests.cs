@@ -1,8 +1,8 @@
 /*
  * Program.Main itself, on a start that fails (network mode, no database server listening): it
- * empties the trace log beside the program once it is past 10,000,000 bytes, and when the start
- * fails in network mode it turns network mode off, saves that and says so, so that the next start
- * uses the local database.
+ * empties the trace log beside the program once it is past 10,000,000 bytes and writes its start line
+ * there, and when the start fails in network mode it turns network mode off, saves that and says so,
+ * so that the next start uses the local database.
  */
 using System.IO;
 using NorneVio.Module.BusinessObjects.Enums;
@@ -41,7 +41,7 @@ namespace NorneVio.Tests.Start
         [Theory]
         [InlineData(10 * 1000 * 1000 + 1, true)]
         [InlineData(10 * 1000 * 1000, false)]
-        public void StartEmptiesTheTraceLogPastTenMillionBytes(int size, bool emptied)
+        public void StartEmptiesTheTraceLogPastTenMillionBytesAndWritesItsStartLine(int size, bool emptied)
         {
             string log = Path.Combine(NorneVio.Module.Helpers.Helpers.GetAppPath(), "evvavo.log");
             try
@@ -51,7 +51,12 @@ namespace NorneVio.Tests.Start
                 using (LocalDatabase db = UnreachableServer())
                     db.RunProgramMain();
 
-                Assert.Equal(emptied ? 0 : size, new FileInfo(log).Length);
+                Assert.Equal(emptied, new FileInfo(log).Length < size);
+                using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    reader.BaseStream.Position = emptied ? 0 : size;
+                    Assert.Contains(" Started ", reader.ReadToEnd());
+                }
             }
             finally
             {
