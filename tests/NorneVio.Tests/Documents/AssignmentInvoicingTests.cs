@@ -109,6 +109,7 @@ namespace NorneVio.Tests.Documents
                 Assert.Equal("Jana", payment.Contractor.Name);
                 Assert.Equal(new[] { 100m, 200m }, payment.PaymentOutDetailCollection.Select(x => x.Amount).OrderBy(x => x));
                 Assert.Equal(300m, payment.Amount);
+                Assert.Equal(0m, payment.AmountUndistributed);
             }
         }
 

@@ -368,5 +368,27 @@ namespace NorneVio.Tests.Documents
                 Assert.Equal(0.5m, payable.Rate);
             }
         }
+
+        [Fact]
+        public void FillTableGivesTheAssignmentTheTotalOfItsPayables()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window detail = app.ShowDetail(Stored<TranslationAssignment>(app, Assignments(app, "Jana")[0]));
+                var assignment = (TranslationAssignment)detail.View.CurrentObject;
+                TranslationAssignmentDetail task = assignment.TranslationAssignmentDetailCollection.Single();
+                Frame payables = Nested(detail, "TranslationAssignmentPayableCollection").Frame;
+                // Filled while the task had no price, then priced: the payables (still 0) give the total until filled again.
+                task.Rate = 0;
+                app.Execute(payables, "TranslationAssignmentPayablebFillTableAction");
+                task.Rate = 0.5m;
+                Assert.Equal(0m, assignment.Amount);
+                app.Execute(payables, "TranslationAssignmentPayablebFillTableAction");
+
+                Assert.Equal(50m, assignment.TranslationAssignmentPayableCollection.Single().Amount);
+                Assert.Equal(50m, assignment.Amount);
+            }
+        }
     }
 }

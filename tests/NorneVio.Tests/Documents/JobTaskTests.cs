@@ -156,6 +156,9 @@ namespace NorneVio.Tests.Documents
 
                 Assert.Equal(new[] { "Layout", "Layout check", "Proofreading", "Translation" }, job.TranslationJobDetailCollection.Select(x => x.WorkingType.Name).OrderBy(x => x));
                 Assert.Equal(new[] { 3, 4 }, job.TranslationJobDetailCollection.Where(x => x.Quantity == 4).Select(x => x.Sort).OrderBy(x => x));
+                // A price typed on the inserted lines gives their amounts (4 x 25), as on other lines.
+                foreach (TranslationJobDetail added in job.TranslationJobDetailCollection.Where(x => x.Quantity == 4)) added.Rate = 25;
+                Assert.Equal(new[] { 100m, 100m }, job.TranslationJobDetailCollection.Where(x => x.Quantity == 4).Select(x => x.Amount));
             }
         }
 

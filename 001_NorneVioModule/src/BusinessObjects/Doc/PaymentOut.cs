@@ -367,7 +367,6 @@ namespace NorneVio.Module.BusinessObjects.Doc
                     // detail joins the collection.
                     det.isRestrictedForEditing = true;
 
-                    det.PaymentOut = this;
                     // The query includes this session's uncommitted changes, so an invoice created
                     // or edited in the same session is found.
                     det.Invoice = this.Session.QueryInTransaction<InvoiceIn>().FirstOrDefault(x => x.Id == invoice.Id);

@@ -4,8 +4,8 @@
  * handler reaches the parent assignment through the nested frame's view item. It acts only when
  * that parent is a detail view whose current object is a TranslationAssignment. The move handlers
  * swap Sort values between neighbouring lines. The fill handler adds task rows into payable lines
- * keyed by work type and unit, then refreshes the parent view. InitializeComponent, called from
- * the constructor, creates the actions and wires them up.
+ * keyed by work type and unit, re-totals the assignment and refreshes the parent view.
+ * InitializeComponent, called from the constructor, creates the actions and wires them up.
  */
 using System;
 using System.ComponentModel;
@@ -149,8 +149,9 @@ namespace NorneVio.Module.Controllers.Doc
                         res.isRestrictedForEditing = false;
                         res.Save();
                     }
-                    // Refreshes the parent detail view so it shows the lines created or changed
-                    // above.
+                    // Re-totals the assignment from the filled lines and refreshes the parent
+                    // detail view so it shows the lines created or changed above.
+                    x.CalculateAmount();
                     v.Refresh();
                 }
             }

@@ -345,8 +345,8 @@ namespace NorneVio.Module.Controllers.Doc
                         foreach (var item in ts.PredefinedTaskSetDetailCollection)
                         {
                             var detail = os.CreateObject<TranslationJobDetail>();
-                            // Rows from a predefined set are flagged with isRestrictedForEditing,
-                            // which plain new rows don't get.
+                            // Rows from a predefined set are filled with isRestrictedForEditing set;
+                            // it is cleared before the rate lookup, so the rate gives the amount.
                             detail.isRestrictedForEditing = true;
                             detail.Sort = currentObject.TranslationJobDetailCollection.Count + 1;
                             detail.TranslationProject = currentObject;
@@ -357,6 +357,7 @@ namespace NorneVio.Module.Controllers.Doc
                             detail.Notes = item.Notes;
                             // Called only after WorkingType, Unit, FuzzyType and Quantity are
                             // copied, so rate detection sees the row's final values.
+                            detail.isRestrictedForEditing = false;
                             detail.DetectRate();
                             currentObject.TranslationJobDetailCollection.Add(detail);
                         }
