@@ -299,7 +299,21 @@ namespace DevExpress.ExpressApp
             window.SetView(view, sourceFrame);
             RegisterWindow(window);
             OnViewShown(window, sourceFrame);
-            ShowWindow(window, modal);
+            ShowWindowOwnRefresh(window, modal);
+        }
+
+        /// <summary>A modal window shown from a popup's OK (while the lists wait for that OK's end) reloads the lists after its own saves.</summary>
+        private void ShowWindowOwnRefresh(Window window, bool modal)
+        {
+            int deferred = modal && Application != null ? Application.SwapDeferListRefresh(0) : 0;
+            try
+            {
+                ShowWindow(window, modal);
+            }
+            finally
+            {
+                if (modal && Application != null) Application.SwapDeferListRefresh(deferred);
+            }
         }
 
         /// <summary>Gives a new window its template before its view is set, so the view's controllers find it when they activate. Nothing without a user interface.</summary>
@@ -346,7 +360,7 @@ namespace DevExpress.ExpressApp
             if (accept != null) controller.Accepting += (s, e) => { if (!e.Cancel && !accept(controller)) e.Cancel = true; };
             RegisterWindow(window);
             OnViewShown(window, sourceFrame);
-            ShowWindow(window, true);
+            ShowWindowOwnRefresh(window, true);
             return window;
         }
 
@@ -1257,6 +1271,13 @@ namespace DevExpress.ExpressApp
         internal void BeginDeferListRefresh()
         {
             deferListRefresh++;
+        }
+
+        internal int SwapDeferListRefresh(int value)
+        {
+            int old = deferListRefresh;
+            deferListRefresh = value;
+            return old;
         }
 
         internal void EndDeferListRefresh()

@@ -345,10 +345,10 @@ namespace DevExpress.ExpressApp.Editors
             WriteValueCore();
             ValueStored?.Invoke(this, EventArgs.Empty);
             // A stored change marks the object modified in the view's object space (persistent
-            // objects are tracked by their session already).
+            // members are tracked by their session already).
             object newValue = PropertyValue;
             if (CurrentObject != null && MemberInfo != null && View?.ObjectSpace != null && !Equals(oldValue, newValue)
-                && ObjectTypeInfo != null && !ObjectTypeInfo.IsPersistent)
+                && !MemberInfo.IsPersistent)
             {
                 if (View.ObjectSpace is BaseObjectSpace baseObjectSpace) baseObjectSpace.SetModified(CurrentObject, MemberInfo, oldValue, newValue);
                 else View.ObjectSpace.SetModified(CurrentObject);

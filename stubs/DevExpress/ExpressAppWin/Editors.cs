@@ -54,6 +54,15 @@ namespace DevExpress.ExpressApp.Win.Editors
                 {
                     changed.AddEventHandler(boundControl, new EventHandler(BoundControl_ValueChanged));
                 }
+                // Read again when first shown: a value set without notification after the controls were made
+                // (in a controller's OnViewControlsCreated) shows then.
+                EventHandler shown = null;
+                shown = (s, e) =>
+                {
+                    boundControl.HandleCreated -= shown;
+                    ReadValue();
+                };
+                boundControl.HandleCreated += shown;
             }
             WatchCurrentObject();
             ReadValue();

@@ -106,8 +106,8 @@ namespace DevExpress.XtraRichEdit
         public Document Document { get; private set; }
 
         /// <summary>
-        /// The text as simple HTML (paragraphs as line breaks). Setting HTML shows its text; setting
-        /// plain text shows it as is.
+        /// The text as simple HTML (paragraphs as line breaks). Setting HTML shows its text, a paragraph,
+        /// heading or rule ending a line; setting plain text shows it as is.
         /// </summary>
         public string HtmlText
         {
@@ -135,7 +135,7 @@ namespace DevExpress.XtraRichEdit
                 }
                 html = Regex.Replace(html, @"<(head|style|script)[^>]*>.*?</\1>", string.Empty, RegexOptions.Singleline | RegexOptions.IgnoreCase);
                 html = Regex.Replace(html, @"\r?\n", string.Empty);
-                html = Regex.Replace(html, @"<br\s*/?>|</p>|</div>", "\n", RegexOptions.IgnoreCase);
+                html = Regex.Replace(html, @"<br\s*/?>|<hr\s*/?>|</(p|div|h\d)>", "\n", RegexOptions.IgnoreCase);
                 html = Regex.Replace(html, "<[^>]*>", string.Empty);
                 Text = WebUtility.HtmlDecode(html).TrimEnd('\n');
             }

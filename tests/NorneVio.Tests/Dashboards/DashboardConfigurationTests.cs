@@ -2,7 +2,8 @@
  * Configuring a dashboard as the user does (DashboardController's Configure dashboard, the
  * DashboardItemEvvavo list of DashboardConfigurationListController): a new coloured group and a
  * widget in it are applied to the application model, and the dashboard shows them when the list
- * closes; a widget's list opens in full screen (DashboardFullScreenController).
+ * closes; a widget added to the main dashboard as it comes on a fresh database goes into its group;
+ * a widget's list opens in full screen (DashboardFullScreenController).
  */
 using System;
 using System.Linq;
@@ -65,6 +66,29 @@ namespace NorneVio.Tests.Dashboards
                 Assert.IsType<NorneVio.Module.Win.Controls.EarningsChart>(view.GetItems<ControlViewItem>().Single().Control);
                 var balanceList = (ListView)((DashboardViewItem)balances).InnerView;
                 Assert.Equal(240m, balanceList.CollectionSource.List.Cast<DashboardBalance>().Single().Amount);
+            }
+        }
+
+        [Fact]
+        public void NewWidgetOnAFreshMainDashboardJoinsItsGroupAndIsShown()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window dashboard = DashboardsTestData.Dashboard(app, "Dashboard");
+                Window configuration = app.Execute(dashboard, "DashboardManageAction");
+                DashboardsTestData.Rows(configuration);
+                Window popup = app.Execute(configuration, "ManageDashboardNew");
+                var item = (DashboardItemEvvavo)popup.View.CurrentObject;
+                item.Caption = "Balances";
+                item.EntityType = item.EntityTypes.Single(x => x.FullName == typeof(DashboardBalance).FullName);
+                item.ViewName = item.AvailableViews.First();
+                Assert.Equal("Widgets", item.ParentGroup.Caption);
+                app.Accept();
+                app.Execute(configuration, "ManageDashboardApplyChanges");
+                configuration.Close();
+
+                Assert.Equal("Balances", ((DashboardView)dashboard.View).GetItems<DashboardViewItem>().Single().Caption);
             }
         }
 

@@ -2,7 +2,7 @@
  * Bulk mail in the mail composer (MailSenderController, with the Win one's template choice): a message
  * takes the default account, recipients, a stored, a disk and cloud-drive attachments and a template's subject and
  * text; it is saved as a template, previewed, and sent one message per recipient over SMTP
- * (HelpersMail.SendMailSenderMessage), read back from the server.
+ * (HelpersMail.SendMailSenderMessage), read back from the server; the preview window shows the message formatted.
  */
 using System;
 using System.IO;
@@ -47,6 +47,32 @@ namespace NorneVio.Tests.Mail
             account.Port = SmtpServer.Port;
             account.Default = true;
             return account;
+        }
+
+        [Fact]
+        public void PreviewShowsTheMessageFormattedWithoutItsMarkup()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                MailSenderMessage message;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(MailSenderMessage)))
+                {
+                    Account(os);
+                    os.CommitChanges();
+                    message = os.CreateObject<MailSenderMessage>();
+                    message.Subject = "Rates";
+                    message.Text = "<p>Dear {RecipientFirstName},</p><p>see the rates.</p>";
+                    message.MailMessageRecipientCollection.Add(Recipient(os, "Eva", "Lind", null, "eva.lind@vendors.example", null));
+                    os.CommitChanges();
+                }
+
+                Window preview = app.Execute(app.ShowDetail(message), "MailSenderPreviewMessage");
+
+                preview.View.CreateControls();
+                string shown = ((DevExpress.ExpressApp.Office.Win.RichEditorContainer)((DetailView)preview.View).FindItem("Message").Control).RichEditControl.Text;
+                Assert.StartsWith("Message 1\nTo: eva.lind@vendors.example\nSubject: Rates\n\nDear Eva,\nsee the rates.", shown);
+            }
         }
 
         [Fact]

@@ -6,6 +6,7 @@
 using System;
 using System.Linq;
 using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.SystemModule;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.NonPersistent;
@@ -119,6 +120,25 @@ namespace NorneVio.Tests.Proz
                 app.Execute(detail, "Save");
 
                 Assert.Equal(50, proz.Wiwos.Single().percent_complete);
+            }
+        }
+
+        [Fact]
+        public void AnEntryOpenedFromTheListShowsItsLanguages()
+        {
+            ProzService proz = StandIns.Host.Get<ProzService>();
+            using (LocalDatabase db = ProzTestApp.ConnectedDatabase(proz))
+            using (HeadlessApp app = db.Start())
+            {
+                proz.Wiwos.Add(new ProzWiwo { id = 1, UserUuid = proz.SignInUuid, message = "Pump manual", source_language = "eng", target_language = "ger", time = DateTime.Now, Platform = "evvavo" });
+                Window list = app.ShowList<WIWOEntry>();
+                app.Select(list, ((ListView)list.View).CollectionSource.List[0]);
+                Window detail = app.Execute(list, "ListViewShowObject");
+                detail.View.CreateControls();
+                var target = (System.Windows.Forms.Control)((PropertyEditor)((DetailView)detail.View).FindItem("target_language_edit")).Control;
+                IntPtr shown = target.Handle;
+
+                Assert.Equal("German", target.Text);
             }
         }
 

@@ -197,6 +197,22 @@ namespace NorneVio.Tests.ReferenceData
         }
 
         [Fact]
+        public void ANetworkFieldTypedInTheSettingsAloneIsWrittenOnSave()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window settings = app.Execute(app.MainWindow, "SettingsAction");
+                settings.View.CreateControls();
+                var name = ((DetailView)settings.View).GetItems<DevExpress.ExpressApp.Editors.PropertyEditor>().First(x => x.PropertyName == "NetworkUserName");
+                ((System.Windows.Forms.Control)name.Control).Text = "Reception";
+                app.Execute(settings, "Save");
+
+                Assert.Equal("Reception", NorneVio.Module.Helpers.ProgramSettings.LoadProgramSettings().NetworkUserName);
+            }
+        }
+
+        [Fact]
         public void ACustomFieldMadeInTheSettingsIsAFieldOfItsRecordsAfterTheNextStart()
         {
             using (var db = new LocalDatabase())

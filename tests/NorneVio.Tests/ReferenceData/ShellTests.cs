@@ -34,6 +34,10 @@ namespace NorneVio.Tests.ReferenceData
                 {
                     Application.DoEvents();
                     Assert.Equal("NPSimpleMessage_DetailView_FirstLaunch", app.Popup.View.Id);
+                    // The welcome view shows its text and no editors.
+                    app.Popup.View.CreateControls();
+                    Assert.NotNull(((DevExpress.ExpressApp.Win.Editors.StaticTextViewItem)((DetailView)app.Popup.View).FindItem("WelcomeText")).Label.Parent);
+                    Assert.All(((DetailView)app.Popup.View).GetItems<DevExpress.ExpressApp.Editors.PropertyEditor>(), x => Assert.Null(((Control)x.Control).Parent));
                 }
                 using (HeadlessApp app = db.Start())
                 {
