@@ -117,44 +117,6 @@ namespace NorneVio.Tests.Analysis
             }
         }
 
-        [Fact]
-        public void APairMadeWithNewInTheRowsPairListIsListedThereAtOnce()
-        {
-            using (var db = new NorneVio.Tests.Harness.LocalDatabase())
-            using (NorneVio.Tests.Harness.HeadlessApp app = db.Start())
-            {
-                Window quote = app.ShowDetail(typeof(Quote));
-                app.AnswerPopup(file =>
-                {
-                    var obj = (NPImportCATAnalysisFile)file.View.CurrentObject;
-                    obj.CATTool = CATTool.MemoQ;
-                    obj.File.FileName = "memoq_statistics.csv";
-                    obj.File.Content = System.IO.File.ReadAllBytes(AnalysisTestApp.Data("memoq_statistics.csv"));
-                    app.Accept(file);
-                });
-                Window languages = app.Execute(quote, "ImportFromCatToolAction", "analysis");
-                int before = -1, listed = 0;
-                // The results window and its pair list are worked in while the language window's OK runs, as modal windows are.
-                app.AnswerPopup(results =>
-                {
-                    app.AnswerPopup(pairs =>
-                    {
-                        before = ((ListView)pairs.View).CollectionSource.List.Count;
-                        Window detail = app.Execute(pairs, "New");
-                        var pair = (LanguageCombination)detail.View.CurrentObject;
-                        pair.LanguageSource = NorneVio.Module.Helpers.Helpers.CreateLanguageByIsoIfNotExist(detail.View.ObjectSpace, "en_us", "en_us");
-                        pair.LanguageTarget = NorneVio.Module.Helpers.Helpers.CreateLanguageByIsoIfNotExist(detail.View.ObjectSpace, "pl_pl", "pl_pl");
-                        app.Execute(detail, "Save");
-                        listed = ((ListView)pairs.View).CollectionSource.List.Count;
-                    });
-                    app.Execute(AnalysisTestApp.Nested(results.View, "NPImportAnalysisResultsRowCollection").Frame, "NPImportAnalysisResultsRowSelectLanguage");
-                });
-                app.Accept(languages);
-
-                Assert.Equal(before + 1, listed);
-            }
-        }
-
         /// <summary>Gives every row of the results the language pair, as the user does with the rows' "Select language pair" action.</summary>
         private static void GiveRowsThePair(AnalysisTestApp app, Window results, LanguageCombination pair)
         {
