@@ -1090,20 +1090,20 @@ namespace DevExpress.ExpressApp
             ActivateMainWindow(mainWindow);
         }
 
-        /// <summary>Activates the main window's controllers, shows the startup navigation item's view when no controller showed a view (in the main window or one of its own), then the modules' startup actions.</summary>
+        /// <summary>Runs the modules' startup actions, then activates the main window's controllers and shows the startup navigation item's view when no controller showed a view (in the main window or one of its own).</summary>
         protected void ActivateMainWindow(Window mainWindow)
         {
-            int shown = ShowViewStrategy.Windows.Count(x => x.View != null);
-            mainWindow.ActivateControllers();
-            if (mainWindow.View == null && ShowViewStrategy.Windows.Count(x => x.View != null) <= shown)
-            {
-                mainWindow.GetController<DevExpress.ExpressApp.SystemModule.ShowNavigationItemController>()?.ShowStartupNavigationItem();
-            }
             SplashScreen?.Stop();
             foreach (PopupWindowShowAction action in GetStartupActions())
             {
                 action.SetApplication(this);
                 action.DoExecute();
+            }
+            int shown = ShowViewStrategy.Windows.Count(x => x.View != null);
+            mainWindow.ActivateControllers();
+            if (mainWindow.View == null && ShowViewStrategy.Windows.Count(x => x.View != null) <= shown)
+            {
+                mainWindow.GetController<DevExpress.ExpressApp.SystemModule.ShowNavigationItemController>()?.ShowStartupNavigationItem();
             }
         }
 
@@ -1538,6 +1538,7 @@ namespace DevExpress.ExpressApp
                 return CreateListView(shortcut.ViewId, CreateCollectionSource(objectSpace, objectType, shortcut.ViewId), true);
             }
             object obj = null;
+            if (shortcut.ObjectKey == "@CurrentUserID") shortcut.ObjectKey = Convert.ToString(SecuritySystem.CurrentUserId, CultureInfo.InvariantCulture);
             if (!string.IsNullOrEmpty(shortcut.ObjectKey) && objectType != null)
             {
                 object key = shortcut.ObjectKey;

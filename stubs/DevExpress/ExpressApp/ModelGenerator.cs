@@ -18,7 +18,7 @@ namespace DevExpress.ExpressApp.Model.Core
     /// Builds the generated part of the application model from type information: a class node
     /// per business class with its default list, detail and lookup list views (columns, items
     /// and layout from the visible members), nested list views for collections, and navigation
-    /// items for [NavigationItem]/[DefaultClassOptions] classes.
+    /// items for [NavigationItem]/[DefaultClassOptions] classes (and My Details, with security).
     /// </summary>
     public static class ModelGenerator
     {
@@ -289,6 +289,13 @@ namespace DevExpress.ExpressApp.Model.Core
                 if (listView == null || items.FindChild(listView.Id) != null) continue;
                 items.AddGeneratedNode(typeof(IModelNavigationItem), listView.Id).SetGeneratedValue("View", listView);
             }
+            // With security (its user list is in the Default group), "My Details" opens the logged-on user's detail view.
+            ModelNode defaultItems = SecuritySystem.UserType != null ? groups.FindChild("Default")?.GetChildNode("Items", typeof(IModelNavigationItems)) : null;
+            if (defaultItems == null) return;
+            ModelNode myDetails = defaultItems.AddGeneratedNode(typeof(IModelNavigationItem), "MyDetails");
+            myDetails.SetGeneratedValue("View", application.BOModel.GetClass(SecuritySystem.UserType).DefaultDetailView);
+            myDetails.SetGeneratedValue("ObjectKey", "@CurrentUserID");
+            myDetails.SetGeneratedValue("Caption", "My Details");
         }
 
         private static void ApplyModelDefaults(ModelNode node, IEnumerable<ModelDefaultAttribute> defaults)

@@ -41,7 +41,8 @@ namespace DevExpress.Xpo
     /// table is read once, on first use; after that commits write through to it in one
     /// transaction and to the copy kept here, so a new session sees what others committed. A
     /// server database is shared with other program instances: there each session reads the
-    /// table anew on its first load, and integer keys come from the database's sequence XpoKeys.
+    /// table anew on its first load and on a record's reload, and integer keys come from the
+    /// database's sequence XpoKeys.
     /// </summary>
     internal sealed class ObjectStore
     {
@@ -208,6 +209,8 @@ namespace DevExpress.Xpo
             string data;
             lock (this)
             {
+                // Other instances on a server database may have saved it since the table was read.
+                if (provider is PostgreSqlConnectionProvider) loaded = false;
                 EnsureLoaded(provider);
                 Dictionary<string, string> ofType;
                 if (!rows.TryGetValue(parts[0], out ofType) || !ofType.TryGetValue(parts[1], out data)) return;

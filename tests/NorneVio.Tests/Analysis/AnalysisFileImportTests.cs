@@ -4,7 +4,8 @@
  * selector of files holding several languages, the results popup (ImportCatToolsResultsController:
  * fuzzy bands matched to the scheme's fuzzy types) and its OK, which writes the document's task lines
  * with their prices. One test per format: memoQ CSV, Trados Studio report, Trados Studio package,
- * Deja Vu CSV and Lionbridge Translation Workspace report.
+ * Deja Vu CSV and Lionbridge Translation Workspace report; and, in the program's own modal windows, a language
+ * pair made with New in the rows' pair window, listed there at once.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -115,6 +116,63 @@ namespace NorneVio.Tests.Analysis
                 Assert.Equal(0.10m, item.Price);
                 Assert.Equal(35.50m, quote.Amount);
             }
+        }
+
+        [Fact]
+        public void APairMadeWithNewInTheRowsPairWindowIsListedThereAtOnceAndGivenToTheQuote()
+        {
+            using (var db = new NorneVio.Tests.Harness.LocalDatabase())
+            using (NorneVio.Tests.Harness.HeadlessApp app = db.Start())
+            {
+                // The Windows program's windows: each popup a modal form over the one it was opened from, answered while shown.
+                app.ShowViewStrategy = new DevExpress.ExpressApp.Win.MdiShowViewStrategy(app);
+                Window quote = app.ShowDetail(typeof(Quote));
+                int before = -1, listed = -1;
+                Answer(app, file =>
+                {
+                    var obj = (NPImportCATAnalysisFile)file.View.CurrentObject;
+                    obj.CATTool = CATTool.MemoQ;
+                    obj.File.FileName = "memoq_statistics.csv";
+                    obj.File.Content = System.IO.File.ReadAllBytes(AnalysisTestApp.Data("memoq_statistics.csv"));
+                    app.Accept(file);
+                });
+                Answer(app, languages => app.Accept(languages));
+                Answer(app, results =>
+                {
+                    ListPropertyEditor rows = AnalysisTestApp.Nested(results.View, "NPImportAnalysisResultsRowCollection");
+                    app.Select(rows.Frame, rows.ListView.CollectionSource.List.Cast<object>().ToArray());
+                    app.Execute(rows.Frame, "NPImportAnalysisResultsRowSelectLanguage");
+                    app.Accept(results);
+                    // Rows left without a pair keep the window open: the user cancels it.
+                    if (app.Popup == results) app.Cancel();
+                });
+                Answer(app, pairs =>
+                {
+                    var grid = (DevExpress.ExpressApp.Win.Editors.GridListEditor)((ListView)pairs.View).Editor;
+                    before = grid.GridView.RowCount;
+                    app.Execute(pairs, "New");
+                    listed = grid.GridView.RowCount;
+                    pairs.View.CurrentObject = ((ListView)pairs.View).CollectionSource.List.Cast<LanguageCombination>().FirstOrDefault(x => x.Name == "Arabic => Afrikaans");
+                    app.Accept(pairs);
+                });
+                Answer(app, detail =>
+                {
+                    var pair = (LanguageCombination)detail.View.CurrentObject;
+                    pair.LanguageSource = detail.View.ObjectSpace.GetObjects<Language>().Single(x => x.Name == "Arabic");
+                    pair.LanguageTarget = detail.View.ObjectSpace.GetObjects<Language>().Single(x => x.Name == "Afrikaans");
+                    app.Accept(detail);
+                });
+                app.Execute(quote, "ImportFromCatToolAction", "analysis");
+
+                Assert.Equal(before + 1, listed);
+                Assert.Equal("Arabic => Afrikaans", ((Quote)quote.View.CurrentObject).QuoteItemCollection.Single().Language?.Name);
+            }
+        }
+
+        /// <summary>The next modal form shown gets the answer with its window, while it is shown.</summary>
+        private static void Answer(NorneVio.Tests.Harness.HeadlessApp app, System.Action<Window> answer)
+        {
+            app.Dialogs.AnswerForm(form => answer(app.ShowViewStrategy.Windows.Single(x => x.Form == form)));
         }
 
         /// <summary>Gives every row of the results the language pair, as the user does with the rows' "Select language pair" action.</summary>

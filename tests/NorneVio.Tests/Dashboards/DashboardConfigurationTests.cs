@@ -34,6 +34,19 @@ namespace NorneVio.Tests.Dashboards
             app.Accept();
         }
 
+        /// <summary>Opens the dashboard's configuration and its New widget popup with a balances widget begun.</summary>
+        private static DashboardItemEvvavo NewBalancesItem(HeadlessApp app, string dashboardId, out Window dashboard, out Window configuration)
+        {
+            dashboard = DashboardsTestData.Dashboard(app, dashboardId);
+            configuration = app.Execute(dashboard, "DashboardManageAction");
+            DashboardsTestData.Rows(configuration);
+            Window popup = app.Execute(configuration, "ManageDashboardNew");
+            var item = (DashboardItemEvvavo)popup.View.CurrentObject;
+            item.Caption = "Balances";
+            item.EntityType = item.EntityTypes.Single(x => x.FullName == typeof(DashboardBalance).FullName);
+            return item;
+        }
+
         [Fact]
         public void NewGroupAndWidgetAppearOnTheDashboardAfterApplying()
         {
@@ -75,13 +88,7 @@ namespace NorneVio.Tests.Dashboards
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Window dashboard = DashboardsTestData.Dashboard(app, "Dashboard");
-                Window configuration = app.Execute(dashboard, "DashboardManageAction");
-                DashboardsTestData.Rows(configuration);
-                Window popup = app.Execute(configuration, "ManageDashboardNew");
-                var item = (DashboardItemEvvavo)popup.View.CurrentObject;
-                item.Caption = "Balances";
-                item.EntityType = item.EntityTypes.Single(x => x.FullName == typeof(DashboardBalance).FullName);
+                DashboardItemEvvavo item = NewBalancesItem(app, "Dashboard", out Window dashboard, out Window configuration);
                 item.ViewName = item.AvailableViews.First();
                 Assert.Equal("Widgets", item.ParentGroup.Caption);
                 app.Accept();
@@ -98,13 +105,7 @@ namespace NorneVio.Tests.Dashboards
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Window dashboard = DashboardsTestData.Dashboard(app, "DashboardMy1");
-                Window configuration = app.Execute(dashboard, "DashboardManageAction");
-                DashboardsTestData.Rows(configuration);
-                Window popup = app.Execute(configuration, "ManageDashboardNew");
-                var item = (DashboardItemEvvavo)popup.View.CurrentObject;
-                item.Caption = "Balances";
-                item.EntityType = item.EntityTypes.Single(x => x.FullName == typeof(DashboardBalance).FullName);
+                DashboardItemEvvavo item = NewBalancesItem(app, "DashboardMy1", out _, out Window configuration);
                 item.ParentGroup = item.AvailableGroups.Single(x => x.Caption == "Root");
                 app.Accept();
 

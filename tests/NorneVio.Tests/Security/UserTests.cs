@@ -5,7 +5,8 @@
  * as a new vendor (RegisterUserParameters on the logon window) is switched off by
  * ManageUsersOnLogonController in the Windows client, so its processing is run directly: it makes a
  * Vendor user with a candidate freelancer and notifies the staff. A password Admin resets on a user
- * must be changed at the user's next logon; the user then changes it again with Change My Password.
+ * must be changed at the user's next logon; the user then changes it again with Change My Password
+ * on their own record, opened from My Details.
  */
 using System.Linq;
 using DevExpress.Data.Filtering;
@@ -135,7 +136,7 @@ namespace NorneVio.Tests.Security
                     app.LogonPasswords.Add("mine");
                     app.Setup();
                     app.Start();
-                    Window change = app.Execute(app.ShowDetail(SecuritySystem.CurrentUser), "ChangePasswordByUser");
+                    Window change = app.Execute(app.Execute(app.MainWindow, "ShowNavigationItem", "MyDetails"), "ChangePasswordByUser");
                     var parameters = (ChangePasswordParameters)change.View.CurrentObject;
                     parameters.OldPassword = "mine";
                     parameters.NewPassword = parameters.ConfirmPassword = SecurityTestApp.Password;

@@ -130,6 +130,19 @@ namespace NorneVio.Tests.Start
                         foreach (HeadlessApp app in new[] { first, second })
                             using (IObjectSpace os = app.CreateObjectSpace(typeof(AppSetting)))
                                 Assert.Equal(new[] { "first", "second" }, os.GetObjects<AppSetting>().Select(x => x.ParameterName).Where(x => x == "first" || x == "second").OrderBy(x => x));
+
+                        // A record reloaded in an object space the second instance keeps open takes what the first saved since.
+                        using (IObjectSpace os = first.CreateObjectSpace(typeof(AppSetting)))
+                        {
+                            // As the program saves a setting: its values are plain properties, so Save marks it changed.
+                            AppSetting changed = os.GetObjects<AppSetting>().Single(x => x.ParameterName == "second");
+                            changed.ValueString = "changed by the first";
+                            changed.Save();
+                            os.CommitChanges();
+                        }
+                        AppSetting kept = spaces[1].GetObjects<AppSetting>().Single(x => x.ParameterName == "second");
+                        spaces[1].ReloadObject(kept);
+                        Assert.Equal("changed by the first", kept.ValueString);
                     }
                 }
             }
