@@ -55,7 +55,6 @@ namespace NorneVio.Module.Resources
                     + "Weighted volume: {AssignmentWeightedVolume}<br/>"
                     + "Deadline: {AssignmentDeadline}</p>"
                     + "<p>Please let us know whether you can take it. You can also accept it here: {AssignmentURL}</p>"
-                    + "<p>{AdditionalText}</p>"
                     + "<p>Best regards,<br/>{SenderFirstName} {SenderLastName}<br/>{UserCompany}</p>";
             }
         }

@@ -334,6 +334,45 @@ namespace NorneVio.Module.Win.Controls
             e.ThrowException = false;
         }
 
+        private void Grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            // Mono's combo box cells show the raw value (a Guid or a WorkingType); show the
+            // mapped record's name instead, as the choices list it.
+            if (e.Value is Guid)
+            {
+                e.Value = (sender == gridUnits ? unitChoices : taxChoices).FirstOrDefault(x => x.Key == (Guid)e.Value).Value;
+                e.FormattingApplied = true;
+            }
+            else if (e.Value is WorkingType)
+            {
+                e.Value = ((WorkingType)e.Value).Name;
+                e.FormattingApplied = true;
+            }
+        }
+
+        /// <summary>
+        /// Mapping cell. Mono's combo box cell keeps the choices it was made with, doesn't select the
+        /// cell's choice when editing starts and hands the picked choice's text to the row; this one
+        /// lists the column's choices, opens on the cell's choice and hands the picked choice's value
+        /// (ValueMember, or the item itself).
+        /// </summary>
+        private class ChoiceCell : DataGridViewComboBoxCell
+        {
+            public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+            {
+                DataSource = ((DataGridViewComboBoxColumn)OwningColumn).DataSource;
+                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+                ComboBox comboBox = (ComboBox)DataGridView.EditingControl;
+                comboBox.SelectedIndex = comboBox.FindStringExact(Convert.ToString(initialFormattedValue));
+            }
+
+            public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+            {
+                object item = ((System.Collections.IList)DataSource).Cast<object>().FirstOrDefault(x => Equals(Convert.ToString(TypeDescriptor.GetProperties(x)[DisplayMember].GetValue(x)), formattedValue));
+                return item == null || string.IsNullOrEmpty(ValueMember) ? item : TypeDescriptor.GetProperties(item)[ValueMember].GetValue(item);
+            }
+        }
+
         private static DataGridView CreateGrid()
         {
             DataGridView grid = new DataGridView();
@@ -372,6 +411,7 @@ namespace NorneVio.Module.Win.Controls
             labelInfo.Text = "Open a TO3000 database file to read its units, taxes and services.";
 
             columnUnitTarget = new DataGridViewComboBoxColumn();
+            columnUnitTarget.CellTemplate = new ChoiceCell();
             columnUnitTarget.DataPropertyName = "Id";
             columnUnitTarget.HeaderText = "Unit in this program";
             columnUnitTarget.ValueMember = "Key";
@@ -379,8 +419,10 @@ namespace NorneVio.Module.Win.Controls
             columnUnitTarget.Width = 220;
             gridUnits.Columns.AddRange(new DataGridViewColumn[] { TextColumn("UnitId", "TO3000 id", 90), TextColumn("Name", "TO3000 unit", 200), columnUnitTarget });
             gridUnits.DataError += Grid_DataError;
+            gridUnits.CellFormatting += Grid_CellFormatting;
 
             columnTaxTarget = new DataGridViewComboBoxColumn();
+            columnTaxTarget.CellTemplate = new ChoiceCell();
             columnTaxTarget.DataPropertyName = "Id";
             columnTaxTarget.HeaderText = "Tax in this program";
             columnTaxTarget.ValueMember = "Key";
@@ -388,14 +430,17 @@ namespace NorneVio.Module.Win.Controls
             columnTaxTarget.Width = 220;
             gridTaxes.Columns.AddRange(new DataGridViewColumn[] { TextColumn("TaxId", "TO3000 id", 90), TextColumn("Name", "TO3000 tax", 200), TextColumn("Value", "Rate", 70), columnTaxTarget });
             gridTaxes.DataError += Grid_DataError;
+            gridTaxes.CellFormatting += Grid_CellFormatting;
 
             columnServiceWorkType = new DataGridViewComboBoxColumn();
+            columnServiceWorkType.CellTemplate = new ChoiceCell();
             columnServiceWorkType.DataPropertyName = "WorkType";
             columnServiceWorkType.HeaderText = "Work type";
             columnServiceWorkType.DisplayMember = "Name";
             columnServiceWorkType.Width = 220;
             gridServices.Columns.AddRange(new DataGridViewColumn[] { TextColumn("ServiceId", "TO3000 id", 90), TextColumn("Name", "TO3000 service", 200), TextColumn("ParentName", "Parent service", 160), columnServiceWorkType });
             gridServices.DataError += Grid_DataError;
+            gridServices.CellFormatting += Grid_CellFormatting;
 
             TabPage pageUnits = new TabPage("Units");
             pageUnits.Controls.Add(gridUnits);

@@ -54,7 +54,7 @@ namespace NorneVio.Module.Win.Editors
                 // ending the list.
                 try
                 {
-                    if (cInfo.LCID != 127 && (cInfo.CultureTypes & CultureTypes.NeutralCultures) != CultureTypes.NeutralCultures)
+                    if (cInfo.LCID != 127 && !cInfo.IsNeutralCulture)
                     {
                         lst.Add(cInfo.Name);
                     }

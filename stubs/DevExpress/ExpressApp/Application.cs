@@ -1128,11 +1128,11 @@ namespace DevExpress.ExpressApp
             return args.Controllers;
         }
 
-        /// <summary>Saves the model changes and closes every window.</summary>
+        /// <summary>Closes every window (their views save their models) and saves the model changes.</summary>
         public virtual void Exit()
         {
-            if (model != null) SaveModelChanges();
             CloseWindows();
+            if (model != null) SaveModelChanges();
         }
 
         private void CloseWindows()

@@ -576,11 +576,12 @@ namespace DevExpress.ExpressApp
             return SetView(view, updateControllers, sourceFrame, true);
         }
 
-        /// <summary>Shows another view; the old view is disposed when disposeOldView is true.</summary>
+        /// <summary>Shows another view; the old view's model is saved, and the old view is disposed when disposeOldView is true.</summary>
         public virtual bool SetView(View view, bool updateControllers, Frame sourceFrame, bool disposeOldView)
         {
             if (this.view == view) return true;
             View oldView = this.view;
+            if (oldView != null && !oldView.IsClosing && !oldView.IsDisposed) oldView.SaveModel();
             ViewChanging?.Invoke(this, new ViewChangingEventArgs(view));
             this.view = view;
             if (updateControllers)

@@ -261,6 +261,7 @@ namespace DevExpress.ExpressApp
             Closing?.Invoke(this, args);
             if (args.Cancel) return false;
             IsClosing = true;
+            SaveModel();
             Closed?.Invoke(this, EventArgs.Empty);
             if (needDispose) Dispose();
             return true;

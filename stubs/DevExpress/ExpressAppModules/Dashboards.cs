@@ -346,7 +346,6 @@ namespace DevExpress.ExpressApp.SystemModule
                 var data = (DevExpress.Persistent.Base.IDashboardData)objectSpace.CreateObject(dataType);
                 data.Title = DevExpress.ExpressApp.Dashboards.Win.DashboardDesignerManager.TitleOf(xml, "New Dashboard");
                 data.Content = xml;
-                data.SynchronizeTitle = true;
                 objectSpace.CommitChanges();
             }
             View.ObjectSpace.Refresh();

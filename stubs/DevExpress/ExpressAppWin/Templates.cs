@@ -104,6 +104,13 @@ namespace DevExpress.ExpressApp.Win.Templates
             menu.Show(this, new System.Drawing.Point(OverflowButton.Bounds.Right, OverflowButton.Bounds.Bottom), ToolStripDropDownDirection.BelowLeft);
         }
 
+        /// <summary>A press goes to the item under the pointer: Mono's strip presses the item the pointer last moved onto, which a rebuild under the resting pointer removed (or none, when the pointer came while a dialog was open).</summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            base.OnMouseDown(e);
+        }
+
         /// <summary>Raised after the items were made again.</summary>
         public event EventHandler Rebuilt;
 

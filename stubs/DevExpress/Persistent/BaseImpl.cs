@@ -258,7 +258,7 @@ namespace DevExpress.Persistent.BaseImpl
     {
         string title;
         string content;
-        bool synchronizeTitle;
+        bool synchronizeTitle = true;
 
         public DashboardData(Session session) : base(session) { }
 

@@ -1143,7 +1143,8 @@ namespace DevExpress.XtraGrid.Views.Base
             WatchRowObjects();
             if (!ReferenceEquals(activeFilterCriteria, null) && !emptiedByFilter) { ApplyActiveFilter(true); }
             ApplyRowHeights();
-            if (!layoutRaised)
+            // The first layout is the grid's binding once it is on screen (has a handle), after the view's controllers set it up.
+            if (!layoutRaised && ((DataGridView)sender).IsHandleCreated)
             {
                 layoutRaised = true;
                 Layout?.Invoke(this, EventArgs.Empty);

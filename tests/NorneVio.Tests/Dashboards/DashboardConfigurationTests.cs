@@ -3,7 +3,8 @@
  * DashboardItemEvvavo list of DashboardConfigurationListController): a new coloured group and a
  * widget in it are applied to the application model, and the dashboard shows them when the list
  * closes; a widget added to the main dashboard as it comes on a fresh database goes into its group;
- * a widget's list opens in full screen (DashboardFullScreenController).
+ * a group holding one widget reads back as that group and applies again; a cancelled new widget
+ * leaves the configuration as it was; a widget's list opens in full screen (DashboardFullScreenController).
  */
 using System;
 using System.Linq;
@@ -55,13 +56,7 @@ namespace NorneVio.Tests.Dashboards
             {
                 DashboardsTestData.SavedJob(app, "Acme", 2000, 0.12m, DateTime.Today, DateTime.Today.AddDays(3));
                 Window dashboard = DashboardsTestData.Dashboard(app, "DashboardMy1");
-                Window configuration = app.Execute(dashboard, "DashboardManageAction");
-                DashboardsTestData.Rows(configuration);
-
-                app.Select(configuration, ((ListView)configuration.View).CollectionSource.List.Cast<DashboardItemEvvavo>().Single(x => x.ID == "root"));
-                Window groupPopup = app.Execute(configuration, "ManageDashboardNewGroup");
-                ((DashboardItemEvvavo)groupPopup.View.CurrentObject).Caption = "Money";
-                app.Accept();
+                Window configuration = DashboardsTestData.ConfigurationWithNewGroup(app, dashboard, "Money");
                 NewWidget(app, configuration, "Balances", typeof(DashboardBalance).FullName, "Money", System.Drawing.Color.Green);
                 NewWidget(app, configuration, "Earnings", "Earnings chart", "Root", System.Drawing.Color.Empty);
                 app.Execute(configuration, "ManageDashboardApplyChanges");
@@ -96,6 +91,47 @@ namespace NorneVio.Tests.Dashboards
                 configuration.Close();
 
                 Assert.Equal("Balances", ((DashboardView)dashboard.View).GetItems<DashboardViewItem>().Single().Caption);
+            }
+        }
+
+        [Fact]
+        public void AGroupHoldingOneWidgetReadsBackAsThatGroupAndAppliesAgain()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window dashboard = DashboardsTestData.Dashboard(app, "DashboardMy1");
+                Window configuration = DashboardsTestData.ConfigurationWithNewGroup(app, dashboard, "Team");
+                NewWidget(app, configuration, "Balances", typeof(DashboardBalance).FullName, "Team", System.Drawing.Color.Empty);
+                app.Execute(configuration, "ManageDashboardApplyChanges");
+                configuration.Close();
+
+                configuration = app.Execute(dashboard, "DashboardManageAction");
+                DashboardItemEvvavo team = DashboardsTestData.Rows(configuration).Cast<DashboardItemEvvavo>().Single(x => x.IsGroup && x.ID != "root");
+                Assert.Equal("Team", team.Caption);
+                Assert.Equal("Balances", team.NestedElements.Single().Caption);
+                app.Execute(configuration, "ManageDashboardApplyChanges");
+                configuration.Close();
+                dashboard.View.CreateControls();
+                Assert.Empty(app.Exceptions);
+                Assert.Equal("Balances", ((DashboardView)dashboard.View).GetItems<DashboardViewItem>().Single().Caption);
+            }
+        }
+
+        [Fact]
+        public void CancelledNewWidgetLeavesTheConfigurationAsItWas()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                DashboardItemEvvavo item = NewBalancesItem(app, "Dashboard", out _, out Window configuration);
+                DashboardItemEvvavo widgets = item.ParentGroup;
+                app.Cancel();
+
+                Assert.Empty(widgets.NestedElements);
+                app.Execute(configuration, "ManageDashboardApplyChanges");
+                Assert.Contains("The dashboard changes were applied.", app.Messages);
+                Assert.Empty(((IModelDashboardView)app.Model.Views["Dashboard"]).Items);
             }
         }
 

@@ -3,17 +3,22 @@
  * saved posts its ledger (RegEarning) and customer register (RegMutualExchange) rows, and the
  * widgets' lists compute their figures from them (balance per customer and currency, earnings per
  * month in a chosen currency, the global book and the registers, whose rows open their document).
+ * A group folded on the dashboard is folded again at the next start (DashboardControllerWin keeps it
+ * in the model when the dashboard closes).
  */
 using System;
 using System.Collections;
 using System.Linq;
 using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Model;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.NonPersistent;
+using NorneVio.Module.BusinessObjects.NonPersistent.Dashboard;
 using NorneVio.Module.BusinessObjects.Other;
 using NorneVio.Module.BusinessObjects.Reg;
 using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Module.Win.Extenders;
 using NorneVio.Tests.Harness;
 using Xunit;
 
@@ -84,6 +89,29 @@ namespace NorneVio.Tests.Dashboards
                 var again = new NorneVio.Module.Win.Controls.DashboardNotepad();
                 again.CreateControl();
                 Assert.Contains("Call Acme about the glossary", Descendants(again).OfType<System.Windows.Forms.RichTextBox>().First().Text);
+            }
+        }
+
+        [Fact]
+        public void FoldedGroupIsFoldedAgainAfterTheDashboardClosesAndTheProgramEnds()
+        {
+            using (var db = new LocalDatabase())
+            {
+                using (HeadlessApp app = db.Start())
+                {
+                    Window dashboard = DashboardsTestData.Dashboard(app, "Dashboard");
+                    Window configuration = DashboardsTestData.ConfigurationWithNewGroup(app, dashboard, "Money");
+                    app.Execute(configuration, "ManageDashboardApplyChanges");
+                    configuration.Close();
+                    dashboard.View.CreateControls();
+                    ((DevExpress.ExpressApp.Win.Layout.WinLayoutManager)((DashboardView)dashboard.View).LayoutManager).Container.Items.OfType<DevExpress.XtraLayout.LayoutGroup>().Single(x => x.Text == "Money").Expanded = false;
+                    dashboard.Close();
+                }
+                using (HeadlessApp app = db.Start())
+                {
+                    var money = ((IModelDashboardView)app.Model.Views["Dashboard"]).Layout.OfType<IModelLayoutGroup>().Single().OfType<IModelLayoutGroup>().Single(x => x.Caption == "Money");
+                    Assert.False(((IModelWinLayoutGroupExtender)money).Expanded);
+                }
             }
         }
 

@@ -9,6 +9,7 @@ using System.Linq;
 using DevExpress.ExpressApp;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Enums;
+using NorneVio.Module.BusinessObjects.NonPersistent.Dashboard;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Tests.Harness;
 
@@ -66,6 +67,16 @@ namespace NorneVio.Tests.Dashboards
         {
             IObjectSpace os = app.CreateObjectSpace();
             return app.Show(app.CreateDashboardView(os, id, true));
+        }
+
+        /// <summary>Opens the dashboard's configuration and makes a group of the caption under Root; returns the configuration.</summary>
+        public static Window ConfigurationWithNewGroup(HeadlessApp app, Window dashboard, string caption)
+        {
+            Window configuration = app.Execute(dashboard, "DashboardManageAction");
+            app.Select(configuration, Rows(configuration).Cast<DashboardItemEvvavo>().Single(x => x.ID == "root"));
+            ((DashboardItemEvvavo)app.Execute(configuration, "ManageDashboardNewGroup").View.CurrentObject).Caption = caption;
+            app.Accept();
+            return configuration;
         }
     }
 }

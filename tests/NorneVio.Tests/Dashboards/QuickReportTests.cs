@@ -84,6 +84,26 @@ namespace NorneVio.Tests.Dashboards
             }
         }
 
+        [Fact]
+        public void QuickReportMadeWithNewKeepsItsDesignedTitleInTheList()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window list = app.ShowList<DashboardData>();
+                list.View.CreateControls();
+                Window detail = app.Execute(list, "New");
+                Drive(app, (DevExpress.ExpressApp.Actions.SimpleAction)detail.GetController<WinShowDashboardDesignerController>().ShowDesignerAction,
+                    () => Click("DashboardDesignerForm", "TitleBox", "Jobs by volume", "NewDataSource"),
+                    () => Pick("DataSourceWizard", "Types", x => ((Type)x).Name == "TranslationJobDetail") && Click("DataSourceWizard", null, null, "Next"),
+                    () => Click("DataSourceWizard", null, null, "Next"),
+                    () => Click("DashboardDesignerForm", null, null, "Save"));
+
+                list.View.ObjectSpace.Refresh();
+                Assert.Contains("Jobs by volume", DashboardsTestData.Rows(list).Cast<DashboardData>().Select(x => x.Title));
+            }
+        }
+
         /// <summary>Executes the action while the steps drive the modal designer and wizard as the user does, one per tick.</summary>
         private static void Drive(HeadlessApp app, DevExpress.ExpressApp.Actions.SimpleAction action, params Func<bool>[] steps)
         {

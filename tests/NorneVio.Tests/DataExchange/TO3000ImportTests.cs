@@ -9,6 +9,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using DevExpress.ExpressApp;
 using FirebirdSql.Data.FirebirdClient;
 using NorneVio.Module.BusinessObjects.Spr;
@@ -64,6 +65,37 @@ namespace NorneVio.Tests.DataExchange
             return file;
         }
 
+        /// <summary>Opens the dashboard from its navigation item, as the user does, and the database in it; returns its window.</summary>
+        private static Window OpenDatabase(HeadlessApp app, string file)
+        {
+            app.Execute(app.MainWindow, "ShowNavigationItem", "ImportTO3000");
+            Window window = app.ShowViewStrategy.Windows.Last(x => x.View?.Id == "ImportTO3000");
+            // As the Windows Forms layout does when it shows the dashboard: the item's control, then the view's.
+            ((DashboardView)window.View).FindItem("ImportTO3000").CreateControl();
+            window.View.CreateControls();
+            app.AnswerFile(file);
+            app.Execute(window, "ImportTO3000OpenDatabaseFile");
+            return window;
+        }
+
+        [Fact]
+        public void TO3000MappingGridsShowTheNamesOfTheMappedRecords()
+        {
+            string file = MakeDatabase();
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                var control = (Control)((DashboardView)OpenDatabase(app, file).View).FindItem("ImportTO3000").Control;
+                // The last column of each grid (units, taxes, services) shows what the row maps to.
+                string[][] shown = control.Controls.OfType<TabControl>().Single().TabPages.Cast<TabPage>()
+                    .Select(p => p.Controls.OfType<DataGridView>().Single())
+                    .Select(g => g.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[g.Columns.Count - 1].FormattedValue).ToArray()).ToArray();
+                Assert.Equal(new[] { "Words", "Hours", "(create new)" }, shown[0]);
+                Assert.Equal(new[] { "(create new)", "(create new)" }, shown[1]);
+                Assert.Equal(new[] { "Translation", "Translation", "" }, shown[2]);
+            }
+        }
+
         [Fact]
         public void TO3000DatabaseImportCreatesTheUnitsTaxesAndWorkTypesThatHaveNoMatch()
         {
@@ -80,15 +112,7 @@ namespace NorneVio.Tests.DataExchange
                     vat.Rate = 22;
                     setup.CommitChanges();
                 }
-                // The dashboard is opened from its navigation item, as the user does.
-                app.Execute(app.MainWindow, "ShowNavigationItem", "ImportTO3000");
-                Window window = app.ShowViewStrategy.Windows.Last(x => x.View?.Id == "ImportTO3000");
-                // As the Windows Forms layout does when it shows the dashboard: the item's control, then the view's.
-                ((DashboardView)window.View).FindItem("ImportTO3000").CreateControl();
-                window.View.CreateControls();
-
-                app.AnswerFile(file);
-                app.Execute(window, "ImportTO3000OpenDatabaseFile");
+                Window window = OpenDatabase(app, file);
                 app.Execute(window, "ImportTO3000BeginImport");
 
                 Assert.Equal("Import finished. Created 1 unit(s), 1 tax(es) and 1 work type(s).", app.Messages.Last());
@@ -101,6 +125,27 @@ namespace NorneVio.Tests.DataExchange
                     Assert.Single(check.GetObjects<WorkingType>(), x => x.Name == "Translation");
                     Assert.Equal("Hours", check.GetObjects<WorkingType>().Single(x => x.Name == "Subtitling").DefaultUnit.Name);
                 }
+            }
+        }
+
+        [Fact]
+        public void TO3000ImportUsesTheMappingPickedInTheGrid()
+        {
+            string file = MakeDatabase();
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window window = OpenDatabase(app, file);
+                app.Execute(window, "ImportTO3000BeginImport");
+                var control = (Control)((DashboardView)window.View).FindItem("ImportTO3000").Control;
+                DataGridView units = control.Controls.OfType<TabControl>().Single().TabPages[0].Controls.OfType<DataGridView>().Single();
+                // The user enters the cell of "pages" (now the unit just made) and leaves it, then picks "(create new)" for "hours" (Hours).
+                units.CurrentCell = units.Rows[2].Cells[2];
+                units.CurrentCell = units.Rows[1].Cells[2];
+                ((ComboBox)units.EditingControl).SelectedIndex = ((ComboBox)units.EditingControl).FindStringExact("(create new)");
+                app.Execute(window, "ImportTO3000BeginImport");
+
+                Assert.Equal("Import finished. Created 1 unit(s), 0 tax(es) and 0 work type(s).", app.Messages.Last());
             }
         }
     }

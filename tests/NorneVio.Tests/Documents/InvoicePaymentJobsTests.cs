@@ -87,6 +87,31 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void InvoicedJobIsOwedOnceUnderOperationBasedAccounting()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window detail = DocumentsTestData.NewJobOf(app, "Acme");
+                var job = (TranslationJob)detail.View.CurrentObject;
+                job.Status = ProjectStatus.Sent;
+                TranslationJobDetail task = detail.View.ObjectSpace.CreateObject<TranslationJobDetail>();
+                task.TranslationProject = job;
+                task.Quantity = 1000;
+                task.Rate = 0.1m;
+                app.Execute(detail, "Save");
+                Window shown = app.Execute(DocumentsTestData.ListWith<TranslationJob>(app, job.Id), "JobCreateInvoiceAction", "simple");
+                app.Execute(shown, "Save");
+
+                // The saved job (100) posts its amount, its invoice only what it adds: 100 owed, not 200.
+                Window list = app.ShowList<DashboardBalance>();
+                list.View.CreateControls();
+                var balance = ((ListView)list.View).CollectionSource.List.Cast<DashboardBalance>().Single();
+                Assert.Equal(100m, balance.Amount);
+            }
+        }
+
+        [Fact]
         public void CreateInvoiceRefusesJobsOfTwoCustomers()
         {
             using (var db = new LocalDatabase())

@@ -18,6 +18,7 @@ using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Enums;
 using NorneVio.Module.BusinessObjects.Spr;
+using NorneVio.Module.Helpers;
 using NorneVio.Tests.Harness;
 using Xunit;
 using ListView = DevExpress.ExpressApp.ListView;
@@ -328,7 +329,16 @@ namespace NorneVio.Tests.Documents
                 line.Invoice = invoice;
                 line.Quantity = 2;
                 line.Price = 60;
-                app.Execute(detail, "Save");
+                // Invoice-based accounting: the invoice, not a job, charges the customer its amount.
+                SessionParametersUser.EarningAccountingMethod = EarningAccountingMethod.InvoiceBased;
+                try
+                {
+                    app.Execute(detail, "Save");
+                }
+                finally
+                {
+                    SessionParametersUser.EarningAccountingMethod = EarningAccountingMethod.JobBased;
+                }
 
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
                 {

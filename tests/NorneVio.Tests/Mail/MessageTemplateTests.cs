@@ -62,11 +62,12 @@ namespace NorneVio.Tests.Mail
 
         /// <summary>
         /// Seeding twice adds nothing; each seeded template names only variables FillParameters fills (emptied when the
-        /// record is missing; the program always has its User). The job offer is left out: its {AdditionalText} is filled by the assignment action.
+        /// record is missing; the program always has its User).
         /// </summary>
         [Theory]
         [InlineData("Purchase order")]
         [InlineData("Invoice")]
+        [InlineData("Job offer")]
         [InlineData("Login details")]
         [InlineData("Payment reminder")]
         [InlineData("Quote")]

@@ -1,6 +1,6 @@
 /*
  * Reference data lists: replacing every link to an entry by another entry, the work-field
- * categories, read-only lookup lists and cloning a record.
+ * categories, read-only lookup lists, a list's saved focused row and cloning a record.
  */
 using System;
 using System.Linq;
@@ -74,6 +74,26 @@ namespace NorneVio.Tests.ReferenceData
 
                 Window list = app.ShowList<Currency>();
                 Assert.True(((ListView)list.View).Editor.AllowEdit);
+            }
+        }
+
+        [Fact]
+        public void AListThatSavesItsStateFocusesTheSameRowWhenOpenedAgain()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                ((NorneVio.Module.ModelExtenders.IModelExtenderListState)app.Model.Views["Language_ListView"]).SaveListState = true;
+                Window list = app.ShowList<Language>();
+                list.View.CreateControls();
+                app.Select(list, ((ListView)list.View).CollectionSource.List[1]);
+                list.Close();
+
+                list = app.ShowList<Language>();
+                list.View.CreateControls();
+                var grid = (DevExpress.ExpressApp.Win.Editors.GridListEditor)((ListView)list.View).Editor;
+                grid.Grid.CreateControl();               // the list as it comes on screen
+                Assert.Equal(1, grid.GridView.FocusedRowHandle);
             }
         }
 

@@ -41,6 +41,19 @@ namespace NorneVio.Tests.ReferenceData
         }
 
         [Fact]
+        public void LocaleDropDownOffersTheSpecificCultures()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                var view = (DetailView)app.Execute(app.MainWindow, "SetPrefferedCultureAction").View;
+                view.CreateControls();
+                var culture = (DevExpress.XtraEditors.ComboBoxEdit)((DevExpress.ExpressApp.Editors.PropertyEditor)view.FindItem("Culture")).Control;
+                Assert.Contains("de-DE", culture.Properties.Items);
+            }
+        }
+
+        [Fact]
         public void ChosenLocaleIsKeptAndUsedForFormatting()
         {
             using (var db = new LocalDatabase())

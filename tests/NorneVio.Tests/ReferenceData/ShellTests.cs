@@ -255,6 +255,45 @@ namespace NorneVio.Tests.ReferenceData
             }
         }
 
+        [Fact]
+        public void AToolbarClickRunsItsActionAfterTheToolbarWasMadeAgainUnderTheRestingPointer()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid id;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
+                {
+                    id = CustomerContractorTests.Make(os, "Acme", null).Id;
+                    os.CommitChanges();
+                }
+                // The record's document form in the Windows program; the pointer rests on its Save button.
+                app.ShowViewStrategy = new DevExpress.ExpressApp.Win.MdiShowViewStrategy(app);
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(Customer)).GetObjectByKey<Customer>(id));
+                using (var form = (DevExpress.ExpressApp.Win.Templates.Ribbon.DetailRibbonFormV2)((DevExpress.ExpressApp.Win.WinWindow)detail).Form)
+                {
+                    form.Show();
+                    ToolStrip toolbar = form.ViewPanel.Toolbar;
+                    System.Drawing.Rectangle save = toolbar.Items.Cast<ToolStripItem>().Single(x => x.Text == "Save").Bounds;
+                    Mouse(toolbar, 0x200, save);
+                    // An edit typed meanwhile changes the actions, so the toolbar is made again under the pointer; then the click.
+                    ((Customer)detail.View.CurrentObject).Name = "Acme Ltd";
+                    Application.DoEvents();
+                    Mouse(toolbar, 0x201, save);
+                    Mouse(toolbar, 0x202, save);
+                    Assert.False(detail.View.ObjectSpace.IsModified);
+                }
+            }
+        }
+
+        /// <summary>A mouse message (move, left press, left release) at the middle of the place, as the system sends it to the control.</summary>
+        private static void Mouse(Control control, int message, System.Drawing.Rectangle place)
+        {
+            IntPtr at = (IntPtr)(((place.Y + place.Height / 2) << 16) | (place.X + place.Width / 2));
+            typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(control, new object[] { Message.Create(control.Handle, message, (IntPtr)(message == 0x201 ? 1 : 0), at) });
+        }
+
         /// <summary>A document's form as the main form holds it: it shows one view.</summary>
         private sealed class DocumentForm : Form, DevExpress.ExpressApp.Templates.IViewHolder
         {

@@ -965,9 +965,10 @@ namespace NorneVio.Module.BusinessObjects.Doc
                     RegEarningCollection.Add(regEarnings);
                 }
 
-                // Under any other accounting method the customer is charged the full Amount as a
-                // negative mutual-exchange entry, in both invoice and base currency.
-                if (SessionParametersUser.EarningAccountingMethod != EarningAccountingMethod.InvoiceBased)
+                // Under any method but operation-based the customer is charged the full Amount as a
+                // negative mutual-exchange entry, in both invoice and base currency. Under
+                // operation-based accounting the jobs have charged the net, so only the rest is added.
+                if (SessionParametersUser.EarningAccountingMethod != EarningAccountingMethod.JobBased)
                 {
                     RegMutualExchange regMutualExchange = new RegMutualExchange(this.Session)
                     {
@@ -982,7 +983,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                     };
                     RegMutualExchangeCollection.Add(regMutualExchange);
                 }
-                else if (SessionParametersUser.EarningAccountingMethod == EarningAccountingMethod.InvoiceBased && Amount - AmountDetails > 0)
+                else if (SessionParametersUser.EarningAccountingMethod == EarningAccountingMethod.JobBased && Amount - AmountDetails > 0)
                 {
                     decimal amount = Amount - AmountDetails;
                     decimal amountBase = amount;

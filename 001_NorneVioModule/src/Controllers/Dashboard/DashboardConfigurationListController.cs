@@ -213,7 +213,8 @@ namespace NorneVio.Module.Controllers.Dashboard
 		/// nested groups; Index restarts at 1 on each level. A group with a single view item is
 		/// unwrapped into that widget and takes the group's RelativeSize, matching the one-widget
 		/// "Gr" groups that ProcessItems writes. A group with a single child group is skipped, and
-		/// that child becomes the entry. Empty groups are ignored.
+		/// that child becomes the entry, unless that child is a widget's own group: then the group
+		/// itself is the entry. Empty groups are ignored.
 		/// </summary>
 		private void ParseLayout(IModelLayoutGroup layout, BindingList<DashboardItemEvvavo> resultingSet, DashboardItemEvvavo root, BindingList<DashboardItemEvvavo> allGroups)
 		{
@@ -266,6 +267,10 @@ namespace NorneVio.Module.Controllers.Dashboard
 						else if (subItem != null && subItem is IModelLayoutGroup)
 						{
 							IModelLayoutGroup groupItem = (IModelLayoutGroup)subItem;
+							if (groupItem.NodeCount == 1 && groupItem.FirstOrDefault() is IModelLayoutViewItem)
+							{
+								groupItem = group;
+							}
 							DashboardItemEvvavo dbItem = new DashboardItemEvvavo(ObjectSpace);
 							dbItem.ID = groupItem.Id;
 							dbItem.Caption = groupItem.Caption;
@@ -415,7 +420,7 @@ namespace NorneVio.Module.Controllers.Dashboard
 
 		/// <summary>
 		/// The new widget is edited in a separate object space inside a popup and joins ViewList
-		/// only when the popup is accepted; cancelling deletes it.
+		/// only when the popup is accepted; cancelling takes it out of the group it was placed in.
 		/// </summary>
 		private void ManageDashboardNew_Execute(object sender, SimpleActionExecuteEventArgs e)
 		{
@@ -473,7 +478,7 @@ namespace NorneVio.Module.Controllers.Dashboard
 			}
 			, () =>
 			{
-				ObjectSpace.Delete(item);
+				item.ParentGroup = null;
 				View.Refresh();
 			});
 		}
