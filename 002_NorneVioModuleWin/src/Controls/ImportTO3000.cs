@@ -334,30 +334,22 @@ namespace NorneVio.Module.Win.Controls
             e.ThrowException = false;
         }
 
-        private void Grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
-        {
-            // Mono's combo box cells show the raw value (a Guid or a WorkingType); show the
-            // mapped record's name instead, as the choices list it.
-            if (e.Value is Guid)
-            {
-                e.Value = (sender == gridUnits ? unitChoices : taxChoices).FirstOrDefault(x => x.Key == (Guid)e.Value).Value;
-                e.FormattingApplied = true;
-            }
-            else if (e.Value is WorkingType)
-            {
-                e.Value = ((WorkingType)e.Value).Name;
-                e.FormattingApplied = true;
-            }
-        }
-
         /// <summary>
-        /// Mapping cell. Mono's combo box cell keeps the choices it was made with, doesn't select the
-        /// cell's choice when editing starts and hands the picked choice's text to the row; this one
-        /// lists the column's choices, opens on the cell's choice and hands the picked choice's value
-        /// (ValueMember, or the item itself).
+        /// Mapping cell. Mono's combo box cell keeps the choices it was made with, shows the raw value
+        /// (a Guid or a WorkingType), doesn't select the cell's choice when editing starts and hands
+        /// the picked choice's text to the row; this one lists the column's choices, shows the
+        /// DisplayMember of the choice that holds the value, opens on the cell's choice and hands the
+        /// picked choice's value (ValueMember, or the item itself).
         /// </summary>
         private class ChoiceCell : DataGridViewComboBoxCell
         {
+            protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+            {
+                var column = (DataGridViewComboBoxColumn)OwningColumn;
+                object item = ((System.Collections.IList)column.DataSource).Cast<object>().FirstOrDefault(x => Equals(string.IsNullOrEmpty(column.ValueMember) ? x : TypeDescriptor.GetProperties(x)[column.ValueMember].GetValue(x), value));
+                return item != null ? Convert.ToString(TypeDescriptor.GetProperties(item)[column.DisplayMember].GetValue(item)) : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+            }
+
             public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
             {
                 DataSource = ((DataGridViewComboBoxColumn)OwningColumn).DataSource;
@@ -419,7 +411,6 @@ namespace NorneVio.Module.Win.Controls
             columnUnitTarget.Width = 220;
             gridUnits.Columns.AddRange(new DataGridViewColumn[] { TextColumn("UnitId", "TO3000 id", 90), TextColumn("Name", "TO3000 unit", 200), columnUnitTarget });
             gridUnits.DataError += Grid_DataError;
-            gridUnits.CellFormatting += Grid_CellFormatting;
 
             columnTaxTarget = new DataGridViewComboBoxColumn();
             columnTaxTarget.CellTemplate = new ChoiceCell();
@@ -430,7 +421,6 @@ namespace NorneVio.Module.Win.Controls
             columnTaxTarget.Width = 220;
             gridTaxes.Columns.AddRange(new DataGridViewColumn[] { TextColumn("TaxId", "TO3000 id", 90), TextColumn("Name", "TO3000 tax", 200), TextColumn("Value", "Rate", 70), columnTaxTarget });
             gridTaxes.DataError += Grid_DataError;
-            gridTaxes.CellFormatting += Grid_CellFormatting;
 
             columnServiceWorkType = new DataGridViewComboBoxColumn();
             columnServiceWorkType.CellTemplate = new ChoiceCell();
@@ -440,7 +430,6 @@ namespace NorneVio.Module.Win.Controls
             columnServiceWorkType.Width = 220;
             gridServices.Columns.AddRange(new DataGridViewColumn[] { TextColumn("ServiceId", "TO3000 id", 90), TextColumn("Name", "TO3000 service", 200), TextColumn("ParentName", "Parent service", 160), columnServiceWorkType });
             gridServices.DataError += Grid_DataError;
-            gridServices.CellFormatting += Grid_CellFormatting;
 
             TabPage pageUnits = new TabPage("Units");
             pageUnits.Controls.Add(gridUnits);

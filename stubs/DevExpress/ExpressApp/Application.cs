@@ -1538,13 +1538,13 @@ namespace DevExpress.ExpressApp
                 return CreateListView(shortcut.ViewId, CreateCollectionSource(objectSpace, objectType, shortcut.ViewId), true);
             }
             object obj = null;
-            if (shortcut.ObjectKey == "@CurrentUserID") shortcut.ObjectKey = Convert.ToString(SecuritySystem.CurrentUserId, CultureInfo.InvariantCulture);
-            if (!string.IsNullOrEmpty(shortcut.ObjectKey) && objectType != null)
+            string objectKey = shortcut.ObjectKey == "@CurrentUserID" ? Convert.ToString(SecuritySystem.CurrentUserId, CultureInfo.InvariantCulture) : shortcut.ObjectKey;
+            if (!string.IsNullOrEmpty(objectKey) && objectType != null)
             {
-                object key = shortcut.ObjectKey;
+                object key = objectKey;
                 Type keyType = TypesInfo.FindTypeInfo(objectType)?.KeyMember?.MemberType;
-                if (keyType == typeof(Guid)) key = new Guid(shortcut.ObjectKey);
-                else if (keyType != null && keyType != typeof(string)) key = Convert.ChangeType(shortcut.ObjectKey, keyType, CultureInfo.InvariantCulture);
+                if (keyType == typeof(Guid)) key = new Guid(objectKey);
+                else if (keyType != null && keyType != typeof(string)) key = Convert.ChangeType(objectKey, keyType, CultureInfo.InvariantCulture);
                 obj = objectSpace.GetObjectByKey(objectType, key);
             }
             return CreateDetailView(objectSpace, shortcut.ViewId, true, obj);

@@ -228,12 +228,7 @@ namespace NorneVio.Tests.ReferenceData
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid id;
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
-                {
-                    id = CustomerContractorTests.Make(os, "Acme", null).Id;
-                    os.CommitChanges();
-                }
+                Guid id = SavedAcme(app);
                 Window list = app.ShowList<Customer>();
                 Assert.Equal(new[] { "Acme" }, ((ListView)list.View).CollectionSource.List.Cast<Customer>().Select(x => x.Name));
 
@@ -261,12 +256,7 @@ namespace NorneVio.Tests.ReferenceData
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid id;
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
-                {
-                    id = CustomerContractorTests.Make(os, "Acme", null).Id;
-                    os.CommitChanges();
-                }
+                Guid id = SavedAcme(app);
                 // The record's document form in the Windows program; the pointer rests on its Save button.
                 app.ShowViewStrategy = new DevExpress.ExpressApp.Win.MdiShowViewStrategy(app);
                 Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(Customer)).GetObjectByKey<Customer>(id));
@@ -283,6 +273,17 @@ namespace NorneVio.Tests.ReferenceData
                     Mouse(toolbar, 0x202, save);
                     Assert.False(detail.View.ObjectSpace.IsModified);
                 }
+            }
+        }
+
+        /// <summary>The id of a customer "Acme" saved in the database.</summary>
+        private static Guid SavedAcme(HeadlessApp app)
+        {
+            using (IObjectSpace os = app.CreateObjectSpace(typeof(Customer)))
+            {
+                Guid id = CustomerContractorTests.Make(os, "Acme", null).Id;
+                os.CommitChanges();
+                return id;
             }
         }
 
