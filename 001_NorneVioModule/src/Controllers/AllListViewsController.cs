@@ -89,15 +89,15 @@ namespace NorneVio.Module.Controllers
                     }
                 }
             }
-            // Only the first UISettings record counts. With no record, the Favorites key is set to
-            // true and the Filters menu stays available.
+            // Only the first UISettings record counts. With no record, the CustomFilters key is set
+            // to true and the Filters menu stays available.
             UISettings uiSettings = ObjectSpace.GetObjects<UISettings>().FirstOrDefault();
-            if (uiSettings != null && !uiSettings.Favorites)
+            if (uiSettings != null && !uiSettings.CustomFilters)
             {
-                ManageFiltersAction.Active["Favorites"] = false;
+                ManageFiltersAction.Active["CustomFilters"] = false;
             }
             else
-            { ManageFiltersAction.Active["Favorites"] = true; }
+            { ManageFiltersAction.Active["CustomFilters"] = true; }
         }
         /// <summary>
         /// Choosing a predefined filter from the framework's filter action also clears the current

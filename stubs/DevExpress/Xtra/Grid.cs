@@ -917,7 +917,7 @@ namespace DevExpress.XtraGrid.Views.Base
             if (e.ColumnIndex >= 0) { noFocusedColumn = false; }
         }
 
-        /// <summary>Right click on a column header: a menu of the column's values; picking one filters the rows to it, "(All)" clears the filter.</summary>
+        /// <summary>Right click on a column header: a menu of the column's values; picking one filters the rows to it (turning the view's filter on), "(All)" clears the filter.</summary>
         private void Grid_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             DataGridView grid = (DataGridView)sender;
@@ -931,7 +931,7 @@ namespace DevExpress.XtraGrid.Views.Base
             foreach (var value in values)
             {
                 object filterValue = value.Value;
-                menu.Items.Add(value.Text, null, (s, a) => ActiveFilterCriteria = new DevExpress.Data.Filtering.BinaryOperator(column.FieldName, filterValue));
+                menu.Items.Add(value.Text, null, (s, a) => { ActiveFilterEnabled = true; ActiveFilterCriteria = new DevExpress.Data.Filtering.BinaryOperator(column.FieldName, filterValue); });
             }
             menu.Closed += (s, a) => grid.BeginInvoke(new Action(menu.Dispose));
             menu.Show(grid, grid.PointToClient(Control.MousePosition));

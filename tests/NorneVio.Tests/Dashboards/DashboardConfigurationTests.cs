@@ -4,7 +4,8 @@
  * widget in it are applied to the application model, and the dashboard shows them when the list
  * closes; a widget added to the main dashboard as it comes on a fresh database goes into its group;
  * a group holding one widget reads back as that group and applies again; a cancelled new widget
- * leaves the configuration as it was; a widget's list opens in full screen (DashboardFullScreenController).
+ * leaves the configuration as it was; a widget's list opens in full screen (DashboardFullScreenController);
+ * a widget's Criteria filters its rows after applying and after a restart, and reads back.
  */
 using System;
 using System.Linq;
@@ -12,7 +13,9 @@ using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.Model;
 using NorneVio.Module.BusinessObjects.NonPersistent;
+using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.NonPersistent.Dashboard;
+using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Module.ModelExtenders;
 using NorneVio.Module.Win.Extenders;
 using NorneVio.Tests.Harness;
@@ -174,6 +177,53 @@ namespace NorneVio.Tests.Dashboards
                 Assert.Equal("DashboardBalance_ListView", full.View.Id);
                 Assert.NotSame(widget.InnerView, full.View);
                 Assert.Equal("Acme", DashboardsTestData.Rows(full).Cast<DashboardBalance>().Single().Client);
+            }
+        }
+
+        [Fact]
+        public void WidgetCriteriaFiltersItsRowsAfterApplyingAndAfterARestart()
+        {
+            const string criteria = "[Contractor.LastName] = 'Translator'";
+            using (var db = new LocalDatabase())
+            {
+                using (HeadlessApp app = db.Start())
+                {
+                    using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationAssignment)))
+                    {
+                        Contractor translator = os.CreateObject<Contractor>();
+                        translator.LastName = "Translator";
+                        TranslationAssignment mine = os.CreateObject<TranslationAssignment>();
+                        mine.Id = Guid.NewGuid();
+                        mine.Contractor = translator;
+                        os.CreateObject<TranslationAssignment>().Id = Guid.NewGuid();
+                        os.CommitChanges();
+                    }
+                    Window dashboard = DashboardsTestData.Dashboard(app, "DashboardTranslator");
+                    Window configuration = app.Execute(dashboard, "DashboardManageAction");
+                    DashboardsTestData.Rows(configuration);
+                    var item = (DashboardItemEvvavo)app.Execute(configuration, "ManageDashboardNew").View.CurrentObject;
+                    item.Caption = "My assignments";
+                    item.EntityType = item.EntityTypes.Single(x => x.FullName == typeof(TranslationAssignment).FullName);
+                    item.ViewName = item.AvailableViews.Single(x => x.ViewId == "TranslationAssignment_ListView");
+                    item.ParentGroup = item.AvailableGroups.Single(x => x.Caption == "Root");
+                    item.Criteria = criteria;
+                    app.Accept();
+                    app.Execute(configuration, "ManageDashboardApplyChanges");
+                    configuration.Close();
+
+                    dashboard.View.CreateControls();
+                    var list = (ListView)((DashboardView)dashboard.View).GetItems<DashboardViewItem>().Single().InnerView;
+                    Assert.Equal("Translator", list.CollectionSource.List.Cast<TranslationAssignment>().Single().Contractor.LastName);
+                }
+                using (HeadlessApp app = db.Start())
+                {
+                    Window dashboard = DashboardsTestData.Dashboard(app, "DashboardTranslator");
+                    dashboard.View.CreateControls();
+                    var list = (ListView)((DashboardView)dashboard.View).GetItems<DashboardViewItem>().Single().InnerView;
+                    Assert.Equal("Translator", list.CollectionSource.List.Cast<TranslationAssignment>().Single().Contractor.LastName);
+                    Window configuration = app.Execute(dashboard, "DashboardManageAction");
+                    Assert.Equal(criteria, DashboardsTestData.Rows(configuration).Cast<DashboardItemEvvavo>().Single(x => !x.IsGroup).Criteria);
+                }
             }
         }
     }

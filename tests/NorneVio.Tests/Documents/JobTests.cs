@@ -217,6 +217,39 @@ namespace NorneVio.Tests.Documents
             }
         }
 
+        /// <summary>A value picked in the Customer header's menu filters the rows at once, also after Filters > Clear current filter.</summary>
+        [Fact]
+        public void HeaderValueFiltersTheRowsAfterClearCurrentFilter()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    Customer alder = DocumentsTestData.Customer(os, "Alder Press");
+                    DocumentsTestData.Job(os, DocumentsTestData.Customer(os, "Birch Media"));
+                    DocumentsTestData.Job(os, alder);
+                    DocumentsTestData.Job(os, alder);
+                    os.CommitChanges();
+                }
+
+                Window list = app.ShowList<TranslationJob>();
+                list.View.CreateControls();
+                app.Execute(list, "ManageFiltersAction", "clear");
+
+                var grid = ((System.Windows.Forms.Control)((ListView)list.View).Editor.Control).Controls.OfType<System.Windows.Forms.DataGridView>().Single();
+                int customer = grid.Columns.Cast<System.Windows.Forms.DataGridViewColumn>().Single(x => x.HeaderText == "Customer").Index;
+                typeof(System.Windows.Forms.DataGridView).GetMethod("OnColumnHeaderMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] {
+                    new System.Windows.Forms.DataGridViewCellMouseEventArgs(customer, -1, 0, 0, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Right, 1, 0, 0, 0)) });
+                // The header's value menu: the newest of the tool strips Mono's ToolStripManager keeps.
+                var strips = (System.Collections.Generic.List<WeakReference>)typeof(System.Windows.Forms.ToolStripManager).GetField("toolstrips", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                var menu = strips.Select(x => x.Target).OfType<System.Windows.Forms.ContextMenuStrip>().Last();
+                menu.Items.Cast<System.Windows.Forms.ToolStripItem>().Single(x => x.Text == "Birch Media").PerformClick();
+
+                Assert.Equal(new[] { "Birch Media" }, grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Where(x => x.Visible).Select(x => ((TranslationJob)x.DataBoundItem).Customer.Name));
+            }
+        }
+
         [Fact]
         public void SaveAsTemplateKeepsTheJobAsANamedTemplateThatQuickCreationClones()
         {

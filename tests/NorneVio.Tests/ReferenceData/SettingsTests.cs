@@ -41,6 +41,25 @@ namespace NorneVio.Tests.ReferenceData
         }
 
         [Fact]
+        public void UiSettingsWithoutCustomFiltersRemoveTheFiltersMenuAfterTheNextStartButKeepFavorites()
+        {
+            using (var db = new LocalDatabase())
+            {
+                using (HeadlessApp app = db.Start())
+                {
+                    Window popup = app.Execute(app.MainWindow, "ManageUIAction");
+                    ((UISettings)popup.View.CurrentObject).CustomFilters = false;
+                    app.Accept();
+                }
+                using (HeadlessApp app = db.Start())
+                {
+                    Assert.False(app.Action(app.ShowList<Customer>(), "ManageFiltersAction").Active.ResultValue);
+                    Assert.True(app.Action(app.MainWindow, "FavoritesAction").Active.ResultValue);
+                }
+            }
+        }
+
+        [Fact]
         public void LocaleDropDownOffersTheSpecificCultures()
         {
             using (var db = new LocalDatabase())

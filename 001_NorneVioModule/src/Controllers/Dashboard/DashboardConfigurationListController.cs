@@ -650,6 +650,7 @@ namespace NorneVio.Module.Controllers.Dashboard
 					if (modelItem is IModelDashboardViewItem)
 					{
 						((IModelDashboardViewItem)modelItem).ActionsToolbarVisibility = item.ActionToolbarVisible;
+						((IModelDashboardViewItem)modelItem).Criteria = item.Criteria;
 					}
 					// Color and size go back through the same extender interfaces that they were
 					// read from.
