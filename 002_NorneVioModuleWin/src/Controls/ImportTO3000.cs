@@ -346,8 +346,8 @@ namespace NorneVio.Module.Win.Controls
             protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
             {
                 var column = (DataGridViewComboBoxColumn)OwningColumn;
-                object item = ((System.Collections.IList)column.DataSource).Cast<object>().FirstOrDefault(x => Equals(string.IsNullOrEmpty(column.ValueMember) ? x : TypeDescriptor.GetProperties(x)[column.ValueMember].GetValue(x), value));
-                return item != null ? Convert.ToString(TypeDescriptor.GetProperties(item)[column.DisplayMember].GetValue(item)) : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+                object item = ((System.Collections.IList)column.DataSource).Cast<object>().FirstOrDefault(x => Equals(Member(x, column.ValueMember), value));
+                return item != null ? Convert.ToString(Member(item, column.DisplayMember)) : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
             }
 
             public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
@@ -360,8 +360,14 @@ namespace NorneVio.Module.Win.Controls
 
             public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
             {
-                object item = ((System.Collections.IList)DataSource).Cast<object>().FirstOrDefault(x => Equals(Convert.ToString(TypeDescriptor.GetProperties(x)[DisplayMember].GetValue(x)), formattedValue));
-                return item == null || string.IsNullOrEmpty(ValueMember) ? item : TypeDescriptor.GetProperties(item)[ValueMember].GetValue(item);
+                object item = ((System.Collections.IList)DataSource).Cast<object>().FirstOrDefault(x => Equals(Convert.ToString(Member(x, DisplayMember)), formattedValue));
+                return item == null ? null : Member(item, ValueMember);
+            }
+
+            /// <summary>The named member's value of a choice, or the choice itself when no member is named.</summary>
+            private static object Member(object choice, string member)
+            {
+                return string.IsNullOrEmpty(member) ? choice : TypeDescriptor.GetProperties(choice)[member].GetValue(choice);
             }
         }
 

@@ -26,7 +26,7 @@ namespace NorneVio.Tests.Dashboards
     public class DashboardConfigurationTests
     {
         /// <summary>Adds a widget of the entity type's first view under the parent group through the New widget popup.</summary>
-        internal static void NewWidget(HeadlessApp app, Window configuration, string caption, string entityTypeName, string parentCaption, System.Drawing.Color color)
+        internal static void NewWidget(HeadlessApp app, Window configuration, string caption, string entityTypeName, string parentCaption, System.Drawing.Color color, string criteria = null)
         {
             Window popup = app.Execute(configuration, "ManageDashboardNew");
             var item = (DashboardItemEvvavo)popup.View.CurrentObject;
@@ -35,6 +35,7 @@ namespace NorneVio.Tests.Dashboards
             item.ViewName = item.AvailableViews.First();
             item.ParentGroup = item.AvailableGroups.Single(x => x.Caption == parentCaption);
             item.Color = color;
+            item.Criteria = criteria;
             app.Accept();
         }
 
@@ -201,30 +202,28 @@ namespace NorneVio.Tests.Dashboards
                     Window dashboard = DashboardsTestData.Dashboard(app, "DashboardTranslator");
                     Window configuration = app.Execute(dashboard, "DashboardManageAction");
                     DashboardsTestData.Rows(configuration);
-                    var item = (DashboardItemEvvavo)app.Execute(configuration, "ManageDashboardNew").View.CurrentObject;
-                    item.Caption = "My assignments";
-                    item.EntityType = item.EntityTypes.Single(x => x.FullName == typeof(TranslationAssignment).FullName);
-                    item.ViewName = item.AvailableViews.Single(x => x.ViewId == "TranslationAssignment_ListView");
-                    item.ParentGroup = item.AvailableGroups.Single(x => x.Caption == "Root");
-                    item.Criteria = criteria;
-                    app.Accept();
+                    NewWidget(app, configuration, "My assignments", typeof(TranslationAssignment).FullName, "Root", System.Drawing.Color.Empty, criteria);
                     app.Execute(configuration, "ManageDashboardApplyChanges");
                     configuration.Close();
 
-                    dashboard.View.CreateControls();
-                    var list = (ListView)((DashboardView)dashboard.View).GetItems<DashboardViewItem>().Single().InnerView;
-                    Assert.Equal("Translator", list.CollectionSource.List.Cast<TranslationAssignment>().Single().Contractor.LastName);
+                    Assert.Equal("Translator", OnlyAssignmentOfTheWidget(dashboard).Contractor.LastName);
                 }
                 using (HeadlessApp app = db.Start())
                 {
                     Window dashboard = DashboardsTestData.Dashboard(app, "DashboardTranslator");
-                    dashboard.View.CreateControls();
-                    var list = (ListView)((DashboardView)dashboard.View).GetItems<DashboardViewItem>().Single().InnerView;
-                    Assert.Equal("Translator", list.CollectionSource.List.Cast<TranslationAssignment>().Single().Contractor.LastName);
+                    Assert.Equal("Translator", OnlyAssignmentOfTheWidget(dashboard).Contractor.LastName);
                     Window configuration = app.Execute(dashboard, "DashboardManageAction");
                     Assert.Equal(criteria, DashboardsTestData.Rows(configuration).Cast<DashboardItemEvvavo>().Single(x => !x.IsGroup).Criteria);
                 }
             }
+        }
+
+        /// <summary>The one row the dashboard's only widget lists once the dashboard is on screen.</summary>
+        private static TranslationAssignment OnlyAssignmentOfTheWidget(Window dashboard)
+        {
+            dashboard.View.CreateControls();
+            var list = (ListView)((DashboardView)dashboard.View).GetItems<DashboardViewItem>().Single().InnerView;
+            return list.CollectionSource.List.Cast<TranslationAssignment>().Single();
         }
     }
 }
