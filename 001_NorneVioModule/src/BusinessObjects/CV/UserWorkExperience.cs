@@ -127,7 +127,7 @@ namespace NorneVio.Module.BusinessObjects.CV
         public User User_Id
         {
             get => fUser;
-            set => SetPropertyValue(nameof(User), ref fUser, value);
+            set => SetPropertyValue(nameof(User_Id), ref fUser, value);
         }
     }
 }
