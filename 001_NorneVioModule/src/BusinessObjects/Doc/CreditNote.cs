@@ -230,7 +230,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
         public static int GetNewNumber(Session session)
         {
             // Takes the highest DocNum over all stored credit notes and adds one, so 41 gives 42.
-            return session.Query<CreditNote>().Max(x => x.DocNum) + 1;
+            return (session.Query<CreditNote>().Max(x => (int?)x.DocNum) ?? 0) + 1;
         }
 
         public override void AfterConstruction()
