@@ -212,7 +212,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
 
             // CalculateAmount assigns Amount, which raises Changed again and lands in this branch,
             // so editing AmountNet or Tax ends with both Amount and AmountBase updated.
-            if (e.PropertyName == "Currency" || e.PropertyName == "Amount")
+            if (e.PropertyName == "Currency" || e.PropertyName == "Amount" || e.PropertyName == "Date")
             {
                 CalculateAmountBase();
             }
@@ -225,10 +225,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 TranslationProject oldProject = (TranslationProject)e.OldValue;
                 TranslationProject newProject = (TranslationProject)e.NewValue;
 
-                // Only clearing the link triggers this: the previously linked project reruns its
-                // postings once this expense is detached. Switching directly from one project to
-                // another does not call the old project here.
-                if (newProject == null && oldProject != null)
+                // Clearing or switching the link triggers this: the previously linked project reruns
+                // its postings once this expense is detached.
+                if (oldProject != null && oldProject != newProject)
                 {
                     oldProject.DoTransactions();
                 }
@@ -239,10 +238,12 @@ namespace NorneVio.Module.BusinessObjects.Doc
         #region Public methods
         public void CalculateAmount()
         {
-            // Without a tax, Amount mirrors the net amount and AmountTax keeps whatever value it
-            // already had.
+            // Without a tax, Amount mirrors the net amount and AmountTax is reset to zero.
             if (Tax == null)
+            {
+                this.AmountTax = 0;
                 this.Amount = this.AmountNet;
+            }
             else
             {
                 this.AmountTax = Tax.CalculateTaxAmount(this.AmountNet, 2);
@@ -268,7 +269,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
         {
             // Numbers continue from the highest DocNum in the session's Expense query, e.g. a
             // highest number of 41 gives 42 for the next new document.
-            return session.Query<Expense>().Max(x => x.DocNum) + 1;
+            return (session.Query<Expense>().Max(x => (int?)x.DocNum) ?? 0) + 1;
         }
         #endregion
 
