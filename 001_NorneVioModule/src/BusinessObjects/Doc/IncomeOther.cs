@@ -156,7 +156,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
         {
             // Next number is one above the highest existing IncomeOther DocNum, e.g. a highest
             // number of 9 gives 10.
-            return session.Query<IncomeOther>().Max(x => x.DocNum) + 1;
+            return (session.Query<IncomeOther>().Max(x => (int?)x.DocNum) ?? 0) + 1;
         }
         #endregion
 
