@@ -883,7 +883,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                     maxnum = query.Where(x => x.Customer != null && x.Customer.NumerationSequence == 1).Max(x => x.DocNum);
                 else if (SessionParametersUser.NumberingSystemInvoices == NumberingSystem.CommonPerUserSetting && query.Any())
                     maxnum = query.Where(x => x.Customer != null && x.Customer.NumerationSequence == cust.NumerationSequence).Max(x => x.DocNum);
-                else if (SessionParametersUser.NumberingSystemInvoices == NumberingSystem.PerClientCode && query.Any())
+                else if (cust != null && SessionParametersUser.NumberingSystemInvoices == NumberingSystem.PerClientCode && query.Any())
                     maxnum = query.Where(x => x.Customer != null && x.Customer.Id == cust.Id && x.Customer.NumerationSequence == cust.NumerationSequence).Max(x => x.DocNum);
             }
             return maxnum + 1;
@@ -959,7 +959,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                         Invoice = this,
                         Amount = this.AmountDetails,
                         Currency = this.Currency,
-                        AmountBase = this.AmountBase,
+                        AmountBase = this.Amount != 0 ? (this.AmountDetails * this.AmountBase) / this.Amount : this.AmountDetails * this.CurrencyRate,
                         ExpenseIncomeType = this.Session.Query<ExpenseType>().FirstOrDefault(x => x.Id == PredefinedData.IdExpenseIncomeTranslationIncome)
                     };
                     RegEarningCollection.Add(regEarnings);
@@ -1313,7 +1313,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
             {
                 try
                 {
-                    this.Session.Delete(mailMessage.InvoiceCollection.Where(x => x.Id == this.Id));
+                    this.Session.Delete(mailMessage.InvoiceCollection.Where(x => x.Id == this.Id).ToList());
                 }
                 catch
                 {
