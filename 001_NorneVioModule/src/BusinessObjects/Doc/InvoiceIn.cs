@@ -89,7 +89,7 @@ namespace NorneVio.Module.BusinessObjects.Doc {
 				AmountDiscount = Math.Round(AmountNet * Discount / 100, 2, MidpointRounding.AwayFromZero);
 				CalculateTaxes();
 			}
-			else if (e.PropertyName == "AmountTax1" || e.PropertyName == "AmountTax2") {
+			else if (e.PropertyName == "AmountTax1" || e.PropertyName == "AmountTax2" || e.PropertyName == "AmountTax3") {
 				CalculateAmount();
 			}
 			else if (e.PropertyName == "Amount" || e.PropertyName == "CurrencyRate") {
