@@ -37,7 +37,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
 				// Example: an assignment of 500 whose invoice lines already total 300 gives 200.
 				// Because this is a setter, the new Amount raises Changed again and reaches the
 				// branch below, so the invoice is recalculated too.
-				Amount = TranslationAssignment.Amount - TranslationAssignment.InvoiceInDetailCollection.Sum(x => x.Amount);
+				Amount = TranslationAssignment.Amount - TranslationAssignment.InvoiceInDetailCollection.Where(x => x != this).Sum(x => x.Amount);
 			}
 			else if (e.PropertyName == $"{nameof(this.Amount)}" && Invoice != null)
 			{
