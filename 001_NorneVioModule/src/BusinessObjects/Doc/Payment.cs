@@ -373,11 +373,11 @@ namespace NorneVio.Module.BusinessObjects.Doc
             {
                 foreach (var det in PaymentDetailCollection)
                 {
-                    // By default the debt is posted in the payment currency using the payment's
-                    // AmountBase.
+                    // By default the debt is posted in the payment currency, with the detail's
+                    // Amount at the payment's CurrencyRate as its base value.
                     decimal amount = det.Amount;
                     Currency cur = this.Currency;
-                    decimal amountBase = this.AmountBase;
+                    decimal amountBase = Math.Round(det.Amount * this.CurrencyRate, Customer != null ? Customer.Round : 2, MidpointRounding.AwayFromZero);
 
                     // When the detail has an invoice-currency amount and the invoice has a
                     // currency, the debt is posted in that currency instead. Its base value is
@@ -498,7 +498,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
         public static int GetNewNumber(Session session)
         {
             // The next number is one above the highest DocNum already stored.
-            return session.Query<Payment>().Max(x => x.DocNum) + 1;
+            return (session.Query<Payment>().Any() ? session.Query<Payment>().Max(x => x.DocNum) : 0) + 1;
         }
 
         public void DetectCurrencyRate()
