@@ -155,8 +155,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
                         // rate is 100/110 = 0.909…, left unrounded. Setting the rate raises
                         // Changed, which recomputes AmountInvoiceCurrency as 110 × 0.909… rounded,
                         // giving 100.00.
+                        var invoiceAmountDue = newInvoice.AmountDue;
                         this.Amount = invoiceAmountConvertedToPaymentCurrency;
-                        this.AmountInvoiceCurrency = this.Invoice.AmountDue;
+                        this.AmountInvoiceCurrency = invoiceAmountDue;
                         // Guarded so a zero amount never divides by zero; CurrencyRate then keeps
                         // its previous value.
                         if (Amount > 0) this.CurrencyRate = this.AmountInvoiceCurrency / this.Amount;
