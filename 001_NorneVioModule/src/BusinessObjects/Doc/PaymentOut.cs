@@ -312,7 +312,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
 
         public static int GetNewNumber(Session session) {
             // Next number is the highest existing DocNum plus one, for example 41 gives 42.
-            return new XPQuery<PaymentOut>(session).Max(x => x.DocNum) + 1;
+            return (new XPQuery<PaymentOut>(session).Max(x => (int?)x.DocNum) ?? 0) + 1;
         }
 
         public void CalculateAmountBase()
