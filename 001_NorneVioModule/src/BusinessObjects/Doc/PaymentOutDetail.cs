@@ -172,8 +172,8 @@ namespace NorneVio.Module.BusinessObjects.Doc
                     this.PaymentOut.AmountUndistributed = this.PaymentOut.Amount - sum;
 
                     var invoiceAmountConvertedToPaymentCurrency = default(decimal);
-                    // If conversion throws for any reason, the invoice's due amount is used as it
-                    // stands, with no currency conversion.
+                    // If conversion throws while the currencies match or one is missing, the
+                    // invoice's due amount is used as it stands; otherwise the error propagates.
                     try
                     {
                         invoiceAmountConvertedToPaymentCurrency = Helpers.Helpers.CurrencyCast(
@@ -183,7 +183,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                             newInvoice.Currency?.Id,
                             this.PaymentOut.Currency?.Id);
                     }
-                    catch (Exception)
+                    catch (Exception) when (newInvoice.Currency == null || this.PaymentOut.Currency == null || newInvoice.Currency == this.PaymentOut.Currency)
                     {
                         invoiceAmountConvertedToPaymentCurrency = newInvoice.AmountDue;
                     }
@@ -197,8 +197,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
                     }
                     else
                     {
+                        var invoiceAmountDue = newInvoice.AmountDue;
                         this.Amount = invoiceAmountConvertedToPaymentCurrency;
-                        this.AmountInvoiceCurrency = newInvoice.AmountDue;
+                        this.AmountInvoiceCurrency = invoiceAmountDue;
                         // The rate is the ratio of the two amounts and is left unrounded, e.g. 100
                         // / 110 = 0.909…. Setting it raises Changed, which rounds the recomputed
                         // invoice-currency amount back to 100.00. The guard keeps a zero Amount
