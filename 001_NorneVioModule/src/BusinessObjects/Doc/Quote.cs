@@ -493,7 +493,15 @@ namespace NorneVio.Module.BusinessObjects.Doc
                     // so a new DocNum is taken; assigning it re-enters this handler and rebuilds
                     // Number and then Folder.
                     if (SessionParametersUser.NumberingSystem == NumberingSystem.PerClientCode)
-                        DocNum = GetNewNumber(Session, cust);
+                    {
+                        // The quote itself already carries cust, so its own number is left out
+                        // of the search and put back before the new one is assigned.
+                        int docNum = fDocNum;
+                        fDocNum = 0;
+                        int newDocNum = GetNewNumber(Session, cust);
+                        fDocNum = docNum;
+                        DocNum = newDocNum;
+                    }
 
                     // Each default replaces the current value only when the customer defines one;
                     // the Currency and tax assignments re-enter this handler, which fetches a rate
@@ -736,8 +744,10 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 Folder = "";
             }
 
-            // Collapses every pair of backslashes in the result into one.
-            Folder = Folder.Replace("\\\\", "\\");
+            // Collapses every pair of backslashes in the result into one, keeping the leading pair
+            // of a network path.
+            bool isNetworkPath = Folder.StartsWith("\\\\");
+            Folder = (isNetworkPath ? "\\" : "") + Folder.Replace("\\\\", "\\");
         }
 
         public void CalculateAmountNet()
