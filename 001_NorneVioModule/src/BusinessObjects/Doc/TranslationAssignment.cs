@@ -55,7 +55,8 @@ namespace NorneVio.Module.BusinessObjects.Doc
         private decimal fCurrencyRate;
         private decimal fAmountBase;
         /// <summary>
-        /// Set only by the Changed handler, to the new value each time WeightQuantity changes.
+        /// Set only by the Changed handler, to the value before the first WeightQuantity change
+        /// since the last processing.
         /// DoTransactions runs the job planner only when this differs from fWeightQuantity.
         /// </summary>
         private decimal fWeightQuantityInitial;
@@ -178,7 +179,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 {
                     // This overload needs Term's DateTime Kind to be Unspecified or to match the
                     // source zone.
-                    DateTime converted = TimeZoneInfo.ConvertTime(Term.Value, userTimeZone, contractorTimeZone);
+                    DateTime converted = TimeZoneInfo.ConvertTime(DateTime.SpecifyKind(Term.Value, DateTimeKind.Unspecified), userTimeZone, contractorTimeZone);
                     return converted;
                 }
                 else
@@ -926,7 +927,11 @@ namespace NorneVio.Module.BusinessObjects.Doc
             {
                 // Keeps the value that DoTransactions compares against fWeightQuantity before
                 // running the planner.
-                this.fWeightQuantityInitial = (decimal)e.NewValue;
+                if (!flagUpdateJobPlanner)
+                {
+                    this.fWeightQuantityInitial = (decimal)e.OldValue;
+                    flagUpdateJobPlanner = true;
+                }
             }
             else if (e.PropertyName == "Currency")
             {
@@ -1031,6 +1036,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
             this.PODate = Date;
             this.Term = DateTime.Now;            
             this.UpdateNumber();
+            // A new assignment starts from no volume, so its first weighted volume counts as a
+            // change for the job planner even when it is filled while editing is restricted.
+            flagUpdateJobPlanner = true;
             User user = this.Session.Query<User>().FirstOrDefault();
             if (user != null)
             {
@@ -1087,11 +1095,11 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 lastYear = all.AsQueryable();
             }
             int newNum = 1;
-            if (all.Any())
+            if (lastYear.Any())
             {
                 if (currentId != null)
                 {
-                    newNum = lastYear.Where(x => x.Id != currentId.Value).Max(x => x.DocNum) + 1;
+                    newNum = (lastYear.Where(x => x.Id != currentId.Value).Max(x => (int?)x.DocNum) ?? 0) + 1;
                 }
                 else
                 {
@@ -1178,10 +1186,11 @@ namespace NorneVio.Module.BusinessObjects.Doc
 
             }
 
-            if (this.TranslationJob != null && this.fWeightQuantity != this.fWeightQuantityInitial && SessionParametersUser.UseWorkLoadPlanner)
+            if (this.TranslationJob != null && flagUpdateJobPlanner && this.fWeightQuantity != this.fWeightQuantityInitial && SessionParametersUser.UseWorkLoadPlanner)
             {
                 this.TranslationJob.ProcessPlanner();
             }
+            flagUpdateJobPlanner = false;
             if (flagUpdateTransactions)
             {
                 // Existing entries are deleted before new ones are written, so running this again
@@ -1302,8 +1311,8 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 }
                 d += dq;
             }
-            // Setting WeightQuantity fires the Changed handler, which records the new value in
-            // fWeightQuantityInitial.
+            // Setting WeightQuantity fires the Changed handler, which records the value before the
+            // change in fWeightQuantityInitial.
             this.WeightQuantity = Math.Round(d, 2, MidpointRounding.AwayFromZero);
         }
 
