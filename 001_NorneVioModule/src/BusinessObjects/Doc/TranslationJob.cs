@@ -323,8 +323,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 Folder = "";
             }
             // Collapses doubled backslashes, for example those left when a template ends in a
-            // backslash or an empty placeholder sits between separators.
-            Folder = Folder.Replace(@"\\", @"\");
+            // backslash or an empty placeholder sits between separators, keeping a leading
+            // network-share prefix.
+            Folder = (Folder.StartsWith(@"\\") ? @"\" : "") + Folder.Replace(@"\\", @"\");
         }
 
         /// <summary>
@@ -1443,7 +1444,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
         public double WordsPerHour
         {
             get { return fAverageVolumePerHour; }
-            set { SetPropertyValue("AverageVolumePerHour", ref fAverageVolumePerHour, value); }
+            set { SetPropertyValue("WordsPerHour", ref fAverageVolumePerHour, value); }
         }
 
         double fAverageVolumePerHour;
@@ -1702,7 +1703,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                     DateTime? maxDate = DateTime.MinValue;
                     foreach (InvoiceDetail invoice in InvoiceDetailCollection)
                     {
-                        if (invoice.Invoice.PaymentDetailCollection.Any())
+                        if (invoice.Invoice != null && invoice.Invoice.PaymentDetailCollection.Any())
                         {
                             // Takes the latest payment date across each invoice's payments, so a
                             // job paid over several payments reports the last one.
@@ -1834,6 +1835,8 @@ namespace NorneVio.Module.BusinessObjects.Doc
                         // minutes.
                         decimal dayMinutes = (decimal)(new DateTime(now.Year, now.Month, now.Day, end.Hour, end.Minute, 0) - startDateTime).TotalMinutes;
                         decimal currentMinutes = (decimal)(now - startDateTime).TotalMinutes;
+                        if (currentMinutes < 0)
+                            currentMinutes = 0;
 
                         // workday taken into account, but weekends will mark 100% progress longer...
 
