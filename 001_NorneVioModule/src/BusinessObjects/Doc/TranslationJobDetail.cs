@@ -126,7 +126,10 @@ namespace NorneVio.Module.BusinessObjects.Doc
 
                 // Amount changes the header total, so the parent job re-totals directly.
                 if (this.TranslationProject != null)
+                {
                     this.TranslationProject.CalculateAmount();
+                    this.TranslationProject.CalculateWeightQuantity();
+                }
             }
             else if (e.PropertyName == "EditTime")
             {
