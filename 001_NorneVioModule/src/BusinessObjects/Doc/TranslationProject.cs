@@ -3,7 +3,7 @@
  * checklist. Property changes go through TranslationProject_Changed, which rebuilds Folder via
  * UpdateFolder when the number, customer, field, name or PO number changes, and raises
  * statusChanged when Status changes. DoTransactions is the recalculation entry point: it sums job
- * work time, derives per-hour rates, calls CalculateAmounts and then AutoCorrectProjectStatus, and
+ * work time, calls CalculateAmounts, derives per-hour rates and then calls AutoCorrectProjectStatus, and
  * removing a job from TranslationJobCollection also runs it. The read-only task, assignment,
  * invoice and mail collections are rebuilt on every read by walking the jobs and their
  * assignments. Progress asks the translation server through DetectGroupShareProgress when a
@@ -460,7 +460,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
         public double WordsPerHour
         {
             get => fAverageVolumePerHour;
-            set => SetPropertyValue("AverageVolumePerHour", ref fAverageVolumePerHour, value);
+            set => SetPropertyValue(nameof(WordsPerHour), ref fAverageVolumePerHour, value);
         }
         double fAverageVolumePerHour;
 
@@ -761,7 +761,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
         {
             // QueryInTransaction takes projects created in this session but not yet committed into
             // account. Example: stored maximum 41 and an uncommitted 42 give 43.
-            return session.QueryInTransaction<TranslationProject>().Max(x => x.DocNum) + 1;
+            return (session.QueryInTransaction<TranslationProject>().Max(x => (int?)x.DocNum) ?? 0) + 1;
         }
 
         public override void AfterConstruction()
@@ -838,8 +838,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
             {
                 Folder = "";
             }
-            // Replaces every doubled backslash in the result with a single one.
-            Folder = Folder.Replace(@"\\", @"\");
+            // Replaces every doubled backslash in the result with a single one, keeping a leading
+            // network-share prefix.
+            Folder = (Folder.StartsWith(@"\\") ? @"\" : "") + Folder.Replace(@"\\", @"\");
         }
 
         public override void DoTransactions()
@@ -856,6 +857,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 EditTime = TimeSpan.FromMinutes(timeSpan);
             }
             EditTimeMinutes = EditTime.TotalMinutes;
+            CalculateAmounts();
             // Guards the per-hour division; both rates are 0 when there is no work time.
             if (EditTimeMinutes > 0)
             {
@@ -869,7 +871,6 @@ namespace NorneVio.Module.BusinessObjects.Doc
             }
             
             // Totals come before the status check, and the languages summary is written last.
-            CalculateAmounts();
             AutoCorrectProjectStatus();
 
             Languages = string.Join("; ", TargetLanguageCollection.Select(x => x.Name).Distinct());
@@ -910,10 +911,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
             if (Status == ProjectBigStatus.Quoted || Status == ProjectBigStatus.NotDefined
                 || Status == ProjectBigStatus.InWork || Status == ProjectBigStatus.Finished)
             {
-                // Delivered needs every job Sent or Finished, the same test as the step before,
-                // and it also applies to projects still in Quoted or NotDefined.
-                if (TranslationJobCollection.Count(x => x.Status == ProjectStatus.Sent
-                || x.Status == ProjectStatus.Finished) == collCount)
+                // Delivered needs every job Sent, and it also applies to projects still in Quoted
+                // or NotDefined.
+                if (TranslationJobCollection.Count(x => x.Status == ProjectStatus.Sent) == collCount)
                 {
                     Status = ProjectBigStatus.Delivered;
                 }
