@@ -662,6 +662,7 @@ namespace NorneVio.Module.BusinessObjects.Enums
         SaintVincentGrenadines = 185,
 
         [ImageName("flags.ve")]
+        [XafDisplayName("Venezuela")]
         Venezuel = 186,
 
         [ImageName("flags.vn")]
