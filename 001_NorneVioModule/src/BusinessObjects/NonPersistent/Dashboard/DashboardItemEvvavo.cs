@@ -68,8 +68,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
         #endregion
         #region Public members
         /// <summary>
-        /// String key of the widget; ParentGroup also matches on it when removing the item from its
-        /// old group, so IDs should differ between items.
+        /// String key of the widget; IDs should differ between items.
         /// </summary>
         [DevExpress.ExpressApp.Data.Key, XafDisplayName("Item ID"), ToolTip("Short unique identifier of the widget")]
         public string ID { get; set; }
@@ -446,9 +445,8 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
             {
                 if (fParentGroup != null)
                 {
-                    // Found by ID, not by reference, so with duplicate IDs the first matching item
-                    // is removed, which may not be this one.
-                    DashboardItemEvvavo currentItem = fParentGroup.NestedElements.FirstOrDefault(x => x.ID == ID);
+                    // Found by reference, so only this item is removed from the old group.
+                    DashboardItemEvvavo currentItem = fParentGroup.NestedElements.FirstOrDefault(x => ReferenceEquals(x, this));
                     if (currentItem != null)
                     {
                         fParentGroup.NestedElements.Remove(currentItem);
