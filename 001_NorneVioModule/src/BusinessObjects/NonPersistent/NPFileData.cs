@@ -72,7 +72,12 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent
 
             // The buffer is sized from stream.Length, so the stream must support Length.
             Byte[] bytes = new Byte[stream.Length];
-            stream.Read(bytes, 0, bytes.Length);
+            Int32 offset = 0;
+            Int32 read;
+            while (offset < bytes.Length && (read = stream.Read(bytes, offset, bytes.Length - offset)) > 0)
+            {
+                offset += read;
+            }
             this.Content = bytes;
         }
 
