@@ -230,9 +230,10 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent {
                     } else {
                         // The partially invoiced remainder is added to the existing row, and the
                         // base amount is then converted again from the new total.
-                        row.Amount += cust.Amount;
+                        var newJobs = cust.g1.Where(x => !row.Jobs.Contains(x)).ToList();
+                        row.Amount += newJobs.Sum(x => x.Amount - x.InvoicedAmount);
                         row.AmountBase = Helpers.Helpers.CurrencyCast(os, DateTime.Now, row.Amount, row.Currency.Id, baseCur);
-                        row.Jobs.AddRange(cust.g1.ToList());
+                        row.Jobs.AddRange(newJobs);
                     }
                 }
                 // The returned rows hold job objects loaded through the object space created
