@@ -334,11 +334,11 @@ namespace NorneVio.Module.BusinessObjects.Other
             get
             {
                 // The count covers customers, jobs, assignments, projects, contractors, messages,
-                // invoices and incoming invoices.
+                // invoices, incoming invoices and quotes.
                 var sCount = CustomerCollection.Count + TranslationJobCollection.Count +
                              TranslationAssignmentCollection.Count + TranslationProjectCollection.Count +
                              ContractorCollection.Count + MailSenderMessageCollection.Count + InvoiceCollection.Count +
-                             InvoiceInCollection.Count;
+                             InvoiceInCollection.Count + QuoteCollection.Count;
                 // Adds one line per non-empty collection, holding the class caption and the first
                 // item's name or number, plus a short-format date where there is one. Example: one
                 // customer and two jobs give "Entities: 3", then a customer line and a line for
