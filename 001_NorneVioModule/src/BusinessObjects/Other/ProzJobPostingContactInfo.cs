@@ -42,11 +42,11 @@ namespace NorneVio.Module.BusinessObjects.Other
             // carries no property name, and for a deleted object.
             if (isRestrictedForEditing || e.PropertyName.IsNullOrWhiteSpace() || IsDeleted) { return; }
 
-            // Only a non-null pick is copied. Clearing country_int leaves the stored code
-            // unchanged, so the old country reappears on the next load. For example, picking an
+            // The picked country's code is copied, and clearing country_int clears the stored
+            // code. For example, picking an
             // entry whose country_code is "DE" writes "DE" into country. That assignment raises
             // Changed again with the name country, which does not match here, so it does not loop.
-            if (e.PropertyName == nameof(country_int) && e.NewValue != null) { country = country_int.country_code; }
+            if (e.PropertyName == nameof(country_int)) { country = country_int?.country_code; }
         }
 
         /// <summary>
