@@ -2,7 +2,7 @@
  * Defines checklists, each an aggregated list of prioritised text items, and ties them to users
  * through three named associations for job, project and assignment default checklists.
  * ChecklistItem rows exist only inside their checklist: they are edited there and removed with it.
- * Three validation rules are checked on save against committed data. Each is broken while any user
+ * Three validation rules are checked on delete against committed data. Each is broken while any user
  * still holds the checklist as DefaultChecklistJob, DefaultChecklistProjects or
  * DefaultChecklistAssignments.
  */
@@ -21,9 +21,9 @@ namespace NorneVio.Module.BusinessObjects.Spr
         DevExpress.ExpressApp.DC.XafDisplayName("Checklist"),
         DevExpress.Persistent.Base.NavigationItem("Reference data"),
         DevExpress.Persistent.Base.ImageName("spr.checklist"),
-        DevExpress.Persistent.Validation.RuleIsReferenced("IsRef.Checklist.UserJob", DevExpress.Persistent.Validation.DefaultContexts.Save, typeof(User), "DefaultChecklistJob", InvertResult = true, CriteriaEvaluationBehavior = DevExpress.Persistent.Validation.CriteriaEvaluationBehavior.BeforeTransaction, MessageTemplateMustBeReferenced = "The {TargetObject} object must not be referenced."),
-        DevExpress.Persistent.Validation.RuleIsReferenced("IsRef.Checklist.UserProject", DevExpress.Persistent.Validation.DefaultContexts.Save, typeof(User), "DefaultChecklistProjects", InvertResult = true, CriteriaEvaluationBehavior = DevExpress.Persistent.Validation.CriteriaEvaluationBehavior.BeforeTransaction, MessageTemplateMustBeReferenced = "The {TargetObject} object must not be referenced."),
-        DevExpress.Persistent.Validation.RuleIsReferenced("IsRef.Checklist.UserAssignment", DevExpress.Persistent.Validation.DefaultContexts.Save, typeof(User), "DefaultChecklistAssignments", InvertResult = true, CriteriaEvaluationBehavior = DevExpress.Persistent.Validation.CriteriaEvaluationBehavior.BeforeTransaction, MessageTemplateMustBeReferenced = "The {TargetObject} object must not be referenced.")
+        DevExpress.Persistent.Validation.RuleIsReferenced("IsRef.Checklist.UserJob", DevExpress.Persistent.Validation.DefaultContexts.Delete, typeof(User), "DefaultChecklistJob", InvertResult = true, CriteriaEvaluationBehavior = DevExpress.Persistent.Validation.CriteriaEvaluationBehavior.BeforeTransaction, MessageTemplateMustBeReferenced = "The {TargetObject} object must not be referenced."),
+        DevExpress.Persistent.Validation.RuleIsReferenced("IsRef.Checklist.UserProject", DevExpress.Persistent.Validation.DefaultContexts.Delete, typeof(User), "DefaultChecklistProjects", InvertResult = true, CriteriaEvaluationBehavior = DevExpress.Persistent.Validation.CriteriaEvaluationBehavior.BeforeTransaction, MessageTemplateMustBeReferenced = "The {TargetObject} object must not be referenced."),
+        DevExpress.Persistent.Validation.RuleIsReferenced("IsRef.Checklist.UserAssignment", DevExpress.Persistent.Validation.DefaultContexts.Delete, typeof(User), "DefaultChecklistAssignments", InvertResult = true, CriteriaEvaluationBehavior = DevExpress.Persistent.Validation.CriteriaEvaluationBehavior.BeforeTransaction, MessageTemplateMustBeReferenced = "The {TargetObject} object must not be referenced.")
     ]
 
     public class Checklist : EntityBaseSpr
