@@ -7,6 +7,7 @@
  * detaches the units that use it as their base.
  */
 using System.ComponentModel;
+using System.Collections.Generic;
 using DevExpress.Xpo;
 using NorneVio.Module.BusinessObjects.Base;
 using DevExpress.ExpressApp.DC;
@@ -227,7 +228,7 @@ namespace NorneVio.Module.BusinessObjects.Spr {
         // become stand-alone units instead of pointing at a removed record. Their own
         // AdjustmentFactor values are left unchanged.
         protected override void OnDeleting() {
-            foreach (Unit u in DependentUnitCollection) 
+            foreach (Unit u in new List<Unit>(DependentUnitCollection)) 
                 u.BaseUnit = null;
         }
 
