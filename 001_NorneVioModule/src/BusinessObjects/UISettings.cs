@@ -241,8 +241,8 @@ namespace NorneVio.Module.BusinessObjects
 
             if (TranslationProjectsChanged)
             {
-                // Quote - list is added twice in this block. The Distinct step below removes the
-                // repeat, so the order and repetition of adds here do not matter.
+                // Entries here repeat some added by other blocks. The Distinct step below removes
+                // any repeat, so the order and repetition of adds here do not matter.
                 temp.Add("Navigation tree");
                 temp.Add("Quote - detail view");
                 temp.Add("Quote - list");
@@ -250,7 +250,7 @@ namespace NorneVio.Module.BusinessObjects
                 temp.Add("Translation project - detail view");
                 temp.Add("Customer - detail view");
                 temp.Add("Expense - detail view");
-                temp.Add("Quote - list");
+                temp.Add("Translation project - list");
                 temp.Add("Translation job - list");
                 temp.Add("Expense - list");
             }
