@@ -765,7 +765,6 @@ namespace NorneVio.Module.BusinessObjects
             if (!Helpers.Helpers.IsNullOrWhiteSpace(Address)) addressS.AppendLine(Address);
             if (!Helpers.Helpers.IsNullOrWhiteSpace(Address2))
             {
-                addressS.AppendLine(cityS);
                 addressS.AppendLine(Address2);
             }
             if (!Helpers.Helpers.IsNullOrWhiteSpace(City))
