@@ -42,6 +42,11 @@ namespace NorneVio.Module.Controllers
         }
         protected override void OnDeactivated()
         {
+            ShowAllContextsController validationController = Frame.GetController<ShowAllContextsController>();
+            if (validationController != null)
+            {
+                validationController.ValidateAction.Active.RemoveItem("Unneed");
+            }
             base.OnDeactivated();
         }
         protected override void Dispose(bool disposing)
