@@ -73,6 +73,8 @@ namespace NorneVio.Module.Controllers.CustomerPortal
             if (controller != null)
             {
                 controller.SaveAction.ExecuteCompleted -= SaveAction_ExecuteCompleted;
+                controller.SaveAndCloseAction.Active["Security"] = true;
+                controller.SaveAndNewAction.Active["Security"] = true;
             }
             // Unsubscribe from previously subscribed events and release other references and resources.
             base.OnDeactivated();
