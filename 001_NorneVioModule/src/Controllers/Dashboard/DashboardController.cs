@@ -57,18 +57,19 @@ namespace NorneVio.Module.Controllers.Dashboard
             // The tag carries the dashboard's view id, so the opened list can tell which dashboard
             // it was started from.
             dashboardItemList.Tag = this.View.Id; // Need to know from which list the actions was called
+            var showViewParameters = new ShowViewParameters(dashboardItemList);
 
             if (Helpers.SessionParameters.Web)            
             {
-                e.ShowViewParameters.TargetWindow = TargetWindow.Default;
+                showViewParameters.TargetWindow = TargetWindow.Default;
             }
             else
             {
-                e.ShowViewParameters.TargetWindow = TargetWindow.NewModalWindow;
+                showViewParameters.TargetWindow = TargetWindow.NewModalWindow;
             }
 
             dashboardItemList.Closed += new EventHandler(View_Closed);
-            Application.ShowViewStrategy.ShowView(new ShowViewParameters(dashboardItemList), new ShowViewSource(Frame, DashboardManageAction));
+            Application.ShowViewStrategy.ShowView(showViewParameters, new ShowViewSource(Frame, DashboardManageAction));
 
 
         }
