@@ -109,7 +109,7 @@ namespace NorneVio.Module.Controllers.Dashboard
             }
             catch (Exception)
             {
-
+                throw;
             }
 
         }
