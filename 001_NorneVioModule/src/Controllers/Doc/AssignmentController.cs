@@ -779,6 +779,18 @@ namespace NorneVio.Module.Controllers.Doc
         {
             List<MailSenderMessage> createdMessages = new List<MailSenderMessage>();
             string additionalText = string.Empty;
+            // Manual selectors may close after this method returns, so the commit and finalise
+            // run once the loop has ended and every selector has closed.
+            int pendingSelections = 0;
+            bool loopDone = false;
+            System.Action completeIfDone = delegate
+            {
+                if (loopDone && pendingSelections == 0)
+                {
+                    ObjectSpace.CommitChanges();
+                    AssignmentCreateMessageToContractorAction_Execute_Finalise(createdMessages, viewParams, additionalText);
+                }
+            };
             foreach (TranslationAssignment assignment in assignments)
             {
                 // An assignment with no picked contractors gets no message; its text is added
@@ -842,28 +854,30 @@ namespace NorneVio.Module.Controllers.Doc
                 else
                 {
                     // With no automatic selection, a manual selector is shown for this assignment
-                    // and the message is completed, saved and finalised in its accept delegate.
+                    // and the message is completed in its accept delegate; the loop goes on with
+                    // the next assignment.
+                    pendingSelections++;
                     HelpersFileSender.PrepareAndShowFileSelector(Application, assignment, message, ObjectSpace, delegate (List<NPMailSenderFileSelectionFile> selectedfiles)
                     {
                         message.InternalFileAttachmentCollection.AddRange(HelpersFileSender.GetInternalAttachmentsFromList(Application, ObjectSpace, selectedfiles));
                         message.MailMessageExternalAttachmentCollection.AddRange(HelpersFileSender.GetExternalAttachmentsFromList(Application, ObjectSpace, selectedfiles));
                         message.DoTransactions();
                         createdMessages.Add(message);
-                        ObjectSpace.CommitChanges();
-                        AssignmentCreateMessageToContractorAction_Execute_Finalise(createdMessages, viewParams, "");
+                        pendingSelections--;
+                        completeIfDone();
                     }, delegate
                     {
+                        pendingSelections--;
+                        completeIfDone();
                     });
-                    // The break leaves later assignments unprocessed, and the commit and finalise
-                    // below still run at once with the messages built so far.
-                    break; // the current message is completed in the delegate function above
+                    continue; // the current message is completed in the delegate function above
                 }
                 createdMessages.Add(message);
                 message.DoTransactions();
             }
             // One commit saves every message, recipient and pick status change made in the loop.
-            ObjectSpace.CommitChanges();
-            AssignmentCreateMessageToContractorAction_Execute_Finalise(createdMessages, viewParams, additionalText);
+            loopDone = true;
+            completeIfDone();
         }
 
         /// <summary>
@@ -1059,6 +1073,16 @@ namespace NorneVio.Module.Controllers.Doc
         private void GenerateAssignmentMessages_Step2(NPMailSenderFileSelectionAuto files, List<TranslationAssignment> assignments, MessageTemplate template, SingleChoiceActionExecuteEventArgs viewParams)
         {
             List<MailSenderMessage> createdMessages = new List<MailSenderMessage>();
+            int pendingSelections = 0;
+            bool loopDone = false;
+            System.Action completeIfDone = delegate
+            {
+                if (loopDone && pendingSelections == 0)
+                {
+                    ObjectSpace.CommitChanges();
+                    AssignmentCreateMessageToContractorAction_Execute_Finalise(createdMessages, viewParams, "");
+                }
+            };
             // Assignments without a contractor are skipped, since the recipient is taken from the
             // contractor.
             foreach (TranslationAssignment assignment in assignments.Where(x => x.Contractor != null).ToList())
@@ -1097,26 +1121,29 @@ namespace NorneVio.Module.Controllers.Doc
                 }
                 else
                 {
+                    pendingSelections++;
                     HelpersFileSender.PrepareAndShowFileSelector(Application, assignment, message, ObjectSpace, delegate (List<NPMailSenderFileSelectionFile> selectedfiles)
                     {
                         message.InternalFileAttachmentCollection.AddRange(HelpersFileSender.GetInternalAttachmentsFromList(Application, ObjectSpace, selectedfiles));
                         message.MailMessageExternalAttachmentCollection.AddRange(HelpersFileSender.GetExternalAttachmentsFromList(Application, ObjectSpace, selectedfiles));
                         createdMessages.Add(message);
                         message.DoTransactions();
-                        ObjectSpace.CommitChanges();
-                        AssignmentCreateMessageToContractorAction_Execute_Finalise(createdMessages, viewParams, "");
+                        pendingSelections--;
+                        completeIfDone();
                     }, delegate
                     {
+                        pendingSelections--;
+                        completeIfDone();
                     });
-                    // Here too, the break leaves later assignments unprocessed, and the commit and
-                    // finalise below run at once with the messages built so far.
-                    break; // the current message is completed in the delegate function above
+                    // Here too, the loop goes on with the next assignment, and the commit and
+                    // finalise run once every selector has closed.
+                    continue; // the current message is completed in the delegate function above
                 }
                 createdMessages.Add(message);
                 message.DoTransactions();
             }
-            ObjectSpace.CommitChanges();
-            AssignmentCreateMessageToContractorAction_Execute_Finalise(createdMessages, viewParams, "");
+            loopDone = true;
+            completeIfDone();
         }
 
         /// <summary>
@@ -1268,8 +1295,9 @@ namespace NorneVio.Module.Controllers.Doc
             {
                 return;
             }
-            foreach (TranslationAssignment obj in View.SelectedObjects)
+            foreach (var viewO in View.SelectedObjects)
             {
+                TranslationAssignment obj = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
                 if (obj != null)
                 {
                     // Each assignment gets its own freshly loaded report, filtered to that
@@ -1305,7 +1333,7 @@ namespace NorneVio.Module.Controllers.Doc
             catch (Exception ex)
             {
                 string msg = DevExpress.ExpressApp.Utils.CaptionHelper.GetLocalizedText("Messages\\Assignment", "POFail");
-                Helpers.Helpers.ShowMessage(Application, msg + Environment.NewLine + ex.Message, InformationType.Success, null, null);
+                Helpers.Helpers.ShowMessage(Application, msg + Environment.NewLine + ex.Message, InformationType.Error, null, null);
             }
         }
 
@@ -1443,8 +1471,9 @@ namespace NorneVio.Module.Controllers.Doc
             }
             // The template is chosen separately for each assignment, so one selection can produce
             // POs from different templates.
-            foreach (TranslationAssignment obj in View.SelectedObjects)
+            foreach (var viewO in View.SelectedObjects)
             {
+                TranslationAssignment obj = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
                 if (obj != null)
                 {
                     string templateName = "";
@@ -1510,7 +1539,7 @@ namespace NorneVio.Module.Controllers.Doc
             catch (Exception ex)
             {
                 string msg = DevExpress.ExpressApp.Utils.CaptionHelper.GetLocalizedText("Messages\\Assignment", "POFail");
-                Helpers.Helpers.ShowMessage(Application, msg + Environment.NewLine + ex.Message, InformationType.Success, null, null);
+                Helpers.Helpers.ShowMessage(Application, msg + Environment.NewLine + ex.Message, InformationType.Error, null, null);
             }
         }
     }
