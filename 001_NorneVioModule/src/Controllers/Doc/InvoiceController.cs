@@ -239,6 +239,11 @@ namespace NorneVio.Module.Controllers.Doc
             {
                 ObjectSpace.Refreshing -= ObjectSpace_Refreshing;
             }
+            var nc = Frame.GetController<NewObjectViewController>();
+            if (nc != null)
+            {
+                nc.ObjectCreated -= Nc_ObjectCreated;
+            }
             base.OnDeactivated();
         }
 
@@ -333,6 +338,8 @@ namespace NorneVio.Module.Controllers.Doc
 
             List<Payment> paymentList = new List<Payment>();
             SplashScreenManager.ShowDefaultWaitForm();
+            try
+            {
             foreach (object item in view.SelectedObjects)
             {
                 Invoice invoice = Helpers.Helpers.GetSelectedObjectByType<Invoice>(item, ObjectSpace);
@@ -373,13 +380,17 @@ namespace NorneVio.Module.Controllers.Doc
             // All changed payments and details are saved in a single commit after every invoice
             // has been processed.
             ObjectSpace.CommitChanges();
-            // Any exception raised while closing the wait form is ignored.
-            try
-            {
-                SplashScreenManager.CloseDefaultWaitForm();
             }
-            catch
+            finally
             {
+                // Any exception raised while closing the wait form is ignored.
+                try
+                {
+                    SplashScreenManager.CloseDefaultWaitForm();
+                }
+                catch
+                {
+                }
             }
         }
 
@@ -592,7 +603,7 @@ namespace NorneVio.Module.Controllers.Doc
                 foreach (var item in View.SelectedObjects)
                 {
                     Invoice invoice = Helpers.Helpers.GetSelectedObjectByType<Invoice>(item, ObjectSpace);
-                    if (invoice != null && !invoice.PDF)
+                    if (invoice != null)
                     {
                         invoice.PaymentReminderSent = true;
                     }
@@ -655,7 +666,7 @@ namespace NorneVio.Module.Controllers.Doc
                         }
                         m.MailMessageRecipientCollection.Add(r);
                     }
-                    else
+                    else if (invoice.Customer != null)
                     {
                         foreach (Employee contact in invoice.Customer.EmployeeCollection.Where(x => x.Invoicing && !Helpers.Helpers.IsNullOrWhiteSpace(x.Email)).ToList())
                         {
