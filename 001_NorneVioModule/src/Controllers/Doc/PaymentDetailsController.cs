@@ -51,11 +51,12 @@ namespace NorneVio.Module.Controllers.Doc
         {
             var cs = new CollectionSource(ObjectSpace.CreateNestedObjectSpace(), typeof(Invoice));
             var lv = Application.CreateListView("Invoice_LookupListView", cs, false);
+            lv.Closed += (s, args) => cs.ObjectSpace.Dispose();
             // Only invoices whose AmountDue is above zero are listed, so settled invoices are left
             // out.
-            lv.Model.Filter = "[AmountDue]>0";
+            lv.CollectionSource.Criteria["AmountDue"] = CriteriaOperator.Parse("[AmountDue]>0");
 
-            var dateColumn = ((DevExpress.ExpressApp.Model.IModelListView)View.Model).Columns[nameof(Invoice.Date)];
+            var dateColumn = ((DevExpress.ExpressApp.Model.IModelListView)lv.Model).Columns[nameof(Invoice.Date)];
             if (dateColumn != null)
             {
                 dateColumn.SortIndex = 0;
