@@ -50,8 +50,9 @@ namespace NorneVio.Module.Controllers.Doc
         {
             var cs = new CollectionSource(ObjectSpace.CreateNestedObjectSpace(), typeof(InvoiceIn));
             var lv = Application.CreateListView("InvoiceIn_ListView", cs, false);
+            lv.Closed += (s, args) => cs.ObjectSpace.Dispose();
             // Incoming invoices with no amount due are left out of the list.
-            lv.Model.Filter = "[AmountDue]>0";
+            lv.CollectionSource.Criteria["AmountDue"] = CriteriaOperator.Parse("[AmountDue]>0");
 
             if (Frame is NestedFrame)
             {
@@ -69,7 +70,7 @@ namespace NorneVio.Module.Controllers.Doc
                 }
             }
 
-            var dateColumn = ((DevExpress.ExpressApp.Model.IModelListView)View.Model).Columns[nameof(Invoice.Date)];
+            var dateColumn = lv.Model.Columns[nameof(Invoice.Date)];
             if (dateColumn != null)
             {
                 dateColumn.SortIndex = 0;
