@@ -86,6 +86,7 @@ namespace NorneVio.Module.Controllers.Doc {
         private void AssignmentAddCandidateAction_CustomizePopupWindowParams(object sender, CustomizePopupWindowParamsEventArgs e) {
             CollectionSource cs = new CollectionSource(ObjectSpace.CreateNestedObjectSpace(), typeof(Contractor));
             ListView listView = Application.CreateListView("Contractor_LookupListView_Pick", cs, false);
+            listView.Closed += (s, args) => cs.ObjectSpace.Dispose();
             // Assigning rather than appending replaces any language clause left on the view
             // model's filter from an earlier opening.
             listView.Model.Filter = "[Archived] == 'False'";
