@@ -8,6 +8,7 @@
  * InitializeComponent, called from the constructor, creates the actions and wires them up.
  */
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using DevExpress.Xpo;
@@ -107,10 +108,11 @@ namespace NorneVio.Module.Controllers.Doc
                 {
                     TranslationAssignment x = (TranslationAssignment)((View)v).CurrentObject;
                     // Loops over a snapshot list of the assignment's task rows.
+                    HashSet<TranslationAssignmentPayable> filled = new HashSet<TranslationAssignmentPayable>();
                     foreach (TranslationAssignmentDetail row in x.TranslationAssignmentDetailCollection.ToList())
                     {
                         // Rows sharing WorkingType and Unit go into one payable line. Quantity and
-                        // Amount are added onto whatever the line already holds, not replaced.
+                        // Amount are cleared when the line is first reached in this run, then added up.
                         TranslationAssignmentPayable res = x.TranslationAssignmentPayableCollection.FirstOrDefault(p => p.WorkType == row.WorkingType && p.Unit == row.Unit);
                         if (res == null)
                         {
@@ -127,6 +129,11 @@ namespace NorneVio.Module.Controllers.Doc
                         // The flag stays true while Quantity, Amount and Rate change, and it is
                         // cleared before Save.
                         res.isRestrictedForEditing = true;
+                        if (filled.Add(res))
+                        {
+                            res.Quantity = 0;
+                            res.Amount = 0;
+                        }
                         // For a non-time unit with a positive weighted quantity, the task quantity
                         // is scaled by Quantity / QuantityWeighted. For example, 50 × 100 / 80
                         // gives 62.5. The > 0 test also guards against division by zero.
