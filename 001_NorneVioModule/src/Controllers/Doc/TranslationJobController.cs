@@ -379,6 +379,7 @@ namespace NorneVio.Module.Controllers.Doc
             }
             else
             {
+                commitingSequenceStarted = false;
                 return;
             }
 
@@ -451,6 +452,10 @@ namespace NorneVio.Module.Controllers.Doc
                             ObjectSpace_Committing_Question2(job, sender);
                         });
                     }
+                }
+                else
+                {
+                    ObjectSpace_Committing_Question2(job, sender);
                 }
             }
             else
@@ -1211,11 +1216,11 @@ namespace NorneVio.Module.Controllers.Doc
                 {
                     // The language codes are copied only when they are not blank, so a new entry
                     // keeps its own defaults for a missing code.
-                    if (!Helpers.Helpers.IsNullOrWhiteSpace(job.LanguageCombination.LanguageSource.Iso3))
+                    if (!Helpers.Helpers.IsNullOrWhiteSpace(job.LanguageCombination.LanguageSource?.Iso3))
                     {
                         _WIWOEntry.source_language = job.LanguageCombination.LanguageSource.Iso3;
                     }
-                    if (!Helpers.Helpers.IsNullOrWhiteSpace(job.LanguageCombination.LanguageTarget.Iso3))
+                    if (!Helpers.Helpers.IsNullOrWhiteSpace(job.LanguageCombination.LanguageTarget?.Iso3))
                     {
                         _WIWOEntry.target_language = job.LanguageCombination.LanguageTarget.Iso3;
                     }
@@ -1563,7 +1568,7 @@ namespace NorneVio.Module.Controllers.Doc
                     // is Quote.
                     IObjectSpace os = Application.CreateObjectSpace();
                     ListView list = Application.CreateListView(os, typeof(Invoice), true);
-                    list.CollectionSource.Criteria["Customer"] = new BinaryOperator("Customer.Id", job.Customer.Id);
+                    list.CollectionSource.Criteria["Customer"] = job.Customer != null ? (CriteriaOperator)new BinaryOperator("Customer.Id", job.Customer.Id) : new NullOperator("Customer");
                     list.CollectionSource.Criteria["Status"] = new BinaryOperator("Status", ProjectStatus.Quote, BinaryOperatorType.NotEqual);
                     Application.ShowViewStrategy.ShowViewInPopupWindow(list, () =>
                     {
