@@ -76,6 +76,8 @@ namespace NorneVio.Module.Controllers.Doc {
             // committed on their own, after the view's commit has finished. Jobs from the view
             // must be fetched into it with GetObject.
             var os = Application.ObjectSpaceProvider.CreateUpdatingObjectSpace(false);
+            try
+            {
 
             // The first User record holds the switches read below; without one, nothing is
             // created.
@@ -145,9 +147,10 @@ namespace NorneVio.Module.Controllers.Doc {
                             n.User = appUser;
                         }
 
-                        // The flag is cleared only when at least one notification was created; the
-                        // commit at the end saves it.
+                        // The flag is cleared, here and on the view's own copy, only when at least
+                        // one notification was created.
                         job.statusChanged = false;
+                        newEntity.statusChanged = false;
                     }
                 }
             }
@@ -188,6 +191,7 @@ namespace NorneVio.Module.Controllers.Doc {
                         }
 
                         job.statusChanged = false;
+                        newEntity.statusChanged = false;
                     }
                 }
             }
@@ -198,8 +202,11 @@ namespace NorneVio.Module.Controllers.Doc {
             {
                 os.CommitChanges();
             }
-
-            os.Dispose();
+            }
+            finally
+            {
+                os.Dispose();
+            }
         }
 
         void ObjectSpace_Committed(object sender, EventArgs e)
