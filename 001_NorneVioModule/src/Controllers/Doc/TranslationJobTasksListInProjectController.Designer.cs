@@ -43,7 +43,7 @@ namespace NorneVio.Module.Controllers.Doc
             this.ProjectJobDetailsAddServiceSingle.Id = "ProjectJobDetailsAddServiceSingle";
             this.ProjectJobDetailsAddServiceSingle.ImageName = "spr.cat_worktype";
             this.ProjectJobDetailsAddServiceSingle.PaintStyle = DevExpress.ExpressApp.Templates.ActionItemPaintStyle.CaptionAndImage;
-            this.ProjectJobDetailsAddServiceSingle.SelectionDependencyType = DevExpress.ExpressApp.Actions.SelectionDependencyType.RequireMultipleObjects;
+            this.ProjectJobDetailsAddServiceSingle.SelectionDependencyType = DevExpress.ExpressApp.Actions.SelectionDependencyType.RequireSingleObject;
             this.ProjectJobDetailsAddServiceSingle.ToolTip = "Allows to add a new service with known volume to a selected job. Please select any job task to use this function.";
             this.ProjectJobDetailsAddServiceSingle.CustomizePopupWindowParams += new DevExpress.ExpressApp.Actions.CustomizePopupWindowParamsEventHandler(this.ProjectJobDetailsAddServiceAll_CustomizePopupWindowParams);
             this.ProjectJobDetailsAddServiceSingle.Execute += new DevExpress.ExpressApp.Actions.PopupWindowShowActionExecuteEventHandler(this.ProjectJobDetailsAddServiceAll_Execute);
