@@ -79,7 +79,7 @@ namespace NorneVio.Module.Controllers.Doc
                 foreach (TranslationJob job in project.TranslationJobCollection)
                 {
                     TranslationJobDetail detail = os.CreateObject<TranslationJobDetail>();
-                    detail.Id = Guid.Empty;
+                    detail.Id = Guid.NewGuid();
                     detail.TranslationProject = job;
                     // The parameter's references belong to the popup's own object space, so
                     // GetObject fetches their counterparts in this object space before they are
