@@ -87,6 +87,9 @@ namespace NorneVio.Module.Controllers.Doc
         /// </summary>
         protected override void OnDeactivated()
         {
+            DeleteObjectsViewController dc = Frame.GetController<DevExpress.ExpressApp.SystemModule.DeleteObjectsViewController>();
+            if (dc != null)
+                dc.Deleting -= new System.EventHandler<DevExpress.ExpressApp.DeletingEventArgs>(Dc_Deleting);
             base.OnDeactivated();
         }
 
@@ -141,7 +144,7 @@ namespace NorneVio.Module.Controllers.Doc
                         {
                             // Skip services of other steps; services missing from the workflow go with the first step
                             if (det.WorkingType.Id != detail.WorkType.Id &&
-                                !(isFirst && project.Workflow.WorkflowDetailCollection.FirstOrDefault(x => x.WorkType.Id == det.WorkingType.Id) == null))
+                                !(isFirst && project.Workflow.WorkflowDetailCollection.FirstOrDefault(x => x.WorkType != null && x.WorkType.Id == det.WorkingType.Id) == null))
                                 continue;
                             TranslationAssignmentDetail ad = os.CreateObject<TranslationAssignmentDetail>();
                             ad.isRestrictedForEditing = true;
@@ -195,7 +198,7 @@ namespace NorneVio.Module.Controllers.Doc
                     // assignment still adds an empty batch, and the next step then gets no
                     // masters.
                     List<List<TranslationAssignment>> batches = new List<List<TranslationAssignment>>();
-                    foreach (WorkflowDetail step in project.Workflow.WorkflowDetailCollection.OrderBy(x => x.Order))
+                    foreach (WorkflowDetail step in project.Workflow.WorkflowDetailCollection.Where(x => x.WorkType != null).OrderBy(x => x.Order))
                     {
                         List<TranslationAssignment> bb = new List<TranslationAssignment>();
                         foreach (TranslationAssignment ass in assignments)
