@@ -73,6 +73,8 @@ namespace NorneVio.Module.Controllers.Doc
 
 			// Создаём новый ObjectSpace, независимый от текущего. 
 			IObjectSpace os = Application.ObjectSpaceProvider.CreateUpdatingObjectSpace(false);
+			try
+			{
 
 			// Для того чтобы получать настройки программы (в том числе и настройки отправки сообщений по электронной почте),
 			// будем использовать объект типа User.
@@ -145,9 +147,10 @@ namespace NorneVio.Module.Controllers.Doc
 							notification.User = item;
 						}
 						;
-						// The flag is cleared on the copy in os and saved with the notifications;
+						// The flag is cleared on the copy in os and on the view's own copy;
 						// it stays set when no recipient was found.
 						tpo.statusChanged = false;
+						translationProject.statusChanged = false;
 					}
 				}
 			}
@@ -194,6 +197,7 @@ namespace NorneVio.Module.Controllers.Doc
 						}
 						;
 						tpo.statusChanged = false;
+						translationProject.statusChanged = false;
 					}
 				}
 			}
@@ -204,7 +208,11 @@ namespace NorneVio.Module.Controllers.Doc
 			{
 				os.CommitChanges();
 			}
+			}
+			finally
+			{
 			os.Dispose();
+			}
 		}
 
 		private void ObjectSpace_Committed(object sender, EventArgs e)
