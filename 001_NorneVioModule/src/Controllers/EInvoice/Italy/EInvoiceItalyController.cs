@@ -263,7 +263,7 @@ namespace NorneVio.Module.Controllers.EInvoice.Italy
                 body.DatiGenerali.DatiGeneraliDocumento.Numero = oInvoice.Number;
                 // A positive AmountDiscount becomes an SC entry with a percentage of Amount. For
                 // example, 50 on 1000 gives Percentuale 5.00 and Importo 50. A negative value
-                // becomes an MG entry with Importo negated to positive. If Amount is zero, the
+                // becomes an MG entry with both negated to positive. If Amount is zero, the
                 // decimal division throws a DivideByZeroException.
                 if (oInvoice.AmountDiscount != 0)
                 {
@@ -282,7 +282,7 @@ namespace NorneVio.Module.Controllers.EInvoice.Italy
                         body.DatiGenerali.DatiGeneraliDocumento.ScontoMaggiorazione = new ScontoMaggiorazioneType[]{
                             new ScontoMaggiorazioneType(){
                                 Tipo = TipoScontoMaggiorazioneType.MG,
-                                Percentuale = Math.Round(oInvoice.AmountDiscount / oInvoice.Amount * 100.0m,2),
+                                Percentuale = Math.Round(-oInvoice.AmountDiscount / oInvoice.Amount * 100.0m,2),
                                 Importo = -oInvoice.AmountDiscount
                             }
                         };
