@@ -164,12 +164,12 @@ namespace NorneVio.Module.Controllers.EInvoice.Ixmenix
                     // free tax
                     EInvoices.Ixmenix.PackageDocumentAccountingEntry ae1 = new EInvoices.Ixmenix.PackageDocumentAccountingEntry();
                     ae1.EntryType = EInvoices.Ixmenix.PackageDocumentAccountingEntryEntryType.ExemptSuppliesServiceToEU;
-                    ae1.Item7 = i.AmountTax1;
+                    ae1.Item7 = i.AmountWithDiscount;
                     ae1.Item7ElementName = EInvoices.Ixmenix.Item7ChoiceType.Credit;
                     ae1.TaxationAmount = i.AmountWithDiscount;
                     ae1.TaxationAmountSpecified = true;
                     ae1.Currency = i.Currency.Name;
-                    ae1.Item8 = i.AmountWithDiscount;
+                    ae1.Item8 = Math.Round(i.AmountWithDiscount * i.CurrencyRate, 2, MidpointRounding.AwayFromZero);
                     ae1.Item8ElementName = EInvoices.Ixmenix.Item8ChoiceType.DebitInCurr;
                     if (i.Customer.CountryRef != null)
                     {
