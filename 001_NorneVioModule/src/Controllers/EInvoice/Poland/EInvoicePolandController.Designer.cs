@@ -152,19 +152,19 @@ namespace NorneVio.Module.Controllers.EInvoice.Poland
                 if ((inv.Tax1!=null)&&(inv.Tax1.Rate >= 20))
                 {
                     f.P_13_1 = inv.AmountDetails;
-                    f.P_14_1 = inv.Tax1.Rate / 100;
+                    f.P_14_1 = inv.AmountTax1;
                 }
 
                 if ((inv.Tax1 != null) && (inv.Tax1.Rate > 5) && (inv.Tax1.Rate < 20))
                 {
                     f.P_13_2 = inv.AmountDetails;
-                    f.P_14_2 = inv.Tax1.Rate / 100;
+                    f.P_14_2 = inv.AmountTax1;
                 }
 
                 if ((inv.Tax1 != null) && (inv.Tax1.Rate <= 5))
                 {
                     f.P_13_3 = inv.AmountDetails;
-                    f.P_14_3 = inv.Tax1.Rate / 100;
+                    f.P_14_3 = inv.AmountTax1;
                 }
 
                 if (inv.Tax1 == null)
