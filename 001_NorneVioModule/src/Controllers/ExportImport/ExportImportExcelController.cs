@@ -83,8 +83,8 @@ namespace NorneVio.Module.Controllers.ExportImport
         protected override void OnActivated()
         {
             base.OnActivated();
-            // Every assignment below uses the same "Security" key, so each one replaces the
-            // previous value and the last one reached decides visibility.
+            // The type and user checks use the "Security" key and the delete-permission check its
+            // own "Delete" key, so each must allow the action for it to be visible.
             var lv = View.Model as IModelListView;
             // Non-list models, non-persistent classes and views whose id contains "Chart" get no
             // action; the early return also leaves the standard export action untouched for them.
@@ -112,7 +112,7 @@ namespace NorneVio.Module.Controllers.ExportImport
                 Type type = lv.ModelClass.TypeInfo.Type;
                 if (!SecuritySystem.IsGranted(ObjectSpace, type, "Delete"))
                 {
-                    ExcelExportImportAction.Active["Security"] = false;
+                    ExcelExportImportAction.Active["Delete"] = false;
                     ExportController exportController = Frame.GetController<ExportController>();
                     if (exportController != null)
                     {
@@ -121,7 +121,7 @@ namespace NorneVio.Module.Controllers.ExportImport
                 }
                 else
                 {
-                    ExcelExportImportAction.Active["Security"] = true;
+                    ExcelExportImportAction.Active["Delete"] = true;
                     ExportController exportController = Frame.GetController<ExportController>();
                     if (exportController != null)
                     {
@@ -535,8 +535,8 @@ namespace NorneVio.Module.Controllers.ExportImport
             if ((entity is Invoice) && (member.Name == "PaymentMethods"))
             {
                 // Text like "id1, id2" is split on commas. Blanks are dropped, and each part is
-                // trimmed and kept only if it parses as a Guid of an existing PaymentMethod; the
-                // survivors are re-joined with "," and no spaces.
+                // trimmed and kept only if it is the Guid or the name of an existing PaymentMethod;
+                // the ids of the survivors are re-joined with "," and no spaces.
                 string[] ids = cellValue.ToString().Split(',');
                 List<string> properItems = new List<string>();
                 foreach (var id in ids)
@@ -549,6 +549,14 @@ namespace NorneVio.Module.Controllers.ExportImport
                     if (Guid.TryParse(id.Trim(), out idAsGuid))
                     {
                         var s = ObjectSpace.GetObjectByKey<PaymentMethod>(idAsGuid);
+                        if (s != null)
+                        {
+                            properItems.Add(s.Id.ToString());
+                        }
+                    }
+                    else
+                    {
+                        var s = ObjectSpace.FindObject<PaymentMethod>(new BinaryOperator("Name", id.Trim()), true);
                         if (s != null)
                         {
                             properItems.Add(s.Id.ToString());
