@@ -90,6 +90,7 @@ namespace NorneVio.Module.Controllers
                     deleteObjectsViewController.Active["Unneed"] = true;
                 }
             }
+            base.OnDeactivated();
         }
 
 		protected override void Dispose(bool disposing)
