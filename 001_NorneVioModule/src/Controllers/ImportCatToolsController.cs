@@ -178,7 +178,7 @@ namespace NorneVio.Module.Controllers
 		{
 			if (fileBytes == null || fileBytes.Length < 1)
 			{
-				Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages", "CatUnsupportedFile"), InformationType.Success, null, null, true);
+				Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages", "CatUnsupportedFile"), InformationType.Warning, null, null, true);
 				return;
 			}
 
@@ -187,14 +187,14 @@ namespace NorneVio.Module.Controllers
 
 			using (var memStream = new MemoryStream(fileBytes))
 			{
-				ZipFile zipFile = new ZipFile(memStream);
+				using (ZipFile zipFile = new ZipFile(memStream))
 
 				foreach (ZipEntry zipEntry in zipFile)
 				{
 					if (zipEntry.IsFile && zipEntry.Name.Contains(".sdlproj"))
 					{
 						byte[] buffer = new byte[4096];
-						Stream stream = zipFile.GetInputStream(zipEntry);
+						using (Stream stream = zipFile.GetInputStream(zipEntry))
 
 						using (var memStream1 = new MemoryStream())
 						{
@@ -231,7 +231,8 @@ namespace NorneVio.Module.Controllers
 													// uncompressed size, and ReadFully fills it
 													// completely.
 													lang.FileContents = new byte[zipEntry2.Size];
-													StreamUtils.ReadFully(zipFile.GetInputStream(zipEntry2), lang.FileContents);
+													using (Stream reportStream = zipFile.GetInputStream(zipEntry2))
+														StreamUtils.ReadFully(reportStream, lang.FileContents);
 												}
 											}
 												
@@ -262,7 +263,14 @@ namespace NorneVio.Module.Controllers
 					return;
 				}
 
-				GetAnalisysRawDataTrados(currentObj.FileContents);
+				try
+				{
+					GetAnalisysRawDataTrados(currentObj.FileContents);
+				}
+				catch
+				{
+					Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText("Messages", "CatUnsupportedFile"), InformationType.Warning, null, null, true);
+				}
 
 			} );
 		}
@@ -276,7 +284,7 @@ namespace NorneVio.Module.Controllers
 		{
 			if (fileBytes == null || fileBytes.Length < 1)
 			{
-				Helpers.Helpers.ShowMessage(Application, "Unsupported file format", InformationType.Success, null, null, true);
+				Helpers.Helpers.ShowMessage(Application, "Unsupported file format", InformationType.Warning, null, null, true);
 				return;
 			}
 
@@ -366,7 +374,7 @@ namespace NorneVio.Module.Controllers
 		{
 			if (fileBytes == null || fileBytes.Length < 1)
 			{
-				Helpers.Helpers.ShowMessage(Application, "Unsupported file format", InformationType.Success, null, null, true);
+				Helpers.Helpers.ShowMessage(Application, "Unsupported file format", InformationType.Warning, null, null, true);
 				return;
 			}
 
@@ -446,7 +454,7 @@ namespace NorneVio.Module.Controllers
 		{
 			if (fileBytes == null || fileBytes.Length < 1)
 			{
-				Helpers.Helpers.ShowMessage(Application, "Unsupported file format", InformationType.Success, null, null, true);
+				Helpers.Helpers.ShowMessage(Application, "Unsupported file format", InformationType.Warning, null, null, true);
 				return;
 			}
 
@@ -465,12 +473,13 @@ namespace NorneVio.Module.Controllers
 				var xDoc = new XmlDocument();
 				try
 				{
-					// A load failure leaves the document empty, so the lookup below finds no node
-					// and the method returns without a popup or message.
+					// A load failure is passed on to the caller, which shows the unsupported-file
+					// message.
 					xDoc.Load(memStream);
 				}
 				catch
                 {
+					throw;
                 }
 
 				var rootNode = xDoc.SelectSingleNode("/Report/Analysis/Project/Totals");
