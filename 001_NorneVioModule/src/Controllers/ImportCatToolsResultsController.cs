@@ -258,7 +258,7 @@ namespace NorneVio.Module.Controllers
 
                     if (defaultFTK != null)
                     {
-                        FuzzyTypeKitDetail ftkd = defaultFTK.FuzzyTypeKitDetailCollection.FirstOrDefault(x => x.FuzzyType.Id == rawData.FuzzyType.Id);
+                        FuzzyTypeKitDetail ftkd = defaultFTK.FuzzyTypeKitDetailCollection.FirstOrDefault(x => x.FuzzyType != null && x.FuzzyType.Id == rawData.FuzzyType.Id);
 
                         if (ftkd != null)
                         {
