@@ -382,9 +382,10 @@ namespace NorneVio.Module.Controllers.MainWindow
         protected override void OnDeactivated()
         {
             
-            // Removes the ViewCreating handler added in OnActivated, so this controller stops
-            // remapping view ids after deactivation.
+            // Removes the ViewCreating and DetailViewCreating handlers added in OnActivated, so
+            // this controller stops remapping view ids after deactivation.
             Application.ViewCreating -= Application_ViewCreating;
+            Application.DetailViewCreating -= Application_DetailViewCreating;
             
             base.OnDeactivated();
         }
@@ -627,6 +628,7 @@ namespace NorneVio.Module.Controllers.MainWindow
                 }
                 // Second pass: for each valid invoice it builds one TranslationJob with a line per
                 // item, one Invoice tied to that job, and a Payment for any part already paid.
+                int paymentDocNumber = 0;
                 foreach (var invoiceContainer in invoices)
                 {
                     var invoice = invoiceContainer.Value;
@@ -678,7 +680,7 @@ namespace NorneVio.Module.Controllers.MainWindow
                             {
                                 // Otherwise the adjustment is a fixed sum. It is turned into a
                                 // per-unit rate q and that rate's percent change from Rate.
-                                if (item.adjustment_type.Contains("discount"))
+                                if (item.adjustment_type != null && item.adjustment_type.Contains("discount"))
                                 {
                                     // With Amount 10 for 100 units at rate 0.10 and a fixed
                                     // discount of 2, q = (10 - 2) / 100 = 0.08 and DiscountMarkup
@@ -782,7 +784,6 @@ namespace NorneVio.Module.Controllers.MainWindow
                     // due gives a payment of 300, while an unpaid invoice with 500 due gives 0 and
                     // no payment.
                     var f = invoice.total_amount - invoice.balance_due;
-                    int paymentDocNumber = 0;
                     if (f > 0)
                     {
                         // The payment is dated on the invoice's due date and allocated in full to
@@ -1031,7 +1032,7 @@ namespace NorneVio.Module.Controllers.MainWindow
                 return;
             }
 
-            using (var os = Application.CreateObjectSpace())
+            var os = Application.CreateObjectSpace();
             {
                 // Data must be the customer Guid set by FillFeedbackAction. Anything else is
                 // ignored.
@@ -1046,7 +1047,7 @@ namespace NorneVio.Module.Controllers.MainWindow
                 if (customer.BlueBoardId < 1)
                 {
                     Helpers.Helpers.ShowMessage(Application, null, InformationType.Info, "Captions/bb", "needLink");
-                    using (var os1 = Application.CreateObjectSpace(typeof(NPBlueBoardSearch)))
+                    var os1 = Application.CreateObjectSpace(typeof(NPBlueBoardSearch));
                     {
                         var obj = os1.CreateObject<NPBlueBoardSearch>();
                         var view = Application.CreateDetailView(os1, obj);
@@ -1105,10 +1106,10 @@ namespace NorneVio.Module.Controllers.MainWindow
 
                 // A new BlueBoardEntry for the customer opens in a popup. Accepting it marks the
                 // customer as having left feedback and commits.
-                using (var os2 = Application.CreateObjectSpace(typeof(BlueBoardEntry)))
+                var os2 = Application.CreateObjectSpace(typeof(BlueBoardEntry));
                 {
                     var bb= os2.CreateObject<BlueBoardEntry>();
-                    bb.Customer = customer;
+                    bb.Customer = os2.GetObject(customer);
                     var bbView = Application.CreateDetailView(os2, bb);
                     Application.ShowViewStrategy.ShowViewInPopupWindow(bbView, () =>
                     {
