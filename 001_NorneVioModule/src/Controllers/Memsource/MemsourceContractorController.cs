@@ -83,10 +83,15 @@ namespace NorneVio.Module.Controllers.Memsource
                 // The picker gets its own object space, so only the chosen user's id reaches the
                 // contractor's session; the full record is fetched again by that id.
                 DevExpress.ExpressApp.IObjectSpace os = Application.CreateObjectSpace(typeof(MemsourceUser));
-                DevExpress.ExpressApp.ListView listView = Application.CreateListView(os, typeof(MemsourceUser), false);
+                DevExpress.ExpressApp.ListView listView = Application.CreateListView(os, typeof(MemsourceUser), true);
 
                 Application.ShowViewStrategy.ShowViewInPopupWindow(listView, () =>
                 {
+                    if (listView.CurrentObject == null)
+                    {
+                        return;
+                    }
+
                     MemsourceUser user = HelpersMemsource.GetUser(ObjectSpace, ((MemsourceUser)listView.CurrentObject).id);
 
                     if (user == null)
