@@ -83,7 +83,7 @@ namespace NorneVio.Module.Controllers.Memsource
       if (e.SelectedChoiceActionItem.Id == "Link")
       {
         var objectSpace = Application.CreateObjectSpace(typeof(MemsourceJob));
-        var lv = Application.CreateListView(objectSpace, typeof(MemsourceJob), false);
+        var lv = Application.CreateListView(objectSpace, typeof(MemsourceJob), true);
         // The remote project id travels to the popup list view through its Tag.
         lv.Tag = project.MemsourceId;
         Application.ShowViewStrategy.ShowViewInPopupWindow(lv, () =>
