@@ -71,7 +71,9 @@ namespace NorneVio.Module.Controllers.Memsource.NP {
         }
 
         private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e) {
-            e.Objects = list;
+            if (e.ObjectType == typeof(MemsourceJob)) {
+                e.Objects = list;
+            }
         }
 
         protected override void OnViewControlsCreated() {
