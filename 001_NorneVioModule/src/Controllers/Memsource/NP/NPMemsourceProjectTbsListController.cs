@@ -40,7 +40,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
                 Caption = "Switch 'Write' flag",
                 Category = "PopupActions",
                 SelectionDependencyType=SelectionDependencyType.RequireSingleObject,
-                TargetViewType=ViewType.DetailView,
+                TargetViewType=ViewType.ListView,
                 Id = "MemsourceProjectTbsactSwitchWrite"
             };
             actSwitchWrite.Execute += ActSwitchWrite_Execute;
@@ -80,7 +80,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
 
             var os = Application.CreateObjectSpace(typeof(MemsourceTermbaseCreate));
 
-            var view = Application.CreateListView(os, typeof(MemsourceTermbaseCreate), false);
+            var view = Application.CreateListView(os, typeof(MemsourceTermbaseCreate), true);
             view.Tag = project;
 
             Application.ShowViewStrategy.ShowViewInPopupWindow(view, () =>
