@@ -43,7 +43,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
                 Caption = "Switch 'Write' flag",
                 Category = "PopupActions",
                 SelectionDependencyType=SelectionDependencyType.RequireSingleObject,
-                TargetViewType=ViewType.DetailView,
+                TargetViewType=ViewType.ListView,
                 Id = "MemsourceProjectTmsactSwitchWrite"
             };
             actSwitchWrite.Execute += ActSwitchWrite_Execute;
@@ -83,7 +83,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
 
             var os = Application.CreateObjectSpace(typeof(MemsourceTranslationMemory));
 
-            var view = Application.CreateListView(os, typeof(MemsourceTranslationMemory), false);
+            var view = Application.CreateListView(os, typeof(MemsourceTranslationMemory), true);
             view.Tag = project;
 
             // Row count taken before the popup opens. When the project has no memories yet, only
