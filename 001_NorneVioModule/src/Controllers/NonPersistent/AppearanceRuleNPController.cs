@@ -60,11 +60,7 @@ namespace NorneVio.Module.Controllers.NonPersistent
                     newObjectViewController.NewObjectAction.Enabled.Clear();
 
                     // A new rule starts bound to the class shown in the list, taken from View.Tag.
-                    newObjectViewController.ObjectCreated += (s, e) =>
-                     {
-                         if (e.CreatedObject is AppearanceRuleNP)
-                             (e.CreatedObject as AppearanceRuleNP).ObjectType = (Type)View.Tag;
-                     };
+                    newObjectViewController.ObjectCreated += NewObjectViewController_ObjectCreated;
                 }
 
 
@@ -81,6 +77,12 @@ namespace NorneVio.Module.Controllers.NonPersistent
                     (ObjectSpace as NonPersistentObjectSpace).ObjectsGetting += AppearanceRuleNPController_ObjectsGetting;
                 }
             }
+        }
+
+        private void NewObjectViewController_ObjectCreated(object sender, ObjectCreatedEventArgs e)
+        {
+            if (e.CreatedObject is AppearanceRuleNP)
+                (e.CreatedObject as AppearanceRuleNP).ObjectType = (Type)View.Tag;
         }
 
         private void PcoController_CustomizeShowViewParameters(object sender, CustomizeShowViewParametersEventArgs e)
@@ -218,6 +220,11 @@ namespace NorneVio.Module.Controllers.NonPersistent
                 if (controller != null)
                 {
                     controller.DeleteAction.Executing -= DeleteAction_Executing;
+                }
+                NewObjectViewController newObjectViewController = Frame.GetController<NewObjectViewController>();
+                if (newObjectViewController != null)
+                {
+                    newObjectViewController.ObjectCreated -= NewObjectViewController_ObjectCreated;
                 }
                 ListViewProcessCurrentObjectController PcoController = Frame.GetController<ListViewProcessCurrentObjectController>();
                 if (PcoController != null)
