@@ -79,6 +79,11 @@ namespace NorneVio.Module.Controllers.NonPersistent.BlueBoard
         }
         protected override void OnDeactivated()
         {
+            DialogController dc = Frame.GetController<DialogController>();
+            if (dc != null)
+            {
+                dc.Accepting -= new EventHandler<DialogControllerAcceptingEventArgs>(Controller_Accepting);
+            }
             base.OnDeactivated();
         }
 
