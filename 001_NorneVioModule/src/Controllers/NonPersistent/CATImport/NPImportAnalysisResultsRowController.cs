@@ -47,7 +47,7 @@ namespace NorneVio.Module.Controllers.NonPersistent.CATImport
                 // accepting with nothing focused leaves every row as it was; selected objects of
                 // any other type are skipped.
                 if (obj is BusinessObjects.NonPersistent.CATImport.NPImportAnalysisResultsRow && e.PopupWindowViewCurrentObject is BusinessObjects.Spr.LanguageCombination)
-                    ((BusinessObjects.NonPersistent.CATImport.NPImportAnalysisResultsRow)obj).LanguagePair = (BusinessObjects.Spr.LanguageCombination)e.PopupWindowViewCurrentObject;
+                    ((BusinessObjects.NonPersistent.CATImport.NPImportAnalysisResultsRow)obj).LanguagePair = (BusinessObjects.Spr.LanguageCombination)View.ObjectSpace.GetObject(e.PopupWindowViewCurrentObject);
             }
         }
     }
