@@ -260,6 +260,7 @@ namespace NorneVio.Module.Controllers.NonPersistent
                 // afterwards, so changes made while loading do not trigger a second fill.
                 currentObject.ReadInitialData();
                 currentObject.FillData();
+                currentObject.PropertyChanged -= Entry_PropertyChanged;
                 currentObject.PropertyChanged += Entry_PropertyChanged;
             }
 
@@ -268,6 +269,7 @@ namespace NorneVio.Module.Controllers.NonPersistent
             {
                 // Invoicing runs as an extra handler on the dialog's standard accept action rather
                 // than as an action of its own.
+                dialogController.AcceptAction.Execute -= AcceptAction_Execute;
                 dialogController.AcceptAction.Execute += AcceptAction_Execute;
             }
 
