@@ -164,6 +164,11 @@ namespace NorneVio.Module.Controllers.NonPersistent
         protected override void OnDeactivated()
         {
             ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= AdditionalPersonObjectSpaceController_ObjectsGetting;
+            var filterController = Frame.GetController<FilterController>();
+            if (filterController != null)
+            {
+                filterController.SetFilterAction.Executing -= SetFilterAction_Executing;
+            }
             base.OnDeactivated();
         }
 
