@@ -3,7 +3,8 @@
  * activated, the controller watches the application for new object spaces and hooks ObjectsGetting
  * on each non-persistent one. When NPInvoicePrintRow objects are requested, it answers with rows
  * that HelpersInvoice.GetRowsToPrint builds once and that are then reused. The latest
- * non-persistent space is kept in os: it feeds the helper and is the one unhooked on deactivation.
+ * non-persistent space is kept in os and feeds the helper; every hooked space is unhooked on
+ * deactivation.
  */
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -21,6 +22,7 @@ namespace NorneVio.Module.Controllers.NonPersistent
         /// </summary>
         private List<NPInvoicePrintRow> list;
         private IObjectSpace os;
+        private readonly List<NonPersistentObjectSpace> hookedSpaces = new List<NonPersistentObjectSpace>();
         private IContainer components;
 
         public NPInvoiceRowsToPrintController()
@@ -42,6 +44,7 @@ namespace NorneVio.Module.Controllers.NonPersistent
                 if (objectSpace != null)
                 {
                     objectSpace.ObjectsGetting += NPInvoiceRowsToPrintController_ObjectsGetting;
+                    hookedSpaces.Add(objectSpace);
                     // Each new non-persistent space replaces the previous one in os.
                     os = objectSpace;
                 }
@@ -83,6 +86,11 @@ namespace NorneVio.Module.Controllers.NonPersistent
 
                 }
             }
+            foreach (NonPersistentObjectSpace hookedSpace in hookedSpaces)
+            {
+                hookedSpace.ObjectsGetting -= NPInvoiceRowsToPrintController_ObjectsGetting;
+            }
+            hookedSpaces.Clear();
             base.OnDeactivated();
         }
 
