@@ -28,6 +28,7 @@ namespace NorneVio.Module.Controllers.NonPersistent
 {
     public class NPReadyToInvoiceController : ViewController<ListView>
     {
+        private IObjectSpace jobsObjectSpace;
         public NPReadyToInvoiceController()
         {
             TargetObjectType = typeof(NPReadyToInvoice);
@@ -56,7 +57,9 @@ namespace NorneVio.Module.Controllers.NonPersistent
         {
             // Jobs are read through a separate object space, so each row's Jobs list holds objects
             // that belong to it and not to the view's space.
-            IObjectSpace os = Application.CreateObjectSpace();
+            if (jobsObjectSpace != null)
+                jobsObjectSpace.Dispose();
+            IObjectSpace os = jobsObjectSpace = Application.CreateObjectSpace();
             // First source: sent jobs that still have an uninvoiced part, from customers with a
             // positive invoicing amount, grouped per customer and currency. A group is kept only
             // when its AmountBase total exceeds the customer's threshold. For example, a threshold
@@ -82,7 +85,8 @@ namespace NorneVio.Module.Controllers.NonPersistent
             }
             // Second source: partly invoiced jobs of any customer, grouped the same way but with
             // no threshold test.
-            var appiToAdd = os.GetObjects<TranslationJob>().Where(x => x.StatusPayment == BusinessObjects.Enums.JobStatusPayment.PartiallyInvoiced).GroupBy(x => new { x.Customer.Id, x.Customer.Name, x.Customer.Logo, x.Currency }).Select(g1 => new { g1.Key.Id, g1.Key.Name, g1.Key.Logo, g1.Key.Currency, Amount = g1.Sum(x => x.Amount - x.InvoicedAmount), Jobs = g1 }).ToList();
+            var listedJobs = new HashSet<TranslationJob>(list.SelectMany(x => x.Jobs));
+            var appiToAdd = os.GetObjects<TranslationJob>().Where(x => x.StatusPayment == BusinessObjects.Enums.JobStatusPayment.PartiallyInvoiced).Where(x => !listedJobs.Contains(x)).GroupBy(x => new { x.Customer.Id, x.Customer.Name, x.Customer.Logo, x.Currency }).Select(g1 => new { g1.Key.Id, g1.Key.Name, g1.Key.Logo, g1.Key.Currency, Amount = g1.Sum(x => x.Amount - x.InvoicedAmount), Jobs = g1 }).ToList();
             foreach (var cust in appiToAdd.ToList())
             {
                 // Rows merge on customer id plus currency id, so one customer with jobs in two
@@ -159,6 +163,11 @@ namespace NorneVio.Module.Controllers.NonPersistent
             if (pc != null)
             {
                 pc.CustomProcessSelectedItem -= Pc_CustomProcessSelectedItem;
+            }
+            if (jobsObjectSpace != null)
+            {
+                jobsObjectSpace.Dispose();
+                jobsObjectSpace = null;
             }
             base.OnDeactivated();
         }
