@@ -286,6 +286,10 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
             var missingContractors = new List<UserDetails>();
             foreach (var file in project.Files)
             {
+                if (file.AssignedUsersList == null)
+                {
+                    continue;
+                }
                 foreach (var contractor in file.AssignedUsersList)
                 {
                     // An assignee counts as missing when no Contractor has its UserId as
@@ -325,6 +329,11 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
         }
         protected override void OnDeactivated()
         {
+            var dc = Frame?.GetController<DialogController>();
+            if (dc != null)
+            {
+                dc.Accepting -= Dc_Accepting;
+            }
             base.OnDeactivated();
         }
 
