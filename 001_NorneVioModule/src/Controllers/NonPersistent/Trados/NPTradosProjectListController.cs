@@ -83,6 +83,10 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
         }
         protected override void OnDeactivated()
         {
+            if (ObjectSpace is NonPersistentObjectSpace)
+            {
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPTradosProjectListController_ObjectsGetting;
+            }
             base.OnDeactivated();
         }
 
