@@ -135,6 +135,10 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
         }
         protected override void OnDeactivated()
         {
+            if (ObjectSpace is DevExpress.ExpressApp.NonPersistentObjectSpace)
+            {
+                ((DevExpress.ExpressApp.NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPTradosProjectListController_ObjectsGetting;
+            }
             base.OnDeactivated();
         }
     }
