@@ -18,6 +18,12 @@ namespace NorneVio.Module.Controllers.Notifications
             ObjectSpace.Committing += ObjectSpace_Committing;
         }
 
+        protected override void OnDeactivated()
+        {
+            ObjectSpace.Committing -= ObjectSpace_Committing;
+            base.OnDeactivated();
+        }
+
         /// <summary>
         /// Checks the current object each time the object space commits. Setting e.Cancel stops the
         /// whole save after the error message is shown. A notification with no alarm time always
