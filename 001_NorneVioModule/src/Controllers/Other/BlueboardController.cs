@@ -154,7 +154,11 @@ namespace NorneVio.Module.Controllers.Other
                     {
                         // An existing entry counts as changed only when one of its four rating
                         // figures differs from the download. Name and country differences are not
-                        // checked, and only the update time and link are written.
+                        // checked, and only the rating figures, update time and link are written.
+                        item.LwaOverall = summary.overall_lwa_avg;
+                        item.LWAEntries = summary.overall_lwa_num_entries;
+                        item.LWA12Months = summary._12mo_lwa_avg;
+                        item.LWAEntries12 = summary._12mo_lwa_num_entries;
                         item.DateUpdate = DateTime.Now;
                         item.Url = summary.web_url;
                     }
@@ -212,6 +216,7 @@ namespace NorneVio.Module.Controllers.Other
             // A failed full download ends the action silently, with no message.
             if(data == null)
             {
+                os.Dispose();
                 return;
             }
             Module.BusinessObjects.Spr.Customer c = os.CreateObject<Module.BusinessObjects.Spr.Customer>();
