@@ -138,10 +138,13 @@ namespace NorneVio.Module.Controllers.Proz
                 JArray json_array_langs = new JArray();
                 foreach (var lc in currentObject.LanguageCombinationCollection)
                 {
-                    // Each pair is sent as the source Iso3, an underscore, then the target Iso3,
-                    // whichever field matched during validation; eng and rus give eng_rus. The
-                    // import action splits this format back by position.
-                    json_array_langs.Add(lc.LanguageSource.Iso3 + "_" + lc.LanguageTarget.Iso3);
+                    // Each pair is sent as the list code matched for the source, an underscore, then
+                    // the list code matched for the target, whichever field matched during
+                    // validation; eng and rus give eng_rus. The import action splits this format
+                    // back by position.
+                    var matchedSrc = accepted_languages.First(x => (string.Equals(x.language_name, lc.LanguageSource.Name, StringComparison.CurrentCultureIgnoreCase) || string.Equals(x.language_code, lc.LanguageSource.Name, StringComparison.CurrentCultureIgnoreCase) || string.Equals(x.language_code, lc.LanguageSource.Iso2, StringComparison.CurrentCultureIgnoreCase) || string.Equals(x.language_code, lc.LanguageSource.Iso3, StringComparison.CurrentCultureIgnoreCase)));
+                    var matchedTrg = accepted_languages.First(x => (string.Equals(x.language_name, lc.LanguageTarget.Name, StringComparison.CurrentCultureIgnoreCase) || string.Equals(x.language_code, lc.LanguageTarget.Name, StringComparison.CurrentCultureIgnoreCase) || string.Equals(x.language_code, lc.LanguageTarget.Iso2, StringComparison.CurrentCultureIgnoreCase) || string.Equals(x.language_code, lc.LanguageTarget.Iso3, StringComparison.CurrentCultureIgnoreCase)));
+                    json_array_langs.Add(matchedSrc.language_code + "_" + matchedTrg.language_code);
                 }
                 json_all.Add("language_pairs", json_array_langs);
             }
