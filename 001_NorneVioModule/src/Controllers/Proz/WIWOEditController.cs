@@ -172,6 +172,16 @@ namespace NorneVio.Module.Controllers.Proz
                     {
                         TranslationJob job = entry.Job;
                         var entryResult = ProzIntegration.WIWOPost(entry, user);
+                        if (entryResult == null)
+                        {
+                            Helpers.Helpers.ShowMessage(Application, "Can't post entry. Operation aborted.", InformationType.Error);
+                            e.Handled = false;
+
+                            if (Application is WinApplication)
+                                ((WinApplication)Application).SplashScreen.Stop();
+
+                            return;
+                        }
                         // A null result leaves both the job and the view unchanged; on success the
                         // job records the returned id and is flagged as posted.
                         if(entryResult != null)
@@ -184,6 +194,8 @@ namespace NorneVio.Module.Controllers.Proz
 
                             // The view switches to the entry as returned by the service, which
                             // carries the id just stored on the job.
+                            entry.PropertyChanged -= Entry_PropertyChanged;
+                            entryResult.PropertyChanged += Entry_PropertyChanged;
                             this.View.CurrentObject = entryResult;
                             this.View.Refresh();
                         }                      
