@@ -146,6 +146,7 @@ namespace NorneVio.Module.Controllers.Proz
                 if (c_delete != null)
                     c_delete.Deleting -= Dc_Deleting;
             }
+            ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= WIWOListController_ObjectsGetting;
             base.OnDeactivated();
         }
 
