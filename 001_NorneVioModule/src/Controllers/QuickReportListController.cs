@@ -80,7 +80,7 @@ namespace NorneVio.Module.Controllers
             // Names are sorted descending and each is inserted at the front, so the menu ends up
             // ascending above the fixed entries: B, A gives [B, create, empty], then [A, B,
             // create, empty].
-            categoryNames = categoryNames.OrderByDescending(x => x).ToList();
+            categoryNames = categoryNames.Distinct().OrderByDescending(x => x).ToList();
             // Ids are only running counters, so a chosen category is identified by its Caption,
             // not its Id.
             int counter = 1;
