@@ -58,6 +58,10 @@ namespace NorneVio.Module.Controllers.Reg
                 Application.ShowViewStrategy.ShowView(new ShowViewParameters(detailView2),
                             new ShowViewSource(Frame, null));
             }
+            else
+            {
+                newObjectSpace.Dispose();
+            }
         }
 
         protected override void OnDeactivated()
