@@ -118,6 +118,10 @@ namespace NorneVio.Module.Controllers.Reg
                 Application.ShowViewStrategy.ShowView(new ShowViewParameters(detailView9),
                             new ShowViewSource(Frame, null));
             }
+            else
+            {
+                newObjectSpace.Dispose();
+            }
 
         }
 
