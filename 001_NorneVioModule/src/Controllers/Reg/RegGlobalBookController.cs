@@ -136,6 +136,10 @@ namespace NorneVio.Module.Controllers.Reg
                 Application.ShowViewStrategy.ShowView(new ShowViewParameters(detailView11),
                             new ShowViewSource(Frame, null));
             }
+            else
+            {
+                newObjectSpace.Dispose();
+            }
 
         }
 
