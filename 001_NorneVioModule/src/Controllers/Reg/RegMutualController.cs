@@ -97,6 +97,10 @@ namespace NorneVio.Module.Controllers.Reg
                 Application.ShowViewStrategy.ShowView(new ShowViewParameters(detailView7),
                             new ShowViewSource(Frame, null));
             }
+            else
+            {
+                newObjectSpace.Dispose();
+            }
 
         }
 
