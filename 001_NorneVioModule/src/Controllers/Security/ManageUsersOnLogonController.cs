@@ -128,7 +128,8 @@ namespace NorneVio.Module.Controllers.Security
         protected override void OnViewControlsCreated()
         {
             base.OnViewControlsCreated();
-            IObjectSpace objectSpace = Application.CreateObjectSpace();
+            using (IObjectSpace objectSpace = Application.CreateObjectSpace())
+            {
             User admin = objectSpace.GetObjects<User>().FirstOrDefault();
             
             // If no User exists, or the first one returned has AllowVendorSelfRegister false, the
@@ -144,6 +145,7 @@ namespace NorneVio.Module.Controllers.Security
             if (account == null)
             {
                 Active["Disabled"] = false;
+            }
             }
         }
     }
