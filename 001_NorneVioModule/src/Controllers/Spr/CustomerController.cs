@@ -52,6 +52,8 @@ namespace NorneVio.Module.Controllers.Spr
         /// </summary>
         private SingleChoiceAction CustomerMoveCategoryAction;
 
+        private string previousDeleteConfirmationMessage;
+
         public CustomerController()
         {
             InitializeComponent();
@@ -72,6 +74,7 @@ namespace NorneVio.Module.Controllers.Spr
             {
                 // Replaces the standard delete prompt with the localized "DeleteCustomer" text
                 // from the "Captions\delete" group.
+                previousDeleteConfirmationMessage = deleteController.DeleteAction.ConfirmationMessage;
                 deleteController.DeleteAction.ConfirmationMessage = CaptionHelper.GetLocalizedText("Captions\\delete", "DeleteCustomer");
                 deleteController.DeleteAction.Executing += DeleteAction_Executing;
             }
@@ -190,6 +193,7 @@ namespace NorneVio.Module.Controllers.Spr
             if (deleteController != null)
             {
                 deleteController.DeleteAction.Executing -= DeleteAction_Executing;
+                deleteController.DeleteAction.ConfirmationMessage = previousDeleteConfirmationMessage;
             }
             // Customer refresh
             RefreshController refreshController = this.Frame.GetController<RefreshController>();
@@ -323,19 +327,19 @@ namespace NorneVio.Module.Controllers.Spr
                     {
                         foreach (Employee employee in customer.EmployeeCollection)
                         {
-                            foreach (TranslationJob tj in employee.TranslationJobCollection)
+                            foreach (TranslationJob tj in employee.TranslationJobCollection.ToList())
                             {
                                 tj.CustomerContact = null;
                             }
-                            foreach (Invoice inv in employee.InvoiceCollection)
+                            foreach (Invoice inv in employee.InvoiceCollection.ToList())
                             {
                                 inv.CustomerContact = null;
                             }
-                            foreach (Quote quote in employee.QuoteCollection)
+                            foreach (Quote quote in employee.QuoteCollection.ToList())
                             {
                                 quote.CustomerContact = null;
                             }
-                            foreach (UserReference ucr in employee.UserReferenceCollection)
+                            foreach (UserReference ucr in employee.UserReferenceCollection.ToList())
                             {
                                 ucr.CustomerContact = null;
                             }
