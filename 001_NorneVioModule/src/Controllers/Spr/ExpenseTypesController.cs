@@ -157,7 +157,7 @@ namespace NorneVio.Module.Controllers.Spr
                 {
                     type = ObjectSpace.GetObjectByKey<ExpenseType>(((XafInstantFeedbackRecord)objectForAction).ObjectKeyValue);
                 }
-                else if (objectForAction is XafDataView)
+                else if (objectForAction is XafDataViewRecord)
                 {
                     type = (ExpenseType)ObjectSpace.GetObject(objectForAction);
                 }
