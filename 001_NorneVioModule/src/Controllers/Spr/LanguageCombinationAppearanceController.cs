@@ -144,6 +144,11 @@ namespace NorneVio.Module.Controllers.Spr
         /// </summary>
         protected override void OnDeactivated()
         {
+            var ac = Frame.GetController<AppearanceController>();
+            if (ac != null)
+            {
+                ac.CollectAppearanceRules -= Ac_CollectAppearanceRules;
+            }
             base.OnDeactivated();
         }
 
