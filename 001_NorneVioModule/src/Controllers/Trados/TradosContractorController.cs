@@ -116,6 +116,7 @@ namespace NorneVio.Module.Controllers.Trados {
             TaskFactory taskFactory = new TaskFactory(CancellationToken.None, TaskCreationOptions.None, TaskContinuationOptions.None, TaskScheduler.Default);
             int pageNumber = 1;
             int addedUsers = 0;
+            try {
             // Existing contractors are loaded once, before paging, and searched in memory for
             // every user.
             var contractors = ObjectSpace.GetObjects<Contractor>();
@@ -150,6 +151,10 @@ namespace NorneVio.Module.Controllers.Trados {
             // something was added.
             if (ObjectSpace.IsModified) {
                 ObjectSpace.CommitChanges();
+            }
+            } catch {
+                LongOperations.StopLongOperation(Application);
+                throw;
             }
             LongOperations.StopLongOperation(Application);
             Helpers.Helpers.ShowMessage(Application, "Number of created users: " + addedUsers + ". You can now edit them and add necessary data (languages, prices, contact info, etc.).");
