@@ -72,9 +72,9 @@ namespace NorneVio.Module.Controllers.Trados
 		{
 			String id = e.SelectedChoiceActionItem.Id;
 
-			// Only these IDs need the stored server credentials. "unlink" and every "d" ID skip
-			// this check and run even when the server is not configured.
-			if (id == "link" || id == "create" || id == "import" || id == "assign" || id == "status_complete" || id == "status_progress" || id == "status_archived")
+			// Only these IDs need the stored server credentials. "unlink" and every "d" ID except
+			// "dpublish" skip this check and run even when the server is not configured.
+			if (id == "link" || id == "create" || id == "import" || id == "assign" || id == "status_complete" || id == "status_progress" || id == "status_archived" || id == "dpublish")
 			{
 				if (Helpers.Helpers.IsNullOrWhiteSpace(SessionParametersUser.GroupShareServer) || Helpers.Helpers.IsNullOrWhiteSpace(SessionParametersUser.GroupSharePassword) || Helpers.Helpers.IsNullOrWhiteSpace(SessionParametersUser.GroupShareUser))
 				{
@@ -144,7 +144,7 @@ namespace NorneVio.Module.Controllers.Trados
 			}
 
 			IObjectSpace objS = Application.CreateObjectSpace(typeof(NPTradosProject));
-			ListView view = Application.CreateListView(objS, typeof(NPTradosProject), false);
+			ListView view = Application.CreateListView(objS, typeof(NPTradosProject), true);
 
 			Application.ShowViewStrategy.ShowViewInPopupWindow(view, () => {
 				NPTradosProject selectedProj = (NPTradosProject)view.CurrentObject;
@@ -176,7 +176,7 @@ namespace NorneVio.Module.Controllers.Trados
 			}
 
 			IObjectSpace objS = Application.CreateObjectSpace(typeof(NPTradosStudioProject));
-			ListView view = Application.CreateListView(objS, typeof(NPTradosStudioProject), false);
+			ListView view = Application.CreateListView(objS, typeof(NPTradosStudioProject), true);
 
 			Application.ShowViewStrategy.ShowViewInPopupWindow(view, () => {
 				NPTradosStudioProject selectedProj = (NPTradosStudioProject)view.CurrentObject;
@@ -251,7 +251,7 @@ namespace NorneVio.Module.Controllers.Trados
 				return;
 			}
 
-			if (job.LanguageCombination == null)
+			if (job.LanguageCombination == null || job.LanguageCombination.LanguageSource == null || job.LanguageCombination.LanguageTarget == null)
 			{
 				Helpers.Helpers.ShowMessage(Application, "Can't start importing analysis, because language combination is not selected.", InformationType.Warning);
 				return;
