@@ -312,9 +312,15 @@ namespace NorneVio.Module.Controllers.Trados
             // message.
             Helpers.LongOperations.StartLongTermOperation(Application, "Syncing...");
             Helpers.LongOperations.LongOperationStatus = "Syncing...";
+            List<string> cMain = new List<string>();
+            List<string> cAssi = new List<string>();
+            List<string> cContr = new List<string>();
+            try
+            {
             KeyValuePair<bool, object> clientResult = HelpersGroupShare.GetGroupShareClient();
             if (!clientResult.Key)
             {
+                Helpers.Helpers.ShowMessage(Application, clientResult.Value.ToString(), InformationType.Error);
                 return;
             }
             GroupShareClient client = (GroupShareClient)clientResult.Value;
@@ -323,14 +329,12 @@ namespace NorneVio.Module.Controllers.Trados
             NPTradosProject prj = HelpersGroupShare.GetProject(project.GroupShareId);
             if (prj == null)
             {
+                Helpers.Helpers.ShowMessage(Application, "The linked GroupShare project could not be found.", InformationType.Error);
                 return;
             }
             // Every file of the project is fetched once. Assignees and phases are read from these
             // records, not from separate calls.
             IReadOnlyList<File> prList = tf.StartNew(() => client.Project.GetAllFilesForProject(project.GroupShareId)).Unwrap().GetAwaiter().GetResult();
-            List<string> cMain = new List<string>();
-            List<string> cAssi = new List<string>();
-            List<string> cContr = new List<string>();
             List<Contractor> cx = ObjectSpace.GetObjects<Contractor>().ToList();
             // Files whose role contains "Source" are dropped, and the rest are grouped by language
             // code, one group per target language. For example, three de-DE files and two fr-FR
@@ -404,7 +408,16 @@ namespace NorneVio.Module.Controllers.Trados
                 }
             }
 
-            Helpers.LongOperations.StopLongOperation(Application);
+            }
+            catch
+            {
+                ObjectSpace.Rollback();
+                throw;
+            }
+            finally
+            {
+                Helpers.LongOperations.StopLongOperation(Application);
+            }
             // Whether anything was created is judged only by pending changes. If every job already
             // existed, nothing is committed and the information message is shown.
             if (ObjectSpace.IsModified)
@@ -583,7 +596,7 @@ namespace NorneVio.Module.Controllers.Trados
                 return;
             }
             IObjectSpace newOS = Application.CreateObjectSpace(typeof(NPTradosStudioProject));
-            ListView lView = Application.CreateListView(newOS, typeof(NPTradosStudioProject), false);
+            ListView lView = Application.CreateListView(newOS, typeof(NPTradosStudioProject), true);
             Application.ShowViewStrategy.ShowViewInPopupWindow(lView, () =>
             {
                 NPTradosStudioProject selProject = (NPTradosStudioProject)lView.CurrentObject;
