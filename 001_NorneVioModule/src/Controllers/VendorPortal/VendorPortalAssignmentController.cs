@@ -314,12 +314,17 @@ namespace NorneVio.Module.Controllers.VendorPortal
                 if (reportData != null)
                 {
                     string reportContainerHandle = ReportDataProvider.ReportsStorage.GetReportContainerHandle(reportData);
+                    reportObjectSpace.Dispose();
                     ReportServiceController controller = Frame.GetController<ReportServiceController>();
                     if (controller != null && !Helpers.Helpers.IsNullOrWhiteSpace(reportContainerHandle))
                     {
                         controller.ShowPreview(reportContainerHandle);
                         return;
                     }
+                }
+                else
+                {
+                    reportObjectSpace.Dispose();
                 }
             }
             else if (e.SelectedChoiceActionItem.Data is DevExpress.Persistent.BaseImpl.DashboardData)
@@ -338,6 +343,7 @@ namespace NorneVio.Module.Controllers.VendorPortal
                         return;
                     }
                 }
+                os.Dispose();
             }
         }
 
