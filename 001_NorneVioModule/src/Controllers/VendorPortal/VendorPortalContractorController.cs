@@ -105,6 +105,8 @@ namespace NorneVio.Module.Controllers.VendorPortal {
             ModificationsController mc = Frame.GetController<ModificationsController>();
             if (mc != null) {
                 mc.SaveAction.ExecuteCompleted -= SaveAction_ExecuteCompleted;
+                mc.SaveAndCloseAction.Active["Security"] = true;
+                mc.SaveAndNewAction.Active["Security"] = true;
             }
             base.OnDeactivated();
         }
