@@ -72,6 +72,8 @@ namespace NorneVio.Module.Controllers.VendorPortal {
 
         }
         protected override void OnDeactivated() {
+            ObjectSpace.Committed -= ObjectSpace_Committed;
+            ObjectSpace.Committing -= ObjectSpace_Committing;
             base.OnDeactivated();
         }
 
