@@ -267,13 +267,13 @@ namespace NorneVio.Module.DatabaseUpdate
 
             if (user.DatabaseVersion < 3066)
             {
-                if (!Helpers.Helpers.IsNullOrWhiteSpace(user.TimeZoneId))
+                if (!Helpers.Helpers.IsNullOrWhiteSpace(user.TimeZoneId) && !TimeZoneInfo.GetSystemTimeZones().Any(x => x.Id == user.TimeZoneId))
                 {
                     user.TimeZoneId = ConvertOldTimeZone(user.TimeZoneId);
                 }
                 foreach (Contractor c in ObjectSpace.GetObjects<Contractor>())
                 {
-                    if (!Helpers.Helpers.IsNullOrWhiteSpace(c.TimeZoneId))
+                    if (!Helpers.Helpers.IsNullOrWhiteSpace(c.TimeZoneId) && !TimeZoneInfo.GetSystemTimeZones().Any(x => x.Id == c.TimeZoneId))
                     {
                         c.TimeZoneId = ConvertOldTimeZone(c.TimeZoneId);
                     }
@@ -303,6 +303,7 @@ namespace NorneVio.Module.DatabaseUpdate
 
                     }
                 }
+                process.Dispose();
                 user.DatabaseVersion = 3067;
             }
 
@@ -827,19 +828,19 @@ namespace NorneVio.Module.DatabaseUpdate
                 if (Validator.RuleSet.ValidateTarget(os, user, DefaultContexts.Save).State == ValidationState.Valid)
                 {
                     os.CommitChanges();
-                }
 
-                User admn = os.GetObjects<User>().FirstOrDefault();
-                EmailAccount ea = os.GetObjects<EmailAccount>().FirstOrDefault(x => x.Default);
-                if (admn != null && ea != null)
-                {
-                    string mail = string.Format(Resources.DefaultMessageTemplates.Register, firstName, admn.WebPortal, userName, pass, admn.CompanyName);
-                    Helpers.HelpersMail.SendMessage(admn, ea, email, @"Vendor registration", mail);
-                }
+                    User admn = os.GetObjects<User>().FirstOrDefault();
+                    EmailAccount ea = os.GetObjects<EmailAccount>().FirstOrDefault(x => x.Default);
+                    if (admn != null && ea != null)
+                    {
+                        string mail = string.Format(Resources.DefaultMessageTemplates.Register, firstName, admn.WebPortal, userName, pass, admn.CompanyName);
+                        Helpers.HelpersMail.SendMessage(admn, ea, email, @"Vendor registration", mail);
+                    }
 
-                Helpers.HelpersNotifications.SendNotification(os, freelancer,
-                    "New vendor registered: " + firstName + " " + lastName + ". Login: " +
-                    userName + ".", false);
+                    Helpers.HelpersNotifications.SendNotification(os, freelancer,
+                        "New vendor registered: " + firstName + " " + lastName + ". Login: " +
+                        userName + ".", false);
+                }
             }
             return user;
         }
