@@ -646,6 +646,7 @@ namespace NorneVio.Module.EInvoices.PolandFA
         }
 
         [System.Xml.Serialization.XmlElementAttribute(DataType = "token")]
+        [System.ComponentModel.DefaultValueAttribute("false")]
         public string P_21A
         {
             get
@@ -659,6 +660,7 @@ namespace NorneVio.Module.EInvoices.PolandFA
         }
 
         [System.Xml.Serialization.XmlElementAttribute(DataType = "token")]
+        [System.ComponentModel.DefaultValueAttribute("false")]
         public string P_21B
         {
             get
@@ -672,6 +674,7 @@ namespace NorneVio.Module.EInvoices.PolandFA
         }
 
         [System.Xml.Serialization.XmlElementAttribute(DataType = "token")]
+        [System.ComponentModel.DefaultValueAttribute("false")]
         public string P_21C
         {
             get
