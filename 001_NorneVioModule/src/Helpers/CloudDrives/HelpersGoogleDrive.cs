@@ -45,29 +45,32 @@ namespace NorneVio.Module.Helpers.CloudDrives
 			formContent.Add(new KeyValuePair<string, string>("client_secret", clientSecret));
 			formContent.Add(new KeyValuePair<string, string>("grant_type", "refresh_token"));
 
-			HttpClient client = new HttpClient();
-			client.DefaultRequestHeaders.Accept.Clear();
-			client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-
-			HttpContent content = new FormUrlEncodedContent(formContent);
-
-			var response = client.PostAsync(url, content).Result;
-
-			if(response.IsSuccessStatusCode)
+			using(HttpClient client = new HttpClient())
 			{
-				string respJson = response.Content.ReadAsStringAsync().Result;
-				Dictionary<string, string> resultJson = JsonConvert.DeserializeObject<Dictionary<string, string>>(respJson);
+				client.DefaultRequestHeaders.Accept.Clear();
+				client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
-				string accessToken = resultJson["access_token"];
+				HttpContent content = new FormUrlEncodedContent(formContent);
 
-				if(!Helpers.IsNullOrWhiteSpace(accessToken))
+				using(var response = client.PostAsync(url, content).Result)
 				{
-					AppSetting.SaveStringValue("GoogleDriveAccessToken", accessToken);
-					// The due time is set 59 minutes ahead in local time, which matches the
-					// DateTime.Now check in GetGoogleDriveToken. A token saved at 10:00 is due at
-					// 10:59, so a call at 11:00 refreshes it.
-					AppSetting.SaveDateValue("GoogleDriveAccessTokenDue", DateTime.Now.AddMinutes(59));
-					return accessToken;
+					if(response.IsSuccessStatusCode)
+					{
+						string respJson = response.Content.ReadAsStringAsync().Result;
+						Dictionary<string, string> resultJson = JsonConvert.DeserializeObject<Dictionary<string, string>>(respJson);
+
+						string accessToken = resultJson["access_token"];
+
+						if(!Helpers.IsNullOrWhiteSpace(accessToken))
+						{
+							AppSetting.SaveStringValue("GoogleDriveAccessToken", accessToken);
+							// The due time is set 59 minutes ahead in local time, which matches the
+							// DateTime.Now check in GetGoogleDriveToken. A token saved at 10:00 is due at
+							// 10:59, so a call at 11:00 refreshes it.
+							AppSetting.SaveDateValue("GoogleDriveAccessTokenDue", DateTime.Now.AddMinutes(59));
+							return accessToken;
+						}
+					}
 				}
 			}
 			return string.Empty;
@@ -120,16 +123,16 @@ namespace NorneVio.Module.Helpers.CloudDrives
 				url += $"&q='{escapedFolderId}' in parents and trashed = false";
 			}
 
+			using(HttpClient client = new HttpClient())
 			try
 			{
-				HttpClient client = new HttpClient();
-
 				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
 				request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-				HttpResponseMessage response = factory.StartNew(() => client.SendAsync(request)).Unwrap().GetAwaiter().GetResult();
-
-				string responseString = response.Content.ReadAsStringAsync().Result;
+				string responseString;
+				using(request)
+				using(HttpResponseMessage response = factory.StartNew(() => client.SendAsync(request)).Unwrap().GetAwaiter().GetResult())
+					responseString = response.Content.ReadAsStringAsync().Result;
 
 				var fileItems= JsonConvert.DeserializeObject<JObject>(responseString);
 
@@ -157,16 +160,15 @@ namespace NorneVio.Module.Helpers.CloudDrives
 
 			string url = $"{DriveApiUrl}files/{fileId}";
 
+			using(HttpClient client = new HttpClient())
 			try
 			{
-				HttpClient client = new HttpClient();
-
 				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
 				request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-				HttpResponseMessage response = factory.StartNew(() => client.SendAsync(request)).Unwrap().GetAwaiter().GetResult();
-
-				string responseString = response.Content.ReadAsStringAsync().Result;
+				string responseString;
+				using(HttpResponseMessage response = factory.StartNew(() => client.SendAsync(request)).Unwrap().GetAwaiter().GetResult())
+					responseString = response.Content.ReadAsStringAsync().Result;
 
 				// This first request has no alt parameter, so it returns the file's metadata, and
 				// the metadata's mimeType picks the download route below.
