@@ -476,7 +476,7 @@ namespace NorneVio.Module.Helpers
             CreateLanguageIfNotExist(ObjectSpace, "Dutch", "nl", Flags.Netherlands);
             CreateLanguageIfNotExist(ObjectSpace, "Dutch (Belgium)", "nl_be", Flags.Netherlands);
             CreateLanguageIfNotExist(ObjectSpace, "Dutch (Netherlands)", "nl_nl", Flags.Netherlands);
-            CreateLanguageIfNotExist(ObjectSpace, "English", "en", Flags.Afghanistan);
+            CreateLanguageIfNotExist(ObjectSpace, "English", "en", Flags.UnitedKingdom);
             CreateLanguageIfNotExist(ObjectSpace, "English (Australia)", "en_au", Flags.Australia);
             CreateLanguageIfNotExist(ObjectSpace, "English (Belize)", "en_bz", Flags.Belize);
             CreateLanguageIfNotExist(ObjectSpace, "English (Canada)", "en_ca", Flags.Canada);
