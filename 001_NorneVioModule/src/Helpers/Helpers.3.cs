@@ -346,7 +346,7 @@ namespace NorneVio.Module.Helpers
             var user = new XPQuery<User>(session).FirstOrDefault();
             if (user == null || user.Currency == null)
             {
-                return 1;
+                return amount;
             }
 
             var ucurrency = user.Currency;
@@ -379,7 +379,7 @@ namespace NorneVio.Module.Helpers
             var user = os.GetObjects<User>().FirstOrDefault();
             if (user?.Currency == null)
             {
-                return 1;
+                return amount;
             }
 
             var ucurrency = user.Currency;
