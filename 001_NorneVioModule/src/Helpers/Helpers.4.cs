@@ -117,7 +117,7 @@ namespace NorneVio.Module.Helpers
 
                 // When nothing is priced in the requested unit, the search is repeated with the
                 // unit's BaseUnit, and the price is converted from it further down.
-                if (allFitted.Count == 0 && unit.BaseUnit != null)
+                if (allFitted.Count == 0 && unit != null && unit.BaseUnit != null)
                 {
                     if (SessionParametersUser.DisablePricePickupMechanism)
                     {
@@ -171,18 +171,15 @@ namespace NorneVio.Module.Helpers
                             counter += 2;
                         }
 
-                        if (unit.BaseUnit == null)
+                        if (fitted.Unit != null && fitted.Unit == unit)
                         {
-                            if (fitted.Unit == unit)
+                            counter += 1;
+                        }
+                        else
+                        {
+                            if (fitted.Unit != null && unit != null && fitted.Unit == unit.BaseUnit)
                             {
                                 counter += 1;
-                            }
-                            else
-                            {
-                                if (fitted.Unit == unit.BaseUnit)
-                                {
-                                    counter += 1;
-                                }
                             }
                         }
 
@@ -199,9 +196,8 @@ namespace NorneVio.Module.Helpers
                         values.Add(fitted, counter);
                     }
 
-                    // OrderByDescending is a stable sort, so among equal scores the first entry in
-                    // the dictionary's enumeration order wins.
-                    var foundRate = values.OrderByDescending(x => x.Value).First().Key;
+                    // Among equal scores the rate with the latest DateActive wins.
+                    var foundRate = values.OrderByDescending(x => x.Value).ThenByDescending(x => x.Key.DateActive).First().Key;
 
                     // A rate defined for the same fuzzy type already carries that discount, so the
                     // kit factor is dropped to avoid applying it twice.
@@ -273,7 +269,7 @@ namespace NorneVio.Module.Helpers
 
             // As with customer rates, an empty result triggers a second search priced in the base
             // unit.
-            if (result.Count == 0 && unit.BaseUnit != null)
+            if (result.Count == 0 && unit != null && unit.BaseUnit != null)
             {
                 if (SessionParametersUser.DisablePricePickupMechanism)
                 {
@@ -327,18 +323,15 @@ namespace NorneVio.Module.Helpers
                     counter += 2;
                 }
 
-                if (unit.BaseUnit == null)
+                if (defaultRate.Unit != null && defaultRate.Unit == unit)
                 {
-                    if (defaultRate.Unit != null && defaultRate.Unit == unit)
+                    counter += 3;
+                }
+                else
+                {
+                    if (defaultRate.Unit != null && unit != null && defaultRate.Unit == unit.BaseUnit)
                     {
                         counter += 3;
-                    }
-                    else
-                    {
-                        if (defaultRate.Unit != null && defaultRate.Unit == unit.BaseUnit)
-                        {
-                            counter += 3;
-                        }
                     }
                 }
 
@@ -357,7 +350,8 @@ namespace NorneVio.Module.Helpers
 
             // The factor may still hold the fuzzy kit value computed earlier, because the customer
             // tier returned before changing it whenever it found a rate.
-            var foundDefaultRate = foundDefaultRates.OrderByDescending(x => x.Value).First().Key;
+            // Among equal scores the default price with the latest DateActive wins.
+            var foundDefaultRate = foundDefaultRates.OrderByDescending(x => x.Value).ThenByDescending(x => x.Key.DateActive).First().Key;
 
             if (foundDefaultRate.FuzzyType == fuzzyType)
             {
