@@ -132,13 +132,10 @@ namespace NorneVio.Module.Helpers
                 if (cdp.Currency == currency) rateScore+= 3;
                 if (cdp.FuzzyType == fuzzyType) rateScore+= 2;
                 if (cdp.WorkType == workType) rateScore+= 2;
-                // The unit point is only given when the requested unit has no base unit. With a
-                // null unit both comparisons test against null, so a row without a unit earns it.
-                if (unit == null || unit.BaseUnit == null)
-                {
-                    if (cdp.Unit == unit) rateScore++;
-                    else if (cdp.Unit == unit?.BaseUnit) rateScore++;
-                }
+                // A row priced in the requested unit or in its base unit earns the unit point; a
+                // row without a unit does not.
+                if (cdp.Unit != null && cdp.Unit == unit) rateScore++;
+                else if (cdp.Unit != null && cdp.Unit == unit?.BaseUnit) rateScore++;
                 if (cdp.LanguageCombination == languageCombination) rateScore++;
                 if (cdp.WorkFieldCategory == workFieldCategory) rateScore++;
                 rateScoreList.Add(cdp, rateScore);
@@ -151,9 +148,8 @@ namespace NorneVio.Module.Helpers
             // 1. Sort by best score
             // 2. Take the best one
             // 3. Retrieve the ContractorDefaultRate
-            var rateScoreItem = rateScoreList.OrderByDescending(x => x.Value).First();
-            // OrderByDescending is stable, so among equally scored rows the one the query returned
-            // first wins.
+            var rateScoreItem = rateScoreList.OrderByDescending(x => x.Value).ThenByDescending(x => x.Key.DateActive).First();
+            // Among equally scored rows the one with the latest DateActive wins.
             var bestRate = rateScoreItem.Key;
 
 
@@ -428,13 +424,13 @@ namespace NorneVio.Module.Helpers
         /// <summary>
         /// answer is only set by the OK delegate. The method returns whatever answer holds when
         /// ShowViewInPopupWindow returns, so null if OK has not run by then. The object space is
-        /// disposed when the using block ends.
+        /// owned by the detail view and is released when the popup view closes.
         /// </summary>
         public static string ShowDialogOneString(XafApplication app, string message)
         {
             string answer = null;
 
-            using (var objectSpace = app.CreateObjectSpace(typeof(DialogOneString)))
+            var objectSpace = app.CreateObjectSpace(typeof(DialogOneString));
             {
                 var dlg = objectSpace.CreateObject<DialogOneString>();
                 var detailView = app.CreateDetailView(objectSpace, dlg);
