@@ -31,7 +31,10 @@ namespace NorneVio.Module.Helpers
 
             // A separate object space on the default connection keeps this work and its commit
             // apart from the caller's object space. GetObject then reloads sa into it.
-            IObjectSpace os = new XPObjectSpaceProvider(Session.DefaultSession.ConnectionString, null).CreateObjectSpace();
+            var provider = new XPObjectSpaceProvider(Session.DefaultSession.ConnectionString, null);
+            IObjectSpace os = provider.CreateObjectSpace();
+            try
+            {
 
             TranslationAssignment assignment = ((XPObjectSpace)os).GetObject<TranslationAssignment>(sa);
             if (assignment == null)
@@ -64,7 +67,7 @@ namespace NorneVio.Module.Helpers
                 item.Status = ProjectAssignmentStatus.Sent;
                 // Standard rules e-mail the vendor automatically; any other rule behavior only
                 // notifies that the work can start.
-                if (item.AutomationRule.RuleBehavior == AutomationRuleBehavior.Standard)
+                if (item.AutomationRule != null && item.AutomationRule.RuleBehavior == AutomationRuleBehavior.Standard)
                 {
                     MailSenderMessage sm = PreparePOMessage(os, item);
                     var result = HelpersMail.SendMailSenderMessage(applicaiton, os, sm);
@@ -98,6 +101,12 @@ namespace NorneVio.Module.Helpers
             // the new statuses and the messages created in os.
             if (os.IsModified)
                 os.CommitChanges();
+            }
+            finally
+            {
+                os.Dispose();
+                (provider as IDisposable)?.Dispose();
+            }
         }
 
 
@@ -140,6 +149,8 @@ namespace NorneVio.Module.Helpers
 
             MailMessageRecipient mms = null;
             sm.Contractor = assignment.Contractor;
+            if (sm.Contractor != null)
+            {
             mms = os.CreateObject<MailMessageRecipient>();
             mms.Email = sm.Contractor.Email;
             mms.Name = sm.Contractor.Name;
@@ -150,6 +161,7 @@ namespace NorneVio.Module.Helpers
                 mms.BCC = user.Email;
             }
             sm.MailMessageRecipientCollection.Add(mms);
+            }
 
 
 
