@@ -30,7 +30,8 @@ namespace NorneVio.Module.Helpers
             var clientsecret = "YOUR_OUTLOOK_CLIENT_SECRET";
             var redirecturi = "https://calendar-sync.example/CloudDrive/EndConnect";
             var tokenendpoint = Helpers.ServiceAddress("MicrosoftTokenUrl", "https://login.microsoftonline.com/common/oauth2/v2.0/token");
-            var httpclient = new HttpClient { DefaultRequestHeaders = { Accept = { new MediaTypeWithQualityHeaderValue("application/json") } } };
+            using (var httpclient = new HttpClient { DefaultRequestHeaders = { Accept = { new MediaTypeWithQualityHeaderValue("application/json") } } })
+            {
             var formcontent = new List<KeyValuePair<string, string>>
                 {
                         {new KeyValuePair<string, string>("client_id",clientid)},
@@ -41,7 +42,8 @@ namespace NorneVio.Module.Helpers
                             {new KeyValuePair<string, string>("client_secret",clientsecret)}
                 };
             var postData = new FormUrlEncodedContent(formcontent);
-            var response = httpclient.PostAsync(tokenendpoint, postData).Result;
+            using (var response = httpclient.PostAsync(tokenendpoint, postData).Result)
+            {
             if (response.IsSuccessStatusCode)
             {
                 var resultobj = JsonConvert.DeserializeObject<Dictionary<string, string>>(response.Content.ReadAsStringAsync().Result);
@@ -54,6 +56,8 @@ namespace NorneVio.Module.Helpers
                     AppSetting.SaveDateValue("OnedriveAccessTokenDue", DateTime.Now.AddMinutes(59));
                     return accesstoken;
                 }
+            }
+            }
             }
             return string.Empty;
         }
@@ -74,7 +78,8 @@ namespace NorneVio.Module.Helpers
         public static async Task<string> OutlookGetHttpContentWithToken(string token)
         {
             var calendarEndpoint = $"{GraphUrl}me/events";
-            var httpClient = new HttpClient();
+            using (var httpClient = new HttpClient())
+            {
             try
             {
                 var request = new HttpRequestMessage(HttpMethod.Get, calendarEndpoint);
@@ -83,15 +88,17 @@ namespace NorneVio.Module.Helpers
                 var responseString = await response.Content.ReadAsStringAsync();
                 return responseString;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return e.ToString();
+                return null;
+            }
             }
         }
         public static async Task<string> OutlookPostHttpContentWithToken(string token, string content)
         {
             var calendarEndpoint = $"{GraphUrl}me/events";
-            var httpClient = new HttpClient();
+            using (var httpClient = new HttpClient())
+            {
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             try
             {
@@ -103,15 +110,17 @@ namespace NorneVio.Module.Helpers
                 var responseString = await response.Content.ReadAsStringAsync();
                 return responseString;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return e.ToString();
+                return null;
+            }
             }
         }
         public static async Task<string> OutlookPatchHttpContentWithToken(string token, string content, string id)
         {
             var calendarEndpoint = $"{GraphUrl}me/events/{id}";
-            var httpClient = new HttpClient();
+            using (var httpClient = new HttpClient())
+            {
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             try
             {
@@ -123,15 +132,17 @@ namespace NorneVio.Module.Helpers
                 var responseString = await response.Content.ReadAsStringAsync();
                 return responseString;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return e.ToString();
+                return null;
+            }
             }
         }
         public static async Task<OutlookCalendarEvent> OutlookGetEvent(string token, string id)
         {
             var calendarEndpoint = $"{GraphUrl}me/events/{id}";
-            var httpClient = new HttpClient();
+            using (var httpClient = new HttpClient())
+            {
             try
             {
                 var request = new HttpRequestMessage(HttpMethod.Get, calendarEndpoint);
@@ -144,6 +155,7 @@ namespace NorneVio.Module.Helpers
             catch (Exception)
             {
                 return null;
+            }
             }
         }
         public static async Task CheckOutlookCalendar(MyEvent sched, int docType)
@@ -213,7 +225,8 @@ namespace NorneVio.Module.Helpers
             var tempaccesstoken = GetOutlooktoken();
             if (tempaccesstoken.IsNullOrWhiteSpace()) return;
             var calendarEndpoint = $"{GraphUrl}me/events/{id}";
-            var httpClient = new HttpClient();
+            using (var httpClient = new HttpClient())
+            {
             try
             {
                 var request = new HttpRequestMessage(HttpMethod.Delete, calendarEndpoint);
@@ -224,6 +237,7 @@ namespace NorneVio.Module.Helpers
             catch (Exception)
             {
                 //ignored
+            }
             }
         }
         private static async Task<CalendarService> GetGoogleCalendarService(bool reauthorize = false)
