@@ -39,6 +39,11 @@ namespace NorneVio.Module.Helpers
                                                             "Lopez", "Turner", "Walker", "Harris", "Thompson", "Garcia", "Parker", "Phillips", "Evans", "Taylor"};
 
         /// <summary>
+        /// Shared generator for the demo data, so calls made in quick succession get distinct values.
+        /// </summary>
+        private static readonly Random _random = new Random();
+
+        /// <summary>
         /// Runs the whole seeding in a fixed order. Reference data comes first, then parties, then
         /// the first commit. Projects and jobs follow, then the second commit; assignments and
         /// invoices come before the third commit, and payments before the last. Each later phase
@@ -260,7 +265,8 @@ namespace NorneVio.Module.Helpers
             List<Customer> customers = os.GetObjects<Customer>(null, true).ToList();
             foreach (var project in os.GetObjects<TranslationProject>(null, true))
             {
-                for (int i = 0; i < rnd.Next(5, 31); i++)
+                int jobCount = rnd.Next(5, 31);
+                for (int i = 0; i < jobCount; i++)
                 {
                     TranslationJob job = os.CreateObject<TranslationJob>();
                     job.Date = GetRandomDate(project.Date);
@@ -301,7 +307,7 @@ namespace NorneVio.Module.Helpers
                         det.TranslationProject = job;
                         det.WorkingType = transWorkingType;
                         det.Unit = wordsUnit;
-                        det.FuzzyType = matches[rnd.Next(0, matches.Count - 1)];
+                        det.FuzzyType = matches[rnd.Next(0, matches.Count)];
                         // Quantity is a whole number of words from 0 to 9999.
                         det.Quantity = (decimal) rnd.Next(10000);
                         job.TranslationJobDetailCollection.Add(det);
@@ -448,7 +454,7 @@ namespace NorneVio.Module.Helpers
                 VAT = GenerateVatNumber()
             };
 
-            Random rand = new Random();
+            Random rand = _random;
 
             for (int i = 0; i < 3; i++)
             {
@@ -472,7 +478,7 @@ namespace NorneVio.Module.Helpers
         /// </summary>
         private static void CreateContractor(IObjectSpace os, LanguageCombination lang, WorkingType proofreadingWorkingType, WorkingType transWorkingType, Unit hoursUnit)
         {
-            Random rnd = new Random();
+            Random rnd = _random;
 
             var contractor = os.CreateObject<Contractor>();
             var nameIndex = rnd.Next(0, _names.Length);
@@ -522,7 +528,7 @@ namespace NorneVio.Module.Helpers
             // Only managers, with type Contractor, can be responsible persons, so at least one
             // must exist before this runs.
             List<Contractor> responsiblePersons = os.GetObjects<Contractor>(null, true).Where(x => x.ContractorType == ContractorType.Contractor).ToList();
-            Random rnd = new Random();
+            Random rnd = _random;
             var project = os.CreateObject<TranslationProject>();
             project.Customer = cs[rnd.Next(0, cs.Count)];
             // Project dates fall within the last five years, and jobs take dates from the project
@@ -534,7 +540,8 @@ namespace NorneVio.Module.Helpers
             project.ProjectName = project.Description;
             project.SourceLanguage = sl;
             project.ResponsiblePerson = responsiblePersons[rnd.Next(0, responsiblePersons.Count)];
-            for (int i = 0; i <= rnd.Next(1, tls.Count); i++)
+            int targetCount = rnd.Next(1, tls.Count);
+            for (int i = 0; i <= targetCount; i++)
             {
                 var rndTl = tls[rnd.Next(0, tls.Count)];
                 project.TargetLanguageCollection.Add(rndTl);
@@ -551,7 +558,7 @@ namespace NorneVio.Module.Helpers
         /// </summary>
         private static string GenerateVatNumber()
         {
-            var rnd = new Random();
+            var rnd = _random;
             string str = "VAT_";
             for (int i = 0; i < 9; i++)
             {
@@ -569,7 +576,7 @@ namespace NorneVio.Module.Helpers
             DateTime result;
             do
             {
-                var rnd = new Random();
+                var rnd = _random;
                 // Next excludes the upper bound, so the year ranges from minDate.Year to the year
                 // before the current one.
                 year = rnd.Next(minDate.Year, DateTime.Today.Year);
