@@ -144,9 +144,8 @@ namespace NorneVio.Module.Helpers
                             
                         }
                         // When message is null, PackExternalFilesToZipArchive returns false
-                        // without packing. The diverted files then reach neither the message nor
-                        // l.
-                        if (nonInternalFiles.Any()) PackExternalFilesToZipArchive(messageObjectSpace, message, nonInternalFiles);
+                        // without packing. The diverted files are then passed on in l instead.
+                        if (nonInternalFiles.Any() && !PackExternalFilesToZipArchive(messageObjectSpace, message, nonInternalFiles)) l.AddRange(nonInternalFiles);
 
                     }
                     // okAction receives only the picks that were not diverted into the archive.
@@ -232,23 +231,28 @@ namespace NorneVio.Module.Helpers
                             // Opening the stream is outside the try, so a missing or locked file
                             // at FullPath throws out of this method; only the load into FileData
                             // below is guarded.
-                            using (FileStream fs = new FileStream(f.FullPath, FileMode.Open))
+                            using (FileStream fs = new FileStream(f.FullPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                             {
                                 try
                                 {
                                     fd.LoadFromStream(f.FileName, fs);
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
-
+                                    Tracing.LogError(ex);
                                 }
                                 // A failed or empty load leaves Size at zero, and then the
-                                // attachment is not returned, although newAtt and fd already exist
-                                // in os.
+                                // attachment is not returned, and newAtt and fd are removed from
+                                // os again.
                                 if (fd.Size > 0)
                                 {
                                     newAtt.File = fd;
                                     res.Add(newAtt);
+                                }
+                                else
+                                {
+                                    os.Delete(newAtt);
+                                    os.Delete(fd);
                                 }
                             }
                         }
@@ -365,6 +369,7 @@ namespace NorneVio.Module.Helpers
                 }
 
             }
+            os.Dispose();
             return res;
         }
 
@@ -425,6 +430,8 @@ namespace NorneVio.Module.Helpers
             }
             catch
             {
+                ms.Dispose();
+                a.Dispose();
                 return false;
             }
             
@@ -441,6 +448,8 @@ namespace NorneVio.Module.Helpers
             }
             catch
             {
+                ms.Dispose();
+                a.Dispose();
                 return false;
             }
             att.File = fd;
@@ -459,6 +468,12 @@ namespace NorneVio.Module.Helpers
             // Every file under the job folder, subfolders included, is listed with its size in KB.
             // A 2048-byte file shows as 2, and a 512-byte file as 0.5.
             if (job == null) return;
+            // When the project lists its nested jobs, this job's own files come from that call.
+            if (baseProject && nestedAssignments && job.TranslationProjectBig != null && job.TranslationProjectBig.TranslationJobCollection.Contains(job))
+            {
+                FillFiles(job.TranslationProjectBig, selector, true);
+                return;
+            }
 
             if (!Helpers.IsNullOrWhiteSpace(job.Folder) && Directory.Exists(job.Folder))
             {
