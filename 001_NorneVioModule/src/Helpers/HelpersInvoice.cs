@@ -26,7 +26,7 @@ namespace NorneVio.Module.Helpers
                 }
                 else
                 {
-                    totalCounter = 1;
+                    totalCounter = result.Any() ? result.Max(x => x.Sort) + 1 : 1;
                 }
             }
             return result;
@@ -56,12 +56,12 @@ namespace NorneVio.Module.Helpers
                     if (invoice.Tax1 != null)
                     {
                         tempRow.Tax1Rate = invoice.Tax1.Rate;
-                        tempRow.Tax1Amount = tempRow.Amount * Math.Round(invoice.Tax1.Rate / 100, 2, MidpointRounding.AwayFromZero);
+                        tempRow.Tax1Amount = Math.Round(tempRow.Amount * invoice.Tax1.Rate / 100, 2, MidpointRounding.AwayFromZero);
                     }
                     if (invoice.Tax2 != null)
                     {
                         tempRow.Tax2Rate = invoice.Tax2.Rate;
-                        tempRow.Tax2Amount = tempRow.Amount * Math.Round(invoice.Tax2.Rate / 100, 2, MidpointRounding.AwayFromZero);
+                        tempRow.Tax2Amount = Math.Round(tempRow.Amount * invoice.Tax2.Rate / 100, 2, MidpointRounding.AwayFromZero);
                     }
                     result.Add(tempRow);
                     totalCounter++;
@@ -80,7 +80,7 @@ namespace NorneVio.Module.Helpers
                             Amount = Math.Round(translationJobReceivable.Amount * invoiceDetail.PartialFactor / 100, customerRound, MidpointRounding.AwayFromZero),
                             Description = invoiceDetail.Description,
                             Notes = invoiceDetail.Notes.IsNullOrWhiteSpace() ? translationJobReceivable.Notes : invoiceDetail.Notes,
-                            PriceWithoutDiscount = translationJobReceivable.RateWithDiscountMarkup,
+                            PriceWithoutDiscount = translationJobReceivable.Rate,
                             DiscountPercent = translationJobReceivable.DiscountMarkup,
                             Price = translationJobReceivable.RateWithDiscountMarkup <= 0 ? translationJobReceivable.Rate : translationJobReceivable.RateWithDiscountMarkup,
                             Quantity = Math.Round(translationJobReceivable.Quantity * invoiceDetail.PartialFactor / 100, customerRound, MidpointRounding.AwayFromZero),
@@ -94,12 +94,12 @@ namespace NorneVio.Module.Helpers
                         if (invoice.Tax1 != null)
                         {
                             tempRow.Tax1Rate = invoice.Tax1.Rate;
-                            tempRow.Tax1Amount = tempRow.Amount * Math.Round(invoice.Tax1.Rate / 100, 2, MidpointRounding.AwayFromZero);
+                            tempRow.Tax1Amount = Math.Round(tempRow.Amount * invoice.Tax1.Rate / 100, 2, MidpointRounding.AwayFromZero);
                         }
                         if (invoice.Tax2 != null)
                         {
                             tempRow.Tax2Rate = invoice.Tax2.Rate;
-                            tempRow.Tax2Amount = tempRow.Amount * Math.Round(invoice.Tax2.Rate / 100, 2, MidpointRounding.AwayFromZero);
+                            tempRow.Tax2Amount = Math.Round(tempRow.Amount * invoice.Tax2.Rate / 100, 2, MidpointRounding.AwayFromZero);
                         }
                         result.Add(tempRow);
                         totalCounter++;
@@ -119,7 +119,7 @@ namespace NorneVio.Module.Helpers
                             Amount = Math.Round(translationJobDetail.Amount * invoiceDetail.PartialFactor / 100, customerRound, MidpointRounding.AwayFromZero),
                             Description = invoiceDetail.Description,
                             Notes = invoiceDetail.Notes.IsNullOrWhiteSpace() ? translationJobDetail.Notes : invoiceDetail.Notes,
-                            PriceWithoutDiscount = translationJobDetail.RateWithDiscountMarkup,
+                            PriceWithoutDiscount = translationJobDetail.Rate,
                             DiscountPercent = translationJobDetail.DiscountMarkup,
                             Price = translationJobDetail.RateWithDiscountMarkup == 0 ? translationJobDetail.Rate : translationJobDetail.RateWithDiscountMarkup,
                             Quantity = Math.Round(translationJobDetail.Quantity * invoiceDetail.PartialFactor / 100, customerRound, MidpointRounding.AwayFromZero),
@@ -134,12 +134,12 @@ namespace NorneVio.Module.Helpers
                         if (invoice.Tax1 != null)
                         {
                             tempRow.Tax1Rate = invoice.Tax1.Rate;
-                            tempRow.Tax1Amount = tempRow.Amount * Math.Round(invoice.Tax1.Rate / 100, 2, MidpointRounding.AwayFromZero);
+                            tempRow.Tax1Amount = Math.Round(tempRow.Amount * invoice.Tax1.Rate / 100, 2, MidpointRounding.AwayFromZero);
                         }
                         if (invoice.Tax2 != null)
                         {
                             tempRow.Tax2Rate = invoice.Tax2.Rate;
-                            tempRow.Tax2Amount = tempRow.Amount * Math.Round(invoice.Tax2.Rate / 100, 2, MidpointRounding.AwayFromZero);
+                            tempRow.Tax2Amount = Math.Round(tempRow.Amount * invoice.Tax2.Rate / 100, 2, MidpointRounding.AwayFromZero);
                         }
                         result.Add(tempRow);
                         totalCounter++;
