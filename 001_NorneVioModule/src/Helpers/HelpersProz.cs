@@ -179,22 +179,23 @@ namespace NorneVio.Module.Helpers
                 clientSecret
                 );
 
-            // sends the request
-            HttpWebRequest tokenRequest = (HttpWebRequest)WebRequest.Create(tokenRequestURI);
-            tokenRequest.Method = "POST";
-            tokenRequest.ContentType = "application/x-www-form-urlencoded";
-            tokenRequest.Accept = "Accept=application/json";
-            // The body is ASCII-encoded and its byte length is set as ContentLength before the
-            // stream opens. Errors from creating or writing the request happen before the try and
-            // reach the caller.
-            byte[] _byteVersion = Encoding.ASCII.GetBytes(tokenRequestBody);
-            tokenRequest.ContentLength = _byteVersion.Length;
-            Stream stream = tokenRequest.GetRequestStream();
-            await stream.WriteAsync(_byteVersion, 0, _byteVersion.Length);
-            stream.Close();
-
             try
             {
+                // sends the request
+                HttpWebRequest tokenRequest = (HttpWebRequest)WebRequest.Create(tokenRequestURI);
+                tokenRequest.Method = "POST";
+                tokenRequest.ContentType = "application/x-www-form-urlencoded";
+                tokenRequest.Accept = "application/json";
+                // The body is ASCII-encoded and its byte length is set as ContentLength before the
+                // stream opens. Errors from creating or writing the request land in the catch
+                // below.
+                byte[] _byteVersion = Encoding.ASCII.GetBytes(tokenRequestBody);
+                tokenRequest.ContentLength = _byteVersion.Length;
+                using (Stream stream = tokenRequest.GetRequestStream())
+                {
+                    await stream.WriteAsync(_byteVersion, 0, _byteVersion.Length);
+                }
+
                 // gets the response
                 WebResponse tokenResponse = await tokenRequest.GetResponseAsync();
                 using (StreamReader reader = new StreamReader(tokenResponse.GetResponseStream()))
