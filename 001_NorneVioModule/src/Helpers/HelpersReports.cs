@@ -84,9 +84,10 @@ namespace NorneVio.Module.Helpers
             
             // The display name must match exactly, and each call opens a new object space for the
             // lookup.
-            IReportDataV2 reportData = ReportDataProvider.ReportObjectSpaceProvider.CreateObjectSpace(typeof(ReportDataV2)).FindObject<ReportDataV2>(CriteriaOperator.Parse("[DisplayName] = ?", templateName));
+            IObjectSpace reportObjectSpace = ReportDataProvider.ReportObjectSpaceProvider.CreateObjectSpace(typeof(ReportDataV2));
+            IReportDataV2 reportData = reportObjectSpace.FindObject<ReportDataV2>(CriteriaOperator.Parse("[DisplayName] = ?", templateName));
 
-            if (reportData == null) return null;
+            if (reportData == null) { reportObjectSpace.Dispose(); return null; }
 
 
 
@@ -102,6 +103,7 @@ namespace NorneVio.Module.Helpers
             report.DisplayName = GetReportFileName(inv.Customer, inv.Number, inv.Date, fjob);
 
             reportsModule.ReportsDataSourceHelper.SetupBeforePrint(report, null, co1);
+            reportObjectSpace.Dispose();
   
 
             return report;
@@ -115,10 +117,14 @@ namespace NorneVio.Module.Helpers
 
             // The layout name is fixed here, so renaming the stored report makes this method
             // return null.
-            IReportDataV2 reportData = ReportDataProvider.ReportObjectSpaceProvider.CreateObjectSpace(typeof(ReportDataV2)).FindObject<ReportDataV2>(CriteriaOperator.Parse("[DisplayName] = 'Contractors - List of jobs with ratings'"));
+            IObjectSpace reportObjectSpace = ReportDataProvider.ReportObjectSpaceProvider.CreateObjectSpace(typeof(ReportDataV2));
+            IReportDataV2 reportData = reportObjectSpace.FindObject<ReportDataV2>(CriteriaOperator.Parse("[DisplayName] = 'Contractors - List of jobs with ratings'"));
 
             if (reportData == null)
+            {
+                reportObjectSpace.Dispose();
                 return null;
+            }
 
             XtraReport report = ReportDataProvider.ReportsStorage.LoadReport(reportData);
 
@@ -138,6 +144,7 @@ namespace NorneVio.Module.Helpers
                 report.Parameters["DateEnd"].Value = endDate;
             // No criteria is passed, so any filtering depends on the parameters set above.
             reportsModule.ReportsDataSourceHelper.SetupBeforePrint(report);
+            reportObjectSpace.Dispose();
             
             return report;
         }
