@@ -107,7 +107,10 @@ namespace NorneVio.Module.Helpers
                 ResetDetailViewChanges(model.Views["Customer_DetailView_Limited"] as IModelDetailView);
                 var expenseView = model.Views["Expense_DetailView"] as IModelDetailView;
                 ResetDetailViewChanges(expenseView);
-                RemoveItemFromDetailView(expenseView, "TranslationProject");
+                if (!settings.TranslationProjects)
+                {
+                    RemoveItemFromDetailView(expenseView, "TranslationProject");
+                }
 
                 ResetListViewChanges(model.Views["Quote_ListView"] as IModelListView);
                 ResetListViewChanges(model.Views["Quote_ListView_Limited"] as IModelListView);
