@@ -127,9 +127,9 @@ namespace NorneVio.Module.Helpers
 
             //Delete weekend if needed.
             DateTime workDate = job.Date.Date;
-            // The walk covers as many consecutive dates from the job's start as there are planned
-            // days now. Dates from onlyDays beyond that stretch are never checked for weekends.
-            int daysCount = DaysVolumes.Count;
+            // The walk covers consecutive dates from the job's start to the last planned day.
+            // Dates from onlyDays before the start are never checked for weekends.
+            int daysCount = DaysVolumes.Count > 0 ? (int)(DaysVolumes.Keys.Max() - workDate).TotalDays + 1 : 0;
             for (int i = 0; i < daysCount; ++i)
             {
                 // Modes 1 and 4 drop Saturdays, and modes 1, 2, 4 and 5 drop Sundays; other modes
@@ -221,7 +221,7 @@ namespace NorneVio.Module.Helpers
                     }
                     if (Day.Value.Assigned > Day.Value.Max)
                     {
-                        Day.Value.Assigned = Day.Value.Max;
+                        Day.Value.Assigned = Math.Max(Day.Value.Max, 0);
                     }
                 }
                 // Hours that fit nowhere are split equally over all days, even past their Max. For
@@ -266,7 +266,7 @@ namespace NorneVio.Module.Helpers
                     }
                     if (Day.Value.Assigned > Day.Value.Max)
                     {
-                        Day.Value.Assigned = Day.Value.Max;
+                        Day.Value.Assigned = Math.Max(Day.Value.Max, 0);
                     }
                 }
                 if (projectHours > 0)
