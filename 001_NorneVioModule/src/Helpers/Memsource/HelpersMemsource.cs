@@ -399,6 +399,9 @@ namespace NorneVio.Module.Helpers.Memsource
                 }
             } catch (Exception) {
                 return null;
+            } finally {
+                request.Dispose();
+                client.Dispose();
             }
 
             //default
@@ -877,7 +880,7 @@ namespace NorneVio.Module.Helpers.Memsource
             JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings {
                 NullValueHandling = NullValueHandling.Ignore,
                 MissingMemberHandling = MissingMemberHandling.Ignore,
-                DateFormatString = "yyyy-MM-ddTH:mm:ssK",
+                DateFormatString = "yyyy-MM-ddTHH:mm:ssK",
                 DateTimeZoneHandling = DateTimeZoneHandling.Utc
             };
             using (HttpClient client = new HttpClient()) {
@@ -1101,7 +1104,7 @@ namespace NorneVio.Module.Helpers.Memsource
             if (dateDue.Year > 1900) {
                 // The year test above keeps an unset deadline, such as DateTime.MinValue, out of
                 // the body. A set deadline is written as text with the custom format shown.
-                postJson.Add("dateDue", dateDue.ToString("yyyy-MM-ddTH:mm:ssZ"));
+                postJson.Add("dateDue", dateDue.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ"));
             }
 
             //notes
@@ -1186,10 +1189,13 @@ namespace NorneVio.Module.Helpers.Memsource
                 var projAnalysis = GetAnalysisByProject(ObjectSpace, 0, memsourceProjectId);
                 LongOperations.StopLongOperation(Application);
                 //postupně zpracuj výsledky analýz z jednotlivých analyzovaných jazyků
-                foreach (var instance in projAnalysis) {
+                foreach (var instance in projAnalysis ?? new List<MemsourceAnalysis>()) {
                     // Rows from all parts go into the same npres, so row IDs keep counting across
                     // languages and analyses.
                     foreach (var lngpart in instance.analyseLanguageParts) {
+                        if (lngpart == null || lngpart.data == null) {
+                            continue;
+                        }
                         ProcessAnalysisSingleLanguagePart(lngpart, npres);
                     }
                 }
