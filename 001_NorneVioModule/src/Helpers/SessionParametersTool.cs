@@ -196,8 +196,7 @@ namespace NorneVio.Module.Helpers
 
         /// <summary>
         /// With a null user nothing is copied and all earlier values remain, except
-        /// DeferredDataPurged. DefaulCurrencyName is only replaced when the user has a Currency, so
-        /// a user without one keeps the previously loaded name.
+        /// DeferredDataPurged. DefaulCurrencyName is set to null when the user has no Currency.
         /// </summary>
         public static void FillData(User user)
         {
@@ -270,7 +269,7 @@ namespace NorneVio.Module.Helpers
                 MemsourcePassword = user.MemSourcePassword;
 
                 //Currency
-                if (user.Currency != null) DefaulCurrencyName = user.Currency.Name;
+                DefaulCurrencyName = user.Currency != null ? user.Currency.Name : null;
 
                 TradosInstallPath = user.TradosInstallationPath;
                 TradosProjectsPath = user.TradosFolder;
@@ -292,10 +291,9 @@ namespace NorneVio.Module.Helpers
                 QuoteAlwaysCreateProjectOnAccept = user.QuoteAlwaysCreateProjectOnAccept;
                 QuoteDefaultPaymentTerms = user.QuoteDefaultPaymentTerms;
 
-                // This line only ever sets the flag to true when the email matches one fixed
-                // address. FillData never sets it back to false, so it stays on for the rest of
-                // the process.
-                if (user.Email == "owner@mail.example") IndividualFunctions.SeparatedNumeration = true;
+                // This line sets the flag to true when the email matches one fixed address and
+                // to false otherwise.
+                IndividualFunctions.SeparatedNumeration = user.Email == "owner@mail.example";
             }
             // Sits outside the null check, so every call marks deferred data as not purged.
             DeferredDataPurged = false;
