@@ -143,7 +143,8 @@ namespace NorneVio.Module.Helpers.Trados
         public static KeyValuePair<bool, string> CreateUser(NPTradosUser user)
         {
             //prepare
-            var client = new System.Net.Http.HttpClient();
+            using (var client = new System.Net.Http.HttpClient())
+            {
 
             var tokenResponse = GetToken();
             if (!tokenResponse.Key)
@@ -182,14 +183,14 @@ namespace NorneVio.Module.Helpers.Trados
             }
             jsonContent.Add("Roles", rolesArray);
 
-            var request = new HttpRequestMessage(method, url) { Content = new StringContent(jsonContent.ToString(), Encoding.UTF8, "application/json") };
+            using (var request = new HttpRequestMessage(method, url) { Content = new StringContent(jsonContent.ToString(), Encoding.UTF8, "application/json") })
 
             try
             {
                 // .Result blocks the calling thread until the response arrives. A transport
                 // failure surfaces as an AggregateException, whose message reaches the catch
                 // below.
-                var jsonResponse = client.SendAsync(request).Result;
+                using (var jsonResponse = client.SendAsync(request).Result)
                 if (jsonResponse.StatusCode == HttpStatusCode.OK || jsonResponse.StatusCode == HttpStatusCode.Created)
                 {
                     //read response
@@ -228,6 +229,7 @@ namespace NorneVio.Module.Helpers.Trados
             // Reached when the status was a success but the body was not a string, or when an
             // error body had no usable message.
             return new KeyValuePair<bool, string>(false, string.Empty);
+            }
         }
 
 
@@ -235,7 +237,8 @@ namespace NorneVio.Module.Helpers.Trados
         public static KeyValuePair<bool, string> CreateProject(string projectName, string desc, DateTime? deadline, string orgId, string notes, string templateId)
         {
             //prepare
-            var client = new System.Net.Http.HttpClient();
+            using (var client = new System.Net.Http.HttpClient())
+            {
 
             // Creates a project and returns (true, body string) on success. CreateProjectFromUI
             // passes that string on as the project id for the upload. Failures are reported in the
@@ -262,11 +265,11 @@ namespace NorneVio.Module.Helpers.Trados
                 // the JSON entirely.
                 jsonContent.Add("DueDate", deadline.Value.ToUniversalTime().ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff'Z'"));
             }
-            var request = new HttpRequestMessage(method, url) { Content = new StringContent(jsonContent.ToString(), Encoding.UTF8, "application/json") };
+            using (var request = new HttpRequestMessage(method, url) { Content = new StringContent(jsonContent.ToString(), Encoding.UTF8, "application/json") })
 
             try
             {
-                var jsonResponse = client.SendAsync(request).Result;
+                using (var jsonResponse = client.SendAsync(request).Result)
                 // Response handling is the same as in CreateUser: only a string body on 200 or 201
                 // is returned as success.
                 if (jsonResponse.StatusCode == HttpStatusCode.OK || jsonResponse.StatusCode == HttpStatusCode.Created)
@@ -300,6 +303,7 @@ namespace NorneVio.Module.Helpers.Trados
                 return new KeyValuePair<bool, string>(false, ex.Message);
             }
             return new KeyValuePair<bool, string>(false, string.Empty);
+            }
         }
 
 
@@ -311,7 +315,8 @@ namespace NorneVio.Module.Helpers.Trados
         /// </summary>
         public static NPTradosProject GetProject(string projectId)
         {
-            var client = new System.Net.Http.HttpClient();
+            using (var client = new System.Net.Http.HttpClient())
+            {
 
             var tokenResponse = GetToken();
             if (!tokenResponse.Key)
@@ -326,7 +331,7 @@ namespace NorneVio.Module.Helpers.Trados
 
             try
             {
-                var response = client.GetAsync(url).Result;
+                using (var response = client.GetAsync(url).Result)
                 if (response.StatusCode == HttpStatusCode.OK || response.StatusCode == HttpStatusCode.Created)
                 {
                     // The JSON is mapped straight onto NPTradosProject, so only properties whose
@@ -347,6 +352,7 @@ namespace NorneVio.Module.Helpers.Trados
                 return null;
             }
             return null;
+            }
         }
 
         /// <summary>
@@ -356,7 +362,8 @@ namespace NorneVio.Module.Helpers.Trados
         public static KeyValuePair<bool, string> CreateProjectUploadFiles(string projectId, byte[] zipFile)
         {
             //prepare
-            var client = new System.Net.Http.HttpClient();
+            using (var client = new System.Net.Http.HttpClient())
+            {
 
             var tokenResponse = GetToken();
             if (!tokenResponse.Key)
@@ -376,12 +383,12 @@ namespace NorneVio.Module.Helpers.Trados
             {
                 { byteContent, "file", "files.zip" }
             };
-            var request = new HttpRequestMessage(method, url) { Content = multipartContent };
+            using (var request = new HttpRequestMessage(method, url) { Content = multipartContent })
 
 
             try
             {
-                var response = client.SendAsync(request).Result;
+                using (var response = client.SendAsync(request).Result)
                 if (response.StatusCode == HttpStatusCode.OK || response.StatusCode == HttpStatusCode.Created)
                 {
                     // No response body is read on success, so nothing from the upload result is
@@ -404,6 +411,7 @@ namespace NorneVio.Module.Helpers.Trados
                 return new KeyValuePair<bool, string>(false, ex.Message);
             }
             return new KeyValuePair<bool, string>(false, string.Empty);
+            }
         }
 
         /// <summary>
