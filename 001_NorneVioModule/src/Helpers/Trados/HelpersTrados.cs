@@ -50,6 +50,7 @@ namespace NorneVio.Module.Helpers.Trados
         /// </summary>
         public static ITradosCommunicator GetPluginConnector(XafApplication application)
         {
+            ChannelFactory<ITradosCommunicator> factory = null;
             try
             {
                 string remoteAddress = @"localhost";
@@ -67,7 +68,8 @@ namespace NorneVio.Module.Helpers.Trados
                             remoteAddress = addresses[0];
                         }
                     }
-                    remoteAddress = context.Request.ServerVariables["REMOTE_ADDR"];
+                    else
+                        remoteAddress = context.Request.ServerVariables["REMOTE_ADDR"];
                 }
                 // Very short values fall back to localhost; for example, the IPv6 loopback "::1"
                 // has length 3.
@@ -79,8 +81,9 @@ namespace NorneVio.Module.Helpers.Trados
                 var binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None) { MaxReceivedMessageSize = Int32.MaxValue, MaxBufferPoolSize = Int32.MaxValue, MaxBufferSize = Int32.MaxValue };
                 var remoteAddr = new EndpointAddress("net.pipe://"+ remoteAddress + "/TradosPlugin/TradosPlugin");
 
-                var factory = new ChannelFactory<ITradosCommunicator>(binding, remoteAddr);
+                factory = new ChannelFactory<ITradosCommunicator>(binding, remoteAddr);
                 var client1 = factory.CreateChannel();
+                ((IContextChannel)client1).Closed += (s, e) => factory.Abort();
                 ((IContextChannel)client1).OperationTimeout = new TimeSpan(0, 5, 0);
                 // This round trip makes a missing or unreachable plugin fail here, inside the try,
                 // instead of on a caller's first real request.
@@ -89,8 +92,24 @@ namespace NorneVio.Module.Helpers.Trados
             }
             catch
             {
+                if (factory != null) factory.Abort();
                 Helpers.ShowMessage(application, string.Empty, InformationType.Error, "Messages\\Trados", "PluginNotFound", true);
                 return null;
+            }
+        }
+
+        public static void CloseConnector(ITradosCommunicator client)
+        {
+            var channel = client as IClientChannel;
+            if (channel == null) return;
+            try
+            {
+                if (channel.State == CommunicationState.Faulted) channel.Abort();
+                else channel.Close();
+            }
+            catch
+            {
+                channel.Abort();
             }
         }
 
@@ -100,6 +119,7 @@ namespace NorneVio.Module.Helpers.Trados
             if (client1 == null) return null;
             // The plugin returns the whole project list as one JSON string.
             var allProjects = client1.GetProjects();
+            CloseConnector(client1);
             if (!allProjects.IsNullOrWhiteSpace())
             {
                 try
@@ -351,14 +371,14 @@ namespace NorneVio.Module.Helpers.Trados
                     var createdProjectFilePath = resultCommand.Value;
                     // The path is saved through the caller's object space, not the popup's, so the
                     // commit persists the caller's object.
-                    if (sourceObject is TranslationJob)
+                    if (!project.OnlyAnalyze && sourceObject is TranslationJob)
                     {
                         var job = (TranslationJob)sourceObject;
                         job.LinkedCatTool = CATTool.Trados;
                         job.LinkedCatToolFilePath = resultCommand.Value;
                         sourceObjectSpace.CommitChanges();
                     }
-                    else if (sourceObject is TranslationProject)
+                    else if (!project.OnlyAnalyze && sourceObject is TranslationProject)
                     {
                         ((TranslationProject)sourceObject).TradosProjectFilePath = resultCommand.Value;
                         sourceObjectSpace.CommitChanges();
@@ -400,6 +420,7 @@ namespace NorneVio.Module.Helpers.Trados
                 }
                 finally
                 {
+                    CloseConnector(client1);
                     if (Application is DevExpress.ExpressApp.Win.WinApplication)
                     {
                         try
@@ -430,6 +451,10 @@ namespace NorneVio.Module.Helpers.Trados
             {
 
             }
+            finally
+            {
+                CloseConnector(client1);
+            }
             if (result.IsNullOrWhiteSpace())
             {
                 Helpers.ShowMessage(Application, string.Empty, InformationType.Error, "Messages\\Trados", "AnalysisImportProblem", true);
@@ -450,8 +475,12 @@ namespace NorneVio.Module.Helpers.Trados
             if (client1 == null)
                 return null;
             if (project == null || project.TradosProjectFilePath.IsNullOrWhiteSpace())
+            {
+                CloseConnector(client1);
                 return null;
+            }
             var projectFiles = client1.GetProjectFiles(project.TradosProjectFilePath);
+            CloseConnector(client1);
             if (projectFiles.IsNullOrWhiteSpace()) return null;
             List<NPTradosStudioCreatePackageItem> result = null;
             try
