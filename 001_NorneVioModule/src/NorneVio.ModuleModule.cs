@@ -368,12 +368,19 @@ namespace NorneVio.Module
             IObjectSpace os = Application.CreateObjectSpace();
             string accent = "red";
             string exportDir = string.Empty;
-            BusinessObjects.User user = os.GetObjects<BusinessObjects.User>().FirstOrDefault();
-
-            if (user != null)
+            try
             {
-                accent = user.SetInvoiceAccent.ToLower();
-                exportDir = user.InvoiceSaveDir;
+                BusinessObjects.User user = os.GetObjects<BusinessObjects.User>().FirstOrDefault();
+
+                if (user != null)
+                {
+                    accent = user.SetInvoiceAccent.ToLower();
+                    exportDir = user.InvoiceSaveDir;
+                }
+            }
+            finally
+            {
+                os.Dispose();
             }
 
             XtraReport report = e.Report;
@@ -396,7 +403,6 @@ namespace NorneVio.Module
             {
                 report.ExportOptions.PrintPreview.DefaultDirectory = exportDir;
             }
-            os.Dispose();
         }
 
         private CultureInfo oldReportCulture;
@@ -611,7 +617,11 @@ namespace NorneVio.Module
             var ret = base.GetStartupActions();
 
             var securityUser = (ISecurityUserWithRoles)SecuritySystem.CurrentUser;
-            var appSettings = Application.CreateObjectSpace(typeof(BusinessObjects.User)).GetObjects<BusinessObjects.User>().FirstOrDefault();
+            BusinessObjects.User appSettings;
+            using (IObjectSpace appSettingsOs = Application.CreateObjectSpace(typeof(BusinessObjects.User)))
+            {
+                appSettings = appSettingsOs.GetObjects<BusinessObjects.User>().FirstOrDefault();
+            }
 
 
 
