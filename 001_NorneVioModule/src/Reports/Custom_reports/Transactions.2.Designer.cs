@@ -106,7 +106,7 @@ namespace NorneVio.Module.Reports.Custom_reports {
             this.label135.StylePriority.UseBackColor = false;
             this.label135.StylePriority.UseFont = false;
             this.label135.StylePriority.UseTextAlignment = false;
-            xrSummary10.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+            xrSummary10.Running = DevExpress.XtraReports.UI.SummaryRunning.Group;
             this.label135.Summary = xrSummary10;
             this.label135.Text = "label17";
             this.label135.TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
@@ -416,7 +416,7 @@ namespace NorneVio.Module.Reports.Custom_reports {
             this.label152.StylePriority.UseBackColor = false;
             this.label152.StylePriority.UseFont = false;
             this.label152.StylePriority.UseTextAlignment = false;
-            xrSummary13.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+            xrSummary13.Running = DevExpress.XtraReports.UI.SummaryRunning.Group;
             this.label152.Summary = xrSummary13;
             this.label152.Text = "label17";
             this.label152.TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
