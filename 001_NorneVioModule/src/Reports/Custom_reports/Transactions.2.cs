@@ -739,7 +739,7 @@ namespace NorneVio.Module.Reports.Custom_reports {
             this.label5.StylePriority.UseBackColor = false;
             this.label5.StylePriority.UseFont = false;
             this.label5.StylePriority.UseTextAlignment = false;
-            xrSummary4.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+            xrSummary4.Running = DevExpress.XtraReports.UI.SummaryRunning.Group;
             this.label5.Summary = xrSummary4;
             this.label5.Text = "label17";
             this.label5.TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
