@@ -113,7 +113,7 @@ namespace NorneVio.Module.Reports.Custom_reports {
             this.label62.StylePriority.UseBackColor = false;
             this.label62.StylePriority.UseFont = false;
             this.label62.StylePriority.UseTextAlignment = false;
-            xrSummary18.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+            xrSummary18.Running = DevExpress.XtraReports.UI.SummaryRunning.Group;
             this.label62.Summary = xrSummary18;
             this.label62.Text = "label17";
             this.label62.TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
@@ -478,7 +478,7 @@ namespace NorneVio.Module.Reports.Custom_reports {
             this.label79.StylePriority.UseBackColor = false;
             this.label79.StylePriority.UseFont = false;
             this.label79.StylePriority.UseTextAlignment = false;
-            xrSummary21.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+            xrSummary21.Running = DevExpress.XtraReports.UI.SummaryRunning.Group;
             this.label79.Summary = xrSummary21;
             this.label79.Text = "label17";
             this.label79.TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
