@@ -1439,7 +1439,7 @@ namespace NorneVio.Module.Reports {
             // 
             // RuleDiscount
             // 
-            this.RuleDiscount.Condition = "[AmountDiscount]>0";
+            this.RuleDiscount.Condition = "[AmountDiscount]>0 Or [AmountDiscount]<0";
             this.RuleDiscount.Formatting.Visible = DevExpress.Utils.DefaultBoolean.True;
             this.RuleDiscount.Name = "RuleDiscount";
             // 
