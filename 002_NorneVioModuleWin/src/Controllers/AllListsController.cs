@@ -499,6 +499,15 @@ namespace NorneVio.Module.Win.Controllers
             {
                 components.Dispose();
             }
+            if (disposing && behMan != null)
+            {
+                behMan.Dispose();
+            }
+            if (disposing && footerFont != null)
+            {
+                footerFont.Dispose();
+                footerFont = null;
+            }
 
             base.Dispose(disposing);
         }
