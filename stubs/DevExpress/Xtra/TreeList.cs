@@ -35,6 +35,16 @@ namespace DevExpress.XtraTreeList.Nodes
         public object Tag { get; set; }
         internal TreeNode ViewNode { get { return viewNode; } }
 
+        /// <summary>Whether the given node stands above this one in the tree.</summary>
+        public bool HasAsParent(TreeListNode node)
+        {
+            for (TreeListNode parent = ParentNode; parent != null; parent = parent.ParentNode)
+            {
+                if (parent == node) { return true; }
+            }
+            return false;
+        }
+
         public string Text
         {
             get { return viewNode.Text; }

@@ -204,6 +204,7 @@ namespace NorneVio.Module.Win.Controllers.Dashboard
                 }
                 View.ModelSaved -= View_ModelSaved;
             }
+            ObjectSpace.Reloaded -= ObjectSpace_Reloaded;
             itemToWinModelLayoutGroupExtenderMap.Clear();
             base.OnDeactivated();
         }
@@ -381,8 +382,8 @@ namespace NorneVio.Module.Win.Controllers.Dashboard
 
         /// <summary>
         /// Returns Move only when the node under the cursor holds a group item, is not the dragged
-        /// node, and is not already the dragged node's parent. Everything else, including a null
-        /// dragged node, gives None.
+        /// node or one of its descendants, and is not already the dragged node's parent. Everything
+        /// else, including a null dragged node, gives None.
         /// </summary>
         System.Windows.Forms.DragDropEffects GetDragDropEffect(DevExpress.XtraTreeList.TreeList tl, DevExpress.XtraTreeList.Nodes.TreeListNode dragNode)
         {
@@ -392,7 +393,7 @@ namespace NorneVio.Module.Win.Controllers.Dashboard
             if (hitNode == null || hitNode.Tag == null)
                 return System.Windows.Forms.DragDropEffects.None;
             DashboardItemEvvavo DropNode = (DashboardItemEvvavo)hitNode.Tag;
-            if (DropNode != null && dragNode != null && dragNode != hitNode && (dragNode.ParentNode == null || dragNode.ParentNode.Tag != DropNode))
+            if (DropNode != null && dragNode != null && dragNode != hitNode && !hitNode.HasAsParent(dragNode) && (dragNode.ParentNode == null || dragNode.ParentNode.Tag != DropNode))
             {
                 if (DropNode.IsGroup)
                     return System.Windows.Forms.DragDropEffects.Move;
