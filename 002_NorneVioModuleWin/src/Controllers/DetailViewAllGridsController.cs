@@ -182,6 +182,7 @@ namespace NorneVio.Module.Win.Controllers
 
             foreach (ListPropertyEditor pe in View.GetItems<ListPropertyEditor>())
             {
+                pe.ControlCreated -= Item_ControlCreated;
                 if (pe.ListView != null)
                 {
                     pe.ListView.ControlsCreated -= new EventHandler(ListView_ControlsCreated);
