@@ -64,7 +64,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Assignment
                     // A new ToolTipController for each view gives this lookup its own rounded,
                     // beaked tooltip that closes on click. It does not alter the application's
                     // default controller.
-                    var toolTipController1 = new ToolTipController();
+                    var toolTipController1 = new ToolTipController(components);
                     toolTipController1.CloseOnClick = DefaultBoolean.True;
                     toolTipController1.Rounded = true;
                     toolTipController1.RoundRadius = 30;
