@@ -3,7 +3,8 @@
  * bottom of the window form. On activation the label is added once per form and the list's
  * SelectionChanged event is hooked. Each selection change gathers the selected Expense objects,
  * whatever record type the list mode yields. It then writes their count, their sum in the user's
- * base currency and a sum for each distinct original currency into that label.
+ * base currency and a sum for each distinct original currency into that label. Deactivation
+ * removes the label and unhooks the event.
  */
 using System;
 using System.Collections.Generic;
@@ -130,6 +131,16 @@ namespace NorneVio.Module.Win.Controllers.Doc.Expense
 
         protected override void OnDeactivated()
         {
+            if (View is DevExpress.ExpressApp.ListView)
+            {
+                ((DevExpress.ExpressApp.ListView)View).SelectionChanged -= List_SelectionChanged;
+            }
+            if (hintLabel != null)
+            {
+                hintLabel.Parent?.Controls.Remove(hintLabel);
+                hintLabel.Dispose();
+                hintLabel = null;
+            }
             base.OnDeactivated();
         }
 
