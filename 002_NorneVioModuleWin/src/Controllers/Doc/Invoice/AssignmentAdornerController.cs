@@ -69,6 +69,9 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice {
 
         protected override void OnActivated() {
             base.OnActivated();
+            if (initialized) {
+                ((WinWindow)Application.MainWindow).KeyDown += InvoiceAdornerController_KeyDown;
+            }
         }
 
         protected override void OnViewControlsCreated() {
@@ -313,6 +316,10 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice {
         }
 
         protected override void OnDeactivated() {
+            var mainWindow = Application != null ? Application.MainWindow as WinWindow : null;
+            if (mainWindow != null) {
+                mainWindow.KeyDown -= InvoiceAdornerController_KeyDown;
+            }
             base.OnDeactivated();
         }
 
