@@ -202,16 +202,19 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
                     }
 
                     var item = ((DevExpress.ExpressApp.DetailView)this.View).FindItem("InvoiceDetailCollection");
-                    // If the collection item is missing, the guide keeps the previous step's
-                    // target while the label still shows this step's text.
+                    // If the collection item is missing, this step is skipped.
                     if (item != null)
                     {
                         guide.TargetElement = item.Control;
+                        // Left placement set here persists into steps 8 and 9, which do not set a
+                        // location, until step 10 switches back to Bottom.
+                        guide.Properties.FlyoutLocation = DevExpress.Utils.VisualEffects.GuideFlyoutLocation.Left;
+                        panel.labelControl1.Text = CaptionHelper.GetLocalizedText($"Adorner\\Invoice", $"Item{page.ToString("00")}");
                     }
-                    // Left placement set here persists into steps 8 and 9, which do not set a
-                    // location, until step 10 switches back to Bottom.
-                    guide.Properties.FlyoutLocation = DevExpress.Utils.VisualEffects.GuideFlyoutLocation.Left;
-                    panel.labelControl1.Text = CaptionHelper.GetLocalizedText($"Adorner\\Invoice", $"Item{page.ToString("00")}");
+                    else
+                    {
+                        SimpleButton2_Click(sender, e);
+                    }
                 }
                 else
                 {
@@ -232,9 +235,13 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
                     if (item != null)
                     {
                         guide.TargetElement = item.Control;
+                        guide.Properties.FlyoutLocation = DevExpress.Utils.VisualEffects.GuideFlyoutLocation.Left;
+                        panel.labelControl1.Text = CaptionHelper.GetLocalizedText($"Adorner\\Invoice", $"Item{page.ToString("00")}");
                     }
-                    guide.Properties.FlyoutLocation = DevExpress.Utils.VisualEffects.GuideFlyoutLocation.Left;
-                    panel.labelControl1.Text = CaptionHelper.GetLocalizedText($"Adorner\\Invoice", $"Item{page.ToString("00")}");
+                    else
+                    {
+                        SimpleButton2_Click(sender, e);
+                    }
                 }
                 else
                 {
@@ -320,6 +327,15 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                if (initialized && Application?.MainWindow is WinWindow mainWindow)
+                {
+                    mainWindow.KeyDown -= InvoiceAdornerController_KeyDown;
+                }
+                adorner?.Dispose();
+                panel?.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -392,6 +408,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
         {
             InitAdorner();
             page = 0;
+            guide.Properties.FlyoutLocation = DevExpress.Utils.VisualEffects.GuideFlyoutLocation.Bottom;
 
             adorner.ShowGuides = DefaultBoolean.True;
 
