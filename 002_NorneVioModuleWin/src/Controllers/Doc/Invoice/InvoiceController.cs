@@ -96,7 +96,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
         {
             if (XtraMessageBox.Show("Save PDF files to hard drive as well?", "Question", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
-                FolderBrowserDialog folder = new FolderBrowserDialog();
+                using (FolderBrowserDialog folder = new FolderBrowserDialog())
                 if (folder.ShowDialog() == DialogResult.OK)
                 {
                     foreach (object o in View.SelectedObjects)
@@ -250,6 +250,12 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
                 {
                     controller.InvoiceGeneratePdfsAction.Execute -= InvoiceGeneratePdfsAction_Execute;
                 }
+            }
+            if (hintLabel != null)
+            {
+                hintLabel.Parent?.Controls.Remove(hintLabel);
+                hintLabel.Dispose();
+                hintLabel = null;
             }
             // Unsubscribe from previously subscribed events and release other references and resources.
             base.OnDeactivated();
