@@ -66,6 +66,10 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
 		protected override void OnActivated()
 		{
 			base.OnActivated();
+			if (initialized && Application.MainWindow is WinWindow mainWindow)
+			{
+				mainWindow.KeyDown += InvoiceAdornerController_KeyDown;
+			}
 
 		}
 
@@ -98,8 +102,8 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
 			adorner.AllowTabNavigation = true;
 
 			guide = new Guide();
-			// Only the initial location. Tab steps 9 to 14 switch it to TopRight and nothing
-			// resets it, so a later run keeps TopRight for the field steps too.
+			// Only the initial location. Tab steps 9 to 14 switch it to TopRight and the action
+			// sets it back to BottomRight at the start of each run.
 			guide.Properties.FlyoutLocation = GuideFlyoutLocation.BottomRight;
 			adorner.Elements.Add(guide);
 
@@ -408,6 +412,10 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
 		protected override void OnDeactivated()
 		{
 			base.OnDeactivated();
+			if (initialized && Application.MainWindow is WinWindow mainWindow)
+			{
+				mainWindow.KeyDown -= InvoiceAdornerController_KeyDown;
+			}
 
 		}
 
@@ -417,6 +425,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
 			// runs return at once.
 			InitAdorner();
 			page = 0;
+			guide.Properties.FlyoutLocation = GuideFlyoutLocation.BottomRight;
 			adorner.ShowGuides = DefaultBoolean.True;
 			// Goes through SimpleButton2_Click, so the first visible step is whichever field it
 			// finds first.
