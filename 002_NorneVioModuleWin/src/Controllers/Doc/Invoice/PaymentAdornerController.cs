@@ -61,6 +61,8 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
         protected override void OnActivated()
         {
             base.OnActivated();
+            if (initialized)
+                ((WinWindow)Application.MainWindow).KeyDown += InvoiceAdornerController_KeyDown;
         }
 
         protected override void OnViewControlsCreated()
@@ -236,6 +238,9 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
 
         protected override void OnDeactivated()
         {
+            WinWindow mainWindow = Application.MainWindow as WinWindow;
+            if (mainWindow != null)
+                mainWindow.KeyDown -= InvoiceAdornerController_KeyDown;
             base.OnDeactivated();
         }
 
@@ -243,6 +248,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
         {
             InitAdorner();
             page = 0;
+            guide.Properties.FlyoutLocation = GuideFlyoutLocation.DetailRight;
             XtraMessageBox.SmartTextWrap = true;
             // The intro text is shown in a modal box, so the guides appear only after it is
             // closed.
