@@ -47,6 +47,10 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
         /// </summary>
         private LookupEdit customerLookup;
         private SuperToolTip customerTooltip;
+        /// <summary>
+        /// The job whose Changed event currently has Job_Changed attached.
+        /// </summary>
+        private TranslationJob changedJob;
 
         public JobControllerWin()
         {
@@ -123,11 +127,15 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
                                     {
                                         // Draws the marker 20 pixels in from the cell's right and
                                         // bottom edges, on top of the cell's normal content.
-                                        e3.Cache.DrawString("...", 
-                                                            new Font(FontFamily.GenericSerif, 12.0f), 
-                                                            new SolidBrush(Color.Black), 
-                                                            e3.Bounds.Location.X + e3.Bounds.Width - 20, 
-                                                            e3.Bounds.Location.Y + e3.Bounds.Height - 20);
+                                        using (Font markFont = new Font(FontFamily.GenericSerif, 12.0f))
+                                        using (SolidBrush markBrush = new SolidBrush(Color.Black))
+                                        {
+                                            e3.Cache.DrawString("...", 
+                                                                markFont, 
+                                                                markBrush, 
+                                                                e3.Bounds.Location.X + e3.Bounds.Width - 20, 
+                                                                e3.Bounds.Location.Y + e3.Bounds.Height - 20);
+                                        }
                                     }
                                 }
                             };                            
@@ -231,8 +239,8 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
                 {
                     // Uses the Iso3 codes of the job's language pair; both languages stay unset
                     // when LanguageCombination is null.
-                    wiwoEntry.source_language = js.LanguageCombination.LanguageSource.Iso3;
-                    wiwoEntry.target_language = js.LanguageCombination.LanguageTarget.Iso3;
+                    wiwoEntry.source_language = js.LanguageCombination.LanguageSource?.Iso3;
+                    wiwoEntry.target_language = js.LanguageCombination.LanguageTarget?.Iso3;
                 }
 
                 // The cast truncates toward zero, so a weight of 1234.9 becomes a word count of
@@ -334,6 +342,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
                     {
                         // Job_Changed acts only on changes to the Customer property.
                         job.Changed += Job_Changed;
+                        changedJob = job;
                     }
                 }
                 else
@@ -344,6 +353,11 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
 
                         // Customer Tooltip
                         TranslationJob job = (TranslationJob)View.CurrentObject;
+                        if (changedJob != null)
+                        {
+                            changedJob.Changed -= Job_Changed;
+                        }
+                        changedJob = job;
                         if (job != null)
                         {
                             job.Changed += Job_Changed;
@@ -449,7 +463,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
 
         /// <summary>
         /// Writes into each WorkingType's DefaultPrice a summary of the customer's default rates
-        /// for that type. Work types without matching rates keep their previous value. For example,
+        /// for that type. Work types without matching rates get an empty value. For example,
         /// one rate of 0.12 per Word with no currency, for a customer whose default is EUR, gives
         /// "Word - 0.120 EUR"; further rates are appended after ", ".
         /// </summary>
@@ -506,6 +520,10 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
                     }
                     wt.DefaultPrice = strRetValue;
                 }
+                else
+                {
+                    wt.DefaultPrice = "";
+                }
             }
         }
 
@@ -517,6 +535,12 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
                 ListView list = (ListView)View;
                 // Removes only the handlers attached by method name in OnActivated.
                 list.SelectionChanged -= List_SelectionChanged;
+            }
+            if (hintLabel != null)
+            {
+                hintLabel.Parent?.Controls.Remove(hintLabel);
+                hintLabel.Dispose();
+                hintLabel = null;
             }
 
             if (View is DetailView)
