@@ -4,7 +4,7 @@
  * Amount per currency. OnActivated creates the label once per form and stores it in hintLabel,
  * which the SelectionChanged handler then reads. Selected rows may be Payment objects,
  * instant-feedback records or data-view records; the latter two are resolved to payments through
- * the ObjectSpace.
+ * the ObjectSpace. OnDeactivated removes the label again.
  */
 using NorneVio.Module.BusinessObjects.Base;
 using NorneVio.Module.Helpers;
@@ -152,6 +152,13 @@ namespace NorneVio.Module.Win.Controllers.Doc.Payment
         }
         protected override void OnDeactivated()
         {
+            View.SelectionChanged -= List_SelectionChanged;
+            if (hintLabel != null)
+            {
+                hintLabel.Parent?.Controls.Remove(hintLabel);
+                hintLabel.Dispose();
+                hintLabel = null;
+            }
             base.OnDeactivated();
         }
     }
