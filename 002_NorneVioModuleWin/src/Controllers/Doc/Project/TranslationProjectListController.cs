@@ -71,6 +71,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Project
 
         protected override void OnDeactivated()
         {
+            ((ListView)View).CollectionSource.CollectionReloading -= CollectionSource_CollectionReloading;
             base.OnDeactivated();
         }
 
