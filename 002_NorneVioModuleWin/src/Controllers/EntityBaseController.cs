@@ -216,6 +216,7 @@ namespace NorneVio.Module.Win.Controllers
                 {
                     mwController.FillFeedbackAction();
                     mwController.FillGallery();
+                    needFillGallery = false;
                 }
             }
 
@@ -481,12 +482,9 @@ namespace NorneVio.Module.Win.Controllers
         {
             this.ObjectSpace.Committed -= new EventHandler(ObjectSpace_Committed);
             this.ObjectSpace.Committing -= new EventHandler<CancelEventArgs>(ObjectSpace_Committing);
-            // The ObjectChanged handler is removed under the same TranslationJob condition under
-            // which it was attached.
-            if (View.CurrentObject is TranslationJob)
-            {
-                this.ObjectSpace.ObjectChanged -= new EventHandler<ObjectChangedEventArgs>(ObjectSpace_ObjectChanged);
-            }
+            // The ObjectChanged handler is removed unconditionally, because the current object may
+            // have changed since activation; removing a handler that was never attached is harmless.
+            this.ObjectSpace.ObjectChanged -= new EventHandler<ObjectChangedEventArgs>(ObjectSpace_ObjectChanged);
 
             base.OnDeactivated();
         }
