@@ -34,14 +34,15 @@ namespace NorneVio.Module.Win.Controllers.ExportImport
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
                 var workbook = new Workbook();
-                // If loading throws for any reason, the exception is swallowed and okAction is not
-                // called, so the caller gets no workbook and the user sees no message.
+                // If loading throws for any reason, the error is shown to the user and okAction is not
+                // called, so the caller gets no workbook.
                 try
                 {
                     workbook.LoadDocument(openFileDialog.FileName, DocumentFormat.Xlsx);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    XtraMessageBox.Show(ex.Message, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 okAction(workbook);
