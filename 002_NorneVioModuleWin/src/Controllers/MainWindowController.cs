@@ -358,6 +358,12 @@ namespace NorneVio.Module.Win.Controllers
                 Frame.GetController<DevExpress.ExpressApp.SystemModule.ShowNavigationItemController>().ShowNavigationItemAction
                     .CustomizeControl -= MainWindowController_CustomizeNavigation;
             }
+            MainWindowApplicationUpdateAction.CustomizeControl -= MainWindowApplicationUpdateAction_CustomizeControl;
+            NorneVio.Module.Controllers.MainWindow.MainWindowController mainWindowController = ((Frame)Window).GetController<NorneVio.Module.Controllers.MainWindow.MainWindowController>();
+            if (mainWindowController != null)
+            {
+                mainWindowController.MainWindowSupportAction.Execute -= MainWindowSupportAction_Execute;
+            }
             base.OnDeactivated();
         }
 
@@ -688,9 +694,12 @@ namespace NorneVio.Module.Win.Controllers
                 return;
 
             string filePath = dialog.FileName;
-            // The restore target is fixed at database\baccsdb.sdf under the application path, not
-            // the configured DatabasePath shown in the status bar.
-            var currdbPath = Path.Combine(HelpersWin.GetAppPath(), @"database", @"baccsdb.sdf");
+            // The restore target is baccsdb.sdf in the configured DatabasePath folder, or in the
+            // database folder under the application path when none is set.
+            var dbFolder = SessionParameters.ProgramSettings.DatabasePath;
+            if (NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(dbFolder))
+                dbFolder = Path.Combine(HelpersWin.GetAppPath(), @"database");
+            var currdbPath = Path.Combine(dbFolder, @"baccsdb.sdf");
             // If the target file does not exist, the handler returns without any message.
             if (!File.Exists(currdbPath))
                 return;
@@ -699,6 +708,10 @@ namespace NorneVio.Module.Win.Controllers
             {
                 // Overwrites the current file in place. Any failure, such as the file being
                 // locked, leads to the localized error message.
+                // close connection
+                XpoDefault.DataLayer?.Dispose();
+                XpoDefault.DataLayer = null;
+                Application.Connection?.Close();
                 File.Copy(filePath, currdbPath, true);
                 XtraMessageBox.Show(CaptionHelper.GetLocalizedText(@"Captions\messages", @"Backup_restore_finish"));
                 // Kill ends the process at once. MainWindowController_Closing therefore does not
@@ -1229,7 +1242,15 @@ namespace NorneVio.Module.Win.Controllers
             // The comparison is against this module's assembly version, not the main executable's.
             if (latest.CompareTo(Assembly.GetExecutingAssembly().GetName().Version) > 0)
             {
-                MainWindowApplicationUpdateAction.Active["UpdateExists"] = true;
+                System.Windows.Forms.Control uiControl = Frame.Template as System.Windows.Forms.Control;
+                if (uiControl != null && uiControl.InvokeRequired)
+                {
+                    uiControl.BeginInvoke(new Action(() => { MainWindowApplicationUpdateAction.Active["UpdateExists"] = true; }));
+                }
+                else
+                {
+                    MainWindowApplicationUpdateAction.Active["UpdateExists"] = true;
+                }
             }
         }
 

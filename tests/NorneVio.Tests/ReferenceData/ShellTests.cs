@@ -105,8 +105,12 @@ namespace NorneVio.Tests.ReferenceData
                     // The window's toolbar makes the action's control (a bar item), which starts the check.
                     update.OnCustomizeControl(new DevExpress.XtraBars.BarButtonItem());
                     Stopwatch wait = Stopwatch.StartNew();
+                    // The check answers on a worker thread and hands the change to the window's thread.
                     while (!update.Active.ResultValue && wait.ElapsedMilliseconds < 10000)
+                    {
+                        Application.DoEvents();
                         System.Threading.Thread.Sleep(50);
+                    }
                     Assert.True(update.Active.ResultValue);
 
                     app.Execute(app.MainWindow, "MainWindowApplicationUpdateAction");
