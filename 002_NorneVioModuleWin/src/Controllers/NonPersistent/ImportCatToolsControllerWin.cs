@@ -40,8 +40,8 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent
                 // second argument is the caption shown to the user.
                 ChoiceActionItem itemTrados = new ChoiceActionItem("trados", "Trados direct");
                 ChoiceActionItem itemMemoQ = new ChoiceActionItem("memoq", "MemoQ direct");
-                action.Items.Add(itemTrados);
-                action.Items.Add(itemMemoQ);
+                if (action.Items.FindItemByID("trados") == null) action.Items.Add(itemTrados);
+                if (action.Items.FindItemByID("memoq") == null) action.Items.Add(itemMemoQ);
                 action.Execute += Action_Execute;
             }
         }
@@ -237,7 +237,14 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent
                 if (selected == null) return;
                 // The accept handler takes the focused selector; with nothing focused, no data is
                 // passed on.
-                controller.GetAnalisysRawDataTrados(selected.FileContents);
+                try
+                {
+                    controller.GetAnalisysRawDataTrados(selected.FileContents);
+                }
+                catch
+                {
+                    NorneVio.Module.Helpers.Helpers.ShowMessage(Application, DevExpress.ExpressApp.Utils.CaptionHelper.GetLocalizedText("Messages", "CatUnsupportedFile"), InformationType.Warning, null, null, true);
+                }
             });
         }
 
@@ -272,9 +279,9 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent
         protected override void OnDeactivated() {
             // Unsubscribe from previously subscribed events and release other references and resources.
             ImportCatToolsController controller = Frame.GetController<ImportCatToolsController>();
-            // This uses the same active check as OnActivated, so the handler is removed from the
-            // action it was attached to.
-            if (controller != null && controller.Active.ResultValue)
+            // The handler is removed whether or not the shared controller is still active, so it
+            // never stays attached to the action.
+            if (controller != null)
             {
                 controller.ImportFromCatToolAction.Execute -= Action_Execute;
             }
