@@ -46,10 +46,14 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent
             if (cur == null) return;
             if (listView.Editor is GridListEditor)
             {
-                ((GridListEditor)listView.Editor).ControlDataSourceChanged += (s, e) =>
+                GridListEditor gridListEditor = (GridListEditor)listView.Editor;
+                System.EventHandler handler = null;
+                handler = (s, e) =>
                 {
+                    gridListEditor.ControlDataSourceChanged -= handler;
                     listView.CurrentObject = cur;;
                 };
+                gridListEditor.ControlDataSourceChanged += handler;
             }
         }
         protected override void OnDeactivated() {
