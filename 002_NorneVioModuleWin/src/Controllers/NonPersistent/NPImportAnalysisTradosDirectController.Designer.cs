@@ -58,12 +58,14 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent
             var listEditor = view.FindItem(nameof(NPImportAnalysisTradosDirect.NPImportAnalysisTradosDirectRowCollection));
             if (listEditor is DevExpress.ExpressApp.Editors.ListPropertyEditor)
             {
+                ((DevExpress.ExpressApp.Editors.ListPropertyEditor)listEditor).ListView.ProcessSelectedItem -= ListView_ProcessSelectedItem;
                 ((DevExpress.ExpressApp.Editors.ListPropertyEditor)listEditor).ListView.ProcessSelectedItem += ListView_ProcessSelectedItem;
             }
 
             var entity = (NPImportAnalysisTradosDirect)View.CurrentObject;
             if (entity != null)
             {
+                entity.PropertyChanged -= Entity_PropertyChanged;
                 entity.PropertyChanged += Entity_PropertyChanged;
             }
         }
@@ -148,7 +150,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent
                     XElement nn2 = nn.Element("Customer");
                     if (nn2 != null)
                     {
-                        row.Customer = nn2.Attribute("Name").Value;
+                        row.Customer = nn2.Attribute("Name")?.Value;
                     }
                     xa = nn.Attribute("Description");
                     if (xa != null)
