@@ -21,6 +21,8 @@ namespace DevExpress.XtraGrid
 {
     public enum ColumnFilterMode { Value, DisplayText }
 
+    public enum ColumnSortMode { Default, Value, DisplayText, Custom }
+
     /// <summary>The grid: shows the rows of DataSource through its main view in a DataGridView.</summary>
     public class GridControl : UserControl, IViewController
     {
@@ -272,6 +274,7 @@ namespace DevExpress.XtraGrid.Columns
         public DevExpress.Data.UnboundColumnType UnboundType { get; set; }
         public GridColumnSummaryItemCollection Summary { get; private set; }
         public ColumnFilterMode FilterMode { get; set; }
+        public ColumnSortMode SortMode { get; set; }
         public DevExpress.Data.ColumnSortOrder SortOrder { get; set; }
         public int GroupIndex { get; set; }
         public int Width { get; set; } = 100;
@@ -531,6 +534,25 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
 
+    /// <summary>Two rows of the data source (by list index) to order by a column whose SortMode is Custom.</summary>
+    public class CustomColumnSortEventArgs : EventArgs
+    {
+        public CustomColumnSortEventArgs(GridColumn column, int listSourceRowIndex1, int listSourceRowIndex2)
+        {
+            Column = column;
+            ListSourceRowIndex1 = listSourceRowIndex1;
+            ListSourceRowIndex2 = listSourceRowIndex2;
+        }
+
+        public GridColumn Column { get; private set; }
+        public int ListSourceRowIndex1 { get; private set; }
+        public int ListSourceRowIndex2 { get; private set; }
+        public int Result { get; set; }
+        public bool Handled { get; set; }
+    }
+
+    public delegate void CustomColumnSortEventHandler(object sender, CustomColumnSortEventArgs e);
+
     public class RowCellCustomDrawEventArgs : EventArgs
     {
         public RowCellCustomDrawEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject appearance, int rowHandle, GridColumn column, object cellValue, string displayText, object cell)
@@ -782,6 +804,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public event EventHandler DataSourceChanged;
         public event RowCellCustomDrawEventHandler CustomDrawCell;
         public event RowCellStyleEventHandler RowCellStyle;
+        /// <summary>Orders two rows by a column whose SortMode is Custom; the stand-in keeps the rows in list order (SortInfo is not applied), so it never asks.</summary>
+        public event CustomColumnSortEventHandler CustomColumnSort;
 
         private DataGridView Grid { get { return attached ? GridControl?.Grid : null; } }
 
@@ -794,6 +818,15 @@ namespace DevExpress.XtraGrid.Views.Base
         public object GetFocusedRow()
         {
             return GetRow(FocusedRowHandle);
+        }
+
+        /// <summary>Value of a field of the data source's row at the given list index (null when there is no such row).</summary>
+        public object GetListSourceRowCellValue(int listSourceRowIndex, string fieldName)
+        {
+            object source = GridControl?.DataSource;
+            if (source is IListSource listSource) { source = listSource.GetList(); }
+            if (!(source is IList list) || listSourceRowIndex < 0 || listSourceRowIndex >= list.Count) { return null; }
+            return GetFieldValue(list[listSourceRowIndex], fieldName);
         }
 
         public bool IsValidRowHandle(int rowHandle)

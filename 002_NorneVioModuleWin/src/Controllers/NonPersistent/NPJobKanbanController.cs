@@ -246,8 +246,10 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent {
                 tileView1.OptionsTiles.RowCount = 0;
                 tileView1.OptionsTiles.HorizontalContentAlignment = DevExpress.Utils.HorzAlignment.Near;
                 tileView1.OptionsTiles.VerticalContentAlignment = DevExpress.Utils.VertAlignment.Top;
-                // Sorting is on DateStr, the formatted text, not on Date, so group order follows
-                // the text order of the short date format.
+                // Sorting is on DateStr, but its order comes from the day of Date, so groups
+                // follow calendar order whatever the short date format.
+                columnDay.SortMode = DevExpress.XtraGrid.ColumnSortMode.Custom;
+                tileView1.CustomColumnSort += TileView1_CustomColumnSort;
                 tileView1.SortInfo.AddRange(new DevExpress.XtraGrid.Columns.GridColumnSortInfo[] {
                 new DevExpress.XtraGrid.Columns.GridColumnSortInfo(columnDay, DevExpress.Data.ColumnSortOrder.Ascending) });
                 // Double-click opens the job behind a tile; see TileView1_ItemDoubleClick.
@@ -454,6 +456,20 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent {
             // Reloads the non-persistent list, which raises ObjectsGetting again, so the new view
             // is filled with a fresh set of entries.
             ObjectSpace.Refresh();
+        }
+
+        /// <summary>
+        /// Orders the DateStr column by the day part of each entry's Date.
+        /// </summary>
+        private void TileView1_CustomColumnSort(object sender, CustomColumnSortEventArgs e)
+        {
+            if (e.Column == null || e.Column.FieldName != "DateStr")
+                return;
+            ColumnView view = (ColumnView)sender;
+            DateTime d1 = ((DateTime)view.GetListSourceRowCellValue(e.ListSourceRowIndex1, "Date")).Date;
+            DateTime d2 = ((DateTime)view.GetListSourceRowCellValue(e.ListSourceRowIndex2, "Date")).Date;
+            e.Result = d1.CompareTo(d2);
+            e.Handled = true;
         }
 
         /// <summary>
