@@ -3,7 +3,7 @@
  * account sends, which template and subject line are used, whether sending is automatic or manual
  * by default, and which file types are attached and from where. Projects and assignments point to
  * a rule through XPO associations, while the file-type rows are aggregated and belong to the rule
- * alone. Two validation rules are checked on save against committed data and are broken when any
+ * alone. Two validation rules are checked on delete against committed data and are broken when any
  * project or assignment refers to the rule. The class is listed under reference data but hidden
  * from reports and dashboards.
  */
@@ -15,7 +15,7 @@ using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Other;
 namespace NorneVio.Module.BusinessObjects.Spr
 {
-    [DevExpress.Persistent.Base.DefaultClassOptions, DevExpress.ExpressApp.DC.XafDisplayName("Automation rule"), DevExpress.Persistent.Base.NavigationItem("Reference data"), DevExpress.Persistent.Base.ImageName("spr.automate"), DevExpress.Persistent.Validation.RuleIsReferenced("IsRef.AutomationRule.TranslationAssignment", DevExpress.Persistent.Validation.DefaultContexts.Save, typeof(TranslationAssignment), "AutomationRule", InvertResult = true, CriteriaEvaluationBehavior = DevExpress.Persistent.Validation.CriteriaEvaluationBehavior.BeforeTransaction, MessageTemplateMustBeReferenced = "The {TargetObject} object must not be referenced."), DevExpress.Persistent.Validation.RuleIsReferenced("IsRef.AutomationRule.TranslationProject", DevExpress.Persistent.Validation.DefaultContexts.Save, typeof(TranslationProject), "AutomationRule", InvertResult = true, CriteriaEvaluationBehavior = DevExpress.Persistent.Validation.CriteriaEvaluationBehavior.BeforeTransaction, MessageTemplateMustBeReferenced = "The {TargetObject} object must not be referenced."), DevExpress.Persistent.Base.VisibleInReports(false), DevExpress.Persistent.Base.VisibleInDashboards(false)]
+    [DevExpress.Persistent.Base.DefaultClassOptions, DevExpress.ExpressApp.DC.XafDisplayName("Automation rule"), DevExpress.Persistent.Base.NavigationItem("Reference data"), DevExpress.Persistent.Base.ImageName("spr.automate"), DevExpress.Persistent.Validation.RuleIsReferenced("IsRef.AutomationRule.TranslationAssignment", DevExpress.Persistent.Validation.DefaultContexts.Delete, typeof(TranslationAssignment), "AutomationRule", InvertResult = true, CriteriaEvaluationBehavior = DevExpress.Persistent.Validation.CriteriaEvaluationBehavior.BeforeTransaction, MessageTemplateMustBeReferenced = "The {TargetObject} object must not be referenced."), DevExpress.Persistent.Validation.RuleIsReferenced("IsRef.AutomationRule.TranslationProject", DevExpress.Persistent.Validation.DefaultContexts.Delete, typeof(TranslationProject), "AutomationRule", InvertResult = true, CriteriaEvaluationBehavior = DevExpress.Persistent.Validation.CriteriaEvaluationBehavior.BeforeTransaction, MessageTemplateMustBeReferenced = "The {TargetObject} object must not be referenced."), DevExpress.Persistent.Base.VisibleInReports(false), DevExpress.Persistent.Base.VisibleInDashboards(false)]
     public class AutomationRule : EntityBaseSpr
     {
         #region Fields
