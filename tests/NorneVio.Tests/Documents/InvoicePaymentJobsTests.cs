@@ -152,6 +152,35 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void ReadyToInvoiceRowCountsAPartlyInvoicedSentJobOnce()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid[] ids = Jobs(app, "Acme", "Acme");
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
+                {
+                    Customer acme = os.GetObjects<Customer>().Single();
+                    acme.InvoicingAmount = 50;
+                    Invoice invoice = os.CreateObject<Invoice>();
+                    invoice.Customer = acme;
+                    invoice.Currency = os.GetObjects<Currency>().FirstOrDefault(x => x.Name == "EUR");
+                    InvoiceDetail line = os.CreateObject<InvoiceDetail>();
+                    line.Invoice = invoice;
+                    line.TranslationJob = os.GetObjectByKey<TranslationJob>(ids[0]);
+                    line.PartialFactor = 40;
+                    os.CommitChanges();
+                    Assert.Equal(JobStatusPayment.PartiallyInvoiced, line.TranslationJob.StatusPayment);
+                }
+
+                Window list = app.ShowList<NPReadyToInvoice>();
+                NPReadyToInvoice row = ((ListView)list.View).CollectionSource.List.Cast<NPReadyToInvoice>().Single();
+                Assert.Equal(160m, row.Amount);
+                Assert.Equal(ids.OrderBy(x => x), row.Jobs.Select(x => x.Id).OrderBy(x => x));
+            }
+        }
+
+        [Fact]
         public void PaymentRemindersAreADraftPerInvoiceToTheInvoicingContact()
         {
             using (var db = new LocalDatabase())

@@ -34,5 +34,19 @@ namespace NorneVio.Tests.Documents
                 Assert.Equal(44.45m, invoice.Amount);
             }
         }
+
+        [Fact]
+        public void SupplierInvoiceTotalFollowsAnEditedThirdTaxAmount()
+        {
+            using (UnitOfWork uow = new UnitOfWork())
+            {
+                InvoiceIn invoice = new InvoiceIn(uow);
+                new InvoiceInDetail(uow) { Invoice = invoice, Amount = 100m };
+                Assert.Equal(100m, invoice.Amount);
+
+                invoice.AmountTax3 = 7m;
+                Assert.Equal(107m, invoice.Amount);
+            }
+        }
     }
 }

@@ -349,6 +349,44 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void SavingATaxedInvoiceBooksItsNetAmountAsEarning()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window detail = app.ShowDetail(typeof(Invoice));
+                var invoice = (Invoice)detail.View.CurrentObject;
+                invoice.Customer = DocumentsTestData.Customer(detail.View.ObjectSpace, "Acme");
+                invoice.Currency = detail.View.ObjectSpace.GetObjects<Currency>().FirstOrDefault(x => x.Name == "EUR");
+                Tax vat = detail.View.ObjectSpace.CreateObject<Tax>();
+                vat.Name = "VAT";
+                vat.Rate = 20;
+                invoice.Tax1 = vat;
+                InvoiceDetail line = detail.View.ObjectSpace.CreateObject<InvoiceDetail>();
+                line.Invoice = invoice;
+                line.Quantity = 2;
+                line.Price = 60;
+                SessionParametersUser.EarningAccountingMethod = EarningAccountingMethod.InvoiceBased;
+                try
+                {
+                    app.Execute(detail, "Save");
+                }
+                finally
+                {
+                    SessionParametersUser.EarningAccountingMethod = EarningAccountingMethod.JobBased;
+                }
+
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
+                {
+                    Invoice saved = os.GetObjects<Invoice>().Single();
+                    Assert.Equal(144m, saved.AmountBase);
+                    // The earning is the net 120 in the base currency too; the tax is not income.
+                    Assert.Equal(120m, saved.RegEarningCollection.Single().AmountBase);
+                }
+            }
+        }
+
+        [Fact]
         public void SavingAnInvoiceRefreshesTheOpenWindowOfItsJob()
         {
             using (var db = new LocalDatabase())

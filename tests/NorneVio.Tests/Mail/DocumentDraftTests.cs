@@ -143,5 +143,42 @@ namespace NorneVio.Tests.Mail
                 Assert.Equal(ProjectAssignmentStatus.Sent, app.CreateObjectSpace(typeof(TranslationAssignment)).GetObjectByKey<TranslationAssignment>(id).Status);
             }
         }
+
+        [Fact]
+        public void AssignmentMessageGivesTheDeadlineInTheContractorsTimeZone()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid id;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationAssignment)))
+                {
+                    BulkMailTests.Account(os);
+                    Template(os, "Order {AssignmentJobName}", "<p>Due {AssignmentDeadlineLocal}</p>");
+                    os.GetObjects<User>().First().TimeZoneId = "Asia/Tokyo";
+                    TranslationAssignment assignment = os.CreateObject<TranslationAssignment>();
+                    assignment.TranslationJob = os.CreateObject<TranslationJob>();
+                    assignment.JobName = "User guide";
+                    assignment.Term = DateTime.Today.AddHours(16);
+                    assignment.Contractor = os.CreateObject<Contractor>();
+                    assignment.Contractor.Name = "Lena";
+                    assignment.Contractor.Email = "lena.kolkata@translators.example";
+                    assignment.Contractor.TimeZoneId = "Asia/Kolkata";
+                    os.CommitChanges();
+                    id = assignment.Id;
+                }
+
+                Window list = app.ShowList<TranslationAssignment>();
+                app.Select(list, list.View.ObjectSpace.GetObjectByKey<TranslationAssignment>(id));
+                app.AnswerPopup(w => { app.Select(w, w.View.ObjectSpace.GetObjects<MessageTemplate>().Single(x => x.Name == "Mail test")); app.Accept(w); });
+                app.AnswerPopup(w => app.Accept(w));
+                Window draft = app.Execute(list, "AssignmentCreateMessageToContractorAction", "multiple");
+                app.Execute(draft, "MailSenderSendMessage");
+
+                // 16:00 in Tokyo (UTC+9) is 12:30 in Kolkata (UTC+5:30).
+                MimeMessage mail = server.ReceivedFor("lena.kolkata@translators.example").Single();
+                Assert.Contains("Due " + DateTime.Today.AddHours(12.5).ToString("g"), mail.HtmlBody);
+            }
+        }
     }
 }

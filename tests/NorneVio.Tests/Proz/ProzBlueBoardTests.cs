@@ -203,5 +203,25 @@ namespace NorneVio.Tests.Proz
                 Assert.Equal("+44 113 000", customer.EmployeeCollection.Single().Phone);
             }
         }
+
+        [Fact]
+        public void FetchingAgainStoresTheChangedRatings()
+        {
+            using (var app = new ProzTestApp())
+            {
+                ProzOutsourcer words = app.Proz.Outsourcers.Single(x => x.Name == "Words Ltd");
+                IObjectSpace os = app.CreateObjectSpace();
+                ListView list = app.CreateListView(os, typeof(BlueBoard), true);
+                var controller = app.Show(new BlueboardController(), list);
+                ProzTestApp.Run(controller, "BlueboardFetchDataAction");
+                Assert.Equal(4f, os.GetObjects<BlueBoard>().Single(x => x.ProzId == words.Id).LwaOverall);
+
+                foreach (JObject entry in words.Entries)
+                    entry["lwa"] = 5;
+                ProzTestApp.Run(controller, "BlueboardFetchDataAction");
+
+                Assert.Equal(5f, os.GetObjects<BlueBoard>().Single(x => x.ProzId == words.Id).LwaOverall);
+            }
+        }
     }
 }

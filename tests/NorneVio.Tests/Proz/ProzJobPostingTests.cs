@@ -90,9 +90,21 @@ namespace NorneVio.Tests.Proz
             }
         }
 
+        [Fact]
+        public void ALanguageKnownByItsNameIsSentWithTheProzComCode()
+        {
+            using (var app = new ProzTestApp(typeof(ProzJobPostingController)))
+            {
+                ProzJobPosting posting = PrepareAndPublish(app, "English", "xxx", "DE");
+
+                JObject sent = app.Me.JobPostings.Single();
+                Assert.Equal(new[] { "eng_ger" }, sent["language_pairs"].Values<string>());
+                Assert.Equal((int)sent["id"], posting.id_ext);
+            }
+        }
+
         [Theory]
         [InlineData("Klingon", "tlh", "DE", "It was not possible to find a language")]
-        [InlineData("English", "xxx", "DE", "language_pairs: unknown language pair xxx_ger")]
         [InlineData("English", "eng", "ZZ", "contact_info.country: unknown country ZZ")]
         public void APostingThatProzComCannotTakeIsNotPublished(string sourceName, string sourceIso3, string contactCountry, string message)
         {

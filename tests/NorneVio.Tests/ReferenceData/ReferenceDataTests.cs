@@ -128,5 +128,30 @@ namespace NorneVio.Tests.ReferenceData
                     Assert.Equal(2, os.GetObjects<TranslationJob>().Count);
             }
         }
+
+        [Fact]
+        public void AChecklistSetAsADefaultCanStillBeEdited()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid id;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Checklist)))
+                {
+                    Checklist checklist = os.CreateObject<Checklist>();
+                    checklist.Name = "Delivery";
+                    os.GetObjects<NorneVio.Module.BusinessObjects.User>().First().DefaultChecklistJob = checklist;
+                    os.CommitChanges();
+                    id = checklist.Id;
+                }
+
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(Checklist)).GetObjectByKey<Checklist>(id));
+                ((Checklist)detail.View.CurrentObject).Name = "Final delivery";
+                app.Execute(detail, "Save");
+
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Checklist)))
+                    Assert.Equal("Final delivery", os.GetObjectByKey<Checklist>(id).Name);
+            }
+        }
     }
 }

@@ -1,8 +1,9 @@
 /*
- * Backups of the local database file (<program>/database/baccsdb.sdf): Create backup copies it to
- * the file chosen in the save dialog (BackupRestore.BackupCreate), Restore backup copies a chosen
- * file over it and ends the program, and closing the main window copies it to the user's backup
- * folder as baccsdb_<yyyyMMdd>.sdf, keeping at most five backups (HelpersWin.CreateBackup).
+ * Backups of the local database file (<program>/database/baccsdb.sdf, or baccsdb.sdf in the folder
+ * the database was moved to): Create backup copies it to the file chosen in the save dialog
+ * (BackupRestore.BackupCreate), Restore backup copies a chosen file over it and ends the program,
+ * and closing the main window copies it to the user's backup folder as baccsdb_<yyyyMMdd>.sdf,
+ * keeping at most five backups (HelpersWin.CreateBackup).
  */
 using System;
 using System.IO;
@@ -33,10 +34,12 @@ namespace NorneVio.Tests.Start
             }
         }
 
-        [Fact]
-        public void BackupNowThenRestoreBringsBackTheDataOfTheBackup()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void BackupNowThenRestoreBringsBackTheDataOfTheBackup(bool programFolder)
         {
-            using (var db = new LocalDatabase(programFolder: true))
+            using (var db = new LocalDatabase(programFolder))
             {
                 string backup = Path.Combine(db.Folder, "saved", "before-b.sdf");
                 Directory.CreateDirectory(Path.GetDirectoryName(backup));
