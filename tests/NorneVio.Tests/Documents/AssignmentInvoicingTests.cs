@@ -69,6 +69,33 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void DeliveringAMasterAssignmentSendsItsDependentThatHasNoAutomationRule()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid jobId;
+                Guid[] ids = JobWithAssignments(app, out jobId);
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationAssignment)))
+                {
+                    TranslationAssignment dependent = os.GetObjectByKey<TranslationAssignment>(ids[1]);
+                    dependent.Status = ProjectAssignmentStatus.Ready;
+                    dependent.AssignmentsMasterCollection.Add(os.GetObjectByKey<TranslationAssignment>(ids[0]));
+                    os.CommitChanges();
+                }
+
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(TranslationAssignment)).GetObjectByKey<TranslationAssignment>(ids[0]));
+                ((TranslationAssignment)detail.View.CurrentObject).Status = ProjectAssignmentStatus.Delivered;
+                app.Execute(detail, "Save");
+
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationAssignment)))
+                {
+                    Assert.Equal(ProjectAssignmentStatus.Sent, os.GetObjectByKey<TranslationAssignment>(ids[1]).Status);
+                }
+            }
+        }
+
+        [Fact]
         public void RegisterInvoiceMakesASupplierInvoiceWithALinePerAssignment()
         {
             using (var db = new LocalDatabase())

@@ -248,6 +248,36 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void AnExpenseKeepsItsAmountOnAnInvoiceWhenNoBaseCurrencyIsSet()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid invoiceId;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
+                {
+                    os.GetObjects<NorneVio.Module.BusinessObjects.User>().Single().Currency = null;
+                    Invoice invoice = os.CreateObject<Invoice>();
+                    invoice.Customer = DocumentsTestData.Customer(os, "Acme");
+                    invoice.Currency = os.GetObjects<Currency>().FirstOrDefault(x => x.Name == "EUR");
+                    Expense expense = os.CreateObject<Expense>();
+                    expense.Currency = invoice.Currency;
+                    expense.Amount = 12;
+                    os.CommitChanges();
+                    invoiceId = invoice.Id;
+                }
+
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(Invoice)).GetObjectByKey<Invoice>(invoiceId));
+                Frame lines = Nested(detail, "InvoiceDetailCollection").Frame;
+                Window popup = app.Execute(lines, "InvoiceAddExpenseAction");
+                app.Select(popup, popup.View.ObjectSpace.GetObjects<Expense>().Single());
+                app.Accept();
+
+                Assert.Equal(12m, ((Invoice)detail.View.CurrentObject).InvoiceDetailCollection.Single().Amount);
+            }
+        }
+
+        [Fact]
         public void FixDueAmountsAddsTheDueToTheFirstPaymentAsCharges()
         {
             using (var db = new LocalDatabase())

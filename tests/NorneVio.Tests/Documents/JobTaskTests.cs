@@ -79,6 +79,45 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void RedetectPricesTakesTheDefaultPriceOfTheTasksUnitWhenTheUnitHasABaseUnit()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid jobId = MakeJob(app);
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(DefaultPrice)))
+                {
+                    TranslationJob stored = os.GetObjectByKey<TranslationJob>(jobId);
+                    stored.LanguageCombination = os.CreateObject<LanguageCombination>();
+                    Unit pages = os.CreateObject<Unit>();
+                    pages.Name = "Pages";
+                    pages.BaseUnit = os.GetObjects<Unit>().First(x => x.Name == "Words");
+                    pages.AdjustmentFactor = 250;
+                    Task(stored, "Translation").Unit = pages;
+                    // Priced in pages; and a price without a unit, for the job's language pair.
+                    DefaultPrice perPage = os.CreateObject<DefaultPrice>();
+                    perPage.WorkType = Task(stored, "Translation").WorkingType;
+                    perPage.Unit = pages;
+                    perPage.Currency = stored.Currency;
+                    perPage.DateActive = DateTime.Today.AddYears(-1);
+                    perPage.RateValue = 30;
+                    DefaultPrice noUnit = os.CreateObject<DefaultPrice>();
+                    noUnit.WorkType = perPage.WorkType;
+                    noUnit.LanguageCombination = stored.LanguageCombination;
+                    noUnit.Currency = stored.Currency;
+                    noUnit.DateActive = perPage.DateActive;
+                    noUnit.RateValue = 50;
+                    os.CommitChanges();
+                }
+
+                Frame tasks = Tasks(app, jobId, out TranslationJob job);
+                app.Execute(tasks, "TranslationJobRedetectPrices");
+
+                Assert.Equal(30m, Task(job, "Translation").Rate);
+            }
+        }
+
+        [Fact]
         public void MoveDownAndUpSwapTheOrderOfTheCurrentTaskWithItsNeighbour()
         {
             using (var db = new LocalDatabase())

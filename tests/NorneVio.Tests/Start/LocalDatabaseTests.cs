@@ -84,5 +84,29 @@ namespace NorneVio.Tests.Start
                 }
             }
         }
+
+        [Fact]
+        public void AnUpdateFromVersion3065KeepsTheUsersTimeZone()
+        {
+            string zone = System.TimeZoneInfo.GetSystemTimeZones().First(x => x.BaseUtcOffset != System.TimeSpan.Zero).Id;
+            using (var db = new LocalDatabase())
+            {
+                using (HeadlessApp app = db.Start())
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(User)))
+                {
+                    User user = os.GetObjects<User>().Single();
+                    user.TimeZoneId = zone;
+                    user.DatabaseVersion = 3065;
+                    os.GetObjects<ModuleInfo>().Single(x => x.Name == "NorneVioModule").Version = "9.9.9.9";
+                    os.CommitChanges();
+                }
+
+                using (HeadlessApp app = db.Start())
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(User)))
+                {
+                    Assert.Equal(zone, os.GetObjects<User>().Single().TimeZoneId);
+                }
+            }
+        }
     }
 }

@@ -92,6 +92,20 @@ namespace NorneVio.Tests.Trados
         }
 
         [Fact]
+        public void ImportAnalysisOfAJobWhoseLanguagePairHasNoTargetIsReported()
+        {
+            TradosTestData.Run(app =>
+            {
+                GroupShareService.GsProject manual = TradosTestData.Project("Manual", "Wait.");
+                Guid id = MakeJob(app, x => { x.LinkedCatTool = CATTool.GroupShare; x.LinkedCatToolProjectId = manual.ProjectId; x.LanguageCombination.LanguageTarget = null; });
+
+                app.Execute(ShowJob(app, id), "IntegrationTradosAction", "import");
+
+                Assert.Equal("Can't start importing analysis, because language combination is not selected.", app.Messages.Last());
+            });
+        }
+
+        [Fact]
         public void JobNotLinkedWithGroupShareIsReportedAndNothingIsAsked()
         {
             TradosTestData.Run(app =>
