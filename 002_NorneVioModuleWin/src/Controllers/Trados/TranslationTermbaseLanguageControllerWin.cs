@@ -66,6 +66,7 @@ namespace NorneVio.Module.Win.Controllers.Trados
                 if (tradosConnector != null)
                 {
                     var collectResult = tradosConnector.RetrieveTermbaseLanguages(currentTb.FilePath);
+                    NorneVio.Module.Helpers.Trados.HelpersTrados.CloseConnector(tradosConnector);
                     if (collectResult.Key)
                     {
                         // Each returned name adds a new row without checking rows already in the

@@ -88,6 +88,7 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
                 // the contractor's studio name comes from the group key.
                 tradosCommunicator.CreatePackage(obj.TranslationProject.TradosProjectFilePath, temp.Key.StudioName, s.Term, files, obj.PackageFolder, packageFolder, s.Comment, obj.IncludeAutoSuggestDictionaries, obj.IncludeMainTranslationMemories, obj.RemoveServerBasedTranslationMemories, obj.IncludeTermbases, obj.RemoveAutomatedTranslationProviders);
             }            
+            HelpersTrados.CloseConnector(tradosCommunicator);
         }
 
         protected override void OnViewControlsCreated()
