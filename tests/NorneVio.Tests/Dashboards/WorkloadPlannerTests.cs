@@ -13,6 +13,7 @@ using DevExpress.ExpressApp.Editors;
 using ListView = DevExpress.ExpressApp.ListView;
 using NorneVio.Module.BusinessObjects;
 using NorneVio.Module.BusinessObjects.Doc;
+using JobAllocationMethod = NorneVio.Module.BusinessObjects.Enums.JobAllocationMethod;
 using NorneVio.Module.Win.Controls;
 using NorneVio.Tests.Harness;
 using Xunit;
@@ -25,12 +26,13 @@ namespace NorneVio.Tests.Dashboards
         private static readonly DateTime Monday = DateTime.Today.AddDays(7 - ((int)DateTime.Today.DayOfWeek + 6) % 7);
 
         /// <summary>Sets the daily capacity in Settings and starts the program again (it reads the settings at start).</summary>
-        private static HeadlessApp StartWithCapacity(LocalDatabase db, decimal capacity, out Guid jobId)
+        private static HeadlessApp StartWithCapacity(LocalDatabase db, decimal capacity, out Guid jobId, JobAllocationMethod method = JobAllocationMethod.QuickLoad)
         {
             using (HeadlessApp first = db.Start())
             {
                 Window settings = first.ShowDetail(first.CreateObjectSpace(typeof(User)).GetObjects<User>().First());
                 ((User)settings.View.CurrentObject).ProductivityCapacity = capacity;
+                ((User)settings.View.CurrentObject).ProductivityAllocationMethod = method;
                 first.Execute(settings, "Save");
                 jobId = DashboardsTestData.SavedJob(first, "Acme", 2500, 0.1m, Monday.AddHours(9), Monday.AddDays(2).AddHours(23));
             }
@@ -124,6 +126,32 @@ namespace NorneVio.Tests.Dashboards
                     Dictionary<DateTime, decimal> moved = Schedule(app, jobId);
                     Assert.Equal(new[] { Monday.AddDays(1), Monday.AddDays(2) }, moved.Keys.OrderBy(x => x));
                     Assert.Equal(2500m, Math.Round(moved.Values.Sum(), 2));
+                }
+            }
+        }
+
+        [Fact]
+        public void SpecifiedPeriodLeavesOutItsLastSunday()
+        {
+            using (var db = new LocalDatabase())
+            {
+                Guid jobId;
+                // The user's method Evenly plans a specified period from the first day, without Sundays.
+                using (HeadlessApp app = StartWithCapacity(db, 400, out jobId, JobAllocationMethod.Evenly))
+                {
+                    WorkloadPlanner control;
+                    Window planner = Planner(app, out control);
+                    ClickCell(control, jobId, Monday);
+
+                    Window popup = app.Execute(planner, "WorkloadPlannerAllocateSpecifiedPeriod");
+                    var period = (NorneVio.Module.BusinessObjects.NonPersistent.TimePeriod)popup.View.CurrentObject;
+                    period.DateStart = Monday.AddDays(1);
+                    period.DateEnd = Monday.AddDays(6);
+                    app.Accept();
+
+                    Dictionary<DateTime, decimal> schedule = Schedule(app, jobId);
+                    Assert.Equal(new[] { 1, 2, 3, 4, 5 }.Select(x => Monday.AddDays(x)), schedule.Keys.OrderBy(x => x));
+                    Assert.Equal(2500m, Math.Round(schedule.Values.Sum(), 2));
                 }
             }
         }

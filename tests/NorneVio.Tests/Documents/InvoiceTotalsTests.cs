@@ -5,6 +5,7 @@
 using System.Linq;
 using DevExpress.Xpo;
 using NorneVio.Module.BusinessObjects.Doc;
+using NorneVio.Module.BusinessObjects.NonPersistent;
 using NorneVio.Module.BusinessObjects.Spr;
 using Xunit;
 
@@ -46,6 +47,38 @@ namespace NorneVio.Tests.Documents
 
                 invoice.AmountTax3 = 7m;
                 Assert.Equal(107m, invoice.Amount);
+            }
+        }
+
+        [Fact]
+        public void PrintedRowTaxIsTheRateOfTheRowAmount()
+        {
+            using (UnitOfWork uow = new UnitOfWork())
+            {
+                Invoice invoice = new Invoice(uow);
+                invoice.Tax1 = new Tax(uow) { Name = "VAT", Rate = 8.1m };
+                new InvoiceDetail(uow) { Invoice = invoice, Quantity = 1, Price = 100m };
+
+                NPInvoicePrintRow row = invoice.RowsToPrint.Single();
+                Assert.Equal(8.10m, row.Tax1Amount);
+                Assert.Equal(108.10m, row.AmountWithTaxes);
+            }
+        }
+
+        [Fact]
+        public void PrintedJobRowShowsThePriceBeforeDiscount()
+        {
+            using (UnitOfWork uow = new UnitOfWork())
+            {
+                TranslationJob job = new TranslationJob(uow);
+                new TranslationJobDetail(uow) { TranslationProject = job, Quantity = 1000, Rate = 0.10m, DiscountMarkup = -10 };
+                Invoice invoice = new Invoice(uow);
+                new InvoiceDetail(uow) { Invoice = invoice, TranslationJob = job };
+
+                NPInvoicePrintRow row = invoice.RowsToPrint.Single();
+                Assert.Equal(0.10m, row.PriceWithoutDiscount);
+                Assert.Equal(0.09m, row.Price);
+                Assert.Equal(90m, row.Amount);
             }
         }
     }

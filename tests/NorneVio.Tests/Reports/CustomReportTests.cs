@@ -121,5 +121,32 @@ namespace NorneVio.Tests.Reports
                 Assert.Equal(showPayments, System.Text.RegularExpressions.Regex.IsMatch(text, @"03/25/2024\s+Acme Ltd\s+Transfer from Acme\s+100.00"));
             }
         }
+
+        [Fact]
+        public void TransactionsSectionTotalCoversAllItsPages()
+        {
+            using (var app = new ReportsTestApp())
+            using (IObjectSpace os = app.CreateObjectSpace())
+            {
+                ReportDataV2Evvavo record = ReportsTestApp.Report(os, "Transactions");
+                Currency eur = ReportsTestApp.Currency(os, "EUR");
+                Customer acme = os.CreateObject<Customer>();
+                acme.Name = "Acme Ltd";
+                for (int day = 1; day <= 30; day++)
+                    ReportsTestApp.Invoice(os, acme, eur, null, new DateTime(2024, 3, day), "Translation", 1, 10);
+                os.CommitChanges();
+
+                string text = Run(record, report =>
+                {
+                    report.Parameters["DateStart"].Value = new DateTime(2024, 3, 1);
+                    report.Parameters["DateEnd"].Value = new DateTime(2024, 3, 31);
+                    report.Parameters["ShowPayments"].Value = false;
+                });
+
+                Assert.Contains("Page 2 of 2", text);
+                Assert.Matches(@"Total by EUR:\s+300.00", text);
+                Assert.Matches(@"Total:\s+300.00", text);
+            }
+        }
     }
 }

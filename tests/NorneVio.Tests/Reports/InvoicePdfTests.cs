@@ -73,5 +73,31 @@ namespace NorneVio.Tests.Reports
                 Assert.DoesNotContain("Interpreting", text);
             }
         }
+
+        [Fact]
+        public void ADiscountPrintsItsOwnLineAboveTheTotal()
+        {
+            using (var app = new ReportsTestApp())
+            using (IObjectSpace os = app.CreateObjectSpace())
+            {
+                ReportsTestApp.Vendor(os);
+                Customer acme = os.CreateObject<Customer>();
+                acme.Name = "Acme Ltd";
+                acme.DefaultInvoiceTemplate = "Invoice v8";
+                Invoice invoice = ReportsTestApp.Invoice(os, acme, ReportsTestApp.Currency(os, "EUR"), null, new DateTime(2024, 3, 1), "Translation", 1, 200);
+                invoice.Discount = -10;
+                os.CommitChanges();
+
+                ListView list = app.CreateListView(os, typeof(Invoice), true);
+                var controller = new InvoiceController();
+                app.Show(list, controller);
+                list.CurrentObject = invoice;
+                ReportsTestApp.Run(controller, "InvoiceGeneratePdfsAction");
+
+                string text = ReportsTestApp.PdfText(invoice.InvoiceFile.File.Content);
+                Assert.Matches(@"Discount/Markup:\s+EUR\s*-20.00", text);
+                Assert.Contains("EUR 180.00", text);
+            }
+        }
     }
 }

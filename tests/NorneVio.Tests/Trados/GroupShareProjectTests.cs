@@ -53,8 +53,8 @@ namespace NorneVio.Tests.Trados
             Assert.True(condition());
         }
 
-        /// <summary>Fills the parameters popup (the server's template and organization), then picks every file in the file selector.</summary>
-        private static void AcceptCreateParameters(HeadlessApp app, string name)
+        /// <summary>Fills the parameters popup (the server's template and organization), then picks every file in the file selector (as one ZIP file when asked).</summary>
+        private static void AcceptCreateParameters(HeadlessApp app, string name, bool asZip = false)
         {
             var parameters = (NPGroupShareProjectCreateParameters)app.Popup.View.CurrentObject;
             parameters.ProjectName = name;
@@ -63,6 +63,7 @@ namespace NorneVio.Tests.Trados
             app.Accept();
             ListPropertyEditor files = TradosTestData.Nested(app.Popup.View, "Files");
             app.Select(files.Frame, files.ListView.CollectionSource.List.Cast<object>().ToArray());
+            ((NPMailSenderFileSelection)app.Popup.View.CurrentObject).ExternalAsZipFile = asZip;
             app.Accept();
         }
 
@@ -91,6 +92,23 @@ namespace NorneVio.Tests.Trados
                 Assert.All(created.Files, x => Assert.Equal("intro.txt", x.FileName));
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationProject)))
                     Assert.Equal(created.ProjectId, os.GetObjectByKey<TranslationProject>(id).GroupShareId);
+            });
+        }
+
+        [Fact]
+        public void CreateWithTheZipOptionStillSendsThePickedFiles()
+        {
+            TradosTestData.Run(app =>
+            {
+                string name = "Zipped " + Guid.NewGuid().ToString("N").Substring(0, 6);
+                Guid id = MakeProject(app, (os, x) => x.Folder = Folder("intro.txt", "Welcome to the manual."));
+
+                app.Execute(ShowProject(app, id), "ProjectGroupShareAction", "new");
+                AcceptCreateParameters(app, name, true);
+
+                GroupShareService.GsProject created = TradosTestData.Server.Projects.Single(x => x.Name == name);
+                Assert.NotEmpty(created.Files);
+                Assert.All(created.Files, x => Assert.Equal("intro.txt", x.FileName));
             });
         }
 
