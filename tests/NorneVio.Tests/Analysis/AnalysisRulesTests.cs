@@ -135,7 +135,7 @@ namespace NorneVio.Tests.Analysis
 
         [Theory]
         [InlineData(CATTool.DejaVu, "lionbridge_tws.xml", true)]
-        [InlineData(CATTool.LionbridgeTWS, "dejavu_analysis.csv", false)]
+        [InlineData(CATTool.LionbridgeTWS, "dejavu_analysis.csv", true)]
         public void AFileTheToolCannotReadOpensNoResults(CATTool tool, string name, bool warned)
         {
             using (var app = new AnalysisTestApp())

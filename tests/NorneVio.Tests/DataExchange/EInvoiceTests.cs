@@ -247,8 +247,8 @@ namespace NorneVio.Tests.DataExchange
             XElement faktura = xml.Root.Element(jpk + "Faktura");
             Assert.Equal(new[] { "2024-03-01", invoice.Number, "Words Ltd", invoice.CustomerAddress, "Studio Rossi", "Via Roma 1", "IT0987654321" },
                 new[] { "P_1", "P_2A", "P_3A", "P_3B", "P_3C", "P_3D", "P_4B" }.Select(x => faktura.Element(jpk + x).Value));
-            // The net amount at the basic rate and, as the code puts it, the rate as a fraction.
-            Assert.Equal(new[] { "160", "0.23", "196.8" }, new[] { "P_13_1", "P_14_1", "P_15" }.Select(x => Number(faktura.Element(jpk + x))));
+            // The net amount at the basic rate and its tax.
+            Assert.Equal(new[] { "160", "36.8", "196.8" }, new[] { "P_13_1", "P_14_1", "P_15" }.Select(x => Number(faktura.Element(jpk + x))));
             Assert.Equal("VAT", faktura.Element(jpk + "RodzajFaktury").Value);
             Assert.Equal(new[] { "1", "196.8" }, Values(xml.Root.Element(jpk + "FakturaCtrl")));
 
@@ -281,6 +281,24 @@ namespace NorneVio.Tests.DataExchange
             Assert.Equal(new[] { "GrossAmount", "VATStandardRate", "BaseStandardRate" }, entries.Select(x => Text(x, "EntryType")));
             Assert.Equal("195.2", Number(Only(entries[0], "Debit")));
             Assert.Equal(new[] { "35.2", "160" }, new[] { Number(Only(entries[1], "Credit")), Number(Only(entries[2], "Credit")) });
+        }
+
+        [Fact]
+        public void SlovenianTaxFreeInvoiceHoldsItsBaseAndItsCurrencyValue()
+        {
+            Made invoice = MakeInvoice("SI", "Slovenia", 0, (os, user) => user.CompanyName = "SAMPLE TRADING CO");
+            using (HeadlessApp app = db.Start())
+            using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
+            {
+                os.GetObjectByKey<Invoice>(invoice.Id).CurrencyRate = 2;
+                os.CommitChanges();
+            }
+
+            XDocument xml = XDocument.Load(Generate(invoice.Id, "SloveniaGenerateInvoice", null));
+
+            XElement entry = Only(xml, "AccountingEntry");
+            Assert.Equal("ExemptSuppliesServiceToEU", Text(entry, "EntryType"));
+            Assert.Equal(new[] { "160", "320" }, new[] { Number(Only(entry, "Credit")), Number(Only(entry, "DebitInCurr")) });
         }
     }
 }

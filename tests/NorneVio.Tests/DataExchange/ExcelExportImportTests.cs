@@ -8,6 +8,7 @@ using System;
 using System.IO;
 using System.Linq;
 using DevExpress.ExpressApp;
+using NorneVio.Module.BusinessObjects.Doc;
 using NorneVio.Module.BusinessObjects.Spr;
 using NorneVio.Tests.Harness;
 using Xunit;
@@ -62,6 +63,49 @@ namespace NorneVio.Tests.DataExchange
                         Assert.Equal(new object[] { "Words Ltd", "WL", "GB123", "Leeds", 45, new DateTime(2023, 5, 2) },
                             new object[] { customer.Name, customer.Code, customer.VAT, customer.City, customer.StandardTerm, customer.FirstContact });
                     }
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void AnInvoicesPaymentMethodsComeBackFromItsExport()
+        {
+            string file = DataExchangeTestApp.TempFile(".xlsx");
+            try
+            {
+                using (var db = new LocalDatabase())
+                using (HeadlessApp app = db.Start())
+                {
+                    Guid id;
+                    Guid method;
+                    using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
+                    {
+                        PaymentMethod bank = os.CreateObject<PaymentMethod>();
+                        bank.Name = "Bank transfer";
+                        Invoice invoice = os.CreateObject<Invoice>();
+                        invoice.Customer = os.CreateObject<Customer>();
+                        invoice.Customer.Name = "Words Ltd";
+                        invoice.PaymentMethods = bank.Id.ToString();
+                        os.CommitChanges();
+                        id = invoice.Id;
+                        method = bank.Id;
+                    }
+                    Window list = app.ShowList<Invoice>();
+                    IObjectSpace listSpace = ((ListView)list.View).ObjectSpace;
+                    app.Select(list, listSpace.GetObjectByKey<Invoice>(id));
+                    app.AnswerFile(file);
+                    app.Execute(list, "ExcelExportImportAction", "export");
+
+                    listSpace.GetObjectByKey<Invoice>(id).PaymentMethods = null;
+                    listSpace.CommitChanges();
+                    app.AnswerFile(file);
+                    app.Execute(list, "ExcelExportImportAction", "import");
+
+                    Assert.Equal(method.ToString(), app.CreateObjectSpace(typeof(Invoice)).GetObjectByKey<Invoice>(id).PaymentMethods);
                 }
             }
             finally

@@ -370,6 +370,26 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void FillTableAgainKeepsThePayablesAtTheTaskTotals()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid[] ids = Assignments(app, "Jana");
+
+                Window detail = app.ShowDetail(Stored<TranslationAssignment>(app, ids[0]));
+                Frame payables = Nested(detail, "TranslationAssignmentPayableCollection").Frame;
+                app.Execute(payables, "TranslationAssignmentPayablebFillTableAction");
+                app.Execute(payables, "TranslationAssignmentPayablebFillTableAction");
+                app.Execute(detail, "Save");
+
+                TranslationAssignmentPayable payable = Stored<TranslationAssignment>(app, ids[0]).TranslationAssignmentPayableCollection.Single();
+                Assert.Equal(100m, payable.Quantity);
+                Assert.Equal(50m, payable.Amount);
+            }
+        }
+
+        [Fact]
         public void FillTableGivesTheAssignmentTheTotalOfItsPayables()
         {
             using (var db = new LocalDatabase())

@@ -204,6 +204,26 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void PaymentRemindersMarkAnInvoiceWhoseFileWasMade()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid[] ids = DocumentsTestData.Invoices(app, 100);
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
+                {
+                    os.GetObjectByKey<Invoice>(ids[0]).InvoiceFile = os.CreateObject<InternalFileAttachment>();
+                    os.CommitChanges();
+                }
+
+                Window list = DocumentsTestData.ListWith<Invoice>(app, ids);
+                app.Execute(list, "InvoiceWriteMessageToCustomerAction", "reminders");
+
+                Assert.True(app.CreateObjectSpace(typeof(Invoice)).GetObjectByKey<Invoice>(ids[0]).PaymentReminderSent);
+            }
+        }
+
+        [Fact]
         public void JobsAndExpensesAreAddedToAnInvoice()
         {
             using (var db = new LocalDatabase())

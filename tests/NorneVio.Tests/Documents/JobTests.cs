@@ -42,6 +42,34 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void ASaveAfterAPlainSaveStillRaisesTheJobToTheMinimumCharge()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid jobId;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
+                {
+                    Customer acme = DocumentsTestData.Customer(os, "Acme");
+                    acme.MinCharge = 50;
+                    TranslationJob job = DocumentsTestData.Job(os, acme, DocumentsTestData.WorkType(os, "Translation"), 1000, 0.1m);
+                    os.CommitChanges();
+                    jobId = job.Id;
+                }
+
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(TranslationJob)).GetObjectByKey<TranslationJob>(jobId));
+                var shown = (TranslationJob)detail.View.CurrentObject;
+                shown.ProjectName = "Manual";
+                app.Execute(detail, "Save");
+                shown.TranslationJobDetailCollection.Single().Quantity = 200;
+                app.Answer(System.Windows.Forms.DialogResult.Yes, System.Windows.Forms.DialogResult.Yes);
+                app.Execute(detail, "Save");
+
+                Assert.Equal(50m, app.CreateObjectSpace(typeof(TranslationJob)).GetObjectByKey<TranslationJob>(jobId).Amount);
+            }
+        }
+
+        [Fact]
         public void CreateInvoiceFromSelectedJobsOpensAnInvoiceWithALinePerJob()
         {
             using (var db = new LocalDatabase())

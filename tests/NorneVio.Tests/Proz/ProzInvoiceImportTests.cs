@@ -70,5 +70,27 @@ namespace NorneVio.Tests.Proz
                 }
             }
         }
+
+        [Fact]
+        public void PaidInvoicesGetPaymentsWithNumbersOfTheirOwn()
+        {
+            using (var app = new ProzTestApp())
+            {
+                int words = app.Proz.Outsourcers.Single(x => x.Name == "Words Ltd").Id;
+                app.Me.Invoices.Add(Invoice("1042", 120m, 20m, words));
+                app.Me.Invoices.Add(Invoice("1043", 120m, 0m, words));
+
+                var controller = new MainWindowController();
+                controller.SetApplication(app);
+                ProzTestApp.Run(controller, "ImportProzInvoices");
+
+                using (IObjectSpace os = app.CreateObjectSpace())
+                {
+                    var numbers = os.GetObjects<Payment>().Select(x => x.DocNum).ToList();
+                    Assert.Equal(2, numbers.Count);
+                    Assert.Equal(2, numbers.Distinct().Count());
+                }
+            }
+        }
     }
 }
