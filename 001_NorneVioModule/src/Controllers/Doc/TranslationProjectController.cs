@@ -27,6 +27,8 @@ using DevExpress.ExpressApp.Validation;
 namespace NorneVio.Module.Controllers.Doc {
     public partial class TranslationProjectController : ViewController
     {
+        private string previousDeleteConfirmationMessage;
+
         public TranslationProjectController() {
             InitializeComponent();
         }
@@ -41,6 +43,7 @@ namespace NorneVio.Module.Controllers.Doc {
             DeleteObjectsViewController dc = Frame.GetController<DeleteObjectsViewController>();
             if (dc != null)
             {
+                previousDeleteConfirmationMessage = dc.DeleteAction.ConfirmationMessage;
                 dc.DeleteAction.ConfirmationMessage = CaptionHelper.GetLocalizedText(@"Captions\delete", @"DeleteProject");
             }
             NewObjectViewController nc = Frame.GetController<NewObjectViewController>();
@@ -264,6 +267,11 @@ namespace NorneVio.Module.Controllers.Doc {
         /// </summary>
         protected override void OnDeactivated()
         {
+            DeleteObjectsViewController dc = Frame.GetController<DeleteObjectsViewController>();
+            if (dc != null)
+            {
+                dc.DeleteAction.ConfirmationMessage = previousDeleteConfirmationMessage;
+            }
             NewObjectViewController nc = Frame.GetController<NewObjectViewController>();
             if (nc != null)
             {
