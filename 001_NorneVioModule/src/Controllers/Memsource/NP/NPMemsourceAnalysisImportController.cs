@@ -74,8 +74,10 @@ namespace NorneVio.Module.Controllers.Memsource.NP
 
         private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
-            // Answers every object type with the same list, without checking e.ObjectType.
-            e.Objects = list;
+            if (e.ObjectType == typeof(MemsourceAnalysisLanguagePart))
+            {
+                e.Objects = list;
+            }
         }
 
         //Load data when the controller is showing

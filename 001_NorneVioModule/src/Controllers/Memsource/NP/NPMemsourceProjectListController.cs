@@ -80,8 +80,9 @@ namespace NorneVio.Module.Controllers.Memsource.NP {
         }
 
         private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e) {
-            // The cached page is returned whatever object type is requested.
-            e.Objects = list;
+            if (e.ObjectType == typeof(MemsourceProject)) {
+                e.Objects = list;
+            }
         }
 
         protected override void OnViewControlsCreated() {

@@ -67,8 +67,9 @@ namespace NorneVio.Module.Controllers.Memsource.NP {
         }
 
         private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e) {
-            // The stored page is returned for every requested type.
-            e.Objects = list;
+            if (e.ObjectType == typeof(MemsourceUser)) {
+                e.Objects = list;
+            }
         }
 
         protected override void OnViewControlsCreated() {
