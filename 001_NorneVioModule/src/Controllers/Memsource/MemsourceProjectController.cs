@@ -139,7 +139,7 @@ namespace NorneVio.Module.Controllers.Memsource
                 // selected item's id is taken from it, and the full project is then fetched
                 // through this view's session.
                 var osNew = Application.CreateObjectSpace(typeof(MemsourceProject));
-                var viewUsers = Application.CreateListView(osNew, typeof(MemsourceProject), false); // Existing
+                var viewUsers = Application.CreateListView(osNew, typeof(MemsourceProject), true); // Existing
 
                 // The callback runs when the popup is accepted. Nothing is changed if nothing is
                 // selected or the fetch returns null.
@@ -519,7 +519,7 @@ namespace NorneVio.Module.Controllers.Memsource
                 return;
 
             var os = Application.CreateObjectSpace(typeof(MemsourceTermbaseCreate));
-            var lvTBs = Application.CreateListView(os, typeof(MemsourceProjectTbs), false);
+            var lvTBs = Application.CreateListView(os, typeof(MemsourceProjectTbs), true);
             lvTBs.Tag = ctr;
 
             Application.ShowViewStrategy.ShowViewInPopupWindow(lvTBs);
@@ -619,7 +619,7 @@ namespace NorneVio.Module.Controllers.Memsource
                 return;
 
             var os = Application.CreateObjectSpace(typeof(MemsourceTranslationMemory));
-            var lvTMs = Application.CreateListView(os, typeof(MemsourceProjectTms), false);
+            var lvTMs = Application.CreateListView(os, typeof(MemsourceProjectTms), true);
             lvTMs.Tag = ctr;
 
             Application.ShowViewStrategy.ShowViewInPopupWindow(lvTMs);

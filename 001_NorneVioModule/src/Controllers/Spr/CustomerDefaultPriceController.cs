@@ -74,7 +74,7 @@ namespace NorneVio.Module.Controllers.Spr
         private void CustomerPriceCloneLanguageAction_CustomizePopupWindowParams(object sender, CustomizePopupWindowParamsEventArgs e)
         {
             IObjectSpace objectSpace = Application.CreateObjectSpace();
-            ListView lvSetsFromItems = Application.CreateListView(objectSpace, typeof(LanguageCombination), false);
+            ListView lvSetsFromItems = Application.CreateListView(objectSpace, typeof(LanguageCombination), true);
             e.View = lvSetsFromItems;
         }
 
