@@ -100,6 +100,31 @@ namespace NorneVio.Tests.Proz
         }
 
         [Fact]
+        public void SavingAJobFlaggedForWiwoWhoseLanguagePairHasNoTargetPostsTheEntry()
+        {
+            ProzService proz = StandIns.Host.Get<ProzService>();
+            using (LocalDatabase db = ProzTestApp.ConnectedDatabase(proz))
+            using (HeadlessApp app = db.Start())
+            {
+                app.SplashScreen = new DevExpress.ExpressApp.Win.Utils.DXSplashScreen(typeof(NorneVio.Win.SplashScreen1));
+                Window detail = app.ShowDetail(typeof(TranslationJob));
+                var job = (TranslationJob)detail.View.CurrentObject;
+                job.Customer = detail.View.ObjectSpace.CreateObject<Customer>();
+                job.Customer.Name = "Lingua Berlin";
+                job.ProjectName = "Pump manual";
+                job.LanguageCombination = detail.View.ObjectSpace.CreateObject<LanguageCombination>();
+                job.LanguageCombination.LanguageSource = detail.View.ObjectSpace.CreateObject<Language>();
+                job.LanguageCombination.LanguageSource.Name = "English";
+                job.LanguageCombination.LanguageSource.Iso3 = "eng";
+                job.WIWOPosted = true;
+                app.AnswerPopup(w => app.Accept(w));
+                app.Execute(detail, "Save");
+
+                Assert.Equal("eng", proz.Wiwos.Single(x => x.message == "Pump manual").source_language);
+            }
+        }
+
+        [Fact]
         public void OnlyTheUsersOwnEntriesOpenFromTheListForUpdating()
         {
             ProzService proz = StandIns.Host.Get<ProzService>();
