@@ -338,6 +338,7 @@ namespace NorneVio.Module.Controllers.Trados
 				// Key reports success. Value carries the error text shown to the user when Key is
 				// false.
 				KeyValuePair<Boolean, String> res = comm.PublishProject(job.LinkedCatToolFilePath, SessionParametersUser.GroupShareServer, SessionParametersUser.GroupShareUser, SessionParametersUser.GroupSharePassword, orgPath);
+				HelpersTrados.CloseConnector(comm);
 
 				if (res.Key)
 				{
