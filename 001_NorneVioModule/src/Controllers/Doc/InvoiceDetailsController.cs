@@ -109,10 +109,10 @@ namespace NorneVio.Module.Controllers.Doc
         {
             CollectionSource cs = new CollectionSource(ObjectSpace.CreateNestedObjectSpace(), typeof(TranslationJob));
             ListView lv = Application.CreateListView("TranslationJob_LookupListView", cs, false);
+            lv.Closed += (s, args) => cs.ObjectSpace.Dispose();
             // Only jobs with payment status NotInvoiced or PartiallyInvoiced are listed, so fully
             // invoiced jobs are not offered.
-            lv.Model.Filter = "[StatusPayment] = ##Enum#NorneVio.Module.BusinessObjects.Enums.JobStatusPayment,NotInvoiced#";
-            lv.Model.Filter += "Or [StatusPayment] = ##Enum#NorneVio.Module.BusinessObjects.Enums.JobStatusPayment,PartiallyInvoiced#";
+            lv.CollectionSource.Criteria["StatusPayment"] = CriteriaOperator.Parse("[StatusPayment] = ##Enum#NorneVio.Module.BusinessObjects.Enums.JobStatusPayment,NotInvoiced# Or [StatusPayment] = ##Enum#NorneVio.Module.BusinessObjects.Enums.JobStatusPayment,PartiallyInvoiced#");
 
             e.Maximized = true;
             e.View = lv;

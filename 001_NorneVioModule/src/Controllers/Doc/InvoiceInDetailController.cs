@@ -89,14 +89,14 @@ namespace NorneVio.Module.Controllers.Doc
             // Execute.
             var cs = new CollectionSource(ObjectSpace.CreateNestedObjectSpace(), typeof(TranslationAssignment));
             var lv = Application.CreateListView("TranslationAssignment_ListView", cs, false);
+            lv.Closed += (s, args) => cs.ObjectSpace.Dispose();
 
             // Keeps only assignments whose payment status is not invoiced or invoiced partially,
             // so fully invoiced ones are left out.
-            lv.Model.Filter = "[StatusPayment] = ##Enum#Assignment payment status,NotInvoiced#";
-            lv.Model.Filter += "Or [StatusPayment] = ##Enum#Assignment payment status,InvoicedPartially#";
+            lv.CollectionSource.Criteria["StatusPayment"] = DevExpress.Data.Filtering.CriteriaOperator.Parse("[StatusPayment] = ##Enum#Assignment payment status,NotInvoiced# Or [StatusPayment] = ##Enum#Assignment payment status,InvoicedPartially#");
 
             // The named criterion keeps only the invoice contractor's assignments, and it applies
-            // together with the model filter.
+            // together with the status criterion.
             lv.CollectionSource.Criteria["Contractor"] = new DevExpress.Data.Filtering.BinaryOperator("Contractor", iin.Contractor);
 
             e.Maximized = true;
@@ -169,6 +169,7 @@ namespace NorneVio.Module.Controllers.Doc
 
             var cs = new CollectionSource(ObjectSpace.CreateNestedObjectSpace(), typeof(Expense));
             var lv = Application.CreateListView("Expense_ListView", cs, false);
+            lv.Closed += (s, args) => cs.ObjectSpace.Dispose();
 
             cs.Sorting.Add(new SortProperty("Date", DevExpress.Xpo.DB.SortingDirection.Descending));
 

@@ -97,8 +97,7 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
             // row's Language in lower case. Single quotes are doubled to stay inside the criteria
             // literal. For Language "DE" the filter reads
             // [ContractorLanguageCollection][[Language.LanguageTarget.Iso2] = 'de'].
-            lv.Model.Filter = $"[ContractorLanguageCollection][[Language.LanguageTarget.Iso2] = '{targetObj.Language.ToLower().Replace("'", "''")}']";
-            lv.Model.FilterEnabled = true;
+            lv.CollectionSource.Criteria["Language"] = DevExpress.Data.Filtering.CriteriaOperator.Parse($"[ContractorLanguageCollection][[Language.LanguageTarget.Iso2] = '{targetObj.Language.ToLower().Replace("'", "''")}']");
             
             e.View = lv;
         }
