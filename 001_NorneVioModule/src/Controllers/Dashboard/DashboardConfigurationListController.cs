@@ -775,6 +775,7 @@ namespace NorneVio.Module.Controllers.Dashboard
 			CollectionSource source = new CollectionSource(ObjectSpace.CreateNestedObjectSpace(), typeof(DashboardItemEvvavo));
 			DashboardItemEvvavo currentItem = (DashboardItemEvvavo)View.CurrentObject;
 			ListView listView = Application.CreateListView("DashboardItemEvvavo_LookupListView", source, false);
+			listView.Closed += (s, args) => source.ObjectSpace.Dispose();
 			List<DashboardItemEvvavo> sourceList = ViewList.Where(x => x.IsGroup).ToList();
 			if (currentItem.IsGroup)
 			{
