@@ -76,7 +76,7 @@ namespace NorneVio.Module.Win.Controllers
                 }
                 catch (Exception)
                 {
-                    NorneVio.Module.Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText(@"Messages\ExportImport", "ExportUnexpectedError"), DevExpress.ExpressApp.InformationType.Success);
+                    NorneVio.Module.Helpers.Helpers.ShowMessage(Application, CaptionHelper.GetLocalizedText(@"Messages\ExportImport", "ExportUnexpectedError"), DevExpress.ExpressApp.InformationType.Error);
                 }
                 finally
                 {
