@@ -68,8 +68,9 @@ namespace NorneVio.Module.Win.Controllers.Doc.Assignment
                 if(fbd.ShowDialog() == DialogResult.OK)
                 {
                     var counter = 0;
-                    foreach (TranslationAssignment item in View.SelectedObjects)
+                    foreach (var viewO in View.SelectedObjects)
                     {
+                        TranslationAssignment item = NorneVio.Module.Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
                         if (item != null)
                         {
                             // Only the first attachment whose file type Id equals
