@@ -63,12 +63,14 @@ namespace NorneVio.Module.Win.Editors.Job
             // Presets are read through a fresh object space each time a control is created, so
             // later changes to UserCustomDeadline show up in newly opened views. Each menu item
             // keeps the record key in Tag so the click handler can reload the record.
-            var times = app.CreateObjectSpace().GetObjects<UserCustomDeadline>();
+            IObjectSpace timesOs = app.CreateObjectSpace();
+            var times = timesOs.GetObjects<UserCustomDeadline>();
             foreach (var item in times)
             {
                 var cmi = contextMenuTime.MenuItems.Add(item.Str, ContextMenuItem_Click);
                 cmi.Tag = item.Id;
             }
+            timesOs.Dispose();
             return editor;
         }
 

@@ -80,6 +80,7 @@ namespace NorneVio.Module.Win.Editors.Settings
                     ric.Items.Add(tpl.DisplayName, tpl.DisplayName, -1);
                 }
             }
+            propOS.Dispose();
         }
     }
 }

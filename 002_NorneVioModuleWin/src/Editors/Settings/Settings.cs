@@ -477,6 +477,7 @@ namespace NorneVio.Module.Win.Editors.Settings
                     repo.Items.Add(item.DisplayName, item.DisplayName, -1);
                 }
             }
+            osReports.Dispose();
             repo.LargeImages = images;
             repo.SmallImages = smalImages;
             
