@@ -77,6 +77,30 @@ namespace NorneVio.Tests.Proz
         }
 
         [Fact]
+        public void AnEntryIsPostedFromAJobWhoseLanguagePairHasNoSourceLanguage()
+        {
+            using (var app = new ProzTestApp(typeof(WIWOEditController)))
+            {
+                IObjectSpace os = app.CreateObjectSpace();
+                app.NewUser(os);
+                TranslationJob job = os.CreateObject<TranslationJob>();
+                job.ProjectName = "Supply contract";
+                job.LanguageCombination = os.CreateObject<LanguageCombination>();
+                job.LanguageCombination.LanguageTarget = os.CreateObject<Language>();
+                job.LanguageCombination.LanguageTarget.Iso3 = "ger";
+                os.CommitChanges();
+                ListView jobs = app.CreateListView(os, typeof(TranslationJob), true);
+                var controller = app.Show(new TranslationJobController(), jobs);
+                jobs.CurrentObject = job;
+
+                ProzTestApp.Run(controller, "JobAddUpdateWIWOEntry");
+                EditAndAccept(app, x => x.message = "Translating a supply contract");
+
+                Assert.Equal("ger", app.Proz.Wiwos.Single().target_language);
+            }
+        }
+
+        [Fact]
         public void SavingAJobFlaggedForWiwoPostsTheEntryAndKeepsItsId()
         {
             ProzService proz = StandIns.Host.Get<ProzService>();
