@@ -316,29 +316,36 @@ namespace NorneVio.Tests.Documents
             }
         }
 
+        /// <summary>A new invoice to "Acme" of 2 x 60, filled further by <paramref name="fill"/>, saved from its window under invoice-based accounting.</summary>
+        private static void SaveInvoiceOfTwoLinesOf60UnderInvoiceBasedAccounting(HeadlessApp app, Action<Invoice, IObjectSpace> fill)
+        {
+            Window detail = app.ShowDetail(typeof(Invoice));
+            var invoice = (Invoice)detail.View.CurrentObject;
+            invoice.Customer = DocumentsTestData.Customer(detail.View.ObjectSpace, "Acme");
+            fill(invoice, detail.View.ObjectSpace);
+            InvoiceDetail line = detail.View.ObjectSpace.CreateObject<InvoiceDetail>();
+            line.Invoice = invoice;
+            line.Quantity = 2;
+            line.Price = 60;
+            SessionParametersUser.EarningAccountingMethod = EarningAccountingMethod.InvoiceBased;
+            try
+            {
+                app.Execute(detail, "Save");
+            }
+            finally
+            {
+                SessionParametersUser.EarningAccountingMethod = EarningAccountingMethod.JobBased;
+            }
+        }
+
         [Fact]
         public void SavingAnInvoicePostsItsLedgerTransactions()
         {
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Window detail = app.ShowDetail(typeof(Invoice));
-                var invoice = (Invoice)detail.View.CurrentObject;
-                invoice.Customer = DocumentsTestData.Customer(detail.View.ObjectSpace, "Acme");
-                InvoiceDetail line = detail.View.ObjectSpace.CreateObject<InvoiceDetail>();
-                line.Invoice = invoice;
-                line.Quantity = 2;
-                line.Price = 60;
                 // Invoice-based accounting: the invoice, not a job, charges the customer its amount.
-                SessionParametersUser.EarningAccountingMethod = EarningAccountingMethod.InvoiceBased;
-                try
-                {
-                    app.Execute(detail, "Save");
-                }
-                finally
-                {
-                    SessionParametersUser.EarningAccountingMethod = EarningAccountingMethod.JobBased;
-                }
+                SaveInvoiceOfTwoLinesOf60UnderInvoiceBasedAccounting(app, (invoice, os) => { });
 
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
                 {
@@ -354,27 +361,14 @@ namespace NorneVio.Tests.Documents
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Window detail = app.ShowDetail(typeof(Invoice));
-                var invoice = (Invoice)detail.View.CurrentObject;
-                invoice.Customer = DocumentsTestData.Customer(detail.View.ObjectSpace, "Acme");
-                invoice.Currency = detail.View.ObjectSpace.GetObjects<Currency>().FirstOrDefault(x => x.Name == "EUR");
-                Tax vat = detail.View.ObjectSpace.CreateObject<Tax>();
-                vat.Name = "VAT";
-                vat.Rate = 20;
-                invoice.Tax1 = vat;
-                InvoiceDetail line = detail.View.ObjectSpace.CreateObject<InvoiceDetail>();
-                line.Invoice = invoice;
-                line.Quantity = 2;
-                line.Price = 60;
-                SessionParametersUser.EarningAccountingMethod = EarningAccountingMethod.InvoiceBased;
-                try
+                SaveInvoiceOfTwoLinesOf60UnderInvoiceBasedAccounting(app, (invoice, os) =>
                 {
-                    app.Execute(detail, "Save");
-                }
-                finally
-                {
-                    SessionParametersUser.EarningAccountingMethod = EarningAccountingMethod.JobBased;
-                }
+                    invoice.Currency = os.GetObjects<Currency>().FirstOrDefault(x => x.Name == "EUR");
+                    Tax vat = os.CreateObject<Tax>();
+                    vat.Name = "VAT";
+                    vat.Rate = 20;
+                    invoice.Tax1 = vat;
+                });
 
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
                 {

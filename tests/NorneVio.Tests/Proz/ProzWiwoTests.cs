@@ -107,16 +107,7 @@ namespace NorneVio.Tests.Proz
             using (LocalDatabase db = ProzTestApp.ConnectedDatabase(proz))
             using (HeadlessApp app = db.Start())
             {
-                // As Program.Main gives it (the entry's commit shows it).
-                app.SplashScreen = new DevExpress.ExpressApp.Win.Utils.DXSplashScreen(typeof(NorneVio.Win.SplashScreen1));
-                Window detail = app.ShowDetail(typeof(TranslationJob));
-                var job = (TranslationJob)detail.View.CurrentObject;
-                job.Customer = detail.View.ObjectSpace.CreateObject<Customer>();
-                job.Customer.Name = "Lingua Berlin";
-                job.ProjectName = "Pump manual";
-                job.WIWOPosted = true;
-                app.AnswerPopup(w => app.Accept(w));
-                app.Execute(detail, "Save");
+                SaveJobFlaggedForWiwo(app, (job, os) => { });
 
                 using (IObjectSpace os = app.CreateObjectSpace())
                     Assert.Equal(proz.Wiwos.Single(x => x.message == "Pump manual").id, os.GetObjects<TranslationJob>().Single().WIWOId);
@@ -130,22 +121,32 @@ namespace NorneVio.Tests.Proz
             using (LocalDatabase db = ProzTestApp.ConnectedDatabase(proz))
             using (HeadlessApp app = db.Start())
             {
-                app.SplashScreen = new DevExpress.ExpressApp.Win.Utils.DXSplashScreen(typeof(NorneVio.Win.SplashScreen1));
-                Window detail = app.ShowDetail(typeof(TranslationJob));
-                var job = (TranslationJob)detail.View.CurrentObject;
-                job.Customer = detail.View.ObjectSpace.CreateObject<Customer>();
-                job.Customer.Name = "Lingua Berlin";
-                job.ProjectName = "Pump manual";
-                job.LanguageCombination = detail.View.ObjectSpace.CreateObject<LanguageCombination>();
-                job.LanguageCombination.LanguageSource = detail.View.ObjectSpace.CreateObject<Language>();
-                job.LanguageCombination.LanguageSource.Name = "English";
-                job.LanguageCombination.LanguageSource.Iso3 = "eng";
-                job.WIWOPosted = true;
-                app.AnswerPopup(w => app.Accept(w));
-                app.Execute(detail, "Save");
+                SaveJobFlaggedForWiwo(app, (job, os) =>
+                {
+                    job.LanguageCombination = os.CreateObject<LanguageCombination>();
+                    job.LanguageCombination.LanguageSource = os.CreateObject<Language>();
+                    job.LanguageCombination.LanguageSource.Name = "English";
+                    job.LanguageCombination.LanguageSource.Iso3 = "eng";
+                });
 
                 Assert.Equal("eng", proz.Wiwos.Single(x => x.message == "Pump manual").source_language);
             }
+        }
+
+        /// <summary>A new job for "Lingua Berlin", filled further by <paramref name="fill"/>, flagged for WIWO and saved from its window.</summary>
+        private static void SaveJobFlaggedForWiwo(HeadlessApp app, Action<TranslationJob, IObjectSpace> fill)
+        {
+            // As Program.Main gives it (the entry's commit shows it).
+            app.SplashScreen = new DevExpress.ExpressApp.Win.Utils.DXSplashScreen(typeof(NorneVio.Win.SplashScreen1));
+            Window detail = app.ShowDetail(typeof(TranslationJob));
+            var job = (TranslationJob)detail.View.CurrentObject;
+            job.Customer = detail.View.ObjectSpace.CreateObject<Customer>();
+            job.Customer.Name = "Lingua Berlin";
+            job.ProjectName = "Pump manual";
+            fill(job, detail.View.ObjectSpace);
+            job.WIWOPosted = true;
+            app.AnswerPopup(w => app.Accept(w));
+            app.Execute(detail, "Save");
         }
 
         [Fact]
