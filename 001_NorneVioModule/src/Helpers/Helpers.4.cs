@@ -175,12 +175,9 @@ namespace NorneVio.Module.Helpers
                         {
                             counter += 1;
                         }
-                        else
+                        else if (fitted.Unit != null && fitted.Unit == unit?.BaseUnit)
                         {
-                            if (fitted.Unit != null && unit != null && fitted.Unit == unit.BaseUnit)
-                            {
-                                counter += 1;
-                            }
+                            counter += 1;
                         }
 
                         if (fitted.LanguageCombination == languageCombination)
@@ -327,12 +324,9 @@ namespace NorneVio.Module.Helpers
                 {
                     counter += 3;
                 }
-                else
+                else if (defaultRate.Unit != null && defaultRate.Unit == unit?.BaseUnit)
                 {
-                    if (defaultRate.Unit != null && unit != null && defaultRate.Unit == unit.BaseUnit)
-                    {
-                        counter += 3;
-                    }
+                    counter += 3;
                 }
 
                 if (defaultRate.LanguageCombination != null && defaultRate.LanguageCombination == languageCombination)

@@ -44,6 +44,14 @@ namespace NorneVio.Module.Helpers {
         }
 
         /// <summary>
+        /// Collapses every doubled backslash of a folder path into one, keeping the leading pair of
+        /// a network path: \\server\\share\\x gives \\server\share\x.
+        /// </summary>
+        public static string CollapseDoubledBackslashes(string folder) {
+            return (folder.StartsWith(@"\\") ? @"\" : "") + folder.Replace(@"\\", @"\");
+        }
+
+        /// <summary>
         /// If the program runs from the Program Files directory, returns a path to program settings in the MyDocuments directory
         /// </summary>
         /// <returns>Path where settings are saved</returns>

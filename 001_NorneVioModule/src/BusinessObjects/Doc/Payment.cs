@@ -498,7 +498,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
         public static int GetNewNumber(Session session)
         {
             // The next number is one above the highest DocNum already stored.
-            return (session.Query<Payment>().Any() ? session.Query<Payment>().Max(x => x.DocNum) : 0) + 1;
+            return (session.Query<Payment>().Max(x => (int?)x.DocNum) ?? 0) + 1;
         }
 
         public void DetectCurrencyRate()

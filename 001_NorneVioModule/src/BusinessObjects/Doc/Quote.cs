@@ -746,8 +746,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
 
             // Collapses every pair of backslashes in the result into one, keeping the leading pair
             // of a network path.
-            bool isNetworkPath = Folder.StartsWith("\\\\");
-            Folder = (isNetworkPath ? "\\" : "") + Folder.Replace("\\\\", "\\");
+            Folder = Helpers.Helpers.CollapseDoubledBackslashes(Folder);
         }
 
         public void CalculateAmountNet()

@@ -325,7 +325,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
             // Collapses doubled backslashes, for example those left when a template ends in a
             // backslash or an empty placeholder sits between separators, keeping a leading
             // network-share prefix.
-            Folder = (Folder.StartsWith(@"\\") ? @"\" : "") + Folder.Replace(@"\\", @"\");
+            Folder = Helpers.Helpers.CollapseDoubledBackslashes(Folder);
         }
 
         /// <summary>

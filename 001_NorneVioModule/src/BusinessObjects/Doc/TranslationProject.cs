@@ -840,7 +840,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
             }
             // Replaces every doubled backslash in the result with a single one, keeping a leading
             // network-share prefix.
-            Folder = (Folder.StartsWith(@"\\") ? @"\" : "") + Folder.Replace(@"\\", @"\");
+            Folder = Helpers.Helpers.CollapseDoubledBackslashes(Folder);
         }
 
         public override void DoTransactions()

@@ -126,17 +126,10 @@ namespace NorneVio.Module.Controllers.Proz
 
                         var image = ProzIntegration.ImagePost(m.ToArray());
 
-                        // A failed upload aborts before the entry is posted; Handled stays false
-                        // and the splash is stopped here because the normal stop at the end is
-                        // skipped.
+                        // A failed upload aborts before the entry is posted.
                         if (image == null)
                         {
-                            Helpers.Helpers.ShowMessage(Application, "Can't upload image. Operation aborted.", InformationType.Error);
-                            e.Handled = false;
-
-                            if (Application is WinApplication)
-                                ((WinApplication)Application).SplashScreen.Stop();
-
+                            AbortCommit(e, "Can't upload image. Operation aborted.");
                             return;
                         }
 
@@ -172,18 +165,9 @@ namespace NorneVio.Module.Controllers.Proz
                     {
                         TranslationJob job = entry.Job;
                         var entryResult = ProzIntegration.WIWOPost(entry, user);
-                        if (entryResult == null)
-                        {
-                            Helpers.Helpers.ShowMessage(Application, "Can't post entry. Operation aborted.", InformationType.Error);
-                            e.Handled = false;
-
-                            if (Application is WinApplication)
-                                ((WinApplication)Application).SplashScreen.Stop();
-
-                            return;
-                        }
-                        // A null result leaves both the job and the view unchanged; on success the
-                        // job records the returned id and is flagged as posted.
+                        // A null result aborts the commit as a failed upload does, leaving the job
+                        // and the view unchanged; on success the job records the returned id and
+                        // is flagged as posted.
                         if(entryResult != null)
                         {
                             if (job != null)
@@ -199,6 +183,11 @@ namespace NorneVio.Module.Controllers.Proz
                             this.View.CurrentObject = entryResult;
                             this.View.Refresh();
                         }                      
+                        else
+                        {
+                            AbortCommit(e, "Can't post entry. Operation aborted.");
+                            return;
+                        }
                     }
                 }
             }
@@ -209,6 +198,19 @@ namespace NorneVio.Module.Controllers.Proz
             // Marking the event handled tells the object space that saving was done here, so its
             // default commit logic is skipped.
             e.Handled = true;
+        }
+
+        /// <summary>
+        /// Ends a commit that could not be posted: the message is shown, Handled stays false and
+        /// the splash is stopped here because the normal stop at the end is skipped.
+        /// </summary>
+        private void AbortCommit(HandledEventArgs e, string message)
+        {
+            Helpers.Helpers.ShowMessage(Application, message, InformationType.Error);
+            e.Handled = false;
+
+            if (Application is WinApplication)
+                ((WinApplication)Application).SplashScreen.Stop();
         }
 
         protected override void OnViewControlsCreated()

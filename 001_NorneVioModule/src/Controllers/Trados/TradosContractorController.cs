@@ -152,11 +152,9 @@ namespace NorneVio.Module.Controllers.Trados {
             if (ObjectSpace.IsModified) {
                 ObjectSpace.CommitChanges();
             }
-            } catch {
+            } finally {
                 LongOperations.StopLongOperation(Application);
-                throw;
             }
-            LongOperations.StopLongOperation(Application);
             Helpers.Helpers.ShowMessage(Application, "Number of created users: " + addedUsers + ". You can now edit them and add necessary data (languages, prices, contact info, etc.).");
             View.Refresh();
         }

@@ -185,12 +185,9 @@ namespace NorneVio.Module.Win.Controllers.Other
         {
             // Unsubscribe from previously subscribed events and release other references and resources.
             ObjectSpace.Committed -= ObjectSpace_Committed;
-            if (hintLabel != null)
-            {
-                hintLabel.Parent?.Controls.Remove(hintLabel);
-                hintLabel.Dispose();
-                hintLabel = null;
-            }
+            // Disposing the label also takes it off the form.
+            hintLabel?.Dispose();
+            hintLabel = null;
             base.OnDeactivated();
         }
 

@@ -251,12 +251,9 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
                     controller.InvoiceGeneratePdfsAction.Execute -= InvoiceGeneratePdfsAction_Execute;
                 }
             }
-            if (hintLabel != null)
-            {
-                hintLabel.Parent?.Controls.Remove(hintLabel);
-                hintLabel.Dispose();
-                hintLabel = null;
-            }
+            // Disposing the label also takes it off the form.
+            hintLabel?.Dispose();
+            hintLabel = null;
             // Unsubscribe from previously subscribed events and release other references and resources.
             base.OnDeactivated();
         }

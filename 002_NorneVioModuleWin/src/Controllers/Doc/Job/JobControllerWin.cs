@@ -536,12 +536,9 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
                 // Removes only the handlers attached by method name in OnActivated.
                 list.SelectionChanged -= List_SelectionChanged;
             }
-            if (hintLabel != null)
-            {
-                hintLabel.Parent?.Controls.Remove(hintLabel);
-                hintLabel.Dispose();
-                hintLabel = null;
-            }
+            // Disposing the label also takes it off the form.
+            hintLabel?.Dispose();
+            hintLabel = null;
 
             if (View is DetailView)
             {

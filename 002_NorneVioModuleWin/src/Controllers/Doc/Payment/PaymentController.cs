@@ -153,12 +153,9 @@ namespace NorneVio.Module.Win.Controllers.Doc.Payment
         protected override void OnDeactivated()
         {
             View.SelectionChanged -= List_SelectionChanged;
-            if (hintLabel != null)
-            {
-                hintLabel.Parent?.Controls.Remove(hintLabel);
-                hintLabel.Dispose();
-                hintLabel = null;
-            }
+            // Disposing the label also takes it off the form.
+            hintLabel?.Dispose();
+            hintLabel = null;
             base.OnDeactivated();
         }
     }
