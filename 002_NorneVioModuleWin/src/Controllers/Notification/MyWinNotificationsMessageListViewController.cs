@@ -83,13 +83,12 @@ namespace NorneVio.Module.Win.Controllers.Notification {
             if (os2 is ReportDataV2Evvavo) {
                 ReportDataV2Evvavo obj = ((ReportDataV2Evvavo)os2);
                 IReportDataV2 rp;
-                // The report is looked up again by DisplayName and its storage handle drives the
-                // preview; if several reports share a display name, the first match found is
-                // previewed.
-                rp = os.FindObject<ReportDataV2Evvavo>(DevExpress.Data.Filtering.CriteriaOperator.Parse("[DisplayName] = ?", obj.DisplayName));
+                // The loaded report's storage handle drives the preview.
+                rp = obj;
                 var handle = ReportDataProvider.ReportsStorage.GetReportContainerHandle(rp);
                 ReportServiceController rsc = Frame.GetController<ReportServiceController>();
                 if (rsc != null) rsc.ShowPreview(handle);
+                os.Dispose();
                 return null;
             }
             MainWindowController mwc;
