@@ -108,8 +108,8 @@ namespace NorneVio.Module.Win.Controllers.Other
             }
         }
         /// <summary>
-        /// Hooks only items added after the designer opened. For charts it subscribes only to new
-        /// panes, so series formatting starts with series added to panes created afterwards.
+        /// Hooks only items added after the designer opened. For charts it subscribes to new panes
+        /// and to the series of panes the chart already has.
         /// </summary>
         private void Dashboard_ItemCollectionChanged(object sender, NotifyingCollectionChangedEventArgs<DashboardItem> e)
         {
@@ -118,7 +118,12 @@ namespace NorneVio.Module.Win.Controllers.Other
                 if (dashboardItem is GridDashboardItem)
                     ((GridDashboardItem)dashboardItem).Columns.CollectionChanged += Columns_CollectionChanged;
                 else if (dashboardItem is ChartDashboardItem)
-                    ((ChartDashboardItem)dashboardItem).Panes.BeforeItemAdded += Chart_Panes_BeforeItemAdded;
+                {
+                    var c = (ChartDashboardItem)dashboardItem;
+                    c.Panes.BeforeItemAdded += Chart_Panes_BeforeItemAdded;
+                    foreach (var item in c.Panes)
+                        item.Series.BeforeItemAdded += Series_BeforeItemAdded;
+                }
                 else if (dashboardItem is CardDashboardItem)
                     ((CardDashboardItem)dashboardItem).Cards.CollectionChanged += Cards_CollectionChanged;
                 else if (dashboardItem is GaugeDashboardItem)
