@@ -37,7 +37,7 @@ namespace NorneVio.Module.Win.Controllers.Other
             DialogResult dialogResult = sf.ShowDialog();
             if (dialogResult == DialogResult.OK)
             {
-                using (System.IO.FileStream fs = System.IO.File.OpenWrite(sf.FileName))
+                using (System.IO.FileStream fs = System.IO.File.Create(sf.FileName))
                 {
                     var ms = zip.ToStream();
                     // Rewinds the stream so CopyTo starts from the first byte, whatever position
