@@ -33,6 +33,7 @@ namespace NorneVio.Module.Win.Controllers.Other
             // FileAttachmentController are left alone.
             fileAttachmentController = Frame.GetController<FileAttachmentController>();
             View.SelectionChanged += View_SelectionChanged;
+            View_SelectionChanged(View, EventArgs.Empty);
         }
         private void View_SelectionChanged(object sender, EventArgs e)
         {
