@@ -64,8 +64,11 @@ namespace NorneVio.Module.Win.Controllers.Other {
                 // The wait form appears only after the dialog returns OK and stays up while the
                 // control reads the chosen path.
                 DevExpress.XtraSplashScreen.SplashScreenManager.ShowDefaultWaitForm();
-                control.ProcessTO3000File(ofd.FileName);
-                DevExpress.XtraSplashScreen.SplashScreenManager.CloseDefaultWaitForm();
+                try {
+                    control.ProcessTO3000File(ofd.FileName);
+                } finally {
+                    DevExpress.XtraSplashScreen.SplashScreenManager.CloseDefaultWaitForm();
+                }
             }
         }
         private void BeginImportAction_Execute(object sender, SimpleActionExecuteEventArgs e) {
@@ -82,8 +85,11 @@ namespace NorneVio.Module.Win.Controllers.Other {
             ofd.Filter = "TO3000 3D Database file (*.mdf)|*.mdf";
             if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
                 DevExpress.XtraSplashScreen.SplashScreenManager.ShowDefaultWaitForm();
-                control.ProcessTO30003DFile(ofd.FileName);
-                DevExpress.XtraSplashScreen.SplashScreenManager.CloseDefaultWaitForm();
+                try {
+                    control.ProcessTO30003DFile(ofd.FileName);
+                } finally {
+                    DevExpress.XtraSplashScreen.SplashScreenManager.CloseDefaultWaitForm();
+                }
             }
         }
 
