@@ -3,6 +3,7 @@
  * editor in two detail views. Activation captures the editor control in a field once it is
  * created, and the Execute handler uses that field, doing nothing until the control exists.
  */
+using System;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.Editors;
@@ -19,14 +20,21 @@ namespace NorneVio.Module.Win.Controllers.Other {
         }
 
         RichEditControl richEdit;
+        ViewItem textViewItem;
         protected override void OnActivated() {
             base.OnActivated();
-            ViewItem textViewItem = ((DetailView)this.View).FindItem("Text");
-            textViewItem.ControlCreated += (s, e) => {
-                var container = (RichEditorContainer)textViewItem.Control;
-                // The control exists only after ControlCreated, so richEdit stays null until then.
-                richEdit = container.RichEditControl;
-            };
+            textViewItem = ((DetailView)this.View).FindItem("Text");
+            textViewItem.ControlCreated += TextViewItem_ControlCreated;
+        }
+        private void TextViewItem_ControlCreated(object sender, EventArgs e) {
+            var container = (RichEditorContainer)textViewItem.Control;
+            // The control exists only after ControlCreated, so richEdit stays null until then.
+            richEdit = container.RichEditControl;
+        }
+        protected override void OnDeactivated() {
+            textViewItem.ControlCreated -= TextViewItem_ControlCreated;
+            textViewItem = null;
+            base.OnDeactivated();
         }
         private void MailSenderInsertVariable_Execute(object sender, SingleChoiceActionExecuteEventArgs e) {
             if (richEdit?.Document == null)
