@@ -113,6 +113,7 @@ namespace NorneVio.Module.Win.Controllers.Other
             TranslationJob bo = objectSpace.GetObjectByKey<TranslationJob>(control.SelectedJob.Id);
             if (bo == null)
             {
+                objectSpace.Dispose();
                 return;
             }
             ShowViewParameters showViewParameters = e.ShowViewParameters;
@@ -233,15 +234,18 @@ namespace NorneVio.Module.Win.Controllers.Other
 
             try
             {
-                // An exception here only closes the wait form. No message is shown and the planner
-                // is not reloaded.
+                // An exception here discards the pending changes, reloads the planner, closes the
+                // wait form and shows the error message.
                 control.EraseLabels();
                 job.Save();
                 control.ObjectSpace.CommitChanges();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                control.ObjectSpace.Rollback();
+                control.Reload();
                 SplashScreenManager.CloseDefaultWaitForm();
+                Messaging.DefaultMessaging.Show(ex.Message, CaptionHelper.GetLocalizedText("Texts", "Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             // Reloading after the commit lets the planner show the saved schedule.
