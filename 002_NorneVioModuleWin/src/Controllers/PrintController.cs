@@ -68,6 +68,11 @@ namespace NorneVio.Module.Win.Controllers
             {
                 reportServiceController.CustomShowPreview -= ReportServiceController_CustomShowPreview;
             }
+            DevExpress.ExpressApp.Win.SystemModule.PrintingController pc = Frame.GetController<DevExpress.ExpressApp.Win.SystemModule.PrintingController>();
+            if (pc != null)
+            {
+                pc.PrintingSettingsLoaded -= Pc_PrintingSettingsLoaded;
+            }
         }
 
         void ReportServiceController_CustomShowPreview(object sender, DevExpress.ExpressApp.ReportsV2.CustomShowPreviewEventArgs e)
