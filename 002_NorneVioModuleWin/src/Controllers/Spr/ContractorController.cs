@@ -55,7 +55,11 @@ namespace NorneVio.Module.Win.Controllers.Spr
                             // pixels in from the cell's bottom-right corner.
                             if (textMultiline.Length - textMultiline.Replace(Environment.NewLine, string.Empty).Length > 3)
                             {
-                                e1.Cache.DrawString("...", new System.Drawing.Font(System.Drawing.FontFamily.GenericSerif, 12), new System.Drawing.SolidBrush(System.Drawing.Color.Black), e1.Bounds.Location.X + e1.Bounds.Width - 20, e1.Bounds.Location.Y + e1.Bounds.Height - 20);
+                                using (var font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSerif, 12))
+                                using (var brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black))
+                                {
+                                    e1.Cache.DrawString("...", font, brush, e1.Bounds.Location.X + e1.Bounds.Width - 20, e1.Bounds.Location.Y + e1.Bounds.Height - 20);
+                                }
                             }
                         }
                     };
