@@ -27,6 +27,8 @@ namespace NorneVio.Module.Win.Controllers.Spr.Customer
     {
         #region Controller events
 
+        private EventHandler controlsCreatedHandler;
+
         public CustomerController()
         {
             InitializeComponent();
@@ -44,7 +46,7 @@ namespace NorneVio.Module.Win.Controllers.Spr.Customer
             base.OnActivated();
             // Perform various tasks depending on the target View.
             var list = ((ListView)View).Editor;
-            list.ControlsCreated += (s, e) =>
+            controlsCreatedHandler = (s, e) =>
             {
                 // The grid's focused view is cast to GridView, and every handler and column lookup
                 // below relies on that cast.
@@ -80,12 +82,16 @@ namespace NorneVio.Module.Win.Controllers.Spr.Customer
                         {
                             // The marker is drawn 20 pixels in from the cell's right and bottom
                             // edges, on top of the cell's normal content.
-                            e1.Cache.DrawString(
-                                "...",
-                                new Font(FontFamily.GenericSerif, 12),
-                                new SolidBrush(Color.Black),
-                                e1.Bounds.Location.X + e1.Bounds.Width - 20,
-                                e1.Bounds.Location.Y + e1.Bounds.Height - 20);
+                            using (var font = new Font(FontFamily.GenericSerif, 12))
+                            using (var brush = new SolidBrush(Color.Black))
+                            {
+                                e1.Cache.DrawString(
+                                    "...",
+                                    font,
+                                    brush,
+                                    e1.Bounds.Location.X + e1.Bounds.Width - 20,
+                                    e1.Bounds.Location.Y + e1.Bounds.Height - 20);
+                            }
                         }
                     }
                 };
@@ -114,6 +120,7 @@ namespace NorneVio.Module.Win.Controllers.Spr.Customer
                     itemCol.ColumnEdit = memoItem;
                 }
             };
+            list.ControlsCreated += controlsCreatedHandler;
         }
 
         protected override void OnViewControlsCreated()
@@ -125,6 +132,11 @@ namespace NorneVio.Module.Win.Controllers.Spr.Customer
         protected override void OnDeactivated()
         {
             // Unsubscribe from previously subscribed events and release other references and resources.
+            if (controlsCreatedHandler != null)
+            {
+                ((ListView)View).Editor.ControlsCreated -= controlsCreatedHandler;
+                controlsCreatedHandler = null;
+            }
             base.OnDeactivated();
         }
         #endregion
