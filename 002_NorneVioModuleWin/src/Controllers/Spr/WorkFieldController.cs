@@ -53,12 +53,13 @@ namespace NorneVio.Module.Win.Controllers.Spr
         private void WorkFieldImportFromProz_Execute(object sender, SimpleActionExecuteEventArgs e)
         {
             SplashScreenManager.ShowDefaultWaitForm();
+            try
+            {
             List<ProzDiscipline> targetEntries = ProzIntegration.GetDisciplines();
-            // A null or empty result ends the import with nothing written, but the wait form still
-            // has to be closed here.
+            // A null or empty result ends the import with nothing written; the wait form is
+            // closed in the finally block.
             if(targetEntries == null || !targetEntries.Any())
             {
-                SplashScreenManager.CloseDefaultWaitForm();
                 return;
             }
 
@@ -119,7 +120,11 @@ namespace NorneVio.Module.Win.Controllers.Spr
             // One commit saves the whole batch, and the list view is refreshed afterwards to show
             // the new rows.
             ObjectSpace.CommitChanges();
+            }
+            finally
+            {
             SplashScreenManager.CloseDefaultWaitForm();
+            }
             View.Refresh(true);
         }
     }
