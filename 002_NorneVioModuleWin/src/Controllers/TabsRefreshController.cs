@@ -42,13 +42,13 @@ namespace NorneVio.Module.Win.Controllers
         }
         void View_Activated(object sender, EventArgs e)
         {
-            if (((DevExpress.ExpressApp.Win.WinWindow)Frame).IsClosing)
-                return;
-            if (!NeedRefresh)
-                return;
             // Views in nested frames are skipped; for dashboards their reload is driven from the
             // host view in the branch below.
             if (Frame is NestedFrame)
+                return;
+            if (((DevExpress.ExpressApp.Win.WinWindow)Frame).IsClosing)
+                return;
+            if (!NeedRefresh)
                 return;
             try
             {
@@ -60,6 +60,8 @@ namespace NorneVio.Module.Win.Controllers
                 // still true, so the next activation tries again.
                 return;
             }
+            try
+            {
             if (View is ListView)
             {
                 View.RefreshDataSource();
@@ -105,6 +107,9 @@ namespace NorneVio.Module.Win.Controllers
             // Cleared for every view kind, even when the dashboard branch failed inside its catch,
             // so a failed reload is not retried.
             NeedRefresh = false;
+            }
+            finally
+            {
             try
             {
                 DevExpress.XtraSplashScreen.SplashScreenManager.CloseDefaultWaitForm();
@@ -112,6 +117,7 @@ namespace NorneVio.Module.Win.Controllers
             catch
             {
 
+            }
             }
             
         }
