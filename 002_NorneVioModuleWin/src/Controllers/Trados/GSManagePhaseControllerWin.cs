@@ -74,6 +74,7 @@ namespace NorneVio.Module.Win.Controllers.Trados
         }
         protected override void OnDeactivated()
         {
+            ObjectSpace.Refreshing -= ObjectSpace_Refreshing;
             base.OnDeactivated();
         }
 
