@@ -137,6 +137,8 @@ namespace NorneVio.Module.Win.Controllers
                 //for flag if first connect and auto mode refresh account status - ako je prvo presao dataset pa se trebao u tom reloadati a menjao je svojstva recorda u memoriji prije conecta na proz
                 //flag se uzima i u savu zbog ovog gore i to je prvi sav koji je zvao flag a drugi su tu ostali zbog semantike
                 commitedCancelFlag = true;
+                try
+                {
 
                 // This commit runs with the flag set. Session parameters are then refilled from
                 // the user, and the base-module UserController fetches the Proz id and plus
@@ -149,8 +151,11 @@ namespace NorneVio.Module.Win.Controllers
                 {
                     c.GetProzUserIdAndPlusStatus();
                 }
-
-                commitedCancelFlag = false;
+                }
+                finally
+                {
+                    commitedCancelFlag = false;
+                }
 
 
                 LicenseHelper.UpdateLicensingState(Application);
