@@ -29,6 +29,7 @@ namespace NorneVio.Module.Win.Editors.Assignment
         }
         protected override void SetupRepositoryItem(RepositoryItem item)
         {
+            base.SetupRepositoryItem(item);
             RepositoryItemEnumEdit enumEditorItem = (RepositoryItemEnumEdit)item;
             if (enumEditorItem != null)
             {
@@ -93,7 +94,9 @@ namespace NorneVio.Module.Win.Editors.Assignment
         protected override RepositoryItem CreateRepositoryItem()
         {
 
-            return new RepositoryItemRatingControl();
+            RepositoryItemRatingControl ratingItem = new RepositoryItemRatingControl();
+            ratingItem.FillPrecision = DevExpress.XtraEditors.RatingItemFillPrecision.Exact;
+            return ratingItem;
         }
 
         protected override void SetupRepositoryItem(RepositoryItem item)
