@@ -56,13 +56,14 @@ namespace NorneVio.Module.Win.Editors
             var memsourceUserCreate = (MemsourceUserCreate)CurrentObject;
 
             // Fields with no work field or no category are skipped. If two fields have categories
-            // with the same name, the same domain is added twice.
+            // with the same name, the domain is added only once.
             foreach (ContractorWorkField field in memsourceUserCreate.Contractor.ContractorWorkFieldCollection.Where(x => x.WorkField != null && x.WorkField.Category != null))
             {
                 var domain = domains.FirstOrDefault(x => x.name == field.WorkField.Category.Name);
-                if (domain != null)
+                if (domain != null && !checkedItems.Contains(domain))
                 {
                     checkedItems.Add(domain);
+                    Control.SetItemChecked(domains.IndexOf(domain), true);
                 }
             }
 

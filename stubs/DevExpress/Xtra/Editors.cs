@@ -1146,6 +1146,9 @@ namespace DevExpress.XtraEditors
     {
         public CheckedListBoxControl()
         {
+            // Its own binding context fills the items as soon as DataSource is set, before the
+            // control is on a form, so items can be checked by index at once.
+            BindingContext = new BindingContext();
             CheckOnClick = true;
             base.ItemCheck += (s, e) => ItemCheck?.Invoke(this, new Controls.ItemCheckEventArgs(e.Index, e.NewValue));
         }
