@@ -59,9 +59,10 @@ namespace NorneVio.Module.Win.Editors
                 var subDomain = memsourceSubDomains.FirstOrDefault(x =>
                 x.name == field.WorkField.FullPath ||
                 x.name == field.WorkField.Name);
-                if (subDomain != null)
+                if (subDomain != null && !checkedItems.Contains(subDomain))
                 {
                     checkedItems.Add(subDomain);
+                    Control.SetItemChecked(memsourceSubDomains.IndexOf(subDomain), true);
                 }
             }
 
