@@ -3,8 +3,9 @@
  * folder, or from the default database location when none is set, into a chosen folder, saves that
  * folder in the program settings and exits the application. The Redo button clears the setting,
  * commits the object space, optionally copies the database to the folder under
- * HelpersWin.GetAppPath() or to HelpersWin.ProgramDataPath(), and also exits. Setup must run
- * before the Redo button is used, because it supplies the object space that gets committed.
+ * HelpersWin.GetAppPath() or to HelpersWin.ProgramDataPath(), and also exits unless that copy
+ * fails. Setup must run before the Redo button is used, because it supplies the object space
+ * that gets committed.
  */
 using NorneVio.Module.Helpers;
 using NorneVio.Module.Win.Helpers;
@@ -138,10 +139,14 @@ namespace NorneVio.Module.Win.Editors {
                     destinationPath = HelpersWin.ProgramDataPath();
                     PropertyValue = destinationPath;
                 }
-                // A failed copy is ignored; the message and the exit still follow.
+                // A failed copy shows an error; the cleared path stays and the application keeps running.
                 try {
                     File.Copy(Path.Combine(originalPath, "baccsdb.sdf"), Path.Combine(destinationPath, "baccsdb.sdf"), true);
-                } catch { }
+                } catch (Exception ex) {
+                    PropertyValue = null;
+                    XtraMessageBox.Show(ex.Message);
+                    return;
+                }
             }
             SessionParameters.ProgramSettings.SaveProgramSettings();
             XtraMessageBox.Show(DevExpress.ExpressApp.Utils.CaptionHelper.GetLocalizedText(@"Messages\Settings", "DatabasePathEditorPathSet"));
