@@ -62,8 +62,9 @@ namespace NorneVio.Module.Win.Editors
                     {
                         ((ButtonEdit)sender).Text = dlg.SelectedPath;
                     }
+                    else { return; }
 
-                    // After the dialog closes, the current job, quote or project gets FolderFixed
+                    // After a folder is chosen, the current job, quote or project gets FolderFixed
                     // set; the three types are distinct, so at most one branch applies.
                     if (View != null && View.CurrentObject is BusinessObjects.Doc.TranslationJob)
                     {
@@ -262,7 +263,7 @@ namespace NorneVio.Module.Win.Editors
                         {
                             System.IO.Directory.CreateDirectory(tjob.Folder.Trim());
                         }
-                        catch (Exception) { return; }
+                        catch (Exception ex) { XtraMessageBox.Show(ex.Message); return; }
                     }
                 }
             }
@@ -278,7 +279,7 @@ namespace NorneVio.Module.Win.Editors
                         {
                             System.IO.Directory.CreateDirectory(tproject.Folder.Trim());
                         }
-                        catch (Exception) { return; }
+                        catch (Exception ex) { XtraMessageBox.Show(ex.Message); return; }
                     }
                 }
             }
@@ -294,7 +295,7 @@ namespace NorneVio.Module.Win.Editors
                         {
                             System.IO.Directory.CreateDirectory(quote.Folder.Trim());
                         }
-                        catch (Exception) { return; }
+                        catch (Exception ex) { XtraMessageBox.Show(ex.Message); return; }
                     }
                 }
             }
