@@ -19,6 +19,7 @@ namespace NorneVio.Module.Win.Editors.Job
 
         protected override void SetupRepositoryItem(RepositoryItem item)
         {
+            base.SetupRepositoryItem(item);
             // Each of the three values is removed only when GetItem finds it, so a list lacking
             // one of them is left as it is.
             RepositoryItemEnumEdit rie = (RepositoryItemEnumEdit)item;
