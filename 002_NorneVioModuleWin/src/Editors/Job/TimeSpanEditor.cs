@@ -3,8 +3,9 @@
  * view through a TimeSpanEdit control and in a grid through a repository item, and both get Start
  * and Stop buttons. While running, a one-second timer adds one second per tick. In a detail view
  * the second goes to the bound value; in a list it goes to the grid's current
- * TranslationJobDetail. Power events pause the timer during sleep and restart it on wake. Closing
- * the view or disposing the control removes the power handler.
+ * TranslationJobDetail. Power events pause a running timer during sleep and restart it on wake.
+ * Closing the view or disposing the control removes the power handler; disposing the control or
+ * the grid's repository item also stops and releases the timer.
  */
 using NorneVio.Module.BusinessObjects.Doc;
 using DevExpress.ExpressApp;
@@ -49,8 +50,8 @@ namespace NorneVio.Module.Win.Editors.Job
         private EditorButton btnTimerStart;
         private EditorButton btnTimerStop;
         /// <summary>
-        /// Set on suspend so that the timer is started again on resume, and cleared once it has
-        /// been.
+        /// Set on suspend when the timer is running, so that it is started again on resume, and
+        /// cleared once it has been.
         /// </summary>
         private bool shouldResumeOnWakeUp = false;
 
@@ -93,8 +94,8 @@ namespace NorneVio.Module.Win.Editors.Job
             // 00:10:05 at suspend continues from 00:10:05 after resume.
             if (e.Mode == Microsoft.Win32.PowerModes.Suspend)
             {
+                shouldResumeOnWakeUp = timer.Enabled;
                 timer.Stop();
-                shouldResumeOnWakeUp = true;
             }
             else if (e.Mode == Microsoft.Win32.PowerModes.Resume
                                 && shouldResumeOnWakeUp)
@@ -239,6 +240,12 @@ namespace NorneVio.Module.Win.Editors.Job
             Microsoft.Win32.SystemEvents.PowerModeChanged -= new
                       Microsoft.Win32.PowerModeChangedEventHandler
                       (SystemEvents_PowerModeChanged);
+            if (timer != null)
+            {
+                timer.Stop();
+                timer.Dispose();
+                timer = null;
+            }
         }
 
         /// <summary>
@@ -276,6 +283,7 @@ namespace NorneVio.Module.Win.Editors.Job
 
             rep.Mask.UseMaskAsDisplayFormat = true;
 
+            rep.Disposed += Editor_Disposed;
             CreateButtons(rep);
             return rep;
         }
