@@ -54,7 +54,7 @@ namespace NorneVio.Module.Win.Editors.Proz
                 {
                     editor.EditValue += e.Description;
                 }
-                else if (!editor.EditValue.ToString().Contains(e.Description))
+                else if (!editor.EditValue.ToString().Split(',').Any(x => x.Trim() == e.Description))
                 {
                     editor.EditValue += "," + e.Description;
                 }
