@@ -73,7 +73,7 @@ namespace NorneVio.Module.Win.Editors.Proz
                 {
                     base.PropertyValue += e.Description;
                 }
-                else if (!editor.EditValue.ToString().Contains(e.Description))
+                else if (!PropertyValue.ToString().Split(',').Contains(e.Description))
                 {
                     base.PropertyValue += "," + e.Description;
                 }
@@ -96,7 +96,7 @@ namespace NorneVio.Module.Win.Editors.Proz
         {
             // Null or empty terms leave PropertyValue unchanged here, and tokens added for earlier
             // objects are never removed, so the token list only grows.
-            if (entry.representative_terms != null && entry.representative_terms.Any())
+            if (entry != null && entry.representative_terms != null && entry.representative_terms.Any())
             {
                 foreach (string term in entry.representative_terms)
                 {
