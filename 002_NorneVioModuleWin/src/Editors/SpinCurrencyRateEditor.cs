@@ -123,7 +123,8 @@ namespace NorneVio.Module.Win.Editors
             {
                 return;
             }
-            IObjectSpace os = app.CreateObjectSpace();
+            using (IObjectSpace os = app.CreateObjectSpace())
+            {
             object obj = View.CurrentObject;
             Guid curId = Guid.Empty;
             DateTime date = DateTime.MinValue;
@@ -155,6 +156,7 @@ namespace NorneVio.Module.Win.Editors
             if (currate != null)
             {
                 spin.Value = currate.Rate;
+            }
             }
         }
 
@@ -205,11 +207,19 @@ namespace NorneVio.Module.Win.Editors
                 }
                 IObjectSpace nos = this.app.CreateObjectSpace();
                 SplashScreenManager.ShowDefaultWaitForm();
+                int rc;
+                try
+                {
                 NorneVio.Module.BusinessObjects.Other.AppSetting.SaveIntValue("CurrencyRateDownloadSource", (int)vm.Source);
                 // rc is the count the helper returns; it and the number of selected rows fill the
                 // success text's two placeholders.
-                int rc = HelpersCurrencyRates.DownloadCurrencyRate(vm.Date, sCur.Select(x => x.Id).ToArray(), (int)vm.Source, nos);
-                SplashScreenManager.CloseDefaultWaitForm();
+                rc = HelpersCurrencyRates.DownloadCurrencyRate(vm.Date, sCur.Select(x => x.Id).ToArray(), (int)vm.Source, nos);
+                }
+                finally
+                {
+                    SplashScreenManager.CloseDefaultWaitForm();
+                    nos.Dispose();
+                }
                 string message = CaptionHelper.GetLocalizedText("Messages\\Editors", "CurrencyRateEditorSuccess");
                 // If the localized text's placeholders don't fit the two arguments, the format
                 // exception is swallowed and the raw text is shown.
@@ -225,12 +235,15 @@ namespace NorneVio.Module.Win.Editors
             });
         }
         /// <summary>
-        /// Read-only mode changes only the button at index 0.
+        /// Read-only mode changes every button of the item.
         /// </summary>
         protected override void SetRepositoryItemReadOnly(RepositoryItem item, bool readOnly)
         {
             base.SetRepositoryItemReadOnly(item, readOnly);
-            ((RepositoryItemButtonEdit)item).Buttons[0].Enabled = !readOnly;
+            foreach (EditorButton btn in ((RepositoryItemButtonEdit)item).Buttons)
+            {
+                btn.Enabled = !readOnly;
+            }
         }
         #region IComplexViewItem Members
         /// <summary>
