@@ -21,6 +21,7 @@ namespace NorneVio.Module.Win.Editors
         /// Combo created in CreateControlCore; FillItems returns while it is still null.
         /// </summary>
         private ComboBoxEdit editor;
+        private BusinessObjects.NonPersistent.Trados.NPTradosProjectCreate subscribedObject;
         public TradosTemplateSelector(Type objectType, DevExpress.ExpressApp.Model.IModelMemberViewItem model)
             : base(objectType, model)
         {
@@ -52,11 +53,44 @@ namespace NorneVio.Module.Win.Editors
             // nothing for any other object.
             if(View.CurrentObject is BusinessObjects.NonPersistent.Trados.NPTradosProjectCreate)
             {
-                ((BusinessObjects.NonPersistent.Trados.NPTradosProjectCreate)View.CurrentObject).PropertyChanged += Vm_PropertyChanged;
+                Unsubscribe();
+                subscribedObject = (BusinessObjects.NonPersistent.Trados.NPTradosProjectCreate)View.CurrentObject;
+                subscribedObject.PropertyChanged += Vm_PropertyChanged;
             }
 
 
             return editor;
+        }
+
+        private void Unsubscribe()
+        {
+            if (subscribedObject != null)
+            {
+                subscribedObject.PropertyChanged -= Vm_PropertyChanged;
+                subscribedObject = null;
+            }
+        }
+
+        protected override void OnCurrentObjectChanging()
+        {
+            Unsubscribe();
+            base.OnCurrentObjectChanging();
+        }
+
+        protected override void OnCurrentObjectChanged()
+        {
+            base.OnCurrentObjectChanged();
+            if (Control != null && subscribedObject == null && View.CurrentObject is BusinessObjects.NonPersistent.Trados.NPTradosProjectCreate)
+            {
+                subscribedObject = (BusinessObjects.NonPersistent.Trados.NPTradosProjectCreate)View.CurrentObject;
+                subscribedObject.PropertyChanged += Vm_PropertyChanged;
+            }
+        }
+
+        public override void BreakLinksToControl(bool unwireEventsOnly)
+        {
+            Unsubscribe();
+            base.BreakLinksToControl(unwireEventsOnly);
         }
 
         private void ClearButton_Click(object sender, EventArgs e)

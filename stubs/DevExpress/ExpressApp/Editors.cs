@@ -70,6 +70,7 @@ namespace DevExpress.ExpressApp.Editors
             set
             {
                 if (ReferenceEquals(currentObject, value)) return;
+                OnCurrentObjectChanging();
                 currentObject = value;
                 OnCurrentObjectChanged();
                 CurrentObjectChanged?.Invoke(this, EventArgs.Empty);
@@ -99,6 +100,10 @@ namespace DevExpress.ExpressApp.Editors
         protected abstract object CreateControlCore();
 
         protected virtual void OnControlCreated()
+        {
+        }
+
+        protected virtual void OnCurrentObjectChanging()
         {
         }
 
