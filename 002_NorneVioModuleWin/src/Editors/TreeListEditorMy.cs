@@ -122,6 +122,11 @@ namespace NorneVio.Module.Win.Editors
 			{
 				NPOnedriveItem folder = (NPOnedriveItem)e.Node.Tag;
 
+				if (folder.Children.Count > 0)
+				{
+					return;
+				}
+
 				foreach (OneDriveItem file in HelpersOnedrive.GetOnedriveItems(folder.OnedriveId))
 				{
 					if (file.folder != null)
@@ -151,6 +156,11 @@ namespace NorneVio.Module.Win.Editors
 			else if (e.Node.Tag is NPGoogleDriveItem)
 			{
 				NPGoogleDriveItem folder = (NPGoogleDriveItem)e.Node.Tag;
+
+				if (folder.Children.Count > 0)
+				{
+					return;
+				}
 
 				foreach (GoogleDriveItem file in HelpersGoogleDrive.GetGoogleDriveFiles(folder.GoogleDriveId))
 				{
@@ -183,6 +193,11 @@ namespace NorneVio.Module.Win.Editors
 			else if (e.Node.Tag is NPDropboxFolder)
 			{
 				NPDropboxFolder folder = (NPDropboxFolder)e.Node.Tag;
+
+				if (folder.Children.Count > 0)
+				{
+					return;
+				}
 				string accessToken = NorneVio.Module.Helpers.Dropbox.HelpersDropbox.GetDropboxToken(objectSpace);
 
 				// Nothing is listed when no token is stored or the item is a file.
