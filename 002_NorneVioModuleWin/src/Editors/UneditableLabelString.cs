@@ -25,9 +25,9 @@ namespace NorneVio.Module.Win.Editors
             LabelControl label = new LabelControl();
             label.Dock = System.Windows.Forms.DockStyle.Fill;
             label.Appearance.Font = new Font(label.Appearance.Font, FontStyle.Bold);
-            // With wrapping off, text breaks only at its own line breaks. Vertical auto-size then
+            // With wrapping on, text breaks at the layout width and at its own line breaks. Vertical auto-size then
             // makes the height follow the number of lines, while the layout sets the width.
-            label.Appearance.TextOptions.WordWrap = WordWrap.NoWrap;
+            label.Appearance.TextOptions.WordWrap = WordWrap.Wrap;
             label.AutoSizeMode = LabelAutoSizeMode.Vertical;
             label.AutoSize = true;
             ControlBindingProperty = "Text";
