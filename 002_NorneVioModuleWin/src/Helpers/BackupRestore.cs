@@ -23,10 +23,11 @@ namespace NorneVio.Module.Win.Helpers
       // The default name is "baccsdb-" followed by the two-digit year, month and day, six digits
       // in all.
       fileDialog.FileName = "baccsdb-" + DateTime.Now.ToString("yy") + DateTime.Now.ToString("MM") + DateTime.Now.ToString("dd");
-      if (fileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
-        return;
-
+      System.Windows.Forms.DialogResult dialogResult = fileDialog.ShowDialog();
       string fileCopy = fileDialog.FileName;
+      fileDialog.Dispose();
+      if (dialogResult != System.Windows.Forms.DialogResult.OK)
+        return;
 
       string dbFilePath = Path.Combine(HelpersWin.GetAppPath(), @"database");
       string path = SessionParameters.ProgramSettings.DatabasePath;
