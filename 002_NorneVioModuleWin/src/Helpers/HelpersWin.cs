@@ -240,8 +240,8 @@ namespace NorneVio.Module.Win.Helpers
 
       // create new backup
       var now = DateTime.Now;
-      string source = System.IO.Path.Combine(GetAppPath(), "database", "baccsdb.sdf");
-      // Copies from the database subfolder under the application folder to "baccsdb_" plus the
+      string source = GetDatabasePath();
+      // Copies from the database file that GetDatabasePath resolves to "baccsdb_" plus the
       // year and the two-digit month and day. That gives one file per day, and a rerun on the same
       // day replaces it.
       string dest = System.IO.Path.Combine(backupLocation, "baccsdb_" + now.Year + now.Month.ToString("D2") + now.Day.ToString("D2") + ".sdf");
