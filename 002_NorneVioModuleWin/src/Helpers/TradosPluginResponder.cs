@@ -79,8 +79,8 @@ namespace NorneVio.Module.Win.Helpers
 
         private KeyValuePair<bool, string> CreateQuoteSync(string projectInfoSerialized)
         {
-            // The object space is not disposed, because the detail view opened at the end of this
-            // method is built on it.
+            // On success the object space is not disposed, because the detail view opened at the
+            // end of this method is built on it.
             IObjectSpace osNew = this.Application.MainWindow.Application.CreateObjectSpace();
             TradosPluginJobDomain projectInfo = null;
             // Any deserialization error is swallowed, so malformed JSON and the JSON literal null
@@ -94,6 +94,7 @@ namespace NorneVio.Module.Win.Helpers
             
             if (projectInfo == null)
             {
+                osNew.Dispose();
                 return new KeyValuePair<bool, string>(false, "Wrong parameters");
             }
 
@@ -200,6 +201,7 @@ namespace NorneVio.Module.Win.Helpers
 
                 if (projectInfo == null)
                 {
+                    osNew.Dispose();
                     return new KeyValuePair<bool, string>(false, "Wrong parameters");
                 }
 
@@ -324,6 +326,7 @@ namespace NorneVio.Module.Win.Helpers
                 // message returned to the plugin.
                 if (jobs == null || !jobs.Any())
                 {
+                    osNew.Dispose();
                     return new KeyValuePair<bool, string>(false, "Can't create an invoice over selected project because no translation job exists for the selected project. Please create a job first.");
                 }
                
