@@ -118,7 +118,10 @@ namespace NorneVio.Win
                 if (IsConnectionBroken(exc))
                 {
                     DoReconnect();
-                    sqlCeTransaction = (SqlCeTransaction)ConnectionBeginTransaction(il);
+                    if (System.Transactions.Transaction.Current == null)
+                    {
+                        sqlCeTransaction = (SqlCeTransaction)ConnectionBeginTransaction(il);
+                    }
                     CreateCommandPool();
                 }
                 else
@@ -169,7 +172,12 @@ namespace NorneVio.Win
         {
             // For example, database data.sdf gives "XpoProvider=cpSQLCEProvider;data
             // source=data.sdf;Mode=Exclusive;AutoShrink Threshold=100".
-            return string.Format(@"{1}={2};data source={0};Mode=Exclusive;AutoShrink Threshold=100", database, "XpoProvider", XpoProviderTypeString);
+            string connectionString = string.Format(@"{1}={2};data source={0};Mode=Exclusive;AutoShrink Threshold=100", database, "XpoProvider", XpoProviderTypeString);
+            if (!string.IsNullOrEmpty(password))
+            {
+                connectionString += ";password=" + password;
+            }
+            return connectionString;
         }
         public static string GetConnectionString(string database)
         {
