@@ -23,10 +23,13 @@ namespace NorneVio.Tests.Cloud
     public class CloudBrowseTests
     {
         [Theory]
-        [InlineData("SettingsDropboxConnectAction")]
-        [InlineData("SettingsGoogleDriveConnectAction")]
-        [InlineData("SettingsOneDriveConnectAction")]
-        public void ExpandingAFolderListsItsFilesWhichDownload(string connectActionId)
+        [InlineData("SettingsDropboxConnectAction", false)]
+        [InlineData("SettingsGoogleDriveConnectAction", false)]
+        [InlineData("SettingsOneDriveConnectAction", false)]
+        [InlineData("SettingsDropboxConnectAction", true)]
+        [InlineData("SettingsGoogleDriveConnectAction", true)]
+        [InlineData("SettingsOneDriveConnectAction", true)]
+        public void ExpandingAFolderListsItsFilesWhichDownload(string connectActionId, bool expandedBefore)
         {
             string drive = CloudDrives.Drive(connectActionId);
             CloudItem folder = CloudDrives.Service.AddFolder(drive, null, CloudDrives.Unique("Projects"));
@@ -47,6 +50,12 @@ namespace NorneVio.Tests.Cloud
                 TreeListNode node = tree.AppendNode(new object[] { folder.Name }, null);
                 node.Tag = folderRow;
                 node.HasChildren = true;
+                if (expandedBefore)
+                {
+                    // It was expanded and collapsed once before: its files are listed once all the same.
+                    node.Expanded = true;
+                    node.Expanded = false;
+                }
                 node.Expanded = true;
 
                 var children = ((DevExpress.Persistent.Base.General.ITreeNode)folderRow).Children.Cast<object>().ToList();
