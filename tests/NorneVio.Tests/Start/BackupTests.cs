@@ -70,13 +70,15 @@ namespace NorneVio.Tests.Start
             }
         }
 
-        [Fact]
-        public void ClosingTheProgramBacksUpAndKeepsAtMostFiveBackups()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]  // a database in a folder of its own, saved in the settings
+        public void ClosingTheProgramBacksUpAndKeepsAtMostFiveBackups(bool programFolder)
         {
             string folder = Path.Combine(Path.GetTempPath(), "nornevio-backups-" + Guid.NewGuid().ToString("N"));
             try
             {
-                using (var db = new LocalDatabase(programFolder: true))
+                using (var db = new LocalDatabase(programFolder: programFolder))
                 {
                     using (HeadlessApp app = db.Start())
                     using (IObjectSpace os = app.CreateObjectSpace(typeof(User)))
