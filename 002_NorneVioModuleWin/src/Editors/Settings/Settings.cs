@@ -177,9 +177,9 @@ namespace NorneVio.Module.Win.Editors.Settings
                 }
                 else
                 {
-                    // Contains tests substrings of the whole joined string, so with "Archive"
-                    // already stored, a new token "Arc" is not appended.
-                    if (!Editor.EditValue.ToString().Contains(e.Description))
+                    // Each stored name is compared whole, so with "Archive" already stored, a new
+                    // token "Arc" is still appended.
+                    if (!Editor.EditValue.ToString().Split(',').Any(x => x.Trim() == e.Description))
                         Editor.EditValue += "," + e.Description;
                 }
                 // Marking the token valid lets the control keep it.
