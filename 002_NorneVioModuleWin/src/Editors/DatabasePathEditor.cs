@@ -154,11 +154,13 @@ namespace NorneVio.Module.Win.Editors {
         }
 
         /// <summary>
-        /// Only the ellipsis button follows the read-only state; the Redo button stays enabled.
+        /// Both the ellipsis and the Redo button follow the read-only state.
         /// </summary>
         protected override void SetRepositoryItemReadOnly(RepositoryItem item, bool readOnly) {
             base.SetRepositoryItemReadOnly(item, readOnly);
-            ((RepositoryItemButtonEdit)item).Buttons[0].Enabled = !readOnly;
+            foreach (EditorButton btn in ((RepositoryItemButtonEdit)item).Buttons) {
+                btn.Enabled = !readOnly;
+            }
         }
 
         #region IComplexViewItem Members
