@@ -249,6 +249,31 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void AStopwatchNeverStartedStaysStoppedWhenTheComputerWakes()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid id = Job(app);
+
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(TranslationJob)).GetObjectByKey<TranslationJob>(id));
+                IntPtr handle = Control<DevExpress.XtraEditors.ButtonEdit>(detail, "EditTime").Handle;
+                var editor = ((DetailView)detail.View).FindItem("EditTime");
+                MethodInfo power = editor.GetType().GetMethod("SystemEvents_PowerModeChanged", BindingFlags.NonPublic | BindingFlags.Instance);
+                power.Invoke(editor, new object[] { null, new Microsoft.Win32.PowerModeChangedEventArgs(Microsoft.Win32.PowerModes.Suspend) });
+                power.Invoke(editor, new object[] { null, new Microsoft.Win32.PowerModeChangedEventArgs(Microsoft.Win32.PowerModes.Resume) });
+                DateTime end = DateTime.Now.AddSeconds(1.6);
+                while (DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+
+                Assert.Equal(TimeSpan.Zero, ((TranslationJob)detail.View.CurrentObject).EditTime);
+            }
+        }
+
+        [Fact]
         public void ApplyingANewInvoiceNumberFormatRenumbersTheInvoices()
         {
             using (var db = new LocalDatabase())
