@@ -133,5 +133,36 @@ namespace NorneVio.Tests.CurrencyRates
                 Assert.Equal(1.25m, Convert.ToDecimal(box.EditValue));
             }
         }
+
+        [Fact]
+        public void TheRateEditorOfAReadOnlyJobLeavesItsRate()
+        {
+            var date = new DateTime(2024, 3, 14);
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(CurrencyRate)))
+                {
+                    CurrencyRate stored = os.CreateObject<CurrencyRate>();
+                    stored.Currency = os.GetObjects<Currency>().Single(x => x.Name == "EUR");
+                    stored.Date = date;
+                    stored.Rate = 1.25m;
+                    os.CommitChanges();
+                }
+                Window detail = app.ShowDetail(typeof(TranslationJob));
+                var job = (TranslationJob)detail.View.CurrentObject;
+                job.Date = date;
+                job.Currency = detail.View.ObjectSpace.GetObjects<Currency>().Single(x => x.Name == "EUR");
+                job.CurrencyRate = 1.1m;
+                ((DetailView)detail.View).ViewEditMode = ViewEditMode.View;
+                detail.View.CreateControls();
+                var editor = ((DetailView)detail.View).GetItems<PropertyEditor>().Single(x => x is NorneVio.Module.Win.Editors.SpinCurrencyRateEditor);
+                var box = (ButtonEdit)editor.Control;
+
+                box.PerformClick(box.Properties.Buttons[1]);   // the refresh button
+
+                Assert.Equal(1.1m, job.CurrencyRate);
+            }
+        }
     }
 }
