@@ -18,6 +18,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
     public class ContractorController : ViewController
     {
         private System.ComponentModel.IContainer components;
+        private EventHandler controlsCreatedHandler;
 
         public ContractorController()
         {
@@ -30,7 +31,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
             if (View is ListView)
             {
                 var list = ((ListView)View).Editor;
-                list.ControlsCreated += (s, e) =>
+                controlsCreatedHandler = (s, e) =>
                 {
                     // The casts require a grid-based list editor whose focused view is a GridView.
                     var gv = (GridView)((DevExpress.XtraGrid.GridControl)list.Control).FocusedView;
@@ -89,6 +90,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
                         col.OptionsColumn.AllowEdit = true;
                     }
                 };
+                list.ControlsCreated += controlsCreatedHandler;
             }
         }
 
@@ -97,6 +99,8 @@ namespace NorneVio.Module.Win.Controllers.Spr
         }
 
         protected override void OnDeactivated() {
+            if (View is ListView)
+                ((ListView)View).Editor.ControlsCreated -= controlsCreatedHandler;
             base.OnDeactivated();
         }
 
