@@ -17,6 +17,7 @@ namespace NorneVio.Module.Win.Controllers.Trados
     public class GSManagePhaseControllerWin : ViewController
     {
         private System.ComponentModel.IContainer components;
+        private System.EventHandler controlsCreatedHandler;
 
         public GSManagePhaseControllerWin()
         {
@@ -30,7 +31,7 @@ namespace NorneVio.Module.Win.Controllers.Trados
             // The cast relies on TargetViewType being ListView. The editor's control exists only
             // after ControlsCreated fires, so the grid setup waits for that event.
             var list = ((ListView)View).Editor;
-            list.ControlsCreated += (s, e) =>
+            controlsCreatedHandler = (s, e) =>
             {
                 var gridControl = ((GridView)((DevExpress.XtraGrid.GridControl)list.Control).FocusedView);
                 // One repository item serves both columns. It is read-only, so those cells only
@@ -54,6 +55,7 @@ namespace NorneVio.Module.Win.Controllers.Trados
                     column.ColumnEdit = repMemoEdit;
                 }
             };
+            list.ControlsCreated += controlsCreatedHandler;
             ObjectSpace.Refreshing += ObjectSpace_Refreshing;
         }
         /// <summary>
@@ -75,6 +77,7 @@ namespace NorneVio.Module.Win.Controllers.Trados
         protected override void OnDeactivated()
         {
             ObjectSpace.Refreshing -= ObjectSpace_Refreshing;
+            ((ListView)View).Editor.ControlsCreated -= controlsCreatedHandler;
             base.OnDeactivated();
         }
 
