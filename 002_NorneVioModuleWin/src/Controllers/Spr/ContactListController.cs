@@ -16,6 +16,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
     public class ContactListController : ViewController<ListView>
     {
         private System.ComponentModel.IContainer components;
+        private System.EventHandler controlsCreatedHandler;
 
         public ContactListController()
         {
@@ -29,7 +30,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
             // The controller is typed, so View is already a ListView. The grid exists only after
             // ControlsCreated fires, hence the handler.
             var list = View.Editor;
-            list.ControlsCreated += (s, e) =>
+            controlsCreatedHandler = (s, e) =>
             {
                 var gridControl = (GridView)((DevExpress.XtraGrid.GridControl)list.Control).FocusedView;
                 gridControl.OptionsView.RowAutoHeight = true;
@@ -41,6 +42,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
                     column.OptionsColumn.AllowEdit = true;
                 }
             };
+            list.ControlsCreated += controlsCreatedHandler;
         }
 
         protected override void OnViewControlsCreated()
@@ -49,6 +51,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
         }
         protected override void OnDeactivated()
         {
+            View.Editor.ControlsCreated -= controlsCreatedHandler;
             base.OnDeactivated();
         }
 
