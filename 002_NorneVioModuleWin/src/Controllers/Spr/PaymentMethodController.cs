@@ -18,6 +18,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
     public class PaymentMethodController : ViewController
     {
         private System.ComponentModel.IContainer components;
+        private System.EventHandler controlsCreatedHandler;
 
         public PaymentMethodController()
         {
@@ -34,7 +35,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
                 // The handler casts the editor's control to GridControl and its focused view to
                 // GridView, so it requires a grid-based list editor. RowAutoHeight lets the memo
                 // editor's wrapped lines make rows taller.
-                list.ControlsCreated += (s, e) =>
+                controlsCreatedHandler = (s, e) =>
                 {
                     var gv = (GridView)((DevExpress.XtraGrid.GridControl)list.Control).FocusedView;
 
@@ -51,6 +52,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
                         col.ColumnEdit = re;
                     }
                 };
+                list.ControlsCreated += controlsCreatedHandler;
             }
         }
         protected override void OnViewControlsCreated() {
@@ -58,6 +60,8 @@ namespace NorneVio.Module.Win.Controllers.Spr
         }
 
         protected override void OnDeactivated() {
+            if (View is ListView)
+                ((ListView)View).Editor.ControlsCreated -= controlsCreatedHandler;
             base.OnDeactivated();
         }
 
