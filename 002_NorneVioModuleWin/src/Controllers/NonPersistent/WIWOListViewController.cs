@@ -44,6 +44,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent {
     public partial class WIWOListViewController : ViewController<ListView>
     {
         private System.ComponentModel.IContainer components = null;
+        private EventHandler controlsCreatedHandler;
         public WIWOListViewController()
         {
             InitializeComponent();
@@ -58,7 +59,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent {
             DevExpress.ExpressApp.Editors.ListEditor list = View.Editor;
             // The grid does not exist yet at activation, so the handler is attached once the list
             // editor reports its controls created.
-            list.ControlsCreated += delegate (object s, EventArgs e)
+            controlsCreatedHandler = delegate (object s, EventArgs e)
             {
                 GridControl grid = (GridControl)list.Control;
                 // The control is taken as a GridControl and its focused view as a GridView; the
@@ -82,6 +83,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent {
                     }
                 };
             };
+            list.ControlsCreated += controlsCreatedHandler;
         }
 
         protected override void OnViewControlsCreated() {
@@ -89,6 +91,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent {
         }
 
         protected override void OnDeactivated() {
+            View.Editor.ControlsCreated -= controlsCreatedHandler;
             base.OnDeactivated();
         }
 
