@@ -22,6 +22,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Assignment
     public class TranslationAssignmentListControllerWin : ViewController
     {
         private System.ComponentModel.IContainer components;
+        private System.EventHandler controlsCreatedHandler;
 
         public TranslationAssignmentListControllerWin()
         { 
@@ -40,7 +41,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Assignment
             }
 
             var list = (DevExpress.ExpressApp.ListView)View;
-            list.ControlsCreated += (s, e) =>
+            controlsCreatedHandler = (s, e) =>
             {
                 if (list.Control is GridControl)
                 {
@@ -53,6 +54,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Assignment
                     }
                 }
             };
+            list.ControlsCreated += controlsCreatedHandler;
         }
 
         /// <summary>
@@ -115,6 +117,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Assignment
                 assignmentController.AssignmentCreatePOAction.Execute -= AssignmentCreatePOAction_Execute;
             }
             // Unsubscribe from previously subscribed events and release other references and resources.
+            View.ControlsCreated -= controlsCreatedHandler;
             base.OnDeactivated();
         }
         protected override void Dispose(bool disposing)
