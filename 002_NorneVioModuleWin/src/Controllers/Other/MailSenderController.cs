@@ -32,6 +32,7 @@ namespace NorneVio.Module.Win.Controllers.Other {
     public class MailSenderController : ViewController {
         private IContainer components = null;
         public SingleChoiceAction MailSenderApplyTemplateAction;
+        private EventHandler controlsCreatedHandler;
         public MailSenderController() {
             InitializeComponent();
             // Target required Views (via the TargetXXX properties) and create their Actions.
@@ -53,7 +54,7 @@ namespace NorneVio.Module.Win.Controllers.Other {
                 ListView list = (ListView)View;
                 // The grid does not exist yet during OnActivated, so editor setup waits for
                 // ControlsCreated. A list editor that is not a grid is left unchanged.
-                list.ControlsCreated += (s, e) => {
+                controlsCreatedHandler = (s, e) => {
                     if(list.Control is GridControl) {
                         GridView gridView = (GridView)((GridControl)list.Control).FocusedView;
                         RepositoryItemMemoEdit reMemo = new RepositoryItemMemoEdit();
@@ -68,6 +69,7 @@ namespace NorneVio.Module.Win.Controllers.Other {
                         }
                     }
                 };
+                list.ControlsCreated += controlsCreatedHandler;
             }
         }
         protected override void OnViewControlsCreated() {
@@ -76,6 +78,7 @@ namespace NorneVio.Module.Win.Controllers.Other {
         }
         protected override void OnDeactivated() {
             // Unsubscribe from previously subscribed events and release other references and resources.
+            View.ControlsCreated -= controlsCreatedHandler;
             base.OnDeactivated();
         }
 
