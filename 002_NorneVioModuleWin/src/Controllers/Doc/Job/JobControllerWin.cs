@@ -51,6 +51,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
         /// The job whose Changed event currently has Job_Changed attached.
         /// </summary>
         private TranslationJob changedJob;
+        private EventHandler controlsCreatedHandler;
 
         public JobControllerWin()
         {
@@ -96,7 +97,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
 
                 // Grid events can only be attached once the list editor has built its control, so
                 // they are hooked here rather than directly during activation.
-                list.ControlsCreated += (s1, e1) =>
+                controlsCreatedHandler = (s1, e1) =>
                 {
                     if (list.Control is GridControl)
                     {
@@ -142,6 +143,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
                         }
                     }
                 };
+                list.ControlsCreated += controlsCreatedHandler;
             }
 
             if (View is DetailView)
@@ -533,8 +535,9 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
             if (View is ListView)
             {
                 ListView list = (ListView)View;
-                // Removes only the handlers attached by method name in OnActivated.
+                // Removes the list handlers attached in OnActivated.
                 list.SelectionChanged -= List_SelectionChanged;
+                list.ControlsCreated -= controlsCreatedHandler;
             }
             // Disposing the label also takes it off the form.
             hintLabel?.Dispose();
