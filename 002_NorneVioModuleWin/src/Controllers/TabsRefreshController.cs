@@ -127,6 +127,7 @@ namespace NorneVio.Module.Win.Controllers
         }
         protected override void OnDeactivated()
         {
+            View.Activated -= View_Activated;
             base.OnDeactivated();
         }
 
