@@ -517,6 +517,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent {
         }
 
         protected override void OnDeactivated() {
+            ((NonPersistentObjectSpace)(ObjectSpace)).ObjectsGetting -= NPJobKanbanController_ObjectsGetting;
             base.OnDeactivated();
         }
 
