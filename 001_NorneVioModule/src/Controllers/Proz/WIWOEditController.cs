@@ -281,6 +281,8 @@ namespace NorneVio.Module.Controllers.Proz
 
         protected override void OnDeactivated()
         {
+            ((NonPersistentObjectSpace)this.ObjectSpace).CustomCommitChanges -= WIWOEditController_CustomCommitChanges;
+            ((NonPersistentObjectSpace)this.ObjectSpace).Committed -= WIWOEditController_Committed;
             base.OnDeactivated();
         }
     }
