@@ -87,6 +87,7 @@ namespace NorneVio.Module.Win.Editors.Job
                     calendar.EditValueChanged += new EventHandler((_s1, _e1) => { PropertyValue = calendar.EditValue; });
                     subscribedPopupEvent = true;
                 }
+                if (calendar != null) calendar.MouseWheel -= C_MouseWheel;
                 if (calendar != null) calendar.MouseWheel += C_MouseWheel;
             }
            
@@ -148,7 +149,9 @@ namespace NorneVio.Module.Win.Editors.Job
                         Guid id = (Guid)mi.Tag;
                         // The record is reloaded by key because the menu item stores only its
                         // Guid.
-                        UserCustomDeadline uct = app.CreateObjectSpace().GetObjectByKey<UserCustomDeadline>(id);
+                        IObjectSpace os = app.CreateObjectSpace();
+                        UserCustomDeadline uct = os.GetObjectByKey<UserCustomDeadline>(id);
+                        using (os)
                         if (uct != null)
                         {
                             if (View.CurrentObject is BusinessObjects.Doc.TranslationJob tj)
