@@ -7,6 +7,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.Editors;
+using DevExpress.XtraEditors;
 using Newtonsoft.Json.Linq;
 using NorneVio.Module.BusinessObjects.NonPersistent.Memsource;
 using NorneVio.Module.BusinessObjects.Spr;
@@ -126,6 +128,39 @@ namespace NorneVio.Tests.Memsource
                 Assert.Equal(new[] { "en>de", "en>de", "en>it" }, pairs.OrderBy(x => x));
                 Assert.Equal("Medicine " + app.Mark, vendor.ContractorWorkFieldCollection.Single().WorkField.Name);
                 Assert.Contains("new languages were created (1)", app.Messages.Last());
+            }
+        }
+
+        [Fact]
+        public void ADomainOfTheVendorsWorkFieldShowsCheckedAndUncheckingItLeavesItOut()
+        {
+            using (var app = new MemsourceTestApp())
+            using (IObjectSpace os = app.CreateObjectSpace())
+            {
+                app.EditorsFactory.RegisterPropertyEditor(typeof(List<MemsourceDomain>), typeof(NorneVio.Module.Win.Editors.CheckedMemsourceDomainListEditorWin), false, "CheckedListEditor");
+                Contractor vendor = Vendor(os, "Dora");
+                MemsourceDomain domain = HelpersMemsource.CreateDomain(app, os, new MemsourceDomain { name = "Legal " + app.Mark });
+                var field = os.CreateObject<ContractorWorkField>();
+                field.WorkField = os.CreateObject<WorkingField>();
+                field.WorkField.Name = "Contracts";
+                field.WorkField.Category = os.CreateObject<WorkingFieldCategory>();
+                field.WorkField.Category.Name = domain.name;
+                vendor.ContractorWorkFieldCollection.Add(field);
+                os.CommitChanges();
+                var controller = app.Show(new MemsourceContractorController(), app.CreateDetailView(os, vendor));
+
+                MemsourceTestApp.Run(controller, Action, "Create");
+                var user = (MemsourceUserCreate)app.Popup.CurrentObject;
+                ((DetailView)app.Popup).CreateControls();
+                var list = (CheckedListBoxControl)((PropertyEditor)((DetailView)app.Popup).FindItem("domains")).Control;
+                int index = list.Items.Cast<MemsourceDomain>().ToList().FindIndex(x => x.id == domain.id);
+                Assert.True(list.GetItemChecked(index));
+                list.SetItemChecked(index, false);
+                user.userName = "dora" + app.Mark;
+                user.password = "Start-123";
+                app.Accept();
+
+                Assert.Empty(app.Service.FindUser(vendor.MemsourceId)["domains"]);
             }
         }
     }
