@@ -122,5 +122,33 @@ namespace NorneVio.Tests.Start
                 Directory.Delete(moved, true);
             }
         }
+
+        [Fact]
+        public void AFailedCopyBackIsReportedAndTheProgramGoesOn()
+        {
+            string blocked = Path.Combine(NorneVio.Module.Helpers.Helpers.GetAppPath(), "database");
+            if (Directory.Exists(blocked))
+                Directory.Delete(blocked, true);
+            File.WriteAllText(blocked, string.Empty); // a file where the copy needs the default folder
+            try
+            {
+                using (var db = new LocalDatabase())
+                using (HeadlessApp app = db.Start())
+                {
+                    ButtonEdit edit = Editor(app, "DatabasePath", out Window settings);
+                    ((User)settings.View.CurrentObject).FirstName = "Ola";
+                    app.Answer(System.Windows.Forms.DialogResult.Yes);
+                    app.StopAt(Text("DatabasePathEditorPathSet"));
+                    edit.Properties.Buttons[1].PerformClick();
+
+                    Assert.DoesNotContain(Text("DatabasePathEditorPathSet"), app.Messages);
+                    Assert.Contains(app.Messages, m => m.Contains("baccsdb.sdf"));
+                }
+            }
+            finally
+            {
+                File.Delete(blocked);
+            }
+        }
     }
 }
