@@ -565,5 +565,19 @@ namespace NorneVio.Tests.Documents
                 Assert.All(items, x => Assert.Contains((150m).ToString("n2"), x.Caption));
             }
         }
+
+        [Fact]
+        public void CancellingTheFolderDialogLeavesTheJobFolderNotFixed()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(TranslationJob)).GetObjectByKey<TranslationJob>(Job(app)));
+                var folder = Control<DevExpress.XtraEditors.ButtonEdit>(detail, "Folder");
+
+                folder.PerformClick(folder.Properties.Buttons[0]); // the folder dialog is cancelled
+                Assert.False(((TranslationJob)detail.View.CurrentObject).FolderFixed);
+            }
+        }
     }
 }
