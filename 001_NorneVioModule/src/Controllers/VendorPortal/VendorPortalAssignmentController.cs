@@ -307,10 +307,9 @@ namespace NorneVio.Module.Controllers.VendorPortal
             {
                 IObjectSpace reportObjectSpace = ReportDataProvider.ReportObjectSpaceProvider.CreateObjectSpace(typeof(ReportDataV2Evvavo));
                 ReportDataV2Evvavo rp = (ReportDataV2Evvavo)e.SelectedChoiceActionItem.Data;
-                // The report is found again in a report object space by DisplayName. If several
-                // reports share that name, whichever FindObject returns is shown. If none is found
-                // or the container handle is blank, nothing opens.
-                IReportDataV2 reportData = reportObjectSpace.FindObject<ReportDataV2Evvavo>(CriteriaOperator.Parse("[DisplayName] = ?", rp.DisplayName));
+                // The chosen report is loaded into a report object space. If it is not found or
+                // the container handle is blank, nothing opens.
+                IReportDataV2 reportData = reportObjectSpace.GetObject(rp);
                 if (reportData != null)
                 {
                     string reportContainerHandle = ReportDataProvider.ReportsStorage.GetReportContainerHandle(reportData);
