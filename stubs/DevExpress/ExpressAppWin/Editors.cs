@@ -26,6 +26,7 @@ namespace DevExpress.ExpressApp.Win.Editors
         private Control boundControl;
         private bool isReadingValue;
         private bool isWritingValue;
+        private object valueRead;
         private INotifyPropertyChanged watchedObject;
 
         protected WinPropertyEditor(Type objectType, IModelMemberViewItem model) : base(objectType, model)
@@ -56,16 +57,18 @@ namespace DevExpress.ExpressApp.Win.Editors
                 }
                 // Read again when first shown: a value set without notification after the controls were made
                 // (in a controller's OnViewControlsCreated) shows then.
+                // A value the editor itself put in place while reading is not read again.
                 EventHandler shown = null;
                 shown = (s, e) =>
                 {
                     boundControl.HandleCreated -= shown;
-                    ReadValue();
+                    if (!ReferenceEquals(PropertyValue, valueRead)) ReadValue();
                 };
                 boundControl.HandleCreated += shown;
             }
             WatchCurrentObject();
             ReadValue();
+            valueRead = PropertyValue;
             UpdateControlReadOnly();
         }
 
