@@ -58,6 +58,16 @@ namespace NorneVio.Tests.Dashboards
             grid.CurrentCell = row.Cells[grid.Columns.Cast<DataGridViewColumn>().Single(x => Equals(x.Tag, day)).Index];
         }
 
+        /// <summary>Plans the clicked job over the period given in the "Specified period" popup.</summary>
+        private static void AllocateSpecifiedPeriod(HeadlessApp app, Window planner, DateTime start, DateTime end)
+        {
+            Window popup = app.Execute(planner, "WorkloadPlannerAllocateSpecifiedPeriod");
+            var period = (NorneVio.Module.BusinessObjects.NonPersistent.TimePeriod)popup.View.CurrentObject;
+            period.DateStart = start;
+            period.DateEnd = end;
+            app.Accept();
+        }
+
         private static Dictionary<DateTime, decimal> Schedule(HeadlessApp app, Guid jobId)
         {
             using (IObjectSpace os = app.CreateObjectSpace(typeof(TranslationJob)))
@@ -118,11 +128,7 @@ namespace NorneVio.Tests.Dashboards
                     Assert.DoesNotContain(Monday.AddDays(1), without.Keys);
                     Assert.Equal(2500m, Math.Round(without.Values.Sum(), 2));
 
-                    Window popup = app.Execute(planner, "WorkloadPlannerAllocateSpecifiedPeriod");
-                    var period = (NorneVio.Module.BusinessObjects.NonPersistent.TimePeriod)popup.View.CurrentObject;
-                    period.DateStart = Monday.AddDays(1);
-                    period.DateEnd = Monday.AddDays(2);
-                    app.Accept();
+                    AllocateSpecifiedPeriod(app, planner, Monday.AddDays(1), Monday.AddDays(2));
                     Dictionary<DateTime, decimal> moved = Schedule(app, jobId);
                     Assert.Equal(new[] { Monday.AddDays(1), Monday.AddDays(2) }, moved.Keys.OrderBy(x => x));
                     Assert.Equal(2500m, Math.Round(moved.Values.Sum(), 2));
@@ -143,11 +149,7 @@ namespace NorneVio.Tests.Dashboards
                     Window planner = Planner(app, out control);
                     ClickCell(control, jobId, Monday);
 
-                    Window popup = app.Execute(planner, "WorkloadPlannerAllocateSpecifiedPeriod");
-                    var period = (NorneVio.Module.BusinessObjects.NonPersistent.TimePeriod)popup.View.CurrentObject;
-                    period.DateStart = Monday.AddDays(1);
-                    period.DateEnd = Monday.AddDays(6);
-                    app.Accept();
+                    AllocateSpecifiedPeriod(app, planner, Monday.AddDays(1), Monday.AddDays(6));
 
                     Dictionary<DateTime, decimal> schedule = Schedule(app, jobId);
                     Assert.Equal(new[] { 1, 2, 3, 4, 5 }.Select(x => Monday.AddDays(x)), schedule.Keys.OrderBy(x => x));

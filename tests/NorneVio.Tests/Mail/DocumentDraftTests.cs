@@ -62,6 +62,18 @@ namespace NorneVio.Tests.Mail
             return mail.Attachments.OfType<MimePart>().Select(x => x.FileName).OrderBy(x => x).ToArray();
         }
 
+        /// <summary>Sends the assignment's message to its contractor from the assignment list, with the "Mail test" template.</summary>
+        private static void SendAssignmentMessage(HeadlessApp app, Guid id)
+        {
+            Window list = app.ShowList<TranslationAssignment>();
+            app.Select(list, list.View.ObjectSpace.GetObjectByKey<TranslationAssignment>(id));
+            // The popups are modal, as in the program: the draft opens from the action once both are answered.
+            app.AnswerPopup(w => { app.Select(w, w.View.ObjectSpace.GetObjects<MessageTemplate>().Single(x => x.Name == "Mail test")); app.Accept(w); });
+            app.AnswerPopup(w => app.Accept(w));            // the automatic file selection: PO, translatable and reference files
+            Window draft = app.Execute(list, "AssignmentCreateMessageToContractorAction", "multiple");
+            app.Execute(draft, "MailSenderSendMessage");
+        }
+
         [Fact]
         public void ProjectMessageReachesTheContactWithTheTemplateAndThePickedFile()
         {
@@ -129,13 +141,7 @@ namespace NorneVio.Tests.Mail
                     id = assignment.Id;
                 }
 
-                Window list = app.ShowList<TranslationAssignment>();
-                app.Select(list, list.View.ObjectSpace.GetObjectByKey<TranslationAssignment>(id));
-                // The popups are modal, as in the program: the draft opens from the action once both are answered.
-                app.AnswerPopup(w => { app.Select(w, w.View.ObjectSpace.GetObjects<MessageTemplate>().Single(x => x.Name == "Mail test")); app.Accept(w); });
-                app.AnswerPopup(w => app.Accept(w));            // the automatic file selection: PO, translatable and reference files
-                Window draft = app.Execute(list, "AssignmentCreateMessageToContractorAction", "multiple");
-                app.Execute(draft, "MailSenderSendMessage");
+                SendAssignmentMessage(app, id);
 
                 MimeMessage mail = server.ReceivedFor("lena@translators.example").Single();
                 Assert.Equal("Order User guide", mail.Subject);
@@ -168,12 +174,7 @@ namespace NorneVio.Tests.Mail
                     id = assignment.Id;
                 }
 
-                Window list = app.ShowList<TranslationAssignment>();
-                app.Select(list, list.View.ObjectSpace.GetObjectByKey<TranslationAssignment>(id));
-                app.AnswerPopup(w => { app.Select(w, w.View.ObjectSpace.GetObjects<MessageTemplate>().Single(x => x.Name == "Mail test")); app.Accept(w); });
-                app.AnswerPopup(w => app.Accept(w));
-                Window draft = app.Execute(list, "AssignmentCreateMessageToContractorAction", "multiple");
-                app.Execute(draft, "MailSenderSendMessage");
+                SendAssignmentMessage(app, id);
 
                 // 16:00 in Tokyo (UTC+9) is 12:30 in Kolkata (UTC+5:30).
                 MimeMessage mail = server.ReceivedFor("lena.kolkata@translators.example").Single();

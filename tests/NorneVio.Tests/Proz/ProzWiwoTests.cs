@@ -30,6 +30,15 @@ namespace NorneVio.Tests.Proz
             app.AcceptPopup();
         }
 
+        /// <summary>The job list with the job selected, as the user has it before choosing the WIWO action.</summary>
+        private static TranslationJobController ShowInJobList(ProzTestApp app, IObjectSpace os, TranslationJob job)
+        {
+            ListView jobs = app.CreateListView(os, typeof(TranslationJob), true);
+            var controller = app.Show(new TranslationJobController(), jobs);
+            jobs.CurrentObject = job;
+            return controller;
+        }
+
         [Fact]
         public void AnEntryIsPostedFromAJobAndUpdatedFromItLater()
         {
@@ -46,9 +55,7 @@ namespace NorneVio.Tests.Proz
                 job.LanguageCombination.LanguageTarget = os.CreateObject<Language>();
                 job.LanguageCombination.LanguageTarget.Iso3 = "ger";
                 os.CommitChanges();
-                ListView jobs = app.CreateListView(os, typeof(TranslationJob), true);
-                var controller = app.Show(new TranslationJobController(), jobs);
-                jobs.CurrentObject = job;
+                TranslationJobController controller = ShowInJobList(app, os, job);
 
                 ProzTestApp.Run(controller, "JobAddUpdateWIWOEntry");
                 EditAndAccept(app, x => x.message = "Translating a supply contract");
@@ -89,9 +96,7 @@ namespace NorneVio.Tests.Proz
                 job.LanguageCombination.LanguageTarget = os.CreateObject<Language>();
                 job.LanguageCombination.LanguageTarget.Iso3 = "ger";
                 os.CommitChanges();
-                ListView jobs = app.CreateListView(os, typeof(TranslationJob), true);
-                var controller = app.Show(new TranslationJobController(), jobs);
-                jobs.CurrentObject = job;
+                TranslationJobController controller = ShowInJobList(app, os, job);
 
                 ProzTestApp.Run(controller, "JobAddUpdateWIWOEntry");
                 EditAndAccept(app, x => x.message = "Translating a supply contract");

@@ -42,6 +42,17 @@ namespace NorneVio.Tests.Reports
             detail.Amount = amount;
         }
 
+        /// <summary>The Transactions report for March 2024, with or without the incoming payments.</summary>
+        private static string TransactionsOfMarch(ReportDataV2Evvavo record, bool showPayments)
+        {
+            return Run(record, report =>
+            {
+                report.Parameters["DateStart"].Value = new DateTime(2024, 3, 1);
+                report.Parameters["DateEnd"].Value = new DateTime(2024, 3, 31);
+                report.Parameters["ShowPayments"].Value = showPayments;
+            });
+        }
+
         [Fact]
         public void UnpaidInvoicesListsTheAmountsDuePerCurrency()
         {
@@ -104,12 +115,7 @@ namespace NorneVio.Tests.Reports
                 payment.Notes = "Transfer from Acme";
                 os.CommitChanges();
 
-                string text = Run(record, report =>
-                {
-                    report.Parameters["DateStart"].Value = new DateTime(2024, 3, 1);
-                    report.Parameters["DateEnd"].Value = new DateTime(2024, 3, 31);
-                    report.Parameters["ShowPayments"].Value = showPayments;
-                });
+                string text = TransactionsOfMarch(record, showPayments);
 
                 Assert.Contains("TRANSACTIONS", text);
                 Assert.Contains("From 03/01/2024 to 03/31/2024", text);
@@ -136,12 +142,7 @@ namespace NorneVio.Tests.Reports
                     ReportsTestApp.Invoice(os, acme, eur, null, new DateTime(2024, 3, day), "Translation", 1, 10);
                 os.CommitChanges();
 
-                string text = Run(record, report =>
-                {
-                    report.Parameters["DateStart"].Value = new DateTime(2024, 3, 1);
-                    report.Parameters["DateEnd"].Value = new DateTime(2024, 3, 31);
-                    report.Parameters["ShowPayments"].Value = false;
-                });
+                string text = TransactionsOfMarch(record, false);
 
                 Assert.Contains("Page 2 of 2", text);
                 Assert.Matches(@"Total by EUR:\s+300.00", text);
