@@ -56,7 +56,7 @@ case "${1:-}" in
     start)
         install_missing
         build
-        exe=003_NorneVioWin/bin/Debug/net48/NorneVio.Win.exe
+        exe=NorneVio.Win/bin/Debug/net48/NorneVio.Win.exe
         # The program starts IExplore.exe and explorer.exe by name: their stand-ins hand on to xdg-open.
         export PATH="$PWD/stubs/WindowsShell:$PATH"
         # The outside services the program calls answer from the stand-in host on 127.0.0.1:18080 (App.config).
