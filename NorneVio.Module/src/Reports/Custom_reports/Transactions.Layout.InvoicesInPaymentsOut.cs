@@ -1,6 +1,7 @@
 /*
- * Sets up two invoice sections, each filtered to the range from DateStart to DateEnd, sorted by
- * date and grouped by currency name with subtotals.
+ * Continues the layout with the last Invoices label and data source, the InvoicesIn section and the
+ * PaymentsOut bands with most of their labels. Each data source is filtered to the range from
+ * DateStart to DateEnd, sorted by date and grouped by currency name with subtotals.
  */
 using System.Collections.Generic;
 using System.ComponentModel;

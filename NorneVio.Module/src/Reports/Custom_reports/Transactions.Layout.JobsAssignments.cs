@@ -1,6 +1,7 @@
 /*
- * Lays out the other-expense and translation-job sections: rows within DateStart–DateEnd, sorted
- * by date, grouped by currency name with subtotals.
+ * Continues the layout with the last ExpenseOther labels and data source, the translation-job
+ * section and the Assignments bands with most of their labels: rows within DateStart–DateEnd,
+ * sorted by date, grouped by currency name with subtotals.
  */
 using DevExpress.XtraReports.UI;
 using System.Drawing;
