@@ -382,48 +382,48 @@ namespace NorneVio.Module.Helpers
                 // explicitly when it is created.
                 u.FlatRate = true;
             }
-            // Work types use separate variables wt, wt2, wt3 and wt4 instead of one reused
-            // variable, because wt is needed again much later for the analysis-import settings and
-            // the others feed different user properties.
+            // Work types use separate variables, one per type, instead of one reused variable,
+            // because translationWorkType is needed again much later for the analysis-import
+            // settings and the others feed different user properties.
             var workingTypeCollection = ObjectSpace.GetObjects<WorkingType>();
-            WorkingType wt = workingTypeCollection.FirstOrDefault(x => x.Name == "Translation");
-            if (wt == null)
+            WorkingType translationWorkType = workingTypeCollection.FirstOrDefault(x => x.Name == "Translation");
+            if (translationWorkType == null)
             {
-                wt = ObjectSpace.CreateObject<WorkingType>();
-                wt.Id = Guid.NewGuid();
-                wt.Name = "Translation";
+                translationWorkType = ObjectSpace.CreateObject<WorkingType>();
+                translationWorkType.Id = Guid.NewGuid();
+                translationWorkType.Name = "Translation";
             }
             // Translation fills two user properties at once, and the same instance later goes to
             // AnalysisImportSettings.WorkType, so all three refer to one WorkingType object.
-            user.DefaultWorkType = wt;
-            user.SDLGroupShareWorkTypeTranslation = wt;
-            WorkingType wt2 = workingTypeCollection.FirstOrDefault(x => x.Name == "Proofreading");
-            if (wt2 == null)
+            user.DefaultWorkType = translationWorkType;
+            user.SDLGroupShareWorkTypeTranslation = translationWorkType;
+            WorkingType proofreadingWorkType = workingTypeCollection.FirstOrDefault(x => x.Name == "Proofreading");
+            if (proofreadingWorkType == null)
             {
-                wt2 = ObjectSpace.CreateObject<WorkingType>();
-                wt2.Id = Guid.NewGuid();
-                wt2.Name = "Proofreading";
+                proofreadingWorkType = ObjectSpace.CreateObject<WorkingType>();
+                proofreadingWorkType.Id = Guid.NewGuid();
+                proofreadingWorkType.Name = "Proofreading";
             }
             // Proofreading fills the review slot. Like the other SDLGroupShare assignments, it
             // sits outside the if block, so it applies whether the type was found or created.
-            user.SDLGroupShareWorkTypeReview = wt2;
+            user.SDLGroupShareWorkTypeReview = proofreadingWorkType;
             // DTP is made to exist but is not assigned to any user property in this method.
-            WorkingType wt3 = workingTypeCollection.FirstOrDefault(x => x.Name == "DTP");
-            if (wt3 == null)
+            WorkingType dtpWorkType = workingTypeCollection.FirstOrDefault(x => x.Name == "DTP");
+            if (dtpWorkType == null)
             {
-                wt3 = ObjectSpace.CreateObject<WorkingType>();
-                wt3.Id = Guid.NewGuid();
-                wt3.Name = "DTP";
+                dtpWorkType = ObjectSpace.CreateObject<WorkingType>();
+                dtpWorkType.Id = Guid.NewGuid();
+                dtpWorkType.Name = "DTP";
             }
-            WorkingType wt4 = workingTypeCollection.FirstOrDefault(x => x.Name == "Editing");
-            if (wt4 == null)
+            WorkingType editingWorkType = workingTypeCollection.FirstOrDefault(x => x.Name == "Editing");
+            if (editingWorkType == null)
             {
-                wt4 = ObjectSpace.CreateObject<WorkingType>();
-                wt4.Id = Guid.NewGuid();
-                wt4.Name = "Editing";
+                editingWorkType = ObjectSpace.CreateObject<WorkingType>();
+                editingWorkType.Id = Guid.NewGuid();
+                editingWorkType.Name = "Editing";
             }
             // Editing fills the finalization slot, again set even when Editing already existed.
-            user.SDLGroupShareWorkTypeFinalization = wt4;
+            user.SDLGroupShareWorkTypeFinalization = editingWorkType;
             //default languages
             CreateLanguageIfNotExist(ObjectSpace, "Afar", "aa", Flags.Djibouti);
             // Calls with no third argument, like this one, pass no flag; many of the less common
@@ -763,9 +763,9 @@ namespace NorneVio.Module.Helpers
             CreateLanguageIfNotExist(ObjectSpace, "Zou", "zom");
             CreateLanguageIfNotExist(ObjectSpace, "Zulu", "zu");
             //default countries
-            Region defRegion = PredefinedData.GetRegionEU(ObjectSpace);
+            Region euRegion = PredefinedData.GetRegionEU(ObjectSpace);
             // Each country call passes a display name and an uppercase two-letter code in ISO
-            // 3166-1 alpha-2 form. Where a third argument is present, it is defRegion, fetched
+            // 3166-1 alpha-2 form. Where a third argument is present, it is euRegion, fetched
             // once from PredefinedData.GetRegionEU just before this list.
             CreateCountryIfNotExist(ObjectSpace, "Afghanistan", "AF");
             CreateCountryIfNotExist(ObjectSpace, "Aland Islands", "AX");
@@ -781,16 +781,16 @@ namespace NorneVio.Module.Helpers
             CreateCountryIfNotExist(ObjectSpace, "Armenia", "AM");
             CreateCountryIfNotExist(ObjectSpace, "Aruba", "AW");
             CreateCountryIfNotExist(ObjectSpace, "Australia", "AU");
-            // Austria is the first of 28 countries given defRegion; every other country call
+            // Austria is the first of 28 countries given euRegion; every other country call
             // leaves out the region argument.
-            CreateCountryIfNotExist(ObjectSpace, "Austria", "AT", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Austria", "AT", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Azerbaijan", "AZ");
             CreateCountryIfNotExist(ObjectSpace, "Bahamas", "BS");
             CreateCountryIfNotExist(ObjectSpace, "Bahrain", "BH");
             CreateCountryIfNotExist(ObjectSpace, "Bangladesh", "BD");
             CreateCountryIfNotExist(ObjectSpace, "Barbados", "BB");
             CreateCountryIfNotExist(ObjectSpace, "Belarus", "BY");
-            CreateCountryIfNotExist(ObjectSpace, "Belgium", "BE", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Belgium", "BE", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Belize", "BZ");
             CreateCountryIfNotExist(ObjectSpace, "Benin", "BJ");
             CreateCountryIfNotExist(ObjectSpace, "Bermuda", "BM");
@@ -803,7 +803,7 @@ namespace NorneVio.Module.Helpers
             CreateCountryIfNotExist(ObjectSpace, "British Virgin Islands", "VG");
             CreateCountryIfNotExist(ObjectSpace, "British Indian Ocean Territory", "IO");
             CreateCountryIfNotExist(ObjectSpace, "Brunei Darussalam", "BN");
-            CreateCountryIfNotExist(ObjectSpace, "Bulgaria", "BG", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Bulgaria", "BG", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Burkina Faso", "BF");
             CreateCountryIfNotExist(ObjectSpace, "Burundi", "BI");
             CreateCountryIfNotExist(ObjectSpace, "Cambodia", "KH");
@@ -826,11 +826,11 @@ namespace NorneVio.Module.Helpers
             CreateCountryIfNotExist(ObjectSpace, "Cook Islands", "CK");
             CreateCountryIfNotExist(ObjectSpace, "Costa Rica", "CR");
             CreateCountryIfNotExist(ObjectSpace, "Côte d'Ivoire", "CI");
-            CreateCountryIfNotExist(ObjectSpace, "Croatia", "HR", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Croatia", "HR", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Cuba", "CU");
-            CreateCountryIfNotExist(ObjectSpace, "Cyprus", "CY", defRegion);
-            CreateCountryIfNotExist(ObjectSpace, "Czech Republic", "CZ", defRegion);
-            CreateCountryIfNotExist(ObjectSpace, "Denmark", "DK", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Cyprus", "CY", euRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Czech Republic", "CZ", euRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Denmark", "DK", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Djibouti", "DJ");
             CreateCountryIfNotExist(ObjectSpace, "Dominica", "DM");
             CreateCountryIfNotExist(ObjectSpace, "Dominican Republic", "DO");
@@ -839,23 +839,23 @@ namespace NorneVio.Module.Helpers
             CreateCountryIfNotExist(ObjectSpace, "El Salvador", "SV");
             CreateCountryIfNotExist(ObjectSpace, "Equatorial Guinea", "GQ");
             CreateCountryIfNotExist(ObjectSpace, "Eritrea", "ER");
-            CreateCountryIfNotExist(ObjectSpace, "Estonia", "EE", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Estonia", "EE", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Ethiopia", "ET");
             CreateCountryIfNotExist(ObjectSpace, "Falkland Islands (Malvinas)", "FK");
             CreateCountryIfNotExist(ObjectSpace, "Faroe Islands", "FO");
             CreateCountryIfNotExist(ObjectSpace, "Fiji", "FJ");
-            CreateCountryIfNotExist(ObjectSpace, "Finland", "FI", defRegion);
-            CreateCountryIfNotExist(ObjectSpace, "France", "FR", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Finland", "FI", euRegion);
+            CreateCountryIfNotExist(ObjectSpace, "France", "FR", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "French Guiana", "GF");
             CreateCountryIfNotExist(ObjectSpace, "French Polynesia", "PF");
             CreateCountryIfNotExist(ObjectSpace, "French Southern Territories", "TF");
             CreateCountryIfNotExist(ObjectSpace, "Gabon", "GA");
             CreateCountryIfNotExist(ObjectSpace, "Gambia", "GM");
             CreateCountryIfNotExist(ObjectSpace, "Georgia", "GE");
-            CreateCountryIfNotExist(ObjectSpace, "Germany", "DE", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Germany", "DE", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Ghana", "GH");
             CreateCountryIfNotExist(ObjectSpace, "Gibraltar", "GI");
-            CreateCountryIfNotExist(ObjectSpace, "Greece", "GR", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Greece", "GR", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Greenland", "GL");
             CreateCountryIfNotExist(ObjectSpace, "Grenada", "GD");
             CreateCountryIfNotExist(ObjectSpace, "Guadeloupe", "GP");
@@ -869,16 +869,16 @@ namespace NorneVio.Module.Helpers
             CreateCountryIfNotExist(ObjectSpace, "Heard and Mcdonald Islands", "HM");
             CreateCountryIfNotExist(ObjectSpace, "Holy See\u00A0(Vatican City State)", "VA");
             CreateCountryIfNotExist(ObjectSpace, "Honduras", "HN");
-            CreateCountryIfNotExist(ObjectSpace, "Hungary", "HU", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Hungary", "HU", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Iceland", "IS");
             CreateCountryIfNotExist(ObjectSpace, "India", "IN");
             CreateCountryIfNotExist(ObjectSpace, "Indonesia", "ID");
             CreateCountryIfNotExist(ObjectSpace, "Iran, Islamic Republic of", "IR");
             CreateCountryIfNotExist(ObjectSpace, "Iraq", "IQ");
-            CreateCountryIfNotExist(ObjectSpace, "Ireland", "IE", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Ireland", "IE", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Isle of Man", "IM");
             CreateCountryIfNotExist(ObjectSpace, "Israel", "IL");
-            CreateCountryIfNotExist(ObjectSpace, "Italy", "IT", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Italy", "IT", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Jamaica", "JM");
             CreateCountryIfNotExist(ObjectSpace, "Japan", "JP");
             CreateCountryIfNotExist(ObjectSpace, "Jersey", "JE");
@@ -894,21 +894,21 @@ namespace NorneVio.Module.Helpers
             CreateCountryIfNotExist(ObjectSpace, "Kuwait", "KW");
             CreateCountryIfNotExist(ObjectSpace, "Kyrgyzstan", "KG");
             CreateCountryIfNotExist(ObjectSpace, "Lao PDR", "LA");
-            CreateCountryIfNotExist(ObjectSpace, "Latvia", "LV", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Latvia", "LV", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Lebanon", "LB");
             CreateCountryIfNotExist(ObjectSpace, "Lesotho", "LS");
             CreateCountryIfNotExist(ObjectSpace, "Liberia", "LR");
             CreateCountryIfNotExist(ObjectSpace, "Libya", "LY");
             CreateCountryIfNotExist(ObjectSpace, "Liechtenstein", "LI");
-            CreateCountryIfNotExist(ObjectSpace, "Lithuania", "LT", defRegion);
-            CreateCountryIfNotExist(ObjectSpace, "Luxembourg", "LU", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Lithuania", "LT", euRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Luxembourg", "LU", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Macedonia, Republic of", "MK");
             CreateCountryIfNotExist(ObjectSpace, "Madagascar", "MG");
             CreateCountryIfNotExist(ObjectSpace, "Malawi", "MW");
             CreateCountryIfNotExist(ObjectSpace, "Malaysia", "MY");
             CreateCountryIfNotExist(ObjectSpace, "Maldives", "MV");
             CreateCountryIfNotExist(ObjectSpace, "Mali", "ML");
-            CreateCountryIfNotExist(ObjectSpace, "Malta", "MT", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Malta", "MT", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Marshall Islands", "MH");
             CreateCountryIfNotExist(ObjectSpace, "Martinique", "MQ");
             CreateCountryIfNotExist(ObjectSpace, "Mauritania", "MR");
@@ -927,7 +927,7 @@ namespace NorneVio.Module.Helpers
             CreateCountryIfNotExist(ObjectSpace, "Namibia", "NA");
             CreateCountryIfNotExist(ObjectSpace, "Nauru", "NR");
             CreateCountryIfNotExist(ObjectSpace, "Nepal", "NP");
-            CreateCountryIfNotExist(ObjectSpace, "Netherlands", "NL", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Netherlands", "NL", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Netherlands Antilles", "AN");
             CreateCountryIfNotExist(ObjectSpace, "New Caledonia", "NC");
             CreateCountryIfNotExist(ObjectSpace, "New Zealand", "NZ");
@@ -948,12 +948,12 @@ namespace NorneVio.Module.Helpers
             CreateCountryIfNotExist(ObjectSpace, "Peru", "PE");
             CreateCountryIfNotExist(ObjectSpace, "Philippines", "PH");
             CreateCountryIfNotExist(ObjectSpace, "Pitcairn", "PN");
-            CreateCountryIfNotExist(ObjectSpace, "Poland", "PL", defRegion);
-            CreateCountryIfNotExist(ObjectSpace, "Portugal", "PT", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Poland", "PL", euRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Portugal", "PT", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Puerto Rico", "PR");
             CreateCountryIfNotExist(ObjectSpace, "Qatar", "QA");
             CreateCountryIfNotExist(ObjectSpace, "Reunion", "RE");
-            CreateCountryIfNotExist(ObjectSpace, "Romania", "RO", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Romania", "RO", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Russian Federation", "RU");
             CreateCountryIfNotExist(ObjectSpace, "Rwanda", "RW");
             CreateCountryIfNotExist(ObjectSpace, "Saint-Barthélemy", "BL");
@@ -972,20 +972,20 @@ namespace NorneVio.Module.Helpers
             CreateCountryIfNotExist(ObjectSpace, "Seychelles", "SC");
             CreateCountryIfNotExist(ObjectSpace, "Sierra Leone", "SL");
             CreateCountryIfNotExist(ObjectSpace, "Singapore", "SG");
-            CreateCountryIfNotExist(ObjectSpace, "Slovakia", "SK", defRegion);
-            CreateCountryIfNotExist(ObjectSpace, "Slovenia", "SI", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Slovakia", "SK", euRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Slovenia", "SI", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Solomon Islands", "SB");
             CreateCountryIfNotExist(ObjectSpace, "Somalia", "SO");
             CreateCountryIfNotExist(ObjectSpace, "South Africa", "ZA");
             CreateCountryIfNotExist(ObjectSpace, "South Georgia and the South Sandwich Islands", "GS");
             CreateCountryIfNotExist(ObjectSpace, "South Sudan", "SS");
-            CreateCountryIfNotExist(ObjectSpace, "Spain", "ES", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Spain", "ES", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Sri Lanka", "LK");
             CreateCountryIfNotExist(ObjectSpace, "Sudan", "SD");
             CreateCountryIfNotExist(ObjectSpace, "Suriname", "SR");
             CreateCountryIfNotExist(ObjectSpace, "Svalbard and Jan Mayen Islands", "SJ");
             CreateCountryIfNotExist(ObjectSpace, "Swaziland", "SZ");
-            CreateCountryIfNotExist(ObjectSpace, "Sweden", "SE", defRegion);
+            CreateCountryIfNotExist(ObjectSpace, "Sweden", "SE", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "Switzerland", "CH");
             CreateCountryIfNotExist(ObjectSpace, "Syrian Arab Republic\u00A0(Syria)", "SY");
             CreateCountryIfNotExist(ObjectSpace, "Taiwan, Republic of China", "TW");
@@ -1005,8 +1005,8 @@ namespace NorneVio.Module.Helpers
             CreateCountryIfNotExist(ObjectSpace, "Uganda", "UG");
             CreateCountryIfNotExist(ObjectSpace, "Ukraine", "UA");
             CreateCountryIfNotExist(ObjectSpace, "United Arab Emirates", "AE");
-            // United Kingdom is the last of the 28 countries given defRegion.
-            CreateCountryIfNotExist(ObjectSpace, "United Kingdom", "GB", defRegion);
+            // United Kingdom is the last of the 28 countries given euRegion.
+            CreateCountryIfNotExist(ObjectSpace, "United Kingdom", "GB", euRegion);
             CreateCountryIfNotExist(ObjectSpace, "United States of America", "US");
             CreateCountryIfNotExist(ObjectSpace, "US Minor Outlying Islands", "UM");
             CreateCountryIfNotExist(ObjectSpace, "Uruguay", "UY");
@@ -1031,9 +1031,9 @@ namespace NorneVio.Module.Helpers
             // default to the newest one.
             ais.Name = "Default";
             ais.UnitType = UnitType.Words;
-            // wt is the Translation work type resolved earlier, so these settings, the user's
-            // DefaultWorkType and the SDLGroupShare translation slot all share one instance.
-            ais.WorkType = wt;
+            // translationWorkType is the Translation work type resolved earlier, so these settings, the
+            // user's DefaultWorkType and the SDLGroupShare translation slot all share one instance.
+            ais.WorkType = translationWorkType;
             user.DefaultAnalysisImportSettings = ais;
             // Both defaults are set to null explicitly, so any value the user had before this call
             // is cleared.
