@@ -74,20 +74,20 @@ namespace NorneVio.Module.Helpers
             //payment
             if (templates.FirstOrDefault(x => x.Name == "Payment reminder") == null)
             {
-                var mlogin = ObjectSpace.CreateObject<BusinessObjects.Other.MessageTemplate>();
-                mlogin.Name = "Payment reminder";
-                mlogin.Subject = "Payment reminder for invoice {InvoiceNumber}";
-                mlogin.DefaultTargetMessagetype = MessageType.Payment;
-                mlogin.Text = DefaultMessageTemplates.PaymentReminder;
+                var paymentReminderMessage = ObjectSpace.CreateObject<BusinessObjects.Other.MessageTemplate>();
+                paymentReminderMessage.Name = "Payment reminder";
+                paymentReminderMessage.Subject = "Payment reminder for invoice {InvoiceNumber}";
+                paymentReminderMessage.DefaultTargetMessagetype = MessageType.Payment;
+                paymentReminderMessage.Text = DefaultMessageTemplates.PaymentReminder;
             }
             //quote
             if (templates.FirstOrDefault(x => x.Name == "Quote") == null)
             {
-                var invoicemessage = ObjectSpace.CreateObject<BusinessObjects.Other.MessageTemplate>();
-                invoicemessage.Name = "Quote";
-                invoicemessage.Subject = "New quotation for translation in {JobLanguagePair} language pair";
-                invoicemessage.DefaultTargetMessagetype = MessageType.Quote;
-                invoicemessage.Text = DefaultMessageTemplates.Quote;
+                var quoteMessage = ObjectSpace.CreateObject<BusinessObjects.Other.MessageTemplate>();
+                quoteMessage.Name = "Quote";
+                quoteMessage.Subject = "New quotation for translation in {JobLanguagePair} language pair";
+                quoteMessage.DefaultTargetMessagetype = MessageType.Quote;
+                quoteMessage.Text = DefaultMessageTemplates.Quote;
             }
 
         }
@@ -253,7 +253,7 @@ namespace NorneVio.Module.Helpers
             }
 
             var currencies = new XPQuery<Currency>(session);
-            var currcyrates = new XPQuery<CurrencyRate>(session);
+            var currencyRates = new XPQuery<CurrencyRate>(session);
             var user = new XPQuery<User>(session).FirstOrDefault();
 
             // The method returns 1 when the user has no currency or when the requested currency is
@@ -280,7 +280,7 @@ namespace NorneVio.Module.Helpers
 
             // Filtering on the date and then sorting newest first selects the most recent rate on
             // or before the date for that currency. If no such rate exists, the rate is 1.
-            var result = currcyrates.Where(o => o.Date <= date).OrderByDescending(c => c.Date)
+            var result = currencyRates.Where(o => o.Date <= date).OrderByDescending(c => c.Date)
                 .FirstOrDefault(p => p.Currency.Id == currency);
 
             if (result != null)
@@ -298,7 +298,7 @@ namespace NorneVio.Module.Helpers
         public static decimal GetCurrencyRateById(IObjectSpace os, DateTime date, Guid? currency)
         {
             var currencies = os.GetObjects<Currency>();
-            var currcyrates = os.GetObjects<CurrencyRate>();
+            var currencyRates = os.GetObjects<CurrencyRate>();
             var user = os.GetObjects<User>().FirstOrDefault();
 
             if (user != null)
@@ -321,7 +321,7 @@ namespace NorneVio.Module.Helpers
 
             // This query runs in memory over the loaded list, so the null check keeps
             // p.Currency.Id from throwing a NullReferenceException.
-            var result = currcyrates.Where(o => o.Date <= date && o.Currency != null).OrderByDescending(c => c.Date)
+            var result = currencyRates.Where(o => o.Date <= date && o.Currency != null).OrderByDescending(c => c.Date)
                 .FirstOrDefault(p => p.Currency.Id == currency);
 
             if (result != null)
@@ -340,8 +340,8 @@ namespace NorneVio.Module.Helpers
         /// </summary>
         public static decimal CurrencyCast(Session session, DateTime date, decimal amount, Guid? currencySource, Guid? currencyTarget)
         {
-            decimal currencysource = 1;
-            decimal currencytarget = 1;
+            decimal sourceRate = 1;
+            decimal targetRate = 1;
 
             var user = new XPQuery<User>(session).FirstOrDefault();
             if (user == null || user.Currency == null)
@@ -349,22 +349,22 @@ namespace NorneVio.Module.Helpers
                 return amount;
             }
 
-            var ucurrency = user.Currency;
+            var userCurrency = user.Currency;
             // A null source id never equals the user currency id, so it goes to the lookup, which
             // returns 1 for it.
-            if (currencySource != ucurrency.Id)
+            if (currencySource != userCurrency.Id)
             {
-                currencysource = GetCurrencyRateById(session, date, currencySource);
+                sourceRate = GetCurrencyRateById(session, date, currencySource);
             }
 
-            if (currencyTarget != ucurrency.Id)
+            if (currencyTarget != userCurrency.Id)
             {
-                currencytarget = GetCurrencyRateById(session, date, currencyTarget);
+                targetRate = GetCurrencyRateById(session, date, currencyTarget);
             }
 
             // A zero target rate returns 1 instead of dividing by zero. The result is rounded to 2
             // places with midpoints away from zero, so 2.345 becomes 2.35.
-            return currencytarget == 0 ? 1 : Math.Round((amount * currencysource) / currencytarget, 2, MidpointRounding.AwayFromZero);
+            return targetRate == 0 ? 1 : Math.Round((amount * sourceRate) / targetRate, 2, MidpointRounding.AwayFromZero);
         }
 
         /// <summary>
@@ -373,8 +373,8 @@ namespace NorneVio.Module.Helpers
         /// </summary>
         public static decimal CurrencyCast(IObjectSpace os, DateTime date, decimal amount, Guid? currencySource, Guid? currencyTarget)
         {
-            decimal currencysource = 1;
-            decimal currencytarget = 1;
+            decimal sourceRate = 1;
+            decimal targetRate = 1;
 
             var user = os.GetObjects<User>().FirstOrDefault();
             if (user?.Currency == null)
@@ -382,18 +382,18 @@ namespace NorneVio.Module.Helpers
                 return amount;
             }
 
-            var ucurrency = user.Currency;
-            if (currencySource != ucurrency.Id)
+            var userCurrency = user.Currency;
+            if (currencySource != userCurrency.Id)
             {
-                currencysource = GetCurrencyRateById(os, date, currencySource);
+                sourceRate = GetCurrencyRateById(os, date, currencySource);
             }
 
-            if (currencyTarget != ucurrency.Id)
+            if (currencyTarget != userCurrency.Id)
             {
-                currencytarget = GetCurrencyRateById(os, date, currencyTarget);
+                targetRate = GetCurrencyRateById(os, date, currencyTarget);
             }
 
-            return currencytarget == 0 ? 1 : Math.Round((amount * currencysource) / currencytarget, 2, MidpointRounding.AwayFromZero);
+            return targetRate == 0 ? 1 : Math.Round((amount * sourceRate) / targetRate, 2, MidpointRounding.AwayFromZero);
         }
     }
 }
