@@ -319,22 +319,22 @@ namespace NorneVio.Module.Helpers
             {
                 // The user fields and the version are read when the task runs, not when the
                 // exception happened.
-                var emailSubject = SessionParametersUser.FirstName + " " + SessionParametersUser.LastName;
+                var userName = SessionParametersUser.FirstName + " " + SessionParametersUser.LastName;
                 var emailFrom = SessionParametersUser.Email;
                 var version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
                 // The header line holds the user's name, email and the executing assembly's
                 // version, followed by any additional info between separator lines.
-                var emailSubjectAndSender = emailSubject + " - " + emailFrom + " (version " + version + ")";
-                emailSubjectAndSender += NewLine;
+                var reportHeader = userName + " - " + emailFrom + " (version " + version + ")";
+                reportHeader += NewLine;
 
                 if (!IsNullOrWhiteSpace(additionalInfo))
                 {
-                    emailSubjectAndSender += "----------------------" + NewLine + "Additional info:" + NewLine +
+                    reportHeader += "----------------------" + NewLine + "Additional info:" + NewLine +
                                  additionalInfo + "----------------------";
                 }
 
-                var emailBody = emailSubjectAndSender;
+                var emailBody = reportHeader;
                 emailBody += e.Message + NewLine;
                 emailBody += e.StackTrace;
 
@@ -544,11 +544,11 @@ namespace NorneVio.Module.Helpers
 
                 if (sourceObject is TranslationProject)
                 {
-                    var job = (TranslationProject) sourceObject;
-                    FuzzyTypeKit fuzzyScheme = job.FuzzyScheme;
-                    if (fuzzyScheme == null && job.Customer != null)
-                        fuzzyScheme = job.Customer.DefaultFuzzyTypeSet;
-                    if (fuzzyScheme == null && job.User != null) fuzzyScheme = job.User.DefaultFuzzyTypeSet;
+                    var project = (TranslationProject) sourceObject;
+                    FuzzyTypeKit fuzzyScheme = project.FuzzyScheme;
+                    if (fuzzyScheme == null && project.Customer != null)
+                        fuzzyScheme = project.Customer.DefaultFuzzyTypeSet;
+                    if (fuzzyScheme == null && project.User != null) fuzzyScheme = project.User.DefaultFuzzyTypeSet;
                     return fuzzyScheme;
                 }
             }
@@ -609,11 +609,11 @@ namespace NorneVio.Module.Helpers
 
                 if (sourceObject is TranslationProject)
                 {
-                    var job = (TranslationProject) sourceObject;
-                    var analysisImportSettings = job.AnalysisImportSettings;
-                    if (analysisImportSettings == null && job.Customer != null)
-                        analysisImportSettings = job.Customer.DefaultAnalysisImportSettings;
-                    if (analysisImportSettings == null && job.User != null) analysisImportSettings = job.User.DefaultAnalysisImportSettings;
+                    var project = (TranslationProject) sourceObject;
+                    var analysisImportSettings = project.AnalysisImportSettings;
+                    if (analysisImportSettings == null && project.Customer != null)
+                        analysisImportSettings = project.Customer.DefaultAnalysisImportSettings;
+                    if (analysisImportSettings == null && project.User != null) analysisImportSettings = project.User.DefaultAnalysisImportSettings;
                     return analysisImportSettings;
                 }
             }
