@@ -39,8 +39,7 @@ namespace NorneVio.Module.Helpers {
         public static string GetAppPath() {
             // The AppDomain base directory is normally the folder holding the executable, and it
             // usually ends with a path separator.
-            var appPath = AppDomain.CurrentDomain.BaseDirectory;
-            return appPath;
+            return AppDomain.CurrentDomain.BaseDirectory;
         }
 
         /// <summary>
