@@ -322,8 +322,8 @@ namespace NorneVio.Module.Helpers {
         public static string GetUserBaseCurrencyName(IObjectSpace os) {
             // This reads the first User only. It returns an empty string when there is no user or
             // no currency is set.
-            var xpoSessionUser = os.GetObjects<User>().FirstOrDefault();
-            if (xpoSessionUser != null && xpoSessionUser.Currency != null) return xpoSessionUser.Currency.Name;
+            var user = os.GetObjects<User>().FirstOrDefault();
+            if (user != null && user.Currency != null) return user.Currency.Name;
             return "";
         }
 
