@@ -1406,9 +1406,9 @@ namespace NorneVio.Module.Helpers.ExportImport
                     {
                         foreach (var targetLanguage in dto.TargetLanguages)
                         {
-                            var tList = languages.FirstOrDefault(x => x.Id == targetLanguage);
-                            if (tList != null)
-                                entity.TargetLanguageCollection.Add(tList);
+                            var language = languages.FirstOrDefault(x => x.Id == targetLanguage);
+                            if (language != null)
+                                entity.TargetLanguageCollection.Add(language);
                         }
                     }
 
