@@ -647,15 +647,15 @@ namespace NorneVio.Module.Helpers.Memsource
             request.AddFile("file", job.FileContents, job.FileName);
             IRestResponse response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.Created || response.StatusCode == HttpStatusCode.OK) {
-                var jskon = JsonConvert.DeserializeObject<JObject>(response.Content);
+                var json = JsonConvert.DeserializeObject<JObject>(response.Content);
                 // Each element of jobParts yields one pair of uid and targetLang. A reply without
                 // jobParts, or with an empty array, falls through to the null return.
-                if (jskon.ContainsKey("jobParts")) {
-                    var jobParts = (JArray)jskon["jobParts"];
+                if (json.ContainsKey("jobParts")) {
+                    var jobParts = (JArray)json["jobParts"];
                     if (jobParts.Any()) {
                         var output = new List<KeyValuePair<string, string>>();
-                        foreach (var job1 in jobParts) {
-                            output.Add(new KeyValuePair<string, string>(job1["uid"].ToString(), job1["targetLang"].ToString()));
+                        foreach (var jobPart in jobParts) {
+                            output.Add(new KeyValuePair<string, string>(jobPart["uid"].ToString(), jobPart["targetLang"].ToString()));
                         }
                         return output;
                     }
@@ -666,8 +666,8 @@ namespace NorneVio.Module.Helpers.Memsource
                     // On a failed status the body is parsed for errorDescription. If the body is
                     // not JSON or lacks that field, the exception is swallowed and null is
                     // returned.
-                    var jskon = JsonConvert.DeserializeObject<JObject>(response.Content);
-                    return new KeyValuePair<string, string>("error", jskon["errorDescription"].ToString());
+                    var json = JsonConvert.DeserializeObject<JObject>(response.Content);
+                    return new KeyValuePair<string, string>("error", json["errorDescription"].ToString());
                 } catch { return null; }
             }
 
@@ -1502,11 +1502,11 @@ namespace NorneVio.Module.Helpers.Memsource
             request.AddParameter("project", project.MemsourceId);
             IRestResponse response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.Created || response.StatusCode == HttpStatusCode.OK) {
-                var jskon = JsonConvert.DeserializeObject<JObject>(response.Content);
+                var json = JsonConvert.DeserializeObject<JObject>(response.Content);
                 // Only the relevant array is read. A reply without it, an empty array or a failed
                 // status all return null rather than an empty list.
-                if (jskon.ContainsKey("relevant")) {
-                    var relevantArr = (JArray)jskon["relevant"];
+                if (json.ContainsKey("relevant")) {
+                    var relevantArr = (JArray)json["relevant"];
                     if (relevantArr.Any()) {
                         return relevantArr.ToObject<List<MemsourceTranslationMemory>>();
                     }
