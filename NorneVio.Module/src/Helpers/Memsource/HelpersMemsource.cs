@@ -240,9 +240,9 @@ namespace NorneVio.Module.Helpers.Memsource
                     };
                     // The content list of the domain page wrapper becomes the result. A failed
                     // status or a null wrapper leaves the empty list.
-                    var clientList = JsonConvert.DeserializeObject<MemsourceDomainList>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
-                    if (clientList != null) {
-                        result = clientList.content;
+                    var domainList = JsonConvert.DeserializeObject<MemsourceDomainList>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
+                    if (domainList != null) {
+                        result = domainList.content;
                     }
                 }
             }
@@ -274,9 +274,9 @@ namespace NorneVio.Module.Helpers.Memsource
                         NullValueHandling = NullValueHandling.Ignore,
                         MissingMemberHandling = MissingMemberHandling.Ignore
                     };
-                    var clientList = JsonConvert.DeserializeObject<MemsourceSubDomainList>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
-                    if (clientList != null) {
-                        result = clientList.content;
+                    var subDomainList = JsonConvert.DeserializeObject<MemsourceSubDomainList>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
+                    if (subDomainList != null) {
+                        result = subDomainList.content;
                     }
                 }
             }
@@ -554,9 +554,9 @@ namespace NorneVio.Module.Helpers.Memsource
                     };
                     // Returns the single job from the reply, or null on any failed status or empty
                     // reply.
-                    var jobList = JsonConvert.DeserializeObject<MemsourceJob>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
-                    if (jobList != null) {
-                        return jobList;
+                    var job = JsonConvert.DeserializeObject<MemsourceJob>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
+                    if (job != null) {
+                        return job;
                     }
                 }
             }
@@ -585,9 +585,9 @@ namespace NorneVio.Module.Helpers.Memsource
                         NullValueHandling = NullValueHandling.Ignore,
                         MissingMemberHandling = MissingMemberHandling.Ignore
                     };
-                    var jobList = JsonConvert.DeserializeObject<MemsourceJob>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
-                    if (jobList != null) {
-                        return jobList;
+                    var job = JsonConvert.DeserializeObject<MemsourceJob>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
+                    if (job != null) {
+                        return job;
                     }
                 }
             }
@@ -724,9 +724,9 @@ namespace NorneVio.Module.Helpers.Memsource
                         // The reply is read as a JSON array, and only its first element is
                         // returned, as a raw JToken the caller reads fields from. An empty array
                         // returns null.
-                        var jobList = JsonConvert.DeserializeObject<JArray>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
-                        if (jobList != null && jobList.Any()) {
-                            return jobList[0];
+                        var segmentCounts = JsonConvert.DeserializeObject<JArray>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
+                        if (segmentCounts != null && segmentCounts.Any()) {
+                            return segmentCounts[0];
                         }
                     }
                 }
@@ -958,9 +958,9 @@ namespace NorneVio.Module.Helpers.Memsource
                     };
                     // Each analysis in the page carries per-language parts, which
                     // ProcessAnalysisAllLanguages turns into quoting rows.
-                    var jobList = JsonConvert.DeserializeObject<MemsourceAnalysisList>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
-                    if (jobList != null) {
-                        result = jobList.content;
+                    var analysisList = JsonConvert.DeserializeObject<MemsourceAnalysisList>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
+                    if (analysisList != null) {
+                        result = analysisList.content;
                     }
                 }
             }
@@ -1707,10 +1707,10 @@ namespace NorneVio.Module.Helpers.Memsource
 
                 //readonly
                 JArray readJsonArray = new JArray();
-                foreach (var tm in tbs.Where(x => x.termBase != null)) {
-                    if (tm.readMode) {
+                foreach (var tb in tbs.Where(x => x.termBase != null)) {
+                    if (tb.readMode) {
                         var json = new JObject();
-                        json.Add("id", tm.termBase.id);
+                        json.Add("id", tb.termBase.id);
                         readJsonArray.Add(json);
                     }
                 }
@@ -1759,9 +1759,9 @@ namespace NorneVio.Module.Helpers.Memsource
                     };
                     // The content list of the user page is returned; a failed status leaves the
                     // empty list.
-                    var clientList = JsonConvert.DeserializeObject<MemsourceUserList>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
-                    if (clientList != null) {
-                        result = clientList.content;
+                    var userList = JsonConvert.DeserializeObject<MemsourceUserList>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
+                    if (userList != null) {
+                        result = userList.content;
                     }
                 }
             }
@@ -1790,9 +1790,9 @@ namespace NorneVio.Module.Helpers.Memsource
                         NullValueHandling = NullValueHandling.Ignore,
                         MissingMemberHandling = MissingMemberHandling.Ignore
                     };
-                    var clientList = JsonConvert.DeserializeObject<MemsourceUser>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
-                    if (clientList != null) {
-                        return clientList;
+                    var user = JsonConvert.DeserializeObject<MemsourceUser>(res.Content.ReadAsStringAsync().Result, jsonSerializerSettings);
+                    if (user != null) {
+                        return user;
                     }
                 }
             }
