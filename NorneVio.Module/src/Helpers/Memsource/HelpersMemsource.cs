@@ -1402,33 +1402,33 @@ namespace NorneVio.Module.Helpers.Memsource
                     return;
                 }
 
-                var memsource2 = (MemsourceProject)view.CurrentObject;
+                var editedProject = (MemsourceProject)view.CurrentObject;
                 // The post object carries only ids for client, domain and subdomain, each wrapped
                 // in MemsourceReferenceId, not the full objects shown in the form.
                 var postMemsource = new MemsourceProjectPost();
-                if (memsource2.client != null) {
-                    postMemsource.client = new MemsourceReferenceId() { id = memsource2.client.id };
+                if (editedProject.client != null) {
+                    postMemsource.client = new MemsourceReferenceId() { id = editedProject.client.id };
                 }
 
-                postMemsource.dateDue = memsource2.dateDue;
-                if (memsource2.domain != null) {
-                    postMemsource.domain = new MemsourceReferenceId() { id = memsource2.domain.id };
+                postMemsource.dateDue = editedProject.dateDue;
+                if (editedProject.domain != null) {
+                    postMemsource.domain = new MemsourceReferenceId() { id = editedProject.domain.id };
                 }
-                if (memsource2.subDomain != null) {
-                    postMemsource.subDomain = new MemsourceReferenceId() { id = memsource2.subDomain.id };
+                if (editedProject.subDomain != null) {
+                    postMemsource.subDomain = new MemsourceReferenceId() { id = editedProject.subDomain.id };
                 }
 
-                postMemsource.name = memsource2.name;
-                postMemsource.note = memsource2.note;
-                postMemsource.sourceLang = memsource2.sourceLang;
+                postMemsource.name = editedProject.name;
+                postMemsource.note = editedProject.note;
+                postMemsource.sourceLang = editedProject.sourceLang;
                 postMemsource.targetLangs = new List<string>();
                 // useDefaultProjectSettings is always true for projects created here.
                 postMemsource.useDefaultProjectSettings = true;
-                foreach (var targetLang in memsource2.TargetLangsList) {
+                foreach (var targetLang in editedProject.TargetLangsList) {
                     postMemsource.targetLangs.Add(targetLang.Iso2.Replace("-", "_"));
                 }
 
-                postMemsource.purchaseOrder = memsource2.purchaseOrder;
+                postMemsource.purchaseOrder = editedProject.purchaseOrder;
 
                 // CreateProject shows the service error on failure; the success message appears
                 // only when a project comes back.
