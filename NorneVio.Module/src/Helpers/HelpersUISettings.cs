@@ -293,9 +293,9 @@ namespace NorneVio.Module.Helpers
             var translationJobView_Limited = model.Views["TranslationJob_DetailView_Limited"] as IModelDetailView;
             RemoveItemFromDetailView(translationJobView_Limited, "TranslationProjectBig");
             RemoveItemFromDetailView(translationJobView_Limited, "Project");
-            var translationJobView_Simplifiled = model.Views["TranslationJob_DetailView_Simplified"] as IModelDetailView;
-            RemoveItemFromDetailView(translationJobView_Simplifiled, "TranslationProjectBig");
-            RemoveItemFromDetailView(translationJobView_Simplifiled, "Project");
+            var translationJobView_Simplified = model.Views["TranslationJob_DetailView_Simplified"] as IModelDetailView;
+            RemoveItemFromDetailView(translationJobView_Simplified, "TranslationProjectBig");
+            RemoveItemFromDetailView(translationJobView_Simplified, "Project");
             var customerView = model.Views["Customer_DetailView"] as IModelDetailView;
             // The group is removed first, which takes its content with it. The item call that
             // follows then finds no layout item, but it still removes the
