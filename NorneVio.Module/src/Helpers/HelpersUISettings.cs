@@ -473,16 +473,14 @@ namespace NorneVio.Module.Helpers
             RemoveItemFromListView(translationJobView_Dashboard, "Margin");
             RemoveItemFromListView(translationJobView_Dashboard, "MarginPercentage");
             RemoveItemFromListView(translationJobView_Dashboard, "UndeliveredAssignments");
-            // Named with a trailing 2 because translationJobView_Limited already holds the limited
-            // job detail view earlier in this method.
-            var translationJobView_Limited2 = model.Views["TranslationJob_ListView_Limited"] as IModelListView;
-            RemoveItemFromListView(translationJobView_Limited2, "ResponsiblePerson");
-            RemoveItemFromListView(translationJobView_Limited2, "AssignedAmount");
-            RemoveItemFromListView(translationJobView_Limited2, "AssignedQuantity");
-            RemoveItemFromListView(translationJobView_Limited2, "Contractors");
-            RemoveItemFromListView(translationJobView_Limited2, "Margin");
-            RemoveItemFromListView(translationJobView_Limited2, "MarginPercentage");
-            RemoveItemFromListView(translationJobView_Limited2, "UndeliveredAssignments");
+            var translationJobListView_Limited = model.Views["TranslationJob_ListView_Limited"] as IModelListView;
+            RemoveItemFromListView(translationJobListView_Limited, "ResponsiblePerson");
+            RemoveItemFromListView(translationJobListView_Limited, "AssignedAmount");
+            RemoveItemFromListView(translationJobListView_Limited, "AssignedQuantity");
+            RemoveItemFromListView(translationJobListView_Limited, "Contractors");
+            RemoveItemFromListView(translationJobListView_Limited, "Margin");
+            RemoveItemFromListView(translationJobListView_Limited, "MarginPercentage");
+            RemoveItemFromListView(translationJobListView_Limited, "UndeliveredAssignments");
             var translationJobView_WithDetails = model.Views["TranslationJob_ListView_WithDetails"] as IModelListView;
             RemoveItemFromListView(translationJobView_WithDetails, "ResponsiblePerson");
             RemoveItemFromListView(translationJobView_WithDetails, "AssignedAmount");
@@ -619,11 +617,11 @@ namespace NorneVio.Module.Helpers
             if (model.GetNode("NavigationItems") is IModelRootNavigationItems navigationItems)
             {
                 // The notifications list is found under the navigation group with id Default, not
-                // Workspace, even though the variable is named workspace.
-                var workspace = navigationItems.Items.FirstOrDefault(x => x.Id == "Default");
-                if (workspace != null)
+                // Workspace.
+                var defaultnode = navigationItems.Items.FirstOrDefault(x => x.Id == "Default");
+                if (defaultnode != null)
                 {
-                    var notificationsListView = workspace.Items.FirstOrDefault(x => x.Id == "MyNotification_ListView");
+                    var notificationsListView = defaultnode.Items.FirstOrDefault(x => x.Id == "MyNotification_ListView");
                     notificationsListView?.Remove();
                 }
             }
@@ -686,9 +684,9 @@ namespace NorneVio.Module.Helpers
                 var workspace = navigationItems.Items.FirstOrDefault(x => x.Id == "Workspace");
                 if (workspace != null)
                 {
-                    var dashboardManagerQuotes = workspace.
+                    var dashboardManager = workspace.
                        Items.FirstOrDefault(x => x.Id == "DashboardManager");
-                    dashboardManagerQuotes?.Remove();
+                    dashboardManager?.Remove();
                 }
             }
         }
@@ -711,9 +709,9 @@ namespace NorneVio.Module.Helpers
                 var workspace = navigationItems.Items.FirstOrDefault(x => x.Id == "Workspace");
                 if (workspace != null)
                 {
-                    var dashboardTranslatorQuotes = workspace.
+                    var dashboardTranslator = workspace.
                        Items.FirstOrDefault(x => x.Id == "DashboardTranslator");
-                    dashboardTranslatorQuotes?.Remove();
+                    dashboardTranslator?.Remove();
                 }
             }
         }
