@@ -1176,7 +1176,7 @@ namespace NorneVio.Module.Helpers
                     {
                         if (group != null && group is IModelLayoutGroup)
                         {
-                            resultingSet.Add((IModelLayoutGroup)group);
+                            resultingSet.Add(group);
                         }
                     }
                 }
