@@ -74,7 +74,7 @@ namespace NorneVio.Module.Helpers
             // day.Value inside the foreach loops below updates the stored entry.
             Dictionary<DateTime, WorkloadPlannerVolumes> DaysVolumes = new Dictionary<DateTime, WorkloadPlannerVolumes>();
             //Set days range.
-            for (int i = 0; i < ((TimeSpan)(job.Term.Value.Date.AddDays(1).AddSeconds(-1) - job.Date.Date)).TotalDays; ++i)
+            for (int i = 0; i < (job.Term.Value.Date.AddDays(1).AddSeconds(-1) - job.Date.Date).TotalDays; ++i)
             {
                 // The loop covers each calendar day from the start day to the deadline day
                 // inclusive. Start Monday 10:00 and deadline Wednesday 15:00 give Wednesday
