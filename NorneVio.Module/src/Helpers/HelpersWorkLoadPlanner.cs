@@ -282,15 +282,15 @@ namespace NorneVio.Module.Helpers
             else
             {
                 decimal projectHours = job.WeightQuantity - job.AssignedQuantity;
-                decimal productivityMinCapasity = SessionParametersUser.ProductivityMinCapacityEvenly;
+                decimal productivityMinCapacity = SessionParametersUser.ProductivityMinCapacityEvenly;
                 // The daily target is the open hours divided by the day count, rounded to two
                 // decimals and raised to at least ProductivityMinCapacityEvenly. For example, 10
                 // hours over 4 days gives 2.5; with a minimum of 3, the days get 3, 3, 3 and then
                 // the remaining 1.
                 decimal daysHours = Math.Round(projectHours / DaysVolumes.Count, 2, MidpointRounding.AwayFromZero);
-                if (daysHours < productivityMinCapasity)
+                if (daysHours < productivityMinCapacity)
                 {
-                    daysHours = productivityMinCapasity;
+                    daysHours = productivityMinCapacity;
                 }
                 foreach (KeyValuePair<DateTime, WorkloadPlannerVolumes> Day in DaysVolumes)
                 {
