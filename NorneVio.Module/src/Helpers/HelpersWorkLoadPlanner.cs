@@ -47,8 +47,7 @@ namespace NorneVio.Module.Helpers
             // The result is returned empty when the job, its deadline or the session is missing;
             // nothing is deleted in that case.
             List<TranslationJobSchedule> result = new List<TranslationJobSchedule>();
-            var currentJob = job;
-            if (currentJob == null || currentJob.Term == null || session == null)
+            if (job == null || job.Term == null || session == null)
             {
                 return result;
             }
