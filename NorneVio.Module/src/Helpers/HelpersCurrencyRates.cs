@@ -80,9 +80,9 @@ namespace NorneVio.Module.Helpers
                 string suffix = date.ToString("MMyy");
                 string url = Helpers.ServiceAddress("HmrcRatesUrl", "http://www.hmrc.gov.uk/softwaredevelopers/rates/") + "exrates-monthly-" + suffix + ".xml";
                 XmlSerializer xDoc = new XmlSerializer(typeof(exchangeRateMonthList));
-                using (TextReader xDocReal = new StringReader(wc.DownloadString(url))) {
+                using (TextReader reader = new StringReader(wc.DownloadString(url))) {
                     XmlSerializer serializer = new XmlSerializer(typeof(exchangeRateMonthList));
-                    exchangeRateMonthList result = (exchangeRateMonthList)serializer.Deserialize(xDocReal);
+                    exchangeRateMonthList result = (exchangeRateMonthList)serializer.Deserialize(reader);
                     if (result != null && result.exchangeRate != null) {
                         decimal rate_base = 0, rate_new = 0;
                         // GBP defaults to 1 only on the document-currency side. When GBP is the
@@ -363,7 +363,7 @@ namespace NorneVio.Module.Helpers
 
             string baseCurrencyName = Helpers.GetUserBaseCurrencyName(os);
             bool save = false;
-            int noAdded = 0;
+            int addedCount = 0;
             foreach (var currencyId in currencyIds)
             {
                 decimal rate = 0;
@@ -402,7 +402,7 @@ namespace NorneVio.Module.Helpers
                         rateObj.Currency = currency;
                         rateObj.Rate = rate;
                         save = true;
-                        noAdded++;
+                        addedCount++;
                     }
 
                 }
@@ -410,7 +410,7 @@ namespace NorneVio.Module.Helpers
             // CommitChanges runs once and only if at least one record was created, so a batch
             // where every download failed commits nothing.
             if (save) os.CommitChanges();
-            return noAdded;
+            return addedCount;
 
         }
 
