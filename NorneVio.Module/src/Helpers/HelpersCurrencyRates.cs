@@ -374,22 +374,22 @@ namespace NorneVio.Module.Helpers
                 {
                     switch (source)
                     {
-                        case 0:
+                        case (int)CurrencyRatesSource.OpenExchange:
                             rate = DownloadRateOpenExchange(docDate, currency.Name, baseCurrencyName);
                             break;
-                        case 1:
+                        case (int)CurrencyRatesSource.CentralBank:
                             rate = DownloadRateECB(docDate, currency.Name, baseCurrencyName);
                             break;
-                        case 3:
+                        case (int)CurrencyRatesSource.CBR:
                             rate = DownloadRateCBR(docDate, currency.Name, baseCurrencyName);
                             break;
-                        case 4:
+                        case (int)CurrencyRatesSource.HMRC:
                             rate = DownloadRateHMRC(docDate, currency.Name, baseCurrencyName);
                             break;
-                        case 5:
+                        case (int)CurrencyRatesSource.CroatianBank:
                             rate = DownloadRateCroatianBank(docDate, currency.Name, baseCurrencyName);
                             break;
-                        case 6:
+                        case (int)CurrencyRatesSource.Fixer:
                             rate = DownloadRateFixer(docDate, currency.Name, baseCurrencyName);
                             break;
                     }
