@@ -85,8 +85,7 @@ namespace NorneVio.Module.Helpers
                 var request = new HttpRequestMessage(HttpMethod.Get, calendarEndpoint);
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
                 var response = await httpClient.SendAsync(request);
-                var responseString = await response.Content.ReadAsStringAsync();
-                return responseString;
+                return await response.Content.ReadAsStringAsync();
             }
             catch (Exception)
             {
@@ -107,8 +106,7 @@ namespace NorneVio.Module.Helpers
                 request.Content = new StringContent(content, Encoding.UTF8, "application/json");
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
                 var response = await httpClient.SendAsync(request);
-                var responseString = await response.Content.ReadAsStringAsync();
-                return responseString;
+                return await response.Content.ReadAsStringAsync();
             }
             catch (Exception)
             {
@@ -129,8 +127,7 @@ namespace NorneVio.Module.Helpers
                 request.Content = new StringContent(content, Encoding.UTF8, "application/json");
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
                 var response = await httpClient.SendAsync(request);
-                var responseString = await response.Content.ReadAsStringAsync();
-                return responseString;
+                return await response.Content.ReadAsStringAsync();
             }
             catch (Exception)
             {
@@ -149,8 +146,7 @@ namespace NorneVio.Module.Helpers
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
                 var response = await httpClient.SendAsync(request);
                 var responseString = await response.Content.ReadAsStringAsync();
-                var result = JsonConvert.DeserializeObject<OutlookCalendarEvent>(responseString);
-                return result;
+                return JsonConvert.DeserializeObject<OutlookCalendarEvent>(responseString);
             }
             catch (Exception)
             {
@@ -265,12 +261,11 @@ namespace NorneVio.Module.Helpers
             }
             try
             {
-                var tempservice = new CalendarService(new BaseClientService.Initializer()
+                return new CalendarService(new BaseClientService.Initializer()
                 {
                     HttpClientInitializer = credential1,
                     ApplicationName = ApplicationName,
                 });
-                return tempservice;
             }
             catch (Exception e)
             {
