@@ -247,7 +247,7 @@ namespace NorneVio.Module.Helpers
             string ApplicationName = "EvvaVo for Windows";
             string appPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             appPath = Path.Combine(appPath, "EvvaVo");
-            var credential1 = await GoogleWebAuthorizationBroker.AuthorizeAsync(
+            var credential = await GoogleWebAuthorizationBroker.AuthorizeAsync(
                 secrets,
                 Scopes,
                 "user",
@@ -257,13 +257,13 @@ namespace NorneVio.Module.Helpers
 
             if (reauthorize)
             {
-                await GoogleWebAuthorizationBroker.ReauthorizeAsync(credential1, CancellationToken.None);
+                await GoogleWebAuthorizationBroker.ReauthorizeAsync(credential, CancellationToken.None);
             }
             try
             {
                 return new CalendarService(new BaseClientService.Initializer()
                 {
-                    HttpClientInitializer = credential1,
+                    HttpClientInitializer = credential,
                     ApplicationName = ApplicationName,
                 });
             }
