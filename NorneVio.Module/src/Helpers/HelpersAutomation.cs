@@ -22,7 +22,7 @@ namespace NorneVio.Module.Helpers
 {
     public static class HelpersAutomation
     {
-        public static void CheckAssignment(XafApplication applicaiton, TranslationAssignment sa)
+        public static void CheckAssignment(XafApplication application, TranslationAssignment sa)
         {
             // Only a Delivered assignment triggers anything; any other status, or null, returns at
             // once.
@@ -70,7 +70,7 @@ namespace NorneVio.Module.Helpers
                 if (item.AutomationRule != null && item.AutomationRule.RuleBehavior == AutomationRuleBehavior.Standard)
                 {
                     MailSenderMessage sm = PreparePOMessage(os, item);
-                    var result = HelpersMail.SendMailSenderMessage(applicaiton, os, sm);
+                    var result = HelpersMail.SendMailSenderMessage(application, os, sm);
                     // The Key of the send result picks the notification text. The status stays
                     // Sent either way, and the failure text points the user to resending by hand.
                     if (result.Key)
