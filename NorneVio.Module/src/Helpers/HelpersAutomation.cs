@@ -178,17 +178,17 @@ namespace NorneVio.Module.Helpers
                     if (fileType.Source == FileTypeSource.TaskAssignment || fileType.Source == FileTypeSource.Both)
                     {
 
-                        var fileTypes = assignment.InternalFileAttachmentCollection.Where(x => x.FileType != null && x.FileType.Id == fileType.FileType.Id).ToList();
-                        if (fileTypes.Any())
-                            sm.InternalFileAttachmentCollection.AddRange(fileTypes);
+                        var attachments = assignment.InternalFileAttachmentCollection.Where(x => x.FileType != null && x.FileType.Id == fileType.FileType.Id).ToList();
+                        if (attachments.Any())
+                            sm.InternalFileAttachmentCollection.AddRange(attachments);
                     }
                     if (fileType.Source == FileTypeSource.BaseAssignment || fileType.Source == FileTypeSource.Both)
                     {
                         foreach (var masterAssignment in assignment.AssignmentsMasterCollection)
                         {
-                            var fileTypes = masterAssignment.InternalFileAttachmentCollection.Where(x => x.FileType != null && x.FileType.Id == fileType.FileType.Id).ToList();
-                            if (fileTypes.Any())
-                                sm.InternalFileAttachmentCollection.AddRange(fileTypes);
+                            var attachments = masterAssignment.InternalFileAttachmentCollection.Where(x => x.FileType != null && x.FileType.Id == fileType.FileType.Id).ToList();
+                            if (attachments.Any())
+                                sm.InternalFileAttachmentCollection.AddRange(attachments);
                         }
                     }
                 }
