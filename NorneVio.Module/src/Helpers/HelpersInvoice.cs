@@ -13,20 +13,20 @@ namespace NorneVio.Module.Helpers
         {
             if (invoice != null) return GetRowsToPrintPerInvoice(invoice, 1, 1);
             var result = new List<NPInvoicePrintRow>();
-            var sortCounter = 1;
             var totalCounter = 1;
+            var sortCounter = 1;
             foreach (var item in objectSpace.GetObjects<Invoice>())
             {
-                var invoicePrintRows = GetRowsToPrintPerInvoice(item, totalCounter, sortCounter);
+                var invoicePrintRows = GetRowsToPrintPerInvoice(item, sortCounter, totalCounter);
                 result.AddRange(invoicePrintRows);
-                sortCounter = result.Count + 1;
+                totalCounter = result.Count + 1;
                 if (invoicePrintRows.Any())
                 {
-                    totalCounter = invoicePrintRows.Max(x => x.Sort) + 1;
+                    sortCounter = invoicePrintRows.Max(x => x.Sort) + 1;
                 }
                 else
                 {
-                    totalCounter = result.Any() ? result.Max(x => x.Sort) + 1 : 1;
+                    sortCounter = result.Any() ? result.Max(x => x.Sort) + 1 : 1;
                 }
             }
             return result;
