@@ -97,12 +97,12 @@ namespace NorneVio.Module.Helpers
 
             // Passed to SetupBeforePrint below, this criterion limits the report's data source to
             // the single invoice with this Id.
-            CriteriaOperator co1 = CriteriaOperator.Parse("Id = ?", inv.Id);
+            CriteriaOperator invoiceCriteria = CriteriaOperator.Parse("Id = ?", inv.Id);
             
             // Set before printing because AttachInvoiceFile uses DisplayName as the PDF file name.
             report.DisplayName = GetReportFileName(inv.Customer, inv.Number, inv.Date, fjob);
 
-            reportsModule.ReportsDataSourceHelper.SetupBeforePrint(report, null, co1);
+            reportsModule.ReportsDataSourceHelper.SetupBeforePrint(report, null, invoiceCriteria);
             reportObjectSpace.Dispose();
   
 
@@ -168,10 +168,10 @@ namespace NorneVio.Module.Helpers
                 // file.
                 ms.Position = 0;
 
-                FileData ar = os.CreateObject<FileData>();
-                ar.LoadFromStream(rep.DisplayName + ".pdf", ms);
+                FileData fileData = os.CreateObject<FileData>();
+                fileData.LoadFromStream(rep.DisplayName + ".pdf", ms);
 
-                attachment.File = ar;
+                attachment.File = fileData;
 
                 // Replaces the invoice's file reference; the previous attachment object is left in
                 // place here.
