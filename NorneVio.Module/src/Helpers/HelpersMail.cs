@@ -83,19 +83,19 @@ namespace NorneVio.Module.Helpers {
         public static KeyValuePair<bool, string> SendMailSenderMessage (XafApplication application, IObjectSpace os, MailSenderMessage message) {
             var currentUser = os.GetObjects<User> ().FirstOrDefault ();
             var fromName = string.Empty;
-            var authorName = string.Empty;
+            var fromEmail = string.Empty;
             fromName = currentUser?.FullName;
-            authorName = message.EmailAccount.Name;
+            fromEmail = message.EmailAccount.Name;
             var login = message.EmailAccount.Login;
             var password = message.EmailAccount.Password;
             var smtp = message.EmailAccount.Smtp;
             var port = message.EmailAccount.Port;
-            var fromFromUser = message.EmailAccount.FromName;
-            if (Helpers.IsNullOrWhiteSpace (fromFromUser)) {
-                fromFromUser = fromName;
+            var fromDisplayName = message.EmailAccount.FromName;
+            if (Helpers.IsNullOrWhiteSpace (fromDisplayName)) {
+                fromDisplayName = fromName;
             }
             // Missing account settings stop the method before any attachment is loaded.
-            if (port < 1 || Helpers.IsNullOrWhiteSpace (login) || Helpers.IsNullOrWhiteSpace (password) || Helpers.IsNullOrWhiteSpace (smtp) || Helpers.IsNullOrWhiteSpace (authorName)) {
+            if (port < 1 || Helpers.IsNullOrWhiteSpace (login) || Helpers.IsNullOrWhiteSpace (password) || Helpers.IsNullOrWhiteSpace (smtp) || Helpers.IsNullOrWhiteSpace (fromEmail)) {
                 string mess = CaptionHelper.GetLocalizedText (@"Captions\mail", "Email_settings_not_configured");
                 return new KeyValuePair<bool, string> (false, mess);
             }
@@ -164,13 +164,13 @@ namespace NorneVio.Module.Helpers {
                 }
                 MailMessage email = new MailMessage ();
                 // An invalid sender address is reported using the framework's exception text.
-                try { email.From = new MailAddress (authorName, fromFromUser); } catch (Exception ex) {return new KeyValuePair<bool, string> (false, ex.Message);}
+                try { email.From = new MailAddress (fromEmail, fromDisplayName); } catch (Exception ex) {return new KeyValuePair<bool, string> (false, ex.Message);}
                 if (!Helpers.IsNullOrWhiteSpace (recipient.Email)) { email.To.Add (recipient.Email); }
                 // Delivery and read receipts are both directed back to the account address.
                 if (message.NotificationDelivery) { email.DeliveryNotificationOptions = DeliveryNotificationOptions.OnSuccess; }
                 if (message.NotificationRead) {                
-                    email.Headers.Add ("Disposition-Notification-To", authorName);
-                    email.Headers.Add ("Return-Receipt-To", authorName);
+                    email.Headers.Add ("Disposition-Notification-To", fromEmail);
+                    email.Headers.Add ("Return-Receipt-To", fromEmail);
                 }
                 // CC is a comma-separated list and each part is trimmed. A malformed or empty
                 // part, such as one left by a trailing comma, throws out of this method. Malformed
@@ -186,7 +186,7 @@ namespace NorneVio.Module.Helpers {
                 }
                 // A session-wide setting blind-copies every outgoing message to the sending
                 // account.
-                if (SessionParametersUser.EmailSendCopy) { email.Bcc.Add (authorName); }
+                if (SessionParametersUser.EmailSendCopy) { email.Bcc.Add (fromEmail); }
 
                 if (!Helpers.IsNullOrWhiteSpace (recipient.BCC)) {
                     var separator = new char[1] { ',' };
