@@ -215,26 +215,26 @@ namespace NorneVio.Module.Helpers {
                 // Find matches.
                 var matches = imageRegex.Matches (body);
                 var resources = new List<LinkedResource> ();
-                foreach (Match ItemInnerText in matches) {
+                foreach (Match match in matches) {
                     // Each src is treated as inline base64 PNG, JPEG or BMP data, and stripping
                     // the prefix leaves just the payload. Any other src, such as a web URL, makes
                     // FromBase64String throw out of the method.
-                    Byte[] bytes = Convert.FromBase64String (ItemInnerText.Groups[1].Value.Replace ("data:image/png;base64,", "").Replace ("data:image/jpeg;base64,", "").Replace ("data:image/bmp;base64,", ""));
+                    Byte[] bytes = Convert.FromBase64String (match.Groups[1].Value.Replace ("data:image/png;base64,", "").Replace ("data:image/jpeg;base64,", "").Replace ("data:image/bmp;base64,", ""));
                     var guid = Guid.NewGuid ();
                     var id = guid.ToString ();
                     // Each image becomes a linked resource with a fresh GUID content id. The src
                     // in the body is rewritten to cid:<id>, so mail clients show the attached part
                     // inline.
                     var resource = new LinkedResource (new MemoryStream (bytes), "image/jpeg") { ContentId = id, TransferEncoding = TransferEncoding.Base64 };
-                    body = body.Replace (ItemInnerText.Groups[1].Value,"cid:"+ resource.ContentId);
+                    body = body.Replace (match.Groups[1].Value,"cid:"+ resource.ContentId);
                     resources.Add (resource);
                 }
                 // The HTML view carries the rewritten body together with the linked images, and
                 // Body holds the same HTML.
                 var html = AlternateView.CreateAlternateViewFromString (body, System.Text.Encoding.UTF8, "text/html");
                 email.AlternateViews.Add (html);
-                foreach (var recourse in resources) {
-                    html.LinkedResources.Add (recourse);
+                foreach (var resource in resources) {
+                    html.LinkedResources.Add (resource);
                 }
                 email.Body = body;
                 // External attachments are opened from their disk paths again for every recipient.
