@@ -333,10 +333,10 @@ namespace NorneVio.Module.Helpers
                 // Candidates are freelancers that have a ContractorLanguage entry for the job's
                 // pair. Distinct keeps a contractor with several such entries from being counted
                 // more than once.
-                var contarctors =
+                var contractors =
                     os.GetObjects<ContractorLanguage>(null, true).Where(x => x.Language == job.LanguageCombination).Select(x => x.Contractor).Where(
                         x => x.ContractorType == ContractorType.Freelancer).Distinct().ToList();
-                assignment.Contractor = contarctors[rnd.Next(0, contarctors.Count)];
+                assignment.Contractor = contractors[rnd.Next(0, contractors.Count)];
                 // LoadJobData fills the assignment details from the job, and GetPrice is then
                 // called on each of those details.
                 assignment.LoadJobData(null);
