@@ -153,17 +153,17 @@ namespace NorneVio.Module.Helpers
             letters.Name = "Letters";
             letters.Category = general;
 
-            var generalCat = os.CreateObject<WorkingField>();
+            var generalField = os.CreateObject<WorkingField>();
             // This work field is the only one given no Category.
-            generalCat.Id = Guid.NewGuid();
-            generalCat.Name = "General";
+            generalField.Id = Guid.NewGuid();
+            generalField.Name = "General";
 
             drawings.Save();
             machineManuals.Save();
             localization.Save();
             website.Save();
             letters.Save();
-            generalCat.Save();
+            generalField.Save();
 
             // Currency rates
 
@@ -390,7 +390,7 @@ namespace NorneVio.Module.Helpers
 
 
             // Payment numbers start at 1 and form a separate sequence from invoice numbers.
-            var l = 1;
+            var paymentDocNum = 1;
             foreach (var invoice in os.GetObjects<Invoice>().ToList())
             {
                 // Roughly half of the invoices are skipped and stay unpaid.
@@ -398,8 +398,8 @@ namespace NorneVio.Module.Helpers
                     continue;
                 var payment = os.CreateObject<Payment>();
                 payment.Id = Guid.NewGuid();
-                payment.DocNum = l;
-                l++;
+                payment.DocNum = paymentDocNum;
+                paymentDocNum++;
                 // Each payment falls 15 days after the invoice date, inside the 30-day term.
                 payment.Date = invoice.Date.AddDays(15);
                 payment.Customer = invoice.Customer;
