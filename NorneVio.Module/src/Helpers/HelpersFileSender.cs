@@ -55,7 +55,7 @@ namespace NorneVio.Module.Helpers
         {
             // Collects the picks handed to okAction; it stays empty when nothing is offered or
             // nothing is selected.
-            List<NPMailSenderFileSelectionFile> l = new List<NPMailSenderFileSelectionFile>();
+            List<NPMailSenderFileSelectionFile> selectedFiles = new List<NPMailSenderFileSelectionFile>();
             // A null source returns before anything is shown, and neither okAction nor
             // cancelAction is called.
             if (sourceObject == null) return;
@@ -129,30 +129,32 @@ namespace NorneVio.Module.Helpers
                                 NPMailSenderFileSelectionFile f = (NPMailSenderFileSelectionFile)o;
                                 // With the ZIP option on, every pick without a stored attachment,
                                 // such as a disk or Trados file, is diverted into the archive and
-                                // kept out of l. Stored attachments always go to l.
+                                // kept out of selectedFiles. Stored attachments always go to
+                                // selectedFiles.
                                 if (selector.ExternalAsZipFile && f.FileAttachmentId == Guid.Empty) nonInternalFiles.Add(f);
                                 else
                                 {
-                                    // The internal checkbox flags every pick forwarded to l. For
-                                    // stored attachments the flag changes nothing, because
-                                    // GetInternalAttachmentsFromList returns them whatever it
-                                    // holds.
+                                    // The internal checkbox flags every pick forwarded to
+                                    // selectedFiles. For stored attachments the flag changes
+                                    // nothing, because GetInternalAttachmentsFromList returns them
+                                    // whatever it holds.
                                     if (selector.AsInternalAttachment) f.AsInternal = true;
-                                    l.Add(f);
+                                    selectedFiles.Add(f);
                                 }
                             }
                             
                         }
                         // When message is null, PackExternalFilesToZipArchive returns false
-                        // without packing. The diverted files are then passed on in l instead.
-                        if (nonInternalFiles.Any() && !PackExternalFilesToZipArchive(messageObjectSpace, message, nonInternalFiles)) l.AddRange(nonInternalFiles);
+                        // without packing. The diverted files are then passed on in
+                        // selectedFiles instead.
+                        if (nonInternalFiles.Any() && !PackExternalFilesToZipArchive(messageObjectSpace, message, nonInternalFiles)) selectedFiles.AddRange(nonInternalFiles);
 
                     }
                     // okAction receives only the picks that were not diverted into the archive.
-                    okAction.Invoke(l);
+                    okAction.Invoke(selectedFiles);
                 }, cancelAction, null, null);
             }
-            else okAction.Invoke(l);
+            else okAction.Invoke(selectedFiles);
         }
 
         /// <summary>
