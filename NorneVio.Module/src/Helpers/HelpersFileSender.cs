@@ -120,9 +120,8 @@ namespace NorneVio.Module.Helpers
                     ListPropertyEditor lpe = selectorDetailView.FindItem("Files") as ListPropertyEditor;
                     if (lpe != null && lpe is ListPropertyEditor)
                     {
-                        ListPropertyEditor lep = (ListPropertyEditor)lpe;
                         List<NPMailSenderFileSelectionFile> nonInternalFiles = new List<NPMailSenderFileSelectionFile>();
-                        foreach (Object o in lep.ListView.SelectedObjects)
+                        foreach (Object o in lpe.ListView.SelectedObjects)
                         {
                             if (o is NPMailSenderFileSelectionFile)
                             {
