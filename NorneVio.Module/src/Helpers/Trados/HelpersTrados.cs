@@ -82,13 +82,13 @@ namespace NorneVio.Module.Helpers.Trados
                 var remoteAddr = new EndpointAddress("net.pipe://"+ remoteAddress + "/TradosPlugin/TradosPlugin");
 
                 factory = new ChannelFactory<ITradosCommunicator>(binding, remoteAddr);
-                var client1 = factory.CreateChannel();
-                ((IContextChannel)client1).Closed += (s, e) => factory.Abort();
-                ((IContextChannel)client1).OperationTimeout = new TimeSpan(0, 5, 0);
+                var client = factory.CreateChannel();
+                ((IContextChannel)client).Closed += (s, e) => factory.Abort();
+                ((IContextChannel)client).OperationTimeout = new TimeSpan(0, 5, 0);
                 // This round trip makes a missing or unreachable plugin fail here, inside the try,
                 // instead of on a caller's first real request.
-                client1.CheckService();
-                return client1;
+                client.CheckService();
+                return client;
             }
             catch
             {
@@ -115,11 +115,11 @@ namespace NorneVio.Module.Helpers.Trados
 
         public static List<NPTradosStudioProject> GetAllProjects(XafApplication application, IObjectSpace os)
         {
-            var client1 = GetPluginConnector(application);
-            if (client1 == null) return null;
+            var client = GetPluginConnector(application);
+            if (client == null) return null;
             // The plugin returns the whole project list as one JSON string.
-            var allProjects = client1.GetProjects();
-            CloseConnector(client1);
+            var allProjects = client.GetProjects();
+            CloseConnector(client);
             if (!allProjects.IsNullOrWhiteSpace())
             {
                 try
@@ -304,8 +304,8 @@ namespace NorneVio.Module.Helpers.Trados
             // edited, not the prefilled ones.
             Application.ShowViewStrategy.ShowViewInPopupWindow(dv, () =>
             {
-                var client1 = GetPluginConnector(Application);
-                if (client1 == null) return;
+                var client = GetPluginConnector(Application);
+                if (client == null) return;
                 if (Application is DevExpress.ExpressApp.Win.WinApplication)
                 {
                     DevExpress.XtraSplashScreen.SplashScreenManager.ShowDefaultWaitForm("Loading...", "Creating a project");
@@ -354,7 +354,7 @@ namespace NorneVio.Module.Helpers.Trados
 
                     // The plugin replies with a pair: Key reports success, and Value holds either
                     // the error text or the created project's file path.
-                    var resultCommand = client1.CreateProject(project.Name, project.Description, project.LanguageSource.Iso2, targetLangs.ToArray(),
+                    var resultCommand = client.CreateProject(project.Name, project.Description, project.LanguageSource.Iso2, targetLangs.ToArray(),
                         project.Term, project.Folder, project.FolderRecursive,
                          tmL.ToString(),
                         string.Join(",", project.Termbases.Select(x => x.FilePath).ToArray()), string.Join(",", langs.ToArray()), project.ProjectTemplate);
@@ -389,7 +389,7 @@ namespace NorneVio.Module.Helpers.Trados
                     if (project.OnlyAnalyze)
                     {
                         GetAnalysis(Application, sourceObject, createdProjectFilePath, fuzzyScheme);
-                        client1.DeleteProject(createdProjectFilePath);
+                        client.DeleteProject(createdProjectFilePath);
                     }
                     else
                     {
@@ -420,7 +420,7 @@ namespace NorneVio.Module.Helpers.Trados
                 }
                 finally
                 {
-                    CloseConnector(client1);
+                    CloseConnector(client);
                     if (Application is DevExpress.ExpressApp.Win.WinApplication)
                     {
                         try
@@ -440,12 +440,12 @@ namespace NorneVio.Module.Helpers.Trados
         /// </summary>
         public static void GetAnalysis(XafApplication Application, object sourceObject, string projectPath, FuzzyTypeKit fuzzyScheme)
         {
-            var client1 = GetPluginConnector(Application);
-            if (client1 == null) return;
+            var client = GetPluginConnector(Application);
+            if (client == null) return;
             string result = string.Empty;
             try
             {
-                result = client1.GetAnalysis(projectPath);
+                result = client.GetAnalysis(projectPath);
             }
             catch
             {
@@ -453,7 +453,7 @@ namespace NorneVio.Module.Helpers.Trados
             }
             finally
             {
-                CloseConnector(client1);
+                CloseConnector(client);
             }
             if (result.IsNullOrWhiteSpace())
             {
@@ -471,16 +471,16 @@ namespace NorneVio.Module.Helpers.Trados
         /// </summary>
         public static List<NPTradosStudioCreatePackageItem> GetProjectFiles(XafApplication application, IObjectSpace os, TranslationProject project)
         {
-            var client1 = GetPluginConnector(application);
-            if (client1 == null)
+            var client = GetPluginConnector(application);
+            if (client == null)
                 return null;
             if (project == null || project.TradosProjectFilePath.IsNullOrWhiteSpace())
             {
-                CloseConnector(client1);
+                CloseConnector(client);
                 return null;
             }
-            var projectFiles = client1.GetProjectFiles(project.TradosProjectFilePath);
-            CloseConnector(client1);
+            var projectFiles = client.GetProjectFiles(project.TradosProjectFilePath);
+            CloseConnector(client);
             if (projectFiles.IsNullOrWhiteSpace()) return null;
             List<NPTradosStudioCreatePackageItem> result = null;
             try
