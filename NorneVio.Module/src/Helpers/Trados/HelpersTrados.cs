@@ -488,10 +488,10 @@ namespace NorneVio.Module.Helpers.Trados
                 result = JsonConvert.DeserializeObject<List<NPTradosStudioCreatePackageItem>>(projectFiles);
             }
             catch { return null; }
-            int index1 = 1;
+            int index = 1;
             foreach (var file in result)
             {
-                file.Id = index1;
+                file.Id = index;
                 file.TranslationProject = project;
                 file.SourceLanguageEntity = Helpers.CreateLanguageByIsoIfNotExist(os, String.Empty, file.SourceLanguage);
                 file.TargetLanguageEntity = Helpers.CreateLanguageByIsoIfNotExist(os, String.Empty, file.TargetLanguage);
@@ -546,7 +546,7 @@ namespace NorneVio.Module.Helpers.Trados
                         }
                     }
                 }
-                index1 += 1;
+                index += 1;
             }
 
             return result;
