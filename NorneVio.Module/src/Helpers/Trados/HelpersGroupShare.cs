@@ -117,8 +117,8 @@ namespace NorneVio.Module.Helpers.Trados
             }
 
             //prepare token request
-            GroupShareClient resultToken = myTaskFactory.StartNew(() => GroupShareClient.AuthenticateClient(tokenResponse.Value, login, password, new Uri(server), GroupShareClient.AllScopes)).Unwrap().GetAwaiter().GetResult();
-            return new KeyValuePair<bool, object>(true, resultToken);
+            GroupShareClient client = myTaskFactory.StartNew(() => GroupShareClient.AuthenticateClient(tokenResponse.Value, login, password, new Uri(server), GroupShareClient.AllScopes)).Unwrap().GetAwaiter().GetResult();
+            return new KeyValuePair<bool, object>(true, client);
         }
 
         /// <summary>
