@@ -534,7 +534,7 @@ namespace NorneVio.Module.Helpers.Trados
             {
                 var objectSpace = Application.CreateObjectSpace(typeof(NPImportAnalysisResults));
 
-                var vmPar = objectSpace.CreateObject<NPImportAnalysisResults>();
+                var analysisResults = objectSpace.CreateObject<NPImportAnalysisResults>();
 
                 // For a job the fuzzy scheme is detected through the job's session. For a project
                 // its own scheme is used. Any other source leaves the scheme empty.
@@ -548,11 +548,11 @@ namespace NorneVio.Module.Helpers.Trados
                 {
                     fuzzyKit = ((TranslationProject)sourceObject).FuzzyScheme;
                 }
-                vmPar.FuzzyScheme = fuzzyKit;
+                analysisResults.FuzzyScheme = fuzzyKit;
 
-                DetailView viewPar = Application.CreateDetailView(objectSpace, vmPar);
+                DetailView analysisView = Application.CreateDetailView(objectSpace, analysisResults);
                 // The source object is kept on the view's Tag, so it travels with the popup.
-                viewPar.Tag = sourceObject;
+                analysisView.Tag = sourceObject;
 
                 //process reports
                 foreach (var reportAnalyse in resultReport)
@@ -573,12 +573,12 @@ namespace NorneVio.Module.Helpers.Trados
                     // language starts at 4.
                     if (rAnalyse.Exact != null && rAnalyse.Exact.Words != "0")
                     {
-                        vmPar.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
+                        analysisResults.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
                         {
                             FuzzyTypeSource = "perfect",
                             Words = Convert.ToDecimal(rAnalyse.Exact.Words),
                             Characters = Convert.ToDecimal(rAnalyse.Exact.Chars),
-                            ID = vmPar.NPImportAnalysisResultsRowCollection.Count + 1,
+                            ID = analysisResults.NPImportAnalysisResultsRowCollection.Count + 1,
                             TradosSourceLanguage = sourceLang,
                             TradosTargetLanguage = targetLang
                         });
@@ -588,12 +588,12 @@ namespace NorneVio.Module.Helpers.Trados
                     // produce two perfect rows.
                     if (rAnalyse.InContextExact != null && rAnalyse.InContextExact.Words != "0")
                     {
-                        vmPar.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
+                        analysisResults.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
                         {
                             FuzzyTypeSource = "perfect",
                             Words = Convert.ToDecimal(rAnalyse.InContextExact.Words),
                             Characters = Convert.ToDecimal(rAnalyse.InContextExact.Chars),
-                            ID = vmPar.NPImportAnalysisResultsRowCollection.Count + 1,
+                            ID = analysisResults.NPImportAnalysisResultsRowCollection.Count + 1,
                             TradosSourceLanguage = sourceLang,
                             TradosTargetLanguage = targetLang
                         });
@@ -603,12 +603,12 @@ namespace NorneVio.Module.Helpers.Trados
                     // are not merged.
                     if (rAnalyse.Repeated != null && rAnalyse.Repeated.Words != "0")
                     {
-                        vmPar.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
+                        analysisResults.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
                         {
                             FuzzyTypeSource = "repeated",
                             Words = Convert.ToDecimal(rAnalyse.Repeated.Words),
                             Characters = Convert.ToDecimal(rAnalyse.Repeated.Chars),
-                            ID = vmPar.NPImportAnalysisResultsRowCollection.Count + 1,
+                            ID = analysisResults.NPImportAnalysisResultsRowCollection.Count + 1,
                             TradosSourceLanguage = sourceLang,
                             TradosTargetLanguage = targetLang
                         });
@@ -616,12 +616,12 @@ namespace NorneVio.Module.Helpers.Trados
 
                     if (rAnalyse.CrossFileRepeated != null && rAnalyse.CrossFileRepeated.Words != "0")
                     {
-                        vmPar.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
+                        analysisResults.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
                         {
                             FuzzyTypeSource = "repeated",
                             Words = Convert.ToDecimal(rAnalyse.CrossFileRepeated.Words),
                             Characters = Convert.ToDecimal(rAnalyse.CrossFileRepeated.Chars),
-                            ID = vmPar.NPImportAnalysisResultsRowCollection.Count + 1,
+                            ID = analysisResults.NPImportAnalysisResultsRowCollection.Count + 1,
                             TradosSourceLanguage = sourceLang,
                             TradosTargetLanguage = targetLang
                         });
@@ -630,18 +630,18 @@ namespace NorneVio.Module.Helpers.Trados
                     // Each fuzzy band becomes its own row with its minimum and maximum match
                     // values. For example, a band from 85 to 94 with 120 words gives FuzzyMin 85,
                     // FuzzyMax 94 and Words 120.
-                    foreach (var rsnFuzz in rAnalyse.Fuzzy)
+                    foreach (var fuzzyBand in rAnalyse.Fuzzy)
                     {
-                        if (rsnFuzz.Words != "0")
+                        if (fuzzyBand.Words != "0")
                         {
-                            vmPar.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
+                            analysisResults.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
                             {
                                 FuzzyTypeSource = "fuzzy",
-                                Words = Convert.ToDecimal(rsnFuzz.Words),
-                                Characters = Convert.ToDecimal(rsnFuzz.Chars),
-                                FuzzyMin = Convert.ToInt32(rsnFuzz.MinimumMatchValue),
-                                FuzzyMax = Convert.ToInt32(rsnFuzz.MaximumMatchValue),
-                                ID = vmPar.NPImportAnalysisResultsRowCollection.Count + 1,
+                                Words = Convert.ToDecimal(fuzzyBand.Words),
+                                Characters = Convert.ToDecimal(fuzzyBand.Chars),
+                                FuzzyMin = Convert.ToInt32(fuzzyBand.MinimumMatchValue),
+                                FuzzyMax = Convert.ToInt32(fuzzyBand.MaximumMatchValue),
+                                ID = analysisResults.NPImportAnalysisResultsRowCollection.Count + 1,
                                 TradosSourceLanguage = sourceLang,
                                 TradosTargetLanguage = targetLang
                             });
@@ -652,12 +652,12 @@ namespace NorneVio.Module.Helpers.Trados
                     // within each language.
                     if (rAnalyse.New != null && rAnalyse.New.Words != "0")
                     {
-                        vmPar.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
+                        analysisResults.NPImportAnalysisResultsRowCollection.Add(new NPImportAnalysisResultsRow()
                         {
                             FuzzyTypeSource = "new",
                             Words = Convert.ToDecimal(rAnalyse.New.Words),
                             Characters = Convert.ToDecimal(rAnalyse.New.Chars),
-                            ID = vmPar.NPImportAnalysisResultsRowCollection.Count + 1,
+                            ID = analysisResults.NPImportAnalysisResultsRowCollection.Count + 1,
                             TradosSourceLanguage = sourceLang,
                             TradosTargetLanguage = targetLang
                         });
@@ -666,11 +666,11 @@ namespace NorneVio.Module.Helpers.Trados
 
                 // Closed fires however the popup is dismissed, so okAction runs on both accept and
                 // cancel.
-                viewPar.Closed += (s, e) =>
+                analysisView.Closed += (s, e) =>
                 {
                     okAction();
                 };
-                Application.ShowViewStrategy.ShowViewInPopupWindow(viewPar);
+                Application.ShowViewStrategy.ShowViewInPopupWindow(analysisView);
             }
         }
     }
