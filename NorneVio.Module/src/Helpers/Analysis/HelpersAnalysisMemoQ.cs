@@ -166,14 +166,14 @@ namespace NorneVio.Module.Helpers.Analysis
 
 			// The result gets its own object space, separate from sourceObject's Session, and that
 			// space backs the detail view.
-			var os1 = application.CreateObjectSpace(typeof(NPImportAnalysisResults));
+			var os = application.CreateObjectSpace(typeof(NPImportAnalysisResults));
 
-			NPImportAnalysisResults result = os1.CreateObject<NPImportAnalysisResults>();
+			NPImportAnalysisResults result = os.CreateObject<NPImportAnalysisResults>();
 
 			result.FuzzyScheme = Helpers.DetectDefaultFuzzyKit(sourceObject, sourceObject.Session);
 			result.AnalysisImportSettings = Helpers.DetectDefaultAnalysisImportSettings(sourceObject, sourceObject.Session);
 
-			DetailView dvAnalysisResults = application.CreateDetailView(os1, result);
+			DetailView dvAnalysisResults = application.CreateDetailView(os, result);
 			// Tag keeps sourceObject on the view, the only link the popup carries back to the
 			// object the analysis was imported for.
 			dvAnalysisResults.Tag = sourceObject;
