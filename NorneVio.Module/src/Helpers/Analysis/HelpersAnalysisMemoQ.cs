@@ -215,11 +215,11 @@ namespace NorneVio.Module.Helpers.Analysis
 					if(readLineIndex != languageIndex)
 						continue;
 
-					int columnIndex;
+					int newWords;
 
 					// The row is used only when column 67 parses as an integer; otherwise no
 					// result rows are added and the view opens empty.
-					if(csvReader.TryGetField<int>(67, out columnIndex))
+					if(csvReader.TryGetField<int>(67, out newWords))
 					{
 						NPImportAnalysisResultsRow resultsRow = new NPImportAnalysisResultsRow();
 						resultsRow.FuzzyTypeSource = "perfect";
