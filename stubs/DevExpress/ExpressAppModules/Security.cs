@@ -723,7 +723,7 @@ namespace DevExpress.ExpressApp.Security
                     ChangePasswordOnLogonParameters parameters = (ChangePasswordOnLogonParameters)e.PopupWindowViewCurrentObject;
                     using (IObjectSpace objectSpace = application.CreateObjectSpace(user.GetType()))
                     {
-                        ChangePasswordController.SetPassword((DevExpress.Persistent.Base.Security.IAuthenticationStandardUser)objectSpace.GetObject(user), parameters.NewPassword, parameters.ConfirmPassword, false);
+                        ChangePasswordController.SetPassword(objectSpace.GetObject(user), parameters.NewPassword, parameters.ConfirmPassword, false);
                         objectSpace.CommitChanges();
                     }
                 };

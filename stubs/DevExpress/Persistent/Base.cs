@@ -407,7 +407,7 @@ namespace DevExpress.Persistent.Base
                 {
                     IXPSimpleObject cloned;
                     if (clonedObjects.TryGetValue(reference, out cloned)) value = cloned;
-                    else if (member.IsAggregated) value = CloneTo((object)reference, reference.GetType());
+                    else if (member.IsAggregated) value = CloneTo(reference, reference.GetType());
                 }
                 targetMember.SetValue(target, value);
             }
@@ -426,7 +426,7 @@ namespace DevExpress.Persistent.Base
             {
                 IXPSimpleObject part = item as IXPSimpleObject;
                 if (part == null) continue;
-                targetList.Add(member.IsAggregated ? CloneTo((object)part, part.GetType()) : part);
+                targetList.Add(member.IsAggregated ? CloneTo(part, part.GetType()) : part);
             }
         }
     }
