@@ -97,7 +97,7 @@ namespace NorneVio.Tests.Analysis
                     {
                         // The results of a direct memoQ import come without settings: the user picks them.
                         var results = (NPImportAnalysisResults)window.View.CurrentObject;
-                        results.AnalysisImportSettings = (AnalysisImportSettings)window.View.ObjectSpace.GetObject(office.Settings);
+                        results.AnalysisImportSettings = window.View.ObjectSpace.GetObject(office.Settings);
                         AnalysisTestApp.Accept(window);
                     });
                     app.Import(controller, "memoq");

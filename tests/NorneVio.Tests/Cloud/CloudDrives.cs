@@ -5,7 +5,6 @@
  * lists and tree show.
  */
 using System;
-using System.Collections;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -90,7 +89,7 @@ namespace NorneVio.Tests.Cloud
         /// <summary>The rows the drive's list shows (its root folder).</summary>
         public static object[] Rows(Window list)
         {
-            return ((IEnumerable)((ListView)list.View).CollectionSource.List).Cast<object>().ToArray();
+            return ((ListView)list.View).CollectionSource.List.Cast<object>().ToArray();
         }
 
         public static string Name(object row)

@@ -76,7 +76,7 @@ namespace NorneVio.Tests.Dashboards
 
                 view.CreateControls();
                 Assert.IsType<NorneVio.Module.Win.Controls.EarningsChart>(view.GetItems<ControlViewItem>().Single().Control);
-                var balanceList = (ListView)((DashboardViewItem)balances).InnerView;
+                var balanceList = (ListView)balances.InnerView;
                 Assert.Equal(240m, balanceList.CollectionSource.List.Cast<DashboardBalance>().Single().Amount);
             }
         }

@@ -133,7 +133,7 @@ namespace NorneVio.Tests.Dashboards
                 Assert.Equal("Acme", row.Party);
                 Assert.Equal(240m, row.Amount);
 
-                Assert.Equal(id, DashboardsTestData.Open(app, book, (object)row).Id);
+                Assert.Equal(id, DashboardsTestData.Open(app, book, row).Id);
             }
         }
 
@@ -149,7 +149,7 @@ namespace NorneVio.Tests.Dashboards
                 RegEarning row = DashboardsTestData.Rows(ledger).Cast<RegEarning>().Single();
                 Assert.Equal(240m, row.AmountBase);
 
-                Assert.Equal(id, DashboardsTestData.Open(app, ledger, (object)row).Id);
+                Assert.Equal(id, DashboardsTestData.Open(app, ledger, row).Id);
             }
         }
     }

@@ -73,7 +73,7 @@ namespace NorneVio.Tests.Dashboards
                 detail.View.CreateControls();
 
                 // The grid exists when the designer opens: the program hooks it in OnDesignerShown, not on adding.
-                Drive(app, (DevExpress.ExpressApp.Actions.SimpleAction)detail.GetController<WinShowDashboardDesignerController>().ShowDesignerAction,
+                Drive(app, detail.GetController<WinShowDashboardDesignerController>().ShowDesignerAction,
                     () => Click("DashboardDesignerForm", "TitleBox", "Expenses (net)", null),
                     () => Pick("DashboardDesignerForm", "Fields", x => (string)x == "AmountNet") && Click("DashboardDesignerForm", null, null, "AddColumn"),
                     () => Click("DashboardDesignerForm", null, null, "Save"));
@@ -93,7 +93,7 @@ namespace NorneVio.Tests.Dashboards
                 Window list = app.ShowList<DashboardData>();
                 list.View.CreateControls();
                 Window detail = app.Execute(list, "New");
-                Drive(app, (DevExpress.ExpressApp.Actions.SimpleAction)detail.GetController<WinShowDashboardDesignerController>().ShowDesignerAction,
+                Drive(app, detail.GetController<WinShowDashboardDesignerController>().ShowDesignerAction,
                     () => Click("DashboardDesignerForm", "TitleBox", "Jobs by volume", "NewDataSource"),
                     () => Pick("DataSourceWizard", "Types", x => ((Type)x).Name == "TranslationJobDetail") && Click("DataSourceWizard", null, null, "Next"),
                     () => Click("DataSourceWizard", null, null, "Next"),

@@ -408,7 +408,7 @@ namespace NorneVio.Tests.Documents
                 app.AnswerPopup(w =>
                 {
                     Frame files = ((ListPropertyEditor)((DetailView)w.View).FindItem("Files")).Frame;
-                    app.Select(files, ((System.Collections.IEnumerable)((ListView)files.View).CollectionSource.List).Cast<object>().ToArray());
+                    app.Select(files, ((ListView)files.View).CollectionSource.List.Cast<object>().ToArray());
                     app.Accept(w);
                 });
                 Window shown = app.Execute(list, "JobWriteMessageToPMAction");

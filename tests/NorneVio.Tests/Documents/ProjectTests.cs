@@ -157,7 +157,7 @@ namespace NorneVio.Tests.Documents
                 app.Execute(list, "ProjectWriteMessageAction");
                 app.Accept();                                   // message templates: none chosen
                 Frame files = Nested(app.Popup, "Files").Frame;
-                app.Select(files, ((System.Collections.IEnumerable)((ListView)files.View).CollectionSource.List).Cast<object>().ToArray());
+                app.Select(files, ((ListView)files.View).CollectionSource.List.Cast<object>().ToArray());
                 app.Accept();
 
                 var mail = (MailSenderMessage)app.Popup.View.CurrentObject;
