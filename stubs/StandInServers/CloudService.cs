@@ -185,7 +185,7 @@ namespace StandInServers
             if (p.StartsWith("dropbox/"))
             {
                 ReadDisk(Dropbox);
-                if (Authorized(context, Dropbox)) Dropbox2(context, p.Substring("dropbox/".Length));
+                if (Authorized(context, Dropbox)) DropboxApi(context, p.Substring("dropbox/".Length));
                 return true;
             }
             if (p.StartsWith("google/drive/v3/files"))
@@ -259,7 +259,7 @@ namespace StandInServers
             lock (Items) return Items.Where(x => x.Drive == drive && x.Parent == parent).ToList();
         }
 
-        private void Dropbox2(HttpListenerContext context, string route)
+        private void DropboxApi(HttpListenerContext context, string route)
         {
             if (route == "api/2/files/list_folder")
             {
