@@ -502,7 +502,7 @@ namespace DevExpress.ExpressApp.DC
             get
             {
                 var size = FindAttribute<FieldSizeAttribute>();
-                return size != null ? size.Size : 100;
+                return size != null ? size.Size : DevExpress.Xpo.SizeAttribute.DefaultStringMappingFieldSize;
             }
         }
 

@@ -378,7 +378,7 @@ namespace DevExpress.ExpressApp.Model.Core
         {
             public static string Get_Caption(IModelMember m) { return m.MemberInfo != null ? CaptionHelper.GetMemberCaption(m.MemberInfo) : CaptionHelper.SplitName(m.Name); }
             public static bool Get_AllowEdit(IModelMember m) { return m.MemberInfo == null || !m.MemberInfo.IsReadOnly || m.MemberInfo.IsList; }
-            public static int Get_Size(IModelMember m) { return m.MemberInfo?.Size ?? 100; }
+            public static int Get_Size(IModelMember m) { return m.MemberInfo?.Size ?? DevExpress.Xpo.SizeAttribute.DefaultStringMappingFieldSize; }
         }
 
         [DomainLogic(typeof(IModelListView))]
