@@ -75,12 +75,12 @@ namespace NorneVio.Tests.Cloud
         {
             // The stand-in XafApplication reloads every open root list after any commit, so a OneDrive list
             // that refreshes the Microsoft token (which commits the settings) would reload itself without
-            // end; the token is refreshed before the list opens until that is mended there.
+            // end; so the token is refreshed before the list opens.
             if (drive == CloudService.Microsoft)
                 HelpersCalendar.GetOutlooktoken();
             Window list = app.ShowList(RowType(drive));
             // XAF hands a complex list editor its object space before making its controls; the stand-in
-            // ListView does not yet, so this does it for the tree editor (TreeListEditorMy).
+            // ListView does not, so this does it for the tree editor (TreeListEditorMy).
             (((ListView)list.View).Editor as IComplexViewItem)?.Setup(list.View.ObjectSpace, app);
             list.View.CreateControls();
             return list;
