@@ -1,5 +1,5 @@
-// Stand-in for the Mailgun messages API that NorneVio sends its error reports and ideas through (001 Helpers/Helpers.ContractorRateMessagesDefaults.cs
-// SendMessageViaMailgun, called by ProcessException and 002 IdeaWindow): POST {base}/{domain}/messages with basic
+// Stand-in for the Mailgun messages API that NorneVio sends its error reports and ideas through (Helpers.SendMessageViaMailgun
+// in NorneVio.Module, called by ProcessException and NorneVio.Module.Win's IdeaWindow): POST {base}/{domain}/messages with basic
 // authentication and the form fields from, to, cc, subject, text or html and an attachment file. It keeps every message it
 // accepts; a test reads Messages, a run reads GET /mailgun/received.
 using System;

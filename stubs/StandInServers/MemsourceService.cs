@@ -1,4 +1,4 @@
-// Stand-in for the Memsource (Phrase TMS) REST API that NorneVio calls in 001 Helpers/Memsource/HelpersMemsource.cs:
+// Stand-in for the Memsource (Phrase TMS) REST API that NorneVio calls in NorneVio.Module's HelpersMemsource:
 // the api2/v1 paths and the legacy web/api v2, v4 and v8 paths, all under /memsource/web/ of the host. It keeps users
 // (who are also the accounts that log in), clients, domains, subdomains, project and mail templates, projects, jobs with
 // their files, reference files, analyses, term bases and translation memories in its own state and answers from it.

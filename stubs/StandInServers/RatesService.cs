@@ -1,4 +1,4 @@
-// Stand-in for the six currency-rate feeds NorneVio downloads from (001 Helpers/HelpersCurrencyRates.cs): OpenExchangeRates,
+// Stand-in for the six currency-rate feeds NorneVio downloads from (NorneVio.Module's HelpersCurrencyRates): OpenExchangeRates,
 // the ECB, Fixer, the Bank of Russia, HMRC and the Croatian National Bank. Each answers in its own wire format from the rates
 // this service holds per provider, date and base currency; a test sets them with SetRates (a run with PUT, below) and can take a feed down
 // or make it answer nonsense.

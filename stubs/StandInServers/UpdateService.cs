@@ -1,5 +1,5 @@
-// Stand-in for the update server the main window asks for the newest program version (002 MainWindowController
-// CheckUpdatesExist): GET {base}/{channel}/version.txt answers the published version ("1.2.3.4"), GET
+// Stand-in for the update server the main window asks for the newest program version (NorneVio.Module.Win's
+// MainWindowController.CheckUpdatesExist): GET {base}/{channel}/version.txt answers the published version ("1.2.3.4"), GET
 // {base}/{channel}/versionDate.txt its release date (yyyy-MM-dd). Nothing is published at first (404, as for a missing
 // file); POST {base}/publish with the form fields version and date (or Publish in a test) publishes a version.
 using System;

@@ -1,5 +1,5 @@
-// Stand-in for wyUpdate.exe, the updater program NorneVio's "Update" action (002 MainWindowController
-// MainWindowApplicationUpdateAction_Execute) starts from the program's folder. It installs nothing: it appends one line,
+// Stand-in for wyUpdate.exe, the updater program NorneVio's "Update" action (NorneVio.Module.Win's
+// MainWindowController.MainWindowApplicationUpdateAction_Execute) starts from the program's folder. It installs nothing: it appends one line,
 // the time it was started, its folder and its arguments, to wyUpdate.log beside itself, and ends.
 using System;
 using System.IO;
