@@ -268,7 +268,7 @@ namespace NorneVio.Tests.Documents
             }
         }
 
-        /// <summary>Keyboard entry in the grid (002 DetailViewAllGridsController): Shift+Enter in the filled last cell of the last row adds a task.</summary>
+        /// <summary>Keyboard entry in the grid (DetailViewAllGridsController): Shift+Enter in the filled last cell of the last row adds a task.</summary>
         [Fact]
         public void ShiftEnterInTheLastCellOfTheLastTaskAddsATask()
         {
