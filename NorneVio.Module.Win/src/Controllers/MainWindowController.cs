@@ -49,7 +49,7 @@ namespace NorneVio.Module.Win.Controllers
         /// adds them to this controller's Actions collection.
         /// </summary>
         private SimpleAction createBackupAction;
-        private SimpleAction rastoreBackupAction;
+        private SimpleAction restoreBackupAction;
         /// <summary>
         /// Stays hidden under the "UpdateExists" activation key, which OnActivated sets to false.
         /// Only CheckUpdatesExist switches it back on, once it finds a newer published version.
@@ -563,7 +563,7 @@ namespace NorneVio.Module.Win.Controllers
         {
             this.components = new System.ComponentModel.Container();
             this.createBackupAction = new SimpleAction(this.components);
-            this.rastoreBackupAction = new SimpleAction(this.components);
+            this.restoreBackupAction = new SimpleAction(this.components);
             this.MainWindowApplicationUpdateAction = new SimpleAction(this.components);
             this.MainWindowSubmitIdeaAction = new SimpleAction(this.components);
             this.MainWindowShowRadialMenu = new SimpleAction(this.components);
@@ -581,16 +581,16 @@ namespace NorneVio.Module.Win.Controllers
             this.createBackupAction.ToolTip = null;
             this.createBackupAction.Execute += new SimpleActionExecuteEventHandler(this.createBackupAction_Execute);
             // 
-            // rastoreBackupAction
+            // restoreBackupAction
             // 
-            this.rastoreBackupAction.Caption = "Restore backup";
-            this.rastoreBackupAction.Category = "Options";
-            this.rastoreBackupAction.ConfirmationMessage = null;
-            this.rastoreBackupAction.Id = "RestoreBackup";
-            this.rastoreBackupAction.ImageName = "PaymentRefund";
-            this.rastoreBackupAction.PaintStyle = DevExpress.ExpressApp.Templates.ActionItemPaintStyle.CaptionAndImage;
-            this.rastoreBackupAction.ToolTip = null;
-            this.rastoreBackupAction.Execute += new SimpleActionExecuteEventHandler(this.rastoreBackupAction_Execute);
+            this.restoreBackupAction.Caption = "Restore backup";
+            this.restoreBackupAction.Category = "Options";
+            this.restoreBackupAction.ConfirmationMessage = null;
+            this.restoreBackupAction.Id = "RestoreBackup";
+            this.restoreBackupAction.ImageName = "PaymentRefund";
+            this.restoreBackupAction.PaintStyle = DevExpress.ExpressApp.Templates.ActionItemPaintStyle.CaptionAndImage;
+            this.restoreBackupAction.ToolTip = null;
+            this.restoreBackupAction.Execute += new SimpleActionExecuteEventHandler(this.restoreBackupAction_Execute);
             // 
             // MainWindowApplicationUpdateAction
             // 
@@ -648,7 +648,7 @@ namespace NorneVio.Module.Win.Controllers
             // MainWindowController
             //
             this.Actions.Add(this.createBackupAction);
-            this.Actions.Add(this.rastoreBackupAction);
+            this.Actions.Add(this.restoreBackupAction);
             this.Actions.Add(this.MainWindowApplicationUpdateAction);
             this.Actions.Add(this.MainWindowSubmitIdeaAction);
             this.Actions.Add(this.MainWindowShowRadialMenu);
@@ -674,7 +674,7 @@ namespace NorneVio.Module.Win.Controllers
         /// Replaces the local database file with a chosen backup and ends the process. Network mode
         /// is refused, and both the confirmation and the file dialog can cancel the restore.
         /// </summary>
-        private void rastoreBackupAction_Execute(object sender, SimpleActionExecuteEventArgs e)
+        private void restoreBackupAction_Execute(object sender, SimpleActionExecuteEventArgs e)
         {
             if (SessionParameters.ProgramSettings.NetworkMode)
             {
