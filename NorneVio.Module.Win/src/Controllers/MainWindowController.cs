@@ -185,7 +185,7 @@ namespace NorneVio.Module.Win.Controllers
                     // Copies the user's settings into the session parameters before any other code
                     // reads them.
                     SessionParametersUser.FillData(user);
-                    var lstC = new List<Currency>();
+                    var currencies = new List<Currency>();
                     // Loads the CurrencyRate collection once. The three checks below filter it in
                     // memory against today's window.
                     var rates = os.GetObjects<CurrencyRate>();
@@ -196,22 +196,22 @@ namespace NorneVio.Module.Win.Controllers
                     if (user.CurrencyRateDownload1 != null && user.CurrencyRateDownload1 != user.Currency &&
                             rates.FirstOrDefault(x => x.Date >= DateTime.Now.Date && x.Date <= DateTime.Now.Date.AddDays(1).AddSeconds(-1) && x.Currency == user.CurrencyRateDownload1) == null)
                     {
-                        lstC.Add(user.CurrencyRateDownload1);
+                        currencies.Add(user.CurrencyRateDownload1);
                     }
                     if (user.CurrencyRateDownload2 != null && user.CurrencyRateDownload2 != user.Currency &&
                             rates.FirstOrDefault(x => x.Date >= DateTime.Now.Date && x.Date <= DateTime.Now.Date.AddDays(1).AddSeconds(-1) && x.Currency == user.CurrencyRateDownload2) == null)
                     {
-                        lstC.Add(user.CurrencyRateDownload2);
+                        currencies.Add(user.CurrencyRateDownload2);
                     }
                     if (user.CurrencyRateDownload3 != null && user.CurrencyRateDownload3 != user.Currency &&
                             rates.FirstOrDefault(x => x.Date >= DateTime.Now.Date && x.Date <= DateTime.Now.Date.AddDays(1).AddSeconds(-1) && x.Currency == user.CurrencyRateDownload3) == null)
                     {
-                        lstC.Add(user.CurrencyRateDownload3);
+                        currencies.Add(user.CurrencyRateDownload3);
                     }
 
                     // The wait form and the download happen only when at least one currency is
                     // missing, so a day whose rates are already stored causes no network call.
-                    if (lstC.Any())
+                    if (currencies.Any())
                     {
                         // Shows a modal wait form while the download runs synchronously on the UI
                         // thread.
@@ -220,7 +220,7 @@ namespace NorneVio.Module.Win.Controllers
                         {
                             // Passes the ids of the queued currencies, the user's download source
                             // as an int, and this object space, for the current date and time.
-                            HelpersCurrencyRates.DownloadCurrencyRate(DateTime.Now, lstC.Select(x => x.Id).ToArray(), (int)user.CurrencyRateDownloadSource, os);
+                            HelpersCurrencyRates.DownloadCurrencyRate(DateTime.Now, currencies.Select(x => x.Id).ToArray(), (int)user.CurrencyRateDownloadSource, os);
                         }
                         catch { }
                         // The download's exceptions are caught just above, so the wait form is
@@ -398,14 +398,14 @@ namespace NorneVio.Module.Win.Controllers
                 ab.LargeGlyph = ImageLoader.Instance.GetImageInfo("Action_AboutInfo_32x32").Image;
                 ab.ItemClick += (s, s1) =>
                 {
-                    var view = Application.CreateObjectSpace(typeof(AboutInfo));
-                    AboutInfo info = view.CreateObject<AboutInfo>();
+                    var os = Application.CreateObjectSpace(typeof(AboutInfo));
+                    AboutInfo info = os.CreateObject<AboutInfo>();
                     info.Company = Application.Model.Company;
                     info.AboutInfoString = Application.Model.AboutInfoString;
                     info.Copyright = Application.Model.Copyright;
                     info.Description = Application.Model.Description;
                     info.ProductName = Application.Model.Title;
-                    var details = Application.CreateDetailView(view, info);
+                    var details = Application.CreateDetailView(os, info);
                     Application.ShowViewStrategy.ShowViewInPopupWindow(details);
                 };
                 pageGroup.ItemLinks.Add(ab);
@@ -755,7 +755,7 @@ namespace NorneVio.Module.Win.Controllers
             BarLargeButtonItem barItemRefTaxes = new BarLargeButtonItem();
             BarLargeButtonItem barItemRefUnits = new BarLargeButtonItem();
             BarLargeButtonItem barItemRefWorkfields = new BarLargeButtonItem();
-            BarLargeButtonItem barItemRefUnite = new BarLargeButtonItem();
+            BarLargeButtonItem barItemRefWorkTypes = new BarLargeButtonItem();
             BarLargeButtonItem barItemRefFuzzysets = new BarLargeButtonItem();
             BarLargeButtonItem barItemRepQuick = new BarLargeButtonItem();
             BarLargeButtonItem barItemRepCust = new BarLargeButtonItem();
@@ -805,7 +805,7 @@ namespace NorneVio.Module.Win.Controllers
             barItemRefTaxes,
             barItemRefUnits,
             barItemRefWorkfields,
-            barItemRefUnite,
+            barItemRefWorkTypes,
             barItemRefFuzzysets,
             barItemRepQuick,
             barItemRepCust,
@@ -840,7 +840,7 @@ namespace NorneVio.Module.Win.Controllers
             new DevExpress.XtraBars.LinkPersistInfo(barItemRefTaxes),
             new DevExpress.XtraBars.LinkPersistInfo(barItemRefUnits),
             new DevExpress.XtraBars.LinkPersistInfo(barItemRefWorkfields),
-            new DevExpress.XtraBars.LinkPersistInfo(barItemRefUnite),
+            new DevExpress.XtraBars.LinkPersistInfo(barItemRefWorkTypes),
             new DevExpress.XtraBars.LinkPersistInfo(barItemRefFuzzysets)});
             barSubItemRef.Name = "barSubItemDash";
             // 
@@ -934,8 +934,8 @@ namespace NorneVio.Module.Win.Controllers
             barItemPlanner.ItemClick += (s, e) =>
             {
                 var os = Application.CreateObjectSpace();
-                DashboardView viewus = Application.CreateDashboardView(os, "WorkloadPlanner", true);
-                Application.ShowViewStrategy.ShowView(new ShowViewParameters(viewus), new ShowViewSource(Frame, null));
+                DashboardView dashboardView = Application.CreateDashboardView(os, "WorkloadPlanner", true);
+                Application.ShowViewStrategy.ShowView(new ShowViewParameters(dashboardView), new ShowViewSource(Frame, null));
                 radialMenu.Collapse(true, true);
             };
             // 
@@ -948,8 +948,8 @@ namespace NorneVio.Module.Win.Controllers
             barItemDashMain.ItemClick += (s, e) =>
             {
                 var os = Application.CreateObjectSpace();
-                DashboardView viewus = Application.CreateDashboardView(os, "DashboardMy1", true);
-                Application.ShowViewStrategy.ShowView(new ShowViewParameters(viewus), new ShowViewSource(Frame, null));
+                DashboardView dashboardView = Application.CreateDashboardView(os, "DashboardMy1", true);
+                Application.ShowViewStrategy.ShowView(new ShowViewParameters(dashboardView), new ShowViewSource(Frame, null));
                 radialMenu.Collapse(true, true);
             };
             // 
@@ -962,8 +962,8 @@ namespace NorneVio.Module.Win.Controllers
             barItemDashTrans.ItemClick += (s, e) =>
             {
                 var os = Application.CreateObjectSpace();
-                DashboardView viewus = Application.CreateDashboardView(os, "DashboardMy2", true);
-                Application.ShowViewStrategy.ShowView(new ShowViewParameters(viewus), new ShowViewSource(Frame, null));
+                DashboardView dashboardView = Application.CreateDashboardView(os, "DashboardMy2", true);
+                Application.ShowViewStrategy.ShowView(new ShowViewParameters(dashboardView), new ShowViewSource(Frame, null));
                 radialMenu.Collapse(true, true);
             };
             // 
@@ -976,8 +976,8 @@ namespace NorneVio.Module.Win.Controllers
             barItemDashManager.ItemClick += (s, e) =>
             {
                 var os = Application.CreateObjectSpace();
-                DashboardView viewus = Application.CreateDashboardView(os, "DashboardMy3", true);
-                Application.ShowViewStrategy.ShowView(new ShowViewParameters(viewus), new ShowViewSource(Frame, null));
+                DashboardView dashboardView = Application.CreateDashboardView(os, "DashboardMy3", true);
+                Application.ShowViewStrategy.ShowView(new ShowViewParameters(dashboardView), new ShowViewSource(Frame, null));
                 radialMenu.Collapse(true, true);
             };
             // 
@@ -1072,13 +1072,13 @@ namespace NorneVio.Module.Win.Controllers
                 radialMenu.Collapse(true, true);
             };
             // 
-            // barItemRefUnite
+            // barItemRefWorkTypes
             // 
-            barItemRefUnite.Caption = CaptionHelper.GetLocalizedText(@"Messages\Editors", @"RadialWorkType");
-            barItemRefUnite.Id = 20;
-            barItemRefUnite.Name = "barItemRefUnits";
-            barItemRefUnite.ImageOptions.Image = DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetLargeImageInfo("spr.cat_worktype").Image;
-            barItemRefUnite.ItemClick += (s, e) =>
+            barItemRefWorkTypes.Caption = CaptionHelper.GetLocalizedText(@"Messages\Editors", @"RadialWorkType");
+            barItemRefWorkTypes.Id = 20;
+            barItemRefWorkTypes.Name = "barItemRefUnits";
+            barItemRefWorkTypes.ImageOptions.Image = DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetLargeImageInfo("spr.cat_worktype").Image;
+            barItemRefWorkTypes.ItemClick += (s, e) =>
             {
                 var view = Application.CreateListView(typeof(WorkingType), true);
                 Application.ShowViewStrategy.ShowView(new ShowViewParameters(view), new ShowViewSource(Frame, null));
@@ -1373,12 +1373,12 @@ namespace NorneVio.Module.Win.Controllers
             // GetObject loads the same record into the new object space, so the detail view edits
             // it there and not in the caller's space. A null result ends the handler and leaves
             // Tag as it is.
-            var task = os.GetObject(MainWindowShowViewAction.Tag);
-            if (task == null) return;
-            var taskDetailView = Application.CreateDetailView(os, task);
+            var objectToShow = os.GetObject(MainWindowShowViewAction.Tag);
+            if (objectToShow == null) return;
+            var detailView = Application.CreateDetailView(os, objectToShow);
             // Setting CreatedView lets XAF show the detail view by its usual rules once the action
             // finishes.
-            e.ShowViewParameters.CreatedView = taskDetailView;
+            e.ShowViewParameters.CreatedView = detailView;
             MainWindowShowViewAction.Tag = null;
         }
     }
