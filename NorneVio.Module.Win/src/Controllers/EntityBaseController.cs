@@ -459,10 +459,10 @@ namespace NorneVio.Module.Win.Controllers
                     // data is reloaded at this point.
                     if (window.View is ListView || window.View is DashboardView || window.View.Id == "DashboardViewer_DetailView")
                     {
-                        var q = window.GetController<TabsRefreshController>();
-                        if (q != null)
+                        var tabsRefreshController = window.GetController<TabsRefreshController>();
+                        if (tabsRefreshController != null)
                         {
-                            q.NeedRefresh = true;
+                            tabsRefreshController.NeedRefresh = true;
                         }
                     }
 
