@@ -55,12 +55,12 @@ namespace NorneVio.Module.Win.Controllers
                     sAmount = vAmount.Caption;    
                 }
 
-                ViewItem vAmountInVAT = View.FindItem("AmountBase");
+                ViewItem vAmountBase = View.FindItem("AmountBase");
                 // The caption changes only when both the amount caption and the currency name hold
                 // text; for example "Amount" and "EUR" give "Amount (EUR)".
-                if(vAmountInVAT != null && !NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(sAmount) && !NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(SessionParametersUser.DefaulCurrencyName))
+                if(vAmountBase != null && !NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(sAmount) && !NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(SessionParametersUser.DefaulCurrencyName))
                 {
-                    vAmountInVAT.Caption = sAmount + " (" + SessionParametersUser.DefaulCurrencyName + ")";
+                    vAmountBase.Caption = sAmount + " (" + SessionParametersUser.DefaulCurrencyName + ")";
                 }
             }
 
