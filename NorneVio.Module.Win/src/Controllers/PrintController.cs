@@ -101,8 +101,8 @@ namespace NorneVio.Module.Win.Controllers
 
                     // Takes the translation job of the first invoice line that has one; when no
                     // line links a job this is null and is passed to GetReportFileName as is.
-                    var job1 = invoice.InvoiceDetailCollection.Where(x => x.TranslationJob != null).Select(x => x.TranslationJob).FirstOrDefault();
-                    reportContainer.Report.DisplayName = HelpersReports.GetReportFileName(invoice.Customer, invoice.Number, invoice.Date, job1);
+                    var firstJob = invoice.InvoiceDetailCollection.Where(x => x.TranslationJob != null).Select(x => x.TranslationJob).FirstOrDefault();
+                    reportContainer.Report.DisplayName = HelpersReports.GetReportFileName(invoice.Customer, invoice.Number, invoice.Date, firstJob);
                     ppf.invoiceId = invoice.Id;
                     // Ids are copied only for links that are set, so a missing customer or contact
                     // leaves that field of the form unset.
