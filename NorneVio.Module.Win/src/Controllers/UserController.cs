@@ -176,8 +176,8 @@ namespace NorneVio.Module.Win.Controllers
             // A separate object space means edits in the modal list are committed independently of
             // the User record.
             IObjectSpace space = Application.CreateObjectSpace(typeof(CustomField));
-            DevExpress.ExpressApp.ListView myDetailView = Application.CreateListView(space, typeof(CustomField), true);
-            e.ShowViewParameters.CreatedView = myDetailView;
+            DevExpress.ExpressApp.ListView customFieldsListView = Application.CreateListView(space, typeof(CustomField), true);
+            e.ShowViewParameters.CreatedView = customFieldsListView;
             e.ShowViewParameters.TargetWindow = TargetWindow.NewModalWindow;
         }
 
