@@ -64,9 +64,9 @@ namespace NorneVio.Module.Win.Controllers
                 }
             }
 
-            if (((DetailView)View).Control is XafLayoutControl)
+            if (View.Control is XafLayoutControl)
             {
-                XafLayoutControl layout = (XafLayoutControl)((DetailView)View).Control;
+                XafLayoutControl layout = (XafLayoutControl)View.Control;
                 // Paired with EndUpdate below, so all group changes are applied in one relayout
                 // instead of one per property.
                 layout.BeginUpdate();
