@@ -67,7 +67,7 @@ namespace NorneVio.Module.Win.Controllers.Dashboard
             {
                 // Recording groups as their items are created lets the handle-created step look
                 // them up by name.
-                winLayoutManager.ItemCreated += new EventHandler<ItemCreatedEventArgs>(ExpandableLayoutGroupViewControllercs_ItemCreated);
+                winLayoutManager.ItemCreated += new EventHandler<ItemCreatedEventArgs>(WinLayoutManager_ItemCreated);
                 if (winLayoutManager.Container != null)
                 {
                     winLayoutManager.Container.HandleCreated += Container_HandleCreated;
@@ -139,7 +139,7 @@ namespace NorneVio.Module.Win.Controllers.Dashboard
             control.EndUpdate();
         }
 
-        private void ExpandableLayoutGroupViewControllercs_ItemCreated(object sender, ItemCreatedEventArgs e)
+        private void WinLayoutManager_ItemCreated(object sender, ItemCreatedEventArgs e)
         {
             if (e.ModelLayoutElement is IModelWinLayoutGroup && ((IModelWinLayoutGroupExtender)e.ModelLayoutElement).Expandable)
             {
@@ -196,7 +196,7 @@ namespace NorneVio.Module.Win.Controllers.Dashboard
             // Detaches the handlers that OnActivated added.
             if (winLayoutManager != null)
             {
-                winLayoutManager.ItemCreated -= ExpandableLayoutGroupViewControllercs_ItemCreated;
+                winLayoutManager.ItemCreated -= WinLayoutManager_ItemCreated;
                 if (winLayoutManager.Container != null)
                 {
                     winLayoutManager.Container.HandleCreated -= Container_HandleCreated;
@@ -392,10 +392,10 @@ namespace NorneVio.Module.Win.Controllers.Dashboard
 
             if (hitNode == null || hitNode.Tag == null)
                 return System.Windows.Forms.DragDropEffects.None;
-            DashboardItemEvvavo DropNode = (DashboardItemEvvavo)hitNode.Tag;
-            if (DropNode != null && dragNode != null && dragNode != hitNode && !hitNode.HasAsParent(dragNode) && (dragNode.ParentNode == null || dragNode.ParentNode.Tag != DropNode))
+            DashboardItemEvvavo dropItem = (DashboardItemEvvavo)hitNode.Tag;
+            if (dropItem != null && dragNode != null && dragNode != hitNode && !hitNode.HasAsParent(dragNode) && (dragNode.ParentNode == null || dragNode.ParentNode.Tag != dropItem))
             {
-                if (DropNode.IsGroup)
+                if (dropItem.IsGroup)
                     return System.Windows.Forms.DragDropEffects.Move;
             }
             return System.Windows.Forms.DragDropEffects.None;
