@@ -62,7 +62,7 @@ namespace NorneVio.Module.Win.Controllers.Dashboard
         {
 
             base.OnActivated();
-            winLayoutManager = ((DevExpress.ExpressApp.CompositeView)View).LayoutManager as WinLayoutManager;
+            winLayoutManager = View.LayoutManager as WinLayoutManager;
             if (winLayoutManager != null)
             {
                 // Recording groups as their items are created lets the handle-created step look
@@ -119,7 +119,7 @@ namespace NorneVio.Module.Win.Controllers.Dashboard
                             int i = id.IndexOf('(');
                             id = id.Substring(0, i);
                         }
-                        IModelViewItem viewItem = ((IModelCompositeView)View.Model).Items.FirstOrDefault(x => x.Id == id);
+                        IModelViewItem viewItem = View.Model.Items.FirstOrDefault(x => x.Id == id);
                         // Dashboard view items and control items each carry their own Color
                         // extender. Any other item leaves the border colour unchanged.
                         if (viewItem != null && viewItem is IModelDashboardViewItemExtender)
