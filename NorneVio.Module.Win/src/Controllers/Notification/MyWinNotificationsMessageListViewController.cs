@@ -31,7 +31,7 @@ using DevExpress.ExpressApp.Win;
 namespace NorneVio.Module.Win.Controllers.Notification {
     public class MyWinNotificationsMessageListViewController : WinNotificationsMessageListViewController {
         protected override View CreateDetailView() {
-            object objecToDisplay = base.ViewCurrentObject.NotificationSource;
+            object objectToDisplay = base.ViewCurrentObject.NotificationSource;
             if (base.ViewCurrentObject.NotificationSource is MyNotification) {
                 MyNotification not = (MyNotification)base.ViewCurrentObject.NotificationSource;
                 if (not != null) {
@@ -39,49 +39,49 @@ namespace NorneVio.Module.Win.Controllers.Notification {
                     // a notification linked to both a Contractor and an Invoice opens the
                     // Contractor.
                     if (not.TranslationAssignment != null)
-                        objecToDisplay = not.TranslationAssignment;
+                        objectToDisplay = not.TranslationAssignment;
                     else if (not.Contractor != null)
-                        objecToDisplay = not.Contractor;
+                        objectToDisplay = not.Contractor;
                     else if (not.TranslationJob != null)
-                        objecToDisplay = not.TranslationJob;
+                        objectToDisplay = not.TranslationJob;
                     else if (not.TranslationProject != null)
-                        objecToDisplay = not.TranslationProject;
+                        objectToDisplay = not.TranslationProject;
                     else if (not.Invoice != null)
-                        objecToDisplay = not.Invoice;
+                        objectToDisplay = not.Invoice;
                     else if (not.InvoiceIn != null)
-                        objecToDisplay = not.InvoiceIn;
+                        objectToDisplay = not.InvoiceIn;
                     else if (not.PaymentOut != null)
-                        objecToDisplay = not.PaymentOut;
+                        objectToDisplay = not.PaymentOut;
                     else if (not.Payment != null)
-                        objecToDisplay = not.Payment;
+                        objectToDisplay = not.Payment;
                     else if (not.Customer != null)
-                        objecToDisplay = not.Customer;
+                        objectToDisplay = not.Customer;
                     else if (not.Report1 != null)
-                        objecToDisplay = not.Report1;
+                        objectToDisplay = not.Report1;
                     else if (not.Quote != null)
-                        objecToDisplay = not.Quote;
+                        objectToDisplay = not.Quote;
                 }
             }
             else if (base.ViewCurrentObject.NotificationSource is CustomerMilestone) {
                 // Milestone notifications open the owning customer or contractor rather than the
                 // milestone itself.
-                objecToDisplay = ((CustomerMilestone)base.ViewCurrentObject.NotificationSource).Customer;
+                objectToDisplay = ((CustomerMilestone)base.ViewCurrentObject.NotificationSource).Customer;
             }
             else if (base.ViewCurrentObject.NotificationSource is ContractorMilestone) {
-                objecToDisplay = ((ContractorMilestone)base.ViewCurrentObject.NotificationSource).Contractor;
+                objectToDisplay = ((ContractorMilestone)base.ViewCurrentObject.NotificationSource).Contractor;
             }
             // This is null when the source is null or a milestone has no owner; a MyNotification
             // with no links falls through and opens itself.
-            if (objecToDisplay == null)
+            if (objectToDisplay == null)
                 return null;
             IObjectSpace os;
             // The object is fetched again into its own object space, so the target is shown and
             // edited apart from the notification list's space.
-            os = Application.CreateObjectSpace(objecToDisplay.GetType());
-            object os2;
-            os2 = os.GetObject(objecToDisplay);
-            if (os2 is ReportDataV2Evvavo) {
-                ReportDataV2Evvavo obj = ((ReportDataV2Evvavo)os2);
+            os = Application.CreateObjectSpace(objectToDisplay.GetType());
+            object loadedObject;
+            loadedObject = os.GetObject(objectToDisplay);
+            if (loadedObject is ReportDataV2Evvavo) {
+                ReportDataV2Evvavo obj = ((ReportDataV2Evvavo)loadedObject);
                 IReportDataV2 rp;
                 // The loaded report's storage handle drives the preview.
                 rp = obj;
@@ -96,12 +96,12 @@ namespace NorneVio.Module.Win.Controllers.Notification {
             if (mwc != null) {
                 // The target object is passed through the action's Tag before the action is
                 // executed.
-                mwc.MainWindowShowViewAction.Tag = os2;
+                mwc.MainWindowShowViewAction.Tag = loadedObject;
                 mwc.MainWindowShowViewAction.DoExecute();
                 return null;
             }
             View objView;
-            objView = Application.CreateDetailView(os, os2, true);
+            objView = Application.CreateDetailView(os, loadedObject, true);
             ProcessDetailView(objView);
             return objView;
         }
