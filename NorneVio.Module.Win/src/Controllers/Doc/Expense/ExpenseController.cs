@@ -58,7 +58,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Expense
             {
                 return;
             }
-            var ids = new List<NorneVio.Module.BusinessObjects.Doc.Expense>();
+            var expenses = new List<NorneVio.Module.BusinessObjects.Doc.Expense>();
             // Selected items arrive as Expense objects in client mode, as XafInstantFeedbackRecord
             // in instant-feedback mode and as XafDataViewRecord in data-view mode. The last two
             // are resolved back to Expense objects through the object space.
@@ -66,14 +66,14 @@ namespace NorneVio.Module.Win.Controllers.Doc.Expense
             {
                 if (o is NorneVio.Module.BusinessObjects.Doc.Expense)
                 {
-                    ids.Add((NorneVio.Module.BusinessObjects.Doc.Expense)o);
+                    expenses.Add((NorneVio.Module.BusinessObjects.Doc.Expense)o);
                 }
                 else if (o is XafInstantFeedbackRecord)
                 {
                     NorneVio.Module.BusinessObjects.Doc.Expense item = ObjectSpace.GetObjectByKey<NorneVio.Module.BusinessObjects.Doc.Expense>(((XafInstantFeedbackRecord)o).ObjectKeyValue);
                     if (item != null)
                     {
-                        ids.Add(item);
+                        expenses.Add(item);
                     }
                 }
                 else if (o is XafDataViewRecord)
@@ -81,25 +81,25 @@ namespace NorneVio.Module.Win.Controllers.Doc.Expense
                     var row = ((NorneVio.Module.BusinessObjects.Doc.Expense)ObjectSpace.GetObject(o));
                     if (row != null)
                     {
-                        ids.Add(row);
+                        expenses.Add(row);
                     }
                 }
             }
 
             // With nothing selected, the label keeps the text from the previous selection.
-            if (ids.Any())
+            if (expenses.Any())
             {
                 var text = CaptionHelper.GetLocalizedText(@"Captions\totals", "SelRows");
                 var textBase = CaptionHelper.GetLocalizedText(@"Captions\totals", "BaseCur");
                 var textIncl = CaptionHelper.GetLocalizedText(@"Captions\totals", "Incl");
-                var sumBase = ids.Sum(x => x.AmountBase).ToString("N2");
-                var label = text + $" ({ids.Count}):" + Environment.NewLine + textBase + ": " + sumBase + " " + NorneVio.Module.Helpers.Helpers.GetUserBaseCurrencyName(ObjectSpace);
+                var sumBase = expenses.Sum(x => x.AmountBase).ToString("N2");
+                var label = text + $" ({expenses.Count}):" + Environment.NewLine + textBase + ": " + sumBase + " " + NorneVio.Module.Helpers.Helpers.GetUserBaseCurrencyName(ObjectSpace);
 
                 // Expenses without a currency still count in the row total and the base sum, but
                 // they get no per-currency part. Example: amounts of 100 EUR, 50 USD and 25 USD
                 // with base amounts of 110, 45 and 22.5 give a base sum of 177.50, followed by
                 // 100.00 EUR, 75.00 USD in first-seen order.
-                var currenciesDistinct = ids.Where(x => x.Currency != null).Select(x => x.Currency.Name).Distinct().ToArray();
+                var currenciesDistinct = expenses.Where(x => x.Currency != null).Select(x => x.Currency.Name).Distinct().ToArray();
                 if (currenciesDistinct.Any())
                 {
                     label += $", {textIncl} ";
@@ -116,7 +116,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Expense
                     {
                         firstIteration = false;
                     }
-                    label += ids.Where(x => x.Currency != null && x.Currency.Name == cur).Sum(x => x.Amount).ToString("N2") + " " + cur;
+                    label += expenses.Where(x => x.Currency != null && x.Currency.Name == cur).Sum(x => x.Amount).ToString("N2") + " " + cur;
                 }
 
                 hintLabel.Text = label;
