@@ -70,9 +70,9 @@ namespace NorneVio.Module.Win.Controllers.Doc.Assignment
                 if(fbd.ShowDialog() == DialogResult.OK)
                 {
                     var counter = 0;
-                    foreach (var viewO in View.SelectedObjects)
+                    foreach (var selectedObject in View.SelectedObjects)
                     {
-                        TranslationAssignment item = NorneVio.Module.Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
+                        TranslationAssignment item = NorneVio.Module.Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(selectedObject, ObjectSpace);
                         if (item != null)
                         {
                             // Only the first attachment whose file type Id equals
