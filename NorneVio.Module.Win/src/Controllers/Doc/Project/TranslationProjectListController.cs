@@ -50,8 +50,8 @@ namespace NorneVio.Module.Win.Controllers.Doc.Project
             base.OnViewControlsCreated();
             if (View is ListView && ((ListView)View).Editor.Control is DevExpress.XtraGrid.GridControl)
             {
-                var languagesColumn = (DevExpress.XtraGrid.GridControl)((ListView)View).Editor.Control;
-                var gridView = (DevExpress.XtraGrid.Views.Grid.GridView)languagesColumn.FocusedView;
+                var gridControl = (DevExpress.XtraGrid.GridControl)((ListView)View).Editor.Control;
+                var gridView = (DevExpress.XtraGrid.Views.Grid.GridView)gridControl.FocusedView;
                 var gridColumn = ((DevExpress.XtraGrid.Views.Base.ColumnView)gridView).Columns["Languages"];
                 // Columns returns null when the grid has no column named Languages, and the grid
                 // then keeps its default editor.
