@@ -52,7 +52,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Project
             {
                 var gridControl = (DevExpress.XtraGrid.GridControl)((ListView)View).Editor.Control;
                 var gridView = (DevExpress.XtraGrid.Views.Grid.GridView)gridControl.FocusedView;
-                var gridColumn = ((DevExpress.XtraGrid.Views.Base.ColumnView)gridView).Columns["Languages"];
+                var gridColumn = gridView.Columns["Languages"];
                 // Columns returns null when the grid has no column named Languages, and the grid
                 // then keeps its default editor.
                 if (gridColumn != null)
