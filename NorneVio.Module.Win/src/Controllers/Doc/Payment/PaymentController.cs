@@ -103,16 +103,16 @@ namespace NorneVio.Module.Win.Controllers.Doc.Payment
             // With nothing selected, the label keeps whatever text it showed before.
             if (paymentsSelected.Any())
             {
-                string msgCulToTotal = CaptionHelper.GetLocalizedText(@"Captions\totals", "SelRows");
+                string strSelRows = CaptionHelper.GetLocalizedText(@"Captions\totals", "SelRows");
 
                 string strBaseCur = CaptionHelper.GetLocalizedText(@"Captions\totals", "BaseCur");
 
-                string strCurr = CaptionHelper.GetLocalizedText(@"Captions\totals", "Incl");
+                string strIncl = CaptionHelper.GetLocalizedText(@"Captions\totals", "Incl");
 
                 // Two payments with AmountBase 100 and 50.5 give a count of 2 and a base total of
                 // 150.50 (separators follow the current culture), followed by the base currency
                 // name.
-                string tempTextTotal = msgCulToTotal + string.Format(" ({0}):", paymentsSelected.Count) + Environment.NewLine + strBaseCur + ": "
+                string tempTextTotal = strSelRows + string.Format(" ({0}):", paymentsSelected.Count) + Environment.NewLine + strBaseCur + ": "
                     + paymentsSelected.Sum(x => x.AmountBase).ToString("N2") + " " + NorneVio.Module.Helpers.Helpers.GetUserBaseCurrencyName(this.ObjectSpace);
 
                 // currencies.
@@ -121,21 +121,21 @@ namespace NorneVio.Module.Win.Controllers.Doc.Payment
                 // curList is empty only when every selected payment lacks a currency, and then the
                 // per-currency part is left out entirely.
                 if (curList.Any())
-                    tempTextTotal += ", " + strCurr + " ";
+                    tempTextTotal += ", " + strIncl + " ";
 
-                // isAdded is true only before the first currency, so a comma goes before each
+                // isFirst is true only before the first currency, so a comma goes before each
                 // later one: payments of 10 and 5 EUR plus 20 USD give "15.00 EUR, 20.00 USD"
                 // after the Incl caption.
-                bool isAdded = true;
+                bool isFirst = true;
 
                 foreach (string cur in curList)
                 {
-                    if (!isAdded)
+                    if (!isFirst)
                     {
                         tempTextTotal += ", ";
                     }
                     else
-                        isAdded = false;
+                        isFirst = false;
 
                     // Amounts are grouped by currency name, so distinct currency objects sharing a
                     // name are summed together.
