@@ -36,7 +36,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice {
             this.AssignmentShowHintsAction.Id = "AssignmentShowHintsAction";
             this.AssignmentShowHintsAction.ImageName = "Business_Idea";
             this.AssignmentShowHintsAction.ToolTip = null;
-            this.AssignmentShowHintsAction.Execute += new DevExpress.ExpressApp.Actions.SimpleActionExecuteEventHandler(this.InvoiceShowHintsActions_Execute);
+            this.AssignmentShowHintsAction.Execute += new DevExpress.ExpressApp.Actions.SimpleActionExecuteEventHandler(this.AssignmentShowHintsAction_Execute);
             //
             // AssignmentAdornerController
             //

@@ -70,7 +70,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice {
         protected override void OnActivated() {
             base.OnActivated();
             if (initialized) {
-                ((WinWindow)Application.MainWindow).KeyDown += InvoiceAdornerController_KeyDown;
+                ((WinWindow)Application.MainWindow).KeyDown += AssignmentAdornerController_KeyDown;
             }
         }
 
@@ -92,7 +92,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice {
             panel = new AdornerPanel();
             panel.simpleButton1.Click += SimpleButton1_Click;
             panel.simpleButton2.Click += SimpleButton2_Click;
-            ((WinWindow)Application.MainWindow).KeyDown += InvoiceAdornerController_KeyDown;
+            ((WinWindow)Application.MainWindow).KeyDown += AssignmentAdornerController_KeyDown;
 
             adorner = new AdornerUIManager();
             // The frame template must be a Form here; otherwise the cast throws
@@ -108,7 +108,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice {
             adorner.QueryGuideFlyoutControl += Adorner_QueryGuideFlyoutControl;
             initialized = true;
         }
-        private void InvoiceAdornerController_KeyDown(object sender, KeyEventArgs e) {
+        private void AssignmentAdornerController_KeyDown(object sender, KeyEventArgs e) {
             // F2 advances only while guides are shown. The null check covers key presses before
             // the action has ever run, when adorner is not yet created.
             if (adorner != null && adorner.ShowGuides == DefaultBoolean.True && e.KeyCode == Keys.F2) {
@@ -318,7 +318,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice {
         protected override void OnDeactivated() {
             var mainWindow = Application != null ? Application.MainWindow as WinWindow : null;
             if (mainWindow != null) {
-                mainWindow.KeyDown -= InvoiceAdornerController_KeyDown;
+                mainWindow.KeyDown -= AssignmentAdornerController_KeyDown;
             }
             base.OnDeactivated();
         }
@@ -328,7 +328,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice {
         /// be 0 so that the simulated click lands on step 1. The setting is saved only after the
         /// tour has started, which stops the automatic start on later openings.
         /// </summary>
-        private void InvoiceShowHintsActions_Execute(object sender, SimpleActionExecuteEventArgs e) {
+        private void AssignmentShowHintsAction_Execute(object sender, SimpleActionExecuteEventArgs e) {
             InitAdorner();
             page = 0;
             adorner.ShowGuides = DefaultBoolean.True;

@@ -68,7 +68,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
 			base.OnActivated();
 			if (initialized && Application.MainWindow is WinWindow mainWindow)
 			{
-				mainWindow.KeyDown += InvoiceAdornerController_KeyDown;
+				mainWindow.KeyDown += JobAdornerController_KeyDown;
 			}
 
 		}
@@ -93,7 +93,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
 			panel = new AdornerPanel();
 			panel.simpleButton1.Click += SimpleButton1_Click;
 			panel.simpleButton2.Click += SimpleButton2_Click;
-			((WinWindow)Application.MainWindow).KeyDown += InvoiceAdornerController_KeyDown;
+			((WinWindow)Application.MainWindow).KeyDown += JobAdornerController_KeyDown;
 
 			adorner = new AdornerUIManager();
 			// The adorner draws over the frame's window; a template that is not a Form makes this
@@ -111,7 +111,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
 			initialized = true;
 		}
 
-		private void InvoiceAdornerController_KeyDown(object sender, KeyEventArgs e)
+		private void JobAdornerController_KeyDown(object sender, KeyEventArgs e)
 		{
 			// F2 counts only while the guides are visible, so it is ignored before the first run
 			// and after the tour closes.
@@ -414,12 +414,12 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
 			base.OnDeactivated();
 			if (initialized && Application.MainWindow is WinWindow mainWindow)
 			{
-				mainWindow.KeyDown -= InvoiceAdornerController_KeyDown;
+				mainWindow.KeyDown -= JobAdornerController_KeyDown;
 			}
 
 		}
 
-		private void InvoiceShowHintsActions_Execute(object sender, SimpleActionExecuteEventArgs e)
+		private void JobShowHintsAction_Execute(object sender, SimpleActionExecuteEventArgs e)
 		{
 			// Must run first because the adorner, panel and guide stay null until it does; later
 			// runs return at once.
@@ -449,7 +449,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
 			JobShowHintsAction.Id = "JobShowHintsAction";
 			JobShowHintsAction.ImageName = "Business_Idea";
 			JobShowHintsAction.ToolTip = null;
-			JobShowHintsAction.Execute += InvoiceShowHintsActions_Execute;
+			JobShowHintsAction.Execute += JobShowHintsAction_Execute;
 			Actions.Add(JobShowHintsAction);
 		}
 	}

@@ -26,7 +26,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
             this.PaymentShowHintsAction.Id = "PaymentShowHintsAction";
             this.PaymentShowHintsAction.ImageName = "Business_Idea";
             this.PaymentShowHintsAction.ToolTip = null;
-            this.PaymentShowHintsAction.Execute += new DevExpress.ExpressApp.Actions.SimpleActionExecuteEventHandler(this.InvoiceShowHintsActions_Execute);
+            this.PaymentShowHintsAction.Execute += new DevExpress.ExpressApp.Actions.SimpleActionExecuteEventHandler(this.PaymentShowHintsAction_Execute);
             this.Actions.Add(this.PaymentShowHintsAction);
         }
 

@@ -62,7 +62,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
         {
             base.OnActivated();
             if (initialized)
-                ((WinWindow)Application.MainWindow).KeyDown += InvoiceAdornerController_KeyDown;
+                ((WinWindow)Application.MainWindow).KeyDown += PaymentAdornerController_KeyDown;
         }
 
         protected override void OnViewControlsCreated()
@@ -82,7 +82,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
             panel = new AdornerPanel();
             panel.simpleButton1.Click += SimpleButton1_Click;
             panel.simpleButton2.Click += SimpleButton2_Click;
-            ((WinWindow)Application.MainWindow).KeyDown += InvoiceAdornerController_KeyDown;
+            ((WinWindow)Application.MainWindow).KeyDown += PaymentAdornerController_KeyDown;
             adorner = new AdornerUIManager();
             // The adorner draws over the frame template, which must be a ContainerControl for this
             // cast to succeed.
@@ -99,7 +99,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
             initialized = true;
         }
 
-        void InvoiceAdornerController_KeyDown(object sender, KeyEventArgs e)
+        void PaymentAdornerController_KeyDown(object sender, KeyEventArgs e)
         {
             // F2 acts like the Next button, but only while guides are visible. The handler sits on
             // the main window, so it receives keys from every view.
@@ -240,11 +240,11 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
         {
             WinWindow mainWindow = Application.MainWindow as WinWindow;
             if (mainWindow != null)
-                mainWindow.KeyDown -= InvoiceAdornerController_KeyDown;
+                mainWindow.KeyDown -= PaymentAdornerController_KeyDown;
             base.OnDeactivated();
         }
 
-        private void InvoiceShowHintsActions_Execute(object sender, SimpleActionExecuteEventArgs e)
+        private void PaymentShowHintsAction_Execute(object sender, SimpleActionExecuteEventArgs e)
         {
             InitAdorner();
             page = 0;
