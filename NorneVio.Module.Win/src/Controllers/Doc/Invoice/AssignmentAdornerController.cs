@@ -97,7 +97,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice {
             adorner = new AdornerUIManager();
             // The frame template must be a Form here; otherwise the cast throws
             // InvalidCastException.
-            adorner.Owner = (ContainerControl)((Form)Frame.Template);
+            adorner.Owner = (Form)Frame.Template;
             adorner.AllowTabNavigation = true;
 
             guide = new Guide();

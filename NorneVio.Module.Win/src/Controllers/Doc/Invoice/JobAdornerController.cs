@@ -98,7 +98,7 @@ namespace NorneVio.Module.Win.Controllers.Doc.Invoice
 			adorner = new AdornerUIManager();
 			// The adorner draws over the frame's window; a template that is not a Form makes this
 			// cast throw InvalidCastException.
-			adorner.Owner = (ContainerControl)((Form)Frame.Template);
+			adorner.Owner = (Form)Frame.Template;
 			adorner.AllowTabNavigation = true;
 
 			guide = new Guide();
