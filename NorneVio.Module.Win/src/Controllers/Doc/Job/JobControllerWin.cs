@@ -79,16 +79,16 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
 
                 if (Frame.Template is Form)
                 {
-                    Form tf = (Form)Frame.Template;
+                    Form form = (Form)Frame.Template;
                     // The name check keeps a second label from being docked when the controller
                     // activates again on the same form.
-                    if (!tf.Controls.ContainsKey("summaryLabel"))
+                    if (!form.Controls.ContainsKey("summaryLabel"))
                     {
                         hintLabel = new Label();
                         hintLabel.Name = "summaryLabel";
                         hintLabel.Height = 46;
                         hintLabel.Dock = DockStyle.Bottom;
-                        tf.Controls.Add(hintLabel);
+                        form.Controls.Add(hintLabel);
                     }
                 }
 
@@ -150,10 +150,10 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
             {
                 // FindItem returns null when the layout has no Project item, and then no popup
                 // hook is added.
-                ViewItem pr = ((CompositeView)View).FindItem("Project");
-                if (pr != null)
+                ViewItem projectItem = ((CompositeView)View).FindItem("Project");
+                if (projectItem != null)
                 {
-                    pr.ControlCreated += (object sender, EventArgs args) =>
+                    projectItem.ControlCreated += (object sender, EventArgs args) =>
                     {
                         if (!(sender is LookupPropertyEditor)) { return; }
 
@@ -227,8 +227,8 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
         {
             if (View == null || View.CurrentObject == null) { return; }
 
-            TranslationJob js = (TranslationJob)View.CurrentObject;
-            if (!js.WIWOPosted || js.WIWOId > 0) { return; }
+            TranslationJob job = (TranslationJob)View.CurrentObject;
+            if (!job.WIWOPosted || job.WIWOId > 0) { return; }
             if (NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(SessionParametersUser.ProZId)) { return; }
 
             // The entry is created in its own object space for the non-persistent WIWOEntry type,
@@ -237,26 +237,26 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
             {
                 BusinessObjects.NonPersistent.WIWOEntry wiwoEntry = os.CreateObject<BusinessObjects.NonPersistent.WIWOEntry>();
 
-                if (js.LanguageCombination != null)
+                if (job.LanguageCombination != null)
                 {
                     // Uses the Iso3 codes of the job's language pair; both languages stay unset
                     // when LanguageCombination is null.
-                    wiwoEntry.source_language = js.LanguageCombination.LanguageSource?.Iso3;
-                    wiwoEntry.target_language = js.LanguageCombination.LanguageTarget?.Iso3;
+                    wiwoEntry.source_language = job.LanguageCombination.LanguageSource?.Iso3;
+                    wiwoEntry.target_language = job.LanguageCombination.LanguageTarget?.Iso3;
                 }
 
                 // The cast truncates toward zero, so a weight of 1234.9 becomes a word count of
                 // 1234.
-                wiwoEntry.wordcount = (int)js.WeightQuantity;
-                wiwoEntry.message = js.ProjectName;
-                wiwoEntry.Job = js;
+                wiwoEntry.wordcount = (int)job.WeightQuantity;
+                wiwoEntry.message = job.ProjectName;
+                wiwoEntry.Job = job;
 
                 DetailView dv = Application.CreateDetailView(os, wiwoEntry);
                 // When the popup is accepted, the controller's own object space is committed again
                 // if the job is still flagged WIWOPosted at that moment.
                 Application.ShowViewStrategy.ShowViewInPopupWindow(dv, () =>
                 {
-                    if (js.WIWOPosted)
+                    if (job.WIWOPosted)
                     {
                         ObjectSpace.CommitChanges();
                     }
@@ -291,12 +291,12 @@ namespace NorneVio.Module.Win.Controllers.Doc.Job
             if (jobs.Any())
             {
                 string strResult = CaptionHelper.GetLocalizedText(@"Captions\totals", "SelRows");
-                string strCurrency = CaptionHelper.GetLocalizedText(@"Captions\totals", "BaseCur");
+                string strBaseCur = CaptionHelper.GetLocalizedText(@"Captions\totals", "BaseCur");
                 string strIncl = CaptionHelper.GetLocalizedText(@"Captions\totals", "Incl");
 
                 // The base total sums AmountBase over every selected job, including jobs without a
                 // currency, and is labelled with the user's base currency name.
-                strResult += $" ({jobs.Count}):{Environment.NewLine}{strCurrency}: {jobs.Sum(x => x.AmountBase).ToString("N2")} {NorneVio.Module.Helpers.Helpers.GetUserBaseCurrencyName(ObjectSpace)}";
+                strResult += $" ({jobs.Count}):{Environment.NewLine}{strBaseCur}: {jobs.Sum(x => x.AmountBase).ToString("N2")} {NorneVio.Module.Helpers.Helpers.GetUserBaseCurrencyName(ObjectSpace)}";
 
                 // The per-currency breakdown groups by distinct currency name and sums Amount.
                 // Jobs without a currency count only toward the base total.
