@@ -42,13 +42,13 @@ namespace NorneVio.Module.Win.Controllers.MainWindow
                     // The flag is saved before the popup appears, so the message is not repeated
                     // on the next launch, whatever happens in the popup.
                     os.CommitChanges();
-                    var objectSpace2 = Application.CreateObjectSpace(typeof(NPSimpleMessage));
-                    NPSimpleMessage npSimpleMessage = objectSpace2.CreateObject<NPSimpleMessage>();
+                    var messageObjectSpace = Application.CreateObjectSpace(typeof(NPSimpleMessage));
+                    NPSimpleMessage npSimpleMessage = messageObjectSpace.CreateObject<NPSimpleMessage>();
                     // The named FirstLaunch detail view is created as a root view over its own
                     // object space, separate from the settings object space.
-                    var view2 = Application.CreateDetailView(objectSpace2, "NPSimpleMessage_DetailView_FirstLaunch", true);
-                    view2.CurrentObject = npSimpleMessage;
-                    Application.ShowViewStrategy.ShowViewInPopupWindow(view2);
+                    var messageView = Application.CreateDetailView(messageObjectSpace, "NPSimpleMessage_DetailView_FirstLaunch", true);
+                    messageView.CurrentObject = npSimpleMessage;
+                    Application.ShowViewStrategy.ShowViewInPopupWindow(messageView);
                 }
                 os.Dispose();
             }));
