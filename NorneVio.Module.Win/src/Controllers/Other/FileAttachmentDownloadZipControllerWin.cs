@@ -28,12 +28,12 @@ namespace NorneVio.Module.Win.Controllers.Other
         {
             // The dialog filter text is read from the localized Messages\General group under the
             // key DialogFilterZipFiles.
-            string m = CaptionHelper.GetLocalizedText("Messages\\General", "DialogFilterZipFiles");
+            string filter = CaptionHelper.GetLocalizedText("Messages\\General", "DialogFilterZipFiles");
             DevExpress.XtraEditors.XtraSaveFileDialog sf = new DevExpress.XtraEditors.XtraSaveFileDialog();
             // The name passed in is only a suggestion; the file is written to whatever path the
             // user confirms in the dialog.
             sf.FileName = fileName;
-            sf.Filter = m;
+            sf.Filter = filter;
             DialogResult dialogResult = sf.ShowDialog();
             if (dialogResult == DialogResult.OK)
             {
