@@ -39,9 +39,9 @@ namespace NorneVio.Module.Win.Controllers.Other {
         protected override void OnViewControlsCreated() {
             base.OnViewControlsCreated();
             // The cast assumes the targeted view is a dashboard view.
-            ViewItem p = ((DevExpress.ExpressApp.DashboardView)this.View).FindItem("ImportTO3000");
-            if (p != null) {
-                control = (ImportTO3000)p.Control;
+            ViewItem importItem = ((DevExpress.ExpressApp.DashboardView)this.View).FindItem("ImportTO3000");
+            if (importItem != null) {
+                control = (ImportTO3000)importItem.Control;
                 if (control != null) {
                     // Application and object space are handed over before FillSourceData is
                     // called.
