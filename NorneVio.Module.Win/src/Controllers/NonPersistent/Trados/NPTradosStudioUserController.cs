@@ -35,8 +35,8 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent.Trados
 
         private void NPTradosStudioUserController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
-            // The helper's result is cast to IList, and each fetch replaces the whole collection.
-            e.Objects = (IList)TradosPackageHelper.GetStudioUsers(ObjectSpace);
+            // Each fetch replaces the whole collection with the helper's result.
+            e.Objects = TradosPackageHelper.GetStudioUsers(ObjectSpace);
         }
 
         protected override void OnViewControlsCreated()
