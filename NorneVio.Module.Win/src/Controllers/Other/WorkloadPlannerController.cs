@@ -223,14 +223,14 @@ namespace NorneVio.Module.Win.Controllers.Other
 
             // The planner's own session is passed in, so the new rows belong to the unit of work
             // committed below. A null or empty result saves nothing.
-            List<TranslationJobSchedule> assignmnet = HelpersWorkLoadPlanner.PrepareAllocation(((XPObjectSpace)control.ObjectSpace).Session, job, mode, job.Id, exDates, dates);
+            List<TranslationJobSchedule> schedules = HelpersWorkLoadPlanner.PrepareAllocation(((XPObjectSpace)control.ObjectSpace).Session, job, mode, job.Id, exDates, dates);
 
-            if (job == null || assignmnet == null || !assignmnet.Any())
+            if (job == null || schedules == null || !schedules.Any())
             {
                 SplashScreenManager.CloseDefaultWaitForm();
                 return;
             }
-            job.TranslationJobScheduleCollection.AddRange(assignmnet);
+            job.TranslationJobScheduleCollection.AddRange(schedules);
 
             try
             {
