@@ -174,9 +174,7 @@ namespace NorneVio.Module.Win.Controllers.Other
         /// </summary>
         public virtual void TryMove(int mode) //1-first no-weekend,2-first no-sunday,3-first all,4-last no-weekend,5-last no-sunday,6-last all,7-evenly,8-remove from day, 9- allocate specific days
         {
-            WorkloadPlanner router = control;
-
-            if (router == null || router.SelectedJob?.Term == null) return;
+            if (control == null || control.SelectedJob?.Term == null) return;
 
             TranslationJob job = control.SelectedJob;
             // Each return below this line closes the wait form.
