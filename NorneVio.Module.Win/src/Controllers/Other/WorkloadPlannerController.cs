@@ -211,7 +211,7 @@ namespace NorneVio.Module.Win.Controllers.Other
                     {
 
                         DateTime dt = job.Date.AddDays(i).Date;
-                        if ((int)dt.DayOfWeek == 0 || dt.DayOfWeek == DayOfWeek.Saturday)
+                        if (dt.DayOfWeek == DayOfWeek.Sunday || dt.DayOfWeek == DayOfWeek.Saturday)
                             exDates.Add(dt);
 
                     }
