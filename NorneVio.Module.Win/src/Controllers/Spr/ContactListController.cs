@@ -32,11 +32,11 @@ namespace NorneVio.Module.Win.Controllers.Spr
             var list = View.Editor;
             controlsCreatedHandler = (s, e) =>
             {
-                var gridControl = (GridView)((DevExpress.XtraGrid.GridControl)list.Control).FocusedView;
-                gridControl.OptionsView.RowAutoHeight = true;
+                var gridView = (GridView)((DevExpress.XtraGrid.GridControl)list.Control).FocusedView;
+                gridView.OptionsView.RowAutoHeight = true;
                 // Skipped when the grid has no Email column, for example when that column is not
                 // part of the list view.
-                var column = gridControl.Columns["Email"];
+                var column = gridView.Columns["Email"];
                 if (column != null)
                 {
                     column.OptionsColumn.AllowEdit = true;

@@ -33,7 +33,7 @@ namespace NorneVio.Module.Win.Controllers.Trados
             var list = ((ListView)View).Editor;
             controlsCreatedHandler = (s, e) =>
             {
-                var gridControl = ((GridView)((DevExpress.XtraGrid.GridControl)list.Control).FocusedView);
+                var gridView = ((GridView)((DevExpress.XtraGrid.GridControl)list.Control).FocusedView);
                 // One repository item serves both columns. It is read-only, so those cells only
                 // display the user lists, and it wraps long text onto several lines.
                 var repMemoEdit = new RepositoryItemMemoEdit();
@@ -44,12 +44,12 @@ namespace NorneVio.Module.Win.Controllers.Trados
 
                 // Columns are found by field name and a missing column is skipped, so a view that
                 // lacks either column still works.
-                var column = gridControl.Columns["AssignedUsers"];
+                var column = gridView.Columns["AssignedUsers"];
                 if (column != null)
                 {
                     column.ColumnEdit = repMemoEdit;
                 }
-                column = gridControl.Columns["AssignedUsersNewStr"];
+                column = gridView.Columns["AssignedUsersNewStr"];
                 if (column != null)
                 {
                     column.ColumnEdit = repMemoEdit;
