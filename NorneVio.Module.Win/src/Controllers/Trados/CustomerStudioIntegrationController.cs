@@ -49,10 +49,10 @@ namespace NorneVio.Module.Win.Controllers.Trados
         {
             if (e.SelectedChoiceActionItem.Id == "link")
             {
-                var userListView = Application.CreateListView(typeof(NPTradosStudioCustomer), true);
-                Application.ShowViewStrategy.ShowViewInPopupWindow(userListView, () =>
+                var customerListView = Application.CreateListView(typeof(NPTradosStudioCustomer), true);
+                Application.ShowViewStrategy.ShowViewInPopupWindow(customerListView, () =>
                 {
-                    var studioCustomerSelected = (NPTradosStudioCustomer)userListView.CurrentObject;
+                    var studioCustomerSelected = (NPTradosStudioCustomer)customerListView.CurrentObject;
                     if (studioCustomerSelected == null) return;
                     var currentCustomer = NorneVio.Module.Helpers.Helpers.GetSelectedObjectByType<Customer>(View.CurrentObject, ObjectSpace);
 
