@@ -50,7 +50,7 @@ namespace NorneVio.Module.Win.Controllers.Spr.Customer
             {
                 // The grid's focused view is cast to GridView, and every handler and column lookup
                 // below relies on that cast.
-                var gridView = (GridView)((DevExpress.XtraGrid.GridControl)list.Control).FocusedView as DevExpress.XtraGrid.Views.Grid.GridView;
+                var gridView = (GridView)((DevExpress.XtraGrid.GridControl)list.Control).FocusedView;
 
                 gridView.CalcRowHeight += (s1, e1) =>
                 {
