@@ -369,7 +369,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
             // only values that occur in its own data.
             if (e.PropertyPath == "Language")
             {
-                e.Result.DataSource = GetLanguagePairs();
+                e.Result.DataSource = GetContractorLanguages();
                 return;
             }
 
@@ -411,7 +411,7 @@ namespace NorneVio.Module.Win.Controllers.Spr
             return (ObjectSpace.GetObjects<Contractor>()).Where(x => !x.City.IsNullOrWhiteSpace()).Select(x => x.City).Distinct().OrderBy(x => x).ToList();
         }
 
-        private List<string> GetLanguagePairs()
+        private List<string> GetContractorLanguages()
         {
             return (ObjectSpace.GetObjects<ContractorLanguage>()).Where(x => x.Language != null).Select(x => x.Language.Name).Distinct().OrderBy(x => x).ToList();
         }
