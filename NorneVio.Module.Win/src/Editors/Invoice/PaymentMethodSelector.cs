@@ -49,9 +49,9 @@ namespace NorneVio.Module.Win.Editors.Invoice
             combo.Properties.DisplayMember = "Name";
             combo.Properties.ValueMember = "Id";
             FillCombo();
-            EditorButton clearButton = new EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Down, DevExpress.ExpressApp.Utils.CaptionHelper.GetLocalizedText("Captions\\doc", "InvoiceCreatePaymentMethod"));
-            clearButton.Click += Button_Click;
-            combo.Properties.Buttons.Add(clearButton);
+            EditorButton createButton = new EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Down, DevExpress.ExpressApp.Utils.CaptionHelper.GetLocalizedText("Captions\\doc", "InvoiceCreatePaymentMethod"));
+            createButton.Click += Button_Click;
+            combo.Properties.Buttons.Add(createButton);
             return combo;
         }
 
@@ -61,7 +61,7 @@ namespace NorneVio.Module.Win.Editors.Invoice
             // already uses are added back. Example: A and B active, C and D archived, invoice
             // using C, gives the list A, B, C; D stays hidden.
             List<PaymentMethod> availableMethods = os.GetObjects<PaymentMethod>().Where(x => !x.Archived).ToList();
-            List<PaymentMethod> allMethods = os.GetObjects<PaymentMethod>().Where(x => x.Archived).ToList();
+            List<PaymentMethod> archivedMethods = os.GetObjects<PaymentMethod>().Where(x => x.Archived).ToList();
             if (View.CurrentObject is NorneVio.Module.BusinessObjects.Doc.Invoice)
             {
                 List<PaymentMethod> selectedMethods = ((NorneVio.Module.BusinessObjects.Doc.Invoice)View.CurrentObject).PaymentMethodsList.Where(x => x.Archived).ToList();
@@ -71,10 +71,10 @@ namespace NorneVio.Module.Win.Editors.Invoice
                     {
                         // The added item is the instance from the archived query, found by Id; a
                         // selected method missing from that query is skipped.
-                        PaymentMethod existsInAll = allMethods.FirstOrDefault(x => x.Id == method.Id);
-                        if (existsInAll != null)
+                        PaymentMethod archivedMethod = archivedMethods.FirstOrDefault(x => x.Id == method.Id);
+                        if (archivedMethod != null)
                         {
-                            availableMethods.Add(existsInAll);
+                            availableMethods.Add(archivedMethod);
                         }
                     }
                 }
