@@ -150,37 +150,37 @@ namespace NorneVio.Module.Win.Editors.Job
                         // The record is reloaded by key because the menu item stores only its
                         // Guid.
                         IObjectSpace os = app.CreateObjectSpace();
-                        UserCustomDeadline uct = os.GetObjectByKey<UserCustomDeadline>(id);
+                        UserCustomDeadline customDeadline = os.GetObjectByKey<UserCustomDeadline>(id);
                         using (os)
-                        if (uct != null)
+                        if (customDeadline != null)
                         {
                             if (View.CurrentObject is BusinessObjects.Doc.TranslationJob tj)
                             {
                                 // The deadline is the object's Date with the preset's hour and
                                 // minute, seconds zero, plus DaysAdded days; e.g. Date 10 May with
                                 // a 17:30 preset and DaysAdded 2 gives 12 May 17:30.
-                                DateTime deadline = new DateTime(tj.Date.Year, tj.Date.Month, tj.Date.Day, uct.TimeValue.Hour, uct.TimeValue.Minute, 0);
-                                this.PropertyValue = deadline.AddDays(uct.DaysAdded);
+                                DateTime deadline = new DateTime(tj.Date.Year, tj.Date.Month, tj.Date.Day, customDeadline.TimeValue.Hour, customDeadline.TimeValue.Minute, 0);
+                                this.PropertyValue = deadline.AddDays(customDeadline.DaysAdded);
                                 return;
                             }
                             // The same formula is used for assignments, projects and invoices; for
                             // a current object of any other type the value is left unchanged.
                             if (View.CurrentObject is BusinessObjects.Doc.TranslationAssignment ta)
                             {
-                                DateTime deadline = new DateTime(ta.Date.Year, ta.Date.Month, ta.Date.Day, uct.TimeValue.Hour, uct.TimeValue.Minute, 0);
-                                this.PropertyValue = deadline.AddDays(uct.DaysAdded);
+                                DateTime deadline = new DateTime(ta.Date.Year, ta.Date.Month, ta.Date.Day, customDeadline.TimeValue.Hour, customDeadline.TimeValue.Minute, 0);
+                                this.PropertyValue = deadline.AddDays(customDeadline.DaysAdded);
                                 return;
                             }
                             if (View.CurrentObject is BusinessObjects.Doc.TranslationProject tp)
                             {
-                                DateTime deadline = new DateTime(tp.Date.Year, tp.Date.Month, tp.Date.Day, uct.TimeValue.Hour, uct.TimeValue.Minute, 0);
-                                this.PropertyValue = deadline.AddDays(uct.DaysAdded);
+                                DateTime deadline = new DateTime(tp.Date.Year, tp.Date.Month, tp.Date.Day, customDeadline.TimeValue.Hour, customDeadline.TimeValue.Minute, 0);
+                                this.PropertyValue = deadline.AddDays(customDeadline.DaysAdded);
                                 return;
                             }
                             if (View.CurrentObject is BusinessObjects.Doc.Invoice inv)
                             {
-                                DateTime deadline = new DateTime(inv.Date.Year, inv.Date.Month, inv.Date.Day, uct.TimeValue.Hour, uct.TimeValue.Minute, 0);
-                                this.PropertyValue = deadline.AddDays(uct.DaysAdded);
+                                DateTime deadline = new DateTime(inv.Date.Year, inv.Date.Month, inv.Date.Day, customDeadline.TimeValue.Hour, customDeadline.TimeValue.Minute, 0);
+                                this.PropertyValue = deadline.AddDays(customDeadline.DaysAdded);
                                 return;
                             }
                         }
