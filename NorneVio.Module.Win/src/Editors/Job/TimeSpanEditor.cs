@@ -126,16 +126,16 @@ namespace NorneVio.Module.Win.Editors.Job
             // runs moves the counting to that row.
             if (rep.Tag is DevExpress.ExpressApp.ListView)
             {
-                DevExpress.ExpressApp.ListView que = (DevExpress.ExpressApp.ListView)rep.Tag;
+                DevExpress.ExpressApp.ListView listView = (DevExpress.ExpressApp.ListView)rep.Tag;
 
-                if (que.CurrentObject is TranslationJobDetail detail && que.Control is GridControl grid)
+                if (listView.CurrentObject is TranslationJobDetail detail && listView.Control is GridControl grid)
                 {
                     // These checks skip the tick when the list view or its grid has already been
                     // disposed, since invoking on a disposed control would fail.
-                    if (que.IsDisposed) return;
+                    if (listView.IsDisposed) return;
 
-                    if (que.Control == null) return;
-                    if ((que.Control as GridControl).IsDisposed)
+                    if (listView.Control == null) return;
+                    if ((listView.Control as GridControl).IsDisposed)
                         return;
                     grid.Invoke(new Action(() =>
                     {
