@@ -55,13 +55,13 @@ namespace NorneVio.Module.Win.Editors {
                     // If the old folder no longer exists, nothing is moved and the property keeps
                     // its old value even though a folder was picked.
                     if (Directory.Exists(originalPath)) {
-                        IEnumerable<String> directories = Directory.EnumerateFiles(originalPath, "baccsdb*.sdf");
+                        IEnumerable<String> backupFiles = Directory.EnumerateFiles(originalPath, "baccsdb*.sdf");
                         // The total is counted before any file is moved.
-                        int total = directories.Count();
+                        int total = backupFiles.Count();
                         int moved = 0;
 
                         DevExpress.XtraSplashScreen.SplashScreenManager.ShowDefaultWaitForm("Moving files...", null);
-                        foreach (string file in directories) {
+                        foreach (string file in backupFiles) {
                             // A file that cannot be moved, for example because the destination
                             // already holds a file of that name, is skipped and left out of the
                             // moved count.
@@ -106,8 +106,8 @@ namespace NorneVio.Module.Win.Editors {
         protected override void SetRepositoryItemReadOnly(RepositoryItem item, bool readOnly) {
             base.SetRepositoryItemReadOnly(item, readOnly);
             // Both buttons follow the read-only state.
-            foreach (EditorButton butt in ((RepositoryItemButtonEdit)item).Buttons) {
-                butt.Enabled = !readOnly;
+            foreach (EditorButton btn in ((RepositoryItemButtonEdit)item).Buttons) {
+                btn.Enabled = !readOnly;
             }
         }
     }
