@@ -40,13 +40,13 @@ namespace NorneVio.Module.Win.Editors
 
             // The field is matched by Name against this editor's PropertyName. With no match or
             // blank PredefinedValues the list stays empty, and free typing is still allowed.
-            BusinessObjects.Other.CustomField customP = NorneVio.Module.Helpers.SessionParameters.CustomFields.FirstOrDefault(x => x.Name == PropertyName);
-            if(customP != null && !NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(customP.PredefinedValues))
+            BusinessObjects.Other.CustomField customField = NorneVio.Module.Helpers.SessionParameters.CustomFields.FirstOrDefault(x => x.Name == PropertyName);
+            if(customField != null && !NorneVio.Module.Helpers.Helpers.IsNullOrWhiteSpace(customField.PredefinedValues))
             {
                 // Values are comma-separated and trimmed, so A, B ,C gives the items A, B and C.
-                foreach (string item2 in customP.PredefinedValues.Split(','))
+                foreach (string value in customField.PredefinedValues.Split(','))
                 {
-                    itemcombo.Items.Add(item2.Trim());
+                    itemcombo.Items.Add(value.Trim());
                 }
             }
         }
