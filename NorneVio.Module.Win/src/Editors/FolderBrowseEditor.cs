@@ -21,15 +21,15 @@ namespace NorneVio.Module.Win.Editors {
         /// leaves the old path.
         /// </summary>
         private void buttonEdit_ButtonClick(object sender, ButtonPressedEventArgs e) {
-            using (XtraFolderBrowserDialog XtraFolderBrowserDialogX1=new XtraFolderBrowserDialog()) {
+            using (XtraFolderBrowserDialog folderBrowserDialog=new XtraFolderBrowserDialog()) {
                 // Only a string value seeds the dialog's start folder; an empty property opens it
                 // at its default.
                 if (ControlValue is string) {
-                    XtraFolderBrowserDialogX1.SelectedPath = ControlValue.ToString();
+                    folderBrowserDialog.SelectedPath = ControlValue.ToString();
                 }
-                XtraFolderBrowserDialogX1.Description = "Select folder...";
-                if (XtraFolderBrowserDialogX1.ShowDialog() != DialogResult.Cancel) {
-                    ((ButtonEdit)sender).Text = XtraFolderBrowserDialogX1.SelectedPath;
+                folderBrowserDialog.Description = "Select folder...";
+                if (folderBrowserDialog.ShowDialog() != DialogResult.Cancel) {
+                    ((ButtonEdit)sender).Text = folderBrowserDialog.SelectedPath;
                 }
             }
         }
