@@ -32,9 +32,9 @@ namespace NorneVio.Module.Win.Editors.Proz
             // A null result leaves the token list empty, so only typed tokens can be chosen.
             if (disciplines != null)
             {
-                foreach (var disciplin in disciplines)
+                foreach (var discipline in disciplines)
                 {
-                    editor.Properties.Tokens.AddToken(disciplin.disc_spec_name, disciplin.disc_spec_name);
+                    editor.Properties.Tokens.AddToken(discipline.disc_spec_name, discipline.disc_spec_name);
                 }
             }
             editor.ValidateToken += (s, e) =>
