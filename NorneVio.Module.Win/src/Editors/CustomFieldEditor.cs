@@ -29,8 +29,7 @@ namespace NorneVio.Module.Win.Editors
 
         protected override object CreateControlCore()
         {
-            ComboBoxEdit ctl =  new ComboBoxEdit();
-            return ctl;
+            return new ComboBoxEdit();
         }
 
         protected override void SetupRepositoryItem(RepositoryItem item)
