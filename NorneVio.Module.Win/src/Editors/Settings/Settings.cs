@@ -131,15 +131,13 @@ namespace NorneVio.Module.Win.Editors.Settings
         {
             // Both the control and the repository item are created bare; all configuration happens
             // in SetupRepositoryItem.
-            TokenEdit tk = new TokenEdit();
-            return tk;
+            return new TokenEdit();
         }
 
         protected override RepositoryItem CreateRepositoryItem()
         {
 
-            RepositoryItemTokenEdit rit = new RepositoryItemTokenEdit();
-            return rit;
+            return new RepositoryItemTokenEdit();
         }
 
       
