@@ -159,26 +159,26 @@ namespace NorneVio.Module.Win.Editors.Settings
         /// </summary>
         private void Token_ValidateToken(object sender, TokenEditValidateTokenEventArgs e)
         {            
-            var Editor = (TokenEdit)sender;
+            var tokenEdit = (TokenEdit)sender;
             if (!e.IsValid)
             {
-                var itemToken = Editor.Properties.Tokens.FirstOrDefault(x => x.Description == e.Description);
+                var itemToken = tokenEdit.Properties.Tokens.FirstOrDefault(x => x.Description == e.Description);
                 if (itemToken != null)
                     return;
-                Editor.Properties.Tokens.AddToken(e.Description, e.Description);
+                tokenEdit.Properties.Tokens.AddToken(e.Description, e.Description);
                 // The first token is written without a separator: a null EditValue plus "Drafts"
                 // gives "Drafts", and a later "Final" makes "Drafts,Final".
-                if (Editor.EditValue == null || Editor.EditValue.ToString().IsNullOrWhiteSpace())
+                if (tokenEdit.EditValue == null || tokenEdit.EditValue.ToString().IsNullOrWhiteSpace())
                 {
                     
-                    Editor.EditValue += e.Description;
+                    tokenEdit.EditValue += e.Description;
                 }
                 else
                 {
                     // Each stored name is compared whole, so with "Archive" already stored, a new
                     // token "Arc" is still appended.
-                    if (!Editor.EditValue.ToString().Split(',').Any(x => x.Trim() == e.Description))
-                        Editor.EditValue += "," + e.Description;
+                    if (!tokenEdit.EditValue.ToString().Split(',').Any(x => x.Trim() == e.Description))
+                        tokenEdit.EditValue += "," + e.Description;
                 }
                 // Marking the token valid lets the control keep it.
                 e.IsValid = true;
@@ -444,24 +444,24 @@ namespace NorneVio.Module.Win.Editors.Settings
             // Both collections get the images in the same order as the items. Only the large set
             // has its size set to 128 by 90; the small set keeps its default size.
             ImageCollection images = new ImageCollection();
-            ImageCollection smalImages = new ImageCollection();
+            ImageCollection smallImages = new ImageCollection();
             images.ImageSize = new Size(128, 90);           
             images.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp1").Image);
-            smalImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp1").Image);
+            smallImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp1").Image);
             images.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp2").Image);
-            smalImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp2").Image);
+            smallImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp2").Image);
             images.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp3").Image);
-            smalImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp3").Image);
+            smallImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp3").Image);
             images.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp4").Image);
-            smalImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp4").Image);
+            smallImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp4").Image);
             images.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp5").Image);
-            smalImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp5").Image);
+            smallImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp5").Image);
             images.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp6").Image);
-            smalImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp6").Image);
+            smallImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp6").Image);
             images.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp7").Image);
-            smalImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp7").Image);
+            smallImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp7").Image);
             images.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp8").Image);
-            smalImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp8").Image);
+            smallImages.AddImage(DevExpress.ExpressApp.Utils.ImageLoader.Instance.GetImageInfo("inv.invtemp8").Image);
             // User reports are read from the reports object space so that custom invoice layouts
             // appear next to the built-in ones.
             var osReports = DevExpress.ExpressApp.ReportsV2.ReportDataProvider.ReportObjectSpaceProvider.CreateObjectSpace(typeof(NorneVio.Module.BusinessObjects.Other.ReportDataV2Evvavo));
@@ -477,7 +477,7 @@ namespace NorneVio.Module.Win.Editors.Settings
             }
             osReports.Dispose();
             repo.LargeImages = images;
-            repo.SmallImages = smalImages;
+            repo.SmallImages = smallImages;
             
 
         }
