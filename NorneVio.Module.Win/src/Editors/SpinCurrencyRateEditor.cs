@@ -173,12 +173,12 @@ namespace NorneVio.Module.Win.Editors
             DetailView dv = app.CreateDetailView(os, vm);
             if (View.CurrentObject != null && View.CurrentObject is ISupportDownloadRates)
             {
-                ISupportDownloadRates curd = (ISupportDownloadRates)View.CurrentObject;
-                if (curd.Currency != null)
+                ISupportDownloadRates supCur = (ISupportDownloadRates)View.CurrentObject;
+                if (supCur.Currency != null)
                 {
-                    dv.Tag = curd.Currency.Id;
+                    dv.Tag = supCur.Currency.Id;
                 }
-                vm.Date = curd.Date;
+                vm.Date = supCur.Date;
             }
             // Runs when the popup is accepted; the currencies come from the selection in the
             // CurrencyCollection list editor, not from vm.
