@@ -54,7 +54,7 @@ namespace NorneVio.Module.Win.Editors
         protected override object CreateControlCore()
         {
             spin = new SpinEdit();
-            spin.Properties.EditMask = ((IModelMemberViewItem)Model).EditMask;
+            spin.Properties.EditMask = Model.EditMask;
             spin.Properties.Mask.UseMaskAsDisplayFormat = true;
             DevExpress.Utils.ToolTipController c = new DevExpress.Utils.ToolTipController();
             // Runs each time the tooltip is about to appear, so the text follows the current
@@ -102,7 +102,7 @@ namespace NorneVio.Module.Win.Editors
         {
             base.SetupRepositoryItem(item);
             RepositoryItemSpinEdit spin = (RepositoryItemSpinEdit)item;
-            spin.EditMask = ((IModelMemberViewItem)Model).EditMask;
+            spin.EditMask = Model.EditMask;
             spin.Mask.UseMaskAsDisplayFormat = true;
             EditorButton b = new EditorButton(ButtonPredefines.Glyph, CaptionHelper.GetLocalizedText("Messages\\Editors", "CurrencyRateEditorTooltipDownload"));
             b.Click += Button_Click;
