@@ -50,7 +50,7 @@ namespace NorneVio.Module.Win.Editors {
             // Read-only views get the plain control with no popup hook and no clock button.
             if (editor != null && Model.AllowEdit) {
                 editor.CanShowPopupOnEnter = true;
-                (editor.Properties as RepositoryItemDateEdit).Popup += new System.EventHandler(Editor_Popup);
+                editor.Properties.Popup += new System.EventHandler(Editor_Popup);
                 if (Model.DisplayFormat != null) {
                     // A case-sensitive substring test, the same one SetupRepositoryItem uses to
                     // turn on time editing.
@@ -60,7 +60,7 @@ namespace NorneVio.Module.Win.Editors {
                         btnClock.ToolTip = "Select from predefined time values (F3)";
                         btnClock.Shortcut = new KeyShortcut(Keys.F3);
                         btnClock.Click += new System.EventHandler(BtnTime_Click);
-                        (editor.Properties as RepositoryItemDateEdit).Buttons.Add(btnClock);
+                        editor.Properties.Buttons.Add(btnClock);
                         this.contextMenuTime = new ContextMenu();
                         // Builds 00:00 to 23:30 in 30-minute steps; column reaches 9 on every
                         // ninth pass, so 04:00, 08:00, 12:00, 16:00 and 20:00 each start a new
