@@ -32,7 +32,7 @@ namespace NorneVio.Module.Win.Editors
 		{
 			spin = new SpinEdit();		
 			spin.Properties.EditMask = Model.EditMask;
-			(spin.Properties as RepositoryItemTextEdit).Mask.UseMaskAsDisplayFormat = true;
+			spin.Properties.Mask.UseMaskAsDisplayFormat = true;
 
 			// GotFocus only sets a flag. The next MouseUp comes after the click has placed the
 			// caret; it selects all text and clears the flag, so later clicks place the caret
