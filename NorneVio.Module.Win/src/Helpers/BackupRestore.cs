@@ -29,23 +29,23 @@ namespace NorneVio.Module.Win.Helpers
       if (dialogResult != System.Windows.Forms.DialogResult.OK)
         return;
 
-      string dbFilePath = Path.Combine(HelpersWin.GetAppPath(), @"database");
+      string dbFolder = Path.Combine(HelpersWin.GetAppPath(), @"database");
       string path = SessionParameters.ProgramSettings.DatabasePath;
       // The configured folder is used only when it exists and already holds baccsdb.sdf; otherwise
       // the file in the application's database subfolder is copied.
       if (!Module.Helpers.Helpers.IsNullOrWhiteSpace(path) && System.IO.Directory.Exists(path) && System.IO.File.Exists(Path.Combine(path, "baccsdb.sdf")))
       {
-        dbFilePath = path;
+        dbFolder = path;
       }
 
-      string sourceSrc = Path.Combine(dbFilePath, @"baccsdb.sdf");
+      string sourcePath = Path.Combine(dbFolder, @"baccsdb.sdf");
       // Returns silently when no database file exists at the chosen source.
-      if (!File.Exists(sourceSrc))
+      if (!File.Exists(sourcePath))
         return;
 
       try
       {
-        File.Copy(sourceSrc, fileCopy, true);
+        File.Copy(sourcePath, fileCopy, true);
         XtraMessageBox.Show(CaptionHelper.GetLocalizedText(@"Captions\messages", "Backup_restore_created"));
       }
       catch (Exception ex)
@@ -55,7 +55,7 @@ namespace NorneVio.Module.Win.Helpers
         // overwrite. Any failure to start that process is ignored, and its outcome is not checked.
         if (XtraMessageBox.Show(CaptionHelper.GetLocalizedText(@"Captions\messages", "Backup_restore_create_error_question"), CaptionHelper.GetLocalizedText(@"Texts", "Error"), System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
         {
-          string command = @"copy """ + sourceSrc + @""" """ + fileCopy + @""" /Y";
+          string command = @"copy """ + sourcePath + @""" """ + fileCopy + @""" /Y";
           try
           {
             Process.Start("cmd.exe", "/C " + command);
