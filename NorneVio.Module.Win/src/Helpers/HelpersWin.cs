@@ -112,8 +112,7 @@ namespace NorneVio.Module.Win.Helpers
 
     public static string GetDatabasePath()
     {
-      string dbFilePath = Module.Helpers.Helpers.GetAppPath();
-      string dataBasePath = dbFilePath;
+      string dataBasePath = Module.Helpers.Helpers.GetAppPath();
       string defaultPath = System.IO.Path.Combine(dataBasePath, @"database");
 
       NorneVio.Module.Helpers.ProgramSettings settings = Module.Helpers.ProgramSettings.LoadProgramSettings();
