@@ -92,28 +92,28 @@ namespace NorneVio.Module.Win.Helpers
 
     public static string GetDatabaseDirOld()
     {
-      string dbFilePath = Path.Combine(Module.Helpers.Helpers.GetAppPath(), @"database");
+      string dbFolder = Path.Combine(Module.Helpers.Helpers.GetAppPath(), @"database");
       // Is there EvvaVoPath defined in Settings!!!
       string path = SessionParameters.ProgramSettings.DatabasePath;
       // The saved folder is used only if it exists and holds baccsdb.sdf. Otherwise, a Program
       // Files install run without administrator rights moves to the common application data
       // folder, and every other case keeps the application's database subfolder.
       if (!Module.Helpers.Helpers.IsNullOrWhiteSpace(path) && Directory.Exists(path) && File.Exists(Path.Combine(path, "baccsdb.sdf")))
-        dbFilePath = path;
+        dbFolder = path;
       // Application is in Program File (x64) folder and user is not in admin role
       // (security reduction to write into Program File (x64) folder)
       else if (HelpersWin.IspProgramFilesFolder() && !HelpersWin.IsUserAdministrator())
       {
-        dbFilePath = HelpersWin.ProgramDataPath();
+        dbFolder = HelpersWin.ProgramDataPath();
       }
 
-      return dbFilePath;
+      return dbFolder;
     }
 
     public static string GetDatabasePath()
     {
-      string dataBasePath = Module.Helpers.Helpers.GetAppPath();
-      string defaultPath = System.IO.Path.Combine(dataBasePath, @"database");
+      string appPath = Module.Helpers.Helpers.GetAppPath();
+      string defaultPath = System.IO.Path.Combine(appPath, @"database");
 
       NorneVio.Module.Helpers.ProgramSettings settings = Module.Helpers.ProgramSettings.LoadProgramSettings();
       string path = settings.DatabasePath;
@@ -129,7 +129,7 @@ namespace NorneVio.Module.Win.Helpers
 
       // A path outside the application folder is saved as the setting, and a path inside it clears
       // the setting, so only relocated databases are persisted.
-      if (!defaultPath.Contains(dataBasePath))
+      if (!defaultPath.Contains(appPath))
       {
         SessionParameters.ProgramSettings.DatabasePath = defaultPath;
         SessionParameters.ProgramSettings.SaveProgramSettings();
