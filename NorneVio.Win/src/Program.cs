@@ -192,9 +192,9 @@ namespace NorneVio.Win
             if (e.IsCompatibilityChecked)
                 return;
 
-            using (IObjectSpace un = e.ObjectSpaceProvider.CreateUpdatingObjectSpace(true))
+            using (IObjectSpace os = e.ObjectSpaceProvider.CreateUpdatingObjectSpace(true))
             {
-                ModuleInfo moduleInfo = (from info in un.GetObjects<ModuleInfo>()
+                ModuleInfo moduleInfo = (from info in os.GetObjects<ModuleInfo>()
                                          where info.Name == "NorneVioModule"
                                          select info).FirstOrDefault();
                 if (moduleInfo == null || moduleInfo.Version != System.Windows.Forms.Application.ProductVersion || SessionParameters.DatabaseUpdateRequired)
