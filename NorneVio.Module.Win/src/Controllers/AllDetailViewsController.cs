@@ -32,13 +32,13 @@ namespace NorneVio.Module.Win.Controllers
         {
             base.OnActivated();
 
-            RichEditActionsController faRich = Frame.GetController<RichEditActionsController>();
-            if (faRich != null)
+            RichEditActionsController richEditActions = Frame.GetController<RichEditActionsController>();
+            if (richEditActions != null)
             {
                 // The "Unneed" key adds one entry to each action's activity list, and a single
                 // false entry keeps the action hidden whatever other entries say.
-                faRich.OpenAction.Active["Unneed"] = false;
-                faRich.SaveAsAction.Active["Unneed"] = false;
+                richEditActions.OpenAction.Active["Unneed"] = false;
+                richEditActions.SaveAsAction.Active["Unneed"] = false;
             }
         }
 
