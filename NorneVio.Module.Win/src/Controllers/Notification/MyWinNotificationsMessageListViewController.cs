@@ -33,33 +33,33 @@ namespace NorneVio.Module.Win.Controllers.Notification {
         protected override View CreateDetailView() {
             object objectToDisplay = base.ViewCurrentObject.NotificationSource;
             if (base.ViewCurrentObject.NotificationSource is MyNotification) {
-                MyNotification not = (MyNotification)base.ViewCurrentObject.NotificationSource;
-                if (not != null) {
+                MyNotification notification = (MyNotification)base.ViewCurrentObject.NotificationSource;
+                if (notification != null) {
                     // Links are checked in a fixed priority order and the first non-null one wins:
                     // a notification linked to both a Contractor and an Invoice opens the
                     // Contractor.
-                    if (not.TranslationAssignment != null)
-                        objectToDisplay = not.TranslationAssignment;
-                    else if (not.Contractor != null)
-                        objectToDisplay = not.Contractor;
-                    else if (not.TranslationJob != null)
-                        objectToDisplay = not.TranslationJob;
-                    else if (not.TranslationProject != null)
-                        objectToDisplay = not.TranslationProject;
-                    else if (not.Invoice != null)
-                        objectToDisplay = not.Invoice;
-                    else if (not.InvoiceIn != null)
-                        objectToDisplay = not.InvoiceIn;
-                    else if (not.PaymentOut != null)
-                        objectToDisplay = not.PaymentOut;
-                    else if (not.Payment != null)
-                        objectToDisplay = not.Payment;
-                    else if (not.Customer != null)
-                        objectToDisplay = not.Customer;
-                    else if (not.Report1 != null)
-                        objectToDisplay = not.Report1;
-                    else if (not.Quote != null)
-                        objectToDisplay = not.Quote;
+                    if (notification.TranslationAssignment != null)
+                        objectToDisplay = notification.TranslationAssignment;
+                    else if (notification.Contractor != null)
+                        objectToDisplay = notification.Contractor;
+                    else if (notification.TranslationJob != null)
+                        objectToDisplay = notification.TranslationJob;
+                    else if (notification.TranslationProject != null)
+                        objectToDisplay = notification.TranslationProject;
+                    else if (notification.Invoice != null)
+                        objectToDisplay = notification.Invoice;
+                    else if (notification.InvoiceIn != null)
+                        objectToDisplay = notification.InvoiceIn;
+                    else if (notification.PaymentOut != null)
+                        objectToDisplay = notification.PaymentOut;
+                    else if (notification.Payment != null)
+                        objectToDisplay = notification.Payment;
+                    else if (notification.Customer != null)
+                        objectToDisplay = notification.Customer;
+                    else if (notification.Report1 != null)
+                        objectToDisplay = notification.Report1;
+                    else if (notification.Quote != null)
+                        objectToDisplay = notification.Quote;
                 }
             }
             else if (base.ViewCurrentObject.NotificationSource is CustomerMilestone) {
