@@ -35,7 +35,7 @@ namespace NorneVio.Module.Controllers.NonPersistent
         protected override void OnActivated()
         {
             base.OnActivated();
-            ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += AdditionalPersonObjectSpaceController_ObjectsGetting;
+            ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPDashboardEarningController_ObjectsGetting;
             var filterController = Frame.GetController<FilterController>();
             if (filterController != null)
             {
@@ -63,7 +63,7 @@ namespace NorneVio.Module.Controllers.NonPersistent
             ObjectSpace.Refresh();
         }
 
-        private void AdditionalPersonObjectSpaceController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPDashboardEarningController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             string filterString = string.Empty;
             /**intercept CriteriaExpression*/
@@ -163,7 +163,7 @@ namespace NorneVio.Module.Controllers.NonPersistent
 
         protected override void OnDeactivated()
         {
-            ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= AdditionalPersonObjectSpaceController_ObjectsGetting;
+            ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPDashboardEarningController_ObjectsGetting;
             var filterController = Frame.GetController<FilterController>();
             if (filterController != null)
             {

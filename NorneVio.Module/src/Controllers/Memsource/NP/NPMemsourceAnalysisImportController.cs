@@ -39,7 +39,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             base.OnActivated();
             //Fill non-persistant object
             if (ObjectSpace is NonPersistentObjectSpace)
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceAnalysisImportController_ObjectsGetting;
         }
 
         private void LoadData()
@@ -72,7 +72,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             }
         }
 
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPMemsourceAnalysisImportController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             if (e.ObjectType == typeof(MemsourceAnalysisLanguagePart))
             {
@@ -90,7 +90,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         {
             //Remove injection
             if (ObjectSpace is NonPersistentObjectSpace)
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceAnalysisImportController_ObjectsGetting;
             base.OnDeactivated();
         }
 

@@ -117,7 +117,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
 
             //Fill non-persistant object
             if (ObjectSpace is NonPersistentObjectSpace)
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceClientListController_ObjectsGetting;
         }
         private void LoadData()
         {
@@ -127,7 +127,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             // raises ObjectsGetting so the view shows the new list.
             ObjectSpace.Refresh();
         }
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPMemsourceClientListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             // Requests for other object types are left untouched by this handler.
             if (e.ObjectType == typeof(MemsourceClient))
@@ -148,7 +148,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         {
             //Remove injection
             if (ObjectSpace is NonPersistentObjectSpace)
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceClientListController_ObjectsGetting;
             base.OnDeactivated();
         }
 

@@ -85,7 +85,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             base.OnActivated();
 
             if (ObjectSpace is NonPersistentObjectSpace) {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceDomainListController_ObjectsGetting;
             }
         }
 
@@ -94,7 +94,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             ObjectSpace.Refresh();
         }
 
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e) {
+        private void NPMemsourceDomainListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e) {
             // Checking the type lets requests for other types from the same object space get their
             // normal result instead of the domain list.
             if (e.ObjectType == typeof(MemsourceDomain))
@@ -108,7 +108,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
 
         protected override void OnDeactivated() {
             if (ObjectSpace is NonPersistentObjectSpace) {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceDomainListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

@@ -71,7 +71,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
 
             //Fill non-persistant object
             if (ObjectSpace is NonPersistentObjectSpace)
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceEmailTemplateListController_ObjectsGetting;
         }
         private void LoadData()
         {
@@ -80,7 +80,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             // fetched page.
             ObjectSpace.Refresh();
         }
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPMemsourceEmailTemplateListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             // Only template requests get the list; requests for other types are left as they were.
             if (e.ObjectType == typeof(MemsourceMailTemplate))
@@ -100,7 +100,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         {
             //Remove injection
             if (ObjectSpace is NonPersistentObjectSpace)
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceEmailTemplateListController_ObjectsGetting;
             base.OnDeactivated();
         }
     }

@@ -57,7 +57,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP {
             base.OnActivated();
 
             if (ObjectSpace is NonPersistentObjectSpace) {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceJobListController_ObjectsGetting;
             }
         }
 
@@ -70,7 +70,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP {
             ObjectSpace.Refresh();
         }
 
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e) {
+        private void NPMemsourceJobListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e) {
             if (e.ObjectType == typeof(MemsourceJob)) {
                 e.Objects = list;
             }
@@ -85,7 +85,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP {
             // Unsubscribing before base deactivation stops the object space from calling this
             // controller once it is no longer active.
             if (ObjectSpace is NonPersistentObjectSpace) {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceJobListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

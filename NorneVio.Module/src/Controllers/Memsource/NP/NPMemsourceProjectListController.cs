@@ -68,7 +68,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP {
             base.OnActivated();
 
             if (ObjectSpace is NonPersistentObjectSpace) {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceProjectListController_ObjectsGetting;
             }
         }
 
@@ -79,7 +79,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP {
             ObjectSpace.Refresh();
         }
 
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e) {
+        private void NPMemsourceProjectListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e) {
             if (e.ObjectType == typeof(MemsourceProject)) {
                 e.Objects = list;
             }
@@ -94,7 +94,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP {
 
         protected override void OnDeactivated() {
             if (ObjectSpace is NonPersistentObjectSpace) {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceProjectListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

@@ -150,7 +150,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             base.OnActivated();
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceProjectTbsListController_ObjectsGetting;
             }
         }
 
@@ -169,7 +169,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         /// <summary>
         /// Only MemsourceProjectTbs requests are answered, with the current list instance.
         /// </summary>
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPMemsourceProjectTbsListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             if (e.ObjectType == typeof(MemsourceProjectTbs))
             {
@@ -190,7 +190,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         {
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceProjectTbsListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

@@ -73,7 +73,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
 
             //Fill non-persistant object
             if (ObjectSpace is NonPersistentObjectSpace)
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceProjectTemplateListController_ObjectsGetting;
         }
         private void LoadData()
         {
@@ -82,7 +82,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             // because the new list reaches it only through ObjectsGetting.
             ObjectSpace.Refresh();
         }
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPMemsourceProjectTemplateListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             // Requests for any other object type are ignored.
             if (e.ObjectType == typeof(MemsourceProjectTemplate))
@@ -103,7 +103,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         {
             //Remove injection
             if (ObjectSpace is NonPersistentObjectSpace)
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceProjectTemplateListController_ObjectsGetting;
             base.OnDeactivated();
         }
     }

@@ -169,7 +169,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             base.OnActivated();
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceProjectTmsListController_ObjectsGetting;
             }
         }
 
@@ -189,7 +189,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         /// Answers only requests for MemsourceProjectTms and hands back the current list instance
         /// itself.
         /// </summary>
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPMemsourceProjectTmsListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             if (e.ObjectType == typeof(MemsourceProjectTms))
             {
@@ -210,7 +210,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         {
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceProjectTmsListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

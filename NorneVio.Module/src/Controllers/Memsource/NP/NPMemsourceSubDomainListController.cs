@@ -106,7 +106,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             base.OnActivated();
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceSubDomainListController_ObjectsGetting;
             }
         }
 
@@ -120,7 +120,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             ObjectSpace.Refresh();
         }
 
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPMemsourceSubDomainListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             if (e.ObjectType == typeof(MemsourceSubDomain))
             {
@@ -141,7 +141,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         {
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceSubDomainListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

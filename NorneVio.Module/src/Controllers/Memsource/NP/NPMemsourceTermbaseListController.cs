@@ -37,7 +37,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             base.OnActivated();
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceTermbaseListController_ObjectsGetting;
             }
         }
 
@@ -58,7 +58,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         /// Only MemsourceTermbaseCreate requests are answered; other object types are left to other
         /// handlers.
         /// </summary>
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPMemsourceTermbaseListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             if (e.ObjectType == typeof(MemsourceTermbaseCreate))
             {
@@ -76,7 +76,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         {
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceTermbaseListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

@@ -37,7 +37,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
             base.OnActivated();
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceTmListController_ObjectsGetting;
             }
         }
 
@@ -58,7 +58,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         /// Only MemsourceTranslationMemory requests are answered; other object types are left to
         /// other handlers.
         /// </summary>
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPMemsourceTmListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             if (e.ObjectType == typeof(MemsourceTranslationMemory))
             {
@@ -76,7 +76,7 @@ namespace NorneVio.Module.Controllers.Memsource.NP
         {
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceTmListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

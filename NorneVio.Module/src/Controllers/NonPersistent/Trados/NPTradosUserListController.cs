@@ -43,7 +43,7 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
             // space this controller supplies no users.
             if (ObjectSpace is DevExpress.ExpressApp.NonPersistentObjectSpace)
             {
-                ((DevExpress.ExpressApp.NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPTradosProjectListController_ObjectsGetting;
+                ((DevExpress.ExpressApp.NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPTradosUserListController_ObjectsGetting;
             }
             try
             {
@@ -87,7 +87,7 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
             ObjectSpace.Refresh();
         }
 
-        private void NPTradosProjectListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPTradosUserListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             if (e.ObjectType != typeof(NPTradosUser))
             {
@@ -137,7 +137,7 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
         {
             if (ObjectSpace is DevExpress.ExpressApp.NonPersistentObjectSpace)
             {
-                ((DevExpress.ExpressApp.NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPTradosProjectListController_ObjectsGetting;
+                ((DevExpress.ExpressApp.NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPTradosUserListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

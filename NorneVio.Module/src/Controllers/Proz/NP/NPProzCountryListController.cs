@@ -33,7 +33,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             base.OnActivated();
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPProzCountryListController_ObjectsGetting;
             }
         }
 
@@ -46,7 +46,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             ObjectSpace.Refresh();
         }
 
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPProzCountryListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             if (e.ObjectType == typeof(Module.BusinessObjects.NonPersistent.ProzCountry))
             {
@@ -69,7 +69,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             // answers object requests.
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPProzCountryListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

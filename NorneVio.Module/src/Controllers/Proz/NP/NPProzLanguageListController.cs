@@ -30,7 +30,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             base.OnActivated();
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPProzLanguageListController_ObjectsGetting;
             }
         }
 
@@ -43,7 +43,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             ObjectSpace.Refresh();
         }
 
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPProzLanguageListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             // Answers only requests for ProzLanguage and leaves requests for other types
             // untouched.
@@ -66,7 +66,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
         {
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPProzLanguageListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

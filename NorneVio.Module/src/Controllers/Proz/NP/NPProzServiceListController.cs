@@ -31,7 +31,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             base.OnActivated();
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPProzServiceListController_ObjectsGetting;
             }
         }
 
@@ -44,7 +44,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             ObjectSpace.Refresh();
         }
 
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPProzServiceListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             if (e.ObjectType == typeof(Module.BusinessObjects.NonPersistent.ProzLanguageService))
             {
@@ -67,7 +67,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             // after the view closes.
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPProzServiceListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

@@ -30,7 +30,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             base.OnActivated();
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPProzSoftwareListController_ObjectsGetting;
             }
         }
 
@@ -43,7 +43,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             ObjectSpace.Refresh();
         }
 
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPProzSoftwareListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             // Responds only to ProzSoftware requests and leaves other types to other handlers.
             if (e.ObjectType == typeof(Module.BusinessObjects.NonPersistent.ProzSoftware))
@@ -65,7 +65,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
         {
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPProzSoftwareListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

@@ -30,7 +30,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             base.OnActivated();
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPProzSpecGenListController_ObjectsGetting;
             }
         }
 
@@ -43,7 +43,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             ObjectSpace.Refresh();
         }
 
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPProzSpecGenListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             if (e.ObjectType == typeof(Module.BusinessObjects.NonPersistent.ProzDisciplineGeneral))
             {
@@ -66,7 +66,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             // this controller.
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPProzSpecGenListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }

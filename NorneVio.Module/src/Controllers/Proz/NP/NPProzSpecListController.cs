@@ -31,7 +31,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             base.OnActivated();
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting += NPProzSpecListController_ObjectsGetting;
             }
         }
 
@@ -44,7 +44,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
             ObjectSpace.Refresh();
         }
 
-        private void NPMemsourceVendorListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
+        private void NPProzSpecListController_ObjectsGetting(object sender, ObjectsGettingEventArgs e)
         {
             // Ignores requests for other object types that the same object space may raise.
             if (e.ObjectType == typeof(Module.BusinessObjects.NonPersistent.ProzDiscipline))
@@ -66,7 +66,7 @@ namespace NorneVio.Module.Controllers.Proz.NP
         {
             if (ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPMemsourceVendorListController_ObjectsGetting;
+                ((NonPersistentObjectSpace)ObjectSpace).ObjectsGetting -= NPProzSpecListController_ObjectsGetting;
             }
             base.OnDeactivated();
         }
