@@ -325,7 +325,7 @@ namespace NorneVio.Module.Controllers.Doc
             this.JobCreateAssignmentAction.SelectionDependencyType = DevExpress.ExpressApp.Actions.SelectionDependencyType.RequireSingleObject;
             this.JobCreateAssignmentAction.Shortcut = "CtrlShiftA";
             this.JobCreateAssignmentAction.ToolTip = null;
-            this.JobCreateAssignmentAction.Execute += singleChoiceAction1_Execute;
+            this.JobCreateAssignmentAction.Execute += JobCreateAssignmentAction_Execute;
 
             this.Actions.Add(this.JobChangeStatus);
             this.Actions.Add(this.JobBatchChange);

@@ -60,7 +60,7 @@ namespace NorneVio.Module.Controllers.Doc
         private bool commitingSequenceEnded;
         /// <summary>
         /// Contractor that other code can preset before the assignment action runs.
-        /// singleChoiceAction1_Execute copies it into the new assignments, re-prices their details
+        /// JobCreateAssignmentAction_Execute copies it into the new assignments, re-prices their details
         /// and then sets it back to null, so a preset applies to one run only.
         /// </summary>
         public Contractor CreateAssignmentContractor;
@@ -1672,7 +1672,7 @@ namespace NorneVio.Module.Controllers.Doc
         /// opens it unsaved. "multiple" makes one assignment per work type that still has
         /// unassigned quantity and saves them right away.
         /// </summary>
-        private void singleChoiceAction1_Execute(object sender, SingleChoiceActionExecuteEventArgs e)
+        private void JobCreateAssignmentAction_Execute(object sender, SingleChoiceActionExecuteEventArgs e)
         {
             if (ObjectSpace.IsModified)
             {

@@ -64,7 +64,7 @@ namespace NorneVio.Module.Controllers.Memsource {
             this.ContractorLinkWithMemsourceAction.SelectionDependencyType = DevExpress.ExpressApp.Actions.SelectionDependencyType.RequireSingleObject;
             this.ContractorLinkWithMemsourceAction.ShowItemsOnClick = true;
             this.ContractorLinkWithMemsourceAction.ToolTip = null;
-            this.ContractorLinkWithMemsourceAction.Execute += new DevExpress.ExpressApp.Actions.SingleChoiceActionExecuteEventHandler(this.ContractorLinkWithMemsourceAction1_ExecuteAsync);
+            this.ContractorLinkWithMemsourceAction.Execute += new DevExpress.ExpressApp.Actions.SingleChoiceActionExecuteEventHandler(this.ContractorLinkWithMemsourceAction_Execute);
             // 
             // MemsourceContractorController
             // 

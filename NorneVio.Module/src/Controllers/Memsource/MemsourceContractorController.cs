@@ -76,7 +76,7 @@ namespace NorneVio.Module.Controllers.Memsource
         /// <summary>
         /// The item's Id decides the branch; an Id matching none of the four branches does nothing.
         /// </summary>
-        private void ContractorLinkWithMemsourceAction1_ExecuteAsync(Object sender, SingleChoiceActionExecuteEventArgs e)
+        private void ContractorLinkWithMemsourceAction_Execute(Object sender, SingleChoiceActionExecuteEventArgs e)
         {
             if (e.SelectedChoiceActionItem.Id == "Link")
             {

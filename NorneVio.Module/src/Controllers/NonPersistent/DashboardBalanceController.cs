@@ -34,10 +34,10 @@ namespace NorneVio.Module.Controllers.NonPersistent
         {
             if (e.ObjectSpace is NonPersistentObjectSpace)
             {
-                ((NonPersistentObjectSpace)e.ObjectSpace).ObjectsGetting += DashboardBalanceController_ObjectsGetting1;
+                ((NonPersistentObjectSpace)e.ObjectSpace).ObjectsGetting += DashboardBalanceController_ObjectsGetting;
             }
         }
-        private void DashboardBalanceController_ObjectsGetting1(object sender, DevExpress.ExpressApp.ObjectsGettingEventArgs e)
+        private void DashboardBalanceController_ObjectsGetting(object sender, DevExpress.ExpressApp.ObjectsGettingEventArgs e)
         {
             if (Application == null)
             {

@@ -29,7 +29,7 @@ namespace NorneVio.Module.Controllers.Proz
             this.ProzJobPostingAddSoftwareAction.TargetViewType = DevExpress.ExpressApp.ViewType.ListView;
             this.ProzJobPostingAddSoftwareAction.ToolTip = null;
             this.ProzJobPostingAddSoftwareAction.TypeOfView = typeof(DevExpress.ExpressApp.ListView);
-            this.ProzJobPostingAddSoftwareAction.Execute += new DevExpress.ExpressApp.Actions.SimpleActionExecuteEventHandler(this.ProzJobPostingAddSoftwareAction_Execute_1);
+            this.ProzJobPostingAddSoftwareAction.Execute += new DevExpress.ExpressApp.Actions.SimpleActionExecuteEventHandler(this.ProzJobPostingAddSoftwareAction_Execute);
             // 
             // ProzJobSoftwareController
             // 

@@ -38,7 +38,7 @@ namespace NorneVio.Module.Controllers.Proz
             base.OnDeactivated();
         }
 
-        private void ProzJobPostingAddSoftwareAction_Execute_1(object sender, SimpleActionExecuteEventArgs e)
+        private void ProzJobPostingAddSoftwareAction_Execute(object sender, SimpleActionExecuteEventArgs e)
         {
             ProzJobPosting job = null;
             IObjectSpace parentOs = null;

@@ -30,8 +30,8 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
             TargetObjectType = typeof(NPTradosUser);
             var prevPage = new SimpleAction() { Caption = "Previous page", ImageName = "Prev", Category = "PopupActions", Id = "NPTradosUserListPrevPageAction" };
             var nextPage = new SimpleAction() { Caption = "Next page", ImageName = "Next", Category = "PopupActions", Id = "NPTradosUserListNextPageAction" };
-            prevPage.Execute += Sa1_Execute;
-            nextPage.Execute += Sa2_Execute;
+            prevPage.Execute += PrevPage_Execute;
+            nextPage.Execute += NextPage_Execute;
             Actions.Add(prevPage);
             Actions.Add(nextPage);
         }
@@ -54,7 +54,7 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
             catch { }
         }
 
-        private void Sa2_Execute(object sender, SimpleActionExecuteEventArgs e)
+        private void NextPage_Execute(object sender, SimpleActionExecuteEventArgs e)
         {
             try
             {
@@ -75,7 +75,7 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
             ObjectSpace.Refresh();
         }
 
-        private void Sa1_Execute(object sender, SimpleActionExecuteEventArgs e)
+        private void PrevPage_Execute(object sender, SimpleActionExecuteEventArgs e)
         {
             // The page never goes below 1.
             if (page <= 1)

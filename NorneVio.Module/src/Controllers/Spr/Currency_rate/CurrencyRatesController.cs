@@ -63,7 +63,7 @@ namespace NorneVio.Module.Controllers.Spr.Currency_rate
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void popupWindowShowAction1_CustomizePopupWindowParams(object sender, CustomizePopupWindowParamsEventArgs e)
+        private void DownloadCurrencyRates_CustomizePopupWindowParams(object sender, CustomizePopupWindowParamsEventArgs e)
         {
             // The popup's object space is created for the non-persistent type and is separate from
             // the list's object space.
@@ -93,7 +93,7 @@ namespace NorneVio.Module.Controllers.Spr.Currency_rate
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void popupWindowShowAction1_Execute(object sender, PopupWindowShowActionExecuteEventArgs e)
+        private void DownloadCurrencyRates_Execute(object sender, PopupWindowShowActionExecuteEventArgs e)
         {
             BusinessObjects.NonPersistent.DownloadCurrencyRates cv = (BusinessObjects.NonPersistent.DownloadCurrencyRates)e.PopupWindowViewCurrentObject;
 
@@ -172,8 +172,8 @@ namespace NorneVio.Module.Controllers.Spr.Currency_rate
             DownloadCurrencyRates.TargetViewType = ViewType.ListView;
             DownloadCurrencyRates.ToolTip = null;
             DownloadCurrencyRates.TypeOfView = typeof(ListView);
-            DownloadCurrencyRates.CustomizePopupWindowParams += popupWindowShowAction1_CustomizePopupWindowParams;
-            DownloadCurrencyRates.Execute += popupWindowShowAction1_Execute;
+            DownloadCurrencyRates.CustomizePopupWindowParams += DownloadCurrencyRates_CustomizePopupWindowParams;
+            DownloadCurrencyRates.Execute += DownloadCurrencyRates_Execute;
             // 
             // CurrencyRatesController
             // 
