@@ -290,10 +290,10 @@ namespace NorneVio.Module.Controllers.Trados
 
         private void Sync()
         {
-            // Sync1 runs only when the user confirms the question.
-            Helpers.Helpers.ShowDialogQuestion(Application, "This function allows to create missing jobs, import analysis results into created jobs, and then create assignments. After operation completes, you will be able to edit created entries. Continue?", Sync1);
+            // SyncJobsAndAssignments runs only when the user confirms the question.
+            Helpers.Helpers.ShowDialogQuestion(Application, "This function allows to create missing jobs, import analysis results into created jobs, and then create assignments. After operation completes, you will be able to edit created entries. Continue?", SyncJobsAndAssignments);
         }
-        private void Sync1()
+        private void SyncJobsAndAssignments()
         {
             TranslationProject project = Helpers.Helpers.GetSelectedObjectByType<TranslationProject>(View.CurrentObject, ObjectSpace);
             if (project == null)
