@@ -45,27 +45,27 @@ namespace NorneVio.Module.Controllers.Other
             if (((ListView)View).SelectedObjects.Count == 1)
             {
                 var c = Frame.GetController<CloneObjectViewController>();
-                object ssss = ((ListView)View).SelectedObjects[0];
-                ReportDataV2Evvavo rrr = null;
+                object selectedRow = ((ListView)View).SelectedObjects[0];
+                ReportDataV2Evvavo report = null;
                 // A row can be the business object, an instant-feedback record or a data-view
                 // record, depending on the list's data access mode; each is resolved in this
-                // object space. Any other row type leaves rrr null and changes nothing.
-                if (ssss is ReportDataV2Evvavo)
+                // object space. Any other row type leaves report null and changes nothing.
+                if (selectedRow is ReportDataV2Evvavo)
                 {
-                    rrr = (ReportDataV2Evvavo)ssss;
+                    report = (ReportDataV2Evvavo)selectedRow;
                 }
-                else if (ssss is XafInstantFeedbackRecord)
+                else if (selectedRow is XafInstantFeedbackRecord)
                 {
-                    rrr = ObjectSpace.GetObjectByKey<ReportDataV2Evvavo>(((XafInstantFeedbackRecord)ssss).ObjectKeyValue);
+                    report = ObjectSpace.GetObjectByKey<ReportDataV2Evvavo>(((XafInstantFeedbackRecord)selectedRow).ObjectKeyValue);
                 }
-                else if (ssss is XafDataViewRecord)
+                else if (selectedRow is XafDataViewRecord)
                 {
-                    rrr = (ReportDataV2Evvavo)ObjectSpace.GetObject(ssss);
+                    report = (ReportDataV2Evvavo)ObjectSpace.GetObject(selectedRow);
                 }
 
-                if ((rrr != null) && (c != null))
+                if ((report != null) && (c != null))
                 {
-                    if (rrr.IsPredefined)
+                    if (report.IsPredefined)
                     {
                         // "Predefined" is one key in the action's Enabled list, so the clone
                         // action stays enabled only while every other key is also true.
