@@ -200,10 +200,10 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
                             {
                                 using (var os = Application.CreateObjectSpace(typeof(Contractor)))
                                 {
-                                    var xxx = os.GetObject<Contractor>(contractor);
-                                    if (xxx != null)
+                                    var contractorInSpace = os.GetObject<Contractor>(contractor);
+                                    if (contractorInSpace != null)
                                     {
-                                        xxx.GroupShareUserName = groupShareUser.Name;
+                                        contractorInSpace.GroupShareUserName = groupShareUser.Name;
                                         users.Add(groupShareUser.Name);
                                         os.CommitChanges();
                                     }
