@@ -74,8 +74,8 @@ namespace NorneVio.Module.Controllers.Spr
         private void CustomerPriceCloneLanguageAction_CustomizePopupWindowParams(object sender, CustomizePopupWindowParamsEventArgs e)
         {
             IObjectSpace objectSpace = Application.CreateObjectSpace();
-            ListView lvSetsFromItems = Application.CreateListView(objectSpace, typeof(LanguageCombination), true);
-            e.View = lvSetsFromItems;
+            ListView listView = Application.CreateListView(objectSpace, typeof(LanguageCombination), true);
+            e.View = listView;
         }
 
         /// <summary>
@@ -88,35 +88,35 @@ namespace NorneVio.Module.Controllers.Spr
         {
             foreach (object obj in View.SelectedObjects)
             {
-                CustomerDefaultRate cus = null;
+                CustomerDefaultRate sourceRate = null;
                 if (obj is CustomerDefaultRate)
                 {
-                    cus = (CustomerDefaultRate)obj;
+                    sourceRate = (CustomerDefaultRate)obj;
                 }
                 else if (obj is XafInstantFeedbackRecord)
                 {
-                    cus = ObjectSpace.GetObjectByKey<CustomerDefaultRate>(((XafInstantFeedbackRecord)obj).ObjectKeyValue);
+                    sourceRate = ObjectSpace.GetObjectByKey<CustomerDefaultRate>(((XafInstantFeedbackRecord)obj).ObjectKeyValue);
                 }
                 else if (obj is XafDataViewRecord)
                 {
-                    cus = (CustomerDefaultRate)ObjectSpace.GetObject(obj);
+                    sourceRate = (CustomerDefaultRate)ObjectSpace.GetObject(obj);
                 }
-                if (cus != null)
+                if (sourceRate != null)
                 {
-                    foreach (object objsel in e.PopupWindowView.SelectedObjects)
+                    foreach (object popupObject in e.PopupWindowView.SelectedObjects)
                     {
                         LanguageCombination lc = null;
-                        if (objsel is LanguageCombination)
+                        if (popupObject is LanguageCombination)
                         {
-                            lc = (LanguageCombination)objsel;
+                            lc = (LanguageCombination)popupObject;
                         }
-                        else if(objsel is XafInstantFeedbackRecord)
+                        else if(popupObject is XafInstantFeedbackRecord)
                         {
-                            lc = ObjectSpace.GetObjectByKey<LanguageCombination>(((XafInstantFeedbackRecord)objsel).ObjectKeyValue);
+                            lc = ObjectSpace.GetObjectByKey<LanguageCombination>(((XafInstantFeedbackRecord)popupObject).ObjectKeyValue);
                         }
-                        else if (objsel is XafDataViewRecord)
+                        else if (popupObject is XafDataViewRecord)
                         {
-                            lc = (LanguageCombination)ObjectSpace.GetObject(objsel);
+                            lc = (LanguageCombination)ObjectSpace.GetObject(popupObject);
                         }
 
                         if (lc != null)
@@ -125,29 +125,29 @@ namespace NorneVio.Module.Controllers.Spr
                             // fuzzy type, value, unit, work field category and work type; only the
                             // language combination differs.
                             CustomerDefaultRate price = ObjectSpace.CreateObject<CustomerDefaultRate>();
-                            price.DateActive = cus.DateActive;
+                            price.DateActive = sourceRate.DateActive;
                             
                             
-                            price.Customer = cus.Customer;
+                            price.Customer = sourceRate.Customer;
                             
                             
-                            price.Currency = cus.Currency;
+                            price.Currency = sourceRate.Currency;
                             
                             
-                            price.DisplayInClientList = cus.DisplayInClientList;
-                            price.FuzzyType = cus.FuzzyType;
+                            price.DisplayInClientList = sourceRate.DisplayInClientList;
+                            price.FuzzyType = sourceRate.FuzzyType;
                             
                             
-                            price.RateValue = cus.RateValue;
+                            price.RateValue = sourceRate.RateValue;
                             
                             
-                            price.Unit = cus.Unit;
+                            price.Unit = sourceRate.Unit;
                             
                             
-                            price.WorkFieldCategory = cus.WorkFieldCategory;
+                            price.WorkFieldCategory = sourceRate.WorkFieldCategory;
                             
                             
-                            price.WorkType = cus.WorkType;
+                            price.WorkType = sourceRate.WorkType;
                             
                             
                             // GetObject returns the copy of the combination that belongs to this
