@@ -371,8 +371,8 @@ namespace NorneVio.Module.Controllers.Spr
             // A fresh object space keeps category edits apart from the customer list's unsaved
             // changes.
             IObjectSpace newObjectSpace = Application.CreateObjectSpace();
-            ListView lvSetsFromItems = Application.CreateListView(newObjectSpace, typeof(CustomerCategory), true);
-            e.ShowViewParameters.CreatedView = lvSetsFromItems;
+            ListView listView = Application.CreateListView(newObjectSpace, typeof(CustomerCategory), true);
+            e.ShowViewParameters.CreatedView = listView;
         }
 
         /// <summary>
