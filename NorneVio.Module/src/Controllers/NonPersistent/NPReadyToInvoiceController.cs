@@ -65,12 +65,12 @@ namespace NorneVio.Module.Controllers.NonPersistent
             // when its AmountBase total exceeds the customer's threshold. For example, a threshold
             // of 1000 with jobs of 600 and 500 gives 1100, so the group stays. Its Amount is the
             // summed remainder, Amount minus InvoicedAmount.
-            var api = os.GetObjects<TranslationJob>().Where(x => x.Status == BusinessObjects.Enums.ProjectStatus.Sent).Where(x => x.Customer.InvoicingAmount > 0).Where(x => x.InvoicedAmount < x.Amount).GroupBy(x => new { x.Customer.Id, x.Customer.Name, x.Customer.Logo, x.Customer.InvoicingAmount, x.Currency }).Where(g1 => g1.Sum(x => x.AmountBase) > g1.Key.InvoicingAmount).Select(g1 => new { g1.Key.Id, g1.Key.Name, g1.Key.Logo, g1.Key.Currency, Amount = g1.Sum(x => x.Amount - x.InvoicedAmount), Jobs = g1 });
+            var customerGroups = os.GetObjects<TranslationJob>().Where(x => x.Status == BusinessObjects.Enums.ProjectStatus.Sent).Where(x => x.Customer.InvoicingAmount > 0).Where(x => x.InvoicedAmount < x.Amount).GroupBy(x => new { x.Customer.Id, x.Customer.Name, x.Customer.Logo, x.Customer.InvoicingAmount, x.Currency }).Where(g1 => g1.Sum(x => x.AmountBase) > g1.Key.InvoicingAmount).Select(g1 => new { g1.Key.Id, g1.Key.Name, g1.Key.Logo, g1.Key.Currency, Amount = g1.Sum(x => x.Amount - x.InvoicedAmount), Jobs = g1 });
             List<NPReadyToInvoice> list = new List<NPReadyToInvoice>();
             // Each row's AmountBase is its remainder converted into the user's base currency at
             // the current time.
-            Guid correncyBase = Helpers.Helpers.GetUserBaseCurrencyId(os);
-            foreach (var cust in api.ToList())
+            Guid baseCurrencyId = Helpers.Helpers.GetUserBaseCurrencyId(os);
+            foreach (var cust in customerGroups.ToList())
             {
                 list.Add(new NPReadyToInvoice()
                 {
@@ -79,29 +79,29 @@ namespace NorneVio.Module.Controllers.NonPersistent
                     CustomerLogo = cust.Logo,
                     Currency = cust.Currency,
                     Amount = cust.Amount,
-                    AmountBase = Helpers.Helpers.CurrencyCast(os, DateTime.Now, cust.Amount, cust.Currency.Id, correncyBase),
+                    AmountBase = Helpers.Helpers.CurrencyCast(os, DateTime.Now, cust.Amount, cust.Currency.Id, baseCurrencyId),
                     Jobs = new BindingList<BusinessObjects.Doc.TranslationJob>(cust.Jobs.ToList())
                 });
             }
             // Second source: partly invoiced jobs of any customer, grouped the same way but with
             // no threshold test.
             var listedJobs = new HashSet<TranslationJob>(list.SelectMany(x => x.Jobs));
-            var appiToAdd = os.GetObjects<TranslationJob>().Where(x => x.StatusPayment == BusinessObjects.Enums.JobStatusPayment.PartiallyInvoiced).Where(x => !listedJobs.Contains(x)).GroupBy(x => new { x.Customer.Id, x.Customer.Name, x.Customer.Logo, x.Currency }).Select(g1 => new { g1.Key.Id, g1.Key.Name, g1.Key.Logo, g1.Key.Currency, Amount = g1.Sum(x => x.Amount - x.InvoicedAmount), Jobs = g1 }).ToList();
-            foreach (var cust in appiToAdd.ToList())
+            var partlyInvoicedGroups = os.GetObjects<TranslationJob>().Where(x => x.StatusPayment == BusinessObjects.Enums.JobStatusPayment.PartiallyInvoiced).Where(x => !listedJobs.Contains(x)).GroupBy(x => new { x.Customer.Id, x.Customer.Name, x.Customer.Logo, x.Currency }).Select(g1 => new { g1.Key.Id, g1.Key.Name, g1.Key.Logo, g1.Key.Currency, Amount = g1.Sum(x => x.Amount - x.InvoicedAmount), Jobs = g1 }).ToList();
+            foreach (var cust in partlyInvoicedGroups.ToList())
             {
                 // Rows merge on customer id plus currency id, so one customer with jobs in two
                 // currencies keeps two rows.
                 var existing = list.FirstOrDefault(x => x.CustomerId == cust.Id && x.Currency.Id == cust.Currency.Id);
                 if (existing == null)
                 {
-                    list.Add(new NPReadyToInvoice() { CustomerId = cust.Id, CustomerName = cust.Name, CustomerLogo = cust.Logo, Currency = cust.Currency, Amount = cust.Amount, AmountBase = Helpers.Helpers.CurrencyCast(os, DateTime.Now, cust.Amount, cust.Currency.Id, correncyBase), Jobs = new BindingList<BusinessObjects.Doc.TranslationJob>(cust.Jobs.ToList()) });
+                    list.Add(new NPReadyToInvoice() { CustomerId = cust.Id, CustomerName = cust.Name, CustomerLogo = cust.Logo, Currency = cust.Currency, Amount = cust.Amount, AmountBase = Helpers.Helpers.CurrencyCast(os, DateTime.Now, cust.Amount, cust.Currency.Id, baseCurrencyId), Jobs = new BindingList<BusinessObjects.Doc.TranslationJob>(cust.Jobs.ToList()) });
                 }
                 else
                 {
                     // On a match the remainders add, for example 300 plus 200 gives 500. The base
                     // amount is then converted again from the new total rather than summed.
                     existing.Amount += cust.Amount;
-                    existing.AmountBase = Helpers.Helpers.CurrencyCast(os, DateTime.Now, existing.Amount, existing.Currency.Id, correncyBase);
+                    existing.AmountBase = Helpers.Helpers.CurrencyCast(os, DateTime.Now, existing.Amount, existing.Currency.Id, baseCurrencyId);
                     existing.Jobs.AddRange(cust.Jobs.ToList());
                 }
             }
