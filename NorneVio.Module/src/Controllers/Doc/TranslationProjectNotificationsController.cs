@@ -98,15 +98,15 @@ namespace NorneVio.Module.Controllers.Doc
 					//отправим уведомления:
 
 					//1. уведомление Responsible person
-					List<PermissionPolicyUserEvvavo> recepients = new List<PermissionPolicyUserEvvavo>();
+					List<PermissionPolicyUserEvvavo> recipients = new List<PermissionPolicyUserEvvavo>();
 					if (tpo.ResponsiblePerson != null)
 					{
 						// The responsible person is matched by Contractor, so every login linked
 						// to that contractor is notified except the one who made the save.
-						var recepientsTemp = users.Where(x => x.Contractor == tpo.ResponsiblePerson && x.UserName != currentUser.UserName).ToList();
-						if (recepientsTemp.Any())
+						var recipientsTemp = users.Where(x => x.Contractor == tpo.ResponsiblePerson && x.UserName != currentUser.UserName).ToList();
+						if (recipientsTemp.Any())
 						{
-							recepients.AddRange(recepientsTemp);
+							recipients.AddRange(recipientsTemp);
 						}
 					}
 
@@ -122,17 +122,17 @@ namespace NorneVio.Module.Controllers.Doc
 							// Duplicates are removed by UserName. For example, a responsible
 							// person who is also a contractor-type user gets one notification, not
 							// two.
-							if (recepients.FirstOrDefault(x => x.UserName == appUser.UserName) == null)
+							if (recipients.FirstOrDefault(x => x.UserName == appUser.UserName) == null)
 							{
-								recepients.Add(appUser);
+								recipients.Add(appUser);
 							}
 						}
 					}
 
 					//3. уведомляем пользователей
-					if (recepients.Any())
+					if (recipients.Any())
 					{
-						foreach (PermissionPolicyUserEvvavo item in recepients)
+						foreach (PermissionPolicyUserEvvavo item in recipients)
 						{
 							MyNotification notification = os.CreateObject<MyNotification>();
 
@@ -169,20 +169,20 @@ namespace NorneVio.Module.Controllers.Doc
 					//отправим уведомления:
 
 					//1. уведомления 'NotificationsStaff'
-					List<PermissionPolicyUserEvvavo> recepients = new List<PermissionPolicyUserEvvavo>();
+					List<PermissionPolicyUserEvvavo> recipients = new List<PermissionPolicyUserEvvavo>();
 					foreach (PermissionPolicyUserEvvavo appUser in users.Where(x => x.Contractor != null &&
 													x.Contractor.ContractorType == ContractorType.Contractor && x.UserName != currentUser.UserName))
 					{
-						if (recepients.FirstOrDefault(x => x.UserName == appUser.UserName) == null)
+						if (recipients.FirstOrDefault(x => x.UserName == appUser.UserName) == null)
 						{
-							recepients.Add(appUser);
+							recipients.Add(appUser);
 						}
 					}
 
 					//2. уведомляем пользователей
-					if (recepients.Any())
+					if (recipients.Any())
 					{
-						foreach (PermissionPolicyUserEvvavo item in recepients)
+						foreach (PermissionPolicyUserEvvavo item in recipients)
 						{
 							MyNotification notification = os.CreateObject<MyNotification>();
 
