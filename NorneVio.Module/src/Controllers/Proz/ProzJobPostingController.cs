@@ -439,7 +439,7 @@ namespace NorneVio.Module.Controllers.Proz
 
             // The reference lists are read once, before the loop, and reused for every posting.
             var accepted_languages = SessionParametersProz.GetProzLanguages();
-            var accepted_specfic = SessionParametersProz.GetProzDisciplinsSpecific();
+            var accepted_specific = SessionParametersProz.GetProzDisciplinsSpecific();
             var accepted_general = SessionParametersProz.GetProzDisciplinesGeneral();
             var accepted_services = SessionParametersProz.GetProzLanguageServices();
             var accepted_software = SessionParametersProz.GetProzSoftware();
@@ -591,7 +591,7 @@ namespace NorneVio.Module.Controllers.Proz
                     // services, each checked against its own cached list.
                     foreach (var discSpecId in job.provider_requirements.disc_spec_ids)
                     {
-                        var spec = accepted_specfic.FirstOrDefault(x => x.disc_spec_id == discSpecId);
+                        var spec = accepted_specific.FirstOrDefault(x => x.disc_spec_id == discSpecId);
                         if (spec != null && current_job_posting.ProzJobPostingSpecializationSpecificCollection.FirstOrDefault(x => x.Code == spec.disc_spec_id) == null)
                         {
                             var current_spec = ObjectSpace.CreateObject<ProzJobPostingSpecializationSpecific>();
