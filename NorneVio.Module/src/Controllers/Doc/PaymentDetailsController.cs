@@ -132,14 +132,14 @@ namespace NorneVio.Module.Controllers.Doc
 
                     // Assumes the outer detail view shows a Payment; any other current object
                     // makes this cast throw.
-                    var paymnt = (Payment)detailView.CurrentObject;
+                    var payment = (Payment)detailView.CurrentObject;
 
-                    PaymentDetail paymntDetal = detailView.ObjectSpace.CreateObject<PaymentDetail>();
-                    paymntDetal.Payment = paymnt;
+                    PaymentDetail paymentDetail = detailView.ObjectSpace.CreateObject<PaymentDetail>();
+                    paymentDetail.Payment = payment;
                     // Maps the invoice into the detail view's object space, so the new line and
                     // its invoice belong to the same space.
-                    paymntDetal.Invoice = detailView.ObjectSpace.GetObject(selectedInvoice);
-                    paymntDetal.Save();
+                    paymentDetail.Invoice = detailView.ObjectSpace.GetObject(selectedInvoice);
+                    paymentDetail.Save();
                 }
             }
         }

@@ -59,13 +59,13 @@ namespace NorneVio.Module.Controllers.Doc
                 if (((NestedFrame)Frame).ViewItem.View is DetailView &&
                     ((DetailView)((NestedFrame)Frame).ViewItem.View).CurrentObject is PaymentOut)
                 {
-                    PaymentOut pmntOut = (PaymentOut)((DetailView)((NestedFrame)Frame).ViewItem.View).CurrentObject;
+                    PaymentOut paymentOut = (PaymentOut)((DetailView)((NestedFrame)Frame).ViewItem.View).CurrentObject;
 
                     // With no contractor set, no criterion is added and every contractor's open
                     // incoming invoices are shown.
-                    if (pmntOut != null && pmntOut.Contractor != null)
+                    if (paymentOut != null && paymentOut.Contractor != null)
                     {
-                        lv.CollectionSource.Criteria["Contractor"] = new BinaryOperator("Contractor", pmntOut.Contractor);
+                        lv.CollectionSource.Criteria["Contractor"] = new BinaryOperator("Contractor", paymentOut.Contractor);
                     }
                 }
             }
@@ -109,14 +109,14 @@ namespace NorneVio.Module.Controllers.Doc
 
                     // Assumes the outer detail view shows a PaymentOut; any other current object
                     // makes this cast throw.
-                    var pmntOut = (PaymentOut)detailView.CurrentObject;
+                    var paymentOut = (PaymentOut)detailView.CurrentObject;
 
-                    PaymentOutDetail pmntOutDetal = detailView.ObjectSpace.CreateObject<PaymentOutDetail>();
-                    pmntOutDetal.PaymentOut = pmntOut;
+                    PaymentOutDetail paymentOutDetail = detailView.ObjectSpace.CreateObject<PaymentOutDetail>();
+                    paymentOutDetail.PaymentOut = paymentOut;
                     // Maps the invoice into the detail view's object space, the space the new line
                     // lives in.
-                    pmntOutDetal.Invoice = detailView.ObjectSpace.GetObject(selectedInvoice);
-                    pmntOutDetal.Save();
+                    paymentOutDetail.Invoice = detailView.ObjectSpace.GetObject(selectedInvoice);
+                    paymentOutDetail.Save();
                 }
             }
         }
