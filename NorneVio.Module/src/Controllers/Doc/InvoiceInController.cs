@@ -147,9 +147,9 @@ namespace NorneVio.Module.Controllers.Doc
             {
                 os = Application.CreateNestedObjectSpace(ObjectSpace);
             }
-            PaymentOut item_ = os.CreateObject<PaymentOut>();
-            item_.CreateOnBasisOfInvoices(selectedItems);
-            DetailView detailView = Application.CreateDetailView(os, item_, isRootObjectSpace);
+            PaymentOut paymentOut = os.CreateObject<PaymentOut>();
+            paymentOut.CreateOnBasisOfInvoices(selectedItems);
+            DetailView detailView = Application.CreateDetailView(os, paymentOut, isRootObjectSpace);
             // Shows the new payment without committing it.
             e.ShowViewParameters.CreatedView = detailView;
         }
