@@ -51,13 +51,13 @@ namespace NorneVio.Module.Controllers.MainWindow
             SelectAppLanguageAction.Items.Clear();
 
             var modelLang = (ModelApplicationBase)Application.Model;
-            var currentc = modelLang.CurrentAspect;
+            var currentAspect = modelLang.CurrentAspect;
 
             // The default entry carries empty data, which the execute handler maps to "en". Index
             // 0 stays selected unless an aspect equals the current aspect.
-            var defaultc = new ChoiceActionItem("(Default language)", string.Empty);
-            defaultc.ImageName = "flags.us";
-            SelectAppLanguageAction.Items.Add(defaultc);
+            var defaultItem = new ChoiceActionItem("(Default language)", string.Empty);
+            defaultItem.ImageName = "flags.us";
+            SelectAppLanguageAction.Items.Add(defaultItem);
             SelectAppLanguageAction.SelectedIndex = 0;
 
             var aspectNames = modelLang.GetAspectNames();
@@ -77,7 +77,7 @@ namespace NorneVio.Module.Controllers.MainWindow
                     chitem.ImageName = "flags." + aspect.Substring(0, 2);
                 }
                 SelectAppLanguageAction.Items.Add(chitem);
-                if (currentc == aspect)
+                if (currentAspect == aspect)
                     SelectAppLanguageAction.SelectedItem = chitem;
             }
         }
