@@ -29,9 +29,9 @@ namespace NorneVio.Module.Controllers
 		{
 			base.OnActivated();
 
-			DetailView dw = View as DetailView;
+			DetailView dv = View as DetailView;
 
-			if (dw != null)
+			if (dv != null)
 			{
 				DeleteObjectsViewController deleteObjectsViewController = Frame.GetController<DeleteObjectsViewController>();
 				if (deleteObjectsViewController != null)
