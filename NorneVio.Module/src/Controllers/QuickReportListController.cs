@@ -53,17 +53,17 @@ namespace NorneVio.Module.Controllers
         {
             // Everything except the two fixed entries is gathered first and removed in a second
             // loop, so Items is not changed while it is being enumerated.
-            List<ChoiceActionItem> chi = new List<ChoiceActionItem>();
-            foreach (ChoiceActionItem choi in QuickReportSetCategoryAction.Items)
+            List<ChoiceActionItem> itemsToRemove = new List<ChoiceActionItem>();
+            foreach (ChoiceActionItem item in QuickReportSetCategoryAction.Items)
             {
-                if (choi.Id != "creategroup" && choi.Id != "emptygroup")
+                if (item.Id != "creategroup" && item.Id != "emptygroup")
                 {
-                    chi.Add(choi);
+                    itemsToRemove.Add(item);
                 }
             }
-            foreach (ChoiceActionItem choi in chi)
+            foreach (ChoiceActionItem item in itemsToRemove)
             {
-                QuickReportSetCategoryAction.Items.Remove(choi);
+                QuickReportSetCategoryAction.Items.Remove(item);
             }
             // get all existing quick reports
             IList<DashboardData> quickReports = ObjectSpace.GetObjects<DashboardData>();
