@@ -59,12 +59,12 @@ namespace NorneVio.Module.Controllers.Doc {
                 var nf = (NestedFrame)Frame;
                 if (nf.ViewItem.View.CurrentObject is Quote) {
                     var quote = (Quote)nf.ViewItem.View.CurrentObject;
-                    var _session = nf.ViewItem.View.ObjectSpace;
+                    var os = nf.ViewItem.View.ObjectSpace;
                     // A set removed since the list was built comes back null and adds nothing.
-                    var taskset = _session.GetObjectByKey<PredefinedTaskSet>(e.SelectedChoiceActionItem.Data);
+                    var taskset = os.GetObjectByKey<PredefinedTaskSet>(e.SelectedChoiceActionItem.Data);
                     if (taskset != null) {
                         foreach (PredefinedTaskSetDetail detail in taskset.PredefinedTaskSetDetailCollection) {
-                            var item = _session.CreateObject<QuoteItem>();
+                            var item = os.CreateObject<QuoteItem>();
                             item.isRestrictedForEditing = true;
                             // Order follows the current item count. With three items on the quote
                             // and a two-line set, the new items get 4 and 5, because each one is
