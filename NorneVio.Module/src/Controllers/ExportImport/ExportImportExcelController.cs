@@ -610,17 +610,17 @@ namespace NorneVio.Module.Controllers.ExportImport
                     {
                         DateTime.TryParse(date, out docD);
                     }
-                    CriteriaOperator crito = CriteriaOperator.Parse("[DocNum] = ?", docN);
+                    CriteriaOperator criteria = CriteriaOperator.Parse("[DocNum] = ?", docN);
                     if (docD > DateTime.MinValue)
                     {
                         // GetDate compares only the date part of [Date], so the time stored on the
                         // document does not matter.
-                        crito = CriteriaOperator.Parse("[DocNum] = ? And GetDate([Date]) = ?", docN, docD);
+                        criteria = CriteriaOperator.Parse("[DocNum] = ? And GetDate([Date]) = ?", docN, docD);
                     }
                     // Passing true includes objects not yet saved in this object space, so a
                     // document created earlier in the same import can be found; when several share
                     // the number, the first is taken.
-                    IList objs = ObjectSpace.GetObjects(member.MemberType, crito, true);
+                    IList objs = ObjectSpace.GetObjects(member.MemberType, criteria, true);
                     if (objs.Count > 0)
                     {
                         property.SetValue(entity, objs[0]);
@@ -826,18 +826,18 @@ If master object is a document, it should be written in the following form: 'Doc
                 // DocNum 139 dated 12 Oct 2018 under a culture with dd.MM.yyyy short dates gives
                 // "139/12.10.2018", the form the document branch of SetPropertyValue splits.
                 EntityBaseDoc doc = ((EntityBaseDoc)value);
-                PropertyInfo pimn = doc.GetType().GetProperty("DocNum");
-                PropertyInfo pid = doc.GetType().GetProperty("Date");
+                PropertyInfo docNumProperty = doc.GetType().GetProperty("DocNum");
+                PropertyInfo dateProperty = doc.GetType().GetProperty("Date");
                 string s = string.Empty;
-                if (pimn != null)
+                if (docNumProperty != null)
                 {
-                    s = pimn.GetValue(doc).ToString();
+                    s = docNumProperty.GetValue(doc).ToString();
                 }
-                if (pid != null)
+                if (dateProperty != null)
                 {
                     // The "d" format follows the current culture, so DateTime.TryParse on import
                     // needs the same culture to read it back.
-                    s = s + "/" + ((DateTime)pid.GetValue(doc)).ToString("d");
+                    s = s + "/" + ((DateTime)dateProperty.GetValue(doc)).ToString("d");
                 }
                 return s;
             }
