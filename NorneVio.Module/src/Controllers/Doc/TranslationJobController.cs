@@ -1200,43 +1200,43 @@ namespace NorneVio.Module.Controllers.Doc
                 return;
             }
             TranslationJob job = (TranslationJob)View.SelectedObjects[0];
-            WIWOEntry _WIWOEntry = null;
+            WIWOEntry wiwoEntry = null;
             // The stored WIWOId is looked up on the marketplace, and a null result is treated as
             // "no entry exists".
-            _WIWOEntry = ProzIntegration.GetWIWOEntry(job.WIWOId);
-            if (_WIWOEntry == null)
+            wiwoEntry = ProzIntegration.GetWIWOEntry(job.WIWOId);
+            if (wiwoEntry == null)
             {
                 // The job's link is reset and committed before the new entry is prepared, so even
                 // a cancelled popup leaves the job marked as not posted.
                 job.WIWOPosted = false;
                 job.WIWOId = 0;
                 ObjectSpace.CommitChanges();
-                _WIWOEntry = new WIWOEntry();
+                wiwoEntry = new WIWOEntry();
                 if (job.LanguageCombination != null)
                 {
                     // The language codes are copied only when they are not blank, so a new entry
                     // keeps its own defaults for a missing code.
                     if (!Helpers.Helpers.IsNullOrWhiteSpace(job.LanguageCombination.LanguageSource?.Iso3))
                     {
-                        _WIWOEntry.source_language = job.LanguageCombination.LanguageSource.Iso3;
+                        wiwoEntry.source_language = job.LanguageCombination.LanguageSource.Iso3;
                     }
                     if (!Helpers.Helpers.IsNullOrWhiteSpace(job.LanguageCombination.LanguageTarget?.Iso3))
                     {
-                        _WIWOEntry.target_language = job.LanguageCombination.LanguageTarget.Iso3;
+                        wiwoEntry.target_language = job.LanguageCombination.LanguageTarget.Iso3;
                     }
                 }
-                _WIWOEntry.discipline = job.Field?.Name;
-                _WIWOEntry.is_public = true;
+                wiwoEntry.discipline = job.Field?.Name;
+                wiwoEntry.is_public = true;
                 // The cast truncates, so a WeightQuantity of 1234.9 gives a word count of 1234.
-                _WIWOEntry.wordcount = (int)job.WeightQuantity;
+                wiwoEntry.wordcount = (int)job.WeightQuantity;
             }
             // Linked so that posting the entry stores its id on the job (WIWOEditController).
-            _WIWOEntry.Job = job;
+            wiwoEntry.Job = job;
             using (IObjectSpace objectSpace = Application.CreateObjectSpace(typeof(WIWOEntry)))
             {
-                DetailView dvNewJob = Application.CreateDetailView(objectSpace, _WIWOEntry);
+                DetailView entryView = Application.CreateDetailView(objectSpace, wiwoEntry);
                 // Accepting the popup commits the controller's ObjectSpace.
-                Application.ShowViewStrategy.ShowViewInPopupWindow(dvNewJob, () =>
+                Application.ShowViewStrategy.ShowViewInPopupWindow(entryView, () =>
                 {
                     ObjectSpace.CommitChanges();
                 }, null);
