@@ -5,7 +5,7 @@
  * and assignment creation, and marketplace postings. In detail views it hooks the three save
  * actions so that a chain of yes/no dialogs runs before the save is allowed through: minimum
  * charge first, then the task/receivable total, then the linked full invoice. The flags
- * commitingSequenceStarted, commitingSequenceEnded and preventAskingMinCharge are shared between
+ * committingSequenceStarted, committingSequenceEnded and preventAskingMinCharge are shared between
  * that save hook and the dialog callbacks, and they decide whether a save is intercepted or passed
  * on. Every commit in any view also goes through a checklist rule for closed jobs, and the
  * subscriptions made in OnActivated are removed in OnDeactivated.
@@ -51,13 +51,13 @@ namespace NorneVio.Module.Controllers.Doc
         /// execution passes through without checks. ObjectSpace_Committing_Question3 clears it when
         /// the dialog chain finishes.
         /// </summary>
-        private bool commitingSequenceStarted;
+        private bool committingSequenceStarted;
         /// <summary>
         /// Set by ObjectSpace_Committing_Question3 just before it re-executes the intercepted save
         /// action. The re-entered SaveAction_Executing sees it, resets it and lets exactly that one
         /// save proceed.
         /// </summary>
-        private bool commitingSequenceEnded;
+        private bool committingSequenceEnded;
         /// <summary>
         /// Contractor that other code can preset before the assignment action runs.
         /// JobCreateAssignmentAction_Execute copies it into the new assignments, re-prices their details
@@ -327,15 +327,15 @@ namespace NorneVio.Module.Controllers.Doc
             #region Обработка многоэтапного при помощи событий диалогов. О многоэтапном при помощи таймера см. тут, там более общий подход https://stackoverflow.com/questions/3053905/how-to-automate-user-input-in-a-dialog-box
 
             // A save issued while the dialog chain is still running passes through unchecked.
-            if (commitingSequenceStarted)
+            if (committingSequenceStarted)
             {
                 return;
             }
             // This is the save re-executed at the end of the chain. The flag is reset so that only
             // this one save skips the checks.
-            if (commitingSequenceEnded)
+            if (committingSequenceEnded)
             {
-                commitingSequenceEnded = false;
+                committingSequenceEnded = false;
                 return;
             }
 
@@ -370,7 +370,7 @@ namespace NorneVio.Module.Controllers.Doc
             // first - check if we don't exceed minimal charge
             // second - check if job amount corresponds to tasks or receivables table
             // At first we perform all the check and depending on them - launch subsequent dialogs if needed
-            commitingSequenceStarted = true;
+            committingSequenceStarted = true;
             // All three checks are evaluated up front. If none applies, the save goes ahead.
             // Otherwise this save is cancelled and the dialogs below decide what happens.
             if (NeedCheck1(job) || NeedCheck2(job) || NeedCheck3(job))
@@ -379,7 +379,7 @@ namespace NorneVio.Module.Controllers.Doc
             }
             else
             {
-                commitingSequenceStarted = false;
+                committingSequenceStarted = false;
                 return;
             }
 
@@ -571,7 +571,7 @@ namespace NorneVio.Module.Controllers.Doc
         /// <summary>
         /// Last step of the chain. It offers to recalculate an existing full invoice line that no
         /// longer matches the job, then ends the chain. Every branch clears
-        /// commitingSequenceStarted, sets commitingSequenceEnded, runs job.DoTransactions and
+        /// committingSequenceStarted, sets committingSequenceEnded, runs job.DoTransactions and
         /// commits if anything is modified, and then re-executes the intercepted save action.
         /// </summary>
         private void ObjectSpace_Committing_Question3(TranslationJob job, object sourceAction)
@@ -589,10 +589,10 @@ namespace NorneVio.Module.Controllers.Doc
                     existingInvoice.CalculateAmount();
                     existingInvoice.Invoice?.DoTransactions();
                     // The flags are set before DoExecute, so the re-entered SaveAction_Executing
-                    // sees commitingSequenceEnded and lets the save through instead of starting
+                    // sees committingSequenceEnded and lets the save through instead of starting
                     // the chain again.
-                    commitingSequenceEnded = true;
-                    commitingSequenceStarted = false;
+                    committingSequenceEnded = true;
+                    committingSequenceStarted = false;
                     if (ObjectSpace.IsModified)
                     {
                         // DoTransactions runs before CommitChanges, so anything it changes is
@@ -611,8 +611,8 @@ namespace NorneVio.Module.Controllers.Doc
                 {
                     // No leaves the invoice line as it is, but the chain is closed in the same
                     // way.
-                    commitingSequenceEnded = true;
-                    commitingSequenceStarted = false;
+                    committingSequenceEnded = true;
+                    committingSequenceStarted = false;
                     if (ObjectSpace.IsModified)
                     {
                         job.DoTransactions();
@@ -627,8 +627,8 @@ namespace NorneVio.Module.Controllers.Doc
             else
             {
                 // No invoice discrepancy, so the chain is closed directly.
-                commitingSequenceEnded = true;
-                commitingSequenceStarted = false;
+                committingSequenceEnded = true;
+                committingSequenceStarted = false;
                 if (ObjectSpace.IsModified)
                 {
                     job.DoTransactions();
