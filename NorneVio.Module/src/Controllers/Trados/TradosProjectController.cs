@@ -312,9 +312,9 @@ namespace NorneVio.Module.Controllers.Trados
             // message.
             Helpers.LongOperations.StartLongTermOperation(Application, "Syncing...");
             Helpers.LongOperations.LongOperationStatus = "Syncing...";
-            List<string> cMain = new List<string>();
-            List<string> cAssi = new List<string>();
-            List<string> cContr = new List<string>();
+            List<string> createdJobs = new List<string>();
+            List<string> createdAssignments = new List<string>();
+            List<string> createdContractors = new List<string>();
             try
             {
             KeyValuePair<bool, object> clientResult = HelpersGroupShare.GetGroupShareClient();
@@ -334,12 +334,12 @@ namespace NorneVio.Module.Controllers.Trados
             }
             // Every file of the project is fetched once. Assignees and phases are read from these
             // records, not from separate calls.
-            IReadOnlyList<File> prList = tf.StartNew(() => client.Project.GetAllFilesForProject(project.GroupShareId)).Unwrap().GetAwaiter().GetResult();
-            List<Contractor> cx = ObjectSpace.GetObjects<Contractor>().ToList();
+            IReadOnlyList<File> projectFiles = tf.StartNew(() => client.Project.GetAllFilesForProject(project.GroupShareId)).Unwrap().GetAwaiter().GetResult();
+            List<Contractor> contractors = ObjectSpace.GetObjects<Contractor>().ToList();
             // Files whose role contains "Source" are dropped, and the rest are grouped by language
             // code, one group per target language. For example, three de-DE files and two fr-FR
             // files give two groups and two CreateJob calls.
-            foreach (IGrouping<string, File> g in prList.Where(x => !x.FileRole.Contains("Source")).GroupBy(x => x.LanguageCode))
+            foreach (IGrouping<string, File> g in projectFiles.Where(x => !x.FileRole.Contains("Source")).GroupBy(x => x.LanguageCode))
             {
                 // CreateJob returns null when a linked job for this language pair already exists.
                 // That language then gets no new assignments either.
@@ -347,7 +347,7 @@ namespace NorneVio.Module.Controllers.Trados
                 {
                     if (job != null)
                     {
-                        cMain.Add(job.Number);
+                        createdJobs.Add(job.Number);
                         // Only files in the "Translation" phase add assignees, and a user is kept
                         // once by UserId. A translator on several files of the language is
                         // therefore counted once.
@@ -377,15 +377,15 @@ namespace NorneVio.Module.Controllers.Trados
                             // Contractors are matched on GroupShareId against the list loaded once
                             // above. New ones are added to that list, so a user who appears under
                             // several languages is created only once.
-                            Contractor contr = cx.FirstOrDefault(x => x.GroupShareId == assignee.UserId);
+                            Contractor contr = contractors.FirstOrDefault(x => x.GroupShareId == assignee.UserId);
                             if (contr == null)
                             {
                                 contr = ObjectSpace.CreateObject<Contractor>();
                                 contr.Name = assignee.DisplayName;
                                 contr.Email = assignee.Email;
                                 contr.GroupShareId = assignee.UserId;
-                                cx.Add(contr);
-                                cContr.Add(assignee.DisplayName);
+                                contractors.Add(contr);
+                                createdContractors.Add(assignee.DisplayName);
                             }
                             TranslationAssignment anAssignment = ObjectSpace.CreateObject<TranslationAssignment>();
                             anAssignment.TranslationJob = job;
@@ -393,7 +393,7 @@ namespace NorneVio.Module.Controllers.Trados
                             // After LoadJobData the assignment's details are scaled by the share
                             // below and repriced with GetPrice before DoTransactions runs.
                             anAssignment.LoadJobData(null);
-                            cAssi.Add(anAssignment.Number);
+                            createdAssignments.Add(anAssignment.Number);
                             foreach (TranslationAssignmentDetail item in anAssignment.TranslationAssignmentDetailCollection)
                             {
                                 // The quantity is rounded to two decimals with midpoint values
@@ -425,14 +425,14 @@ namespace NorneVio.Module.Controllers.Trados
                 ObjectSpace.CommitChanges();
                 // The message lists job numbers, and also new contractors and assignments when
                 // there are any.
-                string message = $"Successfully created jobs: {cMain.Count}. List of jobs:" + Environment.NewLine + string.Join(", ", cMain);
-                if (cContr.Any())
+                string message = $"Successfully created jobs: {createdJobs.Count}. List of jobs:" + Environment.NewLine + string.Join(", ", createdJobs);
+                if (createdContractors.Any())
                 {
-                    message += Environment.NewLine + Environment.NewLine + "Created contractors:" + Environment.NewLine + string.Join(Environment.NewLine, cContr);
+                    message += Environment.NewLine + Environment.NewLine + "Created contractors:" + Environment.NewLine + string.Join(Environment.NewLine, createdContractors);
                 }
-                if (cAssi.Any())
+                if (createdAssignments.Any())
                 {
-                    message += Environment.NewLine + Environment.NewLine + $"Created assignments ({cAssi.Count}):" + Environment.NewLine + string.Join(Environment.NewLine, cAssi);
+                    message += Environment.NewLine + Environment.NewLine + $"Created assignments ({createdAssignments.Count}):" + Environment.NewLine + string.Join(Environment.NewLine, createdAssignments);
                 }
                 Helpers.Helpers.ShowMessage(Application, message, InformationType.Success);
                 View.Refresh();
