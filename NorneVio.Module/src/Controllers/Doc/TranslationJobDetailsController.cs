@@ -193,11 +193,10 @@ namespace NorneVio.Module.Controllers.Doc
         {
             // Works only inside the job's detail view, because the job is read from the parent
             // view's current object.
-            if (!(this.Frame is NestedFrame nestedFrame1))
+            if (!(this.Frame is NestedFrame nestedFrame))
             {
                 return;
             }
-            var nestedFrame = nestedFrame1;
 
             if (nestedFrame.ViewItem == null || nestedFrame.ViewItem.View == null || nestedFrame.ViewItem.View.CurrentObject == null)
             {

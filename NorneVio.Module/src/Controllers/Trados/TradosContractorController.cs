@@ -124,8 +124,7 @@ namespace NorneVio.Module.Controllers.Trados {
             // is zero.
             while (true) {
                 Task<UserResponse> usersTask = taskFactory.StartNew(() => {
-                    var allUsersTask = gc.User.GetAllUsers(new Sdl.Community.GroupShareKit.Clients.UsersRequest(pageNumber, 0, 5000));
-                    return allUsersTask;
+                    return gc.User.GetAllUsers(new Sdl.Community.GroupShareKit.Clients.UsersRequest(pageNumber, 0, 5000));
                 }).Unwrap();
                 var users = usersTask.GetAwaiter().GetResult();
                 if (users.Count == 0) {
