@@ -382,9 +382,9 @@ namespace NorneVio.Module.Controllers.Doc
             {
                 vm.Value = ((TranslationJobDetail)View.CurrentObject).Rate;
             }
-            var ned = this.Application.CreateDetailView(os, vm);
+            var dv = this.Application.CreateDetailView(os, vm);
 
-            this.Application.ShowViewStrategy.ShowViewInPopupWindow(ned, () =>
+            this.Application.ShowViewStrategy.ShowViewInPopupWindow(dv, () =>
             {
                 foreach (var item in View.SelectedObjects)
                 {
