@@ -186,7 +186,7 @@ namespace NorneVio.Module.Controllers.Doc
                             // Deadlines accumulate in step order. For a job of 540 minutes with
                             // weights 3 and 6, the first assignment ends 180 minutes after
                             // Job.Date and the second 360 minutes later, at the job term.
-                            currentDeadline = currentDeadline.AddMinutes((double)((double)asnmnt.WeightQuantity / (double)totalWeightQuantity * (double)jobLength.TotalMinutes));
+                            currentDeadline = currentDeadline.AddMinutes((double)asnmnt.WeightQuantity / (double)totalWeightQuantity * jobLength.TotalMinutes);
                             asnmnt.Term = currentDeadline;
                         }
                     }
