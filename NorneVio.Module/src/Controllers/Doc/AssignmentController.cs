@@ -499,71 +499,71 @@ namespace NorneVio.Module.Controllers.Doc
         private void AssignmentChangeStatusAction_Execute(object sender, SingleChoiceActionExecuteEventArgs e)
         {
             string action = e.SelectedChoiceActionItem.Id;
-            List<TranslationAssignment> createdItems = new List<TranslationAssignment>();
+            List<TranslationAssignment> changedAssignments = new List<TranslationAssignment>();
             // Selected items differ by list mode: plain objects, instant-feedback records carrying
             // only a key, or data-view records; each is resolved to an assignment in this object
             // space.
             foreach (var item in e.SelectedObjects)
             {
-                TranslationAssignment job = null;
+                TranslationAssignment assignment = null;
                 if (item is TranslationAssignment)
                 {
-                    job = (TranslationAssignment)item;
+                    assignment = (TranslationAssignment)item;
                 }
                 else if (item is XafInstantFeedbackRecord)
                 {
                     // An instant-feedback record only holds the key, so the assignment is loaded
                     // by that key.
-                    job = ObjectSpace.GetObjectByKey<TranslationAssignment>(((XafInstantFeedbackRecord)item).ObjectKeyValue);
+                    assignment = ObjectSpace.GetObjectByKey<TranslationAssignment>(((XafInstantFeedbackRecord)item).ObjectKeyValue);
                 }
                 else if (item is XafDataViewRecord)
                 {
-                    job = (TranslationAssignment)ObjectSpace.GetObject(item);
+                    assignment = (TranslationAssignment)ObjectSpace.GetObject(item);
                 }
 
-                if (job != null)
+                if (assignment != null)
                 {
                     // Each assignment is kept once in the list passed to the job-status check,
                     // even if it is selected twice.
-                    if (createdItems.FirstOrDefault(x => x.Id == job.Id) == null)
+                    if (changedAssignments.FirstOrDefault(x => x.Id == assignment.Id) == null)
                     {
-                        createdItems.Add(job);
+                        changedAssignments.Add(assignment);
                     }
                     // The choice item ids come from the action set-up; "Sent" is the item
                     // captioned "In work".
                     if (action == "Prepare")
                     {
-                        job.Status = ProjectAssignmentStatus.Prepare;
+                        assignment.Status = ProjectAssignmentStatus.Prepare;
                     }
                     else if (action == "Sent")
                     {
-                        job.Status = ProjectAssignmentStatus.Sent;
+                        assignment.Status = ProjectAssignmentStatus.Sent;
                     }
                     else if (action == "Delivered")
                     {
-                        job.Status = ProjectAssignmentStatus.Delivered;
+                        assignment.Status = ProjectAssignmentStatus.Delivered;
                         // Delivered also stamps the delivery time with the local current time.
-                        job.DeliveryDate = DateTime.Now;
+                        assignment.DeliveryDate = DateTime.Now;
                     }
                     else if (action == "Invoiced")
                     {
                         // Invoiced and Paid only change the payment status and leave the work
                         // status as it is.
-                        job.StatusPayment = ProjectAssignmentStatusPayment.Invoiced;
+                        assignment.StatusPayment = ProjectAssignmentStatusPayment.Invoiced;
                     }
                     else if (action == "Paid")
                     {
-                        job.StatusPayment = ProjectAssignmentStatusPayment.Paid;
+                        assignment.StatusPayment = ProjectAssignmentStatusPayment.Paid;
                     }
                     else if (action == "Rejected")
                     {
                         // Rejected sets both the work status and the payment status.
-                        job.Status = ProjectAssignmentStatus.Rejected;
-                        job.StatusPayment = ProjectAssignmentStatusPayment.Rejected;
+                        assignment.Status = ProjectAssignmentStatus.Rejected;
+                        assignment.StatusPayment = ProjectAssignmentStatusPayment.Rejected;
                     }
                     // DoTransactions runs on each assignment before the single commit below, so
                     // whatever it changes is saved together with the status.
-                    job.DoTransactions();
+                    assignment.DoTransactions();
                 }
             }
             // One commit covers all selected assignments, and the list is refreshed to show the
@@ -573,7 +573,7 @@ namespace NorneVio.Module.Controllers.Doc
             // The job-status check runs after the commit, so it sees the statuses already saved.
             if (action == "Delivered")
             {
-                Helpers.HelpersUIActions.HelpersAssignmentsUI.CheckBaseJobStatus(Application, ObjectSpace, createdItems, true, true);
+                Helpers.HelpersUIActions.HelpersAssignmentsUI.CheckBaseJobStatus(Application, ObjectSpace, changedAssignments, true, true);
             }
         }
 
