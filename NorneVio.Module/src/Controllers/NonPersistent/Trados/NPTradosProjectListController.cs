@@ -52,29 +52,29 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
             {
                 return groupShareClient.Project.GetAllProjects();
             }).Unwrap();
-            var response = task.GetAwaiter();
-            var test = response.GetResult();
-            var users = new List<NPTradosProject>();
+            var awaiter = task.GetAwaiter();
+            var response = awaiter.GetResult();
+            var projects = new List<NPTradosProject>();
             // IDs number the projects from 1 in the order the server returns them, so a project's
             // ID can change between refreshes.
             var i = 1;
-            foreach (var user in test.Items)
+            foreach (var project in response.Items)
             {
-                users.Add(new NPTradosProject()
+                projects.Add(new NPTradosProject()
                 {
-                    Name = user.Name,
+                    Name = project.Name,
                     ID = i,
-                    TargetLanguage = user.TargetLanguage,
-                    SourceLanguage = user.SourceLanguage,
-                    ProjectId = user.ProjectId,
-                    ProjectDescription = user.ProjectDescription,
-                    DueDate = user.DueDate,
-                    CreatedAt = user.CreatedAt,
-                    CustomerName = user.CustomerName
+                    TargetLanguage = project.TargetLanguage,
+                    SourceLanguage = project.SourceLanguage,
+                    ProjectId = project.ProjectId,
+                    ProjectDescription = project.ProjectDescription,
+                    DueDate = project.DueDate,
+                    CreatedAt = project.CreatedAt,
+                    CustomerName = project.CustomerName
                 });
                 i += 1;
             }
-            e.Objects = users;
+            e.Objects = projects;
         }
 
         protected override void OnViewControlsCreated()
