@@ -108,13 +108,13 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
             {
                 return groupShareClient.User.GetAllUsers(new UsersRequest(page, 0, 1000));
             }).Unwrap();
-            var response = task.GetAwaiter();
-            var test = response.GetResult();
+            var awaiter = task.GetAwaiter();
+            var response = awaiter.GetResult();
             var users = new List<NPTradosUser>();
             // IDs are positions within the loaded page starting at 1: three users get 1, 2 and 3,
             // and the same IDs recur on every page.
             var i = 1;
-            foreach (var user in test.Items)
+            foreach (var user in response.Items)
             {
                 users.Add(new NPTradosUser()
                 {
