@@ -80,17 +80,17 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
             // Requests for other types in the same object space are left to other handlers.
             if (e.ObjectType != typeof(NPTradosRole)) return;
 
-            var projectRes = HelpersGroupShare.GetGroupShareClient();
+            var clientResult = HelpersGroupShare.GetGroupShareClient();
 
             // When Key is false no client is available; e.Objects stays unset, so this handler
             // supplies no roles.
-            if (!projectRes.Key)
+            if (!clientResult.Key)
             {
                 return;
             }
 
             // Value holds the client typed as object, so it must be cast.
-            var client = (GroupShareClient)projectRes.Value;
+            var client = (GroupShareClient)clientResult.Value;
 
             // GetAllRoles is asynchronous. Starting it on the default thread-pool scheduler and
             // blocking on the result keeps its continuations off the UI synchronization context,
@@ -104,13 +104,13 @@ namespace NorneVio.Module.Controllers.NonPersistent.Trados
             // ID is a running number in server order, so three roles get 1, 2 and 3 and the
             // numbers can change between loads; RoleId keeps the server's unique id as text.
             var i = 1;
-            foreach (var roleReq in res)
+            foreach (var role in res)
             {
                 roles.Add(new NPTradosRole()
                 {
-                    Name = roleReq.Name,
+                    Name = role.Name,
                     ID = i,
-                    RoleId = roleReq.UniqueId.ToString()
+                    RoleId = role.UniqueId.ToString()
                 });
                 i ++;
             }
