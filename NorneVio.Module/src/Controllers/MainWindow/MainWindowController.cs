@@ -825,7 +825,7 @@ namespace NorneVio.Module.Controllers.MainWindow
                 // error as the first pass, and the first-pass reference data stays saved.
                 try
                 {
-                    ((IObjectSpace)((XPObjectSpace)os)).CommitChanges();
+                    ((XPObjectSpace)os).CommitChanges();
 
                     // GetObjects without criteria returns every TranslationJob, not just the
                     // imported ones. Each job gets flagUpdateTransactions set before
@@ -851,7 +851,7 @@ namespace NorneVio.Module.Controllers.MainWindow
                         payment.DoTransactions();
                     }
 
-                    ((IObjectSpace)((XPObjectSpace)os)).CommitChanges();
+                    ((XPObjectSpace)os).CommitChanges();
 
                     // The localized success text is a format string that receives customers added,
                     // invoices created and invoices received, in that order.
