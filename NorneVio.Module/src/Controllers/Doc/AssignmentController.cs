@@ -400,9 +400,9 @@ namespace NorneVio.Module.Controllers.Doc
             }
             List<Guid> contractors = new List<Guid>();
             List<Guid> currencies = new List<Guid>();
-            foreach (var viewO in View.SelectedObjects)
+            foreach (var selectedObject in View.SelectedObjects)
             {
-                TranslationAssignment obj = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
+                TranslationAssignment obj = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(selectedObject, ObjectSpace);
                 // One paid, rejected or unresolved item fails the whole selection with the general
                 // error.
                 if (obj == null || obj.StatusPayment == ProjectAssignmentStatusPayment.Paid || obj.Status == ProjectAssignmentStatus.Rejected)
@@ -470,9 +470,9 @@ namespace NorneVio.Module.Controllers.Doc
             {
                 invoice.Currency = newOS.GetObject(firstAssignment.Currency);
             }
-            foreach (var viewO in View.SelectedObjects)
+            foreach (var selectedObject in View.SelectedObjects)
             {
-                TranslationAssignment assignment = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
+                TranslationAssignment assignment = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(selectedObject, ObjectSpace);
                 if (assignment != null)
                 {
                     InvoiceInDetail detailN = newOS.CreateObject<InvoiceInDetail>();
@@ -720,9 +720,9 @@ namespace NorneVio.Module.Controllers.Doc
         private void GenerateAvailabilityMessages_Step1(MessageTemplate template, SingleChoiceActionExecuteEventArgs viewParams)
         {
             List<TranslationAssignment> assignments = new List<TranslationAssignment>();
-            foreach (var viewO in View.SelectedObjects)
+            foreach (var selectedObject in View.SelectedObjects)
             {
-                TranslationAssignment assignment = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
+                TranslationAssignment assignment = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(selectedObject, ObjectSpace);
                 if (assignment != null)
                 {
                     assignments.Add(assignment);
@@ -888,9 +888,9 @@ namespace NorneVio.Module.Controllers.Doc
         private void GenerateAssignmentGroupMessage_Step1(MessageTemplate template, SingleChoiceActionExecuteEventArgs viewParams)
         {
             List<TranslationAssignment> assignments = new List<TranslationAssignment>();
-            foreach (var viewO in View.SelectedObjects)
+            foreach (var selectedObject in View.SelectedObjects)
             {
-                TranslationAssignment assignment = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
+                TranslationAssignment assignment = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(selectedObject, ObjectSpace);
                 if (assignment != null)
                 {
                     assignments.Add(assignment);
@@ -1012,9 +1012,9 @@ namespace NorneVio.Module.Controllers.Doc
         private void GenerateAssignmentMessages_Step1(MessageTemplate template, SingleChoiceActionExecuteEventArgs viewParams)
         {
             List<TranslationAssignment> assignments = new List<TranslationAssignment>();
-            foreach (var viewO in View.SelectedObjects)
+            foreach (var selectedObject in View.SelectedObjects)
             {
-                TranslationAssignment assignment = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
+                TranslationAssignment assignment = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(selectedObject, ObjectSpace);
                 if (assignment != null)
                 {
                     assignments.Add(assignment);
@@ -1255,9 +1255,9 @@ namespace NorneVio.Module.Controllers.Doc
             {
                 invoice.Currency = newOS.GetObject(firstAssignment.Currency);
             }
-            foreach (var viewO in View.SelectedObjects)
+            foreach (var selectedObject in View.SelectedObjects)
             {
-                TranslationAssignment assignment = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
+                TranslationAssignment assignment = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(selectedObject, ObjectSpace);
                 if (assignment != null)
                 {
                     InvoiceInDetail detailN = newOS.CreateObject<InvoiceInDetail>();
@@ -1295,9 +1295,9 @@ namespace NorneVio.Module.Controllers.Doc
             {
                 return;
             }
-            foreach (var viewO in View.SelectedObjects)
+            foreach (var selectedObject in View.SelectedObjects)
             {
-                TranslationAssignment obj = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
+                TranslationAssignment obj = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(selectedObject, ObjectSpace);
                 if (obj != null)
                 {
                     // Each assignment gets its own freshly loaded report, filtered to that
@@ -1471,9 +1471,9 @@ namespace NorneVio.Module.Controllers.Doc
             }
             // The template is chosen separately for each assignment, so one selection can produce
             // POs from different templates.
-            foreach (var viewO in View.SelectedObjects)
+            foreach (var selectedObject in View.SelectedObjects)
             {
-                TranslationAssignment obj = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(viewO, ObjectSpace);
+                TranslationAssignment obj = Helpers.Helpers.GetSelectedObjectByType<TranslationAssignment>(selectedObject, ObjectSpace);
                 if (obj != null)
                 {
                     string templateName = "";
