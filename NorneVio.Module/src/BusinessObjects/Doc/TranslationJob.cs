@@ -560,7 +560,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
             }
             decimal volumeTotal = 0;
             if (jobs.Any())
-                volumeTotal = (decimal)jobs.Sum(x => x.WeightQuantity);
+                volumeTotal = jobs.Sum(x => x.WeightQuantity);
             // Gives this job the same share of the total work time as its share of volume: with
             // other jobs totalling 10 hours over 5000 units, a 1000-unit job gets 2 hours.
             if (minutes > 0 && volumeTotal > 0)
