@@ -60,7 +60,7 @@ namespace NorneVio.Module.BusinessObjects.Other
             {
                 // Example: picking a discipline whose disc_spec_id is 123 stores 123, and clearing
                 // it stores 0, which OnLoaded treats as no discipline.
-                if ((object) e.NewValue != null)
+                if (e.NewValue != null)
                     this.disc_spec_id = this.discipline.disc_spec_id;
                 else this.disc_spec_id = 0;
             }
