@@ -213,7 +213,7 @@ namespace NorneVio.Module
         void Application_CreateCustomLogonWindowControllers(object sender, CreateCustomLogonWindowControllersEventArgs e)
         {
             XafApplication app = (XafApplication)sender;
-            e.Controllers.Add((Controller)app.CreateController<Controllers.Security.ManageUsersOnLogonController>());
+            e.Controllers.Add(app.CreateController<Controllers.Security.ManageUsersOnLogonController>());
         }
 
         private void Application_LoggedOn(object sender, LogonEventArgs e)
