@@ -385,10 +385,9 @@ namespace NorneVio.Module
 
             XtraReport report = e.Report;
 
-            XtraReport reportResult = report as XtraReport;
-            if (reportResult != null)
+            if (report != null)
             {
-                DevExpress.XtraReports.Parameters.Parameter paramAccent = reportResult.Parameters["accent"];
+                DevExpress.XtraReports.Parameters.Parameter paramAccent = report.Parameters["accent"];
                 if (paramAccent != null)
                     paramAccent.Value = accent;
             }
