@@ -179,8 +179,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 {
                     // This overload needs Term's DateTime Kind to be Unspecified or to match the
                     // source zone.
-                    DateTime converted = TimeZoneInfo.ConvertTime(DateTime.SpecifyKind(Term.Value, DateTimeKind.Unspecified), userTimeZone, contractorTimeZone);
-                    return converted;
+                    return TimeZoneInfo.ConvertTime(DateTime.SpecifyKind(Term.Value, DateTimeKind.Unspecified), userTimeZone, contractorTimeZone);
                 }
                 else
                 {
@@ -582,8 +581,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
             {
                 List<string> services = this.TranslationAssignmentDetailCollection.
                     Where(x => x.WorkingType != null).Select(x => x.WorkingType.Name).Distinct().ToList();
-                string result = String.Join(", ", services);
-                return result;
+                return String.Join(", ", services);
             }
         }
 

@@ -87,8 +87,7 @@ namespace NorneVio.Module.BusinessObjects.Reg
                 // The offset is counted within Date's own year, so it can differ by a day across
                 // leap years: 1 January to 1 April is 90 days in 2023 but 91 in 2024.
                 TimeSpan days = new DateTime(Date.Year, finYearStart.Month, finYearStart.Day) - searchedYearStart;
-                var res = Date.AddDays(-days.TotalDays);
-                return res;
+                return Date.AddDays(-days.TotalDays);
             }
         }
 
