@@ -600,7 +600,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
         {
             get
             {
-                return this.ChecklistItemCollection.Count(x => x.Completed == false && (int)x.Priority != 0);
+                return this.ChecklistItemCollection.Count(x => x.Completed == false && x.Priority != ChecklistPriority.Optional);
             }
         }
 
