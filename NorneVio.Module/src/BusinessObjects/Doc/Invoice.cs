@@ -1320,9 +1320,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
 
                 }
             }
-            var schedulerCurrencyRates = this.Session.Query<MyNotification>().Where(x => x.Invoice == this).ToList();
-            if (schedulerCurrencyRates.Any())
-                this.Session.Delete(schedulerCurrencyRates);
+            var notifications = this.Session.Query<MyNotification>().Where(x => x.Invoice == this).ToList();
+            if (notifications.Any())
+                this.Session.Delete(notifications);
         }
         #endregion
     }

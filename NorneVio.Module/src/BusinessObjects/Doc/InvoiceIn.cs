@@ -584,8 +584,8 @@ namespace NorneVio.Module.BusinessObjects.Doc {
 				}
 			}
 			// Notifications pointing to this invoice are deleted along with it.
-			List<MyNotification> delList = Session.Query<MyNotification>().Where(x => x.InvoiceIn == this).ToList();
-			if (delList.Any()) Session.Delete(delList);
+			List<MyNotification> notifications = Session.Query<MyNotification>().Where(x => x.InvoiceIn == this).ToList();
+			if (notifications.Any()) Session.Delete(notifications);
 		}
 		#endregion
 	}

@@ -495,9 +495,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
             Session.Delete(JobTemplateCollection);
 
             // notification
-            List<MyNotification> nots = new XPQuery<MyNotification>(Session).Where(x => x.TranslationJob == this).ToList();
-            if (nots.Any())
-                Session.Delete(nots);
+            List<MyNotification> notifications = new XPQuery<MyNotification>(Session).Where(x => x.TranslationJob == this).ToList();
+            if (notifications.Any())
+                Session.Delete(notifications);
         }
 
         /// <summary>

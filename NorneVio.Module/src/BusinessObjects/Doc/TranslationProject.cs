@@ -956,8 +956,8 @@ namespace NorneVio.Module.BusinessObjects.Doc
             // it are deleted too.
             Session.Delete(InternalFileAttachmentCollection);
             Session.Delete(TranslationJobCollection);
-            var NotificationWork = Session.Query<MyNotification>().Where(x => x.TranslationProject == this).ToList();
-            if (NotificationWork.Any()) Session.Delete(NotificationWork);
+            var notifications = Session.Query<MyNotification>().Where(x => x.TranslationProject == this).ToList();
+            if (notifications.Any()) Session.Delete(notifications);
             // ToList takes a copy first, because clearing the link removes the quote from the
             // association collection being looped over.
             foreach (var item in QuotecoCollection.ToList())

@@ -993,10 +993,10 @@ namespace NorneVio.Module.BusinessObjects.Spr
             }
             // Notifications about this vendor are deleted outright rather than unlinked. The Any
             // check avoids a delete call when there are none.
-            var sim = new XPQuery<MyNotification>(Session).Where(x => x.Contractor == this).ToList();
-            if (sim.Any())
+            var notifications = new XPQuery<MyNotification>(Session).Where(x => x.Contractor == this).ToList();
+            if (notifications.Any())
             {
-                Session.Delete(sim);
+                Session.Delete(notifications);
             }
         }
     }
