@@ -1020,36 +1020,36 @@ namespace NorneVio.Module.BusinessObjects.Doc
             // each invoice has at most one event.
             if (flagUpdateScheduler && SessionParametersUser.SchedulerAddInvoices)
             {
-                MyEvent schedulerCurrencyRates = this.Session.Query<MyEvent>().Where(x => x.JobId == this.Id).FirstOrDefault();
-                if (schedulerCurrencyRates == null)
+                MyEvent sevent = this.Session.Query<MyEvent>().Where(x => x.JobId == this.Id).FirstOrDefault();
+                if (sevent == null)
                 {
-                    schedulerCurrencyRates = new MyEvent(this.Session);
-                    schedulerCurrencyRates.AfterConstruction();
-                    schedulerCurrencyRates.JobId = this.Id;
-                    schedulerCurrencyRates.Label = 2;
-                    schedulerCurrencyRates.Status = 2;
+                    sevent = new MyEvent(this.Session);
+                    sevent.AfterConstruction();
+                    sevent.JobId = this.Id;
+                    sevent.Label = 2;
+                    sevent.Status = 2;
                 }
 
                 // Events edited by hand keep their time and text. Otherwise the event ends at noon
                 // on the due date and starts one minute earlier, and the customer's resource is
                 // matched by name or created.
-                if (!schedulerCurrencyRates.ManualEditFlag)
+                if (!sevent.ManualEditFlag)
                 {
-                    schedulerCurrencyRates.EndOn = new DateTime(Term.Year, Term.Month, Term.Day, 12, 0, 0);
+                    sevent.EndOn = new DateTime(Term.Year, Term.Month, Term.Day, 12, 0, 0);
                     Resource res = this.Session.Query<Resource>().Where(x => x.Caption == Customer.Name).FirstOrDefault();
                     if (res == null)
                     {
                         res = new Resource(Session) { Caption = Customer.Name };
-                        schedulerCurrencyRates.Resources.Add(res);
+                        sevent.Resources.Add(res);
                     }
                     else
                     {
-                        schedulerCurrencyRates.Resources.Add(res);
+                        sevent.Resources.Add(res);
                     }
-                    schedulerCurrencyRates.StartOn = schedulerCurrencyRates.EndOn.AddMinutes(-1);
-                    if (schedulerCurrencyRates.EndOn < schedulerCurrencyRates.StartOn)
+                    sevent.StartOn = sevent.EndOn.AddMinutes(-1);
+                    if (sevent.EndOn < sevent.StartOn)
                     {
-                        schedulerCurrencyRates.EndOn = schedulerCurrencyRates.StartOn.AddSeconds(1);
+                        sevent.EndOn = sevent.StartOn.AddSeconds(1);
                     }
                     string strCust = "";
                     string strCur = "";
@@ -1071,13 +1071,13 @@ namespace NorneVio.Module.BusinessObjects.Doc
                         format = "Payment over invoice {0} dated {1} for {3} ({4} {5})";
                         subj = String.Format(format, this.Number, this.Date.ToString("d"), this.Term.ToString("d"), strCust, AmountDue.ToString("n2"), strCur);
                     }
-                    schedulerCurrencyRates.Subject = subj;
+                    sevent.Subject = subj;
 
                 }
                 // Google Calendar is updated only for events not edited by hand, only outside a
                 // bulk recreation of transactions, and only when the user has turned it on.
-                if (!schedulerCurrencyRates.ManualEditFlag && !SessionParameters.RecreatingTransactions && SessionParametersUser.UseGoogleCalendarInvoice)
-                    HelpersCalendar.CheckGoogleCalendar(schedulerCurrencyRates, 2);
+                if (!sevent.ManualEditFlag && !SessionParameters.RecreatingTransactions && SessionParametersUser.UseGoogleCalendarInvoice)
+                    HelpersCalendar.CheckGoogleCalendar(sevent, 2);
             }
             #endregion
         }
