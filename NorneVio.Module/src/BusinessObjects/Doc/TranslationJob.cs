@@ -96,9 +96,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
             EditTime = TimeSpan.Zero;
             // Only the hour and minute of ProductivityDayEnd are used, so a day end of 18:30 gives
             // a deadline of today at 18:30:00.
-            DateTime start = SessionParametersUser.ProductivityDayEnd;
+            DateTime end = SessionParametersUser.ProductivityDayEnd;
             DateTime now = DateTime.Now;
-            Term = new DateTime(now.Year, now.Month, now.Day, start.Hour, start.Minute, 0);
+            Term = new DateTime(now.Year, now.Month, now.Day, end.Hour, end.Minute, 0);
             DeliveryDate = null;
             if (SessionParametersUser.ProductivityIncludeWeekends)
                 ScheduleWeekends = true;
