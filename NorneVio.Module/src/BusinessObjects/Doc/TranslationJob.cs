@@ -2230,11 +2230,11 @@ namespace NorneVio.Module.BusinessObjects.Doc
 
             if (e.PropertyName == "WeightQuantity")
             {
-                decimal old = (decimal)e.OldValue;
-                decimal neu = (decimal)e.NewValue;
+                decimal oldValue = (decimal)e.OldValue;
+                decimal newValue = (decimal)e.NewValue;
 
                 // Only a real change of volume triggers a planner rebuild.
-                if (old != neu)
+                if (oldValue != newValue)
                     flagUpdatePlanner = true;
             }
             else if (e.PropertyName == "DocNum")
