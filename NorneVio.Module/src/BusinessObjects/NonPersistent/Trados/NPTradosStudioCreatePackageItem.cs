@@ -263,7 +263,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Trados
         {
             get
             {
-                BindingList<Contractor> criteria = new BindingList<Contractor>();
+                BindingList<Contractor> contractors = new BindingList<Contractor>();
 
                 // Reads through objectSpace, so the object space must be linked before this
                 // property is read, or the call throws NullReferenceException. GetObjects returns
@@ -279,11 +279,11 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Trados
                     var items = objectSpace.GetObjects<ContractorLanguage>().Where(x => x.Contractor != null && x.Language == languagePair).Select(x => x.Contractor).Distinct().OrderBy(x => x.FullName).ToList();
                     if (items.Any())
                     {
-                        criteria.AddRange(items);
+                        contractors.AddRange(items);
                     }
                 }
 
-                return criteria;
+                return contractors;
             }
         }
 
