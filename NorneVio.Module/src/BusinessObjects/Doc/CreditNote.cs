@@ -51,14 +51,14 @@ namespace NorneVio.Module.BusinessObjects.Doc
             }
             else if (e.PropertyName == nameof(Invoice))
             {
-                Invoice debitnote = (Invoice)e.NewValue;
-                if (debitnote != null)
+                Invoice invoice = (Invoice)e.NewValue;
+                if (invoice != null)
                 {
                     // Assigning Amount raises Changed again, which reaches the branch above and
                     // recomputes AmountBase. The currency is copied only when the invoice has one,
                     // so an invoice without a currency keeps the note's current currency.
-                    Amount = debitnote.AmountDue;
-                    if (debitnote.Currency != null) Currency = debitnote.Currency;
+                    Amount = invoice.AmountDue;
+                    if (invoice.Currency != null) Currency = invoice.Currency;
                 }
             }
         }
