@@ -601,10 +601,10 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 // Created over an empty list, so it holds only the objects added below and does
                 // not load every job detail from the store.
                 XPCollection<TranslationJobDetail> result = new XPCollection<TranslationJobDetail>(Session, new List<TranslationJobDetail>());
-                foreach (var collTemp in TranslationJobCollection)
+                foreach (var job in TranslationJobCollection)
                 {
-                    collTemp.Reload();
-                    foreach (var detail in collTemp.TranslationJobDetailCollection)
+                    job.Reload();
+                    foreach (var detail in job.TranslationJobDetailCollection)
                     {
                         result.Add(detail);
                     }
@@ -652,9 +652,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 // Returns the empty collection while the session is still loading objects, so job
                 // collections are not walked mid-load.
                 if (Session.IsObjectsLoading) return result;
-                foreach (TranslationJob collTemp in TranslationJobCollection)
+                foreach (TranslationJob job in TranslationJobCollection)
                 {
-                    foreach (TranslationAssignment detail in collTemp.TranslationAssignmentCollection)
+                    foreach (TranslationAssignment detail in job.TranslationAssignmentCollection)
                     {
                         result.Add(detail);
                     }
@@ -689,10 +689,10 @@ namespace NorneVio.Module.BusinessObjects.Doc
             {
                 if (IsDisposed) return null;
                 XPCollection<Invoice> result = new XPCollection<Invoice>(Session, new List<Invoice>());
-                foreach (var collTemp in TranslationJobCollection)
+                foreach (var job in TranslationJobCollection)
                 {
-                    collTemp.Reload();
-                    foreach (var detail in collTemp.InvoiceCollection)
+                    job.Reload();
+                    foreach (var detail in job.InvoiceCollection)
                     {
                         // Checked by Id because one invoice can be linked to several jobs and must
                         // appear only once.
@@ -710,10 +710,10 @@ namespace NorneVio.Module.BusinessObjects.Doc
             {
                 if (IsDisposed) return null;
                 XPCollection<InvoiceIn> result = new XPCollection<InvoiceIn>(Session, new List<InvoiceIn>());
-                foreach (var collTemp in TranslationAssignmentCollection)
+                foreach (var assignment in TranslationAssignmentCollection)
                 {
-                    collTemp.Reload();
-                    foreach (var detail in collTemp.InvoiceInDetailCollection)
+                    assignment.Reload();
+                    foreach (var detail in assignment.InvoiceInDetailCollection)
                     {
                         // Walks invoice detail lines up to their parent invoice, skipping lines
                         // with no invoice and adding each invoice once by Id.
@@ -737,18 +737,18 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 {
                     result.Add(detail);
                 }
-                foreach (var collTemp in TranslationJobCollection)
+                foreach (var job in TranslationJobCollection)
                 {
-                    collTemp.Reload();
-                    foreach (var detail in collTemp.MailSenderMessageCollection)
+                    job.Reload();
+                    foreach (var detail in job.MailSenderMessageCollection)
                     {
                         result.Add(detail);
                     }
                 }
-                foreach (var collTemp in TranslationAssignmentCollection)
+                foreach (var assignment in TranslationAssignmentCollection)
                 {
-                    collTemp.Reload();
-                    foreach (var detail in collTemp.MailMessageCollection)
+                    assignment.Reload();
+                    foreach (var detail in assignment.MailMessageCollection)
                     {
                         result.Add(detail);
                     }
