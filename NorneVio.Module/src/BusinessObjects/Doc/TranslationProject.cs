@@ -654,9 +654,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 if (Session.IsObjectsLoading) return result;
                 foreach (TranslationJob job in TranslationJobCollection)
                 {
-                    foreach (TranslationAssignment detail in job.TranslationAssignmentCollection)
+                    foreach (TranslationAssignment assignment in job.TranslationAssignmentCollection)
                     {
-                        result.Add(detail);
+                        result.Add(assignment);
                     }
                 }
                 return result;
@@ -692,11 +692,11 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 foreach (var job in TranslationJobCollection)
                 {
                     job.Reload();
-                    foreach (var detail in job.InvoiceCollection)
+                    foreach (var invoice in job.InvoiceCollection)
                     {
                         // Checked by Id because one invoice can be linked to several jobs and must
                         // appear only once.
-                        if (result.FirstOrDefault(x => x.Id == detail.Id) == null) result.Add(detail);
+                        if (result.FirstOrDefault(x => x.Id == invoice.Id) == null) result.Add(invoice);
                     }
                 }
                 return result;
@@ -733,24 +733,24 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 // Collects the project's own messages, then each job's, then each assignment's;
                 // unlike the invoice lists it does not check for repeats.
                 XPCollection<MailSenderMessage> result = new XPCollection<MailSenderMessage>(Session, new List<MailSenderMessage>());
-                foreach (var detail in MailSenderMessageCollection)
+                foreach (var message in MailSenderMessageCollection)
                 {
-                    result.Add(detail);
+                    result.Add(message);
                 }
                 foreach (var job in TranslationJobCollection)
                 {
                     job.Reload();
-                    foreach (var detail in job.MailSenderMessageCollection)
+                    foreach (var message in job.MailSenderMessageCollection)
                     {
-                        result.Add(detail);
+                        result.Add(message);
                     }
                 }
                 foreach (var assignment in TranslationAssignmentCollection)
                 {
                     assignment.Reload();
-                    foreach (var detail in assignment.MailMessageCollection)
+                    foreach (var message in assignment.MailMessageCollection)
                     {
-                        result.Add(detail);
+                        result.Add(message);
                     }
                 }
                 return result;
