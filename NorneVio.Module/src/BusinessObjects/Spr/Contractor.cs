@@ -714,23 +714,23 @@ namespace NorneVio.Module.BusinessObjects.Spr
                 var result = new List<string>();
                 foreach (var item in TranslationAssignmentCollection.Where(x => x.Status == ProjectAssignmentStatus.Sent))
                 {
-                    foreach (var iii in item.TranslationAssignmentDetailCollection.GroupBy(x => new { x.WorkingType, x.Unit }))
+                    foreach (var group in item.TranslationAssignmentDetailCollection.GroupBy(x => new { x.WorkingType, x.Unit }))
                     {
-                        var sr = string.Empty;
-                        if (iii.Key.WorkingType != null)
+                        var line = string.Empty;
+                        if (group.Key.WorkingType != null)
                         {
-                            sr += iii.Key.WorkingType.Name;
+                            line += group.Key.WorkingType.Name;
                         }
                         else
                         {
-                            sr += "Unknown service";
+                            line += "Unknown service";
                         }
-                        sr += $" / {iii.Sum(x => x.Quantity)}";
-                        if (iii.Key.Unit != null)
+                        line += $" / {group.Sum(x => x.Quantity)}";
+                        if (group.Key.Unit != null)
                         {
-                            sr += $" {iii.Key.Unit.Name}(s)";
+                            line += $" {group.Key.Unit.Name}(s)";
                         }
-                        result.Add(sr);
+                        result.Add(line);
                     }
                 }
                 return String.Join(Environment.NewLine, result);
