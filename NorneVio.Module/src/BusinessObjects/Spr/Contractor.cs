@@ -894,17 +894,17 @@ namespace NorneVio.Module.BusinessObjects.Spr
             }
 
             var str = String.Empty;
-            // b marks the first written item, so a line break goes only between entries and never
-            // before the first. Languages with a null Language are skipped entirely, so they add
-            // no empty line.
-            var b = true;
+            // first stays true until an item is written, so a line break goes only between entries
+            // and never before the first. Languages with a null Language are skipped entirely, so
+            // they add no empty line.
+            var first = true;
             foreach (var item in ContractorLanguageCollection)
             {
                 if (item.Language != null)
                 {
-                    if (b)
+                    if (first)
                     {
-                        b = false;
+                        first = false;
                     }
                     else
                     {
@@ -916,7 +916,7 @@ namespace NorneVio.Module.BusinessObjects.Spr
             Languages = str;
 
             str = String.Empty;
-            b = true;
+            first = true;
             // Unlike the language loop, every price produces a line even without a service or a
             // currency. A price of 0.12 with no service gives " - 0.1200 EUR". The "n4" format
             // uses the current culture, so the decimal and group separators depend on it.
@@ -933,9 +933,9 @@ namespace NorneVio.Module.BusinessObjects.Spr
                 {
                     c = item.Currency.Name;
                 }
-                if (b)
+                if (first)
                 {
-                    b = false;
+                    first = false;
                 }
                 else
                 {
