@@ -951,14 +951,14 @@ namespace NorneVio.Module.BusinessObjects.Spr
             // The reset makes a vendor whose ratings are all zero or negative end at 0 instead of
             // keeping an old average.
             AverageRating = 0;
-            var tmp1 = TranslationAssignmentCollection.Where(x => x.Rating > 0).ToArray();
-            if (tmp1.Length > 0)
+            var rated = TranslationAssignmentCollection.Where(x => x.Rating > 0).ToArray();
+            if (rated.Length > 0)
             {
                 // Only positive ratings take part. The sum is converted to double before dividing,
                 // so the division is not done in integers. Ratings 4, 5 and 5 give 14/3 = 4.67,
                 // which rounds to 4.7. Ratings 4, 4, 5 and 4 give exactly 4.25, which AwayFromZero
                 // rounds to 4.3, not to the even 4.2.
-                AverageRating = Math.Round((Double)tmp1.Sum(x => x.Rating) / tmp1.Length, 1, MidpointRounding.AwayFromZero);
+                AverageRating = Math.Round((Double)rated.Sum(x => x.Rating) / rated.Length, 1, MidpointRounding.AwayFromZero);
             }
         }
 
