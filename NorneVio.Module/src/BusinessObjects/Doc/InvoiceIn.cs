@@ -550,8 +550,8 @@ namespace NorneVio.Module.BusinessObjects.Doc {
 			}
 			// Each distinct assignment referenced by the item lines recomputes its paid amount
 			// once, even when several lines point to it.
-			foreach (TranslationAssignment asigment in InvoiceInDetailCollection.Where(x => x.TranslationAssignment != null).Select(x => x.TranslationAssignment).Distinct().ToList()) {
-				asigment.CalculateAmountPaid();
+			foreach (TranslationAssignment assignment in InvoiceInDetailCollection.Where(x => x.TranslationAssignment != null).Select(x => x.TranslationAssignment).Distinct().ToList()) {
+				assignment.CalculateAmountPaid();
 			}
 			if (InvoiceFileUpload != null && InvoiceFileUpload.Content != null && InvoiceFileUpload.Content.Length > 0) {
 				// The content arrays are compared by reference, not byte by byte. After OnLoaded
