@@ -518,7 +518,7 @@ namespace NorneVio.Module.BusinessObjects.Doc {
 			// type when that type exists.
 			if (SessionParametersUser.EarningAccountingMethod == EarningAccountingMethod.InvoiceBased) {
 				if (Amount > 0) {
-					RegEarning regEarning1 = new RegEarning(this.Session) {
+					RegEarning regEarning = new RegEarning(this.Session) {
 						Id = Guid.NewGuid(),
 						Date = this.Date,
 						InvoiceIn = this,
@@ -529,14 +529,14 @@ namespace NorneVio.Module.BusinessObjects.Doc {
 					// QueryInTransaction also sees objects created or changed in the current unit
 					// of work, not only committed rows.
 					ExpenseType exp = Session.QueryInTransaction<ExpenseType>().FirstOrDefault(x => x.Id == PredefinedData.IdExpenseIncomeTranslationExpense);
-					if (exp != null) regEarning1.ExpenseIncomeType = exp;
-					this.RegEarningCollection.Add(regEarning1);
+					if (exp != null) regEarning.ExpenseIncomeType = exp;
+					this.RegEarningCollection.Add(regEarning);
 				}
 			}
 			// The mutual-exchange entry is written under every method except Cash. It records the
 			// full amount against the contractor.
 			if (SessionParametersUser.EarningAccountingMethod != EarningAccountingMethod.PaymentBased) {
-				RegMutualExchange regMutualExchange1 = new RegMutualExchange(this.Session) {
+				RegMutualExchange regMutualExchange = new RegMutualExchange(this.Session) {
 					Id = Guid.NewGuid(),
 					Date = this.Date,
 					InvoiceIn = this,
@@ -546,7 +546,7 @@ namespace NorneVio.Module.BusinessObjects.Doc {
 					AmountBase = this.AmountBase,
 					PartyType = PartyType.Contractor,
 				};
-				this.RegMutualExchangeCollection.Add(regMutualExchange1);
+				this.RegMutualExchangeCollection.Add(regMutualExchange);
 			}
 			// Each distinct assignment referenced by the item lines recomputes its paid amount
 			// once, even when several lines point to it.
@@ -559,10 +559,10 @@ namespace NorneVio.Module.BusinessObjects.Doc {
 				// attachment, while any fresh upload does.
 				if (InvoiceFile == null || InvoiceFile.File == null || InvoiceFileUpload.Content != InvoiceFile.File.Content) {
 					InternalFileAttachment att = new InternalFileAttachment(Session);
-					FileData fileData1 = new FileData(Session);
-					fileData1.Content = InvoiceFileUpload.Content;
-					fileData1.FileName = InvoiceFileUpload.FileName;
-					att.File = fileData1;
+					FileData fileData = new FileData(Session);
+					fileData.Content = InvoiceFileUpload.Content;
+					fileData.FileName = InvoiceFileUpload.FileName;
+					att.File = fileData;
 					// The new attachment gets the predefined invoice file type and the current
 					// time, then replaces the invoice's attachment reference.
 					att.FileType = Session.GetObjectByKey<FileType>(PredefinedData.IdFileTypeInvoice);
