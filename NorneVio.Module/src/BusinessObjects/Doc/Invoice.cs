@@ -952,7 +952,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 // translation income dated with the invoice.
                 if (SessionParametersUser.EarningAccountingMethod == EarningAccountingMethod.InvoiceBased)
                 {
-                    RegEarning regEarnings = new RegEarning(this.Session)
+                    RegEarning regEarning = new RegEarning(this.Session)
                     {
                         Id = Guid.NewGuid(),
                         Date = this.Date,
@@ -962,7 +962,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                         AmountBase = this.Amount != 0 ? (this.AmountDetails * this.AmountBase) / this.Amount : this.AmountDetails * this.CurrencyRate,
                         ExpenseIncomeType = this.Session.Query<ExpenseType>().FirstOrDefault(x => x.Id == PredefinedData.IdExpenseIncomeTranslationIncome)
                     };
-                    RegEarningCollection.Add(regEarnings);
+                    RegEarningCollection.Add(regEarning);
                 }
 
                 // Under any method but operation-based the customer is charged the full Amount as a
@@ -1119,7 +1119,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                     decimal amountRateDif = (detail.Amount * detail.Payment.AmountBase) / detail.Payment.Amount - amountToExclude;
                     if (amountRateDif != 0)
                     {
-                        RegEarning regEarnings = new RegEarning(this.Session)
+                        RegEarning regEarning = new RegEarning(this.Session)
                         {
                             Id = Guid.NewGuid(),
                             Date = detail.Payment.Date,
@@ -1129,7 +1129,7 @@ namespace NorneVio.Module.BusinessObjects.Doc
                             AmountBase = amountRateDif,
                             ExpenseIncomeType = expenseRateDif
                         };
-                        RegEarningCollection.Add(regEarnings);
+                        RegEarningCollection.Add(regEarning);
                     }
                 }
             }
