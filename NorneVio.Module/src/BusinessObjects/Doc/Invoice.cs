@@ -1233,9 +1233,9 @@ namespace NorneVio.Module.BusinessObjects.Doc
                 }
                 else
                 {
-                    var collPM = this.Session.Query<PaymentMethod>().Where(x => x.Currency == this.Currency).Select(x => x.Id.ToString());
-                    if (collPM.Any())
-                        PaymentMethods = string.Join(",", collPM);
+                    var methodIds = this.Session.Query<PaymentMethod>().Where(x => x.Currency == this.Currency).Select(x => x.Id.ToString());
+                    if (methodIds.Any())
+                        PaymentMethods = string.Join(",", methodIds);
                 }
             }
 
