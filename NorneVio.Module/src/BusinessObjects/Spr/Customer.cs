@@ -914,13 +914,13 @@ namespace NorneVio.Module.BusinessObjects.Spr
                                     // fuzzy type name, language and currency. This includes the
                                     // source row itself and any default rate entered explicitly
                                     // for that fuzzy type.
-                                    CustomerPriceList use = ret.FirstOrDefault(x => x.WorkType == price.WorkType && x.Unit == price.Unit && x.FuzzyType == fuzzy.FuzzyType.Name && x.Language == price.Language && x.Currency == currencyGroup.Key);
+                                    CustomerPriceList existing = ret.FirstOrDefault(x => x.WorkType == price.WorkType && x.Unit == price.Unit && x.FuzzyType == fuzzy.FuzzyType.Name && x.Language == price.Language && x.Currency == currencyGroup.Key);
 
-                                    if (use == null)
+                                    if (existing == null)
                                     {
                                         // Generated price = full rate × factor / 100. For example,
                                         // a full rate of 0.10 and a factor of 30 give 0.03.
-                                        CustomerPriceList add = new CustomerPriceList()
+                                        CustomerPriceList generated = new CustomerPriceList()
                                         {
                                             Customer = this,
                                             Currency = price.Currency,
@@ -936,7 +936,7 @@ namespace NorneVio.Module.BusinessObjects.Spr
                                             FieldCategory = price.FieldCategory
                                         };
 
-                                        ret.Add(add);
+                                        ret.Add(generated);
                                     }
                                     else
                                     {
@@ -944,8 +944,8 @@ namespace NorneVio.Module.BusinessObjects.Spr
                                         // takes only the scheme's factor and sort order. An
                                         // explicit default rate therefore overrides the computed
                                         // discount.
-                                        use.FuzzyFactor = fuzzy.Factor;
-                                        use.FuzzyTypeOrder = fuzzy.FuzzyType.SortOrder;
+                                        existing.FuzzyFactor = fuzzy.Factor;
+                                        existing.FuzzyTypeOrder = fuzzy.FuzzyType.SortOrder;
                                     }
                                 }
 
