@@ -189,7 +189,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
             {
                 return;
             }
-            BindingList<MyDashboardEntityType> lista = new BindingList<MyDashboardEntityType>();
+            BindingList<MyDashboardEntityType> entityTypes = new BindingList<MyDashboardEntityType>();
             // Sequential row key shared by the persistent rows and the local rows that follow
             // them.
             int id = 1;
@@ -215,7 +215,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
                         obj.Name = DevExpress.ExpressApp.Utils.CaptionHelper.GetClassCaption(typeInfo.FullName);
                         obj.FullName = typeInfo.FullName;
                         obj.Type = typeInfo.Type;
-                        lista.Add(obj);
+                        entityTypes.Add(obj);
                         id++;
                     }
                 }
@@ -227,7 +227,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
                 // Local widgets have no backing type; Type stays null, which FillAvailableViews
                 // uses to fall through to its name checks. If 40 types passed above, Notepad gets
                 // ID 41 and the chart 42.
-                lista.Add(new MyDashboardEntityType ()
+                entityTypes.Add(new MyDashboardEntityType ()
                 {
                     FullName = "NorneVio.Module.Win.Controls.DashboardNotepad",
                     ID = id,
@@ -236,7 +236,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
                 });
                 id++;
 
-                lista.Add(new MyDashboardEntityType()
+                entityTypes.Add(new MyDashboardEntityType()
                 {
                     FullName = "NorneVio.Module.Win.Controls.EarningsChart",
                     ID = id,
@@ -247,7 +247,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
             }
             // Sorting by Name means ID order no longer matches display order; IDs only serve as
             // keys.
-            EntityTypes = new BindingList<MyDashboardEntityType>(lista.OrderBy(x => x.Name).ToList());
+            EntityTypes = new BindingList<MyDashboardEntityType>(entityTypes.OrderBy(x => x.Name).ToList());
         }
         #endregion
 
@@ -478,7 +478,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
         /// </summary>
         public void FillAvailableViews()
         {
-            BindingList<MyDashboardView> listaView = new BindingList<MyDashboardView>();
+            BindingList<MyDashboardView> views = new BindingList<MyDashboardView>();
             if (objectType != null)
             {
                 // IDs restart at 1 on every rebuild, so they are unique only within one list.
@@ -496,7 +496,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
                             ViewId = view.Id,
                             ViewCaption = view.Caption
                         };
-                        listaView.Add(newView);
+                        views.Add(newView);
                         ID++;
                     }
                 }
@@ -505,7 +505,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
             {
                 // Only reached when objectType is null, which holds for the local entries; the
                 // check relies on Name matching the text set in FillEntityTypes.
-                listaView.Add(new MyDashboardView()
+                views.Add(new MyDashboardView()
                 {
                     ID = 1,
                     ViewId = "Notepad",
@@ -514,7 +514,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
             }
             else if (EntityType != null && EntityType.Name == "Earnings chart")
             {
-                listaView.Add(new MyDashboardView()
+                views.Add(new MyDashboardView()
                 {
                     ID = 1,
                     ViewId = "Earnings chart",
@@ -522,7 +522,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Dashboard
                 });
             }
             // Replacing the list and notifying makes the ViewName lookup reload its choices.
-            AvailableViews = listaView;
+            AvailableViews = views;
         }
         [Browsable(false)]
         public BindingList<MyDashboardView> AvailableViews
