@@ -639,44 +639,44 @@ namespace NorneVio.Module
 
         private void Action_Execute(object sender, PopupWindowShowActionExecuteEventArgs e)
         {
-            BusinessObjects.NonPersistent.Update.NPUpdate3030 vw = (BusinessObjects.NonPersistent.Update.NPUpdate3030)e.PopupWindowViewCurrentObject;
+            BusinessObjects.NonPersistent.Update.NPUpdate3030 mapping = (BusinessObjects.NonPersistent.Update.NPUpdate3030)e.PopupWindowViewCurrentObject;
             IObjectSpace os = Application.CreateObjectSpace(typeof(BusinessObjects.User));
             BusinessObjects.User currentUser = os.GetObjects<BusinessObjects.User>().FirstOrDefault();
 
             foreach (BusinessObjects.Other.InternalFileAttachment file in os.GetObjects<BusinessObjects.Other.InternalFileAttachment>().Where(x => x.FileType != null).ToList())
             {
-                if (vw.CV != null && file.FileType.Id == vw.CV.Id)
+                if (mapping.CV != null && file.FileType.Id == mapping.CV.Id)
                 {
                     file.FileType = PredefinedData.GetFileTypeCV(os);
                 }
-                if (vw.Glossary != null && file.FileType.Id == vw.Glossary.Id)
+                if (mapping.Glossary != null && file.FileType.Id == mapping.Glossary.Id)
                 {
                     file.FileType = PredefinedData.GetFileTypeGlossary(os);
                 }
-                if (vw.Invoice != null && file.FileType.Id == vw.Invoice.Id)
+                if (mapping.Invoice != null && file.FileType.Id == mapping.Invoice.Id)
                 {
                     file.FileType = PredefinedData.GetFileTypeInvoice(os);
                 }
-                if (vw.ReferenceFile != null && file.FileType.Id == vw.ReferenceFile.Id)
+                if (mapping.ReferenceFile != null && file.FileType.Id == mapping.ReferenceFile.Id)
                 {
                     file.FileType = PredefinedData.GetFileTypeReferenceFile(os);
                 }
-                if (vw.TranslatableFile != null && file.FileType.Id == vw.TranslatableFile.Id)
+                if (mapping.TranslatableFile != null && file.FileType.Id == mapping.TranslatableFile.Id)
                 {
                     file.FileType = PredefinedData.GetFileTypeTranslatableFile(os);
                 }
-                if (vw.TranslatedFile != null && file.FileType.Id == vw.TranslatedFile.Id)
+                if (mapping.TranslatedFile != null && file.FileType.Id == mapping.TranslatedFile.Id)
                 {
                     file.FileType = PredefinedData.GetFileTypeTranslatedFile(os);
                 }
             }
 
-            if (vw.CV != null) { os.GetObject(vw.CV).Delete(); }
-            if (vw.Glossary != null) { os.GetObject(vw.Glossary).Delete(); }
-            if (vw.Invoice != null) { os.GetObject(vw.Invoice).Delete(); }
-            if (vw.ReferenceFile != null) { os.GetObject(vw.ReferenceFile).Delete(); }
-            if (vw.TranslatableFile != null) { os.GetObject(vw.TranslatableFile).Delete(); }
-            if (vw.TranslatedFile != null) { os.GetObject(vw.TranslatedFile).Delete(); }
+            if (mapping.CV != null) { os.GetObject(mapping.CV).Delete(); }
+            if (mapping.Glossary != null) { os.GetObject(mapping.Glossary).Delete(); }
+            if (mapping.Invoice != null) { os.GetObject(mapping.Invoice).Delete(); }
+            if (mapping.ReferenceFile != null) { os.GetObject(mapping.ReferenceFile).Delete(); }
+            if (mapping.TranslatableFile != null) { os.GetObject(mapping.TranslatableFile).Delete(); }
+            if (mapping.TranslatedFile != null) { os.GetObject(mapping.TranslatedFile).Delete(); }
 
             //Mark as upgraded.
             currentUser.DatabaseVersionRequiredUpdate = currentUser.DatabaseVersionRequiredUpdate + 1;
@@ -689,11 +689,11 @@ namespace NorneVio.Module
             IObjectSpace os = Application.CreateObjectSpace(typeof(BusinessObjects.User));
             if (os.GetObjects<BusinessObjects.User>().FirstOrDefault().DatabaseVersionRequiredUpdate <= 3030)
             {
-                IObjectSpace offOS = Application.CreateObjectSpace(typeof(BusinessObjects.NonPersistent.Update.NPUpdate3030));
-                BusinessObjects.NonPersistent.Update.NPUpdate3030 newObj = offOS.CreateObject<BusinessObjects.NonPersistent.Update.NPUpdate3030>();
+                IObjectSpace popupOS = Application.CreateObjectSpace(typeof(BusinessObjects.NonPersistent.Update.NPUpdate3030));
+                BusinessObjects.NonPersistent.Update.NPUpdate3030 newObj = popupOS.CreateObject<BusinessObjects.NonPersistent.Update.NPUpdate3030>();
 
                 newObj.FileTypes = os.GetObjects<BusinessObjects.Spr.FileType>().ToList();
-                e.View = Application.CreateDetailView(offOS, newObj);
+                e.View = Application.CreateDetailView(popupOS, newObj);
             }
         }
         #endregion
