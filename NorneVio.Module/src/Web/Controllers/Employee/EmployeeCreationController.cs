@@ -89,9 +89,9 @@ namespace NorneVio.Module.Web.Controllers.Employee
             NorneVio.Module.BusinessObjects.Spr.Employee contact = (NorneVio.Module.BusinessObjects.Spr.Employee)View.CurrentObject;
             if (contact == null) return ;
             IObjectSpace os = Application.CreateObjectSpace();
-            MailSenderMessage MSM = os.CreateObject<MailSenderMessage>();
+            MailSenderMessage message = os.CreateObject<MailSenderMessage>();
             MailMessageRecipient mailRecipient = os.CreateObject<MailMessageRecipient>();
-            mailRecipient.MailMessage = MSM;
+            mailRecipient.MailMessage = message;
             mailRecipient.Email = contact.Email;
             // The alternative address goes into CC only when it contains non-whitespace text.
             if (!Helpers.Helpers.IsNullOrWhiteSpace(contact.EmailAlternative))
@@ -99,13 +99,13 @@ namespace NorneVio.Module.Web.Controllers.Employee
             mailRecipient.Name = contact.FirstName;
             mailRecipient.LastName = contact.LastName;
             mailRecipient.Title = contact.Title;
-            MSM.MailMessageRecipientCollection.Add(mailRecipient);
+            message.MailMessageRecipientCollection.Add(mailRecipient);
             MessageTemplate msgTemplate = os.GetObjects<MessageTemplate>().FirstOrDefault(x => x.DefaultTargetMessagetype == BusinessObjects.Enums.MessageType.Payment);
             if (msgTemplate != null)
             {
-                MSM.Text = msgTemplate.Text;
-                MSM.Subject = msgTemplate.Subject;
-                MSM.NotificationRead = msgTemplate.IncludeReadNotificationRequest;
+                message.Text = msgTemplate.Text;
+                message.Subject = msgTemplate.Subject;
+                message.NotificationRead = msgTemplate.IncludeReadNotificationRequest;
             }
             if (this.Frame is NestedFrame)
             {
@@ -115,18 +115,18 @@ namespace NorneVio.Module.Web.Controllers.Employee
                     Invoice inv = (Invoice)nf.ViewItem.View.CurrentObject;
                     if (inv.InvoiceFile != null)
                     {
-                        InternalFileAttachment iia = os.GetObject<InternalFileAttachment>(inv.InvoiceFile);
-                        if (iia != null)
-                        { MSM.InternalFileAttachmentCollection.Add(iia); }
+                        InternalFileAttachment attachment = os.GetObject<InternalFileAttachment>(inv.InvoiceFile);
+                        if (attachment != null)
+                        { message.InternalFileAttachmentCollection.Add(attachment); }
                     }
 
                     // The parent view's invoice belongs to another object space, so it is fetched
                     // into os first; this keeps the message and all its collections in one space.
-                    Invoice inv1 = os.GetObject<Invoice>(inv);
-                    MSM.InvoiceCollection.Add(inv1);
+                    Invoice invoice = os.GetObject<Invoice>(inv);
+                    message.InvoiceCollection.Add(invoice);
                 }
             }
-            DetailView dv = Application.CreateDetailView(os, MSM);
+            DetailView dv = Application.CreateDetailView(os, message);
             e.ShowViewParameters.CreatedView = dv;
         }
         protected override void Dispose(bool disposing)
