@@ -103,10 +103,10 @@ namespace NorneVio.Module.BusinessObjects.Spr
                 // workflow named Standard with Order 2 reads like "Workflow Standard - Workflow
                 // detail 2", and "n/a" stands in when no workflow is set.
                 string className = DevExpress.ExpressApp.Utils.CaptionHelper.GetClassCaption(typeof(Workflow).FullName);
-                string className2 = DevExpress.ExpressApp.Utils.CaptionHelper.GetClassCaption(typeof(WorkflowDetail).FullName);
+                string detailClassName = DevExpress.ExpressApp.Utils.CaptionHelper.GetClassCaption(typeof(WorkflowDetail).FullName);
                 string wName = (Workflow == null ? "n/a" : Workflow.Name);
 
-                return $"{className} {wName} - {className2} {Order}";
+                return $"{className} {wName} - {detailClassName} {Order}";
 
             }
         }
