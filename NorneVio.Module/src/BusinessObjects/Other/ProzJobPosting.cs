@@ -110,9 +110,9 @@ namespace NorneVio.Module.BusinessObjects.Other
             {
                 // The list may be null; the discipline then stays null, but disc_spec_id is left
                 // untouched.
-                var discplins = SessionParametersProz.GetProzDisciplinsSpecific();
-                if (discplins != null)
-                    discipline = discplins.FirstOrDefault(x => x.disc_spec_id == disc_spec_id);
+                var disciplines = SessionParametersProz.GetProzDisciplinsSpecific();
+                if (disciplines != null)
+                    discipline = disciplines.FirstOrDefault(x => x.disc_spec_id == disc_spec_id);
             }
 
             if (!Helpers.Helpers.IsNullOrWhiteSpace(req_native_language_id))
