@@ -1275,11 +1275,11 @@ namespace NorneVio.Module.BusinessObjects.Doc
             {
                 gridTypes = new List<FuzzyTypeKitDetail>();
             }
-            decimal d = 0;           
+            decimal total = 0;           
             // Iterates a copied array of the tasks rather than the live collection.
             foreach (TranslationAssignmentDetail det in this.TranslationAssignmentDetailCollection.ToArray())
             {
-                decimal dq = 0;
+                decimal detQuantity = 0;
                 if (det.Unit != null)
                 {
                     decimal factor = det.Unit.AdjustmentFactor;
@@ -1289,29 +1289,29 @@ namespace NorneVio.Module.BusinessObjects.Doc
                     }
                     if (det.WorkingType != null)
                     {
-                        UnitWeight wq = det.Unit.UnitWeightCollection.FirstOrDefault(x => x.WorkType.Id == det.WorkingType.Id);
-                        if (wq != null)
+                        UnitWeight wt = det.Unit.UnitWeightCollection.FirstOrDefault(x => x.WorkType.Id == det.WorkingType.Id);
+                        if (wt != null)
                         {
-                            factor = wq.AdjustmentFactor;
+                            factor = wt.AdjustmentFactor;
                         }
                     }
-                    dq = det.Quantity * factor;
+                    detQuantity = det.Quantity * factor;
                 }
                 if (det.FuzzyType != null)
                 {
-                    var ff = gridTypes.FirstOrDefault(x => x.FuzzyType.Id == det.FuzzyType.Id);
-                    if (ff != null)
+                    var kitDetail = gridTypes.FirstOrDefault(x => x.FuzzyType.Id == det.FuzzyType.Id);
+                    if (kitDetail != null)
                     {
                         // The fuzzy factor is a percentage: 100 leaves the quantity as it is, 50
                         // halves it.
-                        dq = dq * ff.Factor / 100;
+                        detQuantity = detQuantity * kitDetail.Factor / 100;
                     }
                 }
-                d += dq;
+                total += detQuantity;
             }
             // Setting WeightQuantity fires the Changed handler, which records the value before the
             // change in fWeightQuantityInitial.
-            this.WeightQuantity = Math.Round(d, 2, MidpointRounding.AwayFromZero);
+            this.WeightQuantity = Math.Round(total, 2, MidpointRounding.AwayFromZero);
         }
 
         /// <summary>
