@@ -239,14 +239,14 @@ namespace NorneVio.Module.BusinessObjects.Doc
         public void CalculateAmount()
         {
             // Two decimals apply when there is no invoice or customer.
-            var nRound = 2;
-            if (Invoice?.Customer != null) nRound = Invoice.Customer.Round;
+            var round = 2;
+            if (Invoice?.Customer != null) round = Invoice.Customer.Round;
             // With a job amount of 1000 and PartialFactor 37.5, the amount is 375. Without a job,
             // 3 × 12.345 = 37.035 rounds to 37.04, since midpoints round away from zero.
             if (TranslationJob != null)
-                Amount = Math.Round(TranslationJob.Amount * PartialFactor / 100, nRound, MidpointRounding.AwayFromZero);
+                Amount = Math.Round(TranslationJob.Amount * PartialFactor / 100, round, MidpointRounding.AwayFromZero);
             else
-                Amount = Math.Round(Quantity * Price, nRound, MidpointRounding.AwayFromZero);
+                Amount = Math.Round(Quantity * Price, round, MidpointRounding.AwayFromZero);
 
             // Setting Amount above already reaches the invoice through the handler. This call also
             // covers the case where Amount did not change.

@@ -63,12 +63,12 @@ namespace NorneVio.Module.BusinessObjects.Doc
 		{
 			if (Unit != null && Unit.FlatRate) { return; }
 
-			var r = 2;
+			var round = 2;
 			if(TranslationAssignment != null && TranslationAssignment.TranslationJob != null && TranslationAssignment.TranslationJob.Customer != null)
 			{
-				r = TranslationAssignment.TranslationJob.Customer.Round;
+				round = TranslationAssignment.TranslationJob.Customer.Round;
 			}
-			Amount = Math.Round(Rate * Quantity, r, MidpointRounding.AwayFromZero);
+			Amount = Math.Round(Rate * Quantity, round, MidpointRounding.AwayFromZero);
 
 			if (TranslationAssignment != null)
 			{

@@ -81,13 +81,13 @@ namespace NorneVio.Module.BusinessObjects.Doc
 				return;
 			}
 
-			var r = 2;
+			var round = 2;
 			if (TranslationJob != null && TranslationJob.Customer != null)
 			{
-				r = TranslationJob.Customer.Round;
+				round = TranslationJob.Customer.Round;
 			}
 			// Example: 0.09 × 2,345 at 2 digits gives 211.05.
-			Amount = Math.Round(rate * Quantity, r, MidpointRounding.AwayFromZero);
+			Amount = Math.Round(rate * Quantity, round, MidpointRounding.AwayFromZero);
 
 			if (TranslationJob != null)
 			{
@@ -174,19 +174,19 @@ namespace NorneVio.Module.BusinessObjects.Doc
 				// is computed on Amount. The user's default tax is also used when the job has no
 				// customer.
 				if (TranslationJob == null) { return 0; }
-				var r = (short)2;
+				var round = (short)2;
 				if (TranslationJob.Customer != null)
 				{
-					r = TranslationJob.Customer.Round;
+					round = TranslationJob.Customer.Round;
 					if (TranslationJob.Customer.DefaultTax1 != null)
 					{
-						return TranslationJob.Customer.DefaultTax1.CalculateTaxAmount(Amount, r);
+						return TranslationJob.Customer.DefaultTax1.CalculateTaxAmount(Amount, round);
 					}
 				}
 				var user = new XPQuery<User>(Session).FirstOrDefault();
 				if (user != null && user.DefaultTax != null)
 				{
-					return user.DefaultTax.CalculateTaxAmount(Amount, r);
+					return user.DefaultTax.CalculateTaxAmount(Amount, round);
 				}
 				return 0;
 			}
@@ -213,13 +213,13 @@ namespace NorneVio.Module.BusinessObjects.Doc
 				// Unlike Tax, there is no fallback to the user's default tax; without a customer
 				// second tax the result is 0.
 				if (TranslationJob == null) { return 0; }
-				var r = (short)2;
+				var round = (short)2;
 				if (TranslationJob.Customer != null)
 				{
-					r = TranslationJob.Customer.Round;
+					round = TranslationJob.Customer.Round;
 					if (TranslationJob.Customer.DefaultTax2 != null)
 					{
-						return TranslationJob.Customer.DefaultTax2.CalculateTaxAmount(Amount, r);
+						return TranslationJob.Customer.DefaultTax2.CalculateTaxAmount(Amount, round);
 					}
 				}
 				return 0;
