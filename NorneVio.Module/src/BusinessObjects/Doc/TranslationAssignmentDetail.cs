@@ -58,20 +58,20 @@ namespace NorneVio.Module.BusinessObjects.Doc {
         [VisibleInLookupListView(false)]
         public string Str {
             get {
-                List<string> aList = new List<string>();
+                List<string> list = new List<string>();
                 if (TranslationAssignment != null) {
-                    aList.Add(CaptionHelper.GetClassCaption("NorneVio.Module.BusinessObjects.Doc.TranslationAssignment") + " " + TranslationAssignment.Number);
+                    list.Add(CaptionHelper.GetClassCaption("NorneVio.Module.BusinessObjects.Doc.TranslationAssignment") + " " + TranslationAssignment.Number);
                 }
                 if (Sort > 0) {
-                    aList.Add("#" + Sort);
+                    list.Add("#" + Sort);
                 }
                 if (Quantity > 0) {
-                    aList.Add(Quantity.ToString("n2"));
+                    list.Add(Quantity.ToString("n2"));
                 }
                 if (Unit != null) {
-                    aList.Add(Unit.Name);
+                    list.Add(Unit.Name);
                 }
-                return string.Join(" / ", aList);
+                return string.Join(" / ", list);
             }
         }
 

@@ -81,24 +81,24 @@ namespace NorneVio.Module.BusinessObjects.Doc
     {
       get
       {
-        var r = new List<string>();
+        var list = new List<string>();
         if(TranslationAssignment != null)
         {
-          r.Add(CaptionHelper.GetClassCaption("NorneVio.Module.BusinessObjects.Doc.TranslationAssignment") + " " + TranslationAssignment.Number);
+          list.Add(CaptionHelper.GetClassCaption("NorneVio.Module.BusinessObjects.Doc.TranslationAssignment") + " " + TranslationAssignment.Number);
         }
         if(Sort > 0)
         {
-          r.Add("#" + Sort);
+          list.Add("#" + Sort);
         }
         if (Quantity > 0)
         {
-          r.Add(Quantity.ToString("n2"));
+          list.Add(Quantity.ToString("n2"));
         }
         if (Unit != null)
         {
-          r.Add(Unit.Name);
+          list.Add(Unit.Name);
         }
-        return string.Join(" / ", r);
+        return string.Join(" / ", list);
       }
     }
 

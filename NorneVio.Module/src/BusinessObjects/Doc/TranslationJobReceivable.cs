@@ -119,28 +119,28 @@ namespace NorneVio.Module.BusinessObjects.Doc
 		{
 			get
 			{
-				var r = new List<string>();
+				var list = new List<string>();
 				if (TranslationJob != null)
 				{
-					r.Add(CaptionHelper.GetClassCaption("NorneVio.Module.BusinessObjects.Doc.TranslationJob") + " " + TranslationJob.Number);
+					list.Add(CaptionHelper.GetClassCaption("NorneVio.Module.BusinessObjects.Doc.TranslationJob") + " " + TranslationJob.Number);
 				}
 				if (Sort > 0)
 				{
-					r.Add("#" + Sort);
+					list.Add("#" + Sort);
 				}
 				if (WorkType != null)
 				{
-					r.Add(WorkType.Name);
+					list.Add(WorkType.Name);
 				}
 				if (Quantity > 0)
 				{
-					r.Add(Quantity.ToString("n2"));
+					list.Add(Quantity.ToString("n2"));
 				}
 				if (Unit != null)
 				{
-					r.Add(Unit.Name);
+					list.Add(Unit.Name);
 				}
-				return string.Join(" / ", r);
+				return string.Join(" / ", list);
 			}
 		}
 
