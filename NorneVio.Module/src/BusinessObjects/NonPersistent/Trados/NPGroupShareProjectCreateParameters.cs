@@ -94,12 +94,12 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Trados
                     {
                         // Needs objectSpace to be linked already, otherwise this throws a
                         // NullReferenceException.
-                        NPTradosTemplate fItem = objectSpace.CreateObject<NPTradosTemplate>();
-                        fItem.Name = projectTemplate.Name;
-                        fItem.ID = i++;
-                        fItem.TemplateId = projectTemplate.Id;
-                        fItem.Description = projectTemplate.Description;
-                        templateList.Add(fItem);
+                        NPTradosTemplate wrapper = objectSpace.CreateObject<NPTradosTemplate>();
+                        wrapper.Name = projectTemplate.Name;
+                        wrapper.ID = i++;
+                        wrapper.TemplateId = projectTemplate.Id;
+                        wrapper.Description = projectTemplate.Description;
+                        templateList.Add(wrapper);
                     }
                 }
                 return templateList;
@@ -132,13 +132,13 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Trados
                     int i = 1;
                     foreach (var organization in organizations)
                     {
-                        NPTradosOrganisation fItem = objectSpace.CreateObject<NPTradosOrganisation>();
-                        fItem.Name = organization.Name;
-                        fItem.ID = i++;
-                        fItem.Path = organization.Path;
+                        NPTradosOrganisation wrapper = objectSpace.CreateObject<NPTradosOrganisation>();
+                        wrapper.Name = organization.Name;
+                        wrapper.ID = i++;
+                        wrapper.Path = organization.Path;
                         // UniqueId is stored as a string in OrgId.
-                        fItem.OrgId = organization.UniqueId.ToString();
-                        organizationList.Add(fItem);
+                        wrapper.OrgId = organization.UniqueId.ToString();
+                        organizationList.Add(wrapper);
                     }
                 }
                 return organizationList;

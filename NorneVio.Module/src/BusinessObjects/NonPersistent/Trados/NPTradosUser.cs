@@ -75,12 +75,12 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent.Trados
                     {
                         // The wrapper is created through objectSpace, so this throws if the object
                         // space was never linked.
-                        var d = objectSpace.CreateObject<NPTradosOrganisation>();
-                        d.Name = item.Name;
-                        d.ID = i;
-                        d.Path = item.Path;
-                        d.OrgId = item.UniqueId.ToString();
-                        organizationList.Add(d);
+                        var wrapper = objectSpace.CreateObject<NPTradosOrganisation>();
+                        wrapper.Name = item.Name;
+                        wrapper.ID = i;
+                        wrapper.Path = item.Path;
+                        wrapper.OrgId = item.UniqueId.ToString();
+                        organizationList.Add(wrapper);
                         i++;
                     }
 
