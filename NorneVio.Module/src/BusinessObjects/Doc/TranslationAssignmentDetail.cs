@@ -223,12 +223,12 @@ namespace NorneVio.Module.BusinessObjects.Doc {
                 return;
             }
 
-            Doc.TranslationJob fTranslationJob = TranslationAssignment.TranslationJob;
-            TranslationAssignment fTranslationAssignment = TranslationAssignment;
+            Doc.TranslationJob job = TranslationAssignment.TranslationJob;
+            TranslationAssignment assignment = TranslationAssignment;
 
-            if (fTranslationJob != null && fTranslationAssignment != null && fTranslationAssignment.Contractor != null) {
+            if (job != null && assignment != null && assignment.Contractor != null) {
                 try {
-                    decimal? cRate = Helpers.Helpers.GetContractorDefaultRate(Session, TranslationAssignment.Contractor, fTranslationAssignment.Currency, Helpers.Helpers.DetectDefaultFuzzyKit(fTranslationAssignment, Session), FuzzyType, Unit, WorkingType, fTranslationJob.LanguageCombination, fTranslationJob.Field, fTranslationAssignment.Date);
+                    decimal? cRate = Helpers.Helpers.GetContractorDefaultRate(Session, TranslationAssignment.Contractor, assignment.Currency, Helpers.Helpers.DetectDefaultFuzzyKit(assignment, Session), FuzzyType, Unit, WorkingType, job.LanguageCombination, job.Field, assignment.Date);
                     if (cRate != null) {
                         Rate = (decimal)cRate;
                     }

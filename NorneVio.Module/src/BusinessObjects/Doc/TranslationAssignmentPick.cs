@@ -52,18 +52,18 @@ namespace NorneVio.Module.BusinessObjects.Doc {
                     return result.ToList();
                 }
 
-                var fTranslationJob = TranslationAssignment.TranslationJob;
+                var job = TranslationAssignment.TranslationJob;
 
-                if (fTranslationJob == null || fTranslationJob.LanguageCombination == null ||
-                    fTranslationJob.LanguageCombination.LanguageSource == null ||
-                    fTranslationJob.LanguageCombination.LanguageTarget == null) {
+                if (job == null || job.LanguageCombination == null ||
+                    job.LanguageCombination.LanguageSource == null ||
+                    job.LanguageCombination.LanguageTarget == null) {
                     return result.ToList();
                 }
 
                 // Keeps ContractorLanguage rows whose Language Id equals the job's
                 // LanguageCombination Id; Distinct drops contractors listed more than once.
                 var contractorList = Session.QueryInTransaction<ContractorLanguage>()
-                    .Where(x => x.Language != null && x.Language.Id == fTranslationJob.LanguageCombination.Id && x.Contractor != null)
+                    .Where(x => x.Language != null && x.Language.Id == job.LanguageCombination.Id && x.Contractor != null)
                     .Select(x => x.Contractor)
                     .Distinct().ToList();
 
