@@ -285,10 +285,10 @@ namespace NorneVio.Module
                     BusinessObjects.User user = os.GetObjects<BusinessObjects.User>().FirstOrDefault();
                 }
 
-                var notif = os.GetObjects<BusinessObjects.Other.MyNotification>().Where(x => !x.AlarmTime.HasValue).ToList();
-                if (notif.Any())
+                var notifications = os.GetObjects<BusinessObjects.Other.MyNotification>().Where(x => !x.AlarmTime.HasValue).ToList();
+                if (notifications.Any())
                 {
-                    os.Delete(notif);
+                    os.Delete(notifications);
                 }
 
                 //Need update predefined report definitions.
