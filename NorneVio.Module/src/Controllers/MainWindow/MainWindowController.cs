@@ -933,11 +933,11 @@ namespace NorneVio.Module.Controllers.MainWindow
                             // on its customer and Id, so it does not reuse the source job's
                             // number.
                             newJob.DocNum = TranslationJob.GetNewNumber(os1.Session, newJob.Customer, newJob.Id);
-                            var now = SessionParametersUser.ProductivityDayEnd;
+                            var end = SessionParametersUser.ProductivityDayEnd;
                             var t = DateTime.Now;
                             // The term becomes today at the ProductivityDayEnd hour and minute,
                             // with seconds at zero. A day end of 18:30 gives today at 18:30:00.
-                            newJob.Term = new DateTime(t.Year, t.Month, t.Day, now.Hour, now.Minute, 0);
+                            newJob.Term = new DateTime(t.Year, t.Month, t.Day, end.Hour, end.Minute, 0);
                             DevExpress.ExpressApp.View lv = Application.CreateDetailView(os1, newJob);
                             e.ShowViewParameters.CreatedView = lv;
                         }
@@ -968,9 +968,9 @@ namespace NorneVio.Module.Controllers.MainWindow
                         TranslationJob newJob = (TranslationJob)cln;
                         newJob.Id = Guid.NewGuid();
                         newJob.DocNum = TranslationJob.GetNewNumber(os1.Session, newJob.Customer, newJob.Id);
-                        var now = SessionParametersUser.ProductivityDayEnd;
+                        var end = SessionParametersUser.ProductivityDayEnd;
                         var t = DateTime.Now;
-                        newJob.Term = new DateTime(t.Year, t.Month, t.Day, now.Hour, now.Minute, 0);
+                        newJob.Term = new DateTime(t.Year, t.Month, t.Day, end.Hour, end.Minute, 0);
                         DevExpress.ExpressApp.View lv = Application.CreateDetailView(os1, newJob);
                         e.ShowViewParameters.CreatedView = lv;
                     }
