@@ -82,10 +82,8 @@ namespace NorneVio.Module.Win.Controllers.Notification {
             loadedObject = os.GetObject(objectToDisplay);
             if (loadedObject is ReportDataV2Evvavo) {
                 ReportDataV2Evvavo obj = ((ReportDataV2Evvavo)loadedObject);
-                IReportDataV2 rp;
                 // The loaded report's storage handle drives the preview.
-                rp = obj;
-                var handle = ReportDataProvider.ReportsStorage.GetReportContainerHandle(rp);
+                var handle = ReportDataProvider.ReportsStorage.GetReportContainerHandle(obj);
                 ReportServiceController rsc = Frame.GetController<ReportServiceController>();
                 if (rsc != null) rsc.ShowPreview(handle);
                 os.Dispose();
