@@ -53,13 +53,18 @@ namespace NorneVio.Module.Win.Editors
             // nothing for any other object.
             if(View.CurrentObject is BusinessObjects.NonPersistent.Trados.NPTradosProjectCreate)
             {
-                Unsubscribe();
-                subscribedObject = (BusinessObjects.NonPersistent.Trados.NPTradosProjectCreate)View.CurrentObject;
-                subscribedObject.PropertyChanged += Vm_PropertyChanged;
+                Subscribe();
             }
 
 
             return editor;
+        }
+
+        private void Subscribe()
+        {
+            Unsubscribe();
+            subscribedObject = (BusinessObjects.NonPersistent.Trados.NPTradosProjectCreate)View.CurrentObject;
+            subscribedObject.PropertyChanged += Vm_PropertyChanged;
         }
 
         private void Unsubscribe()
@@ -82,8 +87,7 @@ namespace NorneVio.Module.Win.Editors
             base.OnCurrentObjectChanged();
             if (Control != null && subscribedObject == null && View.CurrentObject is BusinessObjects.NonPersistent.Trados.NPTradosProjectCreate)
             {
-                subscribedObject = (BusinessObjects.NonPersistent.Trados.NPTradosProjectCreate)View.CurrentObject;
-                subscribedObject.PropertyChanged += Vm_PropertyChanged;
+                Subscribe();
             }
         }
 
