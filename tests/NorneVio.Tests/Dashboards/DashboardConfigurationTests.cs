@@ -3,6 +3,7 @@
  * DashboardItemEvvavo list of DashboardConfigurationListController): a new coloured group and a
  * widget in it are applied to the application model, and the dashboard shows them when the list
  * closes; a widget added to the main dashboard as it comes on a fresh database goes into its group;
+ * a widget added with nothing selected beside a widget under Root is shown too;
  * a group holding one widget reads back as that group and applies again; a cancelled new widget
  * leaves the configuration as it was; a widget's list opens in full screen (DashboardFullScreenController);
  * a widget's Criteria filters its rows after applying and after a restart, and reads back.
@@ -95,6 +96,30 @@ namespace NorneVio.Tests.Dashboards
                 configuration.Close();
 
                 Assert.Equal("Balances", ((DashboardView)dashboard.View).GetItems<DashboardViewItem>().Single().Caption);
+            }
+        }
+
+        [Fact]
+        public void NewWidgetWithNothingSelectedBesideAWidgetUnderRootIsShown()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Window dashboard = DashboardsTestData.Dashboard(app, "DashboardMy1");
+                Window configuration = app.Execute(dashboard, "DashboardManageAction");
+                DashboardsTestData.Rows(configuration);
+                NewWidget(app, configuration, "Balances", typeof(DashboardBalance).FullName, "Root", System.Drawing.Color.Empty);
+                app.Execute(configuration, "ManageDashboardApplyChanges");
+                configuration.Close();
+
+                DashboardItemEvvavo item = NewBalancesItem(app, "DashboardMy1", out dashboard, out configuration);
+                item.Caption = "Balances 2";
+                item.ViewName = item.AvailableViews.First();
+                app.Accept();
+                app.Execute(configuration, "ManageDashboardApplyChanges");
+                configuration.Close();
+
+                Assert.Equal(new[] { "Balances", "Balances 2" }, ((DashboardView)dashboard.View).GetItems<DashboardViewItem>().Select(x => x.Caption).OrderBy(x => x));
             }
         }
 

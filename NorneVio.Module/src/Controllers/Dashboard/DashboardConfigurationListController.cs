@@ -445,9 +445,9 @@ namespace NorneVio.Module.Controllers.Dashboard
 				DashboardItemEvvavo root = ViewList.FirstOrDefault(x => x.ID == "root");
 				if (root != null)
 				{
-					// With no usable current entry, the root child with the smallest Index becomes
-					// the parent.
-					DashboardItemEvvavo lastGroup = ViewList.Where(x => x.ParentGroup == root).OrderBy(x => x.Index).FirstOrDefault();
+					// With no usable current entry, the root's child group with the smallest Index
+					// becomes the parent, or the root itself when it has no child group.
+					DashboardItemEvvavo lastGroup = ViewList.Where(x => x.ParentGroup == root && x.IsGroup).OrderBy(x => x.Index).FirstOrDefault() ?? root;
 					if (lastGroup != null)
 					{
 						item.Index = lastGroup.NestedElements.Count + 1;
