@@ -303,6 +303,37 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void ApplyingANumberFormatWhileTheDatabaseIsLockedSaysWhyNothingWasSaved()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(Invoice)))
+                {
+                    Invoice invoice = os.CreateObject<Invoice>();
+                    invoice.Customer = DocumentsTestData.Customer(os, "Acme");
+                    os.CommitChanges();
+                }
+
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(User)).GetObjects<User>().First());
+                ((User)detail.View.CurrentObject).InvoiceNumberFormat = "INV-{0:d3}";
+                app.Execute(detail, "Save");
+                var format = Control<DevExpress.XtraEditors.ButtonEdit>(detail, "InvoiceNumberFormat");
+                // Another program (a second copy, a backup) holds the database's write lock while the user applies.
+                using (var other = new System.Data.SqlServerCe.SqlCeConnection("Data Source=" + db.File))
+                {
+                    other.Open();
+                    using (other.BeginTransaction(System.Data.IsolationLevel.Serializable))
+                        format.PerformClick(format.Properties.Buttons.Cast<EditorButton>().Single(x => x.Kind == ButtonPredefines.Glyph));
+                }
+
+                Assert.DoesNotContain("Changes has been successfully applied.", app.Messages);
+                Assert.Contains(app.Messages, x => x.Contains("locked"));
+                Assert.All(app.CreateObjectSpace(typeof(Invoice)).GetObjects<Invoice>(), x => Assert.NotEqual("INV-" + x.DocNum.ToString("d3"), x.Number));
+            }
+        }
+
+        [Fact]
         public void SavingAnAssignmentPostsItAndSavesItsJobsOpenWindow()
         {
             using (var db = new LocalDatabase())

@@ -270,16 +270,16 @@ namespace NorneVio.Module.Win.Editors.Settings
                 }
 
 
-                // The success message appears only when the commit succeeds; on failure nothing is
-                // shown, and the wait form is still closed below.
+                // The success message appears only when the commit succeeds; on failure the error is
+                // shown instead, and the wait form is still closed below.
                 try
                 {
                     os.CommitChanges();
                     XtraMessageBox.Show("Changes has been successfully applied.");
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    XtraMessageBox.Show(ex.Message);
                 }
             }
             SplashScreenManager.CloseDefaultWaitForm();
