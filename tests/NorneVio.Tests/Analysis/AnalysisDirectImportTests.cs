@@ -65,6 +65,52 @@ namespace NorneVio.Tests.Analysis
         }
 
         [Fact]
+        public void TradosStudioReportThatCannotBeReadIsReportedAndTheOtherDirectionStillImports()
+        {
+            Assert.True(Type.GetType("Mono.Runtime") == null || Environment.GetEnvironmentVariable("MONO_IOMAP") == "all", "Run under MONO_IOMAP=all (run.sh sets it).");
+            // The Studio folder as the tests have it, but the fr-FR analysis report has been moved away.
+            string studio = Path.Combine(Path.GetTempPath(), "nornevio-studio-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(studio, "Brochure", "Reports"));
+            foreach (string name in new[] { "projects.xml", "Brochure/Brochure.sdlproj", "Brochure/Reports/Analyze Files en-US_de-DE.xml" })
+                File.Copy(AnalysisTestApp.Data("TradosStudio/" + name), Path.Combine(studio, name));
+            try
+            {
+                using (var app = new AnalysisTestApp())
+                using (IObjectSpace os = app.CreateObjectSpace())
+                {
+                    var office = new AnalysisOffice(os);
+                    AppSetting.SaveStringValue("TradosProjectsFileLocation", Path.Combine(studio, "projects.xml"));
+                    TranslationJob job = office.Job();
+                    ImportCatToolsController controller = app.ShowDocument(os, job);
+
+                    string[] directions = null;
+                    app.Answer(window =>
+                    {
+                        ListView list = AnalysisTestApp.Nested(window.View, "NPImportAnalysisTradosDirectRowCollection").ListView;
+                        list.CurrentObject = list.CollectionSource.List.Cast<NPImportAnalysisTradosDirectRow>().Single(x => x.Number == "Brochure");
+                        AnalysisTestApp.Accept(window);
+                    });
+                    app.Answer(window =>
+                    {
+                        var languages = ((ListView)window.View).CollectionSource.List.Cast<NPImportAnalysisLanguageSelector>().ToList();
+                        directions = languages.Select(x => x.Language).ToArray();
+                        AnalysisTestApp.Accept(window, languages.Single(x => x.Language == "en-US => de-DE"));
+                    });
+                    app.Answer(window => AnalysisTestApp.Accept(window));
+                    app.Import(controller, "trados");
+
+                    Assert.Equal(new[] { "en-US => de-DE", "en-US => fr-FR" }, directions);
+                    Assert.Contains(app.Messages, x => x.Contains("Analyze Files en-US_fr-FR.xml"));
+                    Assert.Equal(new[] { Line(null, 675m, 0.10m) }, Lines(job));
+                }
+            }
+            finally
+            {
+                Directory.Delete(studio, true);
+            }
+        }
+
+        [Fact]
         public void MemoQRegistryProjectsWeightedWordsBecomeTheAssignmentsLine()
         {
             string appData = Path.Combine(Path.GetTempPath(), "nornevio-appdata-" + Guid.NewGuid().ToString("N"));

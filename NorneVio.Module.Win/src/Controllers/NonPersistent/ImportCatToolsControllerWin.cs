@@ -224,6 +224,7 @@ namespace NorneVio.Module.Win.Controllers.NonPersistent
                 }
                 catch (Exception ex)
                 {
+                    NorneVio.Module.Helpers.Helpers.ShowMessage(Application, ex.Message, InformationType.Warning, null, null, true);
                 }
 
                 // The direction is listed even when no matching report was read, in which case its
