@@ -141,7 +141,6 @@ namespace NorneVio.Module.Controllers.EInvoice.Italy
             fatturaHeader.DatiTrasmissione.IdTrasmittente.IdPaese = oUserItaly.CountryId;
             fatturaHeader.DatiTrasmissione.IdTrasmittente.IdCodice = oUserItaly.VAT;
             fatturaHeader.DatiTrasmissione.ProgressivoInvio = "ef_" + string.Join("_", invoices.Select(x => x.DocNum));
-            fatturaHeader.DatiTrasmissione.ProgressivoInvio = "SDI11";
             // The country code must equal "IT" exactly. Such a customer gets its AddressCode, or
             // "0000000" when that is blank. A customer with any other country, or none, keeps an
             // empty value and gets "XXXXXXX" below.
