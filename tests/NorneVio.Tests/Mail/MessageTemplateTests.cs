@@ -60,6 +60,30 @@ namespace NorneVio.Tests.Mail
             }
         }
 
+        [Fact]
+        public void InvoiceCurrencySymbolIsTheSymbolOfTheInvoicesCurrency()
+        {
+            using (UnitOfWork uow = new UnitOfWork())
+            {
+                IObjectSpace os = new XPObjectSpace(uow);
+                os.CreateObject<User>().CompanyName = "Novak Translations";
+                Invoice invoice = os.CreateObject<Invoice>();
+                invoice.Currency = os.CreateObject<Currency>();
+                invoice.Currency.Name = "EUR";
+                invoice.Currency.Symbol = "\u20ac";
+                new InvoiceDetail(uow) { Invoice = invoice, Quantity = 2, Price = 60m };
+                MailSenderMessage message = os.CreateObject<MailSenderMessage>();
+                message.InvoiceCollection.Add(invoice);
+                MailMessageRecipient anna = BulkMailTests.Recipient(os, "Anna", "Berg", null, "anna@client.example", null);
+                message.MailMessageRecipientCollection.Add(anna);
+                os.CommitChanges();
+
+                string text = MailSenderController.FillParameters(null, os, "Due: {InvoiceDueAmount} {InvoiceCurrencySymbol}", message, anna, true);
+
+                Assert.Equal("Due: " + invoice.AmountDue.ToString("n2") + " \u20ac", text);
+            }
+        }
+
         /// <summary>
         /// Seeding twice adds nothing; each seeded template names only variables FillParameters fills (emptied when the
         /// record is missing; the program always has its User).

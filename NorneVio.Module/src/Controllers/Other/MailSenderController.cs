@@ -322,7 +322,7 @@ namespace NorneVio.Module.Controllers.Other
                 invoiceAmount = message.InvoiceCollection[0].Amount.ToString("n2");
                 invoiceTermAmount = message.InvoiceCollection[0].AmountDue.ToString("n2");
                 invoiceCurrency = message.InvoiceCollection[0].Currency.Name;
-                invoiceCurrencyEvvavo = message.InvoiceCollection[0].AmountBase.ToString("n2");
+                invoiceCurrencyEvvavo = message.InvoiceCollection[0].Currency.Symbol;
             }
             #endregion Invoice
 
