@@ -284,6 +284,17 @@ namespace NorneVio.Tests.DataExchange
         }
 
         [Fact]
+        public void SlovenianTaxAndBaseEntriesAreCreditedAlsoInTheCurrency()
+        {
+            Made invoice = MakeInvoice("SI", "Slovenia", 22, (os, user) => user.CompanyName = "SAMPLE TRADING CO");
+
+            XDocument xml = XDocument.Load(Generate(invoice.Id, "SloveniaGenerateInvoice", null));
+
+            var entries = xml.Descendants().Where(x => x.Name.LocalName == "AccountingEntry").ToList();
+            Assert.Equal(new[] { "195.2", "35.2", "160" }, new[] { Number(Only(entries[0], "DebitInCurr")), Number(Only(entries[1], "CreditInCurr")), Number(Only(entries[2], "CreditInCurr")) });
+        }
+
+        [Fact]
         public void SlovenianTaxFreeInvoiceHoldsItsBaseAndItsCurrencyValue()
         {
             Made invoice = MakeInvoice("SI", "Slovenia", 0, (os, user) => user.CompanyName = "SAMPLE TRADING CO");
@@ -298,7 +309,7 @@ namespace NorneVio.Tests.DataExchange
 
             XElement entry = Only(xml, "AccountingEntry");
             Assert.Equal("ExemptSuppliesServiceToEU", Text(entry, "EntryType"));
-            Assert.Equal(new[] { "160", "320" }, new[] { Number(Only(entry, "Credit")), Number(Only(entry, "DebitInCurr")) });
+            Assert.Equal(new[] { "160", "320" }, new[] { Number(Only(entry, "Credit")), Number(Only(entry, "CreditInCurr")) });
         }
     }
 }

@@ -135,7 +135,7 @@ namespace NorneVio.Module.Controllers.EInvoice.Ixmenix
                     ae1.TaxationAmountSpecified = true;
                     ae1.Currency = i.Currency.Name;
                     ae1.Item8 = Math.Round(i.AmountTax1 * i.CurrencyRate,2,MidpointRounding.AwayFromZero);
-                    ae1.Item8ElementName = EInvoices.Ixmenix.Item8ChoiceType.DebitInCurr;
+                    ae1.Item8ElementName = EInvoices.Ixmenix.Item8ChoiceType.CreditInCurr;
                     if (i.Customer.CountryRef != null)
                     {
                         ae1.Country = i.Customer.CountryRef.Code;
@@ -151,7 +151,7 @@ namespace NorneVio.Module.Controllers.EInvoice.Ixmenix
                     ae2.TaxationAmountSpecified = true;
                     ae2.Currency = i.Currency.Name;
                     ae2.Item8 = Math.Round(i.AmountWithDiscount * i.CurrencyRate, 2, MidpointRounding.AwayFromZero);
-                    ae2.Item8ElementName = EInvoices.Ixmenix.Item8ChoiceType.DebitInCurr;
+                    ae2.Item8ElementName = EInvoices.Ixmenix.Item8ChoiceType.CreditInCurr;
                     if (i.Customer.CountryRef != null)
                     {
                         ae2.Country = i.Customer.CountryRef.Code;
@@ -170,7 +170,7 @@ namespace NorneVio.Module.Controllers.EInvoice.Ixmenix
                     ae1.TaxationAmountSpecified = true;
                     ae1.Currency = i.Currency.Name;
                     ae1.Item8 = Math.Round(i.AmountWithDiscount * i.CurrencyRate, 2, MidpointRounding.AwayFromZero);
-                    ae1.Item8ElementName = EInvoices.Ixmenix.Item8ChoiceType.DebitInCurr;
+                    ae1.Item8ElementName = EInvoices.Ixmenix.Item8ChoiceType.CreditInCurr;
                     if (i.Customer.CountryRef != null)
                     {
                         ae1.Country = i.Customer.CountryRef.Code;
