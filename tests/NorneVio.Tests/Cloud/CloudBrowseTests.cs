@@ -73,6 +73,21 @@ namespace NorneVio.Tests.Cloud
         }
 
         [Fact]
+        public void AOneDriveFileGoneFromTheDriveDownloadsAsNothing()
+        {
+            CloudItem file = CloudDrives.Service.AddFile(CloudService.Microsoft, null, CloudDrives.Unique("old.txt"), new byte[] { 79, 108, 100 }, "text/plain");
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                CloudDrives.Connect(app, "SettingsOneDriveConnectAction");
+                // The file was picked earlier and has since been deleted at the drive.
+                lock (CloudDrives.Service.Items) CloudDrives.Service.Items.Remove(file);
+
+                Assert.Null(HelpersOnedrive.DownloadOneDriveFile(file.Id));
+            }
+        }
+
+        [Fact]
         public void AGoogleDocumentDownloadsAsItsOfficeExport()
         {
             byte[] docx = { 80, 75, 3, 4 };

@@ -87,9 +87,9 @@ namespace NorneVio.Module.Helpers.CloudDrives
 
 				Stream responseFile = response.Content.ReadAsStreamAsync().Result;
 
-				// Only a MemoryStream body is returned; any other stream type returns null, as
-				// does any exception.
-				if(responseFile is MemoryStream)
+				// Only a MemoryStream body of a successful answer is returned; an error status or
+				// any other stream type returns null, as does any exception.
+				if(response.IsSuccessStatusCode && responseFile is MemoryStream)
 					return (MemoryStream)responseFile;
 			}
 			catch(Exception)
