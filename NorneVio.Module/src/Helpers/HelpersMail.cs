@@ -163,24 +163,27 @@ namespace NorneVio.Module.Helpers {
                     return new KeyValuePair<bool, string> (false, mess);
                 }
                 MailMessage email = new MailMessage ();
-                // An invalid sender address is reported using the framework's exception text.
+                // An invalid sender or recipient address is reported using the framework's
+                // exception text.
                 try { email.From = new MailAddress (fromEmail, fromDisplayName); } catch (Exception ex) {return new KeyValuePair<bool, string> (false, ex.Message);}
-                if (!Helpers.IsNullOrWhiteSpace (recipient.Email)) { email.To.Add (recipient.Email); }
+                if (!Helpers.IsNullOrWhiteSpace (recipient.Email)) { try { email.To.Add (recipient.Email); } catch (Exception ex) {return new KeyValuePair<bool, string> (false, ex.Message);} }
                 // Delivery and read receipts are both directed back to the account address.
                 if (message.NotificationDelivery) { email.DeliveryNotificationOptions = DeliveryNotificationOptions.OnSuccess; }
                 if (message.NotificationRead) {                
                     email.Headers.Add ("Disposition-Notification-To", fromEmail);
                     email.Headers.Add ("Return-Receipt-To", fromEmail);
                 }
-                // CC is a comma-separated list and each part is trimmed. A malformed or empty
-                // part, such as one left by a trailing comma, throws out of this method. Malformed
-                // BCC parts below are instead skipped one at a time.
+                // CC is a comma-separated list and each part is trimmed. An empty part, such as
+                // one left by a trailing comma, is skipped; a malformed part is reported using the
+                // framework's exception text. Malformed BCC parts below are instead skipped one at
+                // a time.
                 if (!Helpers.IsNullOrWhiteSpace (recipient.CC)) {
                     var separator = new char[1] { ',' };
                     var emails = recipient.CC.Split (separator);
                     if (emails.Length > 0) {
                         foreach (var mail in emails) {
-                            email.CC.Add (mail.Trim());
+                            if (Helpers.IsNullOrWhiteSpace (mail)) { continue; }
+                            try { email.CC.Add (mail.Trim()); } catch (Exception ex) {return new KeyValuePair<bool, string> (false, ex.Message);}
                         }
                     }
                 }

@@ -166,6 +166,29 @@ namespace NorneVio.Tests.Mail
             }
         }
 
+        /// <summary>A copy list left with a comma at its end goes to the addresses it holds.</summary>
+        [Fact]
+        public void ACopyListEndingInACommaGoesToItsAddresses()
+        {
+            using (UnitOfWork uow = new UnitOfWork())
+            {
+                IObjectSpace os = new XPObjectSpace(uow);
+                Account(os);
+                os.CommitChanges();
+                MailSenderMessage message = os.CreateObject<MailSenderMessage>();
+                message.Subject = "Quote";
+                message.Text = "<p>Dear {RecipientFirstName}</p>";
+                message.MailMessageRecipientCollection.Add(Recipient(os, "Ivo", "Kern", null, "ivo.kern@client.example", "ivo@home.example, "));
+
+                var result = HelpersMail.SendMailSenderMessage(null, os, message);
+
+                Assert.True(result.Key, result.Value);
+                Assert.True(message.Sent);
+                MimeMessage ivo = server.ReceivedFor("ivo.kern@client.example").Single();
+                Assert.Equal(new[] { "ivo@home.example" }, ivo.Cc.Mailboxes.Select(m => m.Address));
+            }
+        }
+
         /// <summary>Files kept in the cloud drives travel with the message, downloaded from their drive as it is sent.</summary>
         [Fact]
         public void CloudFilesAreDownloadedFromTheirDrivesAndAttached()

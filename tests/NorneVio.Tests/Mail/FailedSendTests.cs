@@ -32,6 +32,8 @@ namespace NorneVio.Tests.Mail
         [InlineData("wrong password", "Authentication credentials invalid")]
         [InlineData("account without server", null)]
         [InlineData("recipient without address", null)]
+        [InlineData("malformed copy address", "e-mail address")]
+        [InlineData("malformed address", "e-mail address")]
         public void FailedSendIsReportedAndTheMessageStaysUnsent(string failure, string errorText)
         {
             string address = "contact-" + failure.Replace(' ', '-') + "@client.example";
@@ -58,6 +60,12 @@ namespace NorneVio.Tests.Mail
                     case "account without server":
                         account.Smtp = null;
                         errorText = CaptionHelper.GetLocalizedText(@"Captions\mail", "Email_settings_not_configured");
+                        break;
+                    case "malformed copy address":
+                        message.MailMessageRecipientCollection.Single().CC = "anna.home.example";
+                        break;
+                    case "malformed address":
+                        message.MailMessageRecipientCollection.Single().Email = address.Replace('@', '.');
                         break;
                     case "recipient without address":
                         message.MailMessageRecipientCollection.Single().Email = null;
