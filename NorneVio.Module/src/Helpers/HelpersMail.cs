@@ -219,9 +219,10 @@ namespace NorneVio.Module.Helpers {
                 var matches = imageRegex.Matches (body);
                 var resources = new List<LinkedResource> ();
                 foreach (Match match in matches) {
-                    // Each src is treated as inline base64 PNG, JPEG or BMP data, and stripping
-                    // the prefix leaves just the payload. Any other src, such as a web URL, makes
-                    // FromBase64String throw out of the method.
+                    // Only a src of inline base64 PNG, JPEG or BMP data is embedded, and stripping
+                    // the prefix leaves just the payload. Any other src, such as a web URL, is
+                    // left in the body as it is.
+                    if (!Regex.IsMatch (match.Groups[1].Value, "^data:image/(png|jpeg|bmp);base64,")) { continue; }
                     Byte[] bytes = Convert.FromBase64String (match.Groups[1].Value.Replace ("data:image/png;base64,", "").Replace ("data:image/jpeg;base64,", "").Replace ("data:image/bmp;base64,", ""));
                     var guid = Guid.NewGuid ();
                     var id = guid.ToString ();

@@ -166,6 +166,30 @@ namespace NorneVio.Tests.Mail
             }
         }
 
+        /// <summary>An image the body shows from its web address stays linked there, beside a pasted one sent inline.</summary>
+        [Fact]
+        public void AnImageFromTheWebStaysLinkedAndThePastedOneTravelsInline()
+        {
+            using (UnitOfWork uow = new UnitOfWork())
+            {
+                IObjectSpace os = new XPObjectSpace(uow);
+                Account(os);
+                os.CommitChanges();
+                MailSenderMessage message = os.CreateObject<MailSenderMessage>();
+                message.Subject = "Logos";
+                message.Text = "<p>Hello</p><img src=\"https://www.agency.example/logo.png\" /><img src=\"data:image/png;base64,iVBORw0KGgo=\" />";
+                message.MailMessageRecipientCollection.Add(Recipient(os, "Mia", "Stone", null, "mia.stone@vendors.example", null));
+
+                var result = HelpersMail.SendMailSenderMessage(null, os, message);
+
+                Assert.True(result.Key, result.Value);
+                MimeMessage mia = server.ReceivedFor("mia.stone@vendors.example").Single();
+                Assert.Contains("<img src=\"https://www.agency.example/logo.png\" />", mia.HtmlBody);
+                MimePart image = mia.BodyParts.OfType<MimePart>().Single(p => p.ContentId != null);
+                Assert.Contains("cid:" + image.ContentId, mia.HtmlBody);
+            }
+        }
+
         /// <summary>A copy list left with a comma at its end goes to the addresses it holds.</summary>
         [Fact]
         public void ACopyListEndingInACommaGoesToItsAddresses()
