@@ -1,7 +1,7 @@
 // Stand-in for the cloud drives and calendars NorneVio calls: the connect pages that hand out the token to paste
 // (Dropbox, Google Drive, OneDrive), the Dropbox API v2 (files/list_folder, files/download), Google's OAuth token
 // endpoint, the Drive v3 files API (listing, metadata, download, export), the Calendar v3 events API, Microsoft's
-// OAuth token endpoint and Microsoft Graph (OneDrive children and content, /me/events). It answers from its own
+// OAuth token endpoint and Microsoft Graph (OneDrive children, paged, and content, /me/events). It answers from its own
 // drive items, tokens and calendar events; requests change them.
 // The drives' files live on disk under $HOME/CloudDrives: Dropbox/, GoogleDrive/ and OneDrive/ each hold one drive's
 // folders and files as they are (a tester puts files there; each request reads the folder again). Items added through
@@ -60,6 +60,8 @@ namespace StandInServers
         public const string Google = "google";
         public const string Microsoft = "microsoft";
         public const string GoogleFolderType = "application/vnd.google-apps.folder";
+        /// <summary>Children of a OneDrive folder in one page of a listing, as many as Graph sends by default.</summary>
+        public const int OneDrivePageSize = 200;
 
         private int next;
 
@@ -374,10 +376,17 @@ namespace StandInServers
                     StandInHost.Reply(context, 200, item.MimeType, item.Content);
                 return;
             }
-            var value = new JArray(Children(Microsoft, item).Select(x => x.IsFolder
+            // Graph pages the children, OneDrivePageSize a page; a page with more after it links the next one.
+            List<CloudItem> children = Children(Microsoft, item);
+            int skip;
+            int.TryParse(context.Request.QueryString["$skiptoken"], out skip);
+            var value = new JArray(children.Skip(skip).Take(OneDrivePageSize).Select(x => x.IsFolder
                 ? new JObject { { "id", x.Id }, { "name", x.Name }, { "size", 0 }, { "folder", new JObject { { "childCount", Children(Microsoft, x).Count } } } }
                 : new JObject { { "id", x.Id }, { "name", x.Name }, { "size", x.Content.Length }, { "file", new JObject { { "mimeType", x.MimeType } } } }));
-            StandInHost.Reply(context, 200, "application/json", new JObject { { "value", value } }.ToString());
+            var page = new JObject { { "value", value } };
+            if (skip + OneDrivePageSize < children.Count)
+                page["@odata.nextLink"] = context.Request.Url.GetLeftPart(UriPartial.Path) + "?$skiptoken=" + (skip + OneDrivePageSize);
+            StandInHost.Reply(context, 200, "application/json", page.ToString());
         }
 
         /// <summary>An event body as sent (the Google client gzips it), its date strings kept as they are.</summary>

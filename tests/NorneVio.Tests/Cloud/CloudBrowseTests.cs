@@ -73,6 +73,36 @@ namespace NorneVio.Tests.Cloud
         }
 
         [Fact]
+        public void ExpandingAOneDriveFolderListsAllItsFilesOverSeveralPages()
+        {
+            CloudItem folder = CloudDrives.Service.AddFolder(CloudService.Microsoft, null, CloudDrives.Unique("Archive"));
+            var names = Enumerable.Range(1, CloudService.OneDrivePageSize + 1).Select(i => "scan" + i + ".pdf").ToList();
+            foreach (string name in names)
+                CloudDrives.Service.AddFile(CloudService.Microsoft, folder, name, new byte[] { 1 });
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                CloudDrives.Connect(app, "SettingsOneDriveConnectAction");
+                Window list = CloudDrives.ShowDrive(app, CloudService.Microsoft);
+                object folderRow = CloudDrives.Rows(list).Single(x => CloudDrives.Name(x) == folder.Name);
+
+                // The user expands the folder's node in the tree.
+                var tree = ((TreeListEditorMy)((ListView)list.View).Editor).TreeList;
+                var form = new Form();
+                form.Controls.Add(tree);
+                IntPtr handle = tree.Handle;
+                TreeListNode node = tree.AppendNode(new object[] { folder.Name }, null);
+                node.Tag = folderRow;
+                node.HasChildren = true;
+                node.Expanded = true;
+
+                var children = ((DevExpress.Persistent.Base.General.ITreeNode)folderRow).Children.Cast<object>();
+                Assert.Equal(names, children.Select(CloudDrives.Name));
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void AOneDriveFileGoneFromTheDriveDownloadsAsNothing()
         {
             CloudItem file = CloudDrives.Service.AddFile(CloudService.Microsoft, null, CloudDrives.Unique("old.txt"), new byte[] { 79, 108, 100 }, "text/plain");

@@ -41,20 +41,29 @@ namespace NorneVio.Module.Helpers.CloudDrives
 			try
 			{
 				HttpClient client = new HttpClient();
+				List<OneDriveItem> items = new List<OneDriveItem>();
 
-				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
-				request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+				// Graph sends the children a page at a time; every page but the last links the
+				// next one in @odata.nextLink.
+				while(url != null)
+				{
+					HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
+					request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-				HttpResponseMessage response = factory.StartNew(() => client.SendAsync(request)).Unwrap().GetAwaiter().GetResult();
+					HttpResponseMessage response = factory.StartNew(() => client.SendAsync(request)).Unwrap().GetAwaiter().GetResult();
 
-				var responseString = response.Content.ReadAsStringAsync().Result;
+					var responseString = response.Content.ReadAsStringAsync().Result;
 
-				var fileItems = JsonConvert.DeserializeObject<JObject>(responseString);
+					var fileItems = JsonConvert.DeserializeObject<JObject>(responseString);
 
-				// The children arrive in the value array; when that array is missing, as in an
-				// error body, the method returns null.
-				if(fileItems["value"] != null)
-					return fileItems["value"].ToObject<List<OneDriveItem>>();
+					// The children arrive in the value array; when that array is missing, as in an
+					// error body, the method returns null.
+					if(fileItems["value"] == null)
+						return null;
+					items.AddRange(fileItems["value"].ToObject<List<OneDriveItem>>());
+					url = (string)fileItems["@odata.nextLink"];
+				}
+				return items;
 			}
 			catch(Exception ex)
 			{
