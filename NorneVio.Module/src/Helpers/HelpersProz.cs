@@ -90,13 +90,14 @@ namespace NorneVio.Module.Helpers
                 return;
             }
 
-            //Close listener after 20 seconds.
+            //Close listener after 5 minutes.
             System.Threading.Tasks.Task.Run(() =>
             {
-                // This puts a 20-second limit on the whole sign-in, counted from before the
-                // browser opens. Once the listener closes, a pending GetContextAsync throws and
-                // the catch below shows the manual-mode message.
-                System.Threading.Thread.Sleep(TimeSpan.FromSeconds(20));
+                // This puts a 5-minute limit on the whole sign-in, counted from before the
+                // browser opens, long enough for the user to type the credentials and approve
+                // access. Once the listener closes, a pending GetContextAsync throws and the catch
+                // below shows the manual-mode message.
+                System.Threading.Thread.Sleep(TimeSpan.FromMinutes(5));
                 listener.Close();
             });
 

@@ -1,9 +1,11 @@
 /*
  * Connecting the program to a ProZ.com account: the manual mode of the User view (the sign-in page
- * gives a code that is pasted back and traded for tokens), and the token refresh the licensing
+ * gives a code that is pasted back and traded for tokens), the auto mode (the sign-in page sends the
+ * browser back to the program, which trades the code it carries), and the token refresh the licensing
  * check runs when the access token is about to expire.
  */
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -57,6 +59,54 @@ namespace NorneVio.Tests.Proz
                 Assert.Equal(user.ProzAccessToken, SessionParametersUser.ProzAccessToken);
                 // The Blue Board, feedback and WIWO actions ask the session whether it is connected.
                 Assert.True(SessionParameters.ProzConnected);
+            }
+        }
+
+        [Fact]
+        public void AutoModeTakesASignInTheUserFinishesAfterHalfAMinute()
+        {
+            // Mono's shell-execute opens no address; the program's fallback starts IExplore.exe with it, found on PATH
+            // (here a script that writes down its argument, as the browser the user then works in).
+            string dir = Path.Combine(Path.GetTempPath(), "ie" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string browser = Path.Combine(dir, "IExplore.exe"), opened = Path.Combine(dir, "opened.txt");
+            File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > '" + opened + "'\n");
+            Process.Start("chmod", "+x " + browser).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+            try
+            {
+                using (var app = new ProzTestApp())
+                {
+                    app.OpenMainWindow();
+                    IObjectSpace os = app.CreateObjectSpace();
+                    User user = os.CreateObject<User>();
+                    user.FirstName = "Ana";
+                    os.CommitChanges();
+
+                    var controller = app.Show(new NorneVio.Module.Win.Controllers.UserController(), app.CreateDetailView(os, user, true));
+                    ProzTestApp.Run(controller, "UserProzConnectAction");
+                    for (int i = 0; i < 50 && !File.Exists(opened); i++)
+                        Thread.Sleep(100);
+                    // The user types the credentials and approves the access, which takes half a minute;
+                    // the sign-in page then sends the browser back to the program.
+                    Thread.Sleep(TimeSpan.FromSeconds(30));
+                    string page;
+                    using (var client = new WebClient())
+                        page = client.DownloadString(File.ReadAllText(opened).Trim());
+
+                    for (int i = 0; i < 100 && !app.Proz.IsAccessTokenValid(user.ProzAccessToken); i++)
+                        Thread.Sleep(100);
+                    Assert.Contains("Connection operation with your ProZ.com profile is finished", page);
+                    Assert.True(app.Proz.IsAccessTokenValid(user.ProzAccessToken));
+                    Assert.False(user.ProzManualMode);
+                    Assert.Empty(app.ShowViewStrategy.ShownMessages.Where(x => x.Type == InformationType.Error));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(dir, true);
             }
         }
 
