@@ -181,6 +181,25 @@ namespace NorneVio.Tests.Documents
         }
 
         [Fact]
+        public void PrintedInvoiceRowsListShowsTheInvoicesOfItsOwnSpaceAsTheyAreNow()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                DocumentsTestData.Invoices(app, 100);
+                Window first = app.ShowList<NPInvoicePrintRow>();
+                Assert.Equal(100m, ((ListView)first.View).CollectionSource.List.Cast<NPInvoicePrintRow>().Single().Amount);
+                first.Close();
+                DocumentsTestData.Invoices(app, 250);
+
+                Window second = app.ShowList<NPInvoicePrintRow>();
+                var rows = ((ListView)second.View).CollectionSource.List.Cast<NPInvoicePrintRow>().ToList();
+                Assert.Equal(new[] { 100m, 250m }, rows.Select(x => x.Amount).OrderBy(x => x));
+                Assert.All(rows, x => Assert.Same(x.Invoice, second.View.ObjectSpace.GetObject(x.Invoice)));
+            }
+        }
+
+        [Fact]
         public void PaymentRemindersAreADraftPerInvoiceToTheInvoicingContact()
         {
             using (var db = new LocalDatabase())

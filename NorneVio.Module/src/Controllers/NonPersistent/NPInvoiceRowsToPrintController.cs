@@ -2,9 +2,8 @@
  * Supplies the rows for NPInvoicePrintRow lists, which live in non-persistent object spaces. Once
  * activated, the controller watches the application for new object spaces and hooks ObjectsGetting
  * on each non-persistent one. When NPInvoicePrintRow objects are requested, it answers with rows
- * that HelpersInvoice.GetRowsToPrint builds once and that are then reused. The latest
- * non-persistent space is kept in os and feeds the helper; every hooked space is unhooked on
- * deactivation.
+ * that HelpersInvoice.GetRowsToPrint builds from the requesting space each time. The latest
+ * non-persistent space is kept in os; every hooked space is unhooked on deactivation.
  */
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -17,8 +16,7 @@ namespace NorneVio.Module.Controllers.NonPersistent
     public class NPInvoiceRowsToPrintController : ViewController
     {
         /// <summary>
-        /// Built on the first NPInvoicePrintRow request; every later request during this
-        /// controller's lifetime gets this same list instance.
+        /// The rows built for the latest NPInvoicePrintRow request.
         /// </summary>
         private List<NPInvoicePrintRow> list;
         private IObjectSpace os;
@@ -57,17 +55,10 @@ namespace NorneVio.Module.Controllers.NonPersistent
             if (e.ObjectType != typeof(NPInvoicePrintRow))
                 return;
 
-            if (list != null)
-            {
-                e.Objects = list;
-            }
-            else
-            {
-                // Built from os, the latest non-persistent space, which is not necessarily the
-                // sender of this event.
-                list = HelpersInvoice.GetRowsToPrint(os, null);
-                e.Objects = list;
-            }
+            // Built on every request from the space that asks, so the rows are current and point to
+            // objects of that space.
+            list = HelpersInvoice.GetRowsToPrint((IObjectSpace)sender, null);
+            e.Objects = list;
         }
 
         protected override void OnViewControlsCreated()
