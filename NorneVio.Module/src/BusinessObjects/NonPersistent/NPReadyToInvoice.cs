@@ -165,7 +165,8 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent {
         /// from that query.
         /// </summary>
         public static List<NPReadyToInvoice> GetList(XafApplication app) {
-            using (IObjectSpace os = app.CreateObjectSpace()) {
+            IObjectSpace os = app.CreateObjectSpace();
+            {
                 //grouped by customer (ID, name, logo) & currency
                 var customers = os.GetObjects<TranslationJob>()
                     .Where(x => x.Status == ProjectStatus.Sent)
@@ -237,7 +238,7 @@ namespace NorneVio.Module.BusinessObjects.NonPersistent {
                     }
                 }
                 // The returned rows hold job objects loaded through the object space created
-                // above.
+                // above, so it is left open for them.
                 return l;
             }
         }
