@@ -1,6 +1,7 @@
 /*
  * Reference data lists: replacing every link to an entry by another entry, the work-field
- * categories, read-only lookup lists, a list's saved focused row and cloning a record.
+ * categories, read-only lookup lists, a list's saved focused row, cloning a record, and records in
+ * use that can be edited but not deleted.
  */
 using System;
 using System.Linq;
@@ -153,5 +154,35 @@ namespace NorneVio.Tests.ReferenceData
                     Assert.Equal("Final delivery", os.GetObjectByKey<Checklist>(id).Name);
             }
         }
+
+        [Fact]
+        public void APaymentMethodInUseCanBeArchivedButNotDeleted()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid id;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(PaymentMethod)))
+                {
+                    PaymentMethod method = os.CreateObject<PaymentMethod>();
+                    method.Name = "Bank transfer";
+                    CustomerContractorTests.Make(os, "Acme", null).DefaultPaymentMethod = method;
+                    os.CommitChanges();
+                    id = method.Id;
+                }
+
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(PaymentMethod)).GetObjectByKey<PaymentMethod>(id));
+                ((PaymentMethod)detail.View.CurrentObject).Archived = true;
+                app.Execute(detail, "Save");
+                detail.Close();
+
+                Window list = app.ShowList<PaymentMethod>();
+                app.Select(list, list.View.ObjectSpace.GetObjectByKey<PaymentMethod>(id));
+                Assert.Throws<DevExpress.Persistent.Validation.ValidationException>(() => app.Execute(list, "Delete"));
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(PaymentMethod)))
+                    Assert.True(os.GetObjectByKey<PaymentMethod>(id).Archived);
+            }
+        }
+
     }
 }
