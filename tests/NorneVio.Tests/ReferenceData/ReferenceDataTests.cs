@@ -184,5 +184,35 @@ namespace NorneVio.Tests.ReferenceData
             }
         }
 
+        [Fact]
+        public void AnAutomationRuleInUseCanBeEditedButNotDeleted()
+        {
+            using (var db = new LocalDatabase())
+            using (HeadlessApp app = db.Start())
+            {
+                Guid id;
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(AutomationRule)))
+                {
+                    AutomationRule rule = os.CreateObject<AutomationRule>();
+                    rule.Name = "Deliveries";
+                    TranslationProject project = os.CreateObject<TranslationProject>();
+                    project.Customer = CustomerContractorTests.Make(os, "Acme", null);
+                    project.AutomationRule = rule;
+                    os.CommitChanges();
+                    id = rule.Id;
+                }
+
+                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(AutomationRule)).GetObjectByKey<AutomationRule>(id));
+                ((AutomationRule)detail.View.CurrentObject).MessageSubject = "Delivered";
+                app.Execute(detail, "Save");
+                detail.Close();
+
+                Window list = app.ShowList<AutomationRule>();
+                app.Select(list, list.View.ObjectSpace.GetObjectByKey<AutomationRule>(id));
+                Assert.Throws<DevExpress.Persistent.Validation.ValidationException>(() => app.Execute(list, "Delete"));
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(AutomationRule)))
+                    Assert.Equal("Delivered", os.GetObjectByKey<AutomationRule>(id).MessageSubject);
+            }
+        }
     }
 }

@@ -45,7 +45,7 @@ namespace NorneVio.Module.BusinessObjects.Spr
         /// <summary>
         /// This collection is hidden from views. The same links, seen from
         /// TranslationAssignment.AutomationRule and TranslationProject.AutomationRule, are what the
-        /// two save rules look for.
+        /// two delete rules look for.
         /// </summary>
         [Association, Browsable(false)]
         public XPCollection<TranslationAssignment> TranslationAssignmentCollection => GetCollection<TranslationAssignment>(nameof(TranslationAssignmentCollection));
