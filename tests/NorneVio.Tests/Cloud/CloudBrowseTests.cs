@@ -42,21 +42,7 @@ namespace NorneVio.Tests.Cloud
                 var listView = (ListView)list.View;
                 object folderRow = CloudDrives.Rows(list).Single(x => CloudDrives.Name(x) == folder.Name);
 
-                // The user expands the folder's node in the tree.
-                var tree = ((TreeListEditorMy)listView.Editor).TreeList;
-                var form = new Form();
-                form.Controls.Add(tree);
-                IntPtr handle = tree.Handle;
-                TreeListNode node = tree.AppendNode(new object[] { folder.Name }, null);
-                node.Tag = folderRow;
-                node.HasChildren = true;
-                if (expandedBefore)
-                {
-                    // It was expanded and collapsed once before: its files are listed once all the same.
-                    node.Expanded = true;
-                    node.Expanded = false;
-                }
-                node.Expanded = true;
+                Form form = Expand(listView, folder.Name, folderRow, expandedBefore);
 
                 var children = ((DevExpress.Persistent.Base.General.ITreeNode)folderRow).Children.Cast<object>().ToList();
                 Assert.Equal(new[] { "brief.txt" }, children.Select(CloudDrives.Name));
@@ -70,6 +56,26 @@ namespace NorneVio.Tests.Cloud
                 Assert.Equal("Brief", System.Text.Encoding.ASCII.GetString(content));
                 form.Dispose();
             }
+        }
+
+        /// <summary>The user expands the folder's node in the tree, on a form that holds the tree.</summary>
+        static Form Expand(ListView listView, string name, object folderRow, bool expandedBefore)
+        {
+            var tree = ((TreeListEditorMy)listView.Editor).TreeList;
+            var form = new Form();
+            form.Controls.Add(tree);
+            IntPtr handle = tree.Handle;
+            TreeListNode node = tree.AppendNode(new object[] { name }, null);
+            node.Tag = folderRow;
+            node.HasChildren = true;
+            if (expandedBefore)
+            {
+                // It was expanded and collapsed once before: its files are listed once all the same.
+                node.Expanded = true;
+                node.Expanded = false;
+            }
+            node.Expanded = true;
+            return form;
         }
 
         [Fact]
@@ -86,15 +92,7 @@ namespace NorneVio.Tests.Cloud
                 Window list = CloudDrives.ShowDrive(app, CloudService.Microsoft);
                 object folderRow = CloudDrives.Rows(list).Single(x => CloudDrives.Name(x) == folder.Name);
 
-                // The user expands the folder's node in the tree.
-                var tree = ((TreeListEditorMy)((ListView)list.View).Editor).TreeList;
-                var form = new Form();
-                form.Controls.Add(tree);
-                IntPtr handle = tree.Handle;
-                TreeListNode node = tree.AppendNode(new object[] { folder.Name }, null);
-                node.Tag = folderRow;
-                node.HasChildren = true;
-                node.Expanded = true;
+                Form form = Expand((ListView)list.View, folder.Name, folderRow, false);
 
                 var children = ((DevExpress.Persistent.Base.General.ITreeNode)folderRow).Children.Cast<object>();
                 Assert.Equal(names, children.Select(CloudDrives.Name));

@@ -141,7 +141,7 @@ namespace NorneVio.Tests.Mail
             }
         }
 
-        /// <summary>The rich-text editor's &lt;&lt;Variable&gt;&gt; is filled like {Variable}; a pasted image travels as an inline part.</summary>
+        /// <summary>The rich-text editor's &lt;&lt;Variable&gt;&gt; is filled like {Variable}; a pasted image travels as an inline part, and one shown from its web address stays linked there.</summary>
         [Fact]
         public void EscapedVariablesAreFilledAndPastedImagesTravelInline()
         {
@@ -152,7 +152,7 @@ namespace NorneVio.Tests.Mail
                 os.CommitChanges();
                 MailSenderMessage message = os.CreateObject<MailSenderMessage>();
                 message.Subject = "Logo";
-                message.Text = "<p>Hello &lt;&lt;RecipientFirstName&gt;&gt;</p><img src=\"data:image/png;base64,iVBORw0KGgo=\" />";
+                message.Text = "<p>Hello &lt;&lt;RecipientFirstName&gt;&gt;</p><img src=\"https://www.agency.example/logo.png\" /><img src=\"data:image/png;base64,iVBORw0KGgo=\" />";
                 message.MailMessageRecipientCollection.Add(Recipient(os, "Lena", "Gray", null, "lena.gray@vendors.example", null));
 
                 var result = HelpersMail.SendMailSenderMessage(null, os, message);
@@ -160,33 +160,10 @@ namespace NorneVio.Tests.Mail
                 Assert.True(result.Key, result.Value);
                 MimeMessage lena = server.ReceivedFor("lena.gray@vendors.example").Single();
                 Assert.Contains("<p>Hello Lena</p>", lena.HtmlBody);
+                Assert.Contains("<img src=\"https://www.agency.example/logo.png\" />", lena.HtmlBody);
                 MimePart image = lena.BodyParts.OfType<MimePart>().Single(p => p.ContentId != null);
                 Assert.Contains("cid:" + image.ContentId, lena.HtmlBody);
                 Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, Content(image));
-            }
-        }
-
-        /// <summary>An image the body shows from its web address stays linked there, beside a pasted one sent inline.</summary>
-        [Fact]
-        public void AnImageFromTheWebStaysLinkedAndThePastedOneTravelsInline()
-        {
-            using (UnitOfWork uow = new UnitOfWork())
-            {
-                IObjectSpace os = new XPObjectSpace(uow);
-                Account(os);
-                os.CommitChanges();
-                MailSenderMessage message = os.CreateObject<MailSenderMessage>();
-                message.Subject = "Logos";
-                message.Text = "<p>Hello</p><img src=\"https://www.agency.example/logo.png\" /><img src=\"data:image/png;base64,iVBORw0KGgo=\" />";
-                message.MailMessageRecipientCollection.Add(Recipient(os, "Mia", "Stone", null, "mia.stone@vendors.example", null));
-
-                var result = HelpersMail.SendMailSenderMessage(null, os, message);
-
-                Assert.True(result.Key, result.Value);
-                MimeMessage mia = server.ReceivedFor("mia.stone@vendors.example").Single();
-                Assert.Contains("<img src=\"https://www.agency.example/logo.png\" />", mia.HtmlBody);
-                MimePart image = mia.BodyParts.OfType<MimePart>().Single(p => p.ContentId != null);
-                Assert.Contains("cid:" + image.ContentId, mia.HtmlBody);
             }
         }
 

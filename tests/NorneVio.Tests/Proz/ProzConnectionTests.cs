@@ -5,7 +5,6 @@
  * check runs when the access token is about to expire.
  */
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -65,16 +64,8 @@ namespace NorneVio.Tests.Proz
         [Fact]
         public void AutoModeTakesASignInTheUserFinishesAfterHalfAMinute()
         {
-            // Mono's shell-execute opens no address; the program's fallback starts IExplore.exe with it, found on PATH
-            // (here a script that writes down its argument, as the browser the user then works in).
-            string dir = Path.Combine(Path.GetTempPath(), "ie" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string browser = Path.Combine(dir, "IExplore.exe"), opened = Path.Combine(dir, "opened.txt");
-            File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > '" + opened + "'\n");
-            Process.Start("chmod", "+x " + browser).WaitForExit();
-            string path = Environment.GetEnvironmentVariable("PATH");
-            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
-            try
+            // The browser the user then works in is the script ShellTests puts on PATH.
+            NorneVio.Tests.ReferenceData.ShellTests.WithBrowserOnPath(opened =>
             {
                 using (var app = new ProzTestApp())
                 {
@@ -102,12 +93,7 @@ namespace NorneVio.Tests.Proz
                     Assert.False(user.ProzManualMode);
                     Assert.Empty(app.ShowViewStrategy.ShownMessages.Where(x => x.Type == InformationType.Error));
                 }
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PATH", path);
-                Directory.Delete(dir, true);
-            }
+            });
         }
 
         [Theory]

@@ -156,63 +156,49 @@ namespace NorneVio.Tests.ReferenceData
         }
 
         [Fact]
-        public void APaymentMethodInUseCanBeArchivedButNotDeleted()
+        public void RecordsInUseCanBeEditedButNotDeleted()
         {
             using (var db = new LocalDatabase())
             using (HeadlessApp app = db.Start())
             {
-                Guid id;
+                Guid methodId, ruleId;
                 using (IObjectSpace os = app.CreateObjectSpace(typeof(PaymentMethod)))
                 {
                     PaymentMethod method = os.CreateObject<PaymentMethod>();
                     method.Name = "Bank transfer";
-                    CustomerContractorTests.Make(os, "Acme", null).DefaultPaymentMethod = method;
-                    os.CommitChanges();
-                    id = method.Id;
-                }
-
-                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(PaymentMethod)).GetObjectByKey<PaymentMethod>(id));
-                ((PaymentMethod)detail.View.CurrentObject).Archived = true;
-                app.Execute(detail, "Save");
-                detail.Close();
-
-                Window list = app.ShowList<PaymentMethod>();
-                app.Select(list, list.View.ObjectSpace.GetObjectByKey<PaymentMethod>(id));
-                Assert.Throws<DevExpress.Persistent.Validation.ValidationException>(() => app.Execute(list, "Delete"));
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(PaymentMethod)))
-                    Assert.True(os.GetObjectByKey<PaymentMethod>(id).Archived);
-            }
-        }
-
-        [Fact]
-        public void AnAutomationRuleInUseCanBeEditedButNotDeleted()
-        {
-            using (var db = new LocalDatabase())
-            using (HeadlessApp app = db.Start())
-            {
-                Guid id;
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(AutomationRule)))
-                {
+                    Customer acme = CustomerContractorTests.Make(os, "Acme", null);
+                    acme.DefaultPaymentMethod = method;
                     AutomationRule rule = os.CreateObject<AutomationRule>();
                     rule.Name = "Deliveries";
                     TranslationProject project = os.CreateObject<TranslationProject>();
-                    project.Customer = CustomerContractorTests.Make(os, "Acme", null);
+                    project.Customer = acme;
                     project.AutomationRule = rule;
                     os.CommitChanges();
-                    id = rule.Id;
+                    methodId = method.Id;
+                    ruleId = rule.Id;
                 }
 
-                Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(AutomationRule)).GetObjectByKey<AutomationRule>(id));
-                ((AutomationRule)detail.View.CurrentObject).MessageSubject = "Delivered";
-                app.Execute(detail, "Save");
-                detail.Close();
-
-                Window list = app.ShowList<AutomationRule>();
-                app.Select(list, list.View.ObjectSpace.GetObjectByKey<AutomationRule>(id));
-                Assert.Throws<DevExpress.Persistent.Validation.ValidationException>(() => app.Execute(list, "Delete"));
-                using (IObjectSpace os = app.CreateObjectSpace(typeof(AutomationRule)))
-                    Assert.Equal("Delivered", os.GetObjectByKey<AutomationRule>(id).MessageSubject);
+                EditThenDelete<PaymentMethod>(app, methodId, x => x.Archived = true);
+                EditThenDelete<AutomationRule>(app, ruleId, x => x.MessageSubject = "Delivered");
+                using (IObjectSpace os = app.CreateObjectSpace(typeof(PaymentMethod)))
+                {
+                    Assert.True(os.GetObjectByKey<PaymentMethod>(methodId).Archived);
+                    Assert.Equal("Delivered", os.GetObjectByKey<AutomationRule>(ruleId).MessageSubject);
+                }
             }
+        }
+
+        /// <summary>Edits and saves the record in its detail view, then deletes it from its list, which is refused.</summary>
+        static void EditThenDelete<T>(HeadlessApp app, Guid id, Action<T> edit)
+        {
+            Window detail = app.ShowDetail(app.CreateObjectSpace(typeof(T)).GetObjectByKey<T>(id));
+            edit((T)detail.View.CurrentObject);
+            app.Execute(detail, "Save");
+            detail.Close();
+
+            Window list = app.ShowList<T>();
+            app.Select(list, list.View.ObjectSpace.GetObjectByKey<T>(id));
+            Assert.Throws<DevExpress.Persistent.Validation.ValidationException>(() => app.Execute(list, "Delete"));
         }
     }
 }

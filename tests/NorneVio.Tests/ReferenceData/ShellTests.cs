@@ -200,8 +200,24 @@ namespace NorneVio.Tests.ReferenceData
         [Fact]
         public void DocumentationOpensItsAddressWithTheBrowserFoundOnThePath()
         {
-            // Mono's shell-execute opens no address; the program's fallback starts IExplore.exe with it, found on PATH
-            // (here a script that writes down its argument).
+            WithBrowserOnPath(opened =>
+            {
+                using (var db = new LocalDatabase())
+                using (HeadlessApp app = db.Start())
+                {
+                    app.Execute(app.MainWindow, "MainWindowSupportAction", "help");
+                    for (int i = 0; i < 50 && !File.Exists(opened); i++) System.Threading.Thread.Sleep(100);
+                    Assert.Equal("http://docs.vendor.example/product", File.ReadAllText(opened).Trim());
+                }
+            });
+        }
+
+        /// <summary>
+        /// Mono's shell-execute opens no address; the program's fallback starts IExplore.exe with it, found on PATH
+        /// (here a script that writes down its argument in the file handed to the test).
+        /// </summary>
+        internal static void WithBrowserOnPath(Action<string> test)
+        {
             string dir = Path.Combine(Path.GetTempPath(), "ie" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string browser = Path.Combine(dir, "IExplore.exe"), opened = Path.Combine(dir, "opened.txt");
@@ -211,13 +227,7 @@ namespace NorneVio.Tests.ReferenceData
             Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
             try
             {
-                using (var db = new LocalDatabase())
-                using (HeadlessApp app = db.Start())
-                {
-                    app.Execute(app.MainWindow, "MainWindowSupportAction", "help");
-                    for (int i = 0; i < 50 && !File.Exists(opened); i++) System.Threading.Thread.Sleep(100);
-                    Assert.Equal("http://docs.vendor.example/product", File.ReadAllText(opened).Trim());
-                }
+                test(opened);
             }
             finally
             {
