@@ -448,11 +448,8 @@ namespace NorneVio.Module.Controllers.Dashboard
 					// With no usable current entry, the root's child group with the smallest Index
 					// becomes the parent, or the root itself when it has no child group.
 					DashboardItemEvvavo lastGroup = ViewList.Where(x => x.ParentGroup == root && x.IsGroup).OrderBy(x => x.Index).FirstOrDefault() ?? root;
-					if (lastGroup != null)
-					{
-						item.Index = lastGroup.NestedElements.Count + 1;
-						item.ParentGroup = lastGroup;
-					}
+					item.Index = lastGroup.NestedElements.Count + 1;
+					item.ParentGroup = lastGroup;
 				}
 			}
 			foreach (DashboardItemEvvavo group in ViewList.Where(x => x.IsGroup).OrderBy(x => x.Caption).ToList())

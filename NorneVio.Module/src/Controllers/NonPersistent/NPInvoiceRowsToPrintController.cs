@@ -2,8 +2,8 @@
  * Supplies the rows for NPInvoicePrintRow lists, which live in non-persistent object spaces. Once
  * activated, the controller watches the application for new object spaces and hooks ObjectsGetting
  * on each non-persistent one. When NPInvoicePrintRow objects are requested, it answers with rows
- * that HelpersInvoice.GetRowsToPrint builds from the requesting space each time. The latest
- * non-persistent space is kept in os; every hooked space is unhooked on deactivation.
+ * that HelpersInvoice.GetRowsToPrint builds from the requesting space each time; every hooked
+ * space is unhooked on deactivation.
  */
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -15,11 +15,6 @@ namespace NorneVio.Module.Controllers.NonPersistent
 {
     public class NPInvoiceRowsToPrintController : ViewController
     {
-        /// <summary>
-        /// The rows built for the latest NPInvoicePrintRow request.
-        /// </summary>
-        private List<NPInvoicePrintRow> list;
-        private IObjectSpace os;
         private readonly List<NonPersistentObjectSpace> hookedSpaces = new List<NonPersistentObjectSpace>();
         private IContainer components;
 
@@ -43,8 +38,6 @@ namespace NorneVio.Module.Controllers.NonPersistent
                 {
                     objectSpace.ObjectsGetting += NPInvoiceRowsToPrintController_ObjectsGetting;
                     hookedSpaces.Add(objectSpace);
-                    // Each new non-persistent space replaces the previous one in os.
-                    os = objectSpace;
                 }
             }
         }
@@ -57,8 +50,7 @@ namespace NorneVio.Module.Controllers.NonPersistent
 
             // Built on every request from the space that asks, so the rows are current and point to
             // objects of that space.
-            list = HelpersInvoice.GetRowsToPrint((IObjectSpace)sender, null);
-            e.Objects = list;
+            e.Objects = HelpersInvoice.GetRowsToPrint((IObjectSpace)sender, null);
         }
 
         protected override void OnViewControlsCreated()
@@ -69,14 +61,6 @@ namespace NorneVio.Module.Controllers.NonPersistent
         protected override void OnDeactivated()
         {
             Application.ObjectSpaceCreated -= ApplicationOnObjectSpaceCreated;
-            if (os is NonPersistentObjectSpace objectSpace)
-            {
-                if (objectSpace != null)
-                {
-                    objectSpace.ObjectsGetting -= NPInvoiceRowsToPrintController_ObjectsGetting;
-
-                }
-            }
             foreach (NonPersistentObjectSpace hookedSpace in hookedSpaces)
             {
                 hookedSpace.ObjectsGetting -= NPInvoiceRowsToPrintController_ObjectsGetting;
