@@ -123,19 +123,6 @@ namespace NorneVio.Tests.DataExchange
         }
 
         [Fact]
-        public void ItalianTransmissionNumberIsMadeFromTheInvoicesNumber()
-        {
-            Invoice invoice = MakeInvoice("IT", null, 22m);
-            invoice.DocNum = 7;
-            os.CommitChanges();
-            Italy controller = app.Show(new Italy(), app.CreateDetailView(os, invoice));
-
-            DataExchangeTestApp.Run(controller, "InvoiceItalyAction", "generate");
-
-            Assert.Equal("ef_7", controller.Document.FatturaElettronicaHeader.DatiTrasmissione.ProgressivoInvio);
-        }
-
-        [Fact]
         public void ItalianNegativeTaxIsAWithholdingAndFlagsTheLines()
         {
             Italy controller = app.Show(new Italy(), app.CreateDetailView(os, MakeInvoice("IT", null, 22m, -20m)));

@@ -188,6 +188,7 @@ namespace NorneVio.Tests.DataExchange
             XElement seller = Only(header, "CedentePrestatore");
             XElement buyer = Only(header, "CessionarioCommittente");
             Assert.Equal("0000000", Text(header, "CodiceDestinatario"));
+            Assert.Equal("ef_7", Text(header, "ProgressivoInvio"));
             Assert.Equal("39061234", Text(header, "Telefono"));
             Assert.Equal(new[] { "IT", "01234567890" }, Only(seller, "IdFiscaleIVA").Elements().Select(x => x.Value));
             Assert.Equal("RSSNNA80A01H501U", Text(seller, "CodiceFiscale"));
@@ -281,16 +282,6 @@ namespace NorneVio.Tests.DataExchange
             Assert.Equal(new[] { "GrossAmount", "VATStandardRate", "BaseStandardRate" }, entries.Select(x => Text(x, "EntryType")));
             Assert.Equal("195.2", Number(Only(entries[0], "Debit")));
             Assert.Equal(new[] { "35.2", "160" }, new[] { Number(Only(entries[1], "Credit")), Number(Only(entries[2], "Credit")) });
-        }
-
-        [Fact]
-        public void SlovenianTaxAndBaseEntriesAreCreditedAlsoInTheCurrency()
-        {
-            Made invoice = MakeInvoice("SI", "Slovenia", 22, (os, user) => user.CompanyName = "SAMPLE TRADING CO");
-
-            XDocument xml = XDocument.Load(Generate(invoice.Id, "SloveniaGenerateInvoice", null));
-
-            var entries = xml.Descendants().Where(x => x.Name.LocalName == "AccountingEntry").ToList();
             Assert.Equal(new[] { "195.2", "35.2", "160" }, new[] { Number(Only(entries[0], "DebitInCurr")), Number(Only(entries[1], "CreditInCurr")), Number(Only(entries[2], "CreditInCurr")) });
         }
 

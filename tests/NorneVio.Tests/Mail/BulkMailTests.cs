@@ -93,7 +93,7 @@ namespace NorneVio.Tests.Mail
                 Assert.Same(account, message.EmailAccount);
                 // Recipients as the contractor and contact pickers copy them (a contact's second address goes to CC).
                 message.MailMessageRecipientCollection.Add(Recipient(os, "Anna", "Berg", "Ms", "anna.berg@vendors.example", null));
-                message.MailMessageRecipientCollection.Add(Recipient(os, "Tom", "Ray", "Mr", "tom.ray@client.example", "tom@home.example"));
+                message.MailMessageRecipientCollection.Add(Recipient(os, "Tom", "Ray", "Mr", "tom.ray@client.example", "tom@home.example, "));
                 InternalFileAttachment stored = os.CreateObject<InternalFileAttachment>();
                 stored.File = os.CreateObject<FileData>();
                 stored.File.FileName = "rates.pdf";
@@ -164,29 +164,6 @@ namespace NorneVio.Tests.Mail
                 MimePart image = lena.BodyParts.OfType<MimePart>().Single(p => p.ContentId != null);
                 Assert.Contains("cid:" + image.ContentId, lena.HtmlBody);
                 Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, Content(image));
-            }
-        }
-
-        /// <summary>A copy list left with a comma at its end goes to the addresses it holds.</summary>
-        [Fact]
-        public void ACopyListEndingInACommaGoesToItsAddresses()
-        {
-            using (UnitOfWork uow = new UnitOfWork())
-            {
-                IObjectSpace os = new XPObjectSpace(uow);
-                Account(os);
-                os.CommitChanges();
-                MailSenderMessage message = os.CreateObject<MailSenderMessage>();
-                message.Subject = "Quote";
-                message.Text = "<p>Dear {RecipientFirstName}</p>";
-                message.MailMessageRecipientCollection.Add(Recipient(os, "Ivo", "Kern", null, "ivo.kern@client.example", "ivo@home.example, "));
-
-                var result = HelpersMail.SendMailSenderMessage(null, os, message);
-
-                Assert.True(result.Key, result.Value);
-                Assert.True(message.Sent);
-                MimeMessage ivo = server.ReceivedFor("ivo.kern@client.example").Single();
-                Assert.Equal(new[] { "ivo@home.example" }, ivo.Cc.Mailboxes.Select(m => m.Address));
             }
         }
 
